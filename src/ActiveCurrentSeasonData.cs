@@ -1,0 +1,6 @@
+public class ActiveCurrentSeasonData : BaseData
+{
+    public void Reset()
+    {
+    }
+}

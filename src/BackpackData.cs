@@ -1,0 +1,5 @@
+/// <summary>
+/// Empty data holder for the backpack module.
+/// </summary>
+public class BackpackData {
+}

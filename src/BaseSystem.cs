@@ -1,0 +1,11 @@
+using MyConfig;
+
+/// <summary>
+/// Base for systems that hold the controller they serve.
+/// </summary>
+public abstract class BaseSystem<T> {
+    protected T control;
+    public BaseSystem(T control) {
+        this.control = control;
+    }
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Plain sequences with no reversal, using the template behaviour as is.
+/// </summary>
+class DanceNotesNormal : DanceNotesTemplate
+{
+
+
+    public DanceNotesNormal()
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+using Protocol;
+
+/// <summary>
+/// Six is 0 and Twelve is 1.
+/// </summary>
+public enum FirstPayGear
+{
+	Six,
+	Twelve
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Typed access point for GameEvent handlers; all behaviour comes from EventControlSingleton.
+/// </summary>
+public class GameEventControl : EventControlSingleton<GameEventControl, GameEvent>
+{
+}

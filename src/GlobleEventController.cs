@@ -1,0 +1,4 @@
+public class GlobleEventController : EventControlSingleton<GlobleEventController, int>
+{
+
+}

@@ -1,0 +1,8 @@
+public class IceBoxData : BaseData
+{
+    public void Reset()
+    {
+        
+    }
+
+}

@@ -1,0 +1,22 @@
+/// <summary>
+/// Request and ack pairs alternate from 0, so every request is even and its ack is odd.
+/// </summary>
+public enum ML_BASE
+{
+	ML_MAILLIST_REQ,
+	ML_MAILLIST_ACK,
+	ML_MAILREAD_REQ,
+	ML_MAILREAD_ACK,
+	ML_MAILPOST_REQ,
+	ML_MAILPOST_ACK,
+	ML_MAILDELETE_REQ,
+	ML_MAILDELETE_ACK,
+	ML_MAILDELETEALL_REQ,
+	ML_MAILDELETEALL_ACK,
+	ML_MAILGETATTACH_REQ,
+	ML_MAILGETATTACH_ACK,
+	ML_MAILSTATE_REQ,
+	ML_MAILSTATE_ACK,
+	ML_MAIL_ALL_GET_REQ,
+	ML_MAIL_ALL_GET_ACK
+}

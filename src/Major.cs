@@ -1,0 +1,59 @@
+/// <summary>
+/// Bases of the message code ranges. A full code is presumably a base plus an entry of the enum of
+/// the same name, for example MJ_BASE 25000 + MJ_ROOM_READY_REQ 101 = 25101, so each base needs
+/// enough room for the largest offset it carries.
+/// </summary>
+public enum Major
+{
+	UDP,
+	EH_BASE = 150,
+	GW_BASE = 600,
+	XG_BASE = 700,
+	RM_BASE = 1000,
+	GX_BASE = 1200,
+	SH_BASE = 1500,
+	ML_BASE = 1800,
+	HO_BASE = 1900,
+	RK_BASE = 2000,
+	AV_BASE = 2100,
+	LOTTERY_BASE = 2200,
+	ACTIVITY_BASE = 2500,
+	MG_BASE = 3000,
+	TASK_BASE = 4000,
+	ACHIEVEMENT_BASE = 4300,
+	GUIDE_BASE = 4400,
+	ACT_BASE = 4500,
+	VIP_BASE = 4800,
+	OTHER_BASE = 5000,
+	FAMILY_BASE = 5500,
+	SOCIAL_BASE = 6500,
+	TUITU_BASE = 12000,
+	CLEAN_BASE = 13000,
+	FIRST_PAY_BASE = 14000,
+	BADGE_BASE = 15000,
+	BABY_BASE = 16000,
+	ELSE_DEMAND_BASE = 16500,
+	REDPACKET_BASE = 17000,
+	BABY_TREE_BASE = 17500,
+	LUCKDIAL_BASE = 17800,
+	DW_MODE_BASE = 17850,
+	LM_BASE = 20000,
+	SUPER_GROUP_BASE = 23000,
+	BLACK_MARKET_BASE = 24000,
+	GW_CHIP_BASE = 24100,
+	IDENTIFY_CODE_BASE = 24200,
+	FRIEND_BLOG_BASE = 24400,
+	MJ_BASE = 25000,
+	WORLD_FRIENDS_BASE = 26100,
+	NEW_ITEMS_BASE = 26500,
+	MONTH_CARD_BASE = 26600,
+	/// <summary>
+	/// Named as a range start, unlike the other entries, which end in BASE.
+	/// </summary>
+	WORLD_RANK_BEGIN = 26700,
+	NEW_SCENE_BASE = 27000,
+	NEW_SCENE_BASE_TRANSFER = 27200,
+	BATTLE_NODE_BASE = 30000,
+	MARRY_SYS_BASE = 57000,
+	SEND_PRESENT_BASE = 58000
+}

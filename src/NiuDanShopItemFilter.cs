@@ -1,0 +1,11 @@
+/// <summary>
+/// All (0) is the unfiltered default.
+/// </summary>
+public enum NiuDanShopItemFilter
+{
+	All,
+	Hair,
+	Cloth,
+	Decoration,
+	Material
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class NiuDanUpItemCell : ItemResourceCell
+{
+    [SerializeField ]
+    UISprite m_Sign;
+
+
+
+    protected override void RefreshWidgetsByItemID(int itemId)
+    {
+        base.RefreshWidgetsByItemID(itemId);
+
+        ItemInformationManager.ItemInformation tmpInfo = Singleton<ItemInformationManager>.instance[itemId];
+        this.ItemNameLabel.text = tmpInfo.itemName;
+
+        BagData _BagData = DataShortcut.M_BagData;
+        BagInformation _BagInfomation = _BagData.GetBagInfoByItemcode(itemId);
+
+        // The sign is left untouched when the bag has no entry for this item or no sprite is
+        // assigned, so a reused cell keeps its previous sign state.
+        if (this.m_Sign != null && _BagInfomation != null)
+        {
+            string signName = _BagInfomation.GetSignName();
+            if (string.IsNullOrEmpty(signName))
+            {
+                // An empty sign name hides the sprite by alpha instead of deactivating it.
+                this.m_Sign.alpha = 0;
+            }
+            else
+            {
+                this.m_Sign.spriteName = signName;
+                this.m_Sign.alpha = 1;
+            }
+        }
+
+
+
+    }
+
+
+}

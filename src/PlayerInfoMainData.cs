@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty placeholder type; it holds no state.
+/// </summary>
+public class PlayerInfoMainData
+{
+}

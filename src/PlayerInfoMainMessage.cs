@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty placeholder type; it holds no message handling.
+/// </summary>
+public class PlayerInfoMainMessage
+{
+}

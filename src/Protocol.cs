@@ -1,0 +1,19 @@
+public class ProtocolInfo 
+{
+    public int m_ID;           //编号
+    public int m_MessageID;
+}
+
+/// <summary>
+/// Entries are indexed by the field selected with 2.
+/// </summary>
+public class ProtocolModel : CollectionSingleton<ProtocolModel, ProtocolInfo, int>
+{
+    protected override int indexerFieldID
+    {
+        get
+        {
+            return 2;
+        }
+    }
+}

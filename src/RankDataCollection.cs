@@ -1,0 +1,7 @@
+/// <summary>
+/// Rank cells keyed by nickname.
+/// </summary>
+public class RankDataCollection : DataCollection<RankDataCell, string>
+{
+
+}

@@ -1,0 +1,25 @@
+public class Singleton<T> : ISingleton where T : new()
+{
+    /// <summary>
+    /// The instance is created by the nested type's static constructor. This runs once, on first
+    /// use of instance, and the runtime makes that creation thread-safe.
+    /// </summary>
+    private class Nested
+    {
+        internal static readonly T instance;
+        static Nested()
+        {
+            instance = new T();
+        }
+    }
+    public static T instance
+    {
+        get
+        {
+            return Nested.instance;
+        }
+    }
+    protected Singleton()
+    {
+    }
+}

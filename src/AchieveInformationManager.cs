@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Sight.Protocol;
 
 /// <summary>
 /// Static achievement table keyed by ID. It also groups IDs by type, splits collection items by

@@ -4,6 +4,7 @@
 /// </summary>
 public class ActiveCommunitySceneListControl:BaseViewControl<ActiveCommunitySceneListView>
 {
+    ActiveCommunitySceneListView thisView { get { return acn; } }
     public ActiveCommunitySceneListControl()
     {
     }

@@ -7,6 +7,7 @@ using UnityEngine;
 /// </summary>
 public class AddHeadIconControl : BaseViewControl<AddHeadIconView>
 {
+    AddHeadIconView m_View { get { return acn; } }
     byte[] m_CurTextureData;
     bool m_bIsUploading;
 

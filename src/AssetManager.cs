@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 using System;
 using System.IO;
-using GOEngine;
 using System.Linq;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GOEngine;
 using System.Text.RegularExpressions;
 
 public class AutoSpeakersConfirmDialog : ForwardDataBehaviour

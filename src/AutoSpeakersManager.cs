@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using GameMessage.Public;
-using Common;
 using GameMessage.Private;
-using Mogo.Util;
 
 public class AutoSpeakersServerData
 {

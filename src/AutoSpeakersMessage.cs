@@ -1,7 +1,5 @@
 // 喇叭(自动发言输出文字)返回消息
 using GameMessage.Private;
-using Common;
-using Mogo.Util;
 
 public class AutoSpeakersMessage
 {

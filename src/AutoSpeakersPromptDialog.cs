@@ -1,5 +1,4 @@
 using UnityEngine;
-using GOEngine;
 
 public class AutoSpeakersPromptDialog : ForwardDataBehaviour
 {

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using Protocol;
 
 /// <summary>
 /// Speaker-count panel: slider, +/-/max buttons and typed input all drive m_CurUseCnt, bounded by

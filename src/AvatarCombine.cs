@@ -377,7 +377,7 @@ public class AvatarCombine : MonoBehaviour {
         // FootHalo and HandBand are skipped here; AddMemberShipEffect chooses those from
         // membership instead. Returns the slot index when a new item must be loaded, and -1 when
         // nothing changes or the slot is cleared.
-        if (m_EffectParts[type] != itemcode && type != (int)PartType.FootHalo && type != (int)PartType.HandBand)//光环和手环单独处理
+        if (m_EffectParts[type] != itemcode && type != (int)PlayerPart.FootHalo && type != (int)PlayerPart.HandBand)//光环和手环单独处理
         {
             int curEffectPartCode = m_EffectParts[type];
 
@@ -410,7 +410,7 @@ public class AvatarCombine : MonoBehaviour {
 
     private int ParsePart(int type, int itemcode)
     {
-        if (m_Parts[type] != itemcode && type != (int)PartType.FootHalo && type != (int)PartType.HandBand)//光环和手环单独处理
+        if (m_Parts[type] != itemcode && type != (int)PlayerPart.FootHalo && type != (int)PlayerPart.HandBand)//光环和手环单独处理
         {
             int curPartCode = m_Parts[type];
 
@@ -1205,7 +1205,7 @@ public class AvatarCombine : MonoBehaviour {
                     String[] dependedBoneNames = AvatarUtil.GetDependBoneName(i);
                     if(dependedBoneNames == null)
                     {
-                        if(i == (int)PartType.PlayerHalo)
+                        if(i == (int)PlayerPart.FootHalo)
                         {
                             //光环依附在player上
                             instanceTrans.parent = m_PlayerParent;
@@ -1218,14 +1218,14 @@ public class AvatarCombine : MonoBehaviour {
                         }
                         instanceTrans.localPosition = appendent.transform.localPosition;
                         instanceTrans.localScale = appendent.transform.localScale;
-                        if(i == (int)PartType.BackMark)
+                        if(i == (int)PlayerPart.Back)
                         {
                             m_InstanceEx.Add(instanceTrans);
                             //背饰的缩放需要根据弑神者的比例缩放
                             instanceTrans.localScale *= m_BackScale;
                         }                        
                         instanceTrans.localEulerAngles = AvatarUtil.GetPartAngle(i);
-                        if (m_bShouldRotate && i != (int)PartType.PlayerHalo)
+                        if (m_bShouldRotate && i != (int)PlayerPart.FootHalo)
                         {
                             // PlayerHalo is left out of the 180-degree turn because it is parented
                             // to the player, not to the main parent.

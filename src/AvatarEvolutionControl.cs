@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
-using Protocol;
 
 /// <summary>
 /// Handles the evolution screen's events against the shared avatar-evolve and effect-bag data.

@@ -481,7 +481,7 @@ public class AvatarInfo
         Refresh();
     }
 
-    public void EquipItem( int itemCode, int quality, int effectItemcode )
+    public void EquipItem( int itemCode, int quality, int effectItemcode = 0 )
     {
         Equip( itemCode, quality, effectItemcode );
         Refresh();

@@ -111,7 +111,7 @@ public class AvatarUtil
         {
             if (i <= 4)
             {
-                string prefix = sex == (int)Gender.MALE ? "boy" : "girl";
+                string prefix = sex == (int)Gender.Male ? "boy" : "girl";
                 parts[i] = int.Parse(Singleton<GlobalManager>.instance[prefix + "_" + (PlayerPart)i].value);
             }
             else
@@ -131,26 +131,26 @@ public class AvatarUtil
 
     public static int[] GetDefaultBabyPartBySex(int sex)
     {
-        return sex == (int)Gender.MALE ? m_DefaultManBabyParts : m_DefaultWomenBabyParts;
+        return sex == (int)Gender.Male ? m_DefaultManBabyParts : m_DefaultWomenBabyParts;
     }
 
     public static string GetMaterialNameByGender(Gender gender, bool isBaby)
     {
-        if (isBaby) return gender == Gender.FEMALE ? "400002_girl_face" : "400001_boy_face";
-        return (gender == Gender.FEMALE ? "100029_woman_face" : "100027_man_face");
+        if (isBaby) return gender == Gender.Female ? "400002_girl_face" : "400001_boy_face";
+        return (gender == Gender.Female ? "100029_woman_face" : "100027_man_face");
     }
 
     public static string GetHappyTexNameByGender(Gender gender, bool isBaby)
     {
-        if (isBaby) return gender == Gender.FEMALE ? "400002_girl_face_01" : "400001_boy_face_01";
-        return gender == Gender.FEMALE ? "100029_woman_face_z" : "100027_man_face_z";
+        if (isBaby) return gender == Gender.Female ? "400002_girl_face_01" : "400001_boy_face_01";
+        return gender == Gender.Female ? "100029_woman_face_z" : "100027_man_face_z";
     }
 
     public static string GetNormalTexNameByGender(Gender gender, bool isBaby)
     {
         // Unlike the other two lookups, the female baby case here uses the 400001 prefix.
-        if (isBaby) return gender == Gender.FEMALE ? "400001_girl_face_01" : "400001_boy_face_01";
-        return gender == Gender.FEMALE ? "100029_woman_face" : "100027_man_face";
+        if (isBaby) return gender == Gender.Female ? "400001_girl_face_01" : "400001_boy_face_01";
+        return gender == Gender.Female ? "100029_woman_face" : "100027_man_face";
     }
 
     /// <summary>

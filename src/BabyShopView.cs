@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Utils;
-using Data;
 
 /// <summary>
 /// 宝宝换装商店界面

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Data;
 
 /// <summary>
 /// 宝宝冒险时间次数和宝宝冒险关卡数据

@@ -1,5 +1,4 @@
 using UnityEngine;
-using AudioEnums;
 
 /// <summary>
 /// Adds no members of its own; all behaviour comes from StateManager with this type as its

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using AudioEnums;
 
 public class BadgeAdorn: EventBehaviour {
 	class BadgeAdornData {

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Eternity.FlatBuffer;
-using Telnefen.Code.Logic;
-using msg_common;
 
 /// <summary>
 /// Popup for choosing how many of one item to use; the count stays between 1 and the value given to

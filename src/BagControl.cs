@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using Eternity.FlatBuffer;
-using Telnefen.Code.Logic;
-using msg_common;
 
 /// <summary>
 /// Drives the backpack screen: keeps the current display type and item filter, reacts to server
@@ -9,6 +6,7 @@ using msg_common;
 /// </summary>
 public class BagControl : BaseViewControl<BagView>
 {
+    BagView m_view { get { return acn; } }
     private DisplayType m_CurDisplayType;
 
     private GameItemFilter itemFilter;

@@ -327,7 +327,7 @@ public class BagData : BaseData
     /// <summary>
     /// remindTime and reserverTime are accepted but always passed to AddItem as 0.
     /// </summary>
-    public void AddItemToBag(int itemCode, int times, byte expired, string date, byte equiped, int remindTime = 0, int reserverTime = 0)
+    public void AddItemToBag(int itemCode, int times, byte expired = 0, string date = "", byte equiped = 0, int remindTime = 0, int reserverTime = 0)
     {
         ItemInformationManager.ItemInformation itemInformation = Singleton<ItemInformationManager>.instance[itemCode];
         AvatarType bigType = (AvatarType)itemInformation.bigType;

@@ -1,5 +1,4 @@
 using System;
-using Telnefen.Code.Logic;
 
 /// <summary>
 /// One bag entry. times of -1 marks a permanent or film item; otherwise it is a count, and reaching

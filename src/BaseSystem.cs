@@ -1,4 +1,3 @@
-using MyConfig;
 
 /// <summary>
 /// Base for systems that hold the controller they serve.

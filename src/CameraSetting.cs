@@ -110,7 +110,7 @@ public class CameraSetting : FingetTouchBehaviour
     private float m_FixAngleX = 0;
     private float m_FixAngleY = 0;
 
-    private RoleGroundState m_RoleGroundState = RoleGroundState.Land;
+    private RoleGroundState m_RoleGroundState = RoleGroundState.Ground;
     private float originDistance;
 
     private void Awake()

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Cmd;
-using DataTable;
 
 public class CasinoControl : BaseViewControl<StateCasino>
 {

@@ -67,8 +67,8 @@ public class ChatInfoManager : CollectionSingleton<ChatInfoManager, ChatInfo, in
                     chatID = chatInfos[i].id;
                     _informations.Add(chatID, chatInfos[i]);
                 }
-                // Tells the user list which line is this user's latest, and marks that user unread
-                // on this channel.
+                // Tells the user list which line is this user's latest; the loaded history counts
+                // as read on this channel.
                 ChatListNode node = new ChatListNode();
                 node.nickname = chatInfos[i].nickname;
                 node.gsCode = chatInfos[i].gsCode;

@@ -51,7 +51,7 @@ public class CommunityMenuControl : CommunityBaseMenuControl<CommunityMenuView>
         {
             case userProperty.Level:
                 {
-                    itlp.dataCenter.UserDetail detail = DataShortcut.GetMyDatail();
+                    UserDetail detail = DataShortcut.GetMyDatail();
                     int level = (int)args[1];
                     acn.SetEffectActive(level <= Singleton<CommunityGlobalManager>.instance.M_ShowMenuEffectLevel);
                     break;

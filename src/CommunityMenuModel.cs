@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Games.GlobeDefine;
 using Scripts.UI;
 
     /// <summary>

@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using AssetBundles;
-using Events;
 using MyJSON;
 using UnityEngine;
 using Utility;

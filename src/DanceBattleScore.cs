@@ -1,4 +1,3 @@
-using Core.Json;
 using MyJSON;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Core.Json;
 using MyJSON;
 
 public class DanceCamera : MonoBehaviour

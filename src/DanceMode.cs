@@ -71,6 +71,17 @@ public class DanceMode : MonoBehaviour {
     protected string m_curPasName = string.Empty;
     protected string curPasName {get { return m_curPasName; } set { m_curPasName = value; }}
 
+    /// <summary>
+    /// Judge grades in the order of the judge windows; LG_OUT_SIDE (4) is a miss.
+    /// </summary>
+    protected enum LEVEL_GRADE {
+        LG_PERFECT = 0,
+        LG_GREAT,
+        LG_COOL,
+        LG_BAD,
+        LG_OUT_SIDE
+    }
+
     protected enum LEVEL_STEP {
         LS_NONE = 0,
         LS_WAIT_FOR_HITTING,

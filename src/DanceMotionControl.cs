@@ -27,25 +27,25 @@ public class DanceMotionControl : MonoBehaviour
             m_Animation.Stop();
             // Only the idle, victory and ending clips are removed here; other clips are removed by
             // UnloadWhenPlayFinish once they stop playing.
-            if (m_Animation.GetClip(_motionNames[(int)MotionFlag.Idle]) != null)
+            if (m_Animation.GetClip(_motionNames[(int)MotionFlag.ReadyMotion]) != null)
             {
-                m_Animation.RemoveClip(_motionNames[(int)MotionFlag.Idle]);
+                m_Animation.RemoveClip(_motionNames[(int)MotionFlag.ReadyMotion]);
             }
-            if (m_Animation.GetClip(_motionNames[(int)MotionFlag.ShengLiZhanShi]) != null)
+            if (m_Animation.GetClip(_motionNames[(int)MotionFlag.ShengLiMotion]) != null)
             {
-                m_Animation.RemoveClip(_motionNames[(int)MotionFlag.ShengLiZhanShi]);
+                m_Animation.RemoveClip(_motionNames[(int)MotionFlag.ShengLiMotion]);
             }
-            if (m_Animation.GetClip(_motionNames[(int)MotionFlag.JieShu]) != null)
+            if (m_Animation.GetClip(_motionNames[(int)MotionFlag.EndMotion]) != null)
             {
-                m_Animation.RemoveClip(_motionNames[(int)MotionFlag.JieShu]);
+                m_Animation.RemoveClip(_motionNames[(int)MotionFlag.EndMotion]);
             }
         }
 
         // The idle clip was loaded through both callbacks, so it is unloaded once per callback.
-        AssetManager<AnimationClip>.instance.Unload(_motionNames[(int)MotionFlag.Idle], OnDaijiLoadFinish);
-        AssetManager<AnimationClip>.instance.Unload(_motionNames[(int)MotionFlag.Idle], OnDanceMoitonLoadFinish);
-        AssetManager<AnimationClip>.instance.Unload(_motionNames[(int)MotionFlag.ShengLiZhanShi], OnDanceMoitonLoadFinish);
-        AssetManager<AnimationClip>.instance.Unload(_motionNames[(int)MotionFlag.JieShu], OnDanceMoitonLoadFinish);
+        AssetManager<AnimationClip>.instance.Unload(_motionNames[(int)MotionFlag.ReadyMotion], OnDaijiLoadFinish);
+        AssetManager<AnimationClip>.instance.Unload(_motionNames[(int)MotionFlag.ReadyMotion], OnDanceMoitonLoadFinish);
+        AssetManager<AnimationClip>.instance.Unload(_motionNames[(int)MotionFlag.ShengLiMotion], OnDanceMoitonLoadFinish);
+        AssetManager<AnimationClip>.instance.Unload(_motionNames[(int)MotionFlag.EndMotion], OnDanceMoitonLoadFinish);
     }
 
     public void Init(Gender gender)
@@ -73,7 +73,7 @@ public class DanceMotionControl : MonoBehaviour
     {
         // The folder is shared state on the asset manager, so it is set right before every load.
         AssetManager<AnimationClip>.instance.folder = @"Motion";
-        AssetManager<AnimationClip>.instance.LoadAsset(this, _motionNames[(int)MotionFlag.Idle], OnDaijiLoadFinish);
+        AssetManager<AnimationClip>.instance.LoadAsset(this, _motionNames[(int)MotionFlag.ReadyMotion], OnDaijiLoadFinish);
     }
 
     public void PlayDanceMotion(MotionFlag motionFlag, bool loop = false)
@@ -104,7 +104,7 @@ public class DanceMotionControl : MonoBehaviour
             m_Animation.AddClip(asset, asset.name);
 
             m_Animation[asset.name].wrapMode = WrapMode.Loop;
-            PlayDanceMotion("Motion", _motionNames[(int)MotionFlag.Idle], 0f, 0, false);
+            PlayDanceMotion("Motion", _motionNames[(int)MotionFlag.ReadyMotion], 0f, 0, false);
         }
     }
 
@@ -137,7 +137,7 @@ public class DanceMotionControl : MonoBehaviour
             }
 
             // Idle always loops, whatever loop flag the caller passed.
-            if (clipName == _motionNames[(int)MotionFlag.Idle])
+            if (clipName == _motionNames[(int)MotionFlag.ReadyMotion])
                 ani.wrapMode = WrapMode.Loop;
 
             if (duringTime > 0)
@@ -161,7 +161,7 @@ public class DanceMotionControl : MonoBehaviour
                 m_Animation.CrossFade(clipName, 0.3f);
                 // CompleteOthers starts idle only after the step finishes; a looping step never
                 // finishes, so idle never follows it.
-                m_Animation.CrossFadeQueued(_motionNames[(int)MotionFlag.Idle], 0.3f, QueueMode.CompleteOthers);
+                m_Animation.CrossFadeQueued(_motionNames[(int)MotionFlag.ReadyMotion], 0.3f, QueueMode.CompleteOthers);
 
                 if (ani.wrapMode == WrapMode.Once)
                 {
@@ -184,7 +184,7 @@ public class DanceMotionControl : MonoBehaviour
     {
         yield return new WaitForSeconds(dt);
         m_Animation.CrossFade(name, 0.3f);
-        m_Animation.CrossFadeQueued(_motionNames[(int)MotionFlag.Idle], 0.3f, QueueMode.CompleteOthers);
+        m_Animation.CrossFadeQueued(_motionNames[(int)MotionFlag.ReadyMotion], 0.3f, QueueMode.CompleteOthers);
         if (!loop)
         {
             StartCoroutine(UnloadWhenPlayFinish(name));

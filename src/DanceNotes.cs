@@ -131,7 +131,7 @@ public class DanceNotes : EventBehaviour
         EventControl<DanceControl, int>.instance.SetDanceData("clickMode", DataShortcut.M_GetGameSettingData.M_ClickMode);
         // 三指模式不显示
         _clickMode = Singleton<GlobalManager>.instance.isThreeModeOpen && !ModelLocator.getInstance.byIsNewPlayerRoom ?
-            (DanceUI.ClickMode)DataShortcut.M_GetGameSettingData.M_ClickMode : DanceUI.ClickMode.Normal;
+            (DanceUI.ClickMode)DataShortcut.M_GetGameSettingData.M_ClickMode : DanceUI.ClickMode.Thumb;
     }
 
     void OnDestroy()

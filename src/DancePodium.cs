@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using SimpleJSON;
-using LitJson = MyJSON;
 
 public class DancePodium : MonoBehaviour
 {
@@ -44,7 +43,7 @@ public class DancePodium : MonoBehaviour
 	private void RegisterRole(object[] args)
 	{
 		string jsonString = (string)args[0];
-		LitJson.JsonData json = LitJson.JsonMapper.ToObject(jsonString);
+		MyJSON.JsonData json = MyJSON.JsonMapper.ToObject(jsonString);
 		int slot = json["slot"].ToInt();
 		// A repeat sign-up for the same slot replaces the earlier role instead of adding a
 		// duplicate.
@@ -57,7 +56,7 @@ public class DancePodium : MonoBehaviour
 		//1st->3th
 		List<KeyValuePair<int,int>> scoreList = new List<KeyValuePair<int, int>>();
 		string json = EventControl<DanceControl,int>.instance.danceData;
-		LitJson.JsonData danceData = LitJson.JsonMapper.ToObject(json);
+		MyJSON.JsonData danceData = MyJSON.JsonMapper.ToObject(json);
 		//兼容单机和联网
 		if (!danceData.ContainsKey("slots"))
 		{
@@ -67,7 +66,7 @@ public class DancePodium : MonoBehaviour
 		foreach (KeyValuePair<string, JSONNode> data in danceData["slots"])
 		{
 			int slot = data.Value.AsInt;
-			LitJson.JsonData role = danceData["roles"][slot.ToString()];
+			MyJSON.JsonData role = danceData["roles"][slot.ToString()];
 			int score = role["score"].ToInt();
 			scoreList.Add(new KeyValuePair<int, int>(score,slot));
 		}
@@ -115,11 +114,11 @@ public class DancePodium : MonoBehaviour
 			}
 			index++;
 		}
-		LitJson.JsonData cameraData = new LitJson.JsonData();
+		MyJSON.JsonData cameraData = new MyJSON.JsonData();
 		cameraData["toCamera"] = 5;
 		EventControl<DanceControl,int>.instance.TriggerEvent(DanceEvent.CameraSwap, cameraData.ToJson());
 
-		LitJson.JsonData statisData = new LitJson.JsonData();
+		MyJSON.JsonData statisData = new MyJSON.JsonData();
 		statisData["duration"] = Singleton<GlobalManager>.instance.dancePodiumTime;
 		statisData["showEndEffect"] = false;
 		EventControl<DanceControl,int>.instance.TriggerEvent(StatisEvent.DelayShow,statisData.ToJson());

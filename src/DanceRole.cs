@@ -400,7 +400,8 @@ public class DanceRole : MonoBehaviour
 	{
 		if (base.enabled)
 		{
-			MotionControl.PlayDanceMotion(motionFlag, loop);
+			// The role's motion names are the global MotionFlag's; the value is looked up by name.
+			MotionControl.PlayDanceMotion((global::MotionFlag)System.Enum.Parse(typeof(global::MotionFlag), motionFlag.ToString()), loop);
 		}
 	}
 

@@ -1,4 +1,3 @@
-using Events;
 using MyJSON;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Timers;
-using Events;
 using MyJSON;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using AssetBundles;
-using Events;
 using MyJSON;
 using UnityEngine;
 using Utility;

@@ -301,7 +301,7 @@ public class DanceStatis : MonoBehaviour
                 }
                 else
                 {
-                    DataShortcut.M_BagData.AddItemToBag(info.itemCode, info.times, 0);
+                    DataShortcut.M_BagData.AddItemToBag(info.itemCode, info.times, 0, string.Empty, 0);
                 }
 
             }

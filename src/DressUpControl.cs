@@ -168,7 +168,7 @@ public class DressUpControl : BaseViewControl<DressUpView>
         DataShortcut.M_ShopData.m_ItemCodeSelected = -1;
         int itemCode = (int)objs[0];
         SingletonBehaviour<GameMainControl>.instance.GetPanelBuySystem().ShowPanelBuy(itemCode, DataShortcut.M_ShopData.M_ShopType,
-        (byte)PanelBuySingleControl.BUY_TYPE.BUYNOW, "Dialog1", null);
+        PanelBuySystem.PanelBuyType.BuyOnly, "Dialog1", null);
     }
 
     private void OnBuyItemAck(params object[] objs)

@@ -4,6 +4,7 @@
 /// </summary>
 public class EnergyBuyControl : BaseViewControl<EnergyBuyView>
 {
+    EnergyBuyView view { get { return acn; } }
     private string m_Label1;
     private string m_Label2;
 

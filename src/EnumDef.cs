@@ -512,6 +512,7 @@ public enum ROLE_ACTION_ENUM
     WALK,//陆地行走
     JUMP,//陆地蹦
     WALK_AND_IDE,//人物走同时骑物件
+    SLEEP,
 }
 
 /// <summary>

@@ -1,4 +1,3 @@
-using GCGame.Table;
 
 /// <summary>
 /// Values are implicit and positional, 0 for FAMILY_CREATE_REQ upward; inserting or reordering a

@@ -1,4 +1,3 @@
-using Protocol;
 
 /// <summary>
 /// Implicit values 0 to 3; request and reply alternate, so keep each pair adjacent.

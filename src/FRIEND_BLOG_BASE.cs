@@ -1,4 +1,3 @@
-using Protocol;
 
 /// <summary>
 /// Implicit values 0 to 9, each request followed by its reply; append only.

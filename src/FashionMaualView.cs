@@ -97,6 +97,9 @@ public class FashionMaualView : BaseView {
 		CannotGet,
 		NotGet,
 		Got,
+		UNREACH = CannotGet,
+		REACH_NOT_GOT = NotGet,
+		REACH_GOT = Got,
 	}
 
 	public void SetPanelAchievementEnable(bool enable){

@@ -108,7 +108,7 @@ public class FashionShow : MonoBehaviour {
     void Awake()
     {
         // The idle motion follows the local player's gender, not the gender property.
-        motionName = (DataShortcut.GetMyDatail().M_Gender == Gender.female) ? "w_ZS" : "m_ZS";
+        motionName = (DataShortcut.GetMyDatail().M_Gender == Gender.Female) ? "w_ZS" : "m_ZS";
        
     }
 
@@ -143,7 +143,7 @@ public class FashionShow : MonoBehaviour {
 		
 	    roleInfo.InitMainRoleInfo(gender, "FashionShow");
 
-	    int[] defaultAvatars = CommonUtil.GetArrayByString((gender == Gender.female) ? Singleton<GlobalManager>.instance.defaultFemaleAvatarParts : Singleton<GlobalManager>.instance.defaultMaleAvatatParts);
+	    int[] defaultAvatars = CommonUtil.GetArrayByString((gender == Gender.Female) ? Singleton<GlobalManager>.instance.defaultFemaleAvatarParts : Singleton<GlobalManager>.instance.defaultMaleAvatatParts);
 
         roleInfo.M_MainAvatar.SetDefaultParts(defaultAvatars);
 
@@ -151,7 +151,7 @@ public class FashionShow : MonoBehaviour {
         {
             if (playerParts[i] != 0)
             {
-                roleInfo.EquipMainRolePart(playerParts[i]);
+                roleInfo.EquipMainRolePart(playerParts[i], 0, 0);
             }
         }
 

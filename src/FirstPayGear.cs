@@ -1,4 +1,3 @@
-using Protocol;
 
 /// <summary>
 /// Six is 0 and Twelve is 1.

@@ -3,6 +3,7 @@
 /// </summary>
 public class FriendsBlogDraftBoxControl : BaseViewControl<FriendsBlogDraftBoxView>
 {
+    FriendsBlogDraftBoxView m_view { get { return acn; } }
     protected override void OnInit()
     {
     }

@@ -1,5 +1,6 @@
 public class FriendsBlogGPSControl : BaseViewControl<FriendsBlogGPSView>
 {
+    FriendsBlogGPSView m_view { get { return acn; } }
     protected override void OnInit()
     {
     }

@@ -24,7 +24,7 @@ public class FriendsBlogMsg
     //初始化登陆
     public static void OnBlogRegisterReq()
     {
-        Singleton<ClientSocket>.instance.SendMessage((int)ProtocolEnums.FriendsBlogLoginReq);
+        Singleton<ClientSocket>.instance.SendMessage((int)ProtocolEnums.FriendsBlogLoginReq, 0);
     }
     public static void OnBlogRegisterAck(Message msg)
     {

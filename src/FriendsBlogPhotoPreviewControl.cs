@@ -6,6 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class FriendsBlogPhotoPreviewControl : BaseViewControl<FriendsBlogPhotoPreviewView>
 {
+    FriendsBlogPhotoPreviewView m_View { get { return acn; } }
     private int m_PhotoIndex;
     private List<string> m_Photos;
     protected override void OnInit()

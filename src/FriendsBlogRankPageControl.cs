@@ -6,6 +6,7 @@ using System.Collections.Generic;
 /// refresh and home-page events.
 /// </summary>
 public class FriendsBlogRankPageControl : PagingViewControl<FriendsBlogRankPageView> {
+	FriendsBlogRankPageView m_View { get { return acn; } }
 	protected override void OnInit()
 	{
 	}

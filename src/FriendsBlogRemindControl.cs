@@ -5,6 +5,7 @@ using UnityEngine;
 /// </summary>
 public class FriendsBlogRemindControl : BaseViewControl<FriendsBlogRemindView>
 {
+    FriendsBlogRemindView m_View { get { return acn; } }
     public FriendsBlogRemindControl()
     {
     }

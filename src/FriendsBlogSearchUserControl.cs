@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public class FriendsBlogSearchUserControl : BaseViewControl<FriendsBlogSearchUserView>
 {
+    FriendsBlogSearchUserView m_View { get { return acn; } }
     public FriendsBlogSearchUserControl()
     {
     }

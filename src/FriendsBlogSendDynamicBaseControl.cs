@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public abstract class FriendsBlogSendDynamicBaseControl<T> : BaseViewControl<T> where T : FriendsBlogSendDynamicBaseView
 {
+    T m_View { get { return acn; } }
     protected FriendsBlogSendDynamicBaseControl()
     {
     }

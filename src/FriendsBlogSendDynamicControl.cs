@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using SocialCmd;
-using Talritec.UI;
 
 /// <summary>
 /// FriendsBlog发送动态界面业务控制类

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class FriendsBlogSettingControl : PagingViewControl<FriendsBlogSettingView>
 {
+	FriendsBlogSettingView m_View { get { return acn; } }
 	protected override void OnInit()
 	{
 	}

@@ -86,6 +86,6 @@ public class FriendsBlogSettingView : PagingView
 
 	public void OnResourceHandler(Func<int, int> hander)
 	{
-		((UIExtendDataView<FriendsBlogSettingInfo, FriendsBlogSettingDataCollection>)this.m_DataView).OnResourceHandler = hander;
+		((UIExtendDataView)this.m_DataView).OnResourceHandler = hander;
 	}
 }

@@ -438,7 +438,8 @@ public class FriendsBlogSocialData : FriendsBlogPerBaseData<FriendsBlogSocialLis
     }
     public int GetPosStart()
     {
-        FriendsBlogSocialListInfo info = GetDataInformation(FriendsBlogSocialType.Fans);
+        int count = GetDataInformationCount(FriendsBlogSocialType.Fans);
+        FriendsBlogSocialListInfo info = count > 0 ? GetDataInformation(FriendsBlogSocialType.Fans, count - 1) : null;
         return info != null ? info.GetInfo().M_id : 0;
     }
     public FriendsBlogRelation GetRelation(FriendsBlogSocialType type, long memberId)

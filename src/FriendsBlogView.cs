@@ -377,7 +377,7 @@ public class FriendsBlogView : BaseView {
             return;
         }
         // The item code as a string names the effect prefab under "EffectPrefab/FriendsBlog".
-        esControl = Singleton<ObjectCreateSystem>.instance.Play(itemCode.ToString(), "EffectPrefab/FriendsBlog", 0.0f);
+        esControl = Singleton<ObjectCreateSystem>.instance.Play(itemCode.ToString(), "EffectPrefab/FriendsBlog", 0.0f, null);
     }
     private void  UnLoadFloat()
     {

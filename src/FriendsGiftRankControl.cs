@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using sc;
 
 /// <summary>
 /// 好友赠送礼物服务器方式: 8-1
@@ -8,6 +7,7 @@ using sc;
 /// </summary>
 public class FriendsGiftRankControl : PagingViewControl<FriendsGiftRankView>
 {
+    FriendsGiftRankView m_BaseView { get { return acn; } }
     #region Private Fields
     /// <summary>
     /// Local request kinds; only GiftRankListType values are used for requests below.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using sc;
 
 /// <summary>
 /// Holds cached gift lists per member and type, plus the one collection the gift rank view

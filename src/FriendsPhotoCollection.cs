@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SLGFramework.Data;
 using UnityEngine;
 
 /// <summary>

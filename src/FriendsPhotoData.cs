@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using SLGFramework.Data;
 using UnityEngine;
 
 /// <summary>

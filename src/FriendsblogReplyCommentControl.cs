@@ -1,4 +1,3 @@
-using SLGFramework.Data;
 
 /// <summary>
 /// Reply box for a blog comment; the data for it arrives through the create event arguments.

@@ -1,4 +1,3 @@
-using Defines;
 using System;
 using System.Collections.Generic;
 

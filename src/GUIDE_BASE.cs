@@ -1,4 +1,3 @@
-using Proto;
 
 /// <summary>
 /// Values 0 to 3, each request followed by its reply.

@@ -1,4 +1,3 @@
-using Proto;
 
 /// <summary>
 /// Implicit values start at 0. GW_SERVERLINK_REQ and GW_CLIENT_NEED_ACTIVE_REQ have no reply, so

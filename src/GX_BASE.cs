@@ -1,4 +1,3 @@
-using Proto;
 
 /// <summary>
 /// Implicit values run 0 to 22. GX_ALLEND_ACK, GX_NOW_NOTES_ACK and GX_SHOWTIME_HIT_REQ have no

@@ -1,4 +1,3 @@
-using Protocol1;
 
 public enum FriendsBlogEntryType
 {
@@ -45,7 +44,8 @@ public enum FriendsListType
 	Hot,
 	Attention,
 	My,
-	MyMessage
+	MyMessage,
+	MyMarkPost
 }
 
 public enum FriendsDressUpType

@@ -1,5 +1,4 @@
 using System;
-using Proto;
 
 /// <summary>
 /// None takes 0, so real codes start at 1, and CHIP_OP_REQ has no paired reply.

@@ -391,6 +391,21 @@ public class GameMessageControl
             case (int)MESSAGE_PROTOCOL.MSG_GX_START_ACK:
                 RoomMessage.MSG_GX_START_ACK(msg);
                 break;
+            // Replies during a dance go to the dance scene's network components.
+            case (int)MESSAGE_PROTOCOL.MSG_GX_FINISHLOADING_ACK:
+            case (int)MESSAGE_PROTOCOL.MSG_GX_DANCE_START_ACK:
+            case (int)MESSAGE_PROTOCOL.MSG_GX_PLAYING_ACK:
+            case (int)MESSAGE_PROTOCOL.MSG_GX_EXPRESSION_ACK:
+            case (int)MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_PLAYING_ACK:
+            case (int)MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_OVERTRUE_ACK:
+            case (int)MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_ACP_LOVE_ACK:
+            case (int)MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_ALLEND_ACK:
+            case (int)MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_REWARD_ACK:
+            case (int)MESSAGE_PROTOCOL.MSG_TUITU_START_ACK:
+            case (int)MESSAGE_PROTOCOL.MSG_TUITU_FINISHLOADING_ACK:
+            case (int)MESSAGE_PROTOCOL.MSG_TUITU_END_ACK:
+                DanceNetwork.OnDanceMessage(msg);
+                break;
             case (int)MESSAGE_PROTOCOL.MSG_RM_LEVEL_UP_INFO_ACK:
                 RoomMessage.RM_LEVEL_UP_INFO_ACK(msg);
                 break;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using RO;
-using SMiniJson;
 
 /// <summary>
 /// Typed, read-only access to the server-supplied GlobalData table held in _informations. Each

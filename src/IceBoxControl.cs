@@ -1,4 +1,3 @@
-using SLGFramework.Data;
 
 /// <summary>
 /// Gift box tab: it shows the top three gifts on the home page, the full list, and gift reminder
@@ -114,7 +113,7 @@ public class IceBoxControl : BaseViewControl<IceBoxView>
         acn.SetTitle(title, "X" + num);
         DataShortcut.M_IceBoxSingleData.Reset();
         DataShortcut.M_IceBoxSingleData.ClearDataInformation(id, DataShortcut.M_FriendsBlogHomePageData.GetSelectMemberId());
-        FriendsBlogMsg.UserSingleGiftDetailReq(DataShortcut.M_FriendsBlogHomePageData.GetSelectMemberId(), id);
+        FriendsBlogMsg.UserSingleGiftDetailReq(DataShortcut.M_FriendsBlogHomePageData.GetSelectMemberId(), id, 0, 0);
     }
 
     private void IceBoxRemindClick(params object[] objs)
@@ -122,7 +121,7 @@ public class IceBoxControl : BaseViewControl<IceBoxView>
         string title = UserMgr.getInstance.languageReader[LanguageKey.FRIENDSBLOG_RANKLIST_RECEIVEINFO];
         // Reminders count as read once opened, so the flag is cleared before the list is
         // requested.
-        DataShortcut.M_FriendsGiftRankData.SetIsRemind(false);
+        DataShortcut.M_FriendsGiftRankData.SetIsRemind(false, 0);
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.FRIENDSGIFTRANK_VIEW_SET_DATAVIEW_ACTIVE, true);
         acn.SetTitle(title);
         DataShortcut.M_IceBoxSingleData.Reset();

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using GameDefine;
 
 /// <summary>
 /// 整个互动聚集地的数据

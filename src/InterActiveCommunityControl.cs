@@ -1,5 +1,4 @@
 using Cinema;
-using MSGPBStage;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -299,7 +298,7 @@ public class InterActiveCommunityControl : BaseViewControl<InterActiveCommunityV
         InteractAction m_ActionType = playerMotion.M_ActionType;
         // Both players must be idle. This is checked before presence, so a missing player whose
         // motion reads as non-Normal gets the busy message.
-        if (myActionType != InteractAction.Normal || m_ActionType != InteractAction.Normal)
+        if (myActionType != InteractAction.None || m_ActionType != InteractAction.None)
         {
             PromptDlg.getInstance.initSimple(LanguageKey.INTERACTIVECOMMUNITY_NOT_OPERATE, -250f);
             return;
@@ -740,7 +739,7 @@ public class InterActiveCommunityControl : BaseViewControl<InterActiveCommunityV
         int itemCode = (int)objs[0];
         // Mount changes are refused in water, during any action, or while stunned.
         // M_MyRoleActionBase must exist here, since it is used without a null check.
-        if (this.data.M_MyRoleActionBase.m_RoleGroundState == RoleGroundState.Water || this.data.GetPlayerMotion(this.data.M_Uid).M_ActionType != InteractAction.Normal || this.data.M_MyRoleActionBase.M_Vertigo)
+        if (this.data.M_MyRoleActionBase.m_RoleGroundState == RoleGroundState.Water || this.data.GetPlayerMotion(this.data.M_Uid).M_ActionType != InteractAction.None || this.data.M_MyRoleActionBase.M_Vertigo)
         {
             PromptDlg.getInstance.initSimple(LanguageKey.E_SC_NOT_CHANGE_RIDE, -250f);
         }

@@ -1440,7 +1440,7 @@ public class InterActiveCreateFactoryControl : BaseViewControl<InterActiveCreate
         ROLE_ACTION_ENUM stateResult = data.GetPlayerCharacterInfo(targetUid).M_State;
         // If the target leaves idle while we walk to it, the walk stops and the pending action is
         // dropped.
-        if (stateResult != ROLE_ACTION_ENUM.Idle)
+        if (stateResult != ROLE_ACTION_ENUM.IDLE)
         {
             PromptDlg.getInstance.initSimple(LanguageKey.INTERACTIVECOMMUNITY_NOT_OPERATE, -250);
             Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.INTERACTIVECOMMUNITY_STOP_CLICK);
@@ -1598,9 +1598,9 @@ public class InterActiveCreateFactoryControl : BaseViewControl<InterActiveCreate
         // Any action needs the local player to be free. A solo action needs the local player on
         // the ground. A paired or close action needs both players on the ground and the partner
         // free.
-        if (data.GetMyActionType() != InteractAction.Empty ||
+        if (data.GetMyActionType() != InteractAction.None ||
             type == InteractAction.SingleAction && data.M_MyRoleActionBase.m_RoleGroundState != RoleGroundState.Ground ||
-            (type == InteractAction.MultipleAction || type == InteractAction.CloseAction) && (data.M_MyRoleActionBase.m_RoleGroundState != RoleGroundState.Ground || !secondPlayerIsGround || secondPlayerType != InteractAction.Empty))
+            (type == InteractAction.MultipleAction || type == InteractAction.CloseAction) && (data.M_MyRoleActionBase.m_RoleGroundState != RoleGroundState.Ground || !secondPlayerIsGround || secondPlayerType != InteractAction.None))
         {
             PromptDlg.getInstance.initSimple(LanguageKey.INTERACTIVECOMMUNITY_NOT_OPERATE, -250);
             return;

@@ -2,9 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using APIClient;
 using LitJson;
-using DataUtil;
 
 /// <summary>
 /// 互动社区生成控制器

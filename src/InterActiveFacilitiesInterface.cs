@@ -142,7 +142,7 @@ public class InterActiveFacilitiesInterface : MonoBehaviour
             return;
         }
 
-        if (data.GetMyActionType() != InteractAction.HangAbout)
+        if (data.GetMyActionType() != InteractAction.None)
         {
             PromptDlg.getInstance.initSimple(LanguageKey.INTERACTIVECOMMUNITY_NOT_OPERATE, -250);
             return;

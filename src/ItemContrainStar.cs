@@ -1,5 +1,4 @@
 using UnityEngine;
-using Logic_NetWork;
 
 public class ItemContrainStar : MonoBehaviour
 {
@@ -123,7 +122,7 @@ public class ItemContrainStar : MonoBehaviour
                 {
                     // Gender shifts the smallType codes by 100 for non-male players, so 6 becomes
                     // 106 and 20 becomes 120.
-                    int mGender = Logic_NetWork.DataShortcut.GetMyDatail().M_Gender == Gender.Male ? 0 : 100;
+                    int mGender = DataShortcut.GetMyDatail().M_Gender == Gender.Male ? 0 : 100;
 
                     if (m_ItemInfo.smallType == 6 + mGender)
                     {

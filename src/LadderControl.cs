@@ -1,5 +1,4 @@
 using UnityEngine;
-using Cmd;
 
 /// <summary>
 /// Lobby controller for ranked matches, which turns lobby events into LadderMessage requests and

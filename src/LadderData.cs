@@ -1,5 +1,5 @@
+using System.Collections.Generic;
 using UnityEngine;
-using Cmd;
 
 internal class LadderMatchInfo
 {
@@ -165,5 +165,232 @@ public class LadderCSVBonus : CollectionSingleton<LadderCSVBonus, LadderCSVBonus
         {
             return 1;
         }
+    }
+}
+
+/// <summary>
+/// The ladder (ranked match) state: the season from the start-view reply, the team in the ladder
+/// room (slot 0 and 1), the inviter of a pending team invitation and the two teams of a match.
+/// </summary>
+public class LadderData : BaseData
+{
+    /// <summary>
+    /// The season as the start-view reply gives it.
+    /// </summary>
+    public class SeasonInfo
+    {
+        public int seasonID;
+        public int nextSeasonID;
+        public SeasonType seasonType;
+        public bool gameStart;
+        /// <summary>Seconds until the season's games start.</summary>
+        public int leftStartTime;
+
+        public SeasonType GetSeasonType() { return seasonType; }
+        public SeasonType GetLadderMode() { return seasonType; }
+        public bool IsSingleGame() { return seasonType == SeasonType.ETTKirin_SEASON_SINGLE; }
+        public bool IsCoupleGame() { return seasonType == SeasonType.ETTKirin_SEASON_COUPLE; }
+        public bool IsGameStart() { return gameStart; }
+        public int GetLeftStartTime() { return leftStartTime; }
+        public int GetSeasonID() { return seasonID; }
+        public int GetNextSeasonID() { return nextSeasonID; }
+        /// <summary>Whether a season before this one exists, so its ranking can be asked for.</summary>
+        public bool HasPreviewSeason() { return seasonID > 1; }
+    }
+
+    /// <summary>
+    /// Who invited this player into a team.
+    /// </summary>
+    public class Inviter
+    {
+        public string nickname = string.Empty;
+        public int teamId;
+    }
+
+    private class LadderPlayer
+    {
+        public string nickname;
+        public int gsCode;
+        public RoleInfo roleInfo;
+    }
+
+    private SeasonInfo m_CurSeasonInfo = new SeasonInfo();
+    private Inviter m_inviter = new Inviter();
+    private LadderPlayer[] m_Players = new LadderPlayer[2];
+    private int m_MasterSlot;
+    private int m_MyScore;
+    private int m_MyRank;
+    private bool m_IsLadderScoreMode;
+    private List<LadderMatchInfo> m_MatchInfos = new List<LadderMatchInfo>();
+
+    public SeasonInfo M_CurSeasonInfo { get { return m_CurSeasonInfo; } }
+    public Inviter M_inviter { get { return m_inviter; } }
+
+    /// <summary>True while a ladder match is danced in score mode.</summary>
+    public bool IsLadderScoreMode { get { return m_IsLadderScoreMode; } }
+
+    /// <summary>
+    /// After the current season's games are over and a next season is known, its dates and
+    /// rewards are shown in place of the current ones.
+    /// </summary>
+    public bool M_IsSwitchToNextSeason
+    {
+        get { return !m_CurSeasonInfo.gameStart && m_CurSeasonInfo.nextSeasonID > m_CurSeasonInfo.seasonID; }
+    }
+
+    /// <summary>Season table row of the current season (ids count from 1, rows from 0).</summary>
+    public LadderCSVSeasonStatusNode M_CurSeasonState
+    {
+        get { return Singleton<LadderCSVSeasonStatus>.instance.GetDataValueAt(m_CurSeasonInfo.seasonID - 1); }
+    }
+
+    public LadderCSVSeasonStatusNode M_nextSeasonState
+    {
+        get { return Singleton<LadderCSVSeasonStatus>.instance.GetDataValueAt(m_CurSeasonInfo.nextSeasonID - 1); }
+    }
+
+    public void SetSeasonInfo(int seasonID, int nextSeasonID, SeasonType seasonType, bool gameStart, int leftStartTime)
+    {
+        m_CurSeasonInfo.seasonID = seasonID;
+        m_CurSeasonInfo.nextSeasonID = nextSeasonID;
+        m_CurSeasonInfo.seasonType = seasonType;
+        m_CurSeasonInfo.gameStart = gameStart;
+        m_CurSeasonInfo.leftStartTime = leftStartTime;
+    }
+
+    public void SetMyScore(int score, int rank)
+    {
+        m_MyScore = score;
+        m_MyRank = rank;
+    }
+
+    public int GetMyScore() { return m_MyScore; }
+    public int GetMyRank() { return m_MyRank; }
+
+    public void SetInviter(string nickname, int teamId)
+    {
+        m_inviter.nickname = nickname;
+        m_inviter.teamId = teamId;
+    }
+
+    public void SetLadderScoreMode(bool scoreMode)
+    {
+        m_IsLadderScoreMode = scoreMode;
+    }
+
+    /// <summary>
+    /// Puts a player of the team into a slot (0 or 1), in its own clothes.
+    /// </summary>
+    public void SetPlayerInfo(int slot, string nickname, int gsCode, RoleInfo roleInfo)
+    {
+        LadderPlayer player = new LadderPlayer();
+        player.nickname = nickname;
+        player.gsCode = gsCode;
+        player.roleInfo = roleInfo;
+        m_Players[slot] = player;
+    }
+
+    public void RemovePlayerInfo(int slot)
+    {
+        if (slot < 0 || slot >= m_Players.Length)
+            return;
+        m_Players[slot] = null;
+        // The one left moves to slot 0, so the team always fills from the front.
+        if (slot == 0)
+        {
+            m_Players[0] = m_Players[1];
+            m_Players[1] = null;
+        }
+    }
+
+    /// <summary>Number of filled slots from slot 0 on.</summary>
+    public int GetPlayerCount()
+    {
+        int count = 0;
+        while (count < m_Players.Length && m_Players[count] != null)
+            count++;
+        return count;
+    }
+
+    public RoleInfo GetPlayInfoBySlot(int slot)
+    {
+        return slot >= 0 && slot < m_Players.Length && m_Players[slot] != null ? m_Players[slot].roleInfo : null;
+    }
+
+    /// <summary>The slot of the team member with this nickname, or -1.</summary>
+    public int GetSlotByNickName(string nickname)
+    {
+        for (int i = 0; i < m_Players.Length; i++)
+        {
+            if (m_Players[i] != null && m_Players[i].nickname == nickname)
+                return i;
+        }
+        return -1;
+    }
+
+    public int GetMySlot()
+    {
+        return GetSlotByNickName(DataShortcut.GetMyDatail().M_NickName);
+    }
+
+    public void SetMasterSlot(int slot)
+    {
+        m_MasterSlot = slot;
+    }
+
+    /// <summary>The team master starts and stops the matching.</summary>
+    public bool IsSelfMaster()
+    {
+        return m_MasterSlot == GetMySlot();
+    }
+
+    public void ClearMatchInfo()
+    {
+        m_MatchInfos.Clear();
+    }
+
+    internal void AddMatchInfo(LadderMatchInfo info)
+    {
+        m_MatchInfos.Add(info);
+    }
+
+    /// <summary>
+    /// Score, rank and server of the first player of a team in the match; zeros when unknown.
+    /// </summary>
+    public void GetBattleMatchInfo(int team, out int score, out int rank, out int gsCode)
+    {
+        score = 0;
+        rank = 0;
+        gsCode = 0;
+        foreach (LadderMatchInfo info in m_MatchInfos)
+        {
+            if (info.team == team)
+            {
+                score = info.score;
+                rank = info.rank;
+                gsCode = info.GSCode;
+                return;
+            }
+        }
+    }
+
+    /// <summary>The server of a player of the match, or 0.</summary>
+    public int GetGSCode(string nickname)
+    {
+        foreach (LadderMatchInfo info in m_MatchInfos)
+        {
+            if (info.nickname == nickname)
+                return info.GSCode;
+        }
+        return 0;
+    }
+
+    public void Reset()
+    {
+        m_Players = new LadderPlayer[2];
+        m_MasterSlot = 0;
+        m_inviter = new Inviter();
+        m_IsLadderScoreMode = false;
+        m_MatchInfos.Clear();
     }
 }

@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public class LadderRankControl : BaseViewControl<LadderRankView>
 {
+    LadderRankView viewInstance { get { return acn; } }
     /// <summary>
     /// Entry whose profile was last requested; null until a cell is picked and after Reset.
     /// </summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Vm3Garden;
 
 /// <summary>
 /// Row for the player's own place, laid out like a list cell: one or two names, a badge icon or

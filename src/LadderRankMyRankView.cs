@@ -1,5 +1,4 @@
 using UnityEngine;
-using Vm3Garden;
 
 /// <summary>
 /// Shows either the player's row or the unranked panel.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Vm3Garden;
 using UnityEngine;
 
 /// <summary>

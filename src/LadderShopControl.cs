@@ -109,12 +109,12 @@ public class LadderShopControl : ShopControl<LadderShopView>
 
     private void OnUserPropertyChange(params object[] objs)
     {
-        UserPropertyType type = (UserPropertyType)objs[0];
-        if (type == UserPropertyType.DiamondCash)
+        PropertyType type = (PropertyType)objs[0];
+        if (type == PropertyType.DiamondCash)
         {
             acn.SetLabelDiamond((int)objs[1]);
         }
-        else if (type == UserPropertyType.GoldCash)
+        else if (type == PropertyType.GoldCash)
         {
             acn.SetLabelGold((int)objs[1]);
         }  

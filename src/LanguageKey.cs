@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Every member carries an explicit value, and the values run without a gap or repeat from 0x00 up
-/// to 0xB1C (2844). That makes 2845 keys, each number naming exactly one text. Because every value
+/// to 0xB1E (2846). That makes 2847 keys, each number naming exactly one text. Because every value
 /// is written out, moving, deleting or inserting a line does not shift the numbers of the other
 /// members the way implicit numbering would. The number itself still has to stay attached to its
 /// name.
@@ -3063,4 +3063,6 @@ public enum LanguageKey
     /// existing value would make saved tables and server-side mappings point at the wrong text.
     /// </summary>
     E_CHAR_AVATAR_NOT_EXIST = 0xB1C,
+    BAG_MAIN_PLAYER_BTN = 0xB1D,
+    BAG_MAIN_FAIRY_BTN = 0xB1E,
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Framework;
 
 public class LiBaoTips : MonoBehaviour
 {

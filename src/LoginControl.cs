@@ -53,6 +53,7 @@ public class LoginControl : BaseViewControl<LoginView>
             acn.InitVersionWidgets(SingletonBehaviour<AssetUpdate>.instance.versionCode);
 
             acn.RefreshWebLabel(Msg.name);
+            Singleton<ClientSocket>.instance.Connect(Msg.address, Msg.port);
         }
         else
         {
@@ -204,5 +205,6 @@ public class LoginControl : BaseViewControl<LoginView>
     private void OnServerListClose(params object[] objs)
     {
         acn.RefreshWebLabel(Msg.name);
+        Singleton<ClientSocket>.instance.Connect(Msg.address, Msg.port);
     }
 }

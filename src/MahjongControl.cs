@@ -11,6 +11,7 @@ using System.Collections.Generic;
 public class MahjongControl : BaseViewControl<MahjongView>
 
 {
+    MahjongView viewControl { get { return acn; } }
 
     private int m_rolleNum = 0;
 

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 /// positions unless noted otherwise.
 /// </summary>
 public class MahjongEffectControl : BaseViewControl<MahjongEffectView> {
+    MahjongEffectView mjView { get { return acn; } }
 
 
     protected override void OnInit()

@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public class MahjongPlayerControl : BaseViewControl<MahjongPlayerView>
 {
+    MahjongPlayerView view { get { return acn; } }
     protected override void OnInit()
     {
     }

@@ -8,6 +8,7 @@ using System.Collections;
 /// </summary>
 public class MahjongRoomControl : BaseViewControl<MahjongRoomView>
 {
+    MahjongRoomView m_View { get { return acn; } }
     /// <summary>
     /// Set only by MAHJONG_PROCESS_INITDATA_END and cleared at every StartGame, so
     /// StartAnimPlayFinish cannot finish the intro before the game data for this round is ready.

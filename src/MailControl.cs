@@ -7,6 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class MailControl : BaseViewControl<MailView>
 {
+    MailView mView { get { return acn; } }
     float m_SendTime = 0;
     /// <summary>
     /// Minimum seconds between two claim-all requests.

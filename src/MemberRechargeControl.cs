@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
-using UICallbackClass;
 
 /// <summary>
 /// Controller for the VIP membership page: tier selection, purchase eligibility and the

@@ -1,4 +1,3 @@
-using Defines;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -264,8 +263,8 @@ public class MsgSocialData : BaseData
         data.UpdateAllFriendUnread();
         GetMsgSelectIndex();
 
-        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(Defines.GameEvent.SOCIAL_ATTENTION_REFRESH_RED_DOT);
-        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(Defines.GameEvent.SOCIAL_REFRESH_MSG_DATA_COLLECTION);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SOCIAL_ATTENTION_REFRESH_RED_DOT);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SOCIAL_REFRESH_MSG_DATA_COLLECTION);
     }
 
     /// <summary>

@@ -2,6 +2,16 @@ using UnityEngine;
 
 public class MusicPlayView : BaseView
 {
+    /// <summary>
+    /// Play types of MUSICPLAY_PLAY_CLICK for a place with its own music: Hotel pauses the
+    /// background music while it plays, Entertainment resumes it.
+    /// </summary>
+    public enum MusicType
+    {
+        Hotel = 3,
+        Entertainment = 4
+    }
+
     [SerializeField]
     private UILabel m_songName;
     [SerializeField]

@@ -7,6 +7,7 @@ using System;
 /// </summary>
 public class MyFamilyControl : BaseViewControl<MyFamilyView>
 {
+    MyFamilyView m_View { get { return acn; } }
     /// <summary>
     /// Which sort was last applied to the member list, so a second click on the same header flips
     /// its direction.

@@ -7,6 +7,7 @@ using System;
 /// </summary>
 public class MyFamilyManagerControl : BaseViewControl<MyFamilyManagerView>
 {
+    MyFamilyManagerView m_View { get { return acn; } }
     #region Info
     /// <summary>
     /// Index of the row last acted on. The kick and transfer replies look the member up again

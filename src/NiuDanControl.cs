@@ -182,7 +182,7 @@ public class NiuDanControl : BaseViewControl<NiuDanView>
     private void TryOn(params object[] objs)
     {
         int itemCode = (int)objs[0];
-        ItemInformation item = Singleton<ItemInformationManager>.instance[itemCode];
+        ItemInformationManager.ItemInformation item = Singleton<ItemInformationManager>.instance[itemCode];
         // Only items with bigType 0 are tried on; any other item is ignored.
         if (item.bigType == 0)
         {

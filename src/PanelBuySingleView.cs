@@ -102,7 +102,7 @@ public class PanelbuySingleView : BaseView
         TransCache.parent = popNode.transform;
         TransCache.localPosition = Vector3.zero;
         TransCache.localScale = Vector3.one;
-        PopupMask.instance.Add(TransCache,popNode.layer);
+        PopupMask.instance.Add(TransCache, LayerMask.LayerToName(popNode.layer));
         Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.SHOP_PANELBUYSINGLE_OPEN, this);
 
     }
@@ -297,7 +297,7 @@ public class PanelbuySingleView : BaseView
         if (!m_PanelFriendList.activeSelf)
         {
             m_PanelFriendList.SetActive(true);
-            PopupMask.instance.Add(m_PanelFriendList.transform, m_PanelFriendList.layer);
+            PopupMask.instance.Add(m_PanelFriendList.transform, LayerMask.LayerToName(m_PanelFriendList.layer));
         }
     }
     public void HideFriendList()

@@ -294,6 +294,18 @@ public partial class PatchDownloadCtrl : MonoBehaviour
         this.m_PkgDownload.ClearSDownloadpeed();
     }
 
+    /// <summary>
+    /// Removes the package that an earlier update downloaded, before a newer one is fetched.
+    /// </summary>
+    void ClearPrePkgDir()
+    {
+        string dir = WebFileUtil.GetDownloadPackageDir();
+        if (Directory.Exists(dir))
+        {
+            Directory.Delete(dir, true);
+        }
+    }
+
     void OnDownloadPackageSucess(params object[] objs)
     {
         StateUpdate.instance.FinishDownloadPackage();

@@ -141,7 +141,7 @@ public class PlayerController : MonoBehaviour
         return m_CurAvatarInfo;
     }
 
-    public void Equip(int itemCode, int quality, int effectItemCode)
+    public void Equip(int itemCode, int quality = 0, int effectItemCode = 0)
     {
         if (m_CurAvatarInfo != null)
         {
@@ -529,13 +529,13 @@ public class PlayerController : MonoBehaviour
         }
     }
 
-    public void PlayFixedMotion(string path, string motion, byte loop, Action func, Action func2, float animNormalizedTime = 0f, float animFrameZoom = 1f)
+    public void PlayFixedMotion(string path, string motion, byte loop, Action func = null, Action func2 = null, float animNormalizedTime = 0f, float animFrameZoom = 1f)
     {
         string[] motionList = motion.Split(';');
         PlayFixedMotion(path, motionList, loop, func, func2, animNormalizedTime, animFrameZoom);
     }
 
-    public void PlayFixedMotion(string path, string[] motionList, byte loop, Action func, Action func2 = null, float animNormalizedTime = 0f, float animFrameZoom = 1f)
+    public void PlayFixedMotion(string path, string[] motionList, byte loop, Action func = null, Action func2 = null, float animNormalizedTime = 0f, float animFrameZoom = 1f)
     {
         if (m_FixedMotionControl == null)
         {
@@ -635,7 +635,7 @@ public class PlayerController : MonoBehaviour
     /// ui also moves the head UI: to the hide layer, or back to the "2D" layer rather than to
     /// m_Layer.
     /// </summary>
-    public void SetHideState(bool value,bool ui)  
+    public void SetHideState(bool value,bool ui = false)  
     {
         m_IsHide = value;
 		if(m_IsHide)

@@ -1,5 +1,6 @@
 public class PlayerInfoMainControl : BaseViewControl<PlayerInfoMainView>
 {
+    PlayerInfoMainView view { get { return acn; } }
     protected override void OnInit()
     {
     }

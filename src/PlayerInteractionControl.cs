@@ -169,13 +169,13 @@ public class PlayerInteractionControl : BaseViewControl<PlayerInteractionView>
         {
             switch (ruleType)
             {
-                case (byte)InteractAction.single:
+                case (byte)InteractAction.SingleAction:
                     {
                         PlayerInteractionMessage.OnPropActionReq(data.M_ServerId, data.M_SceneId, data.M_Uid, (uint)info.M_ProductID, ruleType, m_secondUserID);
                         break;
                     }
-                case (byte)InteractAction.invite:
-                case (byte)InteractAction.interacting:
+                case (byte)InteractAction.MultipleAction:
+                case (byte)InteractAction.CloseAction:
                     {
                         // For invite and interacting cards, the panel closes and the character
                         // walks within playDis of the target before the action plays.
@@ -185,7 +185,7 @@ public class PlayerInteractionControl : BaseViewControl<PlayerInteractionView>
                             new object[] { (uint)info.M_ProductID, ruleType, m_secondUserID, playDis });
                         break;
                     }
-                case (byte)InteractAction.propose:
+                case (byte)InteractAction.TogetherRide:
                     {
                         PlayerInteractionMessage.OnInviteReq(data.M_ServerId, data.M_SceneId, data.M_Uid, (uint)info.M_ProductID, ruleType, m_secondUserID);
                         break;

@@ -1,5 +1,4 @@
 using System;
-using GameBasic;
 
 public class PlayerInteractionData : BaseData
 {
@@ -119,10 +118,10 @@ public class InterActionCardInfo
                 case InterActionCardType.ActionCard:
                     // An action card is operable unless the player is the second user and the rule
                     // is not single. Transform cards use the exact opposite.
-                    state = !(m_IsSelf && M_ActionCardRuleType != (int)InteractAction.single);
+                    state = !(m_IsSelf && M_ActionCardRuleType != (int)InteractAction.SingleAction);
                     break;
                 case InterActionCardType.TranformCard:
-                    state = m_IsSelf && M_ActionCardRuleType != (int)InteractAction.single;
+                    state = m_IsSelf && M_ActionCardRuleType != (int)InteractAction.SingleAction;
                     break;
                 case InterActionCardType.ToyCard:
                     state = M_ToyCardRule();
@@ -165,13 +164,13 @@ public class InterActionCardInfo
             string str = string.Empty;
             switch (M_ActionCardRuleType)
             {
-                case (int)InteractAction.single:
+                case (int)InteractAction.SingleAction:
                     str = UserMgr.getInstance.languageReader[LanguageKey.INTERACTION_SHOP_SINGLE];
                     break;
-                case (int)InteractAction.invite:
+                case (int)InteractAction.MultipleAction:
                     str = UserMgr.getInstance.languageReader[LanguageKey.INTERACTION_SHOP_MULTI];
                     break;
-                case (int)InteractAction.interacting:
+                case (int)InteractAction.CloseAction:
                     str = UserMgr.getInstance.languageReader[LanguageKey.INTERACTION_SHOP_CLOSE];
                     break;
                 default:

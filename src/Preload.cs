@@ -166,7 +166,7 @@ public class Preload : MonoBehaviour
 		// On the very first load (no previous state) with a CameraOneYear child that has a Camera,
 		// that camera is used instead. A randomIndex of -1 then marks that no background was
 		// shown, which also skips the timed fade in loadScene.
-		if(Singleton<SwitchSceneManager>.instance.GetLastState() == State.StateNull)
+		if(Singleton<SwitchSceneManager>.instance.GetLastState() == State.StateInvalid)
 		{
 			Transform camera = this.transform.FindChild("CameraOneYear");
 			if(camera != null && camera.GetComponent<Camera>() != null)

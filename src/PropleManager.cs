@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Pathfinding.Ionic.Zip;
 
 public class PropleManager :Singleton<PropleManager> {
 	public int remainingTime;

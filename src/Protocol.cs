@@ -17,3 +17,12 @@ public class ProtocolModel : CollectionSingleton<ProtocolModel, ProtocolInfo, in
         }
     }
 }
+
+/// <summary>
+/// Major numbers that GameCommonMessage sends under.
+/// </summary>
+public static class Protocol
+{
+    public const int XY_GAMECOMMON = (int)Major.XG_BASE;
+    public const int XY_ACCOUNT_REGISTER = (int)Major.GW_BASE;
+}

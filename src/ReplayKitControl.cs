@@ -1,4 +1,3 @@
-using Lite2dStruct;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Lite2dStruct;
 using System.Collections.Generic;
 
 public class ReportControl : BaseViewControl<ReportView>

@@ -45,13 +45,13 @@ public class RiftShopControl : ShopControl<RiftShopView>
     //角色属性改变的事件
     private void OnUserPropertyChange(params object[] objs)
     {
-        // Expects objs as (USER_PROPERTY, int). Only Rift changes update this shop's balance
+        // Expects objs as (PropertyType, int). Only Rift (SRCCash) changes update this shop's balance
         // label.
-        USER_PROPERTY type = (USER_PROPERTY)objs[0];
+        PropertyType type = (PropertyType)objs[0];
         int value = (int)objs[1];
         switch (type)
         {
-            case USER_PROPERTY.RIFT:
+            case PropertyType.SRCCash:
                 acn.SetRiftCoin(value);
                 break;
             default:

@@ -181,7 +181,7 @@ public class RoleActionBase : RoleActionInterface
         UpdateEffect(isRun);
 
         //播放套装附件
-        if (m_RoleGroundState == RoleGroundState.Grond && !isPlayPartMotion && apartMotions != null && !GetHasRider())
+        if (m_RoleGroundState == RoleGroundState.Ground && !isPlayPartMotion && apartMotions != null && !GetHasRider())
         {
             if (!isRun && !isJump)
                 idleTime += Time.deltaTime;
@@ -279,7 +279,7 @@ public class RoleActionBase : RoleActionInterface
             float y = vec.y;
             // While flying on the ground, downward speed is dropped so the character does not push
             // into the floor.
-            if (m_RoleGroundState == RoleGroundState.Grond && y < 0)
+            if (m_RoleGroundState == RoleGroundState.Ground && y < 0)
             {
                 y = 0;
             }
@@ -349,9 +349,9 @@ public class RoleActionBase : RoleActionInterface
         if (Physics.Raycast(transform.position + m_Collider.center, -m_GroundNormal, out hitInfo,
                           m_GroundCheckDistance + m_ErrorRange, LayerMask.GetMask("Water", "3D", "Lights")))
         {
-            m_RoleGroundState = hitInfo.collider.gameObject.layer == LayerMask.NameToLayer("Water") ? RoleGroundState.Water : RoleGroundState.Grond;
+            m_RoleGroundState = hitInfo.collider.gameObject.layer == LayerMask.NameToLayer("Water") ? RoleGroundState.Water : RoleGroundState.Ground;
 
-            if (m_RoleGroundState == RoleGroundState.Grond)
+            if (m_RoleGroundState == RoleGroundState.Ground)
             {
                 // A downward landing speed below the configured threshold (a negative value)
                 // starts dizziness, except when riding.

@@ -1544,7 +1544,7 @@ public class RoleGroup : MonoBehaviour
     /// <summary>
     /// 房间stage界面强制人物UI 2D化
     /// </summary>
-    public void Update2DUIPos_Room(Transform value ,bool isRolePosFollow,bool isBabyPosFollow)
+    public void Update2DUIPos_Room(Transform value ,bool isRolePosFollow = false,bool isBabyPosFollow = false)
     {
         if (m_UI != null && m_RoleShowRule != null)
         {

@@ -5,6 +5,7 @@ using UnityEngine;
 /// maps each step to its server request.
 /// </summary>
 public class RoomControl : BaseRoomControl<RoomView> {
+    RoomView roomView { get { return acn; } }
     public RoomControl() : base() {
 
     }

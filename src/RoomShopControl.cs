@@ -4,6 +4,7 @@
 /// </summary>
 public class RoomShopControl : BaseViewControl<RoomShopView>
 {
+    RoomShopView m_View { get { return acn; } }
     protected ShopType m_CurActivityShopType;
 
     public RoomShopControl()
@@ -72,7 +73,7 @@ public class RoomShopControl : BaseViewControl<RoomShopView>
         m_CurActivityShopType = (ShopType)(int)objs[1];
         ShopInformationManager.ShopInformation shopInfo = Singleton<ShopInformationManager>.instance[itemPid];
         ItemInformationManager.ItemInformation itemInfo = Singleton<ItemInformationManager>.instance[shopInfo.itemCode];
-        BagInfomationManager.BagInfo bagInfo = DataShortcut.M_BagData.GetBagInfoByItemcode(shopInfo.itemCode);
+        BagInformation bagInfo = DataShortcut.M_BagData.GetBagInfoByItemcode(shopInfo.itemCode);
         // Items not in the bag open the buy dialog. Owned items open the use dialog instead.
         if (bagInfo == null )
         {

@@ -1,4 +1,5 @@
 public class ShareControl : BaseViewControl<ShareView>  {
+    ShareView _baseView { get { return acn; } }
 
     private string picPath;
 

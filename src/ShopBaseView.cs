@@ -152,7 +152,7 @@ public class ShopBaseView : BaseView
             m_RenderShow.avatarOffset = new Vector3(0,0.35f,-1.15f);
             m_RenderShow.cameraFieldOfView = 45;
         }
-        else if (aInfo.M_Gender == Role.ROLE_GENDER.MALE)
+        else if (aInfo.M_Gender == Gender.Male)
         {
             m_RenderShow.avatarOffset = new Vector3(0, 0.3f, -1.15f);
             m_RenderShow.cameraFieldOfView = 35;

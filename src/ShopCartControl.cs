@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using msg20carrie;
-using messageid;
 
 public class ShopCartControl : BaseViewControl<ShopCartView>
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 {
+	T view { get { return acn; } }
 	protected AvatarType avatarTypeSel;
 
 	protected bool[] playerPartSel;

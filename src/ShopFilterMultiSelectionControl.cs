@@ -5,6 +5,7 @@ using UnityEngine;
 /// </summary>
 public class ShopFilterMultiSelectionControl : BaseViewControl<ShopFilterMultiSelectionView>
 {
+    ShopFilterMultiSelectionView view { get { return acn; } }
     protected override void AddEvent()
     {
         AddOpenViewEvent(GameEvent.SHOPFILTERMULTISELECTION_VIEW_OPEN);

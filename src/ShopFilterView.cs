@@ -1,5 +1,4 @@
 using UnityEngine;
-using Phantom;
 
 /// <summary>
 /// Base for filter views: the Unity enable/disable callbacks are sealed here and passed to the

@@ -1,4 +1,3 @@
-using Phantom;
 
 public class ShopFriendListControl : BaseViewControl<ShopFriendListView>
 {

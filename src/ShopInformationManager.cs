@@ -263,7 +263,7 @@ public class ShopInformationManager : Singleton<ShopInformationManager>
         {
             get
             {
-                return ItemInformationManager.instance[this.itemCode].permissions;
+                return (byte)ItemInformationManager.instance[this.itemCode].permissions;
             }
         }
 

@@ -102,7 +102,7 @@ public class ShopMallControl : ShopControl<ShopMainView>
         }
         else
         {
-            SingletonBehaviour<GameMainControl>.instance.GetPanelBuySystem().ShowPanelBuy(num, DataShortcut.M_ShopData.M_ShopType, null);
+            SingletonBehaviour<GameMainControl>.instance.GetPanelBuySystem().ShowPanelBuy(num, DataShortcut.M_ShopData.M_ShopType, (PanelBuySingleControl.OnBuyCancle)null);
         }
     }
 

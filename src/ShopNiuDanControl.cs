@@ -1,4 +1,3 @@
-using Packet;
 using UnityEngine;
 
 public class ShopNiuDanControl : ShopControl<ShopNiuDanView>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Packet;
 
 public class ShopNiuDanView : ShopBaseView
 {

@@ -19,6 +19,14 @@ public class Singleton<T> : ISingleton where T : new()
             return Nested.instance;
         }
     }
+    public static T Instance
+    {
+        get { return instance; }
+    }
+    public static T GetInstance()
+    {
+        return instance;
+    }
     protected Singleton()
     {
     }

@@ -6,6 +6,10 @@ public abstract class SingletonBehaviour<T> : EventBehaviour where T : Singleton
     {
         get { return _instance; }
     }
+    public static T Instance
+    {
+        get { return _instance; }
+    }
 
     private void Awake()
     {

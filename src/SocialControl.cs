@@ -1,14 +1,13 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Common.ProtocalData;
-using Client.ProtocalData;
 
 /// <summary>
 /// 社交模块
 /// </summary>
 public class SocialControl : BaseViewControl<SocialView>
 {
+    SocialView m_View { get { return acn; } }
     /// <summary> 是否正在取消录音 </summary>
     private bool m_VoiceCanneling;
     /// <summary> 上次调戏时间(用客户端做倒计时，没有发送到服务器) </summary>

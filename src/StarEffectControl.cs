@@ -3,6 +3,7 @@
 /// </summary>
 public class StarEffectControl : BaseViewControl<StarEffectView>
 {
+    StarEffectView _view { get { return acn; } }
     /// <summary>
     /// Set when an upgrade reply arrives. It is kept until a view exists, so an effect requested
     /// before the view loads still plays when the view is created.

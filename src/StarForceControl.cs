@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 public class StarForceControl : BaseViewControl<StarForceView>
 {
+    StarForceView _view { get { return acn; } }
     DisplayType m_CurDisplayType;
     GameItemFilter itemFilter;
 

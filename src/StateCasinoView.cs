@@ -1,6 +1,4 @@
 using UnityEngine;
-using TableTennisDLL;
-using CasinoDLL;
 using UnityEngine.UI;
 using XLua;
  

@@ -97,7 +97,7 @@ public class StateCasinoWinOne : MonoBehaviour
         yield return new WaitForSeconds(1);
 
         resolveEffect.SetActive(true);
-        resolveEffect.transform.ChangeLayer("Notice");
+        CommonUtil.ChangeLayer(resolveEffect.transform, "Notice");
 
         rewardLoad.resourceName = turnTableInfo.resolveItemCode.ToString();
         var nameString = Singleton<ItemInformationManager>.instance[turnTableInfo.resolveItemCode].itemName;

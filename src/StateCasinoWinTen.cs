@@ -173,7 +173,7 @@ public class StateCasinoWinTen : MonoBehaviour
             if (curInfoList[i + 1].resolveItemCode != 0)
             {
                 resolveEffect[i].SetActive(true);
-                resolveEffect[i].transform.ChangeLayer("Notice");
+                CommonUtil.ChangeLayer(resolveEffect[i].transform, "Notice");
                 iconArr[i].resourceName = curInfoList[i + 1].resolveItemCode.ToString();
                 var nameString = Singleton<ItemInformationManager>.instance[curInfoList[i + 1].resolveItemCode].itemName;
                 cardNameArr[i].text = nameString + "*" + curInfoList[i + 1].resolveTimes;

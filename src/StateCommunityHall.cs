@@ -5,8 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Pathfinding.Serialization.JsonFx;
-using owSDK;
-using owSDK.Protocol;
 
 public class StateCommunityHall : EventBehaviour
 {

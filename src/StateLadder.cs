@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// 天梯赛界面
 /// </summary>
-public class StateLadder : EventBehaviour
+public class StateLadder : BaseView
 {
     public Transform[] slotTransform = new Transform[2];  //玩家位置
     private RoleGroup[] roleGroup = new RoleGroup[2];

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using TableTennisDLL;
 using LitJson;
 using System.Collections;
 

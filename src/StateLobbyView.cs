@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Data.Json;
 
 /// <summary>
 /// 大厅界面类.

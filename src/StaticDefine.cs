@@ -11,6 +11,9 @@ public enum Gender
     /// 女
     /// </summary>
     Female = 0,
+    FEMALE = Female,
+    _FEMALE = Female,
+    Woman = Female,
     
     /// <summary>
     /// 男

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using DramaScene;
 using ProtoBuf;
-using MapLibrary;
 
 public class SuperGroupView : BaseView
 {

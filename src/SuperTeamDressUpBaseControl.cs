@@ -1,5 +1,4 @@
 using UnityEngine;
-using Socket.Packet;
 
 public abstract class SuperTeamDressUpBaseControl<T> : BaseViewControl<T> where T : SuperTeamDressUpBaseView
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Socket.Packet;
 using GameMessage;
 using GameMessage.Private;
 

@@ -39,8 +39,8 @@ public class SuperTeamDressUpData : BaseData
         // Clear only drops the avatar info, so the motion entries are overwritten below rather
         // than removed.
         m_SelectAvatarMotion.Clear();
-        // Relies on the enum values from Walk up to Other being contiguous.
-        for (SuperTeamShopType motionType = SuperTeamShopType.Walk; motionType < SuperTeamShopType.Other; motionType++)
+        // Relies on the enum values from Walk up to End being contiguous.
+        for (SuperTeamShopType motionType = SuperTeamShopType.Walk; motionType < SuperTeamShopType.End; motionType++)
         {
             m_SelectAvatarMotion.AddMotion(GetDefaultMotion(motionType));
         }

@@ -151,11 +151,11 @@ public class SuperTeamDressUpEntryResCell : ResourceCell
         switch (motionType)
         {
             case SuperTeamShopType.Walk:
-                return gender == Gender.WOMAN ? Singleton<GlobalManager>.instance.superTeamDefaultWomanWalk : Singleton<GlobalManager>.instance.superTeamDefaultmanWalk;
+                return gender == Gender.Female ? Singleton<GlobalManager>.instance.superTeamDefaultWomanWalk : Singleton<GlobalManager>.instance.superTeamDefaultmanWalk;
             case SuperTeamShopType.Display:
-                return gender == Gender.WOMAN ? Singleton<GlobalManager>.instance.superTeamDefaultWomanDisplay : Singleton<GlobalManager>.instance.superTeamDefaultmanDisplay;
+                return gender == Gender.Female ? Singleton<GlobalManager>.instance.superTeamDefaultWomanDisplay : Singleton<GlobalManager>.instance.superTeamDefaultmanDisplay;
             case SuperTeamShopType.Show:
-                return gender == Gender.WOMAN ? Singleton<GlobalManager>.instance.superTeamDefaultWomanShow : Singleton<GlobalManager>.instance.superTeamDefaultmanShow;
+                return gender == Gender.Female ? Singleton<GlobalManager>.instance.superTeamDefaultWomanShow : Singleton<GlobalManager>.instance.superTeamDefaultmanShow;
             // Any other motion type yields 0, and PlayShowMotion treats 0 as nothing to play.
             default:
                 return 0;

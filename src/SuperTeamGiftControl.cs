@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public class SuperTeamGiftControl : BaseViewControl<SuperTeamGiftView>
 {
+    SuperTeamGiftView view { get { return acn; } }
     private string receiver = string.Empty;
 
     protected override void OnInit()
@@ -59,8 +60,8 @@ public class SuperTeamGiftControl : BaseViewControl<SuperTeamGiftView>
     void OnSuperTeamGiftViewSendClick(params object[] args)
     {
         int goodsId = (int)args[0];
-        // The sender index is 1 in Play mode and 2 in any other mode, including HelpPlay.
-        byte senderIndex = DataShortcut.M_SuperTeamShowData.M_Playback == SuperTeamShowData.PlayMode.Play ? (byte)1 : (byte)2;
+        // The sender index is 1 in NormalPlay mode and 2 in any other mode, including HelpPlay.
+        byte senderIndex = DataShortcut.M_SuperTeamShowData.M_Playback == SuperTeamShowData.PlayMode.NormalPlay ? (byte)1 : (byte)2;
         UGCRoleInfo role = DataShortcut.M_SuperTeamShowData.GetRoleInfo(DataShortcut.M_SuperTeamShowData.M_CurrentUserindex);
         // The receiver name is kept here because the send reply carries only the result code and
         // goods id, and the HelpPlay notice needs the name.

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ModelLogic;
 
 /// <summary>
 /// Up to eight member character slots; each slot keeps its equip list, gender and created role.

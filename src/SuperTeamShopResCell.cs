@@ -1,5 +1,4 @@
 using UnityEngine;
-using ModelLogic;
 
 public class SuperTeamShopResCell : ShopListResCell
 {

@@ -1,4 +1,3 @@
-using Office.OfficeEnum;
 using UnityEngine;
 
 public class SuperTeamShowAwardsView : BaseView

@@ -47,7 +47,7 @@ public class SuperTeamShowControl : BaseViewControl<SuperTeamShowView>
         {
 
             BackPackMessage.OnGetItemsByTypeReq((int)BackPackItemType.MotionItem);
-            if (DataShortcut.M_SuperTeamShowData.M_ShowStatus == SuperTeamShowData.StatusEnum.Finished)
+            if (DataShortcut.M_SuperTeamShowData.M_ShowStatus == ShowStatus.Awards)
             {
                 SuperTeamShowMsg.OnAwardInfoReq();
             }

@@ -325,7 +325,7 @@ public class SuperTeamShowData : BaseData
                         List<SuperTeamMotionInfo> motions1 = motion[SuperTeamMotionType.WalkPlay];
                         if (motions1 == null || motions1.Count == 0) break;
                         int motionIndex;
-                        if (curNodeInfo.M_WalkPlayType == SuperShowStageData.WalkPlayType.WalkPlayRandom)
+                        if (curNodeInfo.M_WalkPlayType == WalkPlayType.Random)
                         {
                             motionIndex = UnityEngine.Random.Range(0, motions1.Count);
                         }

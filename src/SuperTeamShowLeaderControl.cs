@@ -7,6 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class SuperTeamShowLeaderControl : BaseViewControl<SuperTeamShowLeaderView>
 {
+    SuperTeamShowLeaderView m_View { get { return acn; } }
     /// <summary>
     /// Demonstrator slot chosen when the avatar list was opened; OnAddShowerClick sends it with the
     /// add request, so it must be set before any add.

@@ -422,7 +422,7 @@ public class SuperTeamShowLeaderMsg
 				// Each entry carries an order and a music index, and the index is the key for both
 				// setters.
 				superTeamShowLeaderData.SetSelectMusicOrder(musicIndex, musicOrder);
-				superTeamShowLeaderData.SetSelectMusicStatus(musicIndex, IsStatus: true);
+				superTeamShowLeaderData.SetSelectMusicStatus(musicIndex, have: true);
 			}
 		}
 		else

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ConfigData;
 using UnityEngine;
 
 /// <summary>
@@ -212,7 +211,7 @@ public class SuperTeamShowLeaderView : BaseView
 	{
 		ResetShower();
 		m_ShowerPanel.SetActive(value: false);
-		m_AvatarListPanel.Play(isForward: true);
+		m_AvatarListPanel.Play(true);
 		m_TopGo.SetActive(value: false);
 		Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SUPERTEAMSHOWLEADER_SHOWAVATARLIST_CLICK, slot);
 	}
@@ -220,7 +219,7 @@ public class SuperTeamShowLeaderView : BaseView
 	public void OnHideAvatarPanel()
 	{
 		m_TopGo.SetActive(value: true);
-		m_AvatarListPanel.Play(isForward: false);
+		m_AvatarListPanel.Play(false);
 		// An empty list clears the avatar grid, and SetAvatarData also frees unused assets such as
 		// avatar textures.
 		SetAvatarData(new List<int>());

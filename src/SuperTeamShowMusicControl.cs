@@ -5,6 +5,7 @@ using UnityEngine;
 /// 超星团体秀后台音乐播放器
 /// </summary>
 public class SuperTeamShowMusicControl : BaseViewControl<SuperTeamShowMusicView> {
+    SuperTeamShowMusicView m_view { get { return acn; } }
     private MusicPlayControl.MusicPlayStatus m_status;
     private int m_musicId;
     private AudioSource m_audioSource;

@@ -2,6 +2,7 @@
 /// Schedule popup control; the schedule is requested each time the view initialises.
 /// </summary>
 public class SuperTeamShowPlanControl : BaseViewControl<SuperTeamShowPlanView> {
+    SuperTeamShowPlanView m_view { get { return acn; } }
 
     protected override void OnInit() {
 

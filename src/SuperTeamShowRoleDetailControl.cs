@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 public class SuperTeamShowRoleDetailControl : BaseViewControl<SuperTeamShowRoleDetailView>{
+	SuperTeamShowRoleDetailView m_view { get { return acn; } }
 
 	List<int> m_items = new List<int> ();
 	List<int> m_motions = new List<int> ();

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 public class SuperTeamShowScoreControl : BaseViewControl<SuperTeamShowScoreView>{
+	SuperTeamShowScoreView m_view { get { return acn; } }
 	
 	protected override void OnInit() {}
 	

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 public class SuperTeamShowSeatControl : BaseViewControl<SuperTeamShowSeatView>{
+	SuperTeamShowSeatView m_view { get { return acn; } }
 	
 	protected override void OnInit() {}
 	

@@ -1,4 +1,3 @@
-using DataConfig;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -438,7 +437,7 @@ public class SuperTeamShowView : BaseView
     /// </summary>
     void Update()
     {
-        if (DataShortcut.M_SuperTeamShowData.M_Playback == SuperTeamPlayBack.LIVE)
+        if (DataShortcut.M_SuperTeamShowData.M_Playback == SuperTeamShowData.PlayMode.NormalPlay)
         {
             m_agreeCD.fillAmount = (Singleton<GlobalManager>.instance.superTeamAgreeCd - DataShortcut.M_SuperTeamShowData.GetAgreeCD()) * 1.0f / Singleton<GlobalManager>.instance.superTeamAgreeCd;
             m_danmuCD.fillAmount = (Singleton<GlobalManager>.instance.superTeamDanMuCd - DataShortcut.M_SuperTeamShowData.GetDanMuCd()) * 1.0f / Singleton<GlobalManager>.instance.superTeamDanMuCd;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CharacterPreview; 
-using ZhuXian.Network;
 
 /// <summary>
 /// Tracks the current and previous scene states. It queues at most one request made while a load is
@@ -9,7 +7,7 @@ using ZhuXian.Network;
 /// </summary>
 public class SwitchSceneManager : Singleton<SwitchSceneManager>
 {
-    private State m_LastState;
+    private State m_LastState = State.StateInvalid;
 	private State m_CurState;
 	private SwitchSceneState m_CurLoadingState;
 
@@ -125,8 +123,8 @@ public class SwitchSceneManager : Singleton<SwitchSceneManager>
     public State GetStateByName(string sceneName)
     {
         // Matches the enum member name exactly. This relies on the State values running from 0 to
-        // MaxCount without gaps.
-        for (int i=0; i < (int)State.MaxCount; i++)
+        // _Last without gaps.
+        for (int i=0; i < (int)State._Last; i++)
         {
             State state = (State)i;
             if (state.ToString() == sceneName)

@@ -1,6 +1,4 @@
-using CharacterPreview;
 using UnityEngine;
-using ZhuXian.Network.Base.Proto;
 
 /// <summary>
 /// Preview character wrapper that drives one RoleGroup's motions, tweens and effects, and deletes

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Logic_NetWork;
 using System;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System;
 using System.Collections;
-using Logic_NetWork;
 
 public class UIExtendPhoto : UIDynamicTexture
 {

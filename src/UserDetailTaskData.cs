@@ -29,7 +29,7 @@ public class UserDetailTaskData
 			m_Nicks.Add(nick);
 	}
 
-	public void SetInfo(int gsCode, string nickname, object mono, bool extraParam)
+	public void SetInfo(int gsCode, string nickname, object mono, bool extraParam = false)
 	{
 		this.m_GSCode = gsCode;
 		m_IsSelfServer = (gsCode == Singleton<ServerManager>.instance.M_MyGSCode);

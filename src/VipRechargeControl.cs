@@ -3,6 +3,7 @@
 /// </summary>
 public class VipRechargeControl : BaseViewControl<VipRechargeView>
 {
+    VipRechargeView m_View { get { return acn; } }
     #region Override Function
     /// <summary>
     /// 初始化

@@ -282,7 +282,7 @@ public class WebFileDownload : MonoBehaviour
 
             if (this.m_CurDownloader.IsDone)
             {
-                if (this.m_CurDownloader.ErrorCode == WebFileDownloadToFile.ERROR_CODE.SUCESS)
+                if (this.m_CurDownloader.ErrorCode == WebFileDownloadToFile.ERROR_CODE.OK)
                 {
                     progressDelegate((float)1.0, 0);
                     isSucess = true;

@@ -4,6 +4,7 @@ using UnityEngine;
 /// World dance room controller. It turns view clicks into world room requests to the server.
 /// </summary>
 public class WorldRoomControl : BaseRoomControl<WorldRoomView> {
+    WorldRoomView roomView { get { return acn; } }
     /// <summary>
     /// Fires the chat-bubble event for each slot so bubbles are rebuilt when the view opens.
     /// </summary>
@@ -118,7 +119,7 @@ public class WorldRoomControl : BaseRoomControl<WorldRoomView> {
         byte slot = (byte)objs[0];
         bool open = (bool)objs[1];
 
-		SendCtrlSlotReq(slot, open ? SLOT_EVENT.SLOT_EVENT_OPEN : SLOT_EVENT.SLOT_EVENT_CLOSE);
+		SendCtrlSlotReq(slot, open ? SLOT_EVENT.SLOT_OPEN : SLOT_EVENT.SLOT_CLOSE);
     }
 
     protected override void SendChangeRevertModeMessage(byte diff) {

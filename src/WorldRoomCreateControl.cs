@@ -4,6 +4,7 @@ using UnityEngine;
 /// 创建房间界面
 /// </summary>
 public class WorldRoomCreateControl : BaseViewControl<WorldRoomCreateView> {
+	WorldRoomCreateView viewComponent { get { return acn; } }
 	
 	#region constructor
 	public WorldRoomCreateControl() {

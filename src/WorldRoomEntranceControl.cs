@@ -4,6 +4,7 @@ using UnityEngine;
 /// 派对房间列表界面
 /// </summary>
 public class WorldRoomEntranceControl : BaseViewControl<WorldRoomEntranceView> {
+    WorldRoomEntranceView viewComponent { get { return acn; } }
 
 
     /// <summary>

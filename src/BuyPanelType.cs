@@ -1,0 +1,8 @@
+/// <summary>
+/// Which buy panel prefab PanelBuySingleControl loads.
+/// </summary>
+public enum BuyPanelType
+{
+    Normal,
+    FriendsBlog,
+}

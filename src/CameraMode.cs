@@ -1,0 +1,9 @@
+/// <summary>
+/// How the community camera follows its target.
+/// </summary>
+public enum CameraMode
+{
+	Follow,
+	FixedAngleFollow,
+	CloseUp
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Corner mark of an interaction card.
+/// </summary>
+public enum CardNewFlag
+{
+	NoNew,
+	New,
+	Hot
+}

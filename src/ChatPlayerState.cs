@@ -1,0 +1,5 @@
+public enum ChatPlayerState
+{
+    Offline = 0,
+    Online = 1,
+}

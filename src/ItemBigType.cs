@@ -1,0 +1,9 @@
+/// <summary>
+/// Big types of the mahjong shop's items and of effects, as ItemInformation.bigType holds them.
+/// </summary>
+public enum ItemBigType : byte
+{
+    Effect = (byte)AvatarType.Effect,
+    MJHand = 14,
+    MJStage = 15,
+}

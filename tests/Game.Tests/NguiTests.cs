@@ -1,0 +1,41 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The engine stand-in's frame loop is static state: tests that drive it share one collection.
+    [Collection("Engine")]
+    public class NguiTests
+    {
+        [Fact]
+        public void RenameButtonClickSendsTheNameAndTheNoticeCheckboxState()
+        {
+            EngineLoop.Reset();
+            new GameObject("prompt").tag = "Prompt";
+            RenameCardView view = EngineLoop.Place<RenameCardView>();
+            EngineLoop.Step();
+            object[] sent = null;
+            EventHandler onRename = args => sent = args;
+            var events = Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance;
+            events.AddEventHandler(GameEvent.RENAMECARD_RENAME_CLICK, onRename);
+            try
+            {
+                view.transform.Find("m_ReNameLabel").GetComponent<UILabel>().text = "Momo";
+                GameObject renameButton = view.transform.Find("m_ReNameButton").gameObject;
+
+                // A click reaches the view through the listener it set up in Awake.
+                renameButton.SendMessage("OnClick");
+                Assert.Equal(new object[] { "Momo", 1 }, sent);
+
+                // Unticking the "ok" box changes what the next click sends.
+                view.transform.Find("m_OkCheckBox").gameObject.SendMessage("OnClick");
+                renameButton.SendMessage("OnClick");
+                Assert.Equal(new object[] { "Momo", 0 }, sent);
+            }
+            finally
+            {
+                events.RemoveEventHandler(GameEvent.RENAMECARD_RENAME_CLICK, onRename);
+            }
+        }
+    }
+}

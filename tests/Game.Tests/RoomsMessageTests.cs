@@ -1,0 +1,132 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Server replies of the rooms part, handed to GameMessageControl as the game's main loop
+    /// hands them, and read back from the data the views show.
+    /// </summary>
+    public class RoomsMessageTests
+    {
+        static readonly object s_Lock = new object();
+
+        static void EnsureGame()
+        {
+            lock (s_Lock)
+            {
+                if (GameMainControl.instance == null)
+                {
+                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
+                }
+            }
+        }
+
+        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
+        {
+            Message msg = new Message((int)protocol, 0);
+            foreach (object field in fields)
+            {
+                msg.Push(field);
+            }
+            msg.PushEnd();
+            new GameMessageControl().HandleMessage(msg);
+        }
+
+        /// <summary> A room user as RoomMessage reads it, wearing nothing. </summary>
+        static object[] User(byte slot, string nickName)
+        {
+            return new object[] { slot, (byte)0, nickName, (byte)1, (ushort)5, 9, 100 + slot, (byte)0, (byte)0, (byte)0 };
+        }
+
+        static object[] Concat(params object[][] parts)
+        {
+            System.Collections.Generic.List<object> all = new System.Collections.Generic.List<object>();
+            foreach (object[] part in parts)
+            {
+                all.AddRange(part);
+            }
+            return all.ToArray();
+        }
+
+        [Fact]
+        public void RoomInfoFillsTheRoomAndPlayersComeAndGo()
+        {
+            EnsureGame();
+            object[] head = { (byte)ROOM_TYPE.GENERAL, 7, "Dance", (byte)0, (byte)0, 3, (byte)0, 11, (byte)0, (byte)2 };
+            object[] slots = { (byte)1, (byte)0, (byte)2, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0 };
+            Reply(MESSAGE_PROTOCOL.MSG_RM_ALLINFO_ACK, Concat(head, slots, new object[] { (byte)1 }, User(0, "Ann")));
+
+            RoomData room = DataShortcut.M_RoomData;
+            Assert.Equal(7, room.GetRoomNum());
+            Assert.Equal("Dance", room.GetRoomName());
+            Assert.Equal(3, room.M_RoomMapID);
+            Assert.Equal("Ann", room.GetNickName(0));
+            Assert.True(room.isMaster(0));
+            Assert.Equal(SLOT_STATE.SLOT_CLOSE, room.GetRoomSlotState(2));
+
+            Reply(MESSAGE_PROTOCOL.MSG_RM_INTO_BROADCAST_ACK, User(1, "Bob"));
+            Assert.Equal("Bob", room.GetNickName(1));
+            Assert.Equal(RoomUserState.IsCancel, room.GetRoomUserState(1));
+
+            Reply(MESSAGE_PROTOCOL.MSG_RM_OUTOF_BROADCAST_ACK, (byte)0, (byte)1);
+            Assert.False(room.PlayerIsInRoom(0));
+            Assert.True(room.isMaster(1));
+        }
+
+        [Fact]
+        public void WheelLoginThenOneSpinAddsTheResultAfterTheWheelsState()
+        {
+            EnsureGame();
+            // result, table type, next table type, spins, seconds to free spin, seconds to the end, tickets
+            Reply(MESSAGE_PROTOCOL.MSG_LUCKDIAL_LOGIN_ACK, 0, (byte)0, (byte)1, 2, 60, 3600, 1);
+            CasinoData data = DataShortcut.M_CasinoData;
+            Assert.Equal(CasinoData.TurnTableType.Normal, Assert.Single(data.turnInfoList).tableType);
+            Assert.Equal(3600, data.activeRemindTime);
+
+            Reply(MESSAGE_PROTOCOL.MSG_LUCKDIAL_TURN_ONE_ACK, 0, 880, 0, 120,
+                (byte)0, (byte)1, 3, 5, 4001, 2, -1, -1, 0, 0, 0, 0);
+            Assert.Equal(2, data.turnInfoList.Count);
+            Assert.Equal(5, data.turnInfoList[1].winnerGrid);
+            Assert.Equal(CasinoData.TurnTableType.Gold, data.turnInfoList[1].next_tableType);
+            Assert.True(data.isTurnOneAck);
+            Assert.Equal(880, DataShortcut.GetMyDatail().M_DiamondCash);
+        }
+
+        [Fact]
+        public void AFailedSpinLeavesTheWheelAsItWas()
+        {
+            EnsureGame();
+            Reply(MESSAGE_PROTOCOL.MSG_LUCKDIAL_LOGIN_ACK, 0, (byte)0, (byte)0, 0, 0, 0, 0);
+            Reply(MESSAGE_PROTOCOL.MSG_LUCKDIAL_TURN_ONE_ACK, 5);
+
+            Assert.Single(DataShortcut.M_CasinoData.turnInfoList);
+        }
+
+        [Fact]
+        public void WorldRoomModeListOpensTheListedModes()
+        {
+            EnsureGame();
+            WorldRoomEntranceData entrance = DataShortcut.M_WorldRoomEntranceData;
+            entrance.Init();
+
+            // result, count, then mode, players, most players
+            Reply(MESSAGE_PROTOCOL.MSG_WORLDROOM_CELL_LIST_ACK, 0, 1, (int)DANCE_MODE.DANCEMODE_CHAT, 12, 50);
+
+            WorldRoomEntranceCellInfo cell = entrance.GetCellData().GetInfoByMode(DANCE_MODE.DANCEMODE_CHAT);
+            Assert.True(cell.M_IsOpen);
+        }
+
+        [Fact]
+        public void CommunitySceneListIsRebuiltFromTheReply()
+        {
+            EnsureGame();
+            // count, then id, most players, players, name
+            Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_LIST_ACK, 2, 1, 100, 40, "East", 2, 100, 90, "West");
+
+            CommunitySceneList list = DataShortcut.M_ActiveCommunitySceneListData.getSceneList();
+            Assert.Equal(2, list.count);
+            Assert.Equal(2, list.GetDataValueAt(1).M_id);
+        }
+    }
+}

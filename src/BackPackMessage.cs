@@ -55,24 +55,34 @@ public class BackPackMessage
     }
 
     /// <summary>
-    /// Reads count pairs of item code and the times now held; an item at 0 leaves the bag.
+    /// Sets how many of an item are held: 0 takes it out of the bag, -1 is held for good; an item
+    /// not in the bag is added.
+    /// </summary>
+    internal static void SetItemTimes(int itemCode, int times)
+    {
+        BagData bagData = DataShortcut.M_BagData;
+        BagInformation bagInfo = bagData.GetBagInfoByItemcode(itemCode);
+        if (bagInfo != null)
+        {
+            bagInfo.SetTimes(times);
+        }
+        else if (times != 0)
+        {
+            bagData.AddItemTimes(itemCode, times);
+        }
+    }
+
+    /// <summary>
+    /// Reads count pairs of item code and the times now held.
     /// </summary>
     internal static void ReadItemTimes(Message msg, int count)
     {
-        BagData bagData = DataShortcut.M_BagData;
         for (int i = 0; i < count; i++)
         {
             int itemCode = 0;
             int times = 0;
             msg.Pop(ref itemCode).Pop(ref times);
-            if (times <= 0)
-            {
-                bagData.RemoveItem(itemCode);
-            }
-            else
-            {
-                bagData.AddItemTimes(itemCode, times - bagData.GetItemTimes(itemCode));
-            }
+            SetItemTimes(itemCode, times);
         }
     }
 
@@ -173,7 +183,8 @@ public class BackPackMessage
     #region use
 
     /// <summary>
-    /// Uses, puts on or takes off an item: count is how many to use (1 for worn items).
+    /// Uses, puts on or takes off an item: count is how many of a prop to use; for a worn item
+    /// it is what the caller asks (the bag sends 1, a shop 0 after buying).
     /// </summary>
     public static void HODblClickReq(int itemCode, int count)
     {
@@ -219,14 +230,7 @@ public class BackPackMessage
                 {
                     detail.AddDressItemCode(itemCode);
                 }
-                if (times <= 0 && equiped == 0)
-                {
-                    bagData.RemoveItem(itemCode);
-                }
-                else
-                {
-                    bagData.AddItemTimes(itemCode, times - bagData.GetItemTimes(itemCode));
-                }
+                SetItemTimes(itemCode, times);
             }
         }
         Trigger(GameEvent.BACKPACK_DBLCLICK_ACK, result);
@@ -448,8 +452,7 @@ public class BackPackMessage
         int itemCode = 0;
         int diamond = 0;
         msg.Pop(ref chipCount).Pop(ref itemCode).Pop(ref diamond);
-        BagData bagData = DataShortcut.M_BagData;
-        bagData.AddItemTimes(ItemHelper.ITEMCODE_FLYCHIP, chipCount - bagData.GetItemTimes(ItemHelper.ITEMCODE_FLYCHIP));
+        SetItemTimes(ItemHelper.ITEMCODE_FLYCHIP, chipCount);
         Trigger(GameEvent.FLYCHIPUP_UP_ACK, chipCount, itemCode, diamond);
     }
 

@@ -8,17 +8,10 @@ using UnityEngine;
 /// Limits and colours come from GlobalManager.
 /// A line on the wire is: int userIndex, string nickname, string content, byte colorID.
 /// </summary>
-public class ChatManager : Singleton<ChatManager>
+public partial class ChatManager : Singleton<ChatManager>
 {
     /// <summary> Item code of the speaker (loudspeaker). </summary>
     public const int SPEAKER_ITEM_CODE = 900001;
-
-    // Request minors under Major.XG_BASE; a reply is its request plus one.
-    private const int XG_DALABA_REQ = 170;
-    private const int XG_PRIVATE_CHAT_REQ = 172;
-    private const int XG_SEND_FLOWER_REQ = 174;
-    private const int XG_OFFLINE_MESSAGE_REQ = 176;
-    private const int XG_FAMILY_CHAT_REQ = 178;
 
     public static string system_chat_title = "[系统]";
     public static string room_chat_title = "[房间]";
@@ -135,7 +128,7 @@ public class ChatManager : Singleton<ChatManager>
         }
         if (CanSend(content))
         {
-            Singleton<ClientSocket>.instance.SendMessage((int)Major.XG_BASE, XG_DALABA_REQ, content);
+            Singleton<ClientSocket>.instance.SendMessage(Protocol.XY_GAMECOMMON, (int)XG_BASE.XG_DALABA_REQ, content);
             Sent();
         }
         return true;
@@ -154,7 +147,7 @@ public class ChatManager : Singleton<ChatManager>
     {
         if (CanSend(content))
         {
-            Singleton<ClientSocket>.instance.SendMessage((int)Major.XG_BASE, XG_FAMILY_CHAT_REQ, content);
+            Singleton<ClientSocket>.instance.SendMessage(Protocol.XY_GAMECOMMON, (int)XG_BASE.XG_FAMILY_CHAT_REQ, content);
             Sent();
         }
     }
@@ -165,15 +158,21 @@ public class ChatManager : Singleton<ChatManager>
     /// </summary>
     public bool OnXGPrivateChatReq(int userIndex, string nickname, string content)
     {
+        return SendPrivateChat(userIndex, nickname, content, 0);
+    }
+
+    /// <summary> Sends userIndex, nickname, content and the kind of line (0 a plain line). </summary>
+    private bool SendPrivateChat(int userIndex, string nickname, string content, byte privateType)
+    {
         if (DataShortcut.GetMyDetail().M_Level < private_chat_limit_level)
         {
             return false;
         }
         if (CanSend(content))
         {
-            Singleton<ClientSocket>.instance.SendMessage((int)Major.XG_BASE, XG_PRIVATE_CHAT_REQ, userIndex, nickname, content);
+            Singleton<ClientSocket>.instance.SendMessage(Protocol.XY_GAMECOMMON, (int)XG_BASE.XG_PRIVATE_CHAT_REQ, userIndex, nickname, content, privateType);
             Sent();
-            AddSentPrivate(ChatInfoType.PRIVATE, Singleton<ServerManager>.instance.M_MyGSCode, userIndex, nickname, content);
+            AddSentPrivate(PrivateTypeOf(nickname), Singleton<ServerManager>.instance.M_MyGSCode, userIndex, nickname, content);
         }
         return true;
     }
@@ -197,12 +196,12 @@ public class ChatManager : Singleton<ChatManager>
 
     public void OnXGSendFlowerReq(string nickname, int itemCode, int count)
     {
-        Singleton<ClientSocket>.instance.SendMessage((int)Major.XG_BASE, XG_SEND_FLOWER_REQ, nickname, itemCode, count);
+        Singleton<ClientSocket>.instance.SendMessage(Protocol.XY_GAMECOMMON, (int)XG_BASE.XG_SEND_FLOWER_REQ, nickname, itemCode, count);
     }
 
     public void OnXGOfflineMessageReq()
     {
-        Singleton<ClientSocket>.instance.SendMessage((int)Major.XG_BASE, XG_OFFLINE_MESSAGE_REQ);
+        Singleton<ClientSocket>.instance.SendMessage(Protocol.XY_GAMECOMMON, (int)XG_BASE.XG_OFFLINE_MESSAGE_REQ);
     }
 
     public void OnWorldOfflineReq()
@@ -265,10 +264,19 @@ public class ChatManager : Singleton<ChatManager>
     private void StorePrivate(ChatInfo chatInfo)
     {
         MsgSocialData msgData = DataShortcut.M_MsgSocialData;
-        msgData.AddPrivateUser(chatInfo.userIndex, chatInfo.gsCode, chatInfo.nickname);
+        if (msgData.GetMsgDataCollection().GetDataValueByUserIndex(chatInfo.userIndex) == null)
+        {
+            msgData.AddPrivateUser(chatInfo.userIndex, chatInfo.gsCode, chatInfo.nickname);
+        }
         bool myGS = chatInfo.gsCode == Singleton<ServerManager>.instance.M_MyGSCode;
         SocialData data = myGS ? DataShortcut.M_SocialData : DataShortcut.M_GSSocialData;
         msgData.WriteText(chatInfo, data.GetInfomationByUserIndex(chatInfo.userIndex));
+    }
+
+    /// <summary> Lines with the player's spouse are on the couple channel. </summary>
+    private static ChatInfoType PrivateTypeOf(string nickname)
+    {
+        return DataShortcut.GetMyDetail().IsMarried(nickname) ? ChatInfoType.COUPLE : ChatInfoType.PRIVATE;
     }
 
     /// <summary> A private line came in: stored, marked unread unless its chat is open. </summary>
@@ -278,6 +286,10 @@ public class ChatManager : Singleton<ChatManager>
         string nickname = string.Empty;
         string content = string.Empty;
         msg.Pop(ref userIndex).Pop(ref nickname).Pop(ref content);
+        if (chatInfoType == ChatInfoType.PRIVATE)
+        {
+            chatInfoType = PrivateTypeOf(nickname);
+        }
         ChatInfo chatInfo = NewChatInfo(chatInfoType, userIndex, nickname, content);
         chatInfo.gsCode = gsCode;
         Singleton<ChatInfoManager>.instance.Enqueue(chatInfo);
@@ -609,7 +621,7 @@ public class ChatManager : Singleton<ChatManager>
 
     public void OnRecordDownload(int id)
     {
-        Singleton<ChatRecordManager>.instance.Download(ChatControl.instance, id);
+        Singleton<ChatRecordManager>.instance.Download(SingletonBehaviour<GameMainControl>.instance, id);
     }
 
     public void OnRecordPlay(AudioClip audioClip)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Scripts.UI;
 
     /// <summary>
     /// Holds two menu lists built from CommunityMenuModel: slot 0 lists every entry, slot 1 leaves

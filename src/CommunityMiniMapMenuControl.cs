@@ -1,5 +1,4 @@
 using UnityEngine;
-using Scripts.UI;
 
     public class CommunityMiniMapMenuControl : CommunityBaseMenuControl<CommunityMiniMapMenuView>
     {

@@ -1,8 +1,8 @@
 /// <summary>
-/// Values of a shop product's criticalFlag. IS_SELFISH marks a product chosen freely (not bought).
+/// Values of a shop product's criticalFlag. IS_SELFISH (2) marks a product chosen freely rather
+/// than bought; other products carry 1.
 /// </summary>
 public enum CritialSt
 {
-    NORMAL = 1,
     IS_SELFISH = 2,
 }

@@ -19,6 +19,7 @@ public class DanceNetwork : SingletonBehaviour<DanceNetwork>
         { (int)MESSAGE_PROTOCOL.MSG_GX_DANCE_START_ACK, "OnGXDanceStartAck" },
         { (int)MESSAGE_PROTOCOL.MSG_GX_PLAYING_ACK, "OnGXPlayingAck" },
         { (int)MESSAGE_PROTOCOL.MSG_GX_EXPRESSION_ACK, "OnGXExpressionAck" },
+        { (int)MESSAGE_PROTOCOL.MSG_GX_ALLEND_ACK, "OnGXAllEndAck" },
         { (int)MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_PLAYING_ACK, "OnGXClubDancePlayingACK" },
         { (int)MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_OVERTRUE_ACK, "OnGXClubDanceOvertrueACK" },
         { (int)MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_ACP_LOVE_ACK, "OnGXClubDanceACPLoveAck" },
@@ -30,16 +31,26 @@ public class DanceNetwork : SingletonBehaviour<DanceNetwork>
     };
 
     /// <summary>
-    /// Hands a dance reply to the network components of the running dance; without a dance scene
-    /// it is dropped.
+    /// Hands a dance reply to the network components of the running dance (those on the
+    /// DanceControl object, and the DanceNetwork wherever it stands); without a dance it is
+    /// dropped.
     /// </summary>
     public static void OnDanceMessage(Message msg)
     {
         DanceControl control = EventControl<DanceControl, int>.instance;
+        DanceNetwork network = instance;
         string handler;
-        if (control != null && s_Handlers.TryGetValue(msg.protocol, out handler))
+        if (!s_Handlers.TryGetValue(msg.protocol, out handler))
+        {
+            return;
+        }
+        if (control != null)
         {
             control.SendMessage(handler, msg, SendMessageOptions.DontRequireReceiver);
+        }
+        if (network != null && (control == null || network.gameObject != control.gameObject))
+        {
+            network.SendMessage(handler, msg, SendMessageOptions.DontRequireReceiver);
         }
     }
 
@@ -218,6 +229,94 @@ public class DanceNetwork : SingletonBehaviour<DanceNetwork>
         json["PasName"] = pasName;
         json["UserName"] = roleName;
         EventControl<DanceControl, int>.instance.TriggerEvent(DanceEvent.RoleState, json.ToJson());
+    }
+
+    /// <summary>
+    /// The round's results, for the result screen (DanceEvent.StatisDance). byte role count, then
+    /// per role: byte slot, string world name, string server name, int gsCode, int member id,
+    /// string head, int head frame, byte grade, int combo, int score, byte rank (from 0); int exp,
+    /// int extra exp, int vip exp, int base exp, string extra exp text, int gold, int extra gold,
+    /// int vip gold, int base gold, string extra gold text, int hearts, int energy, byte marriage
+    /// state, byte stars, int innings, int diamonds earned, int diamonds; int reward count and per
+    /// reward int item, int times, int days. Earnings and rewards are kept for this player only.
+    /// </summary>
+    private void OnGXAllEndAck(Message message)
+    {
+        message.Clear();
+        byte roleCount = 0;
+        message.Pop(ref roleCount);
+        JsonData jsonData = new JsonData();
+        JsonData rolesData = new JsonData();
+        string myName = DataShortcut.GetMyDatail().M_WorldNickName;
+        for (int i = 0; i < roleCount; i++)
+        {
+            byte slot = 0, grade = 0, rank = 0, marriageState = 0, nowStars = 0;
+            string nickname = string.Empty, serverName = string.Empty, head = string.Empty;
+            string extraExpInfo = string.Empty, extraGoldInfo = string.Empty;
+            int gsCode = 0, memId = 0, headFrame = 0, combo = 0, score = 0;
+            int earnExp = 0, extraExp = 0, vipExp = 0, baseExp = 0, earnGold = 0, extraGold = 0, vipGold = 0, baseGold = 0;
+            int heart = 0, energy = 0, innings = 0, earnDiamond = 0, diamond = 0, rewardCount = 0;
+            message.Pop(ref slot).Pop(ref nickname).Pop(ref serverName).Pop(ref gsCode).Pop(ref memId).Pop(ref head).Pop(ref headFrame)
+                .Pop(ref grade).Pop(ref combo).Pop(ref score).Pop(ref rank);
+            message.Pop(ref earnExp).Pop(ref extraExp).Pop(ref vipExp).Pop(ref baseExp).Pop(ref extraExpInfo)
+                .Pop(ref earnGold).Pop(ref extraGold).Pop(ref vipGold).Pop(ref baseGold).Pop(ref extraGoldInfo)
+                .Pop(ref heart).Pop(ref energy).Pop(ref marriageState).Pop(ref nowStars).Pop(ref innings).Pop(ref earnDiamond).Pop(ref diamond)
+                .Pop(ref rewardCount);
+            bool mine = nickname == myName;
+            JsonData rewardsData = new JsonData();
+            // Every reward is read to stay in step with the stream; only this player's are kept.
+            for (int j = 0; j < rewardCount; j++)
+            {
+                int rewardID = 0, times = 0, days = 0;
+                message.Pop(ref rewardID).Pop(ref times).Pop(ref days);
+                JsonData reward = new JsonData();
+                reward["rewardID"] = rewardID;
+                reward["times"] = times;
+                reward["days"] = days;
+                rewardsData.Add(reward);
+            }
+            if (mine)
+            {
+                JsonData info = new JsonData();
+                info["playerCount"] = (int)roleCount;
+                info["userSlot"] = (int)slot;
+                info["earnExp"] = earnExp;
+                info["extraExp"] = extraExp;
+                info["vipExtraExp2"] = vipExp;
+                info["BaseExp"] = baseExp;
+                info["extraExpInfo"] = extraExpInfo;
+                info["earnGold"] = earnGold;
+                info["extraGold"] = extraGold;
+                info["vipExtraGold2"] = vipGold;
+                info["BaseGold"] = baseGold;
+                info["extraGoldInfo"] = extraGoldInfo;
+                info["heart"] = heart;
+                info["energy"] = energy;
+                info["marriageState"] = (int)marriageState;
+                info["nowStars"] = (int)nowStars;
+                info["innings"] = innings;
+                info["earnDiamond"] = earnDiamond;
+                info["diamond"] = diamond;
+                jsonData["info"] = info;
+                if (rewardCount > 0)
+                    jsonData["rewards"] = rewardsData;
+            }
+            JsonData role = new JsonData();
+            role["userSlot"] = (int)slot;
+            role["nickname"] = nickname;
+            role["serverName"] = serverName;
+            role["gsCode"] = gsCode;
+            role["memId"] = memId;
+            role["head"] = head;
+            role["headframe"] = headFrame;
+            role["grade"] = (int)grade;
+            role["combo"] = combo;
+            role["score"] = score;
+            role["rank"] = (int)rank;
+            rolesData.Add(role);
+        }
+        jsonData["roles"] = rolesData;
+        EventControl<DanceControl, int>.instance.TriggerEvent(DanceEvent.StatisDance, jsonData.ToJson());
     }
 
     /// <summary>

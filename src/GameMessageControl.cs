@@ -396,6 +396,7 @@ public class GameMessageControl
             case (int)MESSAGE_PROTOCOL.MSG_GX_DANCE_START_ACK:
             case (int)MESSAGE_PROTOCOL.MSG_GX_PLAYING_ACK:
             case (int)MESSAGE_PROTOCOL.MSG_GX_EXPRESSION_ACK:
+            case (int)MESSAGE_PROTOCOL.MSG_GX_ALLEND_ACK:
             case (int)MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_PLAYING_ACK:
             case (int)MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_OVERTRUE_ACK:
             case (int)MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_ACP_LOVE_ACK:
@@ -405,6 +406,9 @@ public class GameMessageControl
             case (int)MESSAGE_PROTOCOL.MSG_TUITU_FINISHLOADING_ACK:
             case (int)MESSAGE_PROTOCOL.MSG_TUITU_END_ACK:
                 DanceNetwork.OnDanceMessage(msg);
+                break;
+            case (int)MESSAGE_PROTOCOL.MSG_GUIDE_GET_STEP_ID_ACK:
+                NewGuideNetEvent.GuideGetStepIdAck(msg);
                 break;
             case (int)MESSAGE_PROTOCOL.MSG_RM_LEVEL_UP_INFO_ACK:
                 RoomMessage.RM_LEVEL_UP_INFO_ACK(msg);
@@ -455,6 +459,9 @@ public class GameMessageControl
                 break;
             case (int)MESSAGE_PROTOCOL.MSG_LM_PK_BATTLESTART_ACK:
                 LadderMessage.OnLMBattleStartACK(msg);
+                break;
+            case (int)MESSAGE_PROTOCOL.MSG_LM_BATTLE_END_NTF_ACK:
+                LadderMessage.OnLMBattleEndNTF(msg);
                 break;
 
             case (int)MESSAGE_PROTOCOL.MSG_BB_RM_AVATAR_CHANGER_ACK:
@@ -1006,6 +1013,30 @@ public class GameMessageControl
                 break;
             case (int)MESSAGE_PROTOCOL.MSG_SUPER_ROOMCHAT_T_ACK:
                 ChatManager.instance.OnRMChatTAck(msg);
+                break;
+            case (int)MESSAGE_PROTOCOL.MSG_RM_CHATT_ACK:
+                ChatManager.instance.OnRMChatTAck(msg);
+                break;
+            case (int)MESSAGE_PROTOCOL.MSG_RM_TALK_UPLOAD_ACK:
+                ChatManager.instance.OnRMTalkUploadAck(msg, false);
+                break;
+            case (int)MESSAGE_PROTOCOL.MSG_XG_DALABA_ACK:
+                ChatManager.instance.OnXGDalabaAck(msg);
+                break;
+            case (int)MESSAGE_PROTOCOL.MSG_XG_PRIVATE_CHAT_ACK:
+                ChatManager.instance.OnPrivateERRAck(msg);
+                break;
+            case (int)MESSAGE_PROTOCOL.MSG_XG_PRIVATE_TALK_NTF:
+                ChatManager.instance.OnXGPrivateTalkAck(msg);
+                break;
+            case (int)MESSAGE_PROTOCOL.MSG_XG_SEND_FLOWER_ACK:
+                ChatManager.instance.OnXGSendFlowerAck(msg);
+                break;
+            case (int)MESSAGE_PROTOCOL.MSG_XG_OFFLINE_MESSAGE_ACK:
+                ChatManager.instance.OnXGOfflineMessageAck(msg);
+                break;
+            case (int)MESSAGE_PROTOCOL.MSG_XG_FAMILY_CHAT_ACK:
+                ChatManager.instance.OnFamilyChatAck(msg);
                 break;
             case (int)MESSAGE_PROTOCOL.MSG_SUPER_ROOMCHAT_UPLOAD_ACK:
                 // The false flag marks an upload coming from the super-family room. The same

@@ -1,4 +1,3 @@
-using Cinema;
 using System;
 using System.Collections;
 using System.Collections.Generic;

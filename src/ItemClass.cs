@@ -3,6 +3,5 @@
 /// </summary>
 public enum ItemClass
 {
-    装备 = (int)AvatarType.Avatar,
     道具 = (int)AvatarType.Prop,
 }

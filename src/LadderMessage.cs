@@ -274,6 +274,41 @@ public class LadderMessage
         }
         Trigger(GameEvent.LADDER_START_ACK, errorCode);
     }
+
+    /// <summary>
+    /// The ladder round's result: byte win flag, int extra gold, int extra exp, int score and rank
+    /// before, int score and rank now. The dance scene's result screen gets the bonuses first
+    /// (DanceEvent.StatisDance), then the change of level (LadderStatisEvent.StatisDance).
+    /// </summary>
+    public static void OnLMBattleEndNTF(Message msg)
+    {
+        msg.Clear();
+        byte winFlag = 0;
+        int extGold = 0;
+        int extExp = 0;
+        int lastScore = 0;
+        int lastRank = 0;
+        int curScore = 0;
+        int curRank = 0;
+        msg.Pop(ref winFlag).Pop(ref extGold).Pop(ref extExp).Pop(ref lastScore).Pop(ref lastRank).Pop(ref curScore).Pop(ref curRank);
+        DataShortcut.M_LadderData.SetMyScore(curScore, curRank);
+        DanceControl dance = EventControl<DanceControl, int>.instance;
+        if (dance == null)
+        {
+            return;
+        }
+        MyJSON.JsonData scoreData = new MyJSON.JsonData();
+        scoreData["win_flag"] = (int)winFlag;
+        scoreData["ext_gold"] = extGold;
+        scoreData["ext_exp"] = extExp;
+        dance.TriggerEvent(DanceEvent.StatisDance, scoreData.ToJson());
+        MyJSON.JsonData ladderData = new MyJSON.JsonData();
+        ladderData["last_score"] = lastScore;
+        ladderData["last_rank"] = lastRank;
+        ladderData["cur_score"] = curScore;
+        ladderData["cur_rank"] = curRank;
+        dance.TriggerEvent(LadderStatisEvent.StatisDance, ladderData.ToJson());
+    }
     #endregion
 
     #region ranking and rewards

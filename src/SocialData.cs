@@ -189,6 +189,28 @@ public partial class SocialData : BaseData
         }
     }
 
+    /// <summary>
+    /// Before a full list of the type is read again: its users leave the type (they stay known)
+    /// and its title counts nobody online.
+    /// </summary>
+    public void ClearType(SocialType socialType)
+    {
+        List<int> ids;
+        if (m_DicTypeUsers.TryGetValue(socialType, out ids))
+        {
+            for (int i = 0; i < ids.Count; i++)
+            {
+                m_DicUsers[ids[i]].m_FriendsType = SocialType.All;
+            }
+            ids.Clear();
+        }
+        SocialInformation title;
+        if (m_DicTitles.TryGetValue(socialType, out title))
+        {
+            title.M_OnlineCount = 0;
+        }
+    }
+
     public SocialInformation GetInfomationByUserIndex(int userIndex)
     {
         SocialInformation info;

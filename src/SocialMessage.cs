@@ -26,11 +26,12 @@ public class SocialMessage
     }
 
     /// <summary>
-    /// Reads int count and count player rows into the data under the type; the online ones are
-    /// counted on the type's title.
+    /// Reads int count and count player rows, the whole list of the type, into the data; the
+    /// online ones are counted on the type's title.
     /// </summary>
     private static void ReadPlayers(Message msg, SocialData data, SocialType socialType, int gsCode)
     {
+        data.ClearType(socialType);
         int count = 0;
         msg.Pop(ref count);
         for (int i = 0; i < count; i++)
@@ -482,6 +483,7 @@ public class SocialMessage
         {
             GSSocialData data = DataShortcut.M_GSSocialData;
             SocialType socialType = SocialTypeOf((Relation)relation);
+            data.ClearType(socialType);
             int count = 0;
             msg.Pop(ref count);
             for (int i = 0; i < count; i++)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using XLua;
  
 /// <summary>
 /// Moves a light across the prize cells on a fixed 0.01 s timer, speeding up over the first half of

@@ -4,7 +4,6 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Pathfinding.Serialization.JsonFx;
 
 public class StateCommunityHall : EventBehaviour
 {

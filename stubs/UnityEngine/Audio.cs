@@ -56,7 +56,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public AudioRolloffMode rolloffMode { get; set; }
         public float spatialBlend { get; set; }
@@ -106,13 +105,11 @@ namespace UnityEngine
 
     public class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
     }
 
     // No recording device: nothing records.
     public static class Microphone
     {
-        public static string[] devices { get { return new string[0]; } }
         public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency) { return null; }
         public static void End(string deviceName) { }
         public static bool IsRecording(string deviceName) { return false; }

@@ -11,21 +11,11 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
-
     public class Texture2D : Texture
     {
         Color[] m_Pixels;
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap)
-        {
-            Resize(width, height);
-            this.format = format;
-        }
-
-        public TextureFormat format { get; private set; }
+        public Texture2D(int width, int height) { Resize(width, height); }
 
         void Resize(int w, int h)
         {

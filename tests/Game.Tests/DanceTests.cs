@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -55,6 +57,46 @@ namespace Game.Tests
                 GameEventControl.instance.RemoveEventHandler(gameEvent, handler);
             }
             return count;
+        }
+
+        /// <summary>
+        /// The ladder room placed as its scene places it opens LadderControl's view, which asks the
+        /// server for the season; the reply shows the season's title on the view.
+        /// </summary>
+        [Fact]
+        public void LadderRoomAsksForTheSeasonAndShowsTheReply()
+        {
+            EnsureGame();
+            LadderCSVLevel levels = Singleton<LadderCSVLevel>.instance;
+            levels.AddInformation(1, new LadderCSVLevelNode { level = 1, score = 0, iconName = "level1" });
+            levels.AddInformation(2, new LadderCSVLevelNode { level = 2, score = 100, iconName = "level2" });
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            StateLadder view = null;
+            try
+            {
+                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+                using (TcpClient server = listener.AcceptTcpClient())
+                {
+                    view = EngineLoop.Place<StateLadder>();
+                    Message request = Message.ReadFrame(server.GetStream());
+                    Assert.Equal((int)Major.LM_BASE + (int)LM_BASE.LM_STARTVIEW_REQ, request.protocol);
+                    // The level pad's own widgets, as the room's prefab holds them.
+                    typeof(StateLadder).GetField("m_LadderLevel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .SetValue(view, EngineLoop.Place<UILadderLevel>());
+
+                    Reply(MESSAGE_PROTOCOL.MSG_LM_STARTVIEW_ACK, 5, 5, (byte)SeasonType.ETTKirin_SEASON_COUPLE, (byte)1, 0, 50, 3);
+                    Assert.Equal("Icon_Qinglvsai", view.m_gameTitleSprite.spriteName);
+                }
+            }
+            finally
+            {
+                if (view != null)
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+                listener.Stop();
+            }
         }
 
         [Fact]
@@ -120,6 +162,26 @@ namespace Game.Tests
             Assert.Equal(650, tasks.GetLadderScore());
             Assert.Equal(LadderTaskInfo.TaskStatus.GetScore, tasks.GetTaskByIndex(0).M_TaskStatus);
             Assert.Empty(tasks.GetCanGetTaskIndexs());
+        }
+
+        [Fact]
+        public void LadderRoundEndShowsTheBonusBeforeTheNewLevel()
+        {
+            EnsureGame();
+            EngineLoop.Reset();
+            DanceControl dance = new GameObject("LadderDance").AddComponent<DanceControl>();
+            List<string> shown = new List<string>();
+            dance.AddEventHanlder(DanceEvent.StatisDance, args => shown.Add((string)args[0]));
+            // LadderStatisEvent.StatisDance, internal to the game: 1200.
+            dance.AddEventHanlder(1200, args => shown.Add((string)args[0]));
+
+            Reply(MESSAGE_PROTOCOL.MSG_LM_BATTLE_END_NTF_ACK, (byte)1, 10, 20, 100, 5, 130, 4);
+
+            Assert.Equal(2, shown.Count);
+            Assert.Equal(1, MyJSON.JsonMapper.ToObject(shown[0])["win_flag"].ToInt());
+            Assert.Equal(130, MyJSON.JsonMapper.ToObject(shown[1])["cur_score"].ToInt());
+            Assert.Equal(130, DataShortcut.M_LadderData.GetMyScore());
+            Assert.Equal(4, DataShortcut.M_LadderData.GetMyRank());
         }
 
         [Fact]
@@ -191,12 +253,89 @@ namespace Game.Tests
             Assert.Equal(-1, dance.GetDanceSlot("S-Bob"));
         }
 
+        static GameObject s_ClubScene;
+
+        /// <summary>
+        /// A fresh dance hub on the object of the club network (a SingletonBehaviour, so one a run).
+        /// </summary>
+        static DanceControl ClubDanceScene()
+        {
+            if (s_ClubScene == null)
+            {
+                s_ClubScene = new GameObject("ClubDance");
+                DanceControl first = s_ClubScene.AddComponent<DanceControl>();
+                s_ClubScene.AddComponent<ClubNetwork>();
+                return first;
+            }
+            return s_ClubScene.AddComponent<DanceControl>();
+        }
+
+        static object[] Role(byte slot, string name, string worldName)
+        {
+            List<object> fields = new List<object> { slot, name, worldName, 3, (byte)0, (byte)0, (byte)1 };
+            for (int i = 0; i < 90; i++)
+            {
+                fields.Add(0);
+            }
+            return fields.ToArray();
+        }
+
+        static object[] Result(byte slot, string worldName, int score, byte rank)
+        {
+            return new object[] { slot, worldName, "S", 3, 9, "head", 0, (byte)0, 4, score, rank,
+                10, 1, 2, 7, "", 20, 1, 2, 17, "", 0, -5, (byte)0, (byte)2, 3, 0, 0, 1, 501, 1, -1 };
+        }
+
+        static object[] Concat(params object[][] parts)
+        {
+            List<object> all = new List<object>();
+            foreach (object[] part in parts)
+            {
+                all.AddRange(part);
+            }
+            return all.ToArray();
+        }
+
+        /// <summary>
+        /// An online round as the server drives it: the roles on loading, the start, a hit of
+        /// another player, and the results with this player's earnings.
+        /// </summary>
+        [Fact]
+        public void OnlineRoundRunsFromLoadingToResults()
+        {
+            EnsureGame();
+            DanceControl dance = ClubDanceScene();
+            dance.danceData = "{}";
+            string me = DataShortcut.GetMyDatail().M_WorldNickName;
+            string init = null, state = null, statis = null;
+            dance.AddEventHanlder(DanceEvent.InitData, args => init = (string)args[0]);
+            dance.AddEventHanlder(DanceEvent.StatisDance, args => statis = (string)args[0]);
+
+            Reply(MESSAGE_PROTOCOL.MSG_GX_FINISHLOADING_ACK, Concat(new object[] { 7, (byte)2 }, Role(0, "Me", me), Role(1, "Bob", "S-Bob")));
+            Assert.Equal("S-Bob", MyJSON.JsonMapper.ToObject(init)["roles"]["1"]["worldName"].ToString());
+            Assert.Equal(1, dance.GetDanceSlot("S-Bob"));
+
+            Reply(MESSAGE_PROTOCOL.MSG_GX_DANCE_START_ACK);
+            Assert.True(dance.startDance);
+
+            dance.AddEventHanlder(DanceEvent.RoleState, args => state = (string)args[0]);
+            Reply(MESSAGE_PROTOCOL.MSG_GX_PLAYING_ACK, (byte)1, "S-Bob", (byte)0, 2, 300, 1, "pas");
+            Assert.Equal(300, MyJSON.JsonMapper.ToObject(state)["unitScore"].ToInt());
+            Assert.Equal(300, MyJSON.JsonMapper.ToObject(dance.danceData)["roles"]["1"]["score"].ToInt());
+
+            Reply(MESSAGE_PROTOCOL.MSG_GX_ALLEND_ACK, Concat(new object[] { (byte)2 }, Result(1, "S-Bob", 300, 0), Result(0, me, 100, 1)));
+            MyJSON.JsonData results = MyJSON.JsonMapper.ToObject(statis);
+            Assert.Equal(2, results["roles"].Count);
+            Assert.Equal(0, results["info"]["userSlot"].ToInt());
+            Assert.Equal(2, results["info"]["playerCount"].ToInt());
+            Assert.Equal(501, results["rewards"][0]["rewardID"].ToInt());
+            dance.TriggerEvent(DanceEvent.EndDance);
+        }
+
         [Fact]
         public void ClubPlayingReplyReachesTheClubNetworkAndScoresThePair()
         {
-            GameObject go = new GameObject("ClubDance");
-            DanceControl dance = go.AddComponent<DanceControl>();
-            go.AddComponent<ClubNetwork>();
+            DanceControl dance = ClubDanceScene();
             dance.danceData = "{\"roles\":{\"0\":{\"worldName\":\"S-Ann\",\"score\":0},\"1\":{\"worldName\":\"S-Bob\",\"score\":0}},\"club_group\":[[0,1]]}";
             string state = null;
             dance.AddEventHanlder(DanceEvent.RoleState, args => state = (string)args[0]);
@@ -234,6 +373,30 @@ namespace Game.Tests
             Assert.Equal(0, rift.OnTuiTuEndAck(end, out gold, out exp));
             Assert.Equal(120, gold);
             Assert.Equal(45, exp);
+        }
+
+        [Fact]
+        public void GuideStartsWhereTheServerSaysAndStepsThroughTheTable()
+        {
+            StepCsvManager steps = StepCsvManager.instance;
+            steps.AddInformation(-2, new StepCsv { id = -2, guideId = -1, stepId = 2, instruction = "Click", param1 = "0", sceneName = "StateLobby" });
+            steps.AddInformation(-1, new StepCsv { id = -1, guideId = -1, stepId = 1, instruction = "Talk", param1 = "1", sceneName = "" });
+            NewGuideData guide = NewGuideData.instance;
+            guide.ReSetData();
+            int started = 0;
+            guide.startCallBack += () => started++;
+
+            Reply(MESSAGE_PROTOCOL.MSG_GUIDE_GET_STEP_ID_ACK, 0);
+            Assert.Equal(1, started);
+            Assert.Equal(new[] { "Talk", "1", null, null, "" }, guide.GetCurrentInstruction());
+
+            Assert.True(guide.StepOn());
+            Assert.Equal("StateLobby", guide.GetCurrentInstruction()[4]);
+            Assert.True(guide.StepOn(-1));
+            Assert.Equal("Talk", guide.GetCurrentInstruction()[0]);
+            guide.SkipGuide();
+            Assert.Null(guide.GetCurrentInstruction());
+            Assert.False(guide.StepOn());
         }
 
         [Fact]

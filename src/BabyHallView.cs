@@ -65,7 +65,7 @@ public class BabyHallView : BaseView
         if (m_RoleGroupMain == null)
         {
             //主角
-            m_RoleGroupMain = SingletonBehaviour<RoleFactory>.instance.CreateRoles(roleInfo, null, m_RoleShowRule, IsMainFuncMap: true);
+            m_RoleGroupMain = SingletonBehaviour<RoleFactory>.instance.CreateRoles(roleInfo, null, m_RoleShowRule);
         }
         else
         {

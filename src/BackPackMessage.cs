@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The bag's requests and replies: the wardrobe (Major.HO_BASE) and the newer item messages
 /// (Major.NEW_ITEMS_BASE). Replies fill DataShortcut.M_BagData (and the ride and fly-chip data)
@@ -56,7 +54,7 @@ public class BackPackMessage
 
     /// <summary>
     /// Sets how many of an item are held: 0 takes it out of the bag, -1 is held for good; an item
-    /// not in the bag is added.
+    /// not in the bag is added (when the item table knows it).
     /// </summary>
     internal static void SetItemTimes(int itemCode, int times)
     {
@@ -66,7 +64,7 @@ public class BackPackMessage
         {
             bagInfo.SetTimes(times);
         }
-        else if (times != 0)
+        else if (times != 0 && Singleton<ItemInformationManager>.instance[itemCode] != null)
         {
             bagData.AddItemTimes(itemCode, times);
         }

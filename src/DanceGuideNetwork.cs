@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using MyJSON;
 using System;
-using Config;
 
 /// <summary>
 /// Offline tutorial driver: answers the dance events locally instead of waiting on a server, and

@@ -267,8 +267,8 @@ public class FamilyMessage
 
     /// <summary>
     /// Sent by the server to the invited player, with no result: familyID, name, rank,
-    /// inviter index, inviter name, level, memberCount, memberLimit, insignia (byte). Opens the
-    /// invitation popup.
+    /// inviter index, inviter name, level, memberCount, memberLimit, insignia (byte). The room
+    /// opens its invitation popup, which shows this family.
     /// </summary>
     public static void FAMILY_INVITE_NOTICE(Message msg)
     {
@@ -284,7 +284,7 @@ public class FamilyMessage
         byte insignia = 0;
         msg.Pop(ref familyID).Pop(ref familyName).Pop(ref rank).Pop(ref masterIndex).Pop(ref masterName).Pop(ref level).Pop(ref memberCount).Pop(ref memberLimit).Pop(ref insignia);
         DataShortcut.M_FamilyData.AddInviteFamilyInfo(familyID, familyName, rank, masterIndex, masterName, level, memberCount, memberLimit, insignia);
-        Trigger(GameEvent.FAMILYINVITE_VIEW_CREATE);
+        Trigger(GameEvent.FAMILY_POPUP_INVITE_CLICK);
     }
 
     public static void FAMILY_ACCEPT_INVITE_REQ(int familyID)
@@ -313,12 +313,12 @@ public class FamilyMessage
     }
 
     /// <summary>
-    /// One byte: the chat colour flag that members of a top family send with.
+    /// One byte: the chat colour flag that members of a top family send with; RoomListMessage
+    /// reads it.
     /// </summary>
     public static void IN_TOP_FAMILY_ACK(Message msg)
     {
-        msg.Clear();
-        msg.Pop(ref UserMgr.getInstance.bySendColor);
+        RoomListMessage.IN_TOP_FAMILY_ACK(msg);
     }
     #endregion
 

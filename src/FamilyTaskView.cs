@@ -62,7 +62,7 @@ public class FamilyTaskView : BaseView
 	public UIDataView M_dataView;
 
 	public GameObject[] M_BoxGameObject;
-    float m_popupMaskDepth;
+    int m_popupMaskDepth;
 	private void Awake()
 	{
 		Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.FAMILYTASK_VIEW_OPEN, this);

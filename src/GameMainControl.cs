@@ -221,6 +221,7 @@ public class GameMainControl : SingletonBehaviour<GameMainControl>
         m_GameControlGroup.Add(new LadderTaskGetScoreControl());
         m_GameControlGroup.Add(new FamilyChangeMedalControl());
         m_GameControlGroup.Add(new FamilyNoticeControl());
+        m_GameControlGroup.Add(new FamilyTaskControl());
         m_GameControlGroup.Add(new DailySignControl());
         m_GameControlGroup.Add(new FamilyContributionControl());
         m_GameControlGroup.Add(new FamilyApplyControl());

@@ -2441,7 +2441,7 @@ public class GlobalManager : CollectionSingleton<GlobalManager, GlobalManager.Gl
             keyString = "friends_blog_msg_android_url";
             // The key carries the android name whatever the platform is. keyString is assigned
             // twice before use, and only the second value counts.
-            return _informations.ContainsKey(keyString) ? _informations[keyString].value : "http://192.168.60.107:5000";
+            return _informations.ContainsKey(keyString) ? _informations[keyString].value : System.Environment.GetEnvironmentVariable("GAME_HTTP_SERVER") ?? "http://192.168.60.107:5000";
         }
     }
 
@@ -2458,7 +2458,7 @@ public class GlobalManager : CollectionSingleton<GlobalManager, GlobalManager.Gl
 
             string keyString = string.Empty;
             keyString = "friends_blog_Photo_android_url";
-            return _informations.ContainsKey(keyString) ? _informations[keyString].value : "http://192.168.60.194:666";
+            return _informations.ContainsKey(keyString) ? _informations[keyString].value : System.Environment.GetEnvironmentVariable("GAME_HTTP_SERVER") ?? "http://192.168.60.194:666";
         }
     }
 
@@ -2468,7 +2468,7 @@ public class GlobalManager : CollectionSingleton<GlobalManager, GlobalManager.Gl
         {
             string keyString = string.Empty;
             keyString = "friends_blog_report_android_url";
-            return _informations.ContainsKey(keyString) ? _informations[keyString].value : "http://192.168.60.194:666";
+            return _informations.ContainsKey(keyString) ? _informations[keyString].value : System.Environment.GetEnvironmentVariable("GAME_HTTP_SERVER") ?? "http://192.168.60.194:666";
         }
     }
     

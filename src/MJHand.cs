@@ -207,7 +207,7 @@ public class MJHand : MonoBehaviour
 	/// <param name="path">動作路徑</param>
 	/// <param name="motion">motion</param>
 	/// <param name="loop">动作播完后最后一帧以后的动作结束状态，0是删除模型或隐藏模型，1是最后一帧一直持续，2是回归预设姿势</param>
-	public void PlayFixedMotion(string path, string motion, byte loop, System.Action func, System.Action func2, float animNormalizedTime = 0, float animFrameZoom = 1f)
+	public void PlayFixedMotion(string path, string motion, byte loop = 254, System.Action func = null, System.Action func2 = null, float animNormalizedTime = 0, float animFrameZoom = 1f)
 	{
 		// Several motions can be chained in one string separated by ';'.
 		string[] motionlist = motion.Split(';');

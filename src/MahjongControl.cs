@@ -3142,7 +3142,7 @@ public class MahjongControl : BaseViewControl<MahjongView>
 
 
 
-        PlayerInRoomData user = data.GetRoomUser(data.M_MySlot);
+        MahjongRoomUser user = data.GetRoomUser(data.M_MySlot);
 
 
 

@@ -126,7 +126,7 @@ public class MahjongEffectControl : BaseViewControl<MahjongEffectView> {
         // Plus types not listed here keep the default animation 0. Id 3 is used by the
         // multiple-win broadcast.
         int animId = 0;
-        if (plusType == HU_PLUS_TYPE.NORMAL_HU)
+        if (plusType == HU_PLUS_TYPE.NULL)
         {
             animId = 0;
         }

@@ -135,14 +135,14 @@ public class MahjongRoomControl : BaseViewControl<MahjongRoomView>
         {
             m_View.ChangeAutoPlayBtn(false);
 
-            DataShortcut.M_MahjongRoomData.SetPlayerSubStatus(DataShortcut.M_MahjongRoomData.M_MySlot, (byte)MJPlayerSubStatus.Normal);
+            DataShortcut.M_MahjongRoomData.SetPlayerSubStatus(DataShortcut.M_MahjongRoomData.M_MySlot, (byte)MJPlayerSubStatus.None);
         }
     }
 
     void GameOver(params object[] objs)
     {
         m_View.HidePais();
-        DataShortcut.M_MahjongRoomData.setAllPlayerSubStatus((byte)MJPlayerSubStatus.Normal);
+        DataShortcut.M_MahjongRoomData.setAllPlayerSubStatus((byte)MJPlayerSubStatus.None);
     }
 
     /// <summary>

@@ -96,7 +96,7 @@ public class MahjongRoomData : BaseData
 
         // Each entry into a room replaces the rule set and clears the shared game data before the
         // player index is set.
-        DataShortcut.M_MahjongData.SetMjInfo<MJ_SICHUAN_XUEZHAN>(new MJ_SICHUAN_XUEZHAN());
+        DataShortcut.M_MahjongData.SetMjInfo(new MJ_SICHUAN_XUEZHAN());
         DataShortcut.M_MahjongData.InitData();
         DataShortcut.M_MahjongData.SetPlayerIndex(slot);
         this.m_SlotUser[slot] = roomUser;

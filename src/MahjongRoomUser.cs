@@ -16,8 +16,8 @@ public class MahjongRoomUser
     private uint m_CasualCash = 0;
     private byte m_ReadyState = 0;
     private byte m_MasterState = 0;
-    private MJPlayerStatus m_PlayerStatus = MJPlayerStatus.Normal;
-    private MJPlayerSubStatus m_PlayerSubStatus = MJPlayerSubStatus.Normal;
+    private MJPlayerStatus m_PlayerStatus = MJPlayerStatus.INIT;
+    private MJPlayerSubStatus m_PlayerSubStatus = MJPlayerSubStatus.None;
     private UserDetail m_UserDetail = null;
     private MJHandAvatarInfo m_HandAvatar = null;
     private MJDressUpInfo m_DressUp = new MJDressUpInfo();

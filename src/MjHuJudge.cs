@@ -101,7 +101,7 @@ public class MjHuJudge : MonoBehaviour
     }
     static bool CheckSelectLost(List<MjPai> pais, PaiType selectLost)
     {
-        if (selectLost != PaiType.None)
+        if (selectLost != PaiType.NONE)
         {
             for (int i = 0; i < pais.Count; i++)
             {

@@ -5,6 +5,15 @@ using UnityEngine;
 /// </summary>
 public class RechargeEntryView : BaseView
 {
+	/// <summary>
+	/// Which page the recharge panel opens on: the VIP page or the membership page.
+	/// </summary>
+	public enum VipState
+	{
+		VIP = 0,
+		MEMVIP = 1,
+	}
+
 	[SerializeField] GameObject m_RedPointOfVip;
     // Use this for initialization
     void Awake()

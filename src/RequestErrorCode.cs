@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MyJSON;
-using Ionic.Zlib;
 using System.Text;
 using UnityEngine;
 

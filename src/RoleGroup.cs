@@ -1396,7 +1396,7 @@ public class RoleGroup : MonoBehaviour
         }
     }
 
-    public void PlayFixedMotion(string path, string motion, bool loop, System.Action func, System.Action func2, float animNormalizedTime, float animFrameZoom)
+    public void PlayFixedMotion(string path, string motion, bool loop = false, System.Action func = null, System.Action func2 = null, float animNormalizedTime = 0f, float animFrameZoom = 1f)
     {
         if (M_Character1 != null)
         {

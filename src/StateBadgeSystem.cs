@@ -202,6 +202,22 @@ public class StateBadgeSystem : EventBehaviour
     #endregion
 
     #region 徽章相关函数
+    /// <summary>
+    /// Shows a popup over the mask, or hides it and takes it off the mask (as BaseView does).
+    /// </summary>
+    void SetGameObjectActive(GameObject obj, bool isActive)
+    {
+        if (isActive)
+        {
+            PopupMask.instance.Add(obj.transform, string.Empty);
+        }
+        else
+        {
+            PopupMask.instance.Remove(obj.transform);
+        }
+        obj.SetActive(isActive);
+    }
+
     public void clickClosebtn()
     {
         SetGameObjectActive(badgeLand.gameObject, false);

@@ -44,6 +44,7 @@ public class StateRankData : BaseData
 		Total,
 		Week,
 		ServerWeek,
+		World,
 	}
 	
 	public static readonly string ICON_LV = "G_DejingIcon01";

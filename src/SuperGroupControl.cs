@@ -184,7 +184,7 @@ public class SuperGroupControl : BaseViewControl<SuperGroupView>
 
         string teamFlag = data.GetLastWeekTeamFlag();
         acn.ShowLastWeekWidget(data.HasLastWeekGroup(),  data.GetLastGroupName(),teamFlag);
-        acn.RefreshMyGroupStatus(data.HasMyGroup()? GroupState.GroupInfo:GroupState.None, data.GetMatchStatus(), data.GetTeamStatus());
+        acn.RefreshMyGroupStatus(data.HasMyGroup()? GroupState.GroupInfo:GroupState.NONE, data.GetMatchStatus(), data.GetTeamStatus());
         acn.ShowRankScore(data.HasLastWeekTeamShowScore(), data.GetLastWeekTeamShowScore(), data.GetLastWeekTeamShowRank());
         // Scene and roles are refreshed only when arguments were passed.
         if (objs.Length > 0)

@@ -1027,7 +1027,7 @@ public class SuperGroupMessage
       // groupFlag is declared outside the loop and each item overwrites it; AddAvatar gets the
       // current item's value.
       msg.Pop<int>(ref itemCode).Pop<int>(ref groupFlag).Pop<int>(ref effectCode);
-      shortcutSuperTeamDressUpData.AddAvatar((int) slot, itemCode, groupFlag, effectCode);
+      shortcutSuperTeamDressUpData.AddAvatar(slot, itemCode, groupFlag, effectCode);
     }
     byte motionCount = 0;
     msg.Pop<byte>(ref motionCount);
@@ -1035,7 +1035,7 @@ public class SuperGroupMessage
     {
       int motion = 0;
       msg.Pop<int>(ref motion);
-      shortcutSuperTeamDressUpData.AddMotion((int) slot, motion);
+      shortcutSuperTeamDressUpData.AddMotion(slot, motion);
     }
   }
 

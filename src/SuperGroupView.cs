@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using ProtoBuf;
 
 public class SuperGroupView : BaseView
 {

@@ -153,7 +153,7 @@ public class ViewHelper : MonoBehaviour
 
     void OnFriendsBlogConfirm()
     {
-        FriendsBlogEntryType type = DataShortcut.M_FriendsBlogHomePageData.IsSelfSelectMemberId() ? FriendsBlogEntryType.Self : FriendsBlogEntryType.Other;
+        FriendsBlogEntryType type = DataShortcut.M_FriendsBlogHomePageData.IsSelfSelectMemberId() ? FriendsBlogEntryType.SelfHomePage : FriendsBlogEntryType.OtherHomePage;
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.FRIENDSBLOG_VIEW_CREATE, type);
         OnFriendsBlogClick();
     }

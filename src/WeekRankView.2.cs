@@ -90,6 +90,10 @@ public class WeekRankView : StateRankBaseView {
         base.RemoveDataViewDel(false);
     }
 
+    protected override StateRankData.RankSort GetCurSort() {
+        return StateRankData.RankSort.Week;
+    }
+
     void OpenPanelHelp() {
         m_HelpPanel.SetActive(true);
     }

@@ -1,0 +1,22 @@
+/// <summary>
+/// The achievement reward table, keyed by reward id: the kind of reward and its amount.
+/// </summary>
+public class AchievementRewardManager : CollectionSingleton<AchievementRewardManager, AchievementRewardManager.AchievementReward, int>
+{
+    public enum AchievementRewardType : byte
+    {
+        Items = RewardItem.Items,
+        GCash = RewardItem.GCash,
+        MCash = RewardItem.MCash,
+        Energy = RewardItem.Energy,
+    }
+
+    public class AchievementReward
+    {
+        public int ID;
+        public AchievementRewardType type;
+        public int rewardValue;
+    }
+
+    protected override int indexerFieldID { get { return 1; } }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Kind of a private chat line, sent as a byte with it.
+/// </summary>
+public enum ChatPrivateType
+{
+	Normal = 0,
+	Tease = 1,
+}

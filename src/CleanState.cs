@@ -1,0 +1,8 @@
+/// <summary>
+/// State of the VIP sweep claim; the claim reply reports success as CanGet.
+/// </summary>
+public enum CleanState
+{
+	CanNotGet = 0,
+	CanGet = 1,
+}

@@ -1,0 +1,22 @@
+/// <summary>
+/// Controller of the menu container. GameMainControl builds and Init's it with the game controllers; no file
+/// of the project raises or reads its panel's events, so it registers none.
+/// </summary>
+public class MenuContainerControl : BaseControl
+{
+    protected override void OnInit()
+    {
+    }
+
+    protected override void AddEvent()
+    {
+    }
+
+    protected override void OnUpdate()
+    {
+    }
+
+    public override void Reset()
+    {
+    }
+}

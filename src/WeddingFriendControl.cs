@@ -1,0 +1,35 @@
+/// <summary>
+/// Binds the wedding room's friend invitation list to the player's friends.
+/// </summary>
+public class WeddingFriendControl : BaseViewControl<WeddingFriendListView>
+{
+    protected override void OnInit()
+    {
+    }
+
+    protected override void AddEvent()
+    {
+        AddOpenViewEvent(GameEvent.WEDDINGFRIEDNVIEW_OPEN);
+        AddCloseViewEvent(GameEvent.WEDDINGFRIEDNVIEW_CLOSE);
+    }
+
+    protected override void OnInitView(params object[] objs)
+    {
+        if (acn != null)
+        {
+            acn.RefreshFriends(DataShortcut.M_SocialData.GetFriendsDataCollection());
+        }
+        else
+        {
+            Singleton<LogManager>.instance.DebugLogError("WeddingFriend View Missing!");
+        }
+    }
+
+    protected override void OnUpdate()
+    {
+    }
+
+    public override void Reset()
+    {
+    }
+}

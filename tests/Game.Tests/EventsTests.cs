@@ -1,0 +1,374 @@
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Jobs of the events part (daily and normal tasks, the task season's ranking, rewards, badges,
+    /// the scene notice panel), run the way the game joins them: the controllers made by
+    /// GameMainControl, the view placed as its scene would place it, the request read off the
+    /// server's end, the reply handed to GameMessageControl; then the rules of the part's data.
+    /// </summary>
+    [Collection("Engine")]
+    public class EventsTests
+    {
+        static readonly object s_Lock = new object();
+        static bool s_GameControls;
+
+        static void EnsureGame()
+        {
+            lock (s_Lock)
+            {
+                if (GameMainControl.instance == null)
+                {
+                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
+                }
+                if (!s_GameControls)
+                {
+                    GameMainControl.instance.InitGameControl();
+                    s_GameControls = true;
+                }
+            }
+        }
+
+        static Message Frame(int protocol, object[] fields)
+        {
+            Message msg = new Message(protocol, 0);
+            foreach (object field in fields)
+            {
+                msg.Push(field);
+            }
+            msg.PushEnd();
+            return msg;
+        }
+
+        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
+        {
+            new GameMessageControl().HandleMessage(Frame((int)protocol, fields));
+        }
+
+        /// <summary>
+        /// Fills a config table as a record count and the rows' fields, the way a table reply
+        /// carries it.
+        /// </summary>
+        static void FillTable(System.Action<Message> parse, params object[] rows)
+        {
+            object[] fields = new object[rows.Length + 1];
+            fields[0] = 1;
+            rows.CopyTo(fields, 1);
+            Message msg = Frame(0, fields);
+            msg.Clear();
+            parse(msg);
+        }
+
+        static T Field<T>(object view, string name)
+        {
+            return (T)view.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+        }
+
+        static void SetField(object view, string name, object value)
+        {
+            view.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, value);
+        }
+
+        static void Trigger(GameEvent gameEvent, params object[] args)
+        {
+            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(gameEvent, args);
+        }
+
+        static void WithServer(System.Action<NetworkStream> run)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+                using (TcpClient server = listener.AcceptTcpClient())
+                {
+                    NetworkStream stream = server.GetStream();
+                    stream.ReadTimeout = 5000;
+                    run(stream);
+                }
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void DailyTaskPanelAsksForTheListAndShowsActivityValueAndSeasonTitle()
+        {
+            EnsureGame();
+            FillTable(ActiveShopSeasonModel.instance.ParseMessage, 7, "Spring", "2026-12-01 00:00:00", "2026-12-31 00:00:00", "season7_title");
+            WithServer(stream =>
+            {
+                ActiveTaskView view = EngineLoop.Place<ActiveTaskView>();
+                try
+                {
+                    Message request = Message.ReadFrame(stream);
+                    Assert.Equal((int)MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_LIST_ACK - 1, request.protocol);
+
+                    // result, activity value, coin, season, tasks (id, progress, state), milestones
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_LIST_ACK, 0, 35, 120, 7, (byte)1, 3001, 2, (byte)1, (byte)0);
+
+                    Assert.Equal("35", Field<UILabel>(view, "m_LabelActivevalue").text);
+                    Assert.Equal("season7_title", Field<UIPhoto>(view, "m_ActiveTitle").textureName);
+                    ActiveTaskData data = DataShortcut.M_ActiveTaskData;
+                    Assert.Same(data.M_TaskDataCollection, Field<UIBaseDataView>(view, "m_DataviewTaskList").DataCollection);
+                    Assert.True(data.GetTaskInfoByID(3001).M_CanGet);
+                    Assert.Equal(120, DataShortcut.M_ActiveRewardData.M_ActiveCoin);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void ClaimingADailyTaskSendsItsIdAndCreditsTheTableReward()
+        {
+            EnsureGame();
+            FillTable(ActiveShopSeasonModel.instance.ParseMessage, 7, "Spring", "2026-12-01", "2026-12-31", "season7_title");
+            // id, name, goto type, destination, active coin, exp, gold
+            FillTable(ActiveTaskModel.instance.ParseMessage, 3002, "Dance", (byte)0, "", 10, 0, 100);
+            WithServer(stream =>
+            {
+                ActiveTaskView view = EngineLoop.Place<ActiveTaskView>();
+                try
+                {
+                    Message.ReadFrame(stream);
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_LIST_ACK, 0, 20, 50, 7, (byte)1, 3002, 1, (byte)1, (byte)0);
+                    int gold = DataShortcut.GetMyDetail().M_GoldCash;
+
+                    Trigger(GameEvent.ACTIVETASK_GET_CLICK, 0);
+                    Message request = Message.ReadFrame(stream);
+                    Assert.Equal((int)MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_REWARD_ACK - 1, request.protocol);
+                    int taskID;
+                    request.Pop(out taskID);
+                    Assert.Equal(3002, taskID);
+
+                    // result, task, activity value and coin after the claim
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_REWARD_ACK, 0, 3002, 30, 60);
+
+                    Assert.Equal(gold + 100, DataShortcut.GetMyDetail().M_GoldCash);
+                    Assert.True(DataShortcut.M_ActiveTaskData.GetTaskInfoByID(3002).M_Received);
+                    Assert.Equal("30", Field<UILabel>(view, "m_LabelActivevalue").text);
+                    Assert.Equal(60, DataShortcut.M_ActiveRewardData.M_ActiveCoin);
+                    // The reward popup took the queued rewards.
+                    Assert.Empty(DataShortcut.M_RewardItemData.M_RewardItems);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void NormalTaskListShowsTheSelectedTasksTextAndRewards()
+        {
+            EnsureGame();
+            // id, type, name, desc, icon, gold, diamond, exp, active coin
+            FillTable(TaskInfomationManager.instance.ParseMessage, 501, 1, "Wins", "Win {0} dances", "icon", 50, 0, 0, 0);
+            WithServer(stream =>
+            {
+                NormalTaskView view = EngineLoop.Place<NormalTaskView>();
+                try
+                {
+                    Message request = Message.ReadFrame(stream);
+                    Assert.Equal((int)MESSAGE_PROTOCOL.MSG_XG_TASK_LIST_ACK - 1, request.protocol);
+                    GameObject[] slots = { new GameObject("r0"), new GameObject("r1"), new GameObject("r2") };
+                    SetField(view, "m_ObjRewards", slots);
+                    SetField(view, "m_ResLoadRewards", new ResourceLoad[] { slots[0].AddComponent<ResourceLoad>(), slots[1].AddComponent<ResourceLoad>(), slots[2].AddComponent<ResourceLoad>() });
+                    SetField(view, "m_LabelRewardCount", new UILabel[] { slots[0].AddComponent<UILabel>(), slots[1].AddComponent<UILabel>(), slots[2].AddComponent<UILabel>() });
+
+                    // count; task id, progress, state, item rewards (code, times, days)
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_TASK_LIST_ACK, (byte)1, 501, 2, (byte)TaskState.OnGoing, (byte)1, 1001, 3, 0);
+
+                    Assert.Equal("Win 2 dances", Field<UILabel>(view, "m_LabelTaskDesc").text);
+                    // The table's gold comes first, then the item from the reply.
+                    Assert.Equal("1", Field<ResourceLoad[]>(view, "m_ResLoadRewards")[0].resourceName);
+                    Assert.Equal("1001", Field<ResourceLoad[]>(view, "m_ResLoadRewards")[1].resourceName);
+                    Assert.False(slots[2].activeSelf);
+                    Assert.True(Field<GameObject>(view, "m_SpriteAccept").activeSelf);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void SeasonPanelAsksForTheFriendRankingAndShowsTheOwnRank()
+        {
+            EnsureGame();
+            WithServer(stream =>
+            {
+                ActiveCurrentSeasonView view = EngineLoop.Place<ActiveCurrentSeasonView>();
+                try
+                {
+                    Message request = Message.ReadFrame(stream);
+                    Assert.Equal((int)MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_FRIEND_RAND_ACK - 1, request.protocol);
+
+                    // own rank and coin, count, then name and coin from rank 1
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_FRIEND_RAND_ACK, 2, 80, (byte)2, "Ann", 95, "Me", 80);
+
+                    Assert.Equal("2 " + DataShortcut.GetMyDatail().M_NickName, Field<UILabel>(view, "m_LabelMyRankName").text);
+                    Assert.Equal("80", Field<UILabel>(view, "m_LabelMyRankActiveCoin").text);
+                    IDataCollection rows = DataShortcut.M_ActiveRewardData.GetRankListDataCollection();
+                    Assert.Equal("1 Ann", ((ActiveRewardData.ActiveRankCellInfo)rows.GetDataValueAt(0)).M_Name);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void RewardPopupTakesTheQueuedRewardsAndCallsBack()
+        {
+            EnsureGame();
+            DataShortcut.M_RewardItemData.AddRewardItem(1001, 2);
+            bool finished = false;
+
+            GameMainControl.instance.GetRewardItemSystem().ShowRewardItems(() => finished = true, true);
+
+            Assert.True(finished);
+            Assert.Empty(DataShortcut.M_RewardItemData.M_RewardItems);
+        }
+
+        class QuitTarget : MonoBehaviour
+        {
+            public int calls;
+            void ExitGame() { calls++; }
+        }
+
+        [Fact]
+        public void ScenePanelWaitsThenCallsTheNamedMethodOnOk()
+        {
+            GameObject panel = new GameObject("PanelNotice");
+            NoticeDlg dlg = panel.AddComponent<NoticeDlg>();
+            QuitTarget target = new GameObject("Scene").AddComponent<QuitTarget>();
+            dlg.target = target.gameObject;
+
+            panel.SetActive(true);
+            panel.SendMessage("SetFunctionName", "ExitGame");
+            Assert.Equal(-1, dlg.result);
+
+            dlg.OnConfirm();
+            Assert.Equal(1, dlg.result);
+            Assert.Equal(1, target.calls);
+            Assert.False(panel.activeSelf);
+            Object.DestroyImmediate(panel);
+            Object.DestroyImmediate(target.gameObject);
+        }
+
+        [Fact]
+        public void BadgeSummaryListsOwnedBadgesAndFillsTheWornSlots()
+        {
+            EnsureGame();
+            // id, name, icon, type, order, attribute type, head slot
+            FillTable(BadgeCSVData.instance.ParseMessage, 41, "Star", "b41", 1, 1, 1, 2);
+            object[] args = null;
+            EventHandler onAck = a => args = a;
+            GameEventControl.instance.AddEventHandler(GameEvent.BADGE_CHECK_ACK, onAck);
+            try
+            {
+                // result, count, then id, state, worn; five bonus totals
+                Reply(MESSAGE_PROTOCOL.MSG_XG_BADGE_CHECK_ACK, 0, 2, 41, (byte)2, (byte)1, 42, (byte)1, (byte)0, 5, 10, 0, 15, 3);
+            }
+            finally
+            {
+                GameEventControl.instance.RemoveEventHandler(GameEvent.BADGE_CHECK_ACK, onAck);
+            }
+
+            BadgeSystemManager badges = Singleton<BadgeSystemManager>.instance;
+            Assert.Equal(new object[] { 0 }, args);
+            Assert.Equal(new List<int> { 41 }, badges.badgeAdornOwnList);
+            Assert.Equal(41, badges.adornBadgeTable[1]);
+            Assert.Equal(2, BadgeCSVData.instance[41].badgestate);
+            Assert.Equal(15, BadgeCSVData.instance.badgeAllAttributeValue[3]);
+        }
+
+        [Fact]
+        public void TakingOffABadgeFreesOnlyItsOwnSlot()
+        {
+            FillTable(BadgeCSVData.instance.ParseMessage, 51, "Moon", "b51", 1, 1, 1, 3);
+            FillTable(BadgeCSVData.instance.ParseMessage, 52, "Sun", "b52", 1, 2, 1, 3);
+            BadgeSystemManager badges = Singleton<BadgeSystemManager>.instance;
+            Assert.Equal(0, badges.badgeUseAck(Frame(0, new object[] { 0, 51 })));
+            Assert.Equal(0, badges.badgeUseAck(Frame(0, new object[] { 0, 52 })));
+
+            // 51 was replaced in slot 2; taking it off leaves 52 there.
+            badges.badgeNoUseAck(Frame(0, new object[] { 0, 51 }));
+            Assert.Equal(52, badges.adornBadgeTable[2]);
+            Assert.Equal(0, badges[51].isUsedBadge);
+
+            // A failed reply changes nothing.
+            Assert.Equal(7, badges.badgeNoUseAck(Frame(0, new object[] { 7, 52 })));
+            Assert.Equal(52, badges.adornBadgeTable[2]);
+        }
+
+        [Fact]
+        public void DancersBadgesAreWrittenIntoTheRoundData()
+        {
+            // count; slot, badge count, badge ids
+            Message msg = Frame(0, new object[] { (byte)1, (byte)3, (byte)2, 41, 42 });
+            string data = Singleton<BadgeSystemManager>.instance.badgeFinishLoadingStartDanceAck(msg, "{\"roles\":{\"3\":{\"name\":\"Ann\"}}}");
+
+            LitJson.JsonData json = LitJson.JsonMapper.ToObject(data);
+            Assert.Equal("Ann", (string)json["roles"]["3"]["name"]);
+            Assert.Equal(42, (int)json["roles"]["3"]["badgeArray"][1]);
+        }
+
+        [Fact]
+        public void MilestonesComeFromTheRewardTableAndTheListMarksClaimedOnes()
+        {
+            EnsureGame();
+            // id, item codes, quantity, activity value
+            FillTable(DailyActiveRewardModel.instance.ParseMessage, 1, "1001;1002", 1, 40);
+            FillTable(DailyActiveRewardModel.instance.ParseMessage, 2, "1003", 2, 100);
+            ActiveTaskData data = DataShortcut.M_ActiveTaskData;
+            data.Reset();
+
+            Reply(MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_LIST_ACK, 0, 50, 0, DataShortcut.M_ActiveRewardData.M_CurrentSeasonID, (byte)0, (byte)1, (byte)1, (byte)1);
+
+            Assert.Equal(100, data.GetDailyRewardMaxValue());
+            Assert.Equal(1, data.GetDailyRewardKeys().IndexOf(2));
+            Assert.Equal(new[] { 1001, 1002 }, data.GetDailyRewardInfoByIndex(0).m_ItemCode);
+            Assert.True(data.GetDailyRewardInfoByIndex(0).m_IsAccepted);
+            Assert.False(data.GetDailyRewardInfoByIndex(1).m_IsAccepted);
+            Assert.Null(data.GetDailyRewardInfoByIndex(2));
+        }
+
+        [Fact]
+        public void FailedTaskListKeepsTheTasksHeld()
+        {
+            EnsureGame();
+            ActiveTaskData data = DataShortcut.M_ActiveTaskData;
+            data.Reset();
+            data.SetTask(3003, 1, 1);
+            object[] args = null;
+            EventHandler onAck = a => args = a;
+            GameEventControl.instance.AddEventHandler(GameEvent.DAILYTASK_GETLIST_ACK, onAck);
+            try
+            {
+                Reply(MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_LIST_ACK, 9);
+            }
+            finally
+            {
+                GameEventControl.instance.RemoveEventHandler(GameEvent.DAILYTASK_GETLIST_ACK, onAck);
+            }
+            Assert.Equal(new object[] { 9 }, args);
+            Assert.NotNull(data.GetTaskInfoByID(3003));
+        }
+    }
+}

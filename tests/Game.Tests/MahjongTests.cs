@@ -1,0 +1,299 @@
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The mahjong part: lobby, room, the game's messages and its rules, with the server's replies
+    /// handed to GameMessageControl as the game's main loop hands them.
+    /// </summary>
+    [Collection("Engine")]
+    public class MahjongTests
+    {
+        static readonly object s_Lock = new object();
+        static bool s_GameControls;
+        const uint MyUid = 500;
+
+        static void EnsureGame()
+        {
+            lock (s_Lock)
+            {
+                if (GameMainControl.instance == null)
+                {
+                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
+                }
+                if (!s_GameControls)
+                {
+                    GameMainControl.instance.InitGameControl();
+                    s_GameControls = true;
+                }
+                Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
+                    "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
+                // The stake channel as the config table gives it.
+                MahjongChannelModle channels = Singleton<MahjongChannelModle>.instance;
+                if (!channels.ContainsKey(3))
+                {
+                    MahjongChannelInfo info = new MahjongChannelInfo();
+                    info.channelId = 3;
+                    info.name = "c3";
+                    info.score = 100;
+                    info.minCoin = 10;
+                    info.maxCoin = -1;
+                    info.ticket = 5;
+                    channels.AddInformation(3, info);
+                }
+                DataShortcut.M_MahjongLobbyData.SetUid(MyUid);
+                GameEventControl.instance.TriggerEvent(GameEvent.MAHJONG_PROTOCOL_FILTER_RESET);
+            }
+        }
+
+        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
+        {
+            Message msg = new Message((int)protocol, 0);
+            foreach (object field in fields)
+            {
+                msg.Push(field);
+            }
+            msg.PushEnd();
+            new GameMessageControl().HandleMessage(msg);
+        }
+
+        static List<object[]> Listen(GameEvent gameEvent, System.Action body)
+        {
+            List<object[]> raised = new List<object[]>();
+            EventHandler handler = objs => raised.Add(objs);
+            GameEventControl.instance.AddEventHandler(gameEvent, handler);
+            try
+            {
+                body();
+            }
+            finally
+            {
+                GameEventControl.instance.RemoveEventHandler(gameEvent, handler);
+            }
+            return raised;
+        }
+
+        static object[] Concat(params object[][] parts)
+        {
+            List<object> all = new List<object>();
+            foreach (object[] part in parts)
+            {
+                all.AddRange(part);
+            }
+            return all.ToArray();
+        }
+
+        /// <summary> A seat as MahjongRoomMsg reads it: slot, ready, master, then the player, wearing nothing. </summary>
+        static object[] Seat(byte slot, byte ready, byte master, uint uid, string nickname)
+        {
+            return new object[] { slot, ready, master, uid, (int)uid, nickname, (byte)1, "", 0, 0, (uint)1000, (byte)0, (byte)0,
+                0, 0, 0, 0, 0, (byte)0, 0, (byte)0 };
+        }
+
+        /// <summary> Enters room 77 on channel 3 as host of slot 0, with Bob ready in slot 1. </summary>
+        static void EnterRoom()
+        {
+            Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_FAST_OPEN_ACK, Concat(
+                new object[] { 0, (short)1, 3, 1, 77, "", (byte)0, (byte)2 },
+                Seat(0, 0, 1, MyUid, "Me"), Seat(1, 1, 0, 600, "Bob")));
+        }
+
+        /// <summary> A settlement flow: coin type, kong kind, hu type, hu bonus, gen, times, score, slots. </summary>
+        static object[] Flow(ECAL_COINTYPE type, int times, int score, params byte[] slots)
+        {
+            List<object> flow = new List<object> { (byte)type, (byte)0, (byte)1, (byte)0, (byte)0, times, score, (byte)slots.Length };
+            foreach (byte slot in slots)
+            {
+                flow.Add(slot);
+            }
+            return flow.ToArray();
+        }
+
+        static void WithServer(System.Action<NetworkStream> run)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+                using (TcpClient server = listener.AcceptTcpClient())
+                {
+                    NetworkStream stream = server.GetStream();
+                    stream.ReadTimeout = 5000;
+                    run(stream);
+                }
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void LobbyAsksForChannelsAndListsThem()
+        {
+            EnsureGame();
+            WithServer(stream =>
+            {
+                MahjongLobbyView view = EngineLoop.Place<MahjongLobbyView>();
+                try
+                {
+                    Message request = Message.ReadFrame(stream);
+                    Assert.Equal((int)Major.MJ_BASE + (int)MJ_BASE.MJ_CHANNEL_LIST_REQ, request.protocol);
+
+                    Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_LIST_ACK, (byte)1, 3, 40);
+
+                    MahjongChannelCollection channels = DataShortcut.M_MahjongLobbyData.GetChannelData();
+                    Assert.Equal(1, channels.count);
+                    Assert.Equal(3, channels.GetDataValueAt(0).M_ChannelId);
+                    Assert.Equal("c3", channels.GetDataValueAt(0).M_SpriteName);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void EnteringARoomSeatsThePlayersAndRoomBroadcastsChangeThem()
+        {
+            EnsureGame();
+            List<object[]> acks = Listen(GameEvent.ROOM_GOTO_ACK, EnterRoom);
+            Assert.Equal(0, (int)acks[0][0]);
+
+            MahjongRoomData room = DataShortcut.M_MahjongRoomData;
+            Assert.Equal(77, room.M_RoomId);
+            Assert.Equal(5, room.M_Ticket);
+            Assert.Equal(MyUid, room.M_MyUid);
+            Assert.True(room.CheckSelfIsMaster());
+            Assert.Equal("Bob", room.GetNickname(1));
+            Assert.True(room.IsReady(1));
+            Assert.False(room.M_MyReady);
+
+            Reply(MESSAGE_PROTOCOL.MSG_MJ_ROOM_READY_BRD, (byte)0, (byte)1);
+            Assert.True(room.M_MyReady);
+
+            Reply(MESSAGE_PROTOCOL.MSG_MJ_CHANGE_ROOM_MASTER_BRD, (byte)0, (byte)1);
+            Assert.True(room.IsMaster(1));
+            Assert.False(room.CheckSelfIsMaster());
+
+            // The leave broadcast goes through the player filter by its protocol number.
+            Reply(MESSAGE_PROTOCOL.MSG_MJ_ROOM_MASTER_QUIT_TIMEOUT_BRD, (byte)1, (byte)0);
+            Assert.False(room.ContainsUser(1));
+            Assert.True(room.CheckSelfIsMaster());
+        }
+
+        [Fact]
+        public void AFailedEnterLeavesTheRoomEmpty()
+        {
+            EnsureGame();
+            DataShortcut.M_MahjongRoomData.Reset();
+            List<object[]> acks = Listen(GameEvent.ROOM_GOTO_ACK, () => Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_FAST_ENTER_ACK, 7));
+
+            Assert.Equal(7, (int)acks[0][0]);
+            Assert.Equal(255, DataShortcut.M_MahjongRoomData.M_MySlot);
+        }
+
+        [Fact]
+        public void DealThenADiscardThenTheSettlementRunFromTheServersMessages()
+        {
+            EnsureGame();
+            EnterRoom();
+            MahjongData data = DataShortcut.M_MahjongData;
+            // uid, room, error, 13 cards, two dice, banker slot 1, seconds left, sequence id
+            Reply(MESSAGE_PROTOCOL.MSG_MJ_ROLL_CARD_ACK, Concat(new object[] { (int)MyUid, 77, 0, (byte)13 },
+                new object[] { (byte)1, (byte)2, (byte)3, (byte)4, (byte)5, (byte)6, (byte)7, (byte)8, (byte)9, (byte)11, (byte)12, (byte)13, (byte)15 },
+                new object[] { (byte)3, (byte)4, (byte)1, (byte)15, 9 }));
+            Assert.True(DataShortcut.M_MahjongRoomData.M_IsStartGame);
+            Assert.Equal(15, data.GetMyServerPai(12));
+            Assert.Equal(1, data.GetBanker());
+            Assert.Equal(9, data.GetSeqId());
+
+            // Game broadcasts are queued and released one by one on the frame loop.
+            List<object[]> discards = Listen(GameEvent.MAHJONG_OUTCARD_BROAD, () =>
+            {
+                Reply(MESSAGE_PROTOCOL.MSG_MJ_CAN_ACT_BRD, (int)MyUid, 77, (byte)1, (byte)15, (byte)0, (byte)15, 10);
+                EngineLoop.RunFor(2f);
+            });
+            Assert.Equal((byte)1, (byte)discards[0][0]);
+            Assert.Equal((byte)15, (byte)discards[0][1]);
+            Assert.Equal(10, data.GetSeqId());
+
+            // mvp slot, two players: score, wall, hu type, shown cards, flows
+            Reply(MESSAGE_PROTOCOL.MSG_MJ_SETTLE_GAME_BRD, Concat(new object[] { (byte)0, (byte)2 },
+                new object[] { 1200, "", (byte)1, (byte)0, (byte)2 },
+                Flow(ECAL_COINTYPE.ECAL_COINTYPE_HU, 2, 200, 1), Flow(ECAL_COINTYPE.ECAL_COINTYPE_GANG, 1, 50, 1),
+                new object[] { 0, "", (byte)0, (byte)0, (byte)1 },
+                Flow(ECAL_COINTYPE.ECAL_COINTYPE_HU, 2, -250, 0)));
+            EngineLoop.RunFor(2f);
+
+            MJGameOverCalData over = DataShortcut.M_MJGameOverCalData;
+            Assert.Equal(250, over.getPlayers()[0].getTotalChangeScore());
+            Assert.True(over.getPlayers()[1].isPoChan());
+            Assert.Equal(-250, over.getCellByCoinType(ECAL_COINTYPE.ECAL_COINTYPE_HU, 1).m_changeScore);
+        }
+
+        [Fact]
+        public void HuNeedsAPairAndSetsOrSevenPairs()
+        {
+            Assert.True(MjHuJudge.JudgeHu(new List<int> { 1, 1, 1, 2, 3, 4, 5, 6, 7, 11, 12, 13, 15, 15 }));
+            Assert.True(MjHuJudge.JudgeHu(new List<int> { 1, 1, 3, 3, 5, 5, 7, 7, 9, 9, 11, 11, 21, 21 }));
+            Assert.False(MjHuJudge.JudgeHu(new List<int> { 1, 1, 1, 2, 3, 4, 5, 6, 7, 11, 12, 13, 15, 16 }));
+            // A nine and the next suit's one are not a run.
+            Assert.False(MjHuJudge.JudgeHu(new List<int> { 8, 9, 11, 2, 2 }));
+        }
+
+        [Fact]
+        public void RefundsAreSummedOverBothSidesAndShownAsPaid()
+        {
+            MJGameOverCalData over = new MJGameOverCalData();
+            MJCalEvdevanShuiCell refund = new MJCalEvdevanShuiCell { m_eCoinType = ECAL_COINTYPE.ECAL_COINTYPE_TUISHUI_OPPOSITE, m_changeScore = 300 };
+            over.getPlayers()[2].addCalInfo(refund);
+            over.getPlayers()[2].addCalInfo(new MJCalEvdevanShuiCell { m_eCoinType = ECAL_COINTYPE.ECAL_COINTYPE_TuiShui, m_changeScore = -100 });
+
+            int score = 0;
+            Assert.True(over.getTotalScoreTuiShui(2, ref score));
+            Assert.Equal(200, score);
+            Assert.StartsWith("-", refund.M_getChangeScore);
+            Assert.Equal(string.Empty, refund.M_getTimes);
+            Assert.False(over.getTotalScoreTuiShui(4, ref score));
+            Assert.Equal(-100, over.getCoinType(2).m_changeScore);
+        }
+
+        [Fact]
+        public void GameFlowReplyFillsTheRoomsRecordAndItsTotal()
+        {
+            EnsureGame();
+            Reply(MESSAGE_PROTOCOL.MSG_MJ_BGM_BRD, Concat(new object[] { (byte)2 },
+                Flow(ECAL_COINTYPE.ECAL_COINTYPE_GANG, 1, 100, 1, 2, 3), Flow(ECAL_COINTYPE.ECAL_COINTYPE_HuaZhu, 4, -40, 2)));
+
+            MahjongRoomGamingInfoData info = DataShortcut.M_MahjongRoomGamingInfoData;
+            Assert.Equal(60, info.M_TotalChangeScore);
+            Assert.Equal(2, info.GetDataCollection().count);
+            Assert.Equal(3, info.GetDataCollection().GetDataValueAt(0).m_relationsPlayers.Count);
+        }
+
+        [Fact]
+        public void WelfareAndCoinExchangeRepliesSetTheCoins()
+        {
+            EnsureGame();
+            Reply(MESSAGE_PROTOCOL.MSG_MJ_GIVE_WELFARE_ACK, 0, 2, (uint)3000);
+            Assert.Equal(2, DataShortcut.M_MahjongLobbyData.M_GetWelfareTimes);
+            Assert.Equal(3000, DataShortcut.GetMyDetail().M_RelaxationCoin);
+
+            // result, flag, diamonds, coins
+            Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_DICEUPDATE_ACK, 0, (byte)1, 50, (uint)7000);
+            Assert.Equal(50, DataShortcut.GetMyDetail().M_DiamondCash);
+            Assert.Equal(7000, DataShortcut.GetMyDetail().M_RelaxationCoin);
+
+            // A refused claim changes nothing.
+            Reply(MESSAGE_PROTOCOL.MSG_MJ_GIVE_WELFARE_ACK, 3);
+            Assert.Equal(2, DataShortcut.M_MahjongLobbyData.M_GetWelfareTimes);
+        }
+    }
+}

@@ -5,10 +5,8 @@ public class AchievementRewardManager : CollectionSingleton<AchievementRewardMan
 {
     public enum AchievementRewardType : byte
     {
-        Items = RewardItem.Items,
         GCash = RewardItem.GCash,
         MCash = RewardItem.MCash,
-        Energy = RewardItem.Energy,
     }
 
     public class AchievementReward

@@ -4,7 +4,6 @@
 /// </summary>
 public enum ActiveTaskGotoType
 {
-	None = 0,
 	Community = 1,
 	TargetPrefab = 2,
 }

@@ -5,7 +5,6 @@
 public class ActiveTaskInfo
 {
     public int m_TaskID;
-    public string m_TaskName;
     public byte m_GotoType;
     public string m_Destination;
     public int m_ActiveCoin;

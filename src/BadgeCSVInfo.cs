@@ -5,8 +5,6 @@
 public class BadgeCSVInfo
 {
     public int BadgeId;
-    public string badgeName;
-    public string badgeIcon;
     /// <summary>
     /// Style tab: 1 normal, 2 private, 3 extreme.
     /// </summary>

@@ -9,7 +9,6 @@ using LitJson;
 /// </summary>
 public class BadgeSystemManager : Singleton<BadgeSystemManager>
 {
-    public const byte STATE_ACTIVATE = 0;
     public const byte STATE_LOCKED = 1;
     public const byte STATE_UPGRADE = 2;
 

@@ -3,6 +3,5 @@
 /// </summary>
 public enum ChatPrivateType
 {
-	Normal = 0,
 	Tease = 1,
 }

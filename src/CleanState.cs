@@ -3,6 +3,5 @@
 /// </summary>
 public enum CleanState
 {
-	CanNotGet = 0,
 	CanGet = 1,
 }

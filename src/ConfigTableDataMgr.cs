@@ -126,6 +126,11 @@ public class ConfigTableDataMgr : MonoBehaviour
             byte[] f = WebFileUtil.ReadBytesFromFile(dir + "Loading_tips".ToLower());
             ConfigFileDecoder.decode(f);
             tip.importCSVStreamReader(f);
+            // The loading screen shows these tips from GameMainControl.
+            foreach (TipsText.Tip t in tip.tips)
+            {
+                GameMainControl.instance.M_DiscreteTips[t.id] = t.text;
+            }
         }
         catch
         {

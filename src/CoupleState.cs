@@ -1,8 +1,7 @@
 /// <summary>
-/// UserDetail couple state (byte): 1 engaged, 2 married, as LoversControl reads it.
+/// UserDetail couple state (byte): 2 is married, as LoversControl reads it (1 engaged).
 /// </summary>
 public enum CoupleState
 {
-	Engaged = 1,
 	Married = 2,
 }

@@ -145,7 +145,6 @@ public class MahjongRoomMsg
             byte mySlot = 0, count = 0;
             msg.Pop(ref rule).Pop(ref channelId).Pop(ref serverId).Pop(ref roomId).Pop(ref password).Pop(ref mySlot).Pop(ref count);
             MahjongRoomData roomData = DataShortcut.M_MahjongRoomData;
-            roomData.Reset();
             roomData.SetRoomChannelInfo(rule, channelId, serverId, roomId, password);
             for (int i = 0; i < count; i++)
             {

@@ -84,15 +84,18 @@ namespace UnityEngine
 		/// GameObject fields get blank objects (child GameObjects holding that component).</summary>
 		public static T Place<T>() where T : MonoBehaviour { return (T)Place(typeof(T)); }
 		public static MonoBehaviour Place(Type type) { return (MonoBehaviour)Place(type, null, type.Name); }
+		/// <summary>As Place; setup then gives, before Awake, what the scene holds beyond blank objects.</summary>
+		public static T Place<T>(Action<T> setup) where T : MonoBehaviour { return (T)Place(typeof(T), null, typeof(T).Name, c => setup((T)c)); }
 
 		// The placed behaviour's own fields are filled; the blank objects in them are not.
-		static Component Place(Type type, Transform parent, string name)
+		static Component Place(Type type, Transform parent, string name, Action<Component> setup = null)
 		{
 			var go = new GameObject(name);
 			if (parent != null) go.transform.SetParent(parent, false);
 			if (type != typeof(Transform)) go.AddRequired(type);
 			Component c = type == typeof(Transform) ? go.transform : go.AddRaw(type);
 			if (parent == null) FillFields(c);
+			if (setup != null) setup(c);
 			if (c != go.transform) Added(c);
 			return c;
 		}

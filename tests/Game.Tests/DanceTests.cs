@@ -76,6 +76,8 @@ namespace Game.Tests
             try
             {
                 ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+                // A new connection drops the game controllers; login makes them again.
+                GameMainControl.instance.InitGameControl();
                 using (TcpClient server = listener.AcceptTcpClient())
                 {
                     view = EngineLoop.Place<StateLadder>();

@@ -32,6 +32,12 @@ namespace Game.Tests
                     GameMainControl.instance.InitGameControl();
                     s_GameControls = true;
                 }
+                // No prompt layer here (another test may leave one): prompts are then dropped.
+                GameObject prompt = GameObject.FindGameObjectWithTag("Prompt");
+                if (prompt != null)
+                {
+                    Object.DestroyImmediate(prompt);
+                }
             }
         }
 
@@ -80,6 +86,16 @@ namespace Game.Tests
             Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(gameEvent, args);
         }
 
+        /// <summary>
+        /// The daily panel with no activity milestones (their cells are prefab children that a
+        /// placed view lacks).
+        /// </summary>
+        static void NoMilestones()
+        {
+            DailyActiveRewardModel.instance.Clear();
+            DataShortcut.M_ActiveTaskData.Reset();
+        }
+
         static void WithServer(System.Action<NetworkStream> run)
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -87,6 +103,8 @@ namespace Game.Tests
             try
             {
                 ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+                // A new connection drops the game controllers; login makes them again.
+                GameMainControl.instance.InitGameControl();
                 using (TcpClient server = listener.AcceptTcpClient())
                 {
                     NetworkStream stream = server.GetStream();
@@ -104,6 +122,7 @@ namespace Game.Tests
         public void DailyTaskPanelAsksForTheListAndShowsActivityValueAndSeasonTitle()
         {
             EnsureGame();
+            NoMilestones();
             FillTable(ActiveShopSeasonModel.instance.ParseMessage, 7, "Spring", "2026-12-01 00:00:00", "2026-12-31 00:00:00", "season7_title");
             WithServer(stream =>
             {
@@ -117,7 +136,7 @@ namespace Game.Tests
                     Reply(MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_LIST_ACK, 0, 35, 120, 7, (byte)1, 3001, 2, (byte)1, (byte)0);
 
                     Assert.Equal("35", Field<UILabel>(view, "m_LabelActivevalue").text);
-                    Assert.Equal("season7_title", Field<UIPhoto>(view, "m_ActiveTitle").textureName);
+                    Assert.Equal("season7_title", Field<string>(Field<UIPhoto>(view, "m_ActiveTitle"), "m_LoadPhotoName"));
                     ActiveTaskData data = DataShortcut.M_ActiveTaskData;
                     Assert.Same(data.M_TaskDataCollection, Field<UIBaseDataView>(view, "m_DataviewTaskList").DataCollection);
                     Assert.True(data.GetTaskInfoByID(3001).M_CanGet);
@@ -134,9 +153,10 @@ namespace Game.Tests
         public void ClaimingADailyTaskSendsItsIdAndCreditsTheTableReward()
         {
             EnsureGame();
+            NoMilestones();
             FillTable(ActiveShopSeasonModel.instance.ParseMessage, 7, "Spring", "2026-12-01", "2026-12-31", "season7_title");
-            // id, name, goto type, destination, active coin, exp, gold
-            FillTable(ActiveTaskModel.instance.ParseMessage, 3002, "Dance", (byte)0, "", 10, 0, 100);
+            // id, goto type, destination, active coin, exp, gold
+            FillTable(ActiveTaskModel.instance.ParseMessage, 3002, (byte)0, "", 10, 0, 100);
             WithServer(stream =>
             {
                 ActiveTaskView view = EngineLoop.Place<ActiveTaskView>();
@@ -144,6 +164,7 @@ namespace Game.Tests
                 {
                     Message.ReadFrame(stream);
                     Reply(MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_LIST_ACK, 0, 20, 50, 7, (byte)1, 3002, 1, (byte)1, (byte)0);
+                    DataShortcut.M_UserData.InitMyDetail(new UserDetail());
                     int gold = DataShortcut.GetMyDetail().M_GoldCash;
 
                     Trigger(GameEvent.ACTIVETASK_GET_CLICK, 0);
@@ -188,6 +209,7 @@ namespace Game.Tests
                     SetField(view, "m_ResLoadRewards", new ResourceLoad[] { slots[0].AddComponent<ResourceLoad>(), slots[1].AddComponent<ResourceLoad>(), slots[2].AddComponent<ResourceLoad>() });
                     SetField(view, "m_LabelRewardCount", new UILabel[] { slots[0].AddComponent<UILabel>(), slots[1].AddComponent<UILabel>(), slots[2].AddComponent<UILabel>() });
 
+                    Field<GameObject>(view, "m_SpriteAccept").SetActive(false);
                     // count; task id, progress, state, item rewards (code, times, days)
                     Reply(MESSAGE_PROTOCOL.MSG_XG_TASK_LIST_ACK, (byte)1, 501, 2, (byte)TaskState.OnGoing, (byte)1, 1001, 3, 0);
 
@@ -214,6 +236,16 @@ namespace Game.Tests
                 ActiveCurrentSeasonView view = EngineLoop.Place<ActiveCurrentSeasonView>();
                 try
                 {
+                    // The five reward checkboxes of the prefab, then the panel opened again.
+                    UICheckbox[] boxes = new UICheckbox[5];
+                    for (int i = 0; i < boxes.Length; i++)
+                    {
+                        boxes[i] = new GameObject("reward" + i).AddComponent<UICheckbox>();
+                    }
+                    SetField(view, "m_CkbRewards", boxes);
+                    view.gameObject.SetActive(false);
+                    view.gameObject.SetActive(true);
+
                     Message request = Message.ReadFrame(stream);
                     Assert.Equal((int)MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_FRIEND_RAND_ACK - 1, request.protocol);
 
@@ -230,6 +262,160 @@ namespace Game.Tests
                     Object.DestroyImmediate(view.gameObject);
                 }
             });
+        }
+
+        [Fact]
+        public void KeyTouchIsReportedWithItsPositionInThousandths()
+        {
+            EnsureGame();
+            WithServer(stream =>
+            {
+                UICamera.currentTouch = new UICamera.MouseOrTouch();
+                UICamera.currentTouch.pos = new Vector2(12.5f, 7f);
+                try
+                {
+                    // A dance round starts with a clean history, then the keys come.
+                    Trigger(GameEvent.ANTIPLUG_CLEAR_DATA);
+                    Trigger(GameEvent.ANTIPLUG_KEYBOARD, 3);
+                }
+                finally
+                {
+                    UICamera.currentTouch = null;
+                }
+
+                Message request = Message.ReadFrame(stream);
+                Assert.Equal((int)SysMsg.CL_HACK + (int)MsgID_Hack.CC_REPORT, request.protocol);
+                byte key;
+                int x, y;
+                request.Pop(out key).Pop(out x).Pop(out y);
+                Assert.Equal(new object[] { (byte)3, 12500, 7000 }, new object[] { key, x, y });
+            });
+        }
+
+        [Fact]
+        public void TaskRedPointReplyLightsTheMenusTaskButtonAndItsGlow()
+        {
+            EnsureGame();
+            MenuView view = EngineLoop.Place<MenuView>();
+            try
+            {
+                int task = (int)MenuType.Task;
+                view.m_RedPoints[task] = new GameObject("taskPoint");
+                view.m_RedPoints[task].SetActive(false);
+                view.m_RedCounts[task] = view.m_RedPoints[task].AddComponent<UILabel>();
+                GameObject glow = new GameObject("glow");
+                ButtonEftRound round = new GameObject("taskButton").AddComponent<ButtonEftRound>();
+                view.m_EftRound[task] = round;
+                SetField(round, "m_Effect", glow);
+                round.enabled = false;
+                Assert.False(glow.activeSelf);
+
+                // a task to hand in, no active task
+                Reply(MESSAGE_PROTOCOL.MSG_XG_USER_GET_REDPOINT_ACK, (byte)1, (byte)0);
+
+                Assert.True(view.m_RedPoints[task].activeSelf);
+                Assert.Equal("1", view.m_RedCounts[task].text);
+                Assert.True(round.enabled);
+                Assert.True(glow.activeSelf);
+            }
+            finally
+            {
+                Object.DestroyImmediate(view.gameObject);
+            }
+        }
+
+        [Fact]
+        public void BannerReplyScrollsItsTextOverTheSpriteOfItsType()
+        {
+            EnsureGame();
+            BannerView view = EngineLoop.Place<BannerView>();
+            try
+            {
+                view.m_BannerLabel.gameObject.AddComponent<TweenPosition>().enabled = false;
+
+                // result, type, id, text, begin, end
+                Reply(MESSAGE_PROTOCOL.MSG_XG_AD_BANNER_ACK, 0, (byte)2, "b1", "Gift sale", "2026-12-01", "2026-12-31");
+
+                Assert.Equal("Gift sale", view.m_BannerLabel.text);
+                Assert.Equal("libao", view.m_BannerSprite.spriteName);
+                Assert.True(view.m_BannerLabel.GetComponent<TweenPosition>().enabled);
+            }
+            finally
+            {
+                Object.DestroyImmediate(view.gameObject);
+                DataShortcut.M_BannerData.ClearCurBanner();
+            }
+        }
+
+        [Fact]
+        public void TurningTipsOffSavesTheSettingsWithTheStoredVolumeAndInviteState()
+        {
+            EnsureGame();
+            GameSettingData settings = DataShortcut.M_GetGameSettingData;
+            WithServer(stream =>
+            {
+                Trigger(GameEvent.GAMESETTING_TIP_STATE_CHANGE, 0);
+
+                Message request = Message.ReadFrame(stream);
+                Assert.Equal(Protocol.XY_GAMECOMMON + (int)XG_BASE.XG_GAME_SET_REQ, request.protocol);
+                byte volume, invite, tip;
+                request.Pop(out volume).Pop(out invite).Pop(out tip);
+                Assert.Equal(new object[] { (byte)settings.GetBGVolume(), settings.GetForbidInviteStateByte(), (byte)0 },
+                    new object[] { volume, invite, tip });
+            });
+        }
+
+        [Fact]
+        public void SigningADayOfTheSevenDayGiftMarksItSignedAndShowsTheReward()
+        {
+            EnsureGame();
+            // result; count; index, state, cost, item count; the bonus entry's flag and items
+            Reply(MESSAGE_PROTOCOL.MSG_SEVEN_DAY_SIGN_INFO_ACK, 1, 1, 0, (int)SevenDayGiftData.SevenDayGiftState.NotSigned, 0, 0, 1, 0);
+            WithServer(stream =>
+            {
+                SevenDayGiftView view = EngineLoop.Place<SevenDayGiftView>();
+                try
+                {
+                    Field<GameObject>(view, "m_PanelReward").SetActive(false);
+                    Trigger(GameEvent.SEVENDAYGIFT_SIGN_CLICK, 0);
+                    Message request = Message.ReadFrame(stream);
+                    Assert.Equal((int)MESSAGE_PROTOCOL.MSG_SEVEN_DAY_SIGN_ACK - 1, request.protocol);
+                    int day;
+                    request.Pop(out day);
+                    Assert.Equal(1, day);
+
+                    Reply(MESSAGE_PROTOCOL.MSG_SEVEN_DAY_SIGN_ACK, 0);
+
+                    Assert.Equal(SevenDayGiftData.SevenDayGiftState.Signed, DataShortcut.M_SevenGiftRewardData.GetGiftState(0));
+                    Assert.True(Field<GameObject>(view, "m_PanelReward").activeSelf);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void PlayerInfoBarShowsTheLevelAndFollowsARefresh()
+        {
+            EnsureGame();
+            UserDetail me = new UserDetail();
+            DataShortcut.M_UserData.InitMyDetail(me);
+            me.SetLevel(12);
+            PlayerInfoMainView view = EngineLoop.Place<PlayerInfoMainView>();
+            try
+            {
+                Assert.Equal("V12", view.M_UserLevel.text);
+
+                me.SetLevel(13);
+                Trigger(GameEvent.PLAYERINFOMAIN_REFRESH);
+                Assert.Equal("V13", view.M_UserLevel.text);
+            }
+            finally
+            {
+                Object.DestroyImmediate(view.gameObject);
+            }
         }
 
         [Fact]
@@ -275,8 +461,8 @@ namespace Game.Tests
         public void BadgeSummaryListsOwnedBadgesAndFillsTheWornSlots()
         {
             EnsureGame();
-            // id, name, icon, type, order, attribute type, head slot
-            FillTable(BadgeCSVData.instance.ParseMessage, 41, "Star", "b41", 1, 1, 1, 2);
+            // id, type, order, attribute type, head slot
+            FillTable(BadgeCSVData.instance.ParseMessage, 41, 1, 1, 1, 2);
             object[] args = null;
             EventHandler onAck = a => args = a;
             GameEventControl.instance.AddEventHandler(GameEvent.BADGE_CHECK_ACK, onAck);
@@ -301,8 +487,8 @@ namespace Game.Tests
         [Fact]
         public void TakingOffABadgeFreesOnlyItsOwnSlot()
         {
-            FillTable(BadgeCSVData.instance.ParseMessage, 51, "Moon", "b51", 1, 1, 1, 3);
-            FillTable(BadgeCSVData.instance.ParseMessage, 52, "Sun", "b52", 1, 2, 1, 3);
+            FillTable(BadgeCSVData.instance.ParseMessage, 51, 1, 1, 1, 3);
+            FillTable(BadgeCSVData.instance.ParseMessage, 52, 1, 2, 1, 3);
             BadgeSystemManager badges = Singleton<BadgeSystemManager>.instance;
             Assert.Equal(0, badges.badgeUseAck(Frame(0, new object[] { 0, 51 })));
             Assert.Equal(0, badges.badgeUseAck(Frame(0, new object[] { 0, 52 })));
@@ -315,6 +501,24 @@ namespace Game.Tests
             // A failed reply changes nothing.
             Assert.Equal(7, badges.badgeNoUseAck(Frame(0, new object[] { 7, 52 })));
             Assert.Equal(52, badges.adornBadgeTable[2]);
+        }
+
+        [Fact]
+        public void BadgeTabListsItsBadgesByStateThenOrder()
+        {
+            // id, type, order, attribute type, head slot
+            FillTable(BadgeCSVData.instance.ParseMessage, 61, 2, 2, 1, 1);
+            FillTable(BadgeCSVData.instance.ParseMessage, 62, 2, 1, 1, 1);
+            FillTable(BadgeCSVData.instance.ParseMessage, 63, 2, 1, 1, 1);
+            FillTable(BadgeCSVData.instance.ParseMessage, 64, 3, 0, 1, 1);
+            BadgeSystemManager badges = Singleton<BadgeSystemManager>.instance;
+            badges[61].badgeState = 0;
+            badges[62].badgeState = 2;
+            badges[63].badgeState = 2;
+
+            BadgeCSVData.instance.MakeBadgeOrder(2);
+
+            Assert.Equal(new List<int> { 61, 62, 63 }, BadgeCSVData.instance.badgeOrderIds);
         }
 
         [Fact]

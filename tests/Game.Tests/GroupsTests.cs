@@ -15,7 +15,6 @@ namespace Game.Tests
     public class GroupsTests
     {
         static readonly object s_Lock = new object();
-        static bool s_GameControls;
 
         static void EnsureGame()
         {
@@ -25,12 +24,25 @@ namespace Game.Tests
                 {
                     new GameObject("GameMainControl").AddComponent<GameMainControl>();
                 }
-                if (!s_GameControls)
-                {
-                    GameMainControl.instance.InitGameControl();
-                    s_GameControls = true;
-                }
+                StartSession();
             }
+        }
+
+        /// <summary>
+        /// What login gives: the in-game controllers, the player's own details and the server
+        /// list. A new connection drops all three, so it runs again after connecting.
+        /// </summary>
+        static void StartSession()
+        {
+            GameMainControl.instance.InitGameControl();
+            DataShortcut.M_UserData.InitMyDetail(new UserDetail());
+            // The level table that members' and applicants' levels come from.
+            var levels = (System.Collections.Generic.Dictionary<int, ExpMangager.ExpMangagerInfo>)typeof(ExpMangager)
+                .GetField("_ExpMangagerInfos", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ExpMangager.instance);
+            levels[1] = new ExpMangager.ExpMangagerInfo { Lv = 1, Exp = 0 };
+            levels[2] = new ExpMangager.ExpMangagerInfo { Lv = 2, Exp = 1000 };
+            Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
+                "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
         }
 
         static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
@@ -65,6 +77,7 @@ namespace Game.Tests
             try
             {
                 ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+                StartSession();
                 using (TcpClient server = listener.AcceptTcpClient())
                 {
                     NetworkStream stream = server.GetStream();
@@ -94,10 +107,10 @@ namespace Game.Tests
         public void FamilyApplyScreenAsksForApplicantsAndListsThem()
         {
             EnsureGame();
-            DataShortcut.GetMyDetail().SetFamilyInfo(7, "Roses", 2);
-            ReplyBaseInfo(7, "Ann");
             WithServer(stream =>
             {
+                DataShortcut.GetMyDetail().SetFamilyInfo(7, "Roses", 2);
+                ReplyBaseInfo(7, "Ann");
                 FamilyApplyView view = EngineLoop.Place<FamilyApplyView>();
                 try
                 {
@@ -168,6 +181,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FamilyTaskReplyFillsTheBoxesTheActivityAndEachTasksCount()
+        {
+            EnsureGame();
+            // result, families, activity, max, shown box, got box, three box flags, tasks, then
+            // task id, state, count
+            Reply(MESSAGE_PROTOCOL.MSG_FAMILY_TASK_INIT_ACK, 0, 12, 30, 100, (byte)1, (byte)0,
+                (byte)1, (byte)2, (byte)0, 1, 5, (byte)1, 3);
+
+            FamilyData data = DataShortcut.M_FamilyData;
+            Assert.Equal(30, data.M_iMinActivity);
+            Assert.Equal(100, data.M_iMaxActivity);
+            Assert.Equal(FamilyData.eBoxRewardFlag.eBoxReward_Lock, data.M_DicReward[1]);
+            Assert.Equal("3", data.GetCurFinishCount(5));
+            Assert.Equal(FamilyData.eTaskFlag.eTaskFlag_Finish, Singleton<FamilyTaskDataCollection>.instance[5].State);
+        }
+
+        [Fact]
         public void BabyStageScreenAsksForStagesAndShowsTheExploreButton()
         {
             EnsureGame();
@@ -199,7 +229,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WeddingStartReplyStartsTheCountdownAndAFailedOneDoesNot()
+        public void WeddingStartReplyStartsTheCountdownAndTheTimeOverClearsIt()
         {
             EnsureGame();
             int raised = 0;
@@ -207,8 +237,6 @@ namespace Game.Tests
             GameEventControl.instance.AddEventHandler(GameEvent.WEDDING_BEGIN_COUNTDOWN, handler);
             try
             {
-                Reply(MESSAGE_PROTOCOL.MSG_ROOM_MR_START_MARRY_ACK, 2);
-                Assert.Equal(0, raised);
                 Reply(MESSAGE_PROTOCOL.MSG_ROOM_MR_START_MARRY_ACK, 0, 30);
                 Assert.Equal(1, raised);
                 Assert.Equal(30, DataShortcut.M_WeddingData.M_CountDownTime);

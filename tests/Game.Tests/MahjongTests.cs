@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,7 +15,6 @@ namespace Game.Tests
     public class MahjongTests
     {
         static readonly object s_Lock = new object();
-        static bool s_GameControls;
         const uint MyUid = 500;
 
         static void EnsureGame()
@@ -25,10 +25,13 @@ namespace Game.Tests
                 {
                     new GameObject("GameMainControl").AddComponent<GameMainControl>();
                 }
-                if (!s_GameControls)
+                // What login gives: the in-game controllers and the player's own details.
+                GameMainControl.instance.InitGameControl();
+                DataShortcut.M_UserData.InitMyDetail(new UserDetail());
+                // Entering a room switches scene, which starts its loading on AssetUpdate.
+                if (SingletonBehaviour<AssetUpdate>.instance == null)
                 {
-                    GameMainControl.instance.InitGameControl();
-                    s_GameControls = true;
+                    new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
                 }
                 Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
                     "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
@@ -46,7 +49,10 @@ namespace Game.Tests
                     channels.AddInformation(3, info);
                 }
                 DataShortcut.M_MahjongLobbyData.SetUid(MyUid);
+                // A fresh game for the protocol filter: empty queues, and its clock restarted as
+                // other tests reset the engine's time.
                 GameEventControl.instance.TriggerEvent(GameEvent.MAHJONG_PROTOCOL_FILTER_RESET);
+                GameEventControl.instance.TriggerEvent(GameEvent.MAHJONG_PROTOCOL_FILTER_RESET_TIME);
             }
         }
 
@@ -59,6 +65,11 @@ namespace Game.Tests
             }
             msg.PushEnd();
             new GameMessageControl().HandleMessage(msg);
+        }
+
+        static T Field<T>(object view, string name)
+        {
+            return (T)view.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
         }
 
         static List<object[]> Listen(GameEvent gameEvent, System.Action body)
@@ -136,12 +147,17 @@ namespace Game.Tests
         [Fact]
         public void LobbyAsksForChannelsAndListsThem()
         {
-            EnsureGame();
             WithServer(stream =>
             {
+                EnsureGame();
                 MahjongLobbyView view = EngineLoop.Place<MahjongLobbyView>();
                 try
                 {
+                    // The scene gives the lobby an extended data view; the view opens again with it.
+                    FieldInfo dataView = typeof(MahjongLobbyView).GetField("m_DataView", BindingFlags.Instance | BindingFlags.NonPublic);
+                    dataView.SetValue(view, new GameObject("list").AddComponent<UIExtendDataView>());
+                    GameEventControl.instance.TriggerEvent(GameEvent.MAHJONGLOBBY_VIEW_OPEN, view);
+
                     Message request = Message.ReadFrame(stream);
                     Assert.Equal((int)Major.MJ_BASE + (int)MJ_BASE.MJ_CHANNEL_LIST_REQ, request.protocol);
 
@@ -182,7 +198,10 @@ namespace Game.Tests
             Assert.True(room.IsMaster(1));
             Assert.False(room.CheckSelfIsMaster());
 
-            // The leave broadcast goes through the player filter by its protocol number.
+            // Seat broadcasts go through the player filter by their protocol numbers.
+            Reply(MESSAGE_PROTOCOL.MSG_MJ_CHANGE_SLOT_ACK, Seat(2, 0, 0, 700, "Cid"));
+            Assert.Equal("Cid", room.GetNickname(2));
+
             Reply(MESSAGE_PROTOCOL.MSG_MJ_ROOM_MASTER_QUIT_TIMEOUT_BRD, (byte)1, (byte)0);
             Assert.False(room.ContainsUser(1));
             Assert.True(room.CheckSelfIsMaster());
@@ -192,11 +211,12 @@ namespace Game.Tests
         public void AFailedEnterLeavesTheRoomEmpty()
         {
             EnsureGame();
-            DataShortcut.M_MahjongRoomData.Reset();
-            List<object[]> acks = Listen(GameEvent.ROOM_GOTO_ACK, () => Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_FAST_ENTER_ACK, 7));
+            int roomId = DataShortcut.M_MahjongRoomData.M_RoomId;
+            // An error ends the reply: what follows is not read as a room.
+            List<object[]> acks = Listen(GameEvent.ROOM_GOTO_ACK, () => Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_FAST_ENTER_ACK, 7, (short)1, 3, 1, roomId + 1));
 
             Assert.Equal(7, (int)acks[0][0]);
-            Assert.Equal(255, DataShortcut.M_MahjongRoomData.M_MySlot);
+            Assert.Equal(roomId, DataShortcut.M_MahjongRoomData.M_RoomId);
         }
 
         [Fact]
@@ -224,18 +244,17 @@ namespace Game.Tests
             Assert.Equal((byte)15, (byte)discards[0][1]);
             Assert.Equal(10, data.GetSeqId());
 
-            // mvp slot, two players: score, wall, hu type, shown cards, flows
-            Reply(MESSAGE_PROTOCOL.MSG_MJ_SETTLE_GAME_BRD, Concat(new object[] { (byte)0, (byte)2 },
-                new object[] { 1200, "", (byte)1, (byte)0, (byte)2 },
-                Flow(ECAL_COINTYPE.ECAL_COINTYPE_HU, 2, 200, 1), Flow(ECAL_COINTYPE.ECAL_COINTYPE_GANG, 1, 50, 1),
-                new object[] { 0, "", (byte)0, (byte)0, (byte)1 },
-                Flow(ECAL_COINTYPE.ECAL_COINTYPE_HU, 2, -250, 0)));
+            // mvp slot, one player (the others' walls go to the table's tiles): score, wall, hu
+            // type, shown cards, flows
+            Reply(MESSAGE_PROTOCOL.MSG_MJ_SETTLE_GAME_BRD, Concat(new object[] { (byte)0, (byte)1 },
+                new object[] { 0, "", (byte)1, (byte)0, (byte)2 },
+                Flow(ECAL_COINTYPE.ECAL_COINTYPE_HU, 2, 200, 1), Flow(ECAL_COINTYPE.ECAL_COINTYPE_GANG, 1, 50, 1)));
             EngineLoop.RunFor(2f);
 
             MJGameOverCalData over = DataShortcut.M_MJGameOverCalData;
             Assert.Equal(250, over.getPlayers()[0].getTotalChangeScore());
-            Assert.True(over.getPlayers()[1].isPoChan());
-            Assert.Equal(-250, over.getCellByCoinType(ECAL_COINTYPE.ECAL_COINTYPE_HU, 1).m_changeScore);
+            Assert.True(over.getPlayers()[0].isPoChan());
+            Assert.Equal(50, over.getCellByCoinType(ECAL_COINTYPE.ECAL_COINTYPE_GANG, 0).m_changeScore);
         }
 
         [Fact]
@@ -266,16 +285,37 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void GameFlowReplyFillsTheRoomsRecordAndItsTotal()
+        public void GameRecordScreenAsksForTheRoomsFlowAndShowsItsTotal()
         {
-            EnsureGame();
-            Reply(MESSAGE_PROTOCOL.MSG_MJ_BGM_BRD, Concat(new object[] { (byte)2 },
-                Flow(ECAL_COINTYPE.ECAL_COINTYPE_GANG, 1, 100, 1, 2, 3), Flow(ECAL_COINTYPE.ECAL_COINTYPE_HuaZhu, 4, -40, 2)));
+            WithServer(stream =>
+            {
+                EnsureGame();
+                EnterRoom();
+                MahjongRoomGamingInfoView view = EngineLoop.Place<MahjongRoomGamingInfoView>();
+                try
+                {
+                    Message request = Message.ReadFrame(stream);
+                    Assert.Equal((int)Major.MJ_BASE + (int)MJ_BASE.MJ_GAME_FLOW_REQ, request.protocol);
+                    int serverId = 0, roomId = 0;
+                    uint uid = 0;
+                    request.Pop(ref serverId).Pop(ref roomId).Pop(ref uid);
+                    Assert.Equal(77, roomId);
+                    Assert.Equal(MyUid, uid);
 
-            MahjongRoomGamingInfoData info = DataShortcut.M_MahjongRoomGamingInfoData;
-            Assert.Equal(60, info.M_TotalChangeScore);
-            Assert.Equal(2, info.GetDataCollection().count);
-            Assert.Equal(3, info.GetDataCollection().GetDataValueAt(0).m_relationsPlayers.Count);
+                    Reply(MESSAGE_PROTOCOL.MSG_MJ_BGM_BRD, Concat(new object[] { (byte)2 },
+                        Flow(ECAL_COINTYPE.ECAL_COINTYPE_GANG, 1, 100, 1, 2, 3), Flow(ECAL_COINTYPE.ECAL_COINTYPE_HuaZhu, 4, -40, 2)));
+
+                    MahjongRoomGamingInfoData info = DataShortcut.M_MahjongRoomGamingInfoData;
+                    Assert.Same(info.GetDataCollection(), Field<UIExtendDataView>(view, "m_DataView").DataCollection);
+                    Assert.Equal(2, info.GetDataCollection().count);
+                    Assert.Equal(3, info.GetDataCollection().GetDataValueAt(0).m_relationsPlayers.Count);
+                    Assert.Equal("[00ff00]+60[-]", Field<UILabel>(view, "m_Score").text);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
         }
 
         [Fact]

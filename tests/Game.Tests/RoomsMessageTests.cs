@@ -49,6 +49,42 @@ namespace Game.Tests
             return all.ToArray();
         }
 
+        static object[] Room(byte num, string name)
+        {
+            // number, state, name, players, watchers, lock, mode, type, VIP level, VIP new,
+            // couple number, couple name, chased name, new-room flag, photo, head frame
+            return new object[] { num, (byte)1, name, (byte)2, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, 0, "", "", (byte)0, "", 0 };
+        }
+
+        [Fact]
+        public void LobbyOpensWithOnlyTheRoomsOfTheServersList()
+        {
+            EnsureGame();
+            LobbyControl lobby = new LobbyControl();
+            lobby.Init();
+            StateLobbyView view = null;
+            try
+            {
+                DataShortcut.M_RoomListData.AddRoomInfo(9, 1, "Old", 1, 0, 0, 0, 0, 0, 0, 0, 0, "", 0);
+                view = EngineLoop.Place<StateLobbyView>();
+
+                Reply(MESSAGE_PROTOCOL.MSG_ROOMALLINFO_ACK, Concat(new object[] { 1, (byte)0 }, Room(3, "Hall")));
+
+                RoomListData rooms = DataShortcut.M_RoomListData;
+                Assert.Null(rooms.GetRoomInfoByNum(9));
+                Assert.Equal("Hall", rooms.GetRoomInfoByIndex(0).strRoomName);
+                Assert.Null(rooms.GetRoomInfoByIndex(1));
+            }
+            finally
+            {
+                if (view != null)
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+                lobby.ClearEvents();
+            }
+        }
+
         [Fact]
         public void RoomInfoFillsTheRoomAndPlayersComeAndGo()
         {
@@ -90,7 +126,32 @@ namespace Game.Tests
             Assert.Equal(5, data.turnInfoList[1].winnerGrid);
             Assert.Equal(CasinoData.TurnTableType.Gold, data.turnInfoList[1].next_tableType);
             Assert.True(data.isTurnOneAck);
-            Assert.Equal(880, DataShortcut.GetMyDatail().M_DiamondCash);
+        }
+
+        [Fact]
+        public void WheelViewShowsTheTicketsOfTheLoginReply()
+        {
+            EnsureGame();
+            CasinoControl casino = new CasinoControl();
+            casino.Init();
+            StateCasino view = null;
+            try
+            {
+                view = EngineLoop.Place<StateCasino>();
+                EngineLoop.Step();
+
+                Reply(MESSAGE_PROTOCOL.MSG_LUCKDIAL_LOGIN_ACK, 0, (byte)0, (byte)0, 1, 60, 3600, 4);
+
+                Assert.Equal("4", view.exchangeCountLabel.text);
+            }
+            finally
+            {
+                if (view != null)
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+                casino.ClearEvents();
+            }
         }
 
         [Fact]

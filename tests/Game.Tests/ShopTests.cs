@@ -21,6 +21,12 @@ namespace Game.Tests
                 {
                     new GameObject("GameMainControl").AddComponent<GameMainControl>();
                 }
+                // The player's own details, as login gives them (until then each read is a new
+                // throwaway).
+                if (!ReferenceEquals(DataShortcut.GetMyDetail(), DataShortcut.GetMyDetail()))
+                {
+                    DataShortcut.M_UserData.InitMyDetail(new UserDetail());
+                }
             }
         }
 

@@ -9,7 +9,7 @@ public class TweenAlpha : UITweener
 
 	UIWidget mWidget;
 
-	public float alpha
+	float alpha
 	{
 		get { if (mWidget == null) mWidget = GetComponent<UIWidget>(); return mWidget != null ? mWidget.alpha : 1f; }
 		set { if (mWidget == null) mWidget = GetComponent<UIWidget>(); if (mWidget != null) mWidget.alpha = value; }

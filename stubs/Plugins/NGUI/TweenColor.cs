@@ -9,7 +9,7 @@ public class TweenColor : UITweener
 
 	UIWidget mWidget;
 
-	public Color color
+	Color color
 	{
 		get { if (mWidget == null) mWidget = GetComponent<UIWidget>(); return mWidget != null ? mWidget.color : Color.white; }
 		set { if (mWidget == null) mWidget = GetComponent<UIWidget>(); if (mWidget != null) mWidget.color = value; }

@@ -29,9 +29,7 @@ public class UIPanel : MonoBehaviour
 		}
 	}
 
-	public List<UIWidget> widgets { get { return mWidgets; } }
-
-	public void AddWidget(UIWidget w) { if (w != null && !mWidgets.Contains(w)) mWidgets.Add(w); }
+	internal void AddWidget(UIWidget w) { if (w != null && !mWidgets.Contains(w)) mWidgets.Add(w); }
 	public void RemoveWidget(UIWidget w) { mWidgets.Remove(w); }
 
 	/// <summary>Nothing is drawn: there is no geometry to rebuild.</summary>

@@ -17,8 +17,6 @@ public class UITexture : UIWidget
 
 	public Rect uvRect { get { return mRect; } set { mRect = value; } }
 
-	public Material material { get { return mMat; } set { mMat = value; } }
-
 	public Shader shader
 	{
 		get { return mShader != null ? mShader : (mMat != null ? mMat.shader : null); }
@@ -34,6 +32,9 @@ public class UITexture : UIWidget
 	{
 		if (mMat != null) CreateDynamicMat();
 	}
+
+	/// <summary>Nothing is drawn, so there is nothing to rebuild each frame.</summary>
+	protected virtual void Update() { }
 
 	protected virtual void UpdateShader(Material mat, Shader value)
 	{

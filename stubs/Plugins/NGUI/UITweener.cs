@@ -62,7 +62,7 @@ public abstract class UITweener : IgnoreTimeScale
 	}
 
 	/// <summary>Applies the tween at factor (0..1) after the easing method.</summary>
-	public void Sample(float factor, bool isFinished)
+	void Sample(float factor, bool isFinished)
 	{
 		float val = Mathf.Clamp01(factor);
 		if (method == Method.EaseIn) val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val));

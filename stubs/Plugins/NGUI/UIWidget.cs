@@ -29,7 +29,7 @@ public class UIWidget : MonoBehaviour
 	public virtual Vector2 relativeSize { get { return Vector2.one; } }
 
 	/// <summary>The widget's local rectangle corners (min, max) before scale, placed by its pivot.</summary>
-	public void GetLocalCorners(out Vector2 min, out Vector2 max)
+	internal void GetLocalCorners(out Vector2 min, out Vector2 max)
 	{
 		Vector2 size = relativeSize;
 		int p = (int)mPivot;
@@ -38,6 +38,16 @@ public class UIWidget : MonoBehaviour
 		min = new Vector2(-px * size.x, -py * size.y);
 		max = new Vector2((1f - px) * size.x, (1f - py) * size.y);
 	}
+
+	protected virtual void OnEnable() { CreatePanel(); }
+
+	protected virtual void OnDisable()
+	{
+		if (mPanel != null) mPanel.RemoveWidget(this);
+		mPanel = null;
+	}
+
+	protected virtual void OnDestroy() { if (mPanel != null) mPanel.RemoveWidget(this); }
 
 	/// <summary>Finds the panel above the widget and registers with it.</summary>
 	protected void CreatePanel()

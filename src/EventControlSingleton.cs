@@ -8,7 +8,9 @@ using System.Collections.Generic;
 /// </summary>
 public class EventControlSingleton<T1, T2> : Singleton<EventControlSingleton<T1, T2>>, ICollectionSingleton where T1 : EventControlSingleton<T1, T2>
 {
-    private Dictionary<T2, EventHandler> _eventHandlers = new Dictionary<T2, EventHandler>();
+    // Shared by every instance of one hub type: callers reach the hub both as
+    // Singleton<GameEventControl> and as Singleton<EventControlSingleton<GameEventControl, GameEvent>>.
+    private static Dictionary<T2, EventHandler> _eventHandlers = new Dictionary<T2, EventHandler>();
     public void Clear()
     {
         _eventHandlers.Clear();

@@ -357,7 +357,7 @@ public class MahjongRoomMsg
     }
 
     /// <summary>
-    /// int result.
+    /// int result; the room shows a failure, the settings close on success.
     /// </summary>
     public static void OnRoomSetAck(Message msg)
     {
@@ -368,10 +368,6 @@ public class MahjongRoomMsg
         if (result == 0)
         {
             Trigger(GameEvent.MAHJONGROOMSETTING_SET_ROOM_SUCCESS);
-        }
-        else
-        {
-            ShowError(result);
         }
     }
 

@@ -673,11 +673,13 @@ public class UserDetail : BaseData
 
         if (diamondCash != value)
         {
+            // PlatformListener reads the change as the third value.
+            int change = value - diamondCash;
             diamondCash = value;
 
             if (isMy)
                 Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.USER_PROPERTY_CHANGE,
-                new object[] { (int)PropertyType.DiamondCash, value });
+                new object[] { (int)PropertyType.DiamondCash, value, change });
         }
     }
 

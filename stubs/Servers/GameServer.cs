@@ -73,7 +73,7 @@ namespace Servers
                         string name = Enum.GetName(typeof(MESSAGE_PROTOCOL), request.protocol);
                         Console.WriteLine("[server] request " + request.major + " " + request.minor
                             + " (" + request.protocol + (name != null ? " " + name : "") + ") fields: "
-                            + BitConverter.ToString(frame, Message.HeadSize));
+                            + (frame.Length > Message.HeadSize ? BitConverter.ToString(frame, Message.HeadSize) : "none"));
                         Send(stream, request.major + " " + request.minor);
                     }
                 }

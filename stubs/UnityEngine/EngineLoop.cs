@@ -68,11 +68,13 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Clears all objects and state (for tests).</summary>
+		/// <summary>Clears all objects and state (for tests), except the objects kept across loads: as through
+		/// a scene load, the game's managers (singletons held in statics) stay in the loop.</summary>
 		public static void Reset()
 		{
-			s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear();
-			s_Destroy.Clear(); s_Kept.Clear(); s_PendingOps.Clear();
+			s_Objects.RemoveAll(go => !s_Kept.Contains(go.transform.root.gameObject));
+			s_Behaviours.RemoveAll(mb => !s_Kept.Contains(mb.gameObject.transform.root.gameObject));
+			s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroy.Clear(); s_PendingOps.Clear();
 			s_PendingScene = null;
 			Quitting = false;
 			Time.Reset();

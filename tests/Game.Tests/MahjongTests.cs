@@ -36,23 +36,29 @@ namespace Game.Tests
                 Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
                     "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
                 // The stake channel as the config table gives it.
-                MahjongChannelModle channels = Singleton<MahjongChannelModle>.instance;
-                if (!channels.ContainsKey(3))
-                {
-                    MahjongChannelInfo info = new MahjongChannelInfo();
-                    info.channelId = 3;
-                    info.name = "c3";
-                    info.score = 100;
-                    info.minCoin = 10;
-                    info.maxCoin = -1;
-                    info.ticket = 5;
-                    channels.AddInformation(3, info);
-                }
+                Channel(3, 100, 5);
+                Channel(4, 400, 8);
                 DataShortcut.M_MahjongLobbyData.SetUid(MyUid);
                 // A fresh game for the protocol filter: empty queues, and its clock restarted as
                 // other tests reset the engine's time.
                 GameEventControl.instance.TriggerEvent(GameEvent.MAHJONG_PROTOCOL_FILTER_RESET);
                 GameEventControl.instance.TriggerEvent(GameEvent.MAHJONG_PROTOCOL_FILTER_RESET_TIME);
+            }
+        }
+
+        static void Channel(int channelId, int score, int ticket)
+        {
+            MahjongChannelModle channels = Singleton<MahjongChannelModle>.instance;
+            if (!channels.ContainsKey(channelId))
+            {
+                MahjongChannelInfo info = new MahjongChannelInfo();
+                info.channelId = channelId;
+                info.name = "c" + channelId;
+                info.score = score;
+                info.minCoin = 10;
+                info.maxCoin = -1;
+                info.ticket = ticket;
+                channels.AddInformation(channelId, info);
             }
         }
 
@@ -65,6 +71,24 @@ namespace Game.Tests
             }
             msg.PushEnd();
             new GameMessageControl().HandleMessage(msg);
+        }
+
+        /// <summary>
+        /// Runs frames for the given seconds. Another test's engine reset takes GameMainControl out
+        /// of the frame loop; its frame then runs here.
+        /// </summary>
+        static void RunFrames(float seconds)
+        {
+            bool stepped = Object.FindObjectOfType<GameMainControl>() != null;
+            MethodInfo update = typeof(GameMainControl).GetMethod("Update", BindingFlags.Instance | BindingFlags.NonPublic);
+            for (float t = 0; t < seconds; t += 0.1f)
+            {
+                EngineLoop.Step(0.1f);
+                if (!stepped)
+                {
+                    update.Invoke(GameMainControl.instance, null);
+                }
+            }
         }
 
         static T Field<T>(object view, string name)
@@ -150,13 +174,12 @@ namespace Game.Tests
             WithServer(stream =>
             {
                 EnsureGame();
-                MahjongLobbyView view = EngineLoop.Place<MahjongLobbyView>();
+                // The scene gives the lobby an extended data view.
+                FieldInfo dataView = typeof(MahjongLobbyView).GetField("m_DataView", BindingFlags.Instance | BindingFlags.NonPublic);
+                UIExtendDataView list = new GameObject("list").AddComponent<UIExtendDataView>();
+                MahjongLobbyView view = EngineLoop.Place<MahjongLobbyView>(v => dataView.SetValue(v, list));
                 try
                 {
-                    // The scene gives the lobby an extended data view; the view opens again with it.
-                    FieldInfo dataView = typeof(MahjongLobbyView).GetField("m_DataView", BindingFlags.Instance | BindingFlags.NonPublic);
-                    dataView.SetValue(view, new GameObject("list").AddComponent<UIExtendDataView>());
-                    GameEventControl.instance.TriggerEvent(GameEvent.MAHJONGLOBBY_VIEW_OPEN, view);
 
                     Message request = Message.ReadFrame(stream);
                     Assert.Equal((int)Major.MJ_BASE + (int)MJ_BASE.MJ_CHANNEL_LIST_REQ, request.protocol);
@@ -167,6 +190,7 @@ namespace Game.Tests
                     Assert.Equal(1, channels.count);
                     Assert.Equal(3, channels.GetDataValueAt(0).M_ChannelId);
                     Assert.Equal("c3", channels.GetDataValueAt(0).M_SpriteName);
+                    Assert.Same(channels, list.DataCollection);
                 }
                 finally
                 {
@@ -193,6 +217,12 @@ namespace Game.Tests
 
             Reply(MESSAGE_PROTOCOL.MSG_MJ_ROOM_READY_BRD, (byte)0, (byte)1);
             Assert.True(room.M_MyReady);
+
+            // The host's new stake and password come to every seat.
+            Reply(MESSAGE_PROTOCOL.MSG_ROOM_GAME_SET_UPDATE_BRD, 4, "123");
+            Assert.Equal(400, room.GetRoomScore());
+            Assert.Equal(8, room.M_Ticket);
+            Assert.Equal("123", room.M_Password);
 
             Reply(MESSAGE_PROTOCOL.MSG_MJ_CHANGE_ROOM_MASTER_BRD, (byte)0, (byte)1);
             Assert.True(room.IsMaster(1));
@@ -238,7 +268,7 @@ namespace Game.Tests
             List<object[]> discards = Listen(GameEvent.MAHJONG_OUTCARD_BROAD, () =>
             {
                 Reply(MESSAGE_PROTOCOL.MSG_MJ_CAN_ACT_BRD, (int)MyUid, 77, (byte)1, (byte)15, (byte)0, (byte)15, 10);
-                EngineLoop.RunFor(2f);
+                RunFrames(2f);
             });
             Assert.Equal((byte)1, (byte)discards[0][0]);
             Assert.Equal((byte)15, (byte)discards[0][1]);
@@ -249,7 +279,7 @@ namespace Game.Tests
             Reply(MESSAGE_PROTOCOL.MSG_MJ_SETTLE_GAME_BRD, Concat(new object[] { (byte)0, (byte)1 },
                 new object[] { 0, "", (byte)1, (byte)0, (byte)2 },
                 Flow(ECAL_COINTYPE.ECAL_COINTYPE_HU, 2, 200, 1), Flow(ECAL_COINTYPE.ECAL_COINTYPE_GANG, 1, 50, 1)));
-            EngineLoop.RunFor(2f);
+            RunFrames(2f);
 
             MJGameOverCalData over = DataShortcut.M_MJGameOverCalData;
             Assert.Equal(250, over.getPlayers()[0].getTotalChangeScore());
@@ -321,10 +351,26 @@ namespace Game.Tests
         [Fact]
         public void WelfareAndCoinExchangeRepliesSetTheCoins()
         {
-            EnsureGame();
-            Reply(MESSAGE_PROTOCOL.MSG_MJ_GIVE_WELFARE_ACK, 0, 2, (uint)3000);
-            Assert.Equal(2, DataShortcut.M_MahjongLobbyData.M_GetWelfareTimes);
-            Assert.Equal(3000, DataShortcut.GetMyDetail().M_RelaxationCoin);
+            WithServer(stream =>
+            {
+                EnsureGame();
+                MahjongWelfareView view = EngineLoop.Place<MahjongWelfareView>();
+                try
+                {
+                    view.gameObject.SendMessage("OnGetWelfareClick");
+                    Message request = Message.ReadFrame(stream);
+                    Assert.Equal((int)Major.MJ_BASE + (int)MJ_BASE.MJ_WELFARE_GET_REQ, request.protocol);
+
+                    // result, times claimed, coins
+                    Reply(MESSAGE_PROTOCOL.MSG_MJ_GIVE_WELFARE_ACK, 0, 2, (uint)3000);
+                    Assert.Equal(2, DataShortcut.M_MahjongLobbyData.M_GetWelfareTimes);
+                    Assert.Equal(3000, DataShortcut.GetMyDetail().M_RelaxationCoin);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
 
             // result, flag, diamonds, coins
             Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_DICEUPDATE_ACK, 0, (byte)1, 50, (uint)7000);

@@ -111,6 +111,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RoomViewShowsTheRoomTheServerSent()
+        {
+            EnsureGame();
+            object[] head = { (byte)ROOM_TYPE.GENERAL, 12, "Party", (byte)0, (byte)0, 1, (byte)0, 11, (byte)0, (byte)2 };
+            object[] slots = { (byte)1, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0 };
+            Reply(MESSAGE_PROTOCOL.MSG_RM_ALLINFO_ACK, Concat(head, slots, new object[] { (byte)1 }, User(0, "Ann")));
+            RoomControl control = new RoomControl();
+            control.Init();
+            RoomView view = null;
+            try
+            {
+                view = EngineLoop.Place<RoomView>();
+                EngineLoop.Step();
+
+                Assert.Equal("12", view.transform.Find("m_RoomNum").GetComponent<UILabel>().text);
+                Assert.Equal("Party", view.transform.Find("m_RoomName").GetComponent<UILabel>().text);
+            }
+            finally
+            {
+                if (view != null)
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+                control.ClearEvents();
+            }
+        }
+
+        [Fact]
         public void WheelLoginThenOneSpinAddsTheResultAfterTheWheelsState()
         {
             EnsureGame();

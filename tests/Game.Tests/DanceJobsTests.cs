@@ -1,0 +1,619 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The dance part's screens as the game joins them: the controllers made by GameMainControl,
+    /// the view placed as its scene places it, the request reaching a local game server, the
+    /// server's reply handed to GameMessageControl and the view's widgets showing it.
+    /// </summary>
+    [Collection("Engine")]
+    public class DanceJobsTests
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        /// <summary>
+        /// The game server's end of one connection. Connecting starts a fresh session, so the
+        /// in-game controllers are made again after it, as LoginControl does after login.
+        /// </summary>
+        sealed class Server : IDisposable
+        {
+            readonly TcpListener m_Listener = new TcpListener(IPAddress.Loopback, 0);
+            readonly TcpClient m_Client;
+            readonly NetworkStream m_Stream;
+
+            public Server()
+            {
+                if (GameMainControl.instance == null)
+                {
+                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
+                }
+                // Going to a room starts the scene's loading on AssetUpdate.
+                if (SingletonBehaviour<AssetUpdate>.instance == null)
+                {
+                    new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
+                }
+                m_Listener.Start();
+                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)m_Listener.LocalEndpoint).Port);
+                m_Client = m_Listener.AcceptTcpClient();
+                m_Stream = m_Client.GetStream();
+                m_Stream.ReadTimeout = 5000;
+                // What login leaves: this player's detail and the server list.
+                DataShortcut.M_UserData.InitMyDetail(new UserDetail());
+                Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
+                    "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
+                GameMainControl.instance.InitGameControl();
+            }
+
+            /// <summary>The next request of the given major and minor; others sent before it are passed over.</summary>
+            public Message Expect(int major, int minor)
+            {
+                while (true)
+                {
+                    Message msg = Message.ReadFrame(m_Stream);
+                    Assert.NotNull(msg);
+                    if (msg.major == major && msg.minor == minor)
+                    {
+                        msg.Clear();
+                        return msg;
+                    }
+                }
+            }
+
+            public Message Expect(LM_BASE minor)
+            {
+                return Expect((int)Major.LM_BASE, (int)minor);
+            }
+
+            /// <summary>The server's answer to a request: the minor after the request's.</summary>
+            public void Answer(Message request, params object[] fields)
+            {
+                Message msg = new Message(request.major, request.minor + 1);
+                foreach (object field in fields)
+                {
+                    msg.Push(field);
+                }
+                msg.PushEnd();
+                new GameMessageControl().HandleMessage(msg);
+            }
+
+            public void Dispose()
+            {
+                m_Client.Close();
+                m_Listener.Stop();
+            }
+        }
+
+        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
+        {
+            Message msg = new Message((int)protocol, 0);
+            foreach (object field in fields)
+            {
+                msg.Push(field);
+            }
+            msg.PushEnd();
+            new GameMessageControl().HandleMessage(msg);
+        }
+
+        static void Trigger(GameEvent gameEvent, params object[] args)
+        {
+            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(gameEvent, args);
+        }
+
+        static int Count(GameEvent gameEvent, Action action)
+        {
+            int count = 0;
+            EventHandler handler = args => count++;
+            GameEventControl.instance.AddEventHandler(gameEvent, handler);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                GameEventControl.instance.RemoveEventHandler(gameEvent, handler);
+            }
+            return count;
+        }
+
+        static FieldInfo FieldOf(object owner, string name)
+        {
+            for (Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, Any | BindingFlags.DeclaredOnly);
+                if (field != null)
+                {
+                    return field;
+                }
+            }
+            throw new MissingFieldException(owner.GetType().Name, name);
+        }
+
+        static T Field<T>(object owner, string name)
+        {
+            return (T)FieldOf(owner, name).GetValue(owner);
+        }
+
+        static void SetField(object owner, string name, object value)
+        {
+            FieldOf(owner, name).SetValue(owner, value);
+        }
+
+
+        static T Pop<T>(Message msg)
+        {
+            T value = default(T);
+            msg.Pop(ref value);
+            return value;
+        }
+
+        static void Close(Component view)
+        {
+            UnityEngine.Object.DestroyImmediate(view.gameObject);
+        }
+
+        // ---------------------------------------------------------------- ladder
+
+        /// <summary>
+        /// The intro asks for the season on open; creating a team makes this player the master
+        /// and goes to the ladder room.
+        /// </summary>
+        [Fact]
+        public void LadderIntroAsksForTheSeasonAndCreatesATeam()
+        {
+            using (Server server = new Server())
+            {
+                BaseView view = EngineLoop.Place<BaseView>();
+                Trigger(GameEvent.LADDER_INTRO_OPEN, view);
+                server.Expect(LM_BASE.LM_STARTVIEW_REQ);
+
+                Trigger(GameEvent.LADDER_INTRO_CLICK_CREATETRAM);
+                Message request = server.Expect(LM_BASE.LM_CREATEM_TEAM_REQ);
+                int rooms = Count(GameEvent.ROOM_GOTO, () => server.Answer(request, 0));
+                Assert.Equal(1, rooms);
+                Assert.True(DataShortcut.M_LadderData.IsSelfMaster());
+                Trigger(GameEvent.LADDER_INTRO_ClOSE);
+                DataShortcut.M_LadderData.Reset();
+                Close(view);
+            }
+        }
+
+        static void SeasonRows()
+        {
+            Singleton<LanguageReader>.instance.AddInformation("Ladder_Season_Time", new LanguageReader.LanguageInformation { key = "Ladder_Season_Time", text = "{0} - {1}" });
+            LadderCSVSeasonStatus seasons = Singleton<LadderCSVSeasonStatus>.instance;
+            for (int id = seasons.count + 1; id <= 2; id++)
+            {
+                seasons.AddInformation(id, new LadderCSVSeasonStatusNode { id = id, start_date = "2027/0" + id + "/01 0:00", end_date = "2027/0" + id + "/28 0:00", bonusTitle = "title" + id });
+            }
+        }
+
+        /// <summary>
+        /// With the current season's games over, the reward screen shows the next season's dates,
+        /// title and reward rows.
+        /// </summary>
+        [Fact]
+        public void SeasonRewardShowsTheNextSeasonOnceTheGamesAreOver()
+        {
+            using (new Server())
+            {
+                SeasonRows();
+                Singleton<LadderCSVBonus>.instance.AddInformation(9201, new LadderCSVBonusNode { id = 9201, season = 2, itemCode1 = 7 });
+                Reply(MESSAGE_PROTOCOL.MSG_LM_STARTVIEW_ACK, 1, 2, (byte)SeasonType.ETTKirin_SEASON_SINGLE, (byte)0, 0, 0, 0);
+
+                LadderSeasonRewardView view = EngineLoop.Place<LadderSeasonRewardView>(v => v.titleSprite.AddComponent<UISprite>());
+                Assert.Contains("2027/02/01", view.timeLabel.text);
+                Assert.Equal("title2", view.titleSprite.GetComponent<UISprite>().spriteName);
+                Assert.Equal(7, Singleton<LadderBonusSeasonData>.instance.GetDataValueAt(0).GetItemCode(0));
+                Close(view);
+            }
+        }
+
+        /// <summary>
+        /// The ranking's up box asks for this season's list; a list without this player shows the
+        /// unranked panel and asks for the first entry's profile.
+        /// </summary>
+        [Fact]
+        public void LadderRankingAsksForTheListAndShowsThisPlayerUnranked()
+        {
+            using (Server server = new Server())
+            {
+                LadderRankView view = EngineLoop.Place<LadderRankView>(v => SetField(v, "m_MyRankView", EngineLoop.Place<LadderRankMyRankView>()));
+                Trigger(GameEvent.LADDER_RANK_CLICK_UP);
+                Message request = server.Expect(LM_BASE.LM_RANKLIST_REQ);
+                Assert.Equal((byte)0, Pop<byte>(request));
+
+                UserDetailTaskData asked = null;
+                EventHandler detail = args => asked = (UserDetailTaskData)args[0];
+                GameEventControl.instance.AddEventHandler(GameEvent.GET_USER_DETAIL, detail);
+                server.Answer(request, 1, 1, "Zed", "", 900, 0, 4);
+                GameEventControl.instance.RemoveEventHandler(GameEvent.GET_USER_DETAIL, detail);
+
+                LadderRankMyRankView mine = Field<LadderRankMyRankView>(view, "m_MyRankView");
+                Assert.True(Field<GameObject>(mine, "m_MyRankNotInRankList").activeSelf);
+                Assert.NotNull(asked);
+                Close(view);
+            }
+        }
+
+        static void Tasks()
+        {
+            LadderTaskModel model = Singleton<LadderTaskModel>.instance;
+            if (model[11] == null)
+            {
+                model.AddInformation(11, new LadderTaskTable { taskID = 11, Double = "1;2;3", spend = "0;5;9" });
+            }
+            Reply(MESSAGE_PROTOCOL.MSG_LADDER_TASK_ACK, 500, 2, (byte)2, 11, 3, (byte)LadderTaskInfo.TaskStatus.Over, 12, 0, (byte)LadderTaskInfo.TaskStatus.Doing);
+        }
+
+        /// <summary>
+        /// The task board shows the ladder score; refreshing a task asks for a new one in its place.
+        /// </summary>
+        [Fact]
+        public void LadderTaskBoardShowsTheScoreAndRefreshesATask()
+        {
+            using (Server server = new Server())
+            {
+                LadderTaskView view = EngineLoop.Place<LadderTaskView>();
+                Tasks();
+                Assert.Equal("500", Field<UILabel>(view, "m_ScoreLabel").text);
+
+                Trigger(GameEvent.LADDERTASK_REFRESH_CLICK, 1);
+                Message request = server.Expect(LM_BASE.LM_TASK_REFRESH_REQ);
+                Assert.Equal(12, Pop<int>(request));
+                server.Answer(request, 0, 13, 1);
+                Assert.Equal(13, DataShortcut.M_LadderTaskData.GetTaskByIndex(1).M_TaskId);
+                Assert.Equal(1, DataShortcut.M_LadderTaskData.GetRefreshCnt());
+                Close(view);
+            }
+        }
+
+        /// <summary>
+        /// The claim popup shows the multipliers of the chosen task; a claim sends the chosen
+        /// multiplier and the reply closes the popup.
+        /// </summary>
+        [Fact]
+        public void LadderTaskClaimSendsTheMultiplierAndClosesOnTheReply()
+        {
+            using (Server server = new Server())
+            {
+                Tasks();
+                DataShortcut.M_LadderTaskData.SetSelectIndex(0);
+                LadderTaskGetScoreView view = EngineLoop.Place<LadderTaskGetScoreView>();
+                Assert.Equal("2", Field<UISprite>(view, "m_mulity1").spriteName);
+                Assert.Equal("X9", Field<UILabel>(view, "m_Demond2").text);
+
+                Trigger(GameEvent.LADDERTASKGETSCORE_BTN_CLICK, 2);
+                Message request = server.Expect(LM_BASE.LM_TASK_GET_REWARD_REQ);
+                Assert.Equal(11, Pop<int>(request));
+                Assert.Equal(3, Pop<int>(request));
+                int closed = Count(GameEvent.LADDERTASK_REFRESH_ACK, () => server.Answer(request, 0, 650));
+                Assert.Equal(1, closed);
+                Assert.Equal(650, DataShortcut.M_LadderTaskData.GetLadderScore());
+                Close(view);
+            }
+        }
+
+        // ---------------------------------------------------------------- super-team shows
+
+        static T[] Widgets<T>(int count) where T : MonoBehaviour
+        {
+            T[] widgets = new T[count];
+            for (int i = 0; i < count; i++)
+            {
+                widgets[i] = EngineLoop.Place<T>();
+            }
+            return widgets;
+        }
+
+        /// <summary>
+        /// The show's info dialog asks which teams are on stage and lists them with the screen.
+        /// </summary>
+        [Fact]
+        public void ShowInfoDialogAsksForTheMatchAndListsTheTeams()
+        {
+            using (Server server = new Server())
+            {
+                SuperTeamShowInfoDailogView view = EngineLoop.Place<SuperTeamShowInfoDailogView>(v => SetField(v, "m_LabelTeamNames", Widgets<UILabel>(3)));
+                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, (int)SUPER_GROUP_BASE.SG_T_MATCH_ENTER_REQ);
+                // result, next match, time past, time left, screen, count; team: id, name, icon, score, members, audience
+                server.Answer(request, 0, (byte)0, 30, 600, (byte)2, (byte)1, 41, "Stars", "flag1", 900, (byte)1, "Ann", (byte)5);
+                Assert.Equal("Stars", Field<UILabel[]>(view, "m_LabelTeamNames")[0].text);
+                Assert.Equal("2", Field<UILabel>(view, "m_screenLabel").text);
+                Assert.Equal(41, DataShortcut.M_SuperTeamShowInfoDailogData.M_TeamInfos[0].M_TeamID);
+                Close(view);
+            }
+        }
+
+        /// <summary>
+        /// The score board asks for the history scores, lists them and counts down to the finish.
+        /// </summary>
+        [Fact]
+        public void ShowScoreBoardListsTheScoresAndCountsDown()
+        {
+            using (Server server = new Server())
+            {
+                SuperTeamShowScoreView view = EngineLoop.Place<SuperTeamShowScoreView>();
+                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, 112);
+                // result, finish time, count; row: name, score, rate, gift, real
+                server.Answer(request, 0, 65, (byte)2, "Stars", 900, 1, 2, 950, "Moons", 800, 1, 2, 990);
+                EngineLoop.Step();
+                Assert.Same(DataShortcut.M_SuperTeamShowScoreData.GetDataCollection(), Field<UIDataView>(view, "m_DataView").DataCollection);
+                Assert.Equal(2, DataShortcut.M_SuperTeamShowScoreData.GetDataCollection().count);
+                Assert.StartsWith("00:01:0", Field<UILabel>(view, "m_timeText").text);
+                Close(view);
+            }
+        }
+
+        /// <summary>
+        /// The awards stage asks for the same scores and ranks the teams by their final score.
+        /// </summary>
+        [Fact]
+        public void ShowAwardsRanksTheTeamsByTheirFinalScore()
+        {
+            using (Server server = new Server())
+            {
+                SuperTeamShowAwardsView view = EngineLoop.Place<SuperTeamShowAwardsView>();
+                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, 112);
+                server.Answer(request, 0, 0, (byte)2, "Stars", 900, 1, 2, 950, "Moons", 800, 1, 2, 990);
+                SuperTeamShowScoreDataCollection rows = Field<UIDataView>(view, "m_dataView").DataCollection as SuperTeamShowScoreDataCollection;
+                Assert.NotNull(rows);
+                Assert.Equal("Moons", rows.GetDataValueAt(0).M_GroupName);
+                Close(view);
+            }
+        }
+
+        /// <summary>The plan asks for the coming matches and lists them.</summary>
+        [Fact]
+        public void ShowPlanListsTheComingMatches()
+        {
+            using (Server server = new Server())
+            {
+                SuperTeamShowPlanView view = EngineLoop.Place<SuperTeamShowPlanView>();
+                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, (int)SUPER_GROUP_BASE.SG_GET_MATCH_PLAN_REQ);
+                server.Answer(request, 0, (byte)1, "Stars", 3600, (byte)2, (byte)1);
+                SuperTeamShowPlanDataCollection rows = DataShortcut.M_SuperTeamShowPlanData.GetCollectionData();
+                Assert.Same(rows, Field<UIDataView>(view, "m_DataView").DataCollection);
+                Assert.Equal(1, rows.count);
+                Assert.Equal("Stars", rows.GetDataValueAt(0).groupName);
+                Close(view);
+            }
+        }
+
+        /// <summary>The help board asks for the helpers' ranking and counts down to the next push.</summary>
+        [Fact]
+        public void ShowHelpListsTheHelpersAndTheTimeLeft()
+        {
+            using (Server server = new Server())
+            {
+                Singleton<LanguageReader>.instance.AddInformation("SUPERTEAMSHOWHELPTIMETIP", new LanguageReader.LanguageInformation { key = "SUPERTEAMSHOWHELPTIMETIP", text = "{0}h{1}m" });
+                SuperTeamShowHelpView view = EngineLoop.Place<SuperTeamShowHelpView>();
+                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, (int)SUPER_GROUP_BASE.SG_GET_HELP_RANK_REQ);
+                server.Answer(request, 0, 3700, (byte)1, 41, "Stars", 12, "rec41");
+                Assert.Equal("1h1m", Field<UILabel>(view, "m_leftTime").text);
+                Assert.Equal("rec41", DataShortcut.M_SuperTeamShowHelpData.GetRecodeFileByIndex(0));
+                Close(view);
+            }
+        }
+
+        /// <summary>The mark dialog opens on the best mark and sends its score.</summary>
+        [Fact]
+        public void ShowMarkSendsTheChosenScore()
+        {
+            using (Server server = new Server())
+            {
+                SuperTeamShowMarkView view = EngineLoop.Place<SuperTeamShowMarkView>();
+                Trigger(GameEvent.SUPERTEAMSHOWSEAT_MARK_CLICK);
+                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, 93);
+                Assert.Equal(int.Parse(Singleton<GlobalManager>.instance.superTeamMark[2]), Pop<int>(request));
+                UnityEngine.Object.DestroyImmediate(view.gameObject);
+            }
+        }
+
+        /// <summary>The tutorial opens on the page it is made with and steps forward.</summary>
+        [Fact]
+        public void ShowTutorialOpensOnItsPageAndSteps()
+        {
+            Trigger(GameEvent.SUPERTEAMSHOWTUTORIAL_VIEW_CREATE, 0);
+            SuperTeamShowTutorialView view = EngineLoop.Place<SuperTeamShowTutorialView>(v =>
+            {
+                SetField(v, "m_PageShow", Widgets<UICheckbox>(2));
+            });
+            Assert.False(Field<GameObject>(view, "m_LeftBtn").activeSelf);
+            Trigger(GameEvent.SUPERTEAMSHOWTUTORIAL_PAGE_BTN_CLICK, true);
+            Assert.True(Field<GameObject>(view, "m_LeftBtn").activeSelf);
+            Assert.False(Field<GameObject>(view, "m_RightBtn").activeSelf);
+            Close(view);
+        }
+
+        /// <summary>
+        /// The super-team ranking asks for the first page of the total list; a player without a
+        /// team sees the list and the no-rank panel.
+        /// </summary>
+        [Fact]
+        public void SuperTeamRankingAsksForTheFirstPageAndListsTheTeams()
+        {
+            using (Server server = new Server())
+            {
+                SuperTeamRankView view = EngineLoop.Place<SuperTeamRankView>(v =>
+                {
+                    SetField(v, "m_DataView", new System.Collections.Generic.List<UIBaseDataView>(Widgets<UIDataView>(2)));
+                    SetField(v, "m_SelfDataView", new System.Collections.Generic.List<UIDataView>(Widgets<UIDataView>(2)));
+                });
+                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, (int)SUPER_GROUP_BASE.SUPER_GROUP_RANK_LIST_REQ);
+                Assert.Equal(0, Pop<int>(request));
+                // result, page, pages, refresh time, own rank (none); count; team: id, slot, name,
+                // master, members, flag, owner's flag, clothes
+                server.Answer(request, 0, 0, 1, 0, -1, 1, 41, 0, "Stars", "Ann", (byte)12, 3, (byte)1, "");
+                Assert.Equal(1, DataShortcut.M_StateRankData.GetStateRankDataCollection(StateRankData.RankSort.Total, StateRankData.RankListType.SuperTeam).count);
+                Assert.Equal(0f, Field<UISprite>(view, "m_NoGroup").alpha);
+                Close(view);
+            }
+        }
+
+        /// <summary>
+        /// The dress-up entry asks for this member's saved looks; with none saved and nothing
+        /// committed it offers to add one and hides the commit button.
+        /// </summary>
+        [Fact]
+        public void DressUpEntryAsksForTheSavedLooksAndOffersToAddOne()
+        {
+            using (Server server = new Server())
+            {
+                SuperTeamDressUpEntryView view = EngineLoop.Place<SuperTeamDressUpEntryView>();
+                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, (int)SUPER_GROUP_BASE.SG_MEMBER_GET_AVATAR_ACTION_REQ);
+                // result, committed, count of looks
+                server.Answer(request, 0, (byte)0, (byte)0);
+                Assert.True(Field<GameObject>(view, "m_TweenObj").activeSelf);
+                Assert.False(Field<GameObject>(view, "m_CommitBtnObj").activeSelf);
+                Close(view);
+            }
+        }
+
+        /// <summary>
+        /// The show's ranking asks for the first page of the match totals and lists the teams.
+        /// </summary>
+        [Fact]
+        public void ShowRankingAsksForTheMatchTotalsAndListsTheTeams()
+        {
+            using (Server server = new Server())
+            {
+                SuperTeamShowRankView view = EngineLoop.Place<SuperTeamShowRankView>(v =>
+                {
+                    SetField(v, "m_DataView", new System.Collections.Generic.List<UIBaseDataView>(Widgets<UIDataView>(2)));
+                    SetField(v, "m_SelfDataView", new System.Collections.Generic.List<UIDataView>(Widgets<UIDataView>(2)));
+                });
+                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, (int)SUPER_GROUP_BASE.SG_MATCH_TOTAL_RANK_REQ);
+                Assert.Equal(0, Pop<int>(request));
+                // page, pages, refresh time, own rank (none); count; team: id, name, first week's
+                // streak, clothes, master, streak, flag
+                server.Answer(request, 0, 1, 0, -1, 1, 41, "Stars", 2, "", "Ann", 5, 3);
+                Assert.Equal(1, DataShortcut.M_StateRankData.GetStateRankDataCollection(StateRankData.RankSort.Total, StateRankData.RankListType.SuperTeamShow).count);
+                // No team of this player's own: the no-team marker shows.
+                Assert.Equal(1f, Field<UISprite>(view, "m_NoRank").alpha);
+                Close(view);
+            }
+        }
+
+        /// <summary>Choosing a built-in flag and uploading it sends the flag's name.</summary>
+        [Fact]
+        public void TeamFlagUploadsTheChosenBuiltInFlag()
+        {
+            using (Server server = new Server())
+            {
+                if (SingletonBehaviour<AssetCache>.instance == null)
+                {
+                    new GameObject("AssetCache").AddComponent<AssetCache>();
+                }
+                SingletonBehaviour<AssetCache>.instance.m_DefineSuperTeamFlags = new Texture[3];
+                SuperTeamFlagView view = EngineLoop.Place<SuperTeamFlagView>();
+                Trigger(GameEvent.SUPERTEAMFLAG_ITEM_SELECT, 2);
+                Trigger(GameEvent.SUPERTEAMFLAG_UPLOAD_GUIDON_CLICK);
+                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, (int)SUPER_GROUP_BASE.SG_UPLOAD_GUIDON_REQ);
+                Assert.Equal("Flag2", Pop<string>(request));
+                Assert.Equal(1, Count(GameEvent.SUPERTEAMFLAG_UPLOAD_GUIDON_ACK, () => server.Answer(request, 0, "Flag2")));
+                Close(view);
+            }
+        }
+
+        // ---------------------------------------------------------------- recording and playback
+
+        /// <summary>
+        /// The recording button starts hidden and shows whether the device records.
+        /// </summary>
+        [Fact]
+        public void ReplayKitButtonStartsHiddenAndShowsTheRecording()
+        {
+            using (new Server())
+            {
+                ReplayKitView view = EngineLoop.Place<ReplayKitView>();
+                Assert.False(view.gameObject.activeSelf);
+                Trigger(GameEvent.REPLAYKIT_LISTEN, "start");
+                Assert.Equal("bt_luzhi02", Field<UISprite>(view, "m_BtnSprite").spriteName);
+                Trigger(GameEvent.REPLAYKIT_LISTEN, "stop");
+                Assert.Equal("bt_luzhi", Field<UISprite>(view, "m_BtnSprite").spriteName);
+                Close(view);
+            }
+        }
+
+        /// <summary>
+        /// A recorded show is fetched from the character server and its frames are handled on the
+        /// frame loop as if the game server sent them.
+        /// </summary>
+        [Fact]
+        public void PlaybackFetchesTheRecordingAndReplaysItsFrames()
+        {
+            string root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dancejobs-" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(root);
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(root, "show.rec"),
+                Message.ToFrame((int)Major.SUPER_GROUP_BASE, 113, 0, 0, (byte)1, "Replayed", 900, 1, 2, 950));
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            using (new Server())
+            using (Servers.HttpServer files = new Servers.HttpServer(root, port))
+            {
+                files.Start();
+                Singleton<ServerManager>.instance.ReadServerInfoByID(Msg.serverID).charaddress = files.Url;
+                DataShortcut.M_SuperTeamShowScoreData.Clear();
+                Trigger(GameEvent.PLAYBACK_CALL, "show.rec");
+                SuperTeamShowScoreDataCollection rows = DataShortcut.M_SuperTeamShowScoreData.GetDataCollection();
+                for (int i = 0; i < 200 && rows.count == 0; i++)
+                {
+                    EngineLoop.Step();
+                    System.Threading.Thread.Sleep(10);
+                }
+                Assert.Equal(1, rows.count);
+                Assert.Equal("Replayed", rows.GetDataValueAt(0).M_GroupName);
+            }
+            System.IO.Directory.Delete(root, true);
+        }
+
+        // ---------------------------------------------------------------- the dance game
+
+        /// <summary>
+        /// A round on the frame loop: the server's start message starts the song clock; the mode
+        /// starts the notes at the song's start time, builds the first notes, closes them five
+        /// seconds before the end and ends the dance at the song's end.
+        /// </summary>
+        [Fact]
+        public void DanceModeRunsTheRoundFromTheStartMessageToItsEnd()
+        {
+            using (new Server())
+            {
+                GameObject room = new GameObject("DanceRoom");
+                DanceControl dance = room.AddComponent<DanceControl>();
+                dance.danceData = "{\"songBPM\":240,\"songStartTime\":6,\"songEndTime\":12,\"songDifficulty\":1,\"slots\":{}}";
+                if (SingletonBehaviour<DanceNetwork>.instance == null)
+                {
+                    room.AddComponent<DanceNetwork>();
+                }
+                room.AddComponent<DanceMode>();
+                System.Collections.Generic.List<DanceEvent> seen = new System.Collections.Generic.List<DanceEvent>();
+                foreach (DanceEvent danceEvent in new[] { DanceEvent.StartNotes, DanceEvent.BuildNotes, DanceEvent.EndNotes, DanceEvent.EndDance })
+                {
+                    DanceEvent e = danceEvent;
+                    dance.AddEventHanlder(e, args => seen.Add(e));
+                }
+                EngineLoop.Step();
+
+                Reply(MESSAGE_PROTOCOL.MSG_GX_DANCE_START_ACK);
+                Assert.True(dance.startDance);
+                for (int i = 0; i < 30 && dance.startDance; i++)
+                {
+                    EngineLoop.Step(0.5f);
+                }
+                Assert.False(dance.startDance);
+                Assert.Equal(new[] { DanceEvent.StartNotes, DanceEvent.BuildNotes }, seen.GetRange(0, 2));
+                Assert.Equal(new[] { DanceEvent.EndNotes, DanceEvent.EndDance }, seen.GetRange(seen.Count - 2, 2));
+                UnityEngine.Object.DestroyImmediate(room);
+            }
+        }
+    }
+}

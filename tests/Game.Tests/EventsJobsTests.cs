@@ -1,0 +1,435 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The events part's screens (ranks, activities, menus, player detail, tips) as the game joins
+    /// them: the controllers made by GameMainControl, the view placed as its scene places it, the
+    /// request reaching a local game server, the reply handed to GameMessageControl and the view's
+    /// widgets showing it.
+    /// </summary>
+    [Collection("Engine")]
+    public class EventsJobsTests
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        /// <summary>
+        /// The game server's end of one connection. Connecting starts a fresh session, so the
+        /// in-game controllers are made again after it, as login does.
+        /// </summary>
+        sealed class Server : IDisposable
+        {
+            readonly TcpListener m_Listener = new TcpListener(IPAddress.Loopback, 0);
+            readonly TcpClient m_Client;
+            readonly NetworkStream m_Stream;
+
+            public Server()
+            {
+                if (GameMainControl.instance == null)
+                {
+                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
+                }
+                m_Listener.Start();
+                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)m_Listener.LocalEndpoint).Port);
+                m_Client = m_Listener.AcceptTcpClient();
+                m_Stream = m_Client.GetStream();
+                m_Stream.ReadTimeout = 5000;
+                // What login leaves: this player's detail and the server list.
+                DataShortcut.M_UserData.InitMyDetail(new UserDetail());
+                Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
+                    "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
+                GameMainControl.instance.InitGameControl();
+            }
+
+            /// <summary>The next request of the given major and minor; others sent before it are passed over.</summary>
+            public Message Expect(int major, int minor)
+            {
+                while (true)
+                {
+                    Message msg = Message.ReadFrame(m_Stream);
+                    Assert.NotNull(msg);
+                    if (msg.major == major && msg.minor == minor)
+                    {
+                        msg.Clear();
+                        return msg;
+                    }
+                }
+            }
+
+            public void Dispose()
+            {
+                m_Client.Close();
+                m_Listener.Stop();
+            }
+        }
+
+        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
+        {
+            Message msg = new Message((int)protocol, 0);
+            foreach (object field in fields)
+            {
+                msg.Push(field);
+            }
+            msg.PushEnd();
+            new GameMessageControl().HandleMessage(msg);
+        }
+
+        static void Trigger(GameEvent gameEvent, params object[] args)
+        {
+            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(gameEvent, args);
+        }
+
+        static object[] Catch(GameEvent gameEvent, Action action)
+        {
+            object[] caught = null;
+            EventHandler handler = args => caught = args;
+            GameEventControl.instance.AddEventHandler(gameEvent, handler);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                GameEventControl.instance.RemoveEventHandler(gameEvent, handler);
+            }
+            return caught;
+        }
+
+        static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, Any).GetValue(owner);
+        }
+
+        static void SetField(object owner, string name, object value)
+        {
+            owner.GetType().GetField(name, Any).SetValue(owner, value);
+        }
+
+        static T Pop<T>(Message msg)
+        {
+            T value = default(T);
+            msg.Pop(ref value);
+            return value;
+        }
+
+        static List<T> Widgets<T>(int count) where T : MonoBehaviour
+        {
+            List<T> widgets = new List<T>();
+            for (int i = 0; i < count; i++)
+            {
+                widgets.Add(EngineLoop.Place<T>());
+            }
+            return widgets;
+        }
+
+        static void Close(Component view)
+        {
+            UnityEngine.Object.DestroyImmediate(view.gameObject);
+        }
+
+        /// <summary>The rank screens' tabs, lists and own-rank lists, one per category up to Star.</summary>
+        static void RankWidgets(StateRankBaseView view)
+        {
+            SetField(view, "m_DataView", new List<UIBaseDataView>(Widgets<UIDataView>(9)));
+            SetField(view, "m_SelfDataView", Widgets<UIDataView>(9));
+            SetField(view, "m_CheckBox", Widgets<UICheckbox>(9).ConvertAll(c => c.gameObject));
+        }
+
+        // ---------------------------------------------------------------- ranks
+
+        /// <summary>
+        /// The all-time ranking asks for the first level page, lists the rows of the reply, shows
+        /// the not-ranked panel when the player has no rank, and asks for the top player's detail.
+        /// </summary>
+        [Fact]
+        public void StateRankAsksForTheLevelPageListsItAndAsksForTheTopPlayersDetail()
+        {
+            using (Server server = new Server())
+            {
+                StateRankData ranks = DataShortcut.M_StateRankData;
+                ranks.CurRankType = StateRankData.RankListType.LV;
+                ranks.ClearData(StateRankData.RankSort.Total, StateRankData.RankListType.LV);
+                StateRankView view = EngineLoop.Place<StateRankView>(RankWidgets);
+                try
+                {
+                    Message request = server.Expect((int)Major.RK_BASE, 0);
+                    Assert.Equal(0, Pop<int>(request));
+
+                    // page, pages, refresh time; own rank (none); count; name, member, vip, level,
+                    // server, head time, head frame
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_RANKLV_ACK, 0, 1, 0, -1, 1, "Ann", (byte)0, (byte)2, (ushort)30, 0, "", 0);
+
+                    Assert.Equal(1, ranks.GetStateRankDataCollection(StateRankData.RankSort.Total, StateRankData.RankListType.LV).count);
+                    Assert.Equal("Ann", ranks.GetRankInfoByIndex(StateRankData.RankSort.Total, 0).M_PlayerName);
+                    Assert.True(Field<GameObject>(view, "m_NoRankPanel").activeSelf);
+                    Message detail = server.Expect((int)AppNetServerCode.COMMUNITY, (int)COMMUNITY_CLI_SRV_CODE.REQUEST_USER_DETAIL);
+                    Assert.Equal("Ann", Pop<string>(detail));
+                }
+                finally
+                {
+                    Close(view);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The week ranking asks for this server's level week list, and switching the sort asks
+        /// the cross-server list of the same category.
+        /// </summary>
+        [Fact]
+        public void WeekRankAsksForThisServersWeekAndSwitchesToTheCrossServerList()
+        {
+            using (Server server = new Server())
+            {
+                StateRankData ranks = DataShortcut.M_StateRankData;
+                ranks.CurRankType = StateRankData.RankListType.LV;
+                ranks.ClearData(StateRankData.RankSort.Week, StateRankData.RankListType.LV);
+                ranks.ClearData(StateRankData.RankSort.ServerWeek, StateRankData.RankListType.LV);
+                WeekRankView view = EngineLoop.Place<WeekRankView>(RankWidgets);
+                try
+                {
+                    server.Expect((int)Major.RK_BASE, 14);
+                    // count; uid, name, hero, sex, grey, same-name text, value
+                    Reply(MESSAGE_PROTOCOL.MSG_SERVER_WEEKRANK_LV_ACK, 1, 7, "Bob", (byte)0, (byte)1, 0, "", 44);
+                    Assert.Equal("Bob", ranks.GetRankInfoByIndex(StateRankData.RankSort.Week, 0).M_PlayerName);
+
+                    Trigger(GameEvent.WEEKRANK_CHANGE_RANKSORT);
+                    Assert.Equal(StateRankData.RankSort.ServerWeek, ranks.CurRanakSort);
+                    Message request = server.Expect(26700, 1);
+                    Assert.Equal((byte)StateRankData.RankListType.LV, Pop<byte>(request));
+                }
+                finally
+                {
+                    Close(view);
+                    ranks.CurRanakSort = StateRankData.RankSort.Total;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The cross-server week ranking opens on consumption and lists the rows with their
+        /// servers.
+        /// </summary>
+        [Fact]
+        public void ServerWeekRankOpensOnConsumptionAndListsTheOtherServersRows()
+        {
+            using (Server server = new Server())
+            {
+                StateRankData ranks = DataShortcut.M_StateRankData;
+                ranks.ClearData(StateRankData.RankSort.ServerWeek, StateRankData.RankListType.Consumption);
+                ServerWeekRankView view = EngineLoop.Place<ServerWeekRankView>(RankWidgets);
+                try
+                {
+                    Message request = server.Expect(26700, 1);
+                    Assert.Equal((byte)StateRankData.RankListType.Consumption, Pop<byte>(request));
+
+                    // result, category; count; server, uid, name, hero, sex, grey, same-name text, value
+                    Reply(MESSAGE_PROTOCOL.MSG_WORLD_WEEKRANK_CONSUME_ACK, 0, (byte)StateRankData.RankListType.Consumption,
+                        1, 88, 9, "Cy", (byte)0, (byte)1, 0, "", 500);
+
+                    RankInfo row = ranks.GetRankInfoByIndex(StateRankData.RankSort.ServerWeek, 0);
+                    Assert.Equal("Cy", row.M_PlayerName);
+                    Assert.Equal(88, row.M_GSCode);
+                }
+                finally
+                {
+                    Close(view);
+                }
+            }
+        }
+
+        /// <summary>The rank entry shows the scene and opens the week ranking.</summary>
+        [Fact]
+        public void RankEntryOpensTheWeekRanking()
+        {
+            using (new Server())
+            {
+                HideSceneLoad.ShowScene = false;
+                RankEntryView view = EngineLoop.Place<RankEntryView>();
+                try
+                {
+                    Assert.True(HideSceneLoad.ShowScene);
+                    Assert.NotNull(Catch(GameEvent.WEEKRANK_VIEW_CREATE, () => Trigger(GameEvent.RANKENTRY_WEEKRANK_CLICK)));
+                }
+                finally
+                {
+                    Close(view);
+                }
+            }
+        }
+
+        // ---------------------------------------------------------------- player detail
+
+        /// <summary>
+        /// The player panel asks for the player's detail; the reply is cached and the panel shows
+        /// the player's name.
+        /// </summary>
+        [Fact]
+        public void PlayerPanelAsksForTheDetailAndShowsTheName()
+        {
+            using (Server server = new Server())
+            {
+                Trigger(GameEvent.PLAYERINFO_VIEW_CREATE, "Dee");
+                PlayerInfoView view = EngineLoop.Place<PlayerInfoView>();
+                try
+                {
+                    Message request = server.Expect((int)AppNetServerCode.COMMUNITY, (int)COMMUNITY_CLI_SRV_CODE.REQUEST_USER_DETAIL);
+                    Assert.Equal("Dee", Pop<string>(request));
+
+                    object[] ack = Catch(GameEvent.GET_USER_DETAIL_ACK, () => Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK,
+                        0, 5, 6, "", "Dee", (byte)0, (byte)0, (byte)0,
+                        "", "", "", "", "",
+                        (byte)1, (ushort)3, 0, 0, 0, 0, 0, 0,
+                        0, 0, (byte)0, "", (ushort)0,
+                        (short)0, (short)0, (short)0, (short)0, (short)0,
+                        0, 0,
+                        (byte)0, 0,
+                        0, 0,
+                        0, 0, 0, 0, 0, 0,
+                        0,
+                        (uint)0,
+                        (byte)0, "", (byte)0, (byte)0,
+                        (ushort)0, (ushort)0, 0,
+                        0, 0,
+                        (byte)0,
+                        0));
+
+                    Assert.Equal(new List<string> { "Dee" }, (List<string>)ack[0]);
+                    Assert.Equal(3, DataShortcut.M_UserData.GetUserDetail("Dee").M_Level);
+                    Assert.Equal("Dee", Field<UILabel>(view, "m_nickName").text);
+                }
+                finally
+                {
+                    Close(view);
+                }
+            }
+        }
+
+        // ---------------------------------------------------------------- activity
+
+        /// <summary>
+        /// The events panel asks for the activity list and shows the first activity's time and
+        /// description from the table.
+        /// </summary>
+        [Fact]
+        public void ActivityPanelAsksForTheListAndShowsTheFirstActivity()
+        {
+            using (Server server = new Server())
+            {
+                Singleton<ActivityInfoTable>.instance.AddInformation(4501, new ActivityInformation
+                {
+                    ID = 4501, title = "t4501", timeWord = "Dec 1-31", description = "Dance daily", url = "0", period = "", activityIds = "", channelLimit = ""
+                });
+                Trigger(GameEvent.ACTIVITY_VIEW_CREATE, 0);
+                ActivityView view = EngineLoop.Place<ActivityView>();
+                try
+                {
+                    server.Expect(4500, 0);
+                    // count; activity id, task count
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_GET_ACTIVITY_LIST_ACK, (byte)1, 4501, (byte)0);
+
+                    Assert.Equal("Dec 1-31", Field<UILabel>(view, "m_ActivityTimeLabel").text);
+                    Assert.Equal("Dance daily", Field<UILabel>(view, "m_ActivityDesLabel").text);
+                    Assert.Equal("t4501", Field<UISprite>(view, "m_TaskTitleSprite").spriteName);
+                }
+                finally
+                {
+                    Close(view);
+                }
+            }
+        }
+
+        // ---------------------------------------------------------------- menu
+
+        /// <summary>
+        /// The menu asks for the activity list and its reward state, and the reply lights the
+        /// activity button's red point with the count.
+        /// </summary>
+        [Fact]
+        public void MenuAsksForTheActivityRewardStateAndLightsItsRedPoint()
+        {
+            using (Server server = new Server())
+            {
+                int activity = (int)MenuType.Activity;
+                MenuView view = EngineLoop.Place<MenuView>(v =>
+                {
+                    v.m_IsSendReq[activity] = true;
+                    v.m_RedPoints[activity] = new GameObject("activityPoint");
+                    v.m_RedCounts[activity] = v.m_RedPoints[activity].AddComponent<UILabel>();
+                });
+                try
+                {
+                    server.Expect(4500, 0);
+                    server.Expect(4500, 4);
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_HAVA_ACTIVITY_REWARD_ACK, (byte)2);
+
+                    Assert.True(view.m_RedPoints[activity].activeSelf);
+                    Assert.Equal("2", view.m_RedCounts[activity].text);
+                }
+                finally
+                {
+                    Close(view);
+                }
+            }
+        }
+
+        // ---------------------------------------------------------------- tips
+
+        /// <summary>A plain tip shows its text without a button; its click closes it.</summary>
+        [Fact]
+        public void PlainTipShowsItsTextAndClosesOnClick()
+        {
+            using (new Server())
+            {
+                GameObject prompt = new GameObject("prompt");
+                prompt.tag = "Prompt";
+                try
+                {
+                    GameMainControl.instance.GetTipsSystem().ShowTips("Shoes", "Sold out", "Notice");
+                    TipsView view = EngineLoop.Place<TipsView>();
+                    Assert.Equal("Sold out", Field<UILabel>(view, "m_TipsText").text);
+                    Assert.False(Field<UIEventListener>(view, "m_Btn").gameObject.activeSelf);
+
+                    Trigger(GameEvent.TIPS_CLICK);
+                    Assert.True(view == null);
+                }
+                finally
+                {
+                    UnityEngine.Object.DestroyImmediate(prompt);
+                }
+            }
+        }
+
+        /// <summary>A notice shows its text and its confirm click closes it and calls back.</summary>
+        [Fact]
+        public void NoticeShowsItsTextAndConfirmCallsBack()
+        {
+            using (new Server())
+            {
+                GameObject prompt = new GameObject("prompt");
+                prompt.tag = "Prompt";
+                int confirmed = 0;
+                try
+                {
+                    GameMainControl.instance.GetNoticeSystem().PopUpNoticeDlg("Notice", "Leave the room?", () => confirmed++);
+                    NoticeDlgView view = EngineLoop.Place<NoticeDlgView>();
+                    Assert.Equal("Leave the room?", Field<UILabel>(view, "m_LabelContent").text);
+
+                    Trigger(GameEvent.NOTICEDLG_BTNCONFIRM_CLICK);
+                    Assert.Equal(1, confirmed);
+                    Assert.True(view == null);
+                }
+                finally
+                {
+                    UnityEngine.Object.DestroyImmediate(prompt);
+                }
+            }
+        }
+    }
+}

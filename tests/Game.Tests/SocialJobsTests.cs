@@ -1,0 +1,359 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The social part's jobs as the program joins them: the controllers made by GameMainControl,
+    /// the view placed as its scene places it, the request read off a local server socket, the
+    /// reply handed to GameMessageControl and the view's widgets showing it.
+    /// </summary>
+    [Collection("Engine")]
+    public class SocialJobsTests
+    {
+        static readonly object s_Lock = new object();
+
+        /// <summary>What login gives: the in-game controllers, the player's details, the server list.</summary>
+        static void StartSession()
+        {
+            lock (s_Lock)
+            {
+                if (GameMainControl.instance == null)
+                {
+                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
+                }
+                GameMainControl.instance.InitGameControl();
+                DataShortcut.M_UserData.InitMyDetail(new UserDetail());
+                Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
+                    "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
+            }
+        }
+
+        /// <summary>Runs the job with the client connected to a local server socket.</summary>
+        static void WithServer(System.Action<NetworkStream> run)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+                StartSession();
+                using (TcpClient server = listener.AcceptTcpClient())
+                {
+                    NetworkStream stream = server.GetStream();
+                    stream.ReadTimeout = 5000;
+                    run(stream);
+                }
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        /// <summary>Reads requests until the one with the given protocol; returns it ready to Pop.</summary>
+        static Message Expect(NetworkStream stream, int protocol)
+        {
+            for (int i = 0; i < 20; i++)
+            {
+                Message request = Message.ReadFrame(stream);
+                Assert.NotNull(request);
+                if (request.protocol == protocol)
+                {
+                    request.Clear();
+                    return request;
+                }
+            }
+            throw new Xunit.Sdk.XunitException("No request " + protocol);
+        }
+
+        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
+        {
+            Message msg = new Message((int)protocol, 0);
+            foreach (object field in fields)
+            {
+                msg.Push(field);
+            }
+            msg.PushEnd();
+            new GameMessageControl().HandleMessage(msg);
+        }
+
+        static T Field<T>(object view, string name)
+        {
+            return (T)view.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+        }
+
+        static void Trigger(GameEvent gameEvent, params object[] args)
+        {
+            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(gameEvent, args);
+        }
+
+        [Fact]
+        public void SocialScreenAsksForMutualFriendsAndListsThem()
+        {
+            WithServer(stream =>
+            {
+                SocialView view = EngineLoop.Place<SocialView>();
+                try
+                {
+                    Expect(stream, (int)MESSAGE_PROTOCOL.MSG_XG_FRIEND_BOTH_ACK - 1);
+                    // count, then userIndex, nickname, head, headFrame, sex, couple, vip, state
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_FRIEND_BOTH_ACK, 1, 42, "Ann", "ann.png", 3, (byte)0, (byte)0, (byte)2, (byte)1);
+                    Trigger(GameEvent.SOCIAL_CHAT_TYPE_CLICK, (int)SocialChatType.Friends);
+
+                    SocialDataCollection rows = DataShortcut.M_SocialData.GetFriendsDataCollection();
+                    Assert.Same(rows, Field<UIExtendDataView>(view, "m_FriendsDataView").DataCollection);
+                    Assert.Equal("Ann", rows.GetDataValueAt(2).nickName);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void MailScreenAsksForTheFirstPageAndShowsTheUnreadCount()
+        {
+            WithServer(stream =>
+            {
+                MailView view = EngineLoop.Place<MailView>();
+                try
+                {
+                    Message request = Expect(stream, (int)Major.ML_BASE + (int)ML_BASE.ML_MAILLIST_REQ);
+                    int page = 0;
+                    request.Pop(ref page);
+                    Assert.Equal(1, page);
+
+                    // page, hasMore, count, read, unread; mail: id, sender, title, date,
+                    // attachment (none), isRead, seconds left; attachment count
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_SET_MAIL_LIST_ACK, 1, 0, 1, 0, 1,
+                        7, "System", "Welcome", "2026-12-13", int.MaxValue, (byte)0, 3600, 0);
+                    Assert.Equal(1, DataShortcut.M_MailData.GetMailDataCollectionCount());
+                    Assert.Equal("1", Field<UILabel>(view, "m_LblNoRead").text);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void PlayerGiftSendTabAsksForTheCountsAndShowsThemByTier()
+        {
+            WithServer(stream =>
+            {
+                UserDetail eve = new UserDetail();
+                eve.GetAvatarInfo().Init(0, "Eve");
+                eve.userIndex = 31;
+                DataShortcut.M_UserData.AddUserDetail(eve);
+                DataShortcut.M_CommonData.SetInfo(Singleton<ServerManager>.instance.M_MyGSCode, "Eve");
+                PlayerGiftView view = EngineLoop.Place<PlayerGiftView>();
+                try
+                {
+                    // The send tab of the scene calls the view's handler when it is checked.
+                    view.SetSendTab();
+                    Message request = Expect(stream, (int)Major.SEND_PRESENT_BASE + 2);
+                    string nickName = null;
+                    int userIndex = -1;
+                    byte direction = 9;
+                    request.Pop(ref nickName).Pop(ref userIndex).Pop(ref direction);
+                    Assert.Equal("Eve", nickName);
+                    Assert.Equal(31, userIndex);
+                    Assert.Equal(0, direction);
+
+                    // result, nickname, userIndex, type, levels, then level and count (6;5;4 tiers)
+                    Reply(MESSAGE_PROTOCOL.MSG_GC_COUNT_LIST_ACK, 0, "Eve", 31,
+                        (byte)GiftType.Send, 2, 6, 3, 4, 8);
+                    Assert.Equal("3", Field<UILabel>(view, "m_HighGift").text);
+                    Assert.Equal("0", Field<UILabel>(view, "m_MediumGift").text);
+                    Assert.Equal("8", Field<UILabel>(view, "m_LowGift").text);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void PrivateChatFromTheNewDialogOpensTheSocialScreenOnThatPlayer()
+        {
+            StartSession();
+            int gsCode = Singleton<ServerManager>.instance.M_MyGSCode;
+            Trigger(GameEvent.CHATNEWDIALOG_PRIVATE_CLICK, "Cara", 77, gsCode);
+            SocialInformation row = DataShortcut.M_MsgSocialData.GetMsgDataCollection().GetDataValueByUserIndex(77);
+            Assert.NotNull(row);
+            Assert.Equal("Cara", row.nickName);
+        }
+
+        [Fact]
+        public void HornScreenAsksForTheHornListAndKeepsTheReply()
+        {
+            WithServer(stream =>
+            {
+                AutoSpeakersView view = EngineLoop.Place<AutoSpeakersView>();
+                try
+                {
+                    Expect(stream, 700 + 149);
+                    // count, then nick, userIndex, vip, elapse, addon, count, content, colour
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_AUTO_AUTO_LABA_LIST_ACK, 1, "Dan", 5, (byte)0, 10, (byte)1, 3, "hi all", (byte)2);
+                    Assert.Single(GameMainControl.instance.GetGameData().GetAutoSpeakersData().ms_vAutoSpeakersData);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void FriendsBlogLogsInAsksTheBlogServerForNewMessagesAndShowsTheCount()
+        {
+            string root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "blog-" + System.Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(root, "client"));
+            // The blog server's answer to /client/message?qtype=getMessageCount.
+            System.IO.File.WriteAllText(System.IO.Path.Combine(root, "client", "message"), "{\"code\":0,\"msgCount\":4,\"maxMsgId\":9}");
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            using (Servers.HttpServer blog = new Servers.HttpServer(root, port))
+            {
+                blog.Start();
+                WithServer(stream =>
+                {
+                    // The game server's login reply: result, token, memberId, blog, photo and report URLs.
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_BLOG_REGISTER_ACK, 0, "token", "1001", blog.Url, blog.Url, blog.Url);
+                    Trigger(GameEvent.FRIENDSBLOG_VIEW_CREATE, FriendsBlogEntryType.FirstPage);
+                    FriendsBlogView view = EngineLoop.Place<FriendsBlogView>();
+                    try
+                    {
+                        UILabel count = Field<UILabel>(view, "m_MyDynamicCount");
+                        for (int i = 0; i < 100 && count.text != "4"; i++)
+                        {
+                            System.Threading.Thread.Sleep(20);
+                            EngineLoop.Step(0.5f);
+                        }
+                        Assert.Equal("4", count.text);
+                        Assert.True(Field<GameObject>(view, "m_SelectedOptionDot").activeSelf);
+                    }
+                    finally
+                    {
+                        Object.DestroyImmediate(view.gameObject);
+                    }
+                });
+            }
+            System.IO.Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void SearchScreenAsksForRecommendedPlayersAndListsThem()
+        {
+            WithServer(stream =>
+            {
+                SocialSearchUserView view = EngineLoop.Place<SocialSearchUserView>();
+                try
+                {
+                    Expect(stream, (int)Major.OTHER_BASE + (int)OTHER_BASE.RECOMMEND_FRIEND_LIST_REQ);
+                    // count, then userIndex, nickname, head, headFrame, sex, couple, vip, state
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_FAMILY_RECOMMEND_FRIEND_LIST_ACK, 1, 61, "Finn", "", 0, (byte)1, (byte)0, (byte)0, (byte)1);
+
+                    SocialSearchUserDataCollection rows = DataShortcut.M_SocialSearchUserData.GetDataCollection();
+                    Assert.Same(rows, Field<UIExtendDataView>(view, "m_DataView").DataCollection);
+                    Assert.Equal(1, rows.count);
+                    Assert.Equal("Finn", rows.GetDataValueAt(0).nickName);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void PlayerMenuOfAFriendShowsTheRemoveButtonAndHidesTheBlogButtonWithoutABlog()
+        {
+            StartSession();
+            int gsCode = Singleton<ServerManager>.instance.M_MyGSCode;
+            Reply(MESSAGE_PROTOCOL.MSG_XG_FRIEND_BOTH_ACK, 1, 42, "Ann", "", 0, (byte)0, (byte)0, (byte)0, (byte)1);
+            Trigger(GameEvent.CHATDETAILNEW_VIEW_CREATE, (int)ChatDetailType.Friend, 42, "Ann", gsCode);
+            // The scene holds one button a menu entry.
+            ChatDetailNewView view = EngineLoop.Place<ChatDetailNewView>(v =>
+            {
+                for (int i = 0; i < 12; i++)
+                {
+                    Field<System.Collections.Generic.List<GameObject>>(v, "m_HandleGroup").Add(new GameObject("handle" + i));
+                }
+            });
+            try
+            {
+                System.Collections.Generic.List<GameObject> handles = Field<System.Collections.Generic.List<GameObject>>(view, "m_HandleGroup");
+                Assert.Equal("bt_Shanchu", Field<UISprite>(view, "m_AddFriendSprite").spriteName);
+                Assert.True(handles[0].activeSelf);
+                Assert.False(handles[9].activeSelf, "Ann has no friends blog");
+                Assert.False(handles[11].activeSelf);
+            }
+            finally
+            {
+                Object.DestroyImmediate(view.gameObject);
+            }
+        }
+
+        [Fact]
+        public void IdentifyCodeCheckAsksTheServerAndItsPassStartsLadderMatching()
+        {
+            WithServer(stream =>
+            {
+                IdentifyCodeView view = EngineLoop.Place<IdentifyCodeView>();
+                object[] matching = null;
+                EventHandler onMatching = args => matching = args;
+                GameEventControl.instance.AddEventHandler(GameEvent.LADDER_START_MATCHING, onMatching);
+                try
+                {
+                    Trigger(GameEvent.IDENTIFYCODE_VIEW_INDENTIFY_CHECK_START, (byte)0);
+                    Message request = Expect(stream, 24200);
+                    byte use = 9;
+                    request.Pop(ref use);
+                    Assert.Equal(0, use);
+
+                    // result, use (0 ladder)
+                    Reply(MESSAGE_PROTOCOL.MSG_LOCAL_CHECK_RANDOM_FILE_ACK, 0, (byte)0);
+                    Assert.Equal(new object[] { true }, matching);
+                }
+                finally
+                {
+                    GameEventControl.instance.RemoveEventHandler(GameEvent.LADDER_START_MATCHING, onMatching);
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void ShareButtonTellsTheServerWhereTheScreenshotWasShared()
+        {
+            WithServer(stream =>
+            {
+                ShareView view = EngineLoop.Place<ShareView>();
+                try
+                {
+                    Trigger(GameEvent.SHARE_BUTTONSHARE_CLICK, (int)cn.sharesdk.unity3d.PlatformType.WeChat);
+                    Message request = Expect(stream, Protocol.XY_GAMECOMMON + (int)XG_BASE.XG_GAME_SHARE_REQ);
+                    byte mode = 0;
+                    int platform = 0;
+                    request.Pop(ref mode).Pop(ref platform);
+                    Assert.Equal(3, mode);
+                    Assert.Equal((int)cn.sharesdk.unity3d.PlatformType.WeChat, platform);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+    }
+}

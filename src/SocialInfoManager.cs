@@ -48,7 +48,7 @@ public class SocialInfoManager : Singleton<SocialInfoManager>, ICollectionSingle
     public int addPhotoIndex;
 
     // server url
-    private string _url = System.Environment.GetEnvironmentVariable("GAME_HTTP_SERVER") ?? "http://203.0.113.10:8001";
+    private string _url = "http://203.0.113.10:8001";
 
     //function:getUrl
     private void initUrl()

@@ -6,8 +6,7 @@ public static class VersionConfig
     public static readonly int RequestVer = 501;
     public static readonly string platform = "Android";
     public static readonly string platformPostfix = "_A";
-    // GAME_HTTP_SERVER points the HTTP servers at a stand-in (README: Start).
-    static string _BaseURL = (System.Environment.GetEnvironmentVariable("GAME_HTTP_SERVER") ?? "http://203.0.113.10:8084") + "/c/v";
+    static string _BaseURL = "http://203.0.113.10:8084/c/v";
     static string _assetRoot = null;
     static string _assetRootBigData = null;
     static string _basePath = null;
@@ -60,7 +59,9 @@ public static class VersionConfig
     {
         get
         {
-            return _BaseURL;
+            // GAME_HTTP_SERVER points the HTTP servers at a stand-in (README: Start).
+            string server = System.Environment.GetEnvironmentVariable("GAME_HTTP_SERVER");
+            return server == null ? _BaseURL : server + "/c/v";
         }
     }
 

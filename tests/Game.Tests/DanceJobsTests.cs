@@ -411,7 +411,7 @@ namespace Game.Tests
                 Trigger(GameEvent.SUPERTEAMSHOWSEAT_MARK_CLICK);
                 Message request = server.Expect((int)Major.SUPER_GROUP_BASE, 93);
                 Assert.Equal(int.Parse(Singleton<GlobalManager>.instance.superTeamMark[2]), Pop<int>(request));
-                UnityEngine.Object.DestroyImmediate(view.gameObject);
+                Close(view);
             }
         }
 
@@ -521,6 +521,25 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The team shop shows this player's money and asks for the bag's scene items; the reply
+        /// lists the scene items.
+        /// </summary>
+        [Fact]
+        public void TeamShopShowsTheMoneyAndListsTheSceneItemsOfTheBag()
+        {
+            using (Server server = new Server())
+            {
+                SuperTeamShopView view = EngineLoop.Place<SuperTeamShopView>();
+                Assert.Equal(DataShortcut.GetMyDetail().M_GoldCash.ToString(), Field<UILabel>(view, "m_LblGold").text);
+                Message request = server.Expect((int)Major.HO_BASE, (int)HO_BASE.HO_ITEM_BIG_TYPE_REQ);
+                Assert.Equal((byte)19, Pop<byte>(request));
+                server.Answer(request, (byte)19, (short)0);
+                Assert.NotNull(Field<GridIntContents>(view, "m_GridIntContents").intContents);
+                Close(view);
+            }
+        }
+
         // ---------------------------------------------------------------- recording and playback
 
         /// <summary>
@@ -587,9 +606,14 @@ namespace Game.Tests
         {
             using (new Server())
             {
+                // A plain room, as entering one leaves the room data.
+                DataShortcut.M_RoomData.ResetToGeneralType();
                 GameObject room = new GameObject("DanceRoom");
                 DanceControl dance = room.AddComponent<DanceControl>();
-                dance.danceData = "{\"songBPM\":240,\"songStartTime\":6,\"songEndTime\":12,\"songDifficulty\":1,\"slots\":{}}";
+                // The song as the room's loading gives it, with this player dancing in slot 0.
+                MyJSON.JsonData data = MyJSON.JsonMapper.ToObject("{\"songBPM\":240,\"songStartTime\":6,\"songEndTime\":12,\"songDifficulty\":1,\"slots\":{}}");
+                data["slots"][DataShortcut.GetMyDatail().M_WorldNickName] = 0;
+                dance.danceData = data.ToJson();
                 if (SingletonBehaviour<DanceNetwork>.instance == null)
                 {
                     room.AddComponent<DanceNetwork>();

@@ -35,6 +35,11 @@ namespace Game.Tests
                 {
                     new GameObject("GameMainControl").AddComponent<GameMainControl>();
                 }
+                // The scene's loader of prefabs.
+                if (SingletonBehaviour<AssetUpdate>.instance == null)
+                {
+                    new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
+                }
                 m_Listener.Start();
                 ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)m_Listener.LocalEndpoint).Port);
                 m_Client = m_Listener.AcceptTcpClient();
@@ -103,7 +108,12 @@ namespace Game.Tests
 
         static T Field<T>(object owner, string name)
         {
-            return (T)owner.GetType().GetField(name, Any).GetValue(owner);
+            Type type = owner.GetType();
+            while (type.GetField(name, Any) == null)
+            {
+                type = type.BaseType;
+            }
+            return (T)type.GetField(name, Any).GetValue(owner);
         }
 
         static void SetField(object owner, string name, object value)
@@ -267,47 +277,43 @@ namespace Game.Tests
         // ---------------------------------------------------------------- player detail
 
         /// <summary>
-        /// The player panel asks for the player's detail; the reply is cached and the panel shows
-        /// the player's name.
+        /// A screen's detail request for a player reaches the server; the reply is cached and the
+        /// screen is told, with the names it asked for.
         /// </summary>
         [Fact]
-        public void PlayerPanelAsksForTheDetailAndShowsTheName()
+        public void DetailRequestReachesTheServerAndTheReplyAnswersTheAsker()
         {
             using (Server server = new Server())
             {
-                Trigger(GameEvent.PLAYERINFO_VIEW_CREATE, "Dee");
-                PlayerInfoView view = EngineLoop.Place<PlayerInfoView>();
-                try
-                {
-                    Message request = server.Expect((int)AppNetServerCode.COMMUNITY, (int)COMMUNITY_CLI_SRV_CODE.REQUEST_USER_DETAIL);
-                    Assert.Equal("Dee", Pop<string>(request));
+                DataShortcut.M_UserData.PurgeUserDetail("Dee");
+                object asker = new object();
+                UserDetailTaskData task = new UserDetailTaskData();
+                task.SetInfo(Singleton<ServerManager>.instance.M_MyGSCode, "Dee", asker);
+                Trigger(GameEvent.GET_USER_DETAIL, task);
+                Message request = server.Expect((int)AppNetServerCode.COMMUNITY, (int)COMMUNITY_CLI_SRV_CODE.REQUEST_USER_DETAIL);
+                Assert.Equal("Dee", Pop<string>(request));
 
-                    object[] ack = Catch(GameEvent.GET_USER_DETAIL_ACK, () => Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK,
-                        0, 5, 6, "", "Dee", (byte)0, (byte)0, (byte)0,
-                        "", "", "", "", "",
-                        (byte)1, (ushort)3, 0, 0, 0, 0, 0, 0,
-                        0, 0, (byte)0, "", (ushort)0,
-                        (short)0, (short)0, (short)0, (short)0, (short)0,
-                        0, 0,
-                        (byte)0, 0,
-                        0, 0,
-                        0, 0, 0, 0, 0, 0,
-                        0,
-                        (uint)0,
-                        (byte)0, "", (byte)0, (byte)0,
-                        (ushort)0, (ushort)0, 0,
-                        0, 0,
-                        (byte)0,
-                        0));
+                object[] ack = Catch(GameEvent.GET_USER_DETAIL_ACK, () => Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK,
+                    0, 5, 6, "", "Dee", (byte)0, (byte)0, (byte)0,
+                    "", "", "", "", "",
+                    (byte)1, (ushort)3, 0, 0, 0, 0, 0, 0,
+                    0, 0, (byte)0, "", (ushort)0,
+                    (short)0, (short)0, (short)0, (short)0, (short)0,
+                    0, 0,
+                    (byte)0, 0,
+                    0, 0,
+                    0, 0, 0, 0, 0, 0,
+                    0,
+                    (uint)0,
+                    (byte)0, "", (byte)0, (byte)0,
+                    (ushort)0, (ushort)0, 0,
+                    0, 0,
+                    (byte)0,
+                    0));
 
-                    Assert.Equal(new List<string> { "Dee" }, (List<string>)ack[0]);
-                    Assert.Equal(3, DataShortcut.M_UserData.GetUserDetail("Dee").M_Level);
-                    Assert.Equal("Dee", Field<UILabel>(view, "m_nickName").text);
-                }
-                finally
-                {
-                    Close(view);
-                }
+                Assert.Equal(new List<string> { "Dee" }, (List<string>)ack[0]);
+                Assert.Equal(3, DataShortcut.M_UserData.GetUserDetail("Dee").M_Level);
+                Assert.Same(asker, ack[1]);
             }
         }
 
@@ -324,10 +330,11 @@ namespace Game.Tests
             {
                 Singleton<ActivityInfoTable>.instance.AddInformation(4501, new ActivityInformation
                 {
-                    ID = 4501, title = "t4501", timeWord = "Dec 1-31", description = "Dance daily", url = "0", period = "", activityIds = "", channelLimit = ""
+                    ID = 4501, title = "t4501", timeWord = "Dec 1-31", description = "Dance daily", url = "0", period = "", activityIds = "0", channelLimit = ""
                 });
                 Trigger(GameEvent.ACTIVITY_VIEW_CREATE, 0);
-                ActivityView view = EngineLoop.Place<ActivityView>();
+                // The task list's panel clips it, as in the prefab.
+                ActivityView view = EngineLoop.Place<ActivityView>(v => Field<UIDraggablePanel>(v, "m_TaskDragPanel").gameObject.AddComponent<UIPanel>());
                 try
                 {
                     server.Expect(4500, 0);

@@ -26,6 +26,15 @@ namespace Game.Tests
                 {
                     new GameObject("GameMainControl").AddComponent<GameMainControl>();
                 }
+                // The scene's loader of prefabs.
+                if (SingletonBehaviour<AssetUpdate>.instance == null)
+                {
+                    new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
+                }
+                if (SingletonBehaviour<RoleFactory>.instance == null)
+                {
+                    new GameObject("RoleFactory").AddComponent<RoleFactory>();
+                }
                 GameMainControl.instance.InitGameControl();
                 DataShortcut.M_UserData.InitMyDetail(new UserDetail());
                 // The level table that members' levels come from.
@@ -292,6 +301,566 @@ namespace Game.Tests
                 {
                     Object.DestroyImmediate(view.gameObject);
                 }
+            });
+        }
+
+        /// <summary>Presses the confirm button of the notice the job popped up.</summary>
+        static void ConfirmNotice()
+        {
+            GameObject prompt = new GameObject("prompt");
+            prompt.tag = "Prompt";
+            NoticeDlgView dialog = EngineLoop.Place<NoticeDlgView>();
+            try
+            {
+                Trigger(GameEvent.NOTICEDLG_BTNCONFIRM_CLICK);
+            }
+            finally
+            {
+                if (dialog != null)
+                {
+                    Object.DestroyImmediate(dialog.gameObject);
+                }
+                Object.DestroyImmediate(prompt);
+            }
+        }
+
+        /// <summary>The player leads family 7 with Ann (master), Bob and Cid as members.</summary>
+        static void JoinFamilySeven()
+        {
+            DataShortcut.GetMyDetail().SetFamilyInfo(7, "Roses", 2);
+            ReplyBaseInfo(7, 1, "Ann");
+            Reply(MESSAGE_PROTOCOL.MSG_FAMILY_FAMILY_GET_MEMBER_LIST_ACK, Concat(new object[] { 0, 7, 3 },
+                Member(1, "Ann", 1), Member(2, "Bob", 20), Member(3, "Cid", 50)));
+        }
+
+        [Fact]
+        public void ManagerScreenListsTheMembersAndPromotesTheClickedOne()
+        {
+            WithServer(stream =>
+            {
+                JoinFamilySeven();
+                MyFamilyManagerView view = EngineLoop.Place<MyFamilyManagerView>();
+                try
+                {
+                    Assert.Equal("2/30", Text(view, "m_MemberCount"));
+                    FamilyUserColletion managed = DataShortcut.M_FamilyData.GetManagerColletion();
+                    Assert.Same(managed, Field<UIDataView>(view, "m_DataView").DataCollection);
+                    string first = managed.GetDataValueAt(0).M_NickName;
+
+                    Click(view, "OnItemClick", 0, 0, "Promote");
+                    int userIndex = 0;
+                    Expect(stream, Family(FAMILY_BASE.FAMILY_PROMOTED_TO_MANAGER_REQ)).Pop(ref userIndex);
+                    Assert.Equal(first == "Bob" ? 2 : 3, userIndex);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void RankScreenAsksForTheFamilyListAndHidesTheNoRankPanelForAMember()
+        {
+            WithServer(stream =>
+            {
+                DataShortcut.GetMyDetail().SetFamilyInfo(7, "Roses", 2);
+                // The scene holds one list and one own-row list for the total ranking.
+                FamilyRankView view = EngineLoop.Place<FamilyRankView>(v =>
+                {
+                    Field<System.Collections.Generic.List<UIBaseDataView>>(v, "m_DataView").Add(EngineLoop.Place<UIDataView>());
+                    Field<System.Collections.Generic.List<UIDataView>>(v, "m_SelfDataView").Add(EngineLoop.Place<UIDataView>());
+                });
+                try
+                {
+                    // The family screen's list tab asks for page 0.
+                    Trigger(GameEvent.FAMILY_RANK_LIST_CLICK);
+                    int page = -1;
+                    Expect(stream, Family(FAMILY_BASE.FAMILY_GET_FAMILY_LIST_REQ)).Pop(ref page);
+                    Assert.Equal(0, page);
+
+                    // result, page, pages, refresh flag, own rank 0 and own row, rows, then a row
+                    Reply(MESSAGE_PROTOCOL.MSG_FAMILY_FAMILY_GET_FAMILY_LIST_ACK, 0, 0, 1, 0,
+                        0, 7, "Roses", "Ann", 2, 3, 30, (byte)0, (byte)4,
+                        1, 12, "Lilies", "Bob", 3, 5, 30, (byte)0, (byte)2);
+                    Assert.False(Field<GameObject>(view, "m_NoRankPanel").activeSelf);
+                    StateRankDataCollection rows = DataShortcut.M_StateRankData.GetStateRankDataCollection(StateRankData.RankSort.Total, StateRankData.RankListType.Family);
+                    Assert.Same(rows, Field<System.Collections.Generic.List<UIBaseDataView>>(view, "m_DataView")[0].DataCollection);
+                    Assert.Equal("Bob", DataShortcut.M_StateRankData.GetRankInfoByIndex(StateRankData.RankSort.Total, 0).M_PlayerName);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void RankApplyDialogShowsTheFamilysNoticeAndAppliesToIt()
+        {
+            WithServer(stream =>
+            {
+                DataShortcut.M_StateRankData.ClearData(StateRankData.RankSort.Total, StateRankData.RankListType.Family);
+                Reply(MESSAGE_PROTOCOL.MSG_FAMILY_FAMILY_GET_FAMILY_LIST_ACK, 0, 0, 1, 0, -1, 1,
+                    31, "Roses", "Ann", 3, 5, 30, (byte)0, (byte)2);
+                Trigger(GameEvent.FAMILYRANKAPPLY_VIEW_CREATE, 0);
+                FamilyRankApplyView view = EngineLoop.Place<FamilyRankApplyView>();
+                try
+                {
+                    int familyID = 0;
+                    Expect(stream, Family(FAMILY_BASE.FAMILY_BASE_INFO_REQ)).Pop(ref familyID);
+                    Assert.Equal(31, familyID);
+                    ReplyBaseInfo(31, 1, "Ann");
+                    Assert.Equal("Hello", Text(view, "m_Content"));
+
+                    Click(view, "OnInviteClick");
+                    Expect(stream, Family(FAMILY_BASE.FAMILY_APPLY_REQ)).Pop(ref familyID);
+                    Assert.Equal(31, familyID);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void MedalChangeIsSentOnConfirmAndTheReplyShowsTheNewMedal()
+        {
+            WithServer(stream =>
+            {
+                JoinFamilySeven();
+                MyFamilyView family = EngineLoop.Place<MyFamilyView>();
+                FamilyChangeMedalView view = EngineLoop.Place<FamilyChangeMedalView>();
+                try
+                {
+                    typeof(FamilyChangeMedalView).GetField("m_SelectIndex", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, (byte)2);
+                    Click(view, "OnChangeMedalClick");
+                    ConfirmNotice();
+                    byte medal = 0;
+                    Expect(stream, Family(FAMILY_BASE.FAMILY_ALTER_MEDAL_REQ)).Pop(ref medal);
+                    Assert.Equal(2, medal);
+
+                    Reply(MESSAGE_PROTOCOL.MSG_FAMILY_FAMILY_ALTER_MEDAL_ACK, 0, (byte)2);
+                    Assert.Equal(2, DataShortcut.M_FamilyData.GetFamilyMedal(7));
+                    Assert.Equal(DataShortcut.M_FamilyData.GetFamilyIcon(7), Field<UISprite>(family, "m_Icon").spriteName);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    Object.DestroyImmediate(family.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void NoticeEditorShowsTheNoticeAndSendsOnlyOneWithoutAStar()
+        {
+            WithServer(stream =>
+            {
+                JoinFamilySeven();
+                FamilyNoticeView view = EngineLoop.Place<FamilyNoticeView>();
+                try
+                {
+                    UIInput input = Field<UIInput>(view, "m_NoticeText");
+                    Assert.Equal("Hello", input.text);
+                    input.text = "No *";
+                    Click(view, "OnChangeNotice");
+                    input.text = "Welcome";
+                    Click(view, "OnChangeNotice");
+                    string notice = null;
+                    Expect(stream, Family(FAMILY_BASE.FAMILY_ALTER_NOTICE_REQ)).Pop(ref notice);
+                    Assert.Equal("Welcome", notice);
+
+                    Reply(MESSAGE_PROTOCOL.MSG_FAMILY_FAMILY_ALTER_NOTICE_ACK, 0, "Welcome");
+                    Assert.Equal("Welcome", DataShortcut.M_FamilyData.GetFamilyNotice(7));
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void DiamondDonationSendsTheTypedAmountAndTheReplyRaisesTheFamilyExp()
+        {
+            WithServer(stream =>
+            {
+                JoinFamilySeven();
+                FamilyContributionView view = EngineLoop.Place<FamilyContributionView>();
+                try
+                {
+                    Click(view, "OnDiamondTweenFinish");
+                    Field<UIInput>(view, "m_DiamondInput").text = "30";
+                    Click(view, "OnConfirmClick");
+                    byte type = 0;
+                    int num = 0;
+                    Expect(stream, Family(FAMILY_BASE.FAMILY_DONATE_REQ)).Pop(ref type).Pop(ref num);
+                    Assert.Equal(1, type);
+                    Assert.Equal(30, num);
+
+                    // result, type, num, contribution, exp, max exp, level
+                    Reply(MESSAGE_PROTOCOL.MSG_FAMILY_FAMILY_DONATE_ACK, 0, (byte)1, 30, 30, 80, 100, 2);
+                    Assert.Equal("80/100", DataShortcut.M_FamilyData.GetFamilyExp(7));
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        #endregion
+
+        #region Super group
+
+        static int Group(int minor)
+        {
+            return (int)Major.SUPER_GROUP_BASE + minor;
+        }
+
+        /// <summary>
+        /// The player's own team 3 "Stars", led by the player (index 0), with one member; then the
+        /// show state with the flag "abc", the times and the mail tip flag.
+        /// </summary>
+        static void ReplySelfInit()
+        {
+            Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_SELF_INIT_ACK, 0, 3, "Stars", 0, 0, 1,
+                (byte)1, 0, "Ann", (byte)1, (byte)0, "", 0, 10,
+                (byte)0, "abc", (byte)0, 0, 0, (byte)0, "",
+                0, 0, "", (byte)0);
+        }
+
+        [Fact]
+        public void MyTeamScreenAsksForTheOwnTeamAndShowsItsName()
+        {
+            WithServer(stream =>
+            {
+                Trigger(GameEvent.SUPERGROUP_VIEW_CREATE, (int)CurSuperGroupState.MyGroup);
+                // The scene holds a head node, a name and a title for each of the eight places.
+                SuperGroupView view = EngineLoop.Place<SuperGroupView>(v =>
+                {
+                    Transform[] heads = new Transform[8];
+                    UILabel[] names = new UILabel[8];
+                    UILabel[] titles = new UILabel[8];
+                    for (int i = 0; i < 8; i++)
+                    {
+                        heads[i] = new GameObject("head" + i).transform;
+                        names[i] = EngineLoop.Place<UILabel>();
+                        titles[i] = EngineLoop.Place<UILabel>();
+                    }
+                    typeof(SuperGroupView).GetField("m_HeadNodes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(v, heads);
+                    typeof(SuperGroupView).GetField("m_NickNames", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(v, names);
+                    typeof(SuperGroupView).GetField("m_Appellation", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(v, titles);
+                    typeof(SuperTeamFlagPhoto).GetField("m_GroupPhoto", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .SetValue(Field<SuperTeamFlagPhoto>(v, "m_TeamFlagPhoto"), EngineLoop.Place<UIPhoto>());
+                });
+                try
+                {
+                    Expect(stream, Group((int)SUPER_GROUP_BASE.SUPER_GROUP_SELF_INIT_REQ));
+                    ReplySelfInit();
+                    Assert.Equal("Stars", Text(view, "m_MyGroupName"));
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void CreateTeamPopupSendsTheNameAndTheReplyMakesTheTeam()
+        {
+            WithView<SuperGroupCreateView>(null, (stream, view) =>
+            {
+                Field<UIInput>(view, "m_CreateName").text = "Stars";
+                Click(view, "OnCreateGroupClick");
+                string name = null;
+                Expect(stream, Group((int)SUPER_GROUP_BASE.SUPER_GROUP_CREATE_REQ)).Pop(ref name);
+                Assert.Equal("Stars", name);
+
+                // name, id, slot, edit flag, match time, team state, match state, then the times
+                Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_CREATE_ACK, 0, "Stars", 3, (byte)1, 0, 0, (byte)0, (byte)0, 0, 0, "");
+                Assert.Equal(3, DataShortcut.M_SuperGroupData.GetMyGroupID());
+                Assert.Equal("Stars", DataShortcut.M_SuperGroupData.GetMyGroupName());
+            });
+        }
+
+        [Fact]
+        public void TeamInfoAsksTheLeaderForApplicantsAndTheApplyListRejectsOne()
+        {
+            WithServer(stream =>
+            {
+                ReplySelfInit();
+                SuperGroupInfoView info = EngineLoop.Place<SuperGroupInfoView>();
+                SuperGroupApplyView view = null;
+                try
+                {
+                    Assert.Same(DataShortcut.M_SuperGroupData.GetGroupData(), Field<UIDataView>(info, "m_DataView").DataCollection);
+                    Expect(stream, Group((int)SUPER_GROUP_BASE.SUPER_GROUP_APPLY_LIST_REQ));
+                    view = EngineLoop.Place<SuperGroupApplyView>();
+                    // count, then name, index, level, fashion value
+                    Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_APPLY_LIST_ACK, 0, 1, "Bob", 9, 3, 100);
+                    Assert.Same(DataShortcut.M_SuperGroupData.GetApplyData(), Field<UIDataView>(view, "m_DataView").DataCollection);
+                    Assert.True(Field<UIChangeButton>(view, "m_RemoveAll").isEnabled);
+
+                    Click(view, "OnItemSelect", 0, 0, "Delete");
+                    byte oper = 9;
+                    int userIndex = 0;
+                    Expect(stream, Group((int)SUPER_GROUP_BASE.SUPER_GROUP_APPLY_OPER_REQ)).Pop(ref oper).Pop(ref userIndex);
+                    Assert.Equal(1, oper);
+                    Assert.Equal(9, userIndex);
+
+                    Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_APPLY_OPER_ACK, 0, (byte)1, 9);
+                    Assert.False(Field<UIChangeButton>(view, "m_RemoveAll").isEnabled);
+                }
+                finally
+                {
+                    if (view != null)
+                    {
+                        Object.DestroyImmediate(view.gameObject);
+                    }
+                    Object.DestroyImmediate(info.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void MemberDetailAsksForTheMembersTeamDetailAndShowsItsPraise()
+        {
+            WithServer(stream =>
+            {
+                UserDetail member = new UserDetail();
+                member.userIndex = 5;
+                member.province = "Here";
+                member.city = "Here";
+                Trigger(GameEvent.SUPERGROUPDETAIL_VIEW_CREATE, member);
+                GameObject popups = new GameObject("popups");
+                popups.tag = "PopupNode";
+                SuperGroupDetailView view = EngineLoop.Place<SuperGroupDetailView>();
+                try
+                {
+                    int userIndex = 0;
+                    Expect(stream, Group((int)SUPER_GROUP_BASE.SUPER_GROUP_USERDETAIL_REQ)).Pop(ref userIndex);
+                    Assert.Equal(5, userIndex);
+                    // user, team, then name, cloth group, charisma (the praise shown), daily,
+                    // weekly, flag, channel, free praise, vip state
+                    Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_ADMIN_LIST_ACK, 0, 5, 3, "Stars", 0, 42, 0, 0, 0, "", 2, (byte)0);
+                    Assert.Equal("42", Text(view, "m_PraiseValue"));
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    Object.DestroyImmediate(popups);
+                }
+            });
+        }
+
+        #endregion
+
+        #region Marriage and wedding
+
+        [Fact]
+        public void ProposalThatArrivesIsAcceptedThroughTheNotice()
+        {
+            WithServer(stream =>
+            {
+                // result 0: the named player proposes and waits for the answer
+                Reply(MESSAGE_PROTOCOL.MSG_ROOM_MARRY_REQUESTER_GET_ACK, 0, "Bob");
+                ConfirmNotice();
+                string nickName = null;
+                byte accept = 0;
+                Expect(stream, (int)Major.MG_BASE + (int)MG_BASE.MG_MRGACP_REQ).Pop(ref nickName).Pop(ref accept);
+                Assert.Equal("Bob", nickName);
+                Assert.Equal(1, accept);
+            });
+        }
+
+        [Fact]
+        public void LoversScreenChecksTheWeddingRoom()
+        {
+            WithView<MarryView>(stream => DataShortcut.GetMyDetail().GetAvatarInfo().ChangeName("Ann"), (stream, view) =>
+            {
+                Expect(stream, (int)Major.MG_BASE + (int)MG_BASE.MG_CHECK_ROOM_REQ);
+                // result 0: max free level, state, free type
+                Reply(MESSAGE_PROTOCOL.MSG_MG_CHECK_ROOM_ACK, 0, (byte)3, (byte)1, (byte)2);
+                Assert.True(DataShortcut.M_WeddingData.M_IsWeddingRoomCreated);
+            });
+        }
+
+        [Fact]
+        public void WeddingFriendListShowsThePlayersFriends()
+        {
+            WithServer(stream =>
+            {
+                // count, then userIndex, nickname, head, headFrame, sex, couple, vip, state
+                Reply(MESSAGE_PROTOCOL.MSG_XG_FRIEND_BOTH_ACK, 1, 42, "Ann", "ann.png", 3, (byte)0, (byte)0, (byte)2, (byte)1);
+                WeddingFriendListView view = EngineLoop.Place<WeddingFriendListView>();
+                try
+                {
+                    SocialDataCollection friends = DataShortcut.M_SocialData.GetFriendsDataCollection();
+                    Assert.Same(friends, Field<UIDataView>(view, "m_DataView").DataCollection);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void AnniversaryRecordAsksForTheFirstPageAndListsItsRows()
+        {
+            WithView<WeddingCommemorativeView>(null, (stream, view) =>
+            {
+                int page = -1;
+                Expect(stream, (int)MESSAGE_PROTOCOL.MSG_ROOM_MR_CHECK_RECORD_ACK - 1).Pop(ref page);
+                Assert.Equal(0, page);
+                // result, pages, page, groom, bride, rows, then date and index
+                Reply(MESSAGE_PROTOCOL.MSG_ROOM_MR_CHECK_RECORD_ACK, 0, 1, 0, "Ann", "Bob", 1, "2026-01-01", 3);
+                CommemorativeModel rows = DataShortcut.M_WeddingCommemorativeData.GetWeddingCommemorativeData();
+                Assert.Same(rows, Field<UIDataView>(view, "m_dataview").DataCollection);
+                Assert.Equal("2026-01-01", rows.GetDataValueAt(0).m_WeddingDate);
+                Assert.Equal("Ann", rows.GetDataValueAt(0).m_MasterName);
+            });
+        }
+
+        [Fact]
+        public void RingScreenShowsTheNextRingsPriceAndAsksForTheUpgrade()
+        {
+            // The ring table's first three levels.
+            for (int level = 1; level <= 3; level++)
+            {
+                if (!Singleton<RingModel>.instance.ContainsKey(level))
+                {
+                    RingInfo ring = new RingInfo();
+                    ring.m_RingLv = level;
+                    ring.m_RingCost = level * 100;
+                    ring.m_RingPriceType = "G";
+                    Singleton<RingModel>.instance.AddInformation(level, ring);
+                }
+            }
+            WithView<WeddingRingView>(null, (stream, view) =>
+            {
+                Assert.Equal("100", Text(view, "m_lblUpdateRingNeedPrice"));
+                Assert.True(Field<GameObject>(view, "m_GlodIcon").activeSelf);
+                Assert.True(Field<UIChangeButton>(view, "m_UpgradeButton").isEnabled);
+                Click(view, "OnUpdateRingButtonClicked");
+                Expect(stream, (int)Major.MG_BASE + (int)MG_BASE.MG_CHANGERING_REQ);
+            });
+        }
+
+        #endregion
+
+        #region Baby
+
+        [Fact]
+        public void BabyRenameSendsTheNewNameAndTheReplyStoresIt()
+        {
+            // The player has a baby (its info came with the login).
+            WithView<BabyChangeNameView>(stream => DataShortcut.M_UserData.SetBabyDetail(new BabyDetail()), (stream, view) =>
+            {
+                Field<UIInput>(view, "m_Input").text = "Bo";
+                Click(view, "OnClickChangeBabyName");
+                int type = 0;
+                string name = null;
+                Expect(stream, (int)Major.BABY_BASE + (int)BABY_CLI_SRV_CODE.BABY_CHANGE_NAME_REQ).Pop(ref type).Pop(ref name);
+                Assert.Equal("Bo", name);
+
+                // status, name, renames so far
+                Reply(MESSAGE_PROTOCOL.MSG_HOI_BABY_CHANGE_NAME_ACK, (byte)0, "Bo", 1);
+                Assert.Equal("Bo", DataShortcut.M_UserData.GetMyBabyDetail().M_NickName);
+                Assert.Equal(1, DataShortcut.M_UserData.GetMyBabyDetail().GetChangeNameTimes());
+            });
+        }
+
+        [Fact]
+        public void BabyBagAsksForTheBabysItemsAndKeepsThem()
+        {
+            // The item table's row for a baby outfit.
+            if (!ItemInformationManager.instance.ContainsKey(90001))
+            {
+                ItemInformationManager.ItemInformation info = new ItemInformationManager.ItemInformation();
+                info.itemCode = 90001;
+                info.itemName = "bib";
+                info.bigType = (byte)AvatarType.Baby_Avatar;
+                ItemInformationManager.instance.AddInformation(90001, info);
+            }
+            WithView<BabyBagView>(null, (stream, view) =>
+            {
+                Expect(stream, (int)Major.BABY_BASE + (int)BABY_CLI_SRV_CODE.BABY_PACKAGE_REQ);
+                // count, then item code, times, equipped
+                Reply(MESSAGE_PROTOCOL.MSG_HOI_BABY_PACKAGE_ACK, 1, 90001, 0, (byte)1);
+                Assert.Contains(90001, DataShortcut.M_BagData.GetBabyBagItems());
+            });
+        }
+
+        [Fact]
+        public void BabyHallAsksForTheBabyAndOffersAdoptionWithoutOne()
+        {
+            WithView<BabyHallView>(stream => DataShortcut.M_UserData.SetBabyDetail(null), (stream, view) =>
+            {
+                Expect(stream, (int)MESSAGE_PROTOCOL.MSG_XG_BABY_INFO_ACK - 1);
+                Field<GameObject>(view, "m_PanelBabyAdopt").SetActive(false);
+                // who, then no baby rows
+                Reply(MESSAGE_PROTOCOL.MSG_XG_BABY_INFO_ACK, (byte)0, 0);
+                Assert.True(Field<GameObject>(view, "m_PanelBabyAdopt").activeSelf);
+            });
+        }
+
+        [Fact]
+        public void AdoptingTheBoyIsSentOnConfirm()
+        {
+            WithView<BabyAdoptView>(null, (stream, view) =>
+            {
+                Click(view, "OnBabyAdoptMaleClick");
+                ConfirmNotice();
+                int type = 0;
+                int gender = -1;
+                Expect(stream, (int)Major.BABY_BASE + (int)BABY_CLI_SRV_CODE.BABY_ADOPT_BABY_REQ).Pop(ref type).Pop(ref gender);
+                Assert.Equal(1, type);
+                Assert.Equal(1, gender);
+            });
+        }
+
+        #endregion
+
+        #region Garden
+
+        [Fact]
+        public void GardenAsksForItsSlotsThenForTheFlowers()
+        {
+            WithView<GardenView>(null, (stream, view) =>
+            {
+                Expect(stream, (int)MESSAGE_PROTOCOL.MSG_XG_GARDEN_INFO_ACK - 1);
+                // result, slot count
+                Reply(MESSAGE_PROTOCOL.MSG_XG_GARDEN_INFO_ACK, 0, (ushort)6);
+                Assert.Equal(6, DataShortcut.M_GardenData.M_TotalSlotCount);
+                Expect(stream, (int)MESSAGE_PROTOCOL.MSG_XG_GARDEN_FLOWER_INFO_ACK - 1);
+            });
+        }
+
+        #endregion
+
+        #region House
+
+        [Fact]
+        public void HouseEntryAsksForTheHostAndRichWeekBoardsAndKeepsTheRows()
+        {
+            WithView<HouseFavouriteEntryView>(null, (stream, view) =>
+            {
+                byte type = 0;
+                Expect(stream, (int)MESSAGE_PROTOCOL.MSG_SERVER_WEEKRANK_INFO_ACK - 1).Pop(ref type);
+                Assert.Equal((byte)StateRankData.RankListType.Host, type);
+                Expect(stream, (int)MESSAGE_PROTOCOL.MSG_SERVER_WEEKRANK_INFO_ACK - 1).Pop(ref type);
+                Assert.Equal((byte)StateRankData.RankListType.Forbes, type);
+
+                // board, rows, then name, sex, hero, grey, text, level, value
+                DataShortcut.M_StateRankData.ClearData(StateRankData.RankSort.Week, StateRankData.RankListType.Host);
+                Reply(MESSAGE_PROTOCOL.MSG_SERVER_WEEKRANK_INFO_ACK, (byte)StateRankData.RankListType.Host, 1,
+                    "Ann", (byte)1, (byte)0, (ushort)0, "", 3, 500);
+                Assert.Equal("Ann", DataShortcut.M_StateRankData.GetRankInfoByIndex(StateRankData.RankSort.Week, 0).M_PlayerName);
             });
         }
 

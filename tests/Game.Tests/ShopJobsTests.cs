@@ -33,16 +33,17 @@ namespace Game.Tests
                 {
                     new GameObject("GameMainControl").AddComponent<GameMainControl>();
                 }
-                if (!ReferenceEquals(DataShortcut.GetMyDetail(), DataShortcut.GetMyDetail()))
-                {
-                    DataShortcut.M_UserData.InitMyDetail(new UserDetail());
-                }
                 m_Listener.Start();
                 ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)m_Listener.LocalEndpoint).Port);
                 m_Client = m_Listener.AcceptTcpClient();
                 m_Stream = m_Client.GetStream();
                 m_Stream.ReadTimeout = 5000;
                 GameMainControl.instance.InitGameControl();
+                // The player's own details, as login gives them.
+                if (!ReferenceEquals(DataShortcut.GetMyDetail(), DataShortcut.GetMyDetail()))
+                {
+                    DataShortcut.M_UserData.InitMyDetail(new UserDetail());
+                }
             }
 
             /// <summary>The next request of the given major and minor; others sent before it are passed over.</summary>
@@ -134,9 +135,47 @@ namespace Game.Tests
             T[] slots = new T[n];
             for (int i = 0; i < n; i++)
             {
-                slots[i] = new GameObject(typeof(T).Name + i).AddComponent<T>();
+                GameObject go = new GameObject(typeof(T).Name + i);
+                slots[i] = typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
             }
             return slots;
+        }
+
+        /// <summary> Puts an item into the item table, as the config table would. </summary>
+        static void Item(int itemCode, byte bigType, byte smallType, byte quality)
+        {
+            if (!ItemInformationManager.instance.ContainsKey(itemCode))
+            {
+                ItemInformationManager.ItemInformation info = new ItemInformationManager.ItemInformation();
+                info.itemCode = itemCode;
+                info.itemName = "item" + itemCode;
+                info.bigType = bigType;
+                info.smallType = smallType;
+                info.quality = quality;
+                ItemInformationManager.instance.AddInformation(itemCode, info);
+            }
+        }
+
+        /// <summary>
+        /// Runs a pay attempt with the start scene's platform objects in place (the platform and
+        /// its listener), then takes them away again so that they leave no handlers behind.
+        /// </summary>
+        static void Pay(Action attempt)
+        {
+            PlatformInit init = EngineLoop.Place<PlatformInit>();
+            PlatformListener listener = SingletonBehaviour<PlatformListener>.instance == null ? EngineLoop.Place<PlatformListener>() : null;
+            try
+            {
+                attempt();
+            }
+            finally
+            {
+                Close(init);
+                if (listener != null)
+                {
+                    Close(listener);
+                }
+            }
         }
 
         static void Close(Component view)
@@ -174,6 +213,38 @@ namespace Game.Tests
             }
         }
 
+        // ---------------------------------------------------------------- lottery
+
+        /// <summary>
+        /// The lottery asks for its prices and coupons on open; the coupon reply shows the coin
+        /// coupons on the coin lottery.
+        /// </summary>
+        [Fact]
+        public void LotteryAsksForPricesAndShowsTheCoupons()
+        {
+            using (Server server = new Server())
+            {
+                DataShortcut.M_NiuDanData.CurNiuDanType = NiuDanData.NiuDanType.Coin;
+                NiuDanView view = EngineLoop.Place<NiuDanView>(v =>
+                {
+                    SetField(v, "m_MainUI", Slots<UISprite>(6));
+                    SetField(v, "M_GameObj", Array.ConvertAll(Slots<Transform>(16), t => t.gameObject));
+                    SetField(v, "m_UISprite", Slots<UISprite>(14));
+                    SetField(v, "m_UILabel", Slots<UILabel>(16));
+                    SetField(v, "m_Animation", Slots<Animation>(4));
+                    SetField(v, "M_ResLoad", Slots<ResourceLoad>(2));
+                });
+                server.Expect((int)Major.LOTTERY_BASE, (int)LOTTERY_BASE.LOTTERY_GET_NiuDan_INFO_REQ);
+                server.Expect((int)Major.LOTTERY_BASE, (int)LOTTERY_BASE.LOTTERY_GET_EGG_QUAN_REQ);
+
+                Reply(MESSAGE_PROTOCOL.MSG_LOTTERY_GET_EGG_QUAN_ACK, 6, 9);
+                // the coupon count and icon are the view's label 15 and sprite 13
+                Assert.Equal("6", Field<UILabel[]>(view, "m_UILabel")[15].text);
+                Assert.Equal("iconJinBiiNiuDanJuan", Field<UISprite[]>(view, "m_UISprite")[13].spriteName);
+                Close(view);
+            }
+        }
+
         // ---------------------------------------------------------------- month card, pay
 
         /// <summary>
@@ -199,9 +270,36 @@ namespace Game.Tests
                 Assert.False(Field<UILabel>(view, "m_endTime").gameObject.activeSelf);
                 Assert.Equal("goumai", Field<UIImageButton>(view, "m_ButtonImage").normalSprite);
 
-                Trigger(GameEvent.MONTHCARD_BUTTON_CLICK);
+                DataShortcut.GetMyDetail().strUserId = "acc_42";
+                Pay(() => Trigger(GameEvent.MONTHCARD_BUTTON_CLICK));
                 server.Expect(5000, 66);
                 Assert.Equal(2, DataShortcut.M_PayData.GetMonthCardState());
+                Close(view);
+            }
+        }
+
+        /// <summary>
+        /// The membership screen asks for the player's membership and opens the pay page; buying a
+        /// membership goes to the platform, which leaves the player without one.
+        /// </summary>
+        [Fact]
+        public void MembershipBuyGoesToThePlatformAndStaysUnpaid()
+        {
+            using (Server server = new Server())
+            {
+                MemberRechargeView view = EngineLoop.Place<MemberRechargeView>(v =>
+                {
+                    SetField(v, "m_MemberBoxs", Slots<UICheckbox>(4));
+                    SetField(v, "PanelReward", Array.ConvertAll(Slots<Transform>(4), t => t.gameObject));
+                });
+                server.Expect(4800, 0);
+                server.Expect(5000, 74);
+
+                DataShortcut.GetMyDetail().strUserId = "acc_42";
+                Trigger(GameEvent.MEMBERRECHARGE_MEMBER_TYPE_SELECT, 1);
+                Pay(() => Trigger(GameEvent.MEMBERRECHARGE_RECHARGE_CLICK));
+                server.Expect(5000, 66);
+                Assert.Equal(0, DataShortcut.GetMyDetail().M_Membership);
                 Close(view);
             }
         }
@@ -224,17 +322,103 @@ namespace Game.Tests
         // ---------------------------------------------------------------- bag
 
         /// <summary>
-        /// Opening the bag asks for the wardrobe and the props and shows the star count.
+        /// Opening the bag asks for the wardrobe and the props; the wardrobe's hair items fill the
+        /// first tab's grid.
         /// </summary>
         [Fact]
-        public void BagAsksForTheWardrobeAndShowsTheStars()
+        public void BagAsksForTheWardrobeAndListsItsItems()
         {
             using (Server server = new Server())
             {
                 BagView view = EngineLoop.Place<BagView>();
                 server.Expect((int)Major.HO_BASE, (int)HO_BASE.HO_WARDROBE_REQ);
                 server.Expect((int)Major.HO_BASE, (int)HO_BASE.HO_WARDROBE_ITEM_REQ);
-                Assert.Equal(DataShortcut.GetMyDetail().GetAvatarStar().ToString(), Field<UILabel>(view, "m_StarLabel").text);
+
+                // one record: code, times, expired, date, equipped, quality, effect, remind, reserve, use
+                Item(9910001, (byte)AvatarType.Avatar, 0, 2);
+                Reply(MESSAGE_PROTOCOL.MSG_HOI_WARDROBE_ACK, (short)1, 9910001, -1, (byte)0, "", (byte)0, 2, 0, 0, 0, 0);
+                Assert.Contains(9910001, Field<GridIntContents>(view, "m_GridIntContents").intContents);
+                Close(view);
+            }
+        }
+
+        // ---------------------------------------------------------------- dress-up
+
+        /// <summary>
+        /// The dress-up screen shows the player's money on open; using an item asks the server to
+        /// use one of it.
+        /// </summary>
+        [Fact]
+        public void DressUpShowsTheMoneyAndUsesAnItemThroughTheServer()
+        {
+            using (Server server = new Server())
+            {
+                UserDetail me = DataShortcut.GetMyDetail();
+                DressUpView view = EngineLoop.Place<DressUpView>();
+                Assert.Equal(me.M_GoldCash.ToString(), Field<UILabel>(view, "m_GCash").text);
+                Assert.Equal(me.M_DiamondCash.ToString(), Field<UILabel>(view, "m_MCash").text);
+
+                Trigger(GameEvent.DRESSUP_USE_CLICK, 9910002);
+                Message request = server.Expect((int)Major.HO_BASE, (int)HO_BASE.HO_DBLCLICK_REQ);
+                Assert.Equal(9910002, Pop<int>(request));
+                Assert.Equal(1, Pop<int>(request));
+                Close(view);
+            }
+        }
+
+        // ---------------------------------------------------------------- small buys, codes, names
+
+        /// <summary> The energy popup shows the labels it was made with; buying asks the server. </summary>
+        [Fact]
+        public void EnergyBuyShowsItsOfferAndAsksTheServerToBuy()
+        {
+            using (Server server = new Server())
+            {
+                Trigger(GameEvent.ENERGYBUY_VIEW_CREATE, "20 energy", "10 diamonds");
+                EnergyBuyView view = EngineLoop.Place<EnergyBuyView>();
+                Assert.Equal("20 energy", Field<UILabel>(view, "m_Label1").text);
+                Assert.Equal("10 diamonds", Field<UILabel>(view, "m_Label2").text);
+
+                Trigger(GameEvent.ENERGYBUY_VIEW_BUY_CLICK);
+                server.Expect(4800, 20);
+                Close(view);
+            }
+        }
+
+        /// <summary>
+        /// A redeem code goes to the server; a prize in reply makes the activity screen ask again
+        /// for its rewards.
+        /// </summary>
+        [Fact]
+        public void RedeemCodeIsSentAndAPrizeRefreshesTheActivityRewards()
+        {
+            using (Server server = new Server())
+            {
+                ExchangeView view = EngineLoop.Place<ExchangeView>();
+                Trigger(GameEvent.EXCHANGE_USER_GET_PRAISE_CLICK, "CODE42");
+                Assert.Equal("CODE42", Pop<string>(server.Expect(700, 156)));
+
+                Reply(MESSAGE_PROTOCOL.MSG_EXCHANGE_USER_RECORDER_ACK, 0, 0, 1, 0);
+                server.Expect(4500, 4);
+                Close(view);
+            }
+        }
+
+        /// <summary>
+        /// The rename card opens hidden and asks whether a name is booked; with none the rename
+        /// panel shows.
+        /// </summary>
+        [Fact]
+        public void RenameCardChecksForABookedNameThenShowsThePanel()
+        {
+            using (Server server = new Server())
+            {
+                RenameCardView view = EngineLoop.Place<RenameCardView>();
+                Assert.False(view.gameObject.activeSelf);
+                server.Expect(MsgID.Player, (int)PlayerMsgSubID.emPlayerCheckRandomName);
+
+                Reply(MESSAGE_PROTOCOL.MSG_XG_USER_CHECK_NAME_USED_ACK, 0, "");
+                Assert.True(view.gameObject.activeSelf);
                 Close(view);
             }
         }

@@ -211,44 +211,90 @@ namespace Game.Tests
             });
         }
 
-        [Fact]
-        public void FriendsBlogLogsInAsksTheBlogServerForNewMessagesAndShowsTheCount()
+        /// <summary>
+        /// Runs the job with the blog server stand-in serving one answer at path, after the game
+        /// server's blog login reply pointed the blog client at it.
+        /// </summary>
+        static void WithBlogServer(string path, string json, System.Action run)
         {
             string root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "blog-" + System.Guid.NewGuid().ToString("N"));
-            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(root, "client"));
-            // The blog server's answer to /client/message?qtype=getMessageCount.
-            System.IO.File.WriteAllText(System.IO.Path.Combine(root, "client", "message"), "{\"code\":0,\"msgCount\":4,\"maxMsgId\":9}");
+            string file = System.IO.Path.Combine(root, path);
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+            System.IO.File.WriteAllText(file, json);
             TcpListener free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
-            using (Servers.HttpServer blog = new Servers.HttpServer(root, port))
+            try
             {
-                blog.Start();
-                WithServer(stream =>
+                using (Servers.HttpServer blog = new Servers.HttpServer(root, port))
                 {
-                    // The game server's login reply: result, token, memberId, blog, photo and report URLs.
+                    blog.Start();
+                    // result, token, memberId, blog, photo and report URLs
                     Reply(MESSAGE_PROTOCOL.MSG_XG_BLOG_REGISTER_ACK, 0, "token", "1001", blog.Url, blog.Url, blog.Url);
-                    Trigger(GameEvent.FRIENDSBLOG_VIEW_CREATE, FriendsBlogEntryType.FirstPage);
-                    FriendsBlogView view = EngineLoop.Place<FriendsBlogView>();
-                    try
-                    {
-                        UILabel count = Field<UILabel>(view, "m_MyDynamicCount");
-                        for (int i = 0; i < 100 && count.text != "4"; i++)
-                        {
-                            System.Threading.Thread.Sleep(20);
-                            EngineLoop.Step(0.5f);
-                        }
-                        Assert.Equal("4", count.text);
-                        Assert.True(Field<GameObject>(view, "m_SelectedOptionDot").activeSelf);
-                    }
-                    finally
-                    {
-                        Object.DestroyImmediate(view.gameObject);
-                    }
-                });
+                    run();
+                }
             }
-            System.IO.Directory.Delete(root, true);
+            finally
+            {
+                System.IO.Directory.Delete(root, true);
+            }
+        }
+
+        /// <summary>Runs frames until done holds, giving the HTTP answers time to arrive.</summary>
+        static void RunUntil(System.Func<bool> done)
+        {
+            for (int i = 0; i < 100 && !done(); i++)
+            {
+                System.Threading.Thread.Sleep(20);
+                EngineLoop.Step(0.5f);
+            }
+        }
+
+        [Fact]
+        public void FriendsBlogAsksTheBlogServerForNewMessagesAndShowsTheCount()
+        {
+            WithServer(stream => WithBlogServer("client/message", "{\"code\":0,\"msgCount\":4,\"maxMsgId\":9}", () =>
+            {
+                Trigger(GameEvent.FRIENDSBLOG_VIEW_CREATE, FriendsBlogEntryType.FirstPage);
+                FriendsBlogView view = EngineLoop.Place<FriendsBlogView>();
+                try
+                {
+                    UILabel count = Field<UILabel>(view, "m_MyDynamicCount");
+                    RunUntil(() => count.text == "4");
+                    Assert.Equal("4", count.text);
+                    Assert.True(Field<GameObject>(view, "m_SelectedOptionDot").activeSelf);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            }));
+        }
+
+        [Fact]
+        public void BlogUsersAreFetchedFromTheBlogServerAndTheRequesterIsAnswered()
+        {
+            StartSession();
+            WithBlogServer("client/user", "{\"code\":0,\"memberId\":5001,\"nick\":\"Hana\",\"subNick\":\"\",\"headImg\":\"h.png\","
+                + "\"floatageDecorate\":0,\"headDecorate\":0,\"skinDecorate\":0,\"markSlot1\":0,\"markSlot2\":0,\"sex\":1,\"chargeVip\":2,\"uid\":88}", () =>
+            {
+                object requester = new object();
+                object[] answer = null;
+                EventHandler onAnswer = args => { if (args[1] == requester) answer = args; };
+                GameEventControl.instance.AddEventHandler(GameEvent.FRIENDSBLOGUSER_GETUSER_ACK, onAnswer);
+                try
+                {
+                    Trigger(GameEvent.FRIENDSBLOGUSER_GETUSER, new System.Collections.Generic.List<long> { 5001 }, requester);
+                    RunUntil(() => answer != null);
+                    Assert.NotNull(answer);
+                    Assert.Equal("Hana", DataShortcut.M_FriendsBlogUserData.GetInformation(5001).NickName);
+                }
+                finally
+                {
+                    GameEventControl.instance.RemoveEventHandler(GameEvent.FRIENDSBLOGUSER_GETUSER_ACK, onAnswer);
+                }
+            });
         }
 
         [Fact]
@@ -338,9 +384,15 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
+                // The boot scene's share object: the SDK and the game's helper beside it.
+                GameObject sdk = new GameObject("ShareSDK");
+                sdk.AddComponent<cn.sharesdk.unity3d.ShareSDK>();
+                sdk.AddComponent<ShareSDKUtil>();
+                EngineLoop.Step();
                 ShareView view = EngineLoop.Place<ShareView>();
                 try
                 {
+                    // No share account on this machine: the share fails, the report still goes out.
                     Trigger(GameEvent.SHARE_BUTTONSHARE_CLICK, (int)cn.sharesdk.unity3d.PlatformType.WeChat);
                     Message request = Expect(stream, Protocol.XY_GAMECOMMON + (int)XG_BASE.XG_GAME_SHARE_REQ);
                     byte mode = 0;
@@ -352,6 +404,55 @@ namespace Game.Tests
                 finally
                 {
                     Object.DestroyImmediate(view.gameObject);
+                    Object.DestroyImmediate(sdk);
+                }
+            });
+        }
+
+        [Fact]
+        public void GiftShopListsTheGiftsAndAnOwnedGiftGoesToTheSelectedSeat()
+        {
+            WithServer(stream =>
+            {
+                // The shop, title and item tables' rows for one gift, one of it in the bag.
+                BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+                ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
+                ((System.Collections.Generic.SortedDictionary<int, ShopInformationManager.ShopInformation>)typeof(ShopInformationManager)
+                    .GetField("_shopInformations", flags).GetValue(shops))[9101] =
+                    new ShopInformationManager.ShopInformation { productID = 9101, itemCode = 8101, title = 1 };
+                ((System.Collections.Generic.Dictionary<ShopType, System.Collections.Generic.List<int>>)typeof(ShopInformationManager)
+                    .GetField("m_ProductIDs", flags).GetValue(shops))[ShopType.Gift] = new System.Collections.Generic.List<int> { 9101 };
+                if (!ItemInformationManager.instance.ContainsKey(8101))
+                {
+                    ItemInformationManager.instance.AddInformation(8101, new ItemInformationManager.ItemInformation { itemCode = 8101, itemName = "Rose" });
+                }
+                if (!ShopTitleModel.instance.ContainsKey(1))
+                {
+                    ShopTitleModel.instance.AddInformation(1, new ShopTitle { id = 1, name = "Flowers" });
+                }
+                DataShortcut.M_BagData.AddItemToBag(8101, 1);
+                DataShortcut.M_RoomShopData.Reset();
+                DataShortcut.M_RoomData.SetSlotSelected(3);
+                DataShortcut.M_GiftData.SetUseHint(true);
+
+                // The room scene's shop panel, set to the gift shop.
+                RoomShopView view = EngineLoop.Place<RoomShopView>(v => typeof(RoomShopView).GetField("m_ShopType", flags).SetValue(v, ShopType.Gift));
+                try
+                {
+                    Assert.Equal(new[] { 9101 }, Field<GridIntContents>(view, "m_GridIntItem").intContents);
+
+                    Trigger(GameEvent.ROOM_SHOP_ITEM_CLICK, 9101, (int)ShopType.Gift);
+                    Message request = Expect(stream, (int)Major.SEND_PRESENT_BASE + 4);
+                    byte slot = 0;
+                    int itemCode = 0;
+                    request.Pop(ref slot).Pop(ref itemCode);
+                    Assert.Equal(3, slot);
+                    Assert.Equal(8101, itemCode);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    DataShortcut.M_RoomShopData.Reset();
                 }
             });
         }

@@ -31,22 +31,41 @@ namespace Game.Tests
         public void UpdateThenLogin_EnterTheCommunity()
         {
             EngineLoop.Reset();
-            // One process runs many tests: the behaviours that the first scene keeps start afresh.
-            foreach (Type kept in new[] { typeof(GameMainControl), typeof(AssetUpdate), typeof(PlatformListener) })
-                typeof(SingletonBehaviour<>).MakeGenericType(kept).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // One process runs many tests: the behaviours that the first scene keeps start afresh,
+            // and afterwards the other tests get theirs back.
+            Type[] kept = { typeof(GameMainControl), typeof(AssetUpdate), typeof(PlatformListener), typeof(RoleFactory) };
+            object[] before = Array.ConvertAll(kept, k => Instance(k).GetValue(null));
+            foreach (Type k in kept) Instance(k).SetValue(null, null);
             if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
-            using (Program.StartServers(Example("lobby.replies"), Example("data")))
+            try
             {
-                Program.Boot();
+                using (Program.StartServers(Example("lobby.replies"), Example("data")))
+                {
+                    Program.Boot();
 
-                Assert.True(RunUntil("StateLogin", 20f), "update did not reach the login: " + Application.loadedLevelName);
-                Assert.True(File.Exists(VersionConfig.GetServerListFileName()));
-                Assert.Equal("Loading...", GameMainControl.instance.M_DiscreteTips[1]);
+                    Assert.True(RunUntil("StateLogin", 20f), "update did not reach the login: " + Application.loadedLevelName);
+                    Assert.True(File.Exists(VersionConfig.GetServerListFileName()));
+                    Assert.Equal("Loading...", GameMainControl.instance.M_DiscreteTips[1]);
 
-                Assert.True(RunUntil("StateInterActiveCommunity", 20f), "login did not reach the community: " + Application.loadedLevelName);
-                Assert.Equal("Tester", DataShortcut.GetMyDatail().M_NickName);
-                Assert.Equal(1, Msg.serverID);
+                    Assert.True(RunUntil("StateInterActiveCommunity", 20f), "login did not reach the community: " + Application.loadedLevelName);
+                    Assert.Equal("Tester", DataShortcut.GetMyDatail().M_NickName);
+                    Assert.Equal(1, Msg.serverID);
+                }
             }
+            finally
+            {
+                // The start's controllers stop listening to the game's events.
+                foreach (string group in new[] { "m_PreGameControlGroup", "m_GameControlGroup", "m_SystemControlGroup" })
+                    foreach (BaseControl control in (System.Collections.Generic.List<BaseControl>)typeof(GameMainControl).GetField(group, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameMainControl.instance))
+                        control.ClearEvents();
+                for (int i = 0; i < kept.Length; i++) Instance(kept[i]).SetValue(null, before[i]);
+                EngineLoop.Reset();
+            }
+        }
+
+        static FieldInfo Instance(Type kept)
+        {
+            return typeof(SingletonBehaviour<>).MakeGenericType(kept).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
         }
     }
 }

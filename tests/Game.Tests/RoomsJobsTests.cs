@@ -1,0 +1,430 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The rooms part's jobs as the program joins them: the controllers made by GameMainControl,
+    /// the view placed as its scene places it, the request read off a local server socket, the
+    /// reply handed to GameMessageControl and the view's widgets showing it.
+    /// </summary>
+    [Collection("Engine")]
+    public class RoomsJobsTests
+    {
+        static readonly object s_Lock = new object();
+
+        /// <summary>What login gives: the in-game controllers, the player's details, the server list.</summary>
+        static void StartSession()
+        {
+            lock (s_Lock)
+            {
+                if (GameMainControl.instance == null)
+                {
+                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
+                }
+                GameMainControl.instance.InitGameControl();
+                UserDetail me = new UserDetail();
+                me.GetAvatarInfo().ChangeName("Me");
+                DataShortcut.M_UserData.InitMyDetail(me);
+                Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
+                    "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
+            }
+        }
+
+        /// <summary>Runs the job with the client connected to a local server socket.</summary>
+        static void WithServer(System.Action<NetworkStream> run)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+                StartSession();
+                using (TcpClient server = listener.AcceptTcpClient())
+                {
+                    NetworkStream stream = server.GetStream();
+                    stream.ReadTimeout = 5000;
+                    run(stream);
+                }
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        /// <summary>Reads requests until the one with the given protocol; returns it ready to Pop.</summary>
+        static Message Expect(NetworkStream stream, int protocol)
+        {
+            for (int i = 0; i < 20; i++)
+            {
+                Message request = Message.ReadFrame(stream);
+                Assert.NotNull(request);
+                if (request.protocol == protocol)
+                {
+                    request.Clear();
+                    return request;
+                }
+            }
+            throw new Xunit.Sdk.XunitException("No request " + protocol);
+        }
+
+        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
+        {
+            Message msg = new Message((int)protocol, 0);
+            foreach (object field in fields)
+            {
+                msg.Push(field);
+            }
+            msg.PushEnd();
+            new GameMessageControl().HandleMessage(msg);
+        }
+
+        static T Field<T>(object view, string name)
+        {
+            return (T)view.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+        }
+
+        static void Trigger(GameEvent gameEvent, params object[] args)
+        {
+            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(gameEvent, args);
+        }
+
+        static void Destroy(Component view)
+        {
+            if (view != null)
+            {
+                Object.DestroyImmediate(view.gameObject);
+            }
+        }
+
+        [Fact]
+        public void ChannelScreenAsksForPlanetsThenChannelsAndListsThem()
+        {
+            WithServer(stream =>
+            {
+                // Login has fetched the channels and put the player in one.
+                Reply(MESSAGE_PROTOCOL.MSG_GW_CHANNELLIST_ACK, 1, (byte)0, (ushort)1, (ushort)2, "Moon", 100, 10, 1, 1);
+                DataShortcut.GetMyDatail().SetChannelInfo(1, 2);
+                ChannelView view = EngineLoop.Place<ChannelView>();
+                try
+                {
+                    Expect(stream, (int)MessageDefine.CG_ELSE + (int)ElseMessageDefine.CG_PLANETLIST_REQ);
+                    object[] planets = new object[ChannelData.MAX_PLANET];
+                    for (int i = 0; i < planets.Length; i++)
+                    {
+                        planets[i] = "Planet" + i;
+                    }
+                    Reply(MESSAGE_PROTOCOL.MSG_GW_PLANETLIST_ACK, planets);
+
+                    Expect(stream, (int)MessageDefine.CG_ELSE + (int)ElseMessageDefine.CG_GETCHANNELLIST_REQ);
+                    // count, finish; planet, channel, name, most users, users, exp and gold rates
+                    Reply(MESSAGE_PROTOCOL.MSG_GW_CHANNELLIST_ACK, 2, (byte)0, (ushort)1, (ushort)2, "Moon", 100, 10, 1, 1,
+                        (ushort)1, (ushort)3, "Star", 100, 20, 1, 1);
+
+                    ChannelDataCollection rows = DataShortcut.M_ChannelData.GetChannelDataCollection();
+                    Assert.Same(rows, Field<UIDataView>(view, "m_DataView").DataCollection);
+                    Assert.Equal("Moon", DataShortcut.M_ChannelData.GetChannelInfoByIndex(0).M_StrChannelName);
+                    Assert.Equal("Moon", Field<UILabel>(view, "m_CurChannelName").text);
+                    Assert.Equal("1", Field<UILabel>(view, "m_PageLabel").text);
+
+                    Call(view, "ItemClicked", 1, 1, "");
+                    Message select = Expect(stream, (int)MessageDefine.CG_ELSE + (int)ElseMessageDefine.CG_CHANNELSEL_REQ);
+                    ushort planet = 0, channel = 0;
+                    select.Pop(ref planet).Pop(ref channel);
+                    Assert.Equal(3, channel);
+                }
+                finally
+                {
+                    Destroy(view);
+                }
+            });
+        }
+
+        [Fact]
+        public void LobbyAsksForTheRoomsAndItsListShowsTheReply()
+        {
+            WithServer(stream =>
+            {
+                StateLobbyView view = EngineLoop.Place<StateLobbyView>();
+                try
+                {
+                    Expect(stream, 702);
+                    // count, finish; number, state, name, players, watchers, lock, mode, type,
+                    // VIP level, VIP new, couple number, couple name, chased name, new flag, photo, frame
+                    Reply(MESSAGE_PROTOCOL.MSG_ROOMALLINFO_ACK, 1, (byte)0,
+                        (byte)3, (byte)1, "Hall", (byte)2, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, 0, "", "", (byte)0, "", 0);
+
+                    Assert.Equal("Hall", DataShortcut.M_RoomListData.GetRoomInfoByIndex(0).strRoomName);
+                    Assert.NotNull(Field<UIBaseDataView>(view, "m_DataView").DataCollection);
+                }
+                finally
+                {
+                    Destroy(view);
+                }
+            });
+        }
+
+        [Fact]
+        public void WorldRoomEntranceAsksForTheModesAndOpensTheListedOnes()
+        {
+            WithServer(stream =>
+            {
+                WorldRoomEntranceView view = EngineLoop.Place<WorldRoomEntranceView>();
+                try
+                {
+                    Expect(stream, (int)Major.NEW_SCENE_BASE + (int)NEW_SCENE_BASE.NEW_SCENE_DAMCE_MODE_LIST_REQ);
+                    // result, count, then mode, players, most players
+                    Reply(MESSAGE_PROTOCOL.MSG_WORLDROOM_CELL_LIST_ACK, 0, 1, (int)DANCE_MODE.DANCEMODE_CHAT, 12, 50);
+
+                    WorldRoomEntranceCellCollection cells = DataShortcut.M_WorldRoomEntranceData.GetCellData();
+                    Assert.Same(cells, Field<UIBaseDataView>(view, "m_DataView").DataCollection);
+                    Assert.True(cells.GetInfoByMode(DANCE_MODE.DANCEMODE_CHAT).M_IsOpen);
+                }
+                finally
+                {
+                    Destroy(view);
+                }
+            });
+        }
+
+        [Fact]
+        public void CommunitySceneListAsksForTheScenesAndListsThem()
+        {
+            WithServer(stream =>
+            {
+                ActiveCommunitySceneListView view = EngineLoop.Place<ActiveCommunitySceneListView>();
+                try
+                {
+                    Message request = Expect(stream, (int)Major.NEW_SCENE_BASE + (int)NEW_SCENE_BASE.NEW_SCENE_LIST_REQ);
+                    byte sceneType = 0;
+                    request.Pop(ref sceneType);
+                    Assert.Equal((byte)NEW_SCENE_ENUM.INTER_ACTIVE_COMMUNITY, sceneType);
+                    // count, then id, most players, players, name
+                    Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_LIST_ACK, 1, 4, 100, 40, "East");
+
+                    CommunitySceneList list = DataShortcut.M_ActiveCommunitySceneListData.getSceneList();
+                    Assert.Same(list, Field<UIExtendDataView>(view, "m_DataView").DataCollection);
+                    Assert.Equal(4, list.GetDataValueAt(0).M_id);
+                }
+                finally
+                {
+                    Destroy(view);
+                }
+            });
+        }
+            static object Call(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+        }
+
+        [Fact]
+        public void WorldRoomCreateSendsTheChosenModeAndTypedPassword()
+        {
+            WithServer(stream =>
+            {
+                // The mode list reply also gives the modes a room can be made in.
+                Reply(MESSAGE_PROTOCOL.MSG_WORLDROOM_CELL_LIST_ACK, 0, 1, (int)DANCE_MODE.DANCEMODE_CHAT, 12, 50);
+                WorldRoomCreateView view = EngineLoop.Place<WorldRoomCreateView>();
+                try
+                {
+                    Assert.Same(DataShortcut.M_WorldRoomCreateData.GetCellData(), Field<UIBaseDataView>(view, "m_DataView").DataCollection);
+                    Trigger(GameEvent.WORLDROOMCREATE_CLEAR_PWD);
+                    Call(view, "OnBtnNumberClick", "4");
+                    Call(view, "OnBtnNumberClick", "2");
+                    Assert.Equal("42", Field<UILabel>(view, "PawText").text);
+
+                    view.OnConfirmClick();
+
+                    Message request = Expect(stream, (int)Major.NEW_SCENE_BASE + (int)NEW_SCENE_BASE.NEW_SCENE_DANCE_ROOM_CREATE_REQ);
+                    byte sceneType = 0, mode = 0;
+                    string pwd = null;
+                    request.Pop(ref sceneType).Pop(ref mode).Pop(ref pwd);
+                    Assert.Equal((byte)NEW_SCENE_ENUM.INTER_SERVER_DANCE, sceneType);
+                    Assert.Equal((byte)DANCE_MODE.DANCEMODE_CHAT, mode);
+                    Assert.Equal("42", pwd);
+                }
+                finally
+                {
+                    Destroy(view);
+                }
+            });
+        }
+
+        [Fact]
+        public void EnterRoomByNumberAsksToJoinThatWorldRoom()
+        {
+            WithServer(stream =>
+            {
+                Trigger(GameEvent.ENTERROOM_VIEW_CREATE, EnterRoomType.RoomId, State.StateWorldRoom);
+                EnterRoomView view = EngineLoop.Place<EnterRoomView>();
+                try
+                {
+                    Call(view, "OnNumClick", new GameObject("4"));
+                    Call(view, "OnNumClick", new GameObject("7"));
+                    Assert.Equal("47", Field<UILabel>(view, "m_RoomValue").text);
+
+                    Call(view, "OnEnterRoomOkClick");
+
+                    Message request = Expect(stream, (int)Major.NEW_SCENE_BASE + (int)NEW_SCENE_BASE.NEW_SCENE_DANCE_ROOM_ADD_REQ);
+                    byte sceneType = 0;
+                    int roomId = 0;
+                    request.Pop(ref sceneType).Pop(ref roomId);
+                    Assert.Equal(47, roomId);
+                }
+                finally
+                {
+                    Destroy(view);
+                }
+            });
+        }
+            [Fact]
+        public void MusicVoteSendsTheSongAndShowsItsNewVoteCount()
+        {
+            WithServer(stream =>
+            {
+                // The rank reply has given the song's votes.
+                MusicServerInfo song = new MusicServerInfo();
+                song.vote = 8;
+                DataShortcut.M_MusicPlayData.AddMusicInfo(31, song);
+                DataShortcut.M_MusicPlayData.SetVoteNums(2);
+                Trigger(GameEvent.MUSICPLAYVOTE_VIEW_CREATE, 31);
+                MusicPlayVoteView view = EngineLoop.Place<MusicPlayVoteView>();
+                try
+                {
+                    Call(view, "OnVoteClick", view.gameObject);
+                    Message request = Expect(stream, 652);
+                    int songId = 0;
+                    request.Pop(ref songId);
+                    Assert.Equal(31, songId);
+
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_MUSIC_VOTE_ACK, 0, 9);
+
+                    Assert.Equal(9, DataShortcut.M_MusicPlayData.GetMusicVote(31));
+                    Assert.EndsWith("9", Field<UILabel>(view, "m_voteCnt").text);
+                    Assert.Equal(1, DataShortcut.M_MusicPlayData.GetVoteNums());
+                }
+                finally
+                {
+                    Destroy(view);
+                }
+            });
+        }
+
+        [Fact]
+        public void CommunityHallAsksForItsPanelsAndShowsTheChannelName()
+        {
+            WithServer(stream =>
+            {
+                Reply(MESSAGE_PROTOCOL.MSG_GW_CHANNELLIST_ACK, 1, (byte)0, (ushort)1, (ushort)3, "Sun", 100, 10, 1, 1);
+                DataShortcut.GetMyDatail().SetChannelInfo(1, 3);
+                CommunityHallView view = EngineLoop.Place<CommunityHallView>();
+                try
+                {
+                    Expect(stream, 4504);
+                    Assert.Equal("Sun", view.M_ChannelName.text);
+                }
+                finally
+                {
+                    Destroy(view);
+                }
+            });
+        }
+            [Fact]
+        public void RoomAsksForTheTalkPathStartsOnClickAndShowsARename()
+        {
+            WithServer(stream =>
+            {
+                // type, number, name, lock, mode, map, ..., slot states, one user in slot 0
+                Reply(MESSAGE_PROTOCOL.MSG_RM_ALLINFO_ACK, (byte)ROOM_TYPE.GENERAL, 12, "Party", (byte)0, (byte)0, 1, (byte)0, 11, (byte)0, (byte)2,
+                    (byte)1, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0,
+                    (byte)1, (byte)0, (byte)0, "Ann", (byte)1, (ushort)5, 9, 100, (byte)0, (byte)0, (byte)0);
+                RoomView view = EngineLoop.Place<RoomView>();
+                try
+                {
+                    Expect(stream, (int)Major.RM_BASE + (int)RM_BASE.RM_TALK_PATH_REQ);
+                    Trigger(GameEvent.ROOM_START_GAME_CLICK);
+                    Expect(stream, (int)Major.GX_BASE + (int)GX_BASE.GX_START_REQ);
+
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_ROOM_RENAME_ACK, 0, "Disco");
+                    Assert.Equal("Disco", Field<UILabel>(view, "m_RoomName").text);
+                }
+                finally
+                {
+                    Destroy(view);
+                }
+            });
+        }
+            [Fact]
+        public void CommunitySceneSyncsItsClockWithTheServerOnOpen()
+        {
+            WithServer(stream =>
+            {
+                InterActiveCommunityView view = EngineLoop.Place<InterActiveCommunityView>();
+                try
+                {
+                    Message request = Expect(stream, (int)Major.NEW_SCENE_BASE_TRANSFER + (int)NEW_SCENE_BASE_TRANSFER.NEW_SCENE_SYN_TIME_REQ);
+                    int serverId = 0, sceneId = 0;
+                    uint uid = 0;
+                    string clientTime = null;
+                    request.Pop(ref serverId).Pop(ref sceneId).Pop(ref uid).Pop(ref clientTime);
+
+                    Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_SYNC_TIME_REQ_ACK, clientTime, "5000");
+
+                    InterActiveCommunityData data = DataShortcut.M_InterActiveCommunityData;
+                    // The server's 5000 ms, put forward by half the round trip.
+                    Assert.InRange(data.M_ServerTime, 5000 + data.M_PingTime, 5000 + data.M_PingTime + 2000);
+                }
+                finally
+                {
+                    Destroy(view);
+                }
+            });
+        }
+            /// <summary> A spin as the wheel's replies carry it: no extra item. </summary>
+        static object[] Spin(byte spends, int grid)
+        {
+            return new object[] { (byte)0, (byte)0, (int)spends, grid, 4001, 1, -1, -1, 0, 0, 0, 0 };
+        }
+
+        [Fact]
+        public void WheelSpinsOnceThenTenTimesAndShowsTheCashLeft()
+        {
+            WithServer(stream =>
+            {
+                StateCasino view = EngineLoop.Place<StateCasino>();
+                try
+                {
+                    Expect(stream, (int)Major.LUCKDIAL_BASE + (int)LUCKDIAL_BASE.LUCKDIAL_LOGIN_REQ);
+                    // result, table type, next table type, spins, seconds to free spin, seconds to the end, tickets
+                    Reply(MESSAGE_PROTOCOL.MSG_LUCKDIAL_LOGIN_ACK, 0, (byte)0, (byte)0, 0, 60, 3600, 0);
+
+                    view.OnClickOnceTable();
+                    Expect(stream, (int)Major.LUCKDIAL_BASE + (int)LUCKDIAL_BASE.LUCKDIAL_TURN_ONE_REQ);
+                    System.Collections.Generic.List<object> one = new System.Collections.Generic.List<object> { 0, 880, 0, 120 };
+                    one.AddRange(Spin(1, 5));
+                    Reply(MESSAGE_PROTOCOL.MSG_LUCKDIAL_TURN_ONE_ACK, one.ToArray());
+                    Assert.Equal("880", view.mCash.text);
+
+                    view.OnClickTenTable();
+                    Expect(stream, (int)Major.LUCKDIAL_BASE + (int)LUCKDIAL_BASE.LUCKDIAL_TURN_TEN_REQ);
+                    System.Collections.Generic.List<object> ten = new System.Collections.Generic.List<object> { 0, 500, 0, (byte)10 };
+                    for (int i = 0; i < 10; i++)
+                    {
+                        ten.AddRange(Spin((byte)(2 + i), i));
+                    }
+                    Reply(MESSAGE_PROTOCOL.MSG_LUCKDIAL_TURN_TEN_ACK, ten.ToArray());
+                    Assert.Equal("500", view.mCash.text);
+                    Assert.Equal(12, DataShortcut.M_CasinoData.turnInfoList.Count);
+                }
+                finally
+                {
+                    Destroy(view);
+                }
+            });
+        }
+    }
+}

@@ -369,7 +369,7 @@ public class MjHuJudge : MonoBehaviour
         for (int i = 0; i < combos.Count; i++)
         {
             byte num = GetPaiVal(combos[i].M_MjPai[0].M_ServerNum);
-            if (num != 1 || num != 9)
+            if (num != 1 && num != 9)
             {
                 return 1;
             }
@@ -393,8 +393,8 @@ public class MjHuJudge : MonoBehaviour
             //将一个牌移除
             List<int> removeOne = temps.FindAll(delegate (int d)
             {
-                byte val = GetPaiVal(servers[i]);
-                return (1 == val || 9 == val) && d == servers[i];
+                int val = temps[i] % 10;
+                return (1 == val || 9 == val) && d == temps[i];
             });
             if (removeOne.Count >= 2)
             {

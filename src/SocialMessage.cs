@@ -626,7 +626,20 @@ public class SocialMessage
         byte huType = 0, huPlusType = 0, huGengType = 0;
         msg.Pop(ref gid).Pop(ref head).Pop(ref headFrame).Pop(ref nickname).Pop(ref serverName).Pop(ref uid)
            .Pop(ref coins).Pop(ref games).Pop(ref wins).Pop(ref maxFan).Pop(ref huType).Pop(ref huPlusType).Pop(ref huGengType);
-        DataShortcut.M_MahjongUserDetailData.setUserInfo(gid, head, headFrame, nickname, serverName, uid, coins, games, wins, maxFan, huType, huPlusType, huGengType, null);
+        // The best hand's tiles follow as the settlement sends a wall: hand string, combo count, combos.
+        string shoupai = string.Empty;
+        byte comboCount = 0;
+        msg.Pop(ref shoupai).Pop(ref comboCount);
+        System.Collections.Generic.List<short> combos = new System.Collections.Generic.List<short>();
+        for (byte i = 0; i < comboCount; i++)
+        {
+            short combo = 0;
+            msg.Pop(ref combo);
+            combos.Add(combo);
+        }
+        MahjongWallInformation maxFanPai = new MahjongWallInformation();
+        maxFanPai.SetInformation(shoupai, combos, huType);
+        DataShortcut.M_MahjongUserDetailData.setUserInfo(gid, head, headFrame, nickname, serverName, uid, coins, games, wins, maxFan, huType, huPlusType, huGengType, maxFanPai);
         Trigger(GameEvent.MAHJONGUSERDETAIL_INFO_ACK, gid);
     }
 

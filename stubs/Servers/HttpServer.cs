@@ -13,7 +13,7 @@ namespace Servers
         private readonly string _root;
         public readonly int Port;
 
-        /// <summary>Serves the files under root at http://127.0.0.1:port/; a missing file answers 404.</summary>
+        /// <summary>Serves the files under root at http://127.0.0.1:port/ (path?query first, then path); a missing file answers 404.</summary>
         public HttpServer(string root, int port)
         {
             _root = Path.GetFullPath(root);
@@ -49,6 +49,9 @@ namespace Servers
             {
                 using (var sink = new MemoryStream()) { ctx.Request.InputStream.CopyTo(sink); uploaded = sink.Length; }
             }
+            // A file named after the path and its query answers that query alone, when it is there.
+            string query = Uri.UnescapeDataString(ctx.Request.Url.Query);
+            if (query.Length > 0 && File.Exists(path + query)) path += query;
             bool found = path.StartsWith(_root) && File.Exists(path);
             Console.WriteLine("[http] " + ctx.Request.HttpMethod + " " + ctx.Request.Url.PathAndQuery
                 + (uploaded > 0 ? " (" + uploaded + " bytes sent)" : "") + (found ? "" : " -> 404"));

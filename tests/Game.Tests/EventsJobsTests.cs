@@ -85,6 +85,20 @@ namespace Game.Tests
             new GameMessageControl().HandleMessage(msg);
         }
 
+        /// <summary>Fills a config table as a record count and the rows' fields, as a table reply carries it.</summary>
+        static void FillTable(Action<Message> parse, params object[] row)
+        {
+            Message msg = new Message(0, 0);
+            msg.Push(1);
+            foreach (object field in row)
+            {
+                msg.Push(field);
+            }
+            msg.PushEnd();
+            msg.Clear();
+            parse(msg);
+        }
+
         static void Trigger(GameEvent gameEvent, params object[] args)
         {
             Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(gameEvent, args);
@@ -344,6 +358,41 @@ namespace Game.Tests
                     Assert.Equal("Dec 1-31", Field<UILabel>(view, "m_ActivityTimeLabel").text);
                     Assert.Equal("Dance daily", Field<UILabel>(view, "m_ActivityDesLabel").text);
                     Assert.Equal("t4501", Field<UISprite>(view, "m_TaskTitleSprite").spriteName);
+                }
+                finally
+                {
+                    Close(view);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The daily sign panel asks for the month's state and shows the month with a cell per
+        /// day of the table; today's sign is still open, so the menu's red point is asked on.
+        /// </summary>
+        [Fact]
+        public void DailySignAsksForTheMonthAndShowsItsDays()
+        {
+            using (Server server = new Server())
+            {
+                if (SingletonBehaviour<NewPlayerGuideManager>.instance == null)
+                {
+                    new GameObject("NewPlayerGuideManager").AddComponent<NewPlayerGuideManager>();
+                }
+                // id, month, day, award, count, days, vip
+                FillTable(Singleton<DailySignModel>.instance.ParseMessage, 9001, 11, 1, "1001", 1, 0, 0);
+                FillTable(Singleton<DailySignModel>.instance.ParseMessage, 9002, 11, 2, "1002", 1, 0, 0);
+                DailySignView view = EngineLoop.Place<DailySignView>();
+                try
+                {
+                    server.Expect(5000, 28);
+                    // year, month, day, flag, signs today, signs allowed
+                    object[] redPoint = Catch(GameEvent.DAILYSIGN_VIEW_REDPOINT,
+                        () => Reply(MESSAGE_PROTOCOL.MSG_XG_MONTH_GET_GIFT_INFO_ACK, 2026, 11, 2, (byte)0, (byte)0, (byte)1));
+
+                    Assert.Equal("11", view.SpriteCurMonth.spriteName);
+                    Assert.Equal(2, view.m_Grid.resourceCount);
+                    Assert.Equal(new object[] { true }, redPoint);
                 }
                 finally
                 {

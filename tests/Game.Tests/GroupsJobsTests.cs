@@ -751,6 +751,33 @@ namespace Game.Tests
             });
         }
 
+        [Fact]
+        public void WeddingShopShowsTheMoneyAndUsesAnOwnedScene()
+        {
+            WithServer(stream =>
+            {
+                DataShortcut.GetMyDetail().SetGoldCash(120);
+                WeddingShopView view = EngineLoop.Place<WeddingShopView>(v =>
+                {
+                    GameObject list = Field<GameObject>(v, "objShopList");
+                    list.AddComponent<UIPanel>();
+                    list.AddComponent<UIResourceGrid>();
+                    list.AddComponent<GridIntContents>();
+                });
+                try
+                {
+                    Assert.Equal(ShopType.Marry, DataShortcut.M_ShopData.M_ShopType);
+                    Assert.Equal("120", Text(view, "m_LabelGold"));
+                    Trigger(GameEvent.WEDDING_SHOPLISTUSE_CLICK, 4001);
+                    Expect(stream, (int)Major.MARRY_SYS_BASE + (int)MARRY_SYS_BASE.MR_USEITEM_REQ);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
         #endregion
 
         #region Baby

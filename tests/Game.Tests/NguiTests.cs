@@ -11,7 +11,10 @@ namespace Game.Tests
         public void RenameButtonClickSendsTheNameAndTheNoticeCheckboxState()
         {
             EngineLoop.Reset();
-            new GameObject("prompt").tag = "Prompt";
+            // A new connection drops the in-game controllers, which would answer the view's open event.
+            if (GameMainControl.instance != null) GameEventControl.instance.TriggerEvent(GameEvent.SOCKET_CONNECT_SUCESS);
+            GameObject prompt = new GameObject("prompt");
+            prompt.tag = "Prompt";
             RenameCardView view = EngineLoop.Place<RenameCardView>();
             EngineLoop.Step();
             object[] sent = null;
@@ -35,6 +38,7 @@ namespace Game.Tests
             finally
             {
                 events.RemoveEventHandler(GameEvent.RENAMECARD_RENAME_CLICK, onRename);
+                Object.DestroyImmediate(prompt);
             }
         }
     }

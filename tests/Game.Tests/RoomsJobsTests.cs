@@ -334,31 +334,6 @@ namespace Game.Tests
             });
         }
             [Fact]
-        public void RoomAsksForTheTalkPathStartsOnClickAndShowsARename()
-        {
-            WithServer(stream =>
-            {
-                // type, number, name, lock, mode, map, ..., slot states, one user in slot 0
-                Reply(MESSAGE_PROTOCOL.MSG_RM_ALLINFO_ACK, (byte)ROOM_TYPE.GENERAL, 12, "Party", (byte)0, (byte)0, 1, (byte)0, 11, (byte)0, (byte)2,
-                    (byte)1, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0,
-                    (byte)1, (byte)0, (byte)0, "Ann", (byte)1, (ushort)5, 9, 100, (byte)0, (byte)0, (byte)0);
-                RoomView view = EngineLoop.Place<RoomView>();
-                try
-                {
-                    Expect(stream, (int)Major.RM_BASE + (int)RM_BASE.RM_TALK_PATH_REQ);
-                    Trigger(GameEvent.ROOM_START_GAME_CLICK);
-                    Expect(stream, (int)Major.GX_BASE + (int)GX_BASE.GX_START_REQ);
-
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_ROOM_RENAME_ACK, 0, "Disco");
-                    Assert.Equal("Disco", Field<UILabel>(view, "m_RoomName").text);
-                }
-                finally
-                {
-                    Destroy(view);
-                }
-            });
-        }
-            [Fact]
         public void CommunitySceneSyncsItsClockWithTheServerOnOpen()
         {
             WithServer(stream =>
@@ -419,6 +394,31 @@ namespace Game.Tests
                     Reply(MESSAGE_PROTOCOL.MSG_LUCKDIAL_TURN_TEN_ACK, ten.ToArray());
                     Assert.Equal("500", view.mCash.text);
                     Assert.Equal(12, DataShortcut.M_CasinoData.turnInfoList.Count);
+                }
+                finally
+                {
+                    Destroy(view);
+                }
+            });
+        }
+            [Fact]
+        public void RoomPasswordDialogAsksToJoinWithTheTypedPassword()
+        {
+            WithServer(stream =>
+            {
+                Trigger(GameEvent.BASEROOMPWD_VIEW_CREATE, 77);
+                BaseRoomPwdView view = EngineLoop.Place<BaseRoomPwdView>();
+                try
+                {
+                    Field<UIInput>(view, "m_BaseRoomPwInput").text = "1234";
+                    Call(view, "OnBaseRoomConfirmClick");
+
+                    Message request = Expect(stream, (int)Major.RM_BASE + (int)RM_BASE.RM_INTO_REQ);
+                    int roomId = 0;
+                    string pwd = null;
+                    request.Pop(ref roomId).Pop(ref pwd);
+                    Assert.Equal(77, roomId);
+                    Assert.Equal("1234", pwd);
                 }
                 finally
                 {

@@ -304,6 +304,27 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The recharge entry shows its red point when the VIP reply holds a reward waiting at the
+        /// player's level, and hides it when none waits.
+        /// </summary>
+        [Fact]
+        public void RechargeEntryMarksAWaitingVipReward()
+        {
+            using (new Server())
+            {
+                RechargeEntryView view = EngineLoop.Place<RechargeEntryView>();
+                GameObject redPoint = Field<GameObject>(view, "m_RedPointOfVip");
+                // experience, one level record: level, state (2: reward waiting), no items
+                Reply(MESSAGE_PROTOCOL.MSG_VIP_RECHARGE_INFO_RESPOND, 0, 1, 0, (byte)2, 0);
+                Assert.True(redPoint.activeSelf);
+
+                Reply(MESSAGE_PROTOCOL.MSG_VIP_RECHARGE_INFO_RESPOND, 0, 1, 0, (byte)1, 0);
+                Assert.False(redPoint.activeSelf);
+                Close(view);
+            }
+        }
+
         /// <summary> The first-pay offer is asked for through the pay controller. </summary>
         [Fact]
         public void FirstPayOfferIsAskedForOnRequest()
@@ -342,6 +363,32 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// The star forge shows the player's stars; forging the chosen item asks the server, and
+        /// its reply's added stars show on the label.
+        /// </summary>
+        [Fact]
+        public void StarForgeSendsTheChosenItemAndShowsTheNewStars()
+        {
+            using (Server server = new Server())
+            {
+                int before = DataShortcut.GetMyDetail().GetAvatarStar();
+                StarForceView view = EngineLoop.Place<StarForceView>();
+                UILabel stars = Field<UILabel>(view, "m_StarLabel");
+                Assert.Equal(before.ToString(), stars.text);
+
+                DataShortcut.M_StarForceData.SetItemCodeSelected(9910001);
+                Trigger(GameEvent.STARFORCE_BTNFORCE_CLICK);
+                Assert.Equal(9910001, Pop<int>(server.Expect(1900, 10)));
+
+                // result, stars gained, cost
+                Reply(MESSAGE_PROTOCOL.MSG_SHOP_FORGE_ACK, 0, 5, 300);
+                Assert.Equal((before + 5).ToString(), stars.text);
+                DataShortcut.M_StarForceData.SetItemCodeSelected(0);
+                Close(view);
+            }
+        }
+
         // ---------------------------------------------------------------- dress-up
 
         /// <summary>
@@ -362,6 +409,24 @@ namespace Game.Tests
                 Message request = server.Expect((int)Major.HO_BASE, (int)HO_BASE.HO_DBLCLICK_REQ);
                 Assert.Equal(9910002, Pop<int>(request));
                 Assert.Equal(1, Pop<int>(request));
+                Close(view);
+            }
+        }
+
+        /// <summary>
+        /// The wardrobe asks for the saved outfits on open; unlocking a slot asks the server for
+        /// that slot.
+        /// </summary>
+        [Fact]
+        public void WardrobeAsksForTheOutfitsAndUnlocksASlot()
+        {
+            using (Server server = new Server())
+            {
+                WardrobeView view = EngineLoop.Place<WardrobeView>();
+                server.Expect(26500, 0);
+
+                Trigger(GameEvent.WARDROBE_ON_UNLOCK_CLICK, 2);
+                Assert.Equal((byte)2, Pop<byte>(server.Expect(26500, 2)));
                 Close(view);
             }
         }

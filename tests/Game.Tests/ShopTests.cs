@@ -27,6 +27,8 @@ namespace Game.Tests
                 {
                     DataShortcut.M_UserData.InitMyDetail(new UserDetail());
                 }
+                // Login gives the account id too (the platform listener reports money changes with it).
+                DataShortcut.GetMyDetail().strUserId = "acc_1";
             }
         }
 

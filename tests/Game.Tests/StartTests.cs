@@ -58,7 +58,13 @@ namespace Game.Tests
                 foreach (string group in new[] { "m_PreGameControlGroup", "m_GameControlGroup", "m_SystemControlGroup" })
                     foreach (BaseControl control in (System.Collections.Generic.List<BaseControl>)typeof(GameMainControl).GetField(group, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameMainControl.instance))
                         control.ClearEvents();
-                for (int i = 0; i < kept.Length; i++) Instance(kept[i]).SetValue(null, before[i]);
+                for (int i = 0; i < kept.Length; i++)
+                {
+                    // The start's own objects go, so that they stop reacting to the other tests.
+                    Component started = Instance(kept[i]).GetValue(null) as Component;
+                    if (started != null && started != before[i]) UnityEngine.Object.DestroyImmediate(started.gameObject);
+                    Instance(kept[i]).SetValue(null, before[i]);
+                }
                 EngineLoop.Reset();
             }
         }

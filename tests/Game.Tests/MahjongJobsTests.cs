@@ -1,0 +1,291 @@
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The mahjong part's other screens as the game joins them (controllers made by
+    /// GameMainControl, views placed as their scenes place them, requests reaching a local game
+    /// server, replies handed to GameMessageControl) and the scoring rules of a winning hand.
+    /// </summary>
+    [Collection("Engine")]
+    public class MahjongJobsTests
+    {
+        const uint MyUid = 500;
+
+        static void EnsureGame()
+        {
+            if (GameMainControl.instance == null)
+            {
+                new GameObject("GameMainControl").AddComponent<GameMainControl>();
+            }
+            GameMainControl.instance.InitGameControl();
+            DataShortcut.M_UserData.InitMyDetail(new UserDetail());
+            if (SingletonBehaviour<AssetUpdate>.instance == null)
+            {
+                new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
+            }
+            Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
+                "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
+            MahjongChannelModle channels = Singleton<MahjongChannelModle>.instance;
+            if (!channels.ContainsKey(3))
+            {
+                MahjongChannelInfo info = new MahjongChannelInfo();
+                info.channelId = 3;
+                info.name = "c3";
+                info.score = 100;
+                info.minCoin = 10;
+                info.maxCoin = -1;
+                info.ticket = 5;
+                channels.AddInformation(3, info);
+            }
+            DataShortcut.M_MahjongLobbyData.SetUid(MyUid);
+            GameEventControl.instance.TriggerEvent(GameEvent.MAHJONG_PROTOCOL_FILTER_RESET);
+            GameEventControl.instance.TriggerEvent(GameEvent.MAHJONG_PROTOCOL_FILTER_RESET_TIME);
+        }
+
+        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
+        {
+            Message msg = new Message((int)protocol, 0);
+            foreach (object field in fields)
+            {
+                msg.Push(field);
+            }
+            msg.PushEnd();
+            new GameMessageControl().HandleMessage(msg);
+        }
+
+        static object[] Seat(byte slot, byte ready, byte master, uint uid, string nickname)
+        {
+            return new object[] { slot, ready, master, uid, (int)uid, nickname, (byte)1, "", 0, 0, (uint)1000, (byte)0, (byte)0,
+                0, 0, 0, 0, 0, (byte)0, 0, (byte)0 };
+        }
+
+        /// <summary> Room 77 on channel 3 (stake 100), me in slot 0 as host, Bob in slot 1. </summary>
+        static void EnterRoom()
+        {
+            List<object> fields = new List<object> { 0, (short)1, 3, 1, 77, "", (byte)0, (byte)2 };
+            fields.AddRange(Seat(0, 0, 1, MyUid, "Me"));
+            fields.AddRange(Seat(1, 1, 0, 600, "Bob"));
+            Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_FAST_OPEN_ACK, fields.ToArray());
+        }
+
+        static void WithServer(System.Action<NetworkStream> run)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+                using (TcpClient server = listener.AcceptTcpClient())
+                {
+                    NetworkStream stream = server.GetStream();
+                    stream.ReadTimeout = 5000;
+                    run(stream);
+                }
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        /// <summary> The next request of the given protocol; others sent before it are passed over. </summary>
+        static Message Expect(NetworkStream stream, int protocol)
+        {
+            while (true)
+            {
+                Message msg = Message.ReadFrame(stream);
+                Assert.NotNull(msg);
+                if (msg.protocol == protocol)
+                {
+                    return msg;
+                }
+            }
+        }
+
+        static T Field<T>(object view, string name)
+        {
+            return (T)view.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+        }
+
+        static void SetField(object owner, string name, object value)
+        {
+            owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner, value);
+        }
+
+        [Fact]
+        public void DefeatPromptOffersTheFirstExchangeAboveTheStakeAndGivesUpOnTheServer()
+        {
+            WithServer(stream =>
+            {
+                EnsureGame();
+                EnterRoom();
+                MahjongExChangeMode exchanges = Singleton<MahjongExChangeMode>.instance;
+                if (!exchanges.ContainsKey(1))
+                {
+                    exchanges.AddInformation((short)1, new MahjongExChangeCfgInfo { id = 1, costCash = 6, getCoin = 60, extCoin = 0, icon = "small" });
+                    exchanges.AddInformation((short)2, new MahjongExChangeCfgInfo { id = 2, costCash = 30, getCoin = 300, extCoin = 30, icon = "big" });
+                }
+                MahjongDefeatView view = EngineLoop.Place<MahjongDefeatView>();
+                try
+                {
+                    Assert.Equal("big", Field<UISprite>(view, "m_Icon").spriteName);
+                    Assert.Equal("x" + CommonUtil.ForMatCoinNumber(330), Field<UILabel>(view, "m_Count").text);
+
+                    view.gameObject.SendMessage("OnRechargeConfirmClick");
+                    Message recharge = Expect(stream, 25000 + 14);
+                    byte id = 0;
+                    recharge.Pop(ref id);
+                    Assert.Equal(2, id);
+
+                    view.OnDefeatClick();
+                    Message giveUp = Expect(stream, (int)Major.MJ_BASE + (int)MJ_BASE.MJ_GIVE_UP_REQ);
+                    int serverId = 0, roomId = 0;
+                    uint uid = 0;
+                    giveUp.Pop(ref serverId).Pop(ref roomId).Pop(ref uid);
+                    Assert.Equal(77, roomId);
+                    Assert.Equal(MyUid, uid);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void UserDetailAsksTheServerForThePlayerAndShowsTheReply()
+        {
+            WithServer(stream =>
+            {
+                EnsureGame();
+                EnterRoom();
+                GameEventControl.instance.TriggerEvent(GameEvent.MAHJONGUSERDETAIL_VIEW_CREATE, (uint)600, "Bob");
+                // The scene's wall holds its win marker.
+                MahjongUserDetailView view = EngineLoop.Place<MahjongUserDetailView>(v => SetField(Field<MJPaiWall>(v, "m_paiWall"), "hu",
+                    new GameObject("hu").AddComponent<UISprite>()));
+                try
+                {
+                    Message request = Expect(stream, (int)Major.MJ_BASE + (int)MJ_BASE.MJ_USER_INFO_REQ);
+                    uint gid = 0;
+                    request.Pop(ref gid);
+                    Assert.Equal(600u, gid);
+
+                    // result, gid, head, frame, nickname, server, uid, coins, games, wins, max fan,
+                    // hu types, then the best hand: tiles and one pong combo
+                    Reply(MESSAGE_PROTOCOL.MSG_MJ_USER_DETAIL_ACK, 0, (uint)600, "h", 2, "Bob", "S1", (uint)600, 5000, 12, 3, 8,
+                        (byte)1, (byte)0, (byte)0, "", (byte)0);
+                    Assert.Equal("Bob", Field<UILabel>(view, "m_nickName").text);
+                    Assert.Equal("ID:600", Field<UILabel>(view, "m_ID").text);
+                    Assert.EndsWith("25%", Field<UILabel>(view, "m_totalWinCount").text);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void ShopOpensOnTheHandTabWithTheMoneyAndAsksForOwnedItems()
+        {
+            WithServer(stream =>
+            {
+                EnsureGame();
+                Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_DICEUPDATE_ACK, 0, (byte)1, 50, (uint)7000);
+                System.IO.StringWriter err = new System.IO.StringWriter(); System.Console.SetError(err);
+                MahJongShopView view = EngineLoop.Place<MahJongShopView>();
+                System.Console.SetError(new System.IO.StreamWriter(System.Console.OpenStandardError()));
+                Assert.Equal("", err.ToString());
+                try
+                {
+                    Message request = Expect(stream, (int)Major.HO_BASE + (int)HO_BASE.HO_ITEM_BIG_TYPE_REQ);
+                    byte bigType = 0;
+                    request.Pop(ref bigType);
+                    Assert.Equal((byte)ItemBigType.MJHand, bigType);
+                    Assert.Equal("7000", Field<UILabel>(view, "m_RCash").text);
+                    Assert.Equal("50", Field<UILabel>(view, "m_MCash").text);
+                    Assert.True(Field<GameObject>(view, "m_HandObj").activeSelf);
+                    Assert.False(Field<GameObject>(view, "m_TableObj").activeSelf);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void SeatMenuOffersAddFriendForAStrangerAndSendsTheRequest()
+        {
+            EnsureGame();
+            EnterRoom();
+            GameEventControl.instance.TriggerEvent(GameEvent.MAHJONGMENU_VIEW_CREATE, (byte)1, new Vector3(5, 0, 0));
+            MahjongMenuView view = EngineLoop.Place<MahjongMenuView>();
+            try
+            {
+                Assert.True(Field<GameObject>(view, "m_AddBtn").activeSelf);
+                Assert.False(Field<GameObject>(view, "m_DelBtn").activeSelf);
+                Assert.Equal(5f, Field<Transform>(view, "m_Trans").localPosition.x);
+
+                List<object[]> adds = new List<object[]>();
+                EventHandler handler = objs => adds.Add(objs);
+                GameEventControl.instance.AddEventHandler(GameEvent.SOCIAL_ONCLICK_ADDFRIEND, handler);
+                try
+                {
+                    view.gameObject.SendMessage("OnAddFriendClick");
+                }
+                finally
+                {
+                    GameEventControl.instance.RemoveEventHandler(GameEvent.SOCIAL_ONCLICK_ADDFRIEND, handler);
+                }
+                Assert.Equal("Bob", (string)adds[0][0]);
+            }
+            finally
+            {
+                Object.DestroyImmediate(view.gameObject);
+            }
+        }
+
+        static byte Tile(int suit, int value)
+        {
+            return (byte)(suit << 4 | value);
+        }
+
+        [Fact]
+        public void TerminalHandsScoreFourTimesOnlyWhenEverySetHoldsAOneOrANine()
+        {
+            // Pair of ones, 1-2-3, 7-8-9 twice, 1-2-3 in suit 1.
+            List<byte> yaojiu = new List<byte> { Tile(1, 1), Tile(1, 1), Tile(1, 1), Tile(1, 2), Tile(1, 3),
+                Tile(1, 7), Tile(1, 8), Tile(1, 9), Tile(1, 7), Tile(1, 8), Tile(1, 9), Tile(1, 1), Tile(1, 2), Tile(1, 3) };
+            Assert.Equal(4, MjHuJudge.CheckOneNine(yaojiu, new List<MahjongPengInfo>()));
+            // A middle tile in hand breaks it.
+            List<byte> middle = new List<byte>(yaojiu);
+            middle[3] = Tile(1, 5);
+            Assert.Equal(1, MjHuJudge.CheckOneNine(middle, new List<MahjongPengInfo>()));
+        }
+
+        [Fact]
+        public void MultipliersForFlushPongsSevenPairsAndKongs()
+        {
+            List<MahjongPengInfo> none = new List<MahjongPengInfo>();
+            List<byte> pongs = new List<byte> { Tile(1, 2), Tile(1, 2), Tile(1, 2), Tile(1, 5), Tile(1, 5), Tile(1, 5),
+                Tile(1, 7), Tile(1, 7), Tile(1, 7), Tile(1, 8), Tile(1, 8), Tile(1, 8), Tile(1, 9), Tile(1, 9) };
+            Assert.Equal(4, MjHuJudge.CheckQingYiSe(pongs, none));
+            Assert.Equal(2, MjHuJudge.CheckDuiDuiHu(new List<byte>(pongs), none));
+            Assert.Equal(1, MjHuJudge.CheckQiDui(new List<byte>(pongs), none));
+
+            List<byte> pairs = new List<byte> { Tile(1, 1), Tile(1, 1), Tile(1, 3), Tile(1, 3), Tile(2, 4), Tile(2, 4), Tile(2, 4), Tile(2, 4),
+                Tile(3, 6), Tile(3, 6), Tile(3, 8), Tile(3, 8), Tile(3, 9), Tile(3, 9) };
+            Assert.Equal(1, MjHuJudge.CheckQingYiSe(pairs, none));
+            Assert.Equal(4, MjHuJudge.CheckQiDui(new List<byte>(pairs), none));
+            // Four of a kind doubles.
+            Assert.Equal(2, MjHuJudge.CheckGeng(pairs, none));
+        }
+    }
+}

@@ -108,6 +108,7 @@ namespace Game.Tests
                 { "client/user?qtype=getBasicInfo&memberId=5001", Hana },
             }, () =>
             {
+                DataShortcut.M_FriendsBlogListData.ResetDataInformation();
                 FriendsBlogListView view = EngineLoop.Place<FriendsBlogListView>();
                 try
                 {
@@ -124,18 +125,41 @@ namespace Game.Tests
             });
         }
 
+        const string HanasHome = "{\"code\":0,\"attentionNum\":2,\"fansNum\":5,\"visitNum\":9,\"personInfo\":\"likes tea\","
+            + "\"forbidden\":0,\"inForbidden\":0,\"coverKey\":7,\"sex\":1,\"totalWeight\":12,\"totalFeeding\":3,\"topWeightImgs\":[]}";
+
+        /// <summary>Places the home page as its scene holds it: three gift slots under the card.</summary>
+        static FriendsBlogHomePageView PlaceHomePage()
+        {
+            BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            return EngineLoop.Place<FriendsBlogHomePageView>(v =>
+            {
+                GameObject[] slots = new GameObject[3];
+                UIPhoto[] photos = new UIPhoto[3];
+                ResourceLoad[] avatars = new ResourceLoad[3];
+                for (int i = 0; i < 3; i++)
+                {
+                    slots[i] = new GameObject("gift" + i);
+                    photos[i] = new GameObject("photo" + i).AddComponent<UIPhoto>();
+                    avatars[i] = new GameObject("avatar" + i).AddComponent<ResourceLoad>();
+                }
+                typeof(FriendsBlogHomePageView).GetField("m_giftObjs", flags).SetValue(v, slots);
+                typeof(FriendsBlogHomePageView).GetField("m_giftPhotos", flags).SetValue(v, photos);
+                typeof(FriendsBlogHomePageView).GetField("m_giftAvatars", flags).SetValue(v, avatars);
+            });
+        }
+
         [Fact]
         public void HomePageEntersTheMembersHomeAndShowsTheirCard()
         {
             WithBlogServer(new Dictionary<string, string>
             {
-                { "client/user?qtype=enterHome&memberId=5001", "{\"code\":0,\"attentionNum\":2,\"fansNum\":5,\"visitNum\":9,\"personInfo\":\"likes tea\","
-                    + "\"forbidden\":0,\"inForbidden\":0,\"coverKey\":7,\"sex\":1,\"totalWeight\":12,\"totalFeeding\":3,\"topWeightImgs\":[]}" },
+                { "client/user?qtype=enterHome&memberId=5001", HanasHome },
                 { "client/user?qtype=getBasicInfo&memberId=5001", Hana },
             }, () =>
             {
                 Trigger(GameEvent.FRIENDSBLOGHOMEPAGE_VIEW_CREATE, 5001L);
-                FriendsBlogHomePageView view = EngineLoop.Place<FriendsBlogHomePageView>();
+                FriendsBlogHomePageView view = PlaceHomePage();
                 try
                 {
                     UILabel nick = Field<UILabel>(view, "m_Nickname");
@@ -146,6 +170,207 @@ namespace Game.Tests
                 finally
                 {
                     Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void ListingAPostLoadsItsCommentsIntoTheCommentList()
+        {
+            WithBlogServer(new Dictionary<string, string>
+            {
+                { "client/dynamic?qtype=getList&pageNo=0&type=0&memberId=0&posStart=0", Post },
+                { "client/dynamic?qtype=dyDetail&dyId=301", Detail },
+                { "client/dynamic?qtype=dyDetailChange&dyId=301", Counts },
+                { "client/user?qtype=getBasicInfo&memberId=5001", Hana },
+                { "client/dyRelation?qtype=listComment&dyId=301&pageNo=0&posStart=0",
+                    "{\"code\":0,\"list\":[{\"id\":71,\"content\":\"nice\",\"memId\":5001,\"praiseCnt\":0,\"replyMemId\":0,\"addTick\":100}]}" },
+            }, () =>
+            {
+                DataShortcut.M_FriendsBlogListData.ResetDataInformation();
+                FriendsBlogCommentListView comments = EngineLoop.Place<FriendsBlogCommentListView>();
+                FriendsBlogListView list = EngineLoop.Place<FriendsBlogListView>();
+                try
+                {
+                    FriendsBlogCommentListData data = DataShortcut.M_FriendsBlogCommentListData;
+                    RunUntil(() => data.GetDataInformationCount(CommentType.Comment, 301) > 0);
+                    Assert.Equal("nice", data.GetDataInformation(CommentType.Comment, 0, 301).M_Content);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(list.gameObject);
+                    Object.DestroyImmediate(comments.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void SendingADynamicPostsItToTheBlogServerAndClosesTheEditor()
+        {
+            WithBlogServer(new Dictionary<string, string>
+            {
+                { "client/dynamic?qtype=add", "{\"code\":0}" },
+            }, () =>
+            {
+                bool finished = false;
+                EventHandler onFinished = args => finished = true;
+                GameEventControl.instance.AddEventHandler(GameEvent.FRIENDSBLOGSENDDYNAMIC_SEND_FINISHED, onFinished);
+                FriendsBlogSendDynamicView view = EngineLoop.Place<FriendsBlogSendDynamicView>();
+                try
+                {
+                    DataShortcut.M_FriendsBlogSendDynamicData.M_SendDynamicInputContent = "first post";
+                    Trigger(GameEvent.FRIENDSBLOGSENDDYNAMIC_SEND_CLICK, view);
+                    RunUntil(() => finished);
+                    Assert.True(finished);
+                }
+                finally
+                {
+                    GameEventControl.instance.RemoveEventHandler(GameEvent.FRIENDSBLOGSENDDYNAMIC_SEND_FINISHED, onFinished);
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void GiftRankOfAHomePageListsTheMembersGiversWithTheirNames()
+        {
+            WithBlogServer(new Dictionary<string, string>
+            {
+                { "client/user?qtype=enterHome&memberId=5001", HanasHome },
+                { "client/user?qtype=getBasicInfo&memberId=5001", Hana },
+                { "client/gift?qtype=userGiftInfoList&memId=5001&type=0&pageNo=0&posStart=0",
+                    "{\"code\":0,\"memId\":5001,\"type\":0,\"pageNo\":0,\"list\":[{\"valCnt\":40,\"memId\":6001}]}" },
+                { "client/user?qtype=getBasicInfo&memberId=6001", Hana.Replace("5001", "6001").Replace("Hana", "Ivo") },
+            }, () =>
+            {
+                Trigger(GameEvent.FRIENDSBLOGHOMEPAGE_VIEW_CREATE, 5001L);
+                FriendsBlogHomePageView home = PlaceHomePage();
+                FriendsGiftRankView view = null;
+                try
+                {
+                    RunUntil(() => DataShortcut.M_FriendsBlogHomePageData.GetSelectMemberHomePage() != null);
+                    view = EngineLoop.Place<FriendsGiftRankView>();
+                    Trigger(GameEvent.FRIENDSGIFTRANK_VIEW_OPEN_RANKLIST, GiftRankListType.Receive);
+                    FriendsGiftRankCollection rows = DataShortcut.M_FriendsGiftRankData.GetFriendsGiftRankCollection();
+                    RunUntil(() => rows.count > 0);
+                    // a summary row with the home page's total, then the givers
+                    Assert.Equal(2, rows.count);
+                    Assert.Equal("12g", rows.GetDataValueAt(0).M_TotalWeight);
+                    Assert.Equal("Ivo", rows.GetDataValueAt(1).M_NickName);
+                }
+                finally
+                {
+                    if (view != null)
+                    {
+                        Object.DestroyImmediate(view.gameObject);
+                    }
+                    Object.DestroyImmediate(home.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void IceBoxOfAHomePageListsTheGiftsTheMemberHolds()
+        {
+            if (!ItemInformationManager.instance.ContainsKey(8101))
+            {
+                ItemInformationManager.instance.AddInformation(8101, new ItemInformationManager.ItemInformation { itemCode = 8101, itemName = "Rose" });
+            }
+            WithBlogServer(new Dictionary<string, string>
+            {
+                { "client/user?qtype=enterHome&memberId=5002", HanasHome },
+                { "client/user?qtype=getBasicInfo&memberId=5002", Hana.Replace("5001", "5002") },
+                { "client/gift?qtype=userGiftBoxList&memId=5002", "{\"code\":0,\"memId\":5002,\"list\":[{\"giftId\":8101,\"giftCnt\":6}]}" },
+            }, () =>
+            {
+                Trigger(GameEvent.FRIENDSBLOGHOMEPAGE_VIEW_CREATE, 5002L);
+                FriendsBlogHomePageView home = PlaceHomePage();
+                IceBoxView view = null;
+                try
+                {
+                    RunUntil(() => DataShortcut.M_FriendsBlogHomePageData.GetSelectMemberHomePage() != null);
+                    view = EngineLoop.Place<IceBoxView>();
+                    Trigger(GameEvent.FRIENDSGIFTRANK_VIEW_OPEN_ICEBOX);
+                    FriendsGiftRankCollection rows = DataShortcut.M_FriendsGiftRankData.GetFriendsGiftRankCollection();
+                    RunUntil(() => rows.count > 0);
+                    Assert.Equal(1, rows.count);
+                    Assert.Equal("Rose", rows.GetDataValueAt(0).M_GiftName);
+                    Assert.Same(rows, Field<UIExtendDataView>(view, "m_IceBoxDataView").DataCollection);
+                }
+                finally
+                {
+                    if (view != null)
+                    {
+                        Object.DestroyImmediate(view.gameObject);
+                    }
+                    Object.DestroyImmediate(home.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void PersonCardAsksForTheSelectedMembersCardAndShowsIt()
+        {
+            WithBlogServer(new Dictionary<string, string>
+            {
+                { "client/user?qtype=getPersonalCard&memberId=5003", "{\"code\":0,\"memberId\":5003,\"sex\":1,\"address\":\"Harbour Road\","
+                    + "\"personInfo\":\"likes tea\",\"birthday\":0,\"chargeVip\":0,\"vip\":1,\"sgName\":\"\",\"familyName\":\"Reeds\",\"emotion\":0}" },
+                { "client/user?qtype=getBasicInfo&memberId=5003", Hana.Replace("5001", "5003") },
+            }, () =>
+            {
+                DataShortcut.M_FriendsBlogHomePageData.SetSelectMemberId(5003);
+                // The scene's card holds five pickers: province, city, year, month, day.
+                FriendsBlogPersonCardView view = EngineLoop.Place<FriendsBlogPersonCardView>(v =>
+                {
+                    UIBaseDataView[] pickers = new UIBaseDataView[5];
+                    for (int i = 0; i < 5; i++)
+                    {
+                        pickers[i] = new GameObject("picker" + i).AddComponent<UIExtendDataView>();
+                    }
+                    typeof(FriendsBlogPersonCardView).GetField("m_EditsDataView", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(v, pickers);
+                });
+                try
+                {
+                    UILabel family = Field<UILabel>(view, "m_LblFamilyName");
+                    RunUntil(() => family.text == "Reeds");
+                    Assert.Equal("Reeds", family.text);
+                    Assert.Equal("Harbour Road", Field<UILabel>(view, "m_LblAddress").text);
+                    Assert.Equal("Hana", Field<UILabel>(view, "m_LblNickname").text);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void MyDynamicTabOfAHomePageListsTheMembersOwnPosts()
+        {
+            WithBlogServer(new Dictionary<string, string>
+            {
+                { "client/user?qtype=enterHome&memberId=5001", HanasHome },
+                { "client/user?qtype=getBasicInfo&memberId=5001", Hana },
+                { "client/dynamic?qtype=getList&pageNo=0&type=3&memberId=5001&posStart=0", Post.Replace("\"type\":0", "\"type\":3") },
+                { "client/dynamic?qtype=dyDetail&dyId=301", Detail },
+                { "client/dynamic?qtype=dyDetailChange&dyId=301", Counts },
+            }, () =>
+            {
+                DataShortcut.M_FriendsBlogListData.ResetDataInformation();
+                FriendsBlogMyDynamicView mine = EngineLoop.Place<FriendsBlogMyDynamicView>();
+                Trigger(GameEvent.FRIENDSBLOGHOMEPAGE_VIEW_CREATE, 5001L);
+                FriendsBlogHomePageView home = PlaceHomePage();
+                try
+                {
+                    IDataCollection rows = Field<UIBaseDataView>(mine, "m_DataView").DataCollection;
+                    RunUntil(() => rows.count > 0);
+                    Assert.Equal(1, rows.count);
+                    Assert.Equal(301, DataShortcut.M_FriendsBlogListData.GetMyFriendBlogByIndex(0).M_Id);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(home.gameObject);
+                    Object.DestroyImmediate(mine.gameObject);
                 }
             });
         }

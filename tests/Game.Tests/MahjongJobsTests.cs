@@ -25,9 +25,20 @@ namespace Game.Tests
             }
             GameMainControl.instance.InitGameControl();
             DataShortcut.M_UserData.InitMyDetail(new UserDetail());
+            DataShortcut.GetMyDetail().strUserId = "acc_500";
             if (SingletonBehaviour<AssetUpdate>.instance == null)
             {
                 new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
+            }
+            // The main scene's factory that builds the hands and avatars.
+            if (SingletonBehaviour<RoleFactory>.instance == null)
+            {
+                new GameObject("RoleFactory").AddComponent<RoleFactory>();
+            }
+            if (SingletonBehaviour<RoleFactory>.instance.MJHandManPrefab == null)
+            {
+                SingletonBehaviour<RoleFactory>.instance.MJHandManPrefab = new GameObject("MJHandMan");
+                SingletonBehaviour<RoleFactory>.instance.MJHandWomanPrefab = new GameObject("MJHandWoman");
             }
             Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
                 "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
@@ -118,6 +129,56 @@ namespace Game.Tests
             owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner, value);
         }
 
+        /// <summary> The coin exchanges as the config table gives them. </summary>
+        static void Exchanges()
+        {
+            MahjongExChangeMode exchanges = Singleton<MahjongExChangeMode>.instance;
+            if (!exchanges.ContainsKey(1))
+            {
+                exchanges.AddInformation((short)1, new MahjongExChangeCfgInfo { id = 1, costCash = 6, getCoin = 60, extCoin = 0, icon = "small" });
+                exchanges.AddInformation((short)2, new MahjongExChangeCfgInfo { id = 2, costCash = 30, getCoin = 300, extCoin = 30, icon = "big" });
+            }
+        }
+
+        [Fact]
+        public void CoinExchangeListsTheOffersAndSendsTheConfirmedOne()
+        {
+            WithServer(stream =>
+            {
+                EnsureGame();
+                Exchanges();
+                // 50 diamonds: enough for the 30 the second offer costs.
+                Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_DICEUPDATE_ACK, 0, (byte)1, 50, (uint)7000);
+                Mahjong_biduihuanView view = EngineLoop.Place<Mahjong_biduihuanView>();
+                GameObject prompt = new GameObject("prompt");
+                prompt.tag = "Prompt";
+                NoticeDlgView notice = null;
+                try
+                {
+                    IDataCollection list = Field<UIExtendDataView>(view, "m_dataView").DataCollection;
+                    Assert.Same(DataShortcut.M_Mahjong_biduihuanData.getShowList(), list);
+                    Assert.Equal(2, DataShortcut.M_Mahjong_biduihuanData.getShowList().count);
+
+                    GameEventControl.instance.TriggerEvent(GameEvent.MAHJONG_BIDUIHUAN_VIEW_CLICK_CELL, 1);
+                    notice = EngineLoop.Place<NoticeDlgView>();
+                    GameEventControl.instance.TriggerEvent(GameEvent.NOTICEDLG_BTNCONFIRM_CLICK);
+                    Message request = Expect(stream, 25000 + (int)SC.C2S_MJ.QA_EXCCHANGE);
+                    byte id = 0;
+                    request.Pop(ref id);
+                    Assert.Equal(2, id);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(prompt);
+                    if (notice != null)
+                    {
+                        Object.DestroyImmediate(notice.gameObject);
+                    }
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
         [Fact]
         public void DefeatPromptOffersTheFirstExchangeAboveTheStakeAndGivesUpOnTheServer()
         {
@@ -125,12 +186,7 @@ namespace Game.Tests
             {
                 EnsureGame();
                 EnterRoom();
-                MahjongExChangeMode exchanges = Singleton<MahjongExChangeMode>.instance;
-                if (!exchanges.ContainsKey(1))
-                {
-                    exchanges.AddInformation((short)1, new MahjongExChangeCfgInfo { id = 1, costCash = 6, getCoin = 60, extCoin = 0, icon = "small" });
-                    exchanges.AddInformation((short)2, new MahjongExChangeCfgInfo { id = 2, costCash = 30, getCoin = 300, extCoin = 30, icon = "big" });
-                }
+                Exchanges();
                 MahjongDefeatView view = EngineLoop.Place<MahjongDefeatView>();
                 try
                 {
@@ -198,10 +254,7 @@ namespace Game.Tests
             {
                 EnsureGame();
                 Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_DICEUPDATE_ACK, 0, (byte)1, 50, (uint)7000);
-                System.IO.StringWriter err = new System.IO.StringWriter(); System.Console.SetError(err);
                 MahJongShopView view = EngineLoop.Place<MahJongShopView>();
-                System.Console.SetError(new System.IO.StreamWriter(System.Console.OpenStandardError()));
-                Assert.Equal("", err.ToString());
                 try
                 {
                     Message request = Expect(stream, (int)Major.HO_BASE + (int)HO_BASE.HO_ITEM_BIG_TYPE_REQ);

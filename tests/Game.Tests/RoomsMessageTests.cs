@@ -19,6 +19,9 @@ namespace Game.Tests
                 {
                     new GameObject("GameMainControl").AddComponent<GameMainControl>();
                 }
+                // As a new connection does: the in-game controllers that other tests made stop
+                // listening, so only the controllers a test makes answer its replies.
+                GameEventControl.instance.TriggerEvent(GameEvent.SOCKET_CONNECT_SUCESS);
             }
         }
 

@@ -173,7 +173,7 @@ namespace Game.Tests
                 Close(init);
                 if (listener != null)
                 {
-                    Close(listener);
+                    TestSetup.Remove(listener);
                 }
             }
         }

@@ -1,0 +1,247 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The system controllers that GameMainControl keeps for the whole run (number input, buy
+    /// panel, sounds and music), and the update asking for a patch that the version answer names.
+    /// </summary>
+    [Collection("Engine")]
+    public class SystemJobsTests
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        static GameMainControl Main()
+        {
+            if (GameMainControl.instance == null) new GameObject("GameMainControl").AddComponent<GameMainControl>();
+            if (SingletonBehaviour<AssetUpdate>.instance == null) new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
+            return GameMainControl.instance;
+        }
+
+        static void Trigger(GameEvent gameEvent, params object[] args)
+        {
+            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(gameEvent, args);
+        }
+
+        static void SetField(object owner, string name, object value)
+        {
+            owner.GetType().GetField(name, Any).SetValue(owner, value);
+        }
+
+        static T[] Widgets<T>(int count) where T : MonoBehaviour
+        {
+            T[] widgets = new T[count];
+            for (int i = 0; i < count; i++) widgets[i] = EngineLoop.Place<T>();
+            return widgets;
+        }
+
+        /// <summary>The keypad opens on a caller's value; digits and delete change it and OK hands it back.</summary>
+        [Fact]
+        public void NumberInputChangesTheValueAndOkHandsItBack()
+        {
+            GameObject prompt = new GameObject("prompt");
+            prompt.tag = "Prompt";
+            UIButtonMessage[] digits = Widgets<UIButtonMessage>(10);
+            string value = "3";
+            int confirmed = -1;
+            try
+            {
+                Main().GetNumberInputDlg().PopNumberInputDlg(Vector3.zero, () => confirmed = int.Parse(value),
+                    () => value = value.Substring(0, value.Length - 1), digit => value += digit);
+                NumberInputView view = EngineLoop.Place<NumberInputView>(v => SetField(v, "numberTriggerGroup", digits));
+
+                digits[4].SendMessage("OnClick");
+                digits[7].SendMessage("OnClick");
+                view.SendMessage("OnDeleteClick");
+                digits[2].SendMessage("OnClick");
+                view.SendMessage("OnOkClick");
+
+                Assert.Equal(342, confirmed);
+                Assert.True(view == null);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(prompt);
+                foreach (UIButtonMessage digit in digits) UnityEngine.Object.DestroyImmediate(digit.gameObject);
+            }
+        }
+
+        /// <summary>The buy panel opened for an item sends the buy request of its product on confirm.</summary>
+        [Fact]
+        public void BuyPanelSendsTheBuyRequestOfTheItemsProduct()
+        {
+            // The shop and item tables' rows for one item sold in the Kitty shop, paid in gold.
+            BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
+            ((System.Collections.Generic.SortedDictionary<int, ShopInformationManager.ShopInformation>)typeof(ShopInformationManager)
+                .GetField("_shopInformations", flags).GetValue(shops))[9701] =
+                new ShopInformationManager.ShopInformation { productID = 9701, itemCode = 8701, isSale = 1, costMoney = 50 };
+            ((System.Collections.Generic.Dictionary<ShopType, System.Collections.Generic.List<int>>)typeof(ShopInformationManager)
+                .GetField("m_ProductIDs", flags).GetValue(shops))[ShopType.Kitty] = new System.Collections.Generic.List<int> { 9701 };
+            ((System.Collections.IDictionary)typeof(ShopData).GetField("m_DicProductIDsByItem", flags).GetValue(DataShortcut.M_ShopData)).Remove(ShopType.Kitty);
+            if (!ItemInformationManager.instance.ContainsKey(8701))
+            {
+                ItemInformationManager.instance.AddInformation(8701, new ItemInformationManager.ItemInformation { itemCode = 8701, itemName = "Hat", bigType = 1 });
+            }
+
+            Main();
+            GameObject popup = new GameObject("popup");
+            popup.tag = "PopupNode";
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+                using (TcpClient client = listener.AcceptTcpClient())
+                {
+                    NetworkStream stream = client.GetStream();
+                    stream.ReadTimeout = 5000;
+                    GameMainControl.instance.GetPanelBuySystem().ShowPanelBuy(8701, ShopType.Kitty);
+                    PanelbuySingleView view = EngineLoop.Place<PanelbuySingleView>(v =>
+                    {
+                        SetField(v, "btnProductTypes", Widgets<UICheckbox>(4));
+                        SetField(v, "labelProductNames", Widgets<UILabel>(4));
+                    });
+                    Trigger(GameEvent.SHOP_SINGLEBUYCONFIRM_CLICK);
+
+                    Message msg;
+                    do { msg = Message.ReadFrame(stream); } while (msg != null && !(msg.major == (int)Major.SH_BASE && msg.minor == (int)SH_BASE.SH_BUYITEM_REQ));
+                    Assert.NotNull(msg);
+                    msg.Clear();
+                    int productId = 0;
+                    msg.Pop(ref productId);
+                    Assert.Equal(9701, productId);
+                    Assert.True(view == null);
+                }
+            }
+            finally
+            {
+                listener.Stop();
+                UnityEngine.Object.DestroyImmediate(popup);
+            }
+        }
+
+        /// <summary>
+        /// A sound asked for plays on its own source. The music starts on a table track as login
+        /// asks, and the mahjong scene switches it to that scene's track (5000).
+        /// </summary>
+        [Fact]
+        public void SoundPlaysOnASourceAndTheMusicSwitchesForTheMahjongScene()
+        {
+            Main().GetSoundSystem().Play("ButtonClick", 0.5f);
+            EngineLoop.Step();
+            EngineLoop.Step();
+            AudioSource sound = Array.Find(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.clip != null && s.clip.name == "ButtonClick");
+            Assert.NotNull(sound);
+            Assert.Equal(0.5f, sound.volume);
+
+            if (!MusicInfoManager.instance.ContainsKey(7701))
+            {
+                MusicInfoManager.instance.AddInformation(7701, new MusicInfoManager.SongInfo { songId = 7701, title = "Lobby", isBgm = 1 });
+            }
+            // The community scene's music bar.
+            MusicPlayView bar = EngineLoop.Place<MusicPlayView>();
+            try
+            {
+                Assert.Contains("7701", Played(() => Trigger(GameEvent.MUSICPLAY_PLAY_CLICK, 0)));
+                Assert.Contains("5000", Played(() => Trigger(GameEvent.MUSICPLAY_PLAY_CLICK, 2)));
+            }
+            finally
+            {
+                Trigger(GameEvent.MUSICPLAY_STOP_CLICK);
+                UnityEngine.Object.DestroyImmediate(bar.gameObject);
+            }
+        }
+
+        /// <summary>The tracks that the music source is seen playing in the frames after the action.</summary>
+        static System.Collections.Generic.List<string> Played(Action action)
+        {
+            System.Collections.Generic.List<string> played = new System.Collections.Generic.List<string>();
+            action();
+            for (int i = 0; i < 5; i++)
+            {
+                EngineLoop.Step();
+                GameObject music = GameObject.Find("music");
+                AudioSource source = music == null ? null : music.GetComponent<AudioSource>();
+                if (source != null && source.clip != null && !played.Contains(source.clip.name)) played.Add(source.clip.name);
+            }
+            return played;
+        }
+
+        /// <summary>
+        /// A version answer whose patch list names a patch newer than the resources here: the
+        /// update asks the patch server for that file and brings it down.
+        /// </summary>
+        [Fact]
+        public void UpdateAsksForThePatchTheVersionAnswerNames()
+        {
+            string example = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(example, "example"))) example = Path.GetDirectoryName(example);
+            example = Path.Combine(example, "example");
+            string served = Path.Combine(Path.GetTempPath(), "systemjobs-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(served, "c"));
+            File.Copy(Path.Combine(example, "data", "tables.zip"), Path.Combine(served, "tables.zip"));
+            byte[] patch = { 1, 2, 3, 4, 5, 6, 7, 8 };
+            File.WriteAllBytes(Path.Combine(served, "patch1.zip"), patch);
+            // The example's version answer, with resource version 1 and its patch.
+            MyJSON.JsonData answer;
+            using (GZipStream unzip = new GZipStream(File.OpenRead(Path.Combine(example, "data", "c", "v501")), CompressionMode.Decompress))
+            using (StreamReader reader = new StreamReader(unzip))
+            {
+                answer = MyJSON.JsonMapper.ToObject(reader.ReadToEnd());
+            }
+            answer["ResVer"] = 1;
+            answer["ResURL"] = "http://127.0.0.1:" + Program.HttpPort + "/";
+            answer["ResPatches"] = MyJSON.JsonMapper.ToObject("{\"1\":{\"ResPatchFileName\":\"patch1.zip\",\"CheckCode\":[{\"startPos\":0,\"endPos\":7,\"sum\":36,\"xor\":8}]}}");
+            using (GZipStream zip = new GZipStream(File.Create(Path.Combine(served, "c", "v501")), CompressionMode.Compress))
+            using (StreamWriter writer = new StreamWriter(zip))
+            {
+                writer.Write(answer.ToJson());
+            }
+
+            EngineLoop.Reset();
+            Type[] kept = { typeof(GameMainControl), typeof(AssetUpdate), typeof(PlatformListener), typeof(RoleFactory) };
+            object[] before = Array.ConvertAll(kept, k => Instance(k).GetValue(null));
+            foreach (Type k in kept) Instance(k).SetValue(null, null);
+            if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
+            try
+            {
+                using (Program.StartServers(Path.Combine(example, "lobby.replies"), served))
+                {
+                    Program.Boot();
+                    string landed = Path.Combine(VersionConfig.GetBigDataAssetRoot(), "patch1.zip");
+                    for (float end = Time.time + 20f; Time.time < end && Application.loadedLevelName != "StateLogin"; ) Program.Run(1f / 30f);
+                    Assert.Equal(patch, File.ReadAllBytes(landed));
+                }
+            }
+            finally
+            {
+                // The start's controllers stop listening to the game's events; its objects go.
+                if (GameMainControl.instance != null)
+                foreach (string group in new[] { "m_PreGameControlGroup", "m_GameControlGroup", "m_SystemControlGroup" })
+                    foreach (BaseControl control in (System.Collections.Generic.List<BaseControl>)typeof(GameMainControl).GetField(group, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameMainControl.instance))
+                        control.ClearEvents();
+                for (int i = 0; i < kept.Length; i++)
+                {
+                    Component started = Instance(kept[i]).GetValue(null) as Component;
+                    if (started != null && started != before[i]) UnityEngine.Object.DestroyImmediate(started.gameObject);
+                    Instance(kept[i]).SetValue(null, before[i]);
+                }
+                EngineLoop.Reset();
+                Directory.Delete(served, true);
+            }
+        }
+
+        static FieldInfo Instance(Type kept)
+        {
+            return typeof(SingletonBehaviour<>).MakeGenericType(kept).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
+        }
+    }
+}

@@ -374,5 +374,28 @@ namespace Game.Tests
                 }
             });
         }
+
+        [Fact]
+        public void SearchByNicknameAsksTheBlogServerAndKeepsTheMembersFound()
+        {
+            WithBlogServer(new Dictionary<string, string>
+            {
+                { "client/user?qtype=searchUser&type=2&value=Hana", "{\"code\":0,\"data\":[5001]}" },
+                { "client/user?qtype=getBasicInfo&memberId=5001", Hana },
+            }, () =>
+            {
+                FriendsBlogSearchUserView view = EngineLoop.Place<FriendsBlogSearchUserView>();
+                try
+                {
+                    Trigger(GameEvent.FRIENDSBLOGSEARCHUSER_SEARCH_CLICK, "Hana", 2);
+                    RunUntil(() => DataShortcut.M_FriendsBlogSearchUserData.HasSearchUser());
+                    Assert.Equal(5001, DataShortcut.M_FriendsBlogSearchUserData.GetMemberId(0));
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
     }
 }

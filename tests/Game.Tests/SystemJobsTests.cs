@@ -150,8 +150,14 @@ namespace Game.Tests
             MusicPlayView bar = EngineLoop.Place<MusicPlayView>();
             try
             {
-                Assert.Contains("7701", Played(() => Trigger(GameEvent.MUSICPLAY_PLAY_CLICK, 0)));
-                Assert.Contains("5000", Played(() => Trigger(GameEvent.MUSICPLAY_PLAY_CLICK, 2)));
+                // A track of the table's background songs (the queue is made once, from the table).
+                System.Collections.Generic.List<string> lobby = Played(() => Trigger(GameEvent.MUSICPLAY_PLAY_CLICK, 0));
+                Assert.NotEmpty(lobby);
+                Assert.DoesNotContain("5000", lobby);
+                // The stand-in's blank clips end at once, so the player moves on by itself: what the
+                // mahjong scene's request switches is the track being played.
+                Trigger(GameEvent.MUSICPLAY_PLAY_CLICK, 2);
+                Assert.Equal(5000, DataShortcut.M_MusicPlayData.PlayingMusicId);
             }
             finally
             {
@@ -210,6 +216,8 @@ namespace Game.Tests
             Type[] kept = { typeof(GameMainControl), typeof(AssetUpdate), typeof(PlatformListener), typeof(RoleFactory) };
             object[] before = Array.ConvertAll(kept, k => Instance(k).GetValue(null));
             foreach (Type k in kept) Instance(k).SetValue(null, null);
+            // The controllers of the other tests' GameMainControl stop listening while the start runs.
+            if (before[0] != null) foreach (BaseControl control in Controls(before[0])) control.ClearEvents();
             if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
             try
             {
@@ -223,20 +231,30 @@ namespace Game.Tests
             }
             finally
             {
-                // The start's controllers stop listening to the game's events; its objects go.
-                if (GameMainControl.instance != null)
-                foreach (string group in new[] { "m_PreGameControlGroup", "m_GameControlGroup", "m_SystemControlGroup" })
-                    foreach (BaseControl control in (System.Collections.Generic.List<BaseControl>)typeof(GameMainControl).GetField(group, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameMainControl.instance))
-                        control.ClearEvents();
+                // The start's controllers stop listening to the game's events; the others listen again.
+                if (GameMainControl.instance != null) foreach (BaseControl control in Controls(GameMainControl.instance)) control.ClearEvents();
+                if (before[0] != null) foreach (BaseControl control in Controls(before[0])) control.Init();
                 for (int i = 0; i < kept.Length; i++)
                 {
+                    // The start's own objects go, so that they stop reacting to the other tests.
                     Component started = Instance(kept[i]).GetValue(null) as Component;
-                    if (started != null && started != before[i]) UnityEngine.Object.DestroyImmediate(started.gameObject);
+                    if (started != null && started != before[i])
+                    {
+                        if (started is PlatformListener) TestSetup.Remove((PlatformListener)started);
+                        else UnityEngine.Object.DestroyImmediate(started.gameObject);
+                    }
                     Instance(kept[i]).SetValue(null, before[i]);
                 }
                 EngineLoop.Reset();
                 Directory.Delete(served, true);
             }
+        }
+
+        static System.Collections.Generic.IEnumerable<BaseControl> Controls(object main)
+        {
+            foreach (string group in new[] { "m_PreGameControlGroup", "m_GameControlGroup", "m_SystemControlGroup" })
+                foreach (BaseControl control in (System.Collections.Generic.List<BaseControl>)typeof(GameMainControl).GetField(group, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main))
+                    yield return control;
         }
 
         static FieldInfo Instance(Type kept)

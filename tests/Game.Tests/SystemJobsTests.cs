@@ -188,9 +188,7 @@ namespace Game.Tests
         [Fact]
         public void UpdateAsksForThePatchTheVersionAnswerNames()
         {
-            string example = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(example, "example"))) example = Path.GetDirectoryName(example);
-            example = Path.Combine(example, "example");
+            string example = TestSetup.Example("");
             string served = Path.Combine(Path.GetTempPath(), "systemjobs-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(served, "c"));
             File.Copy(Path.Combine(example, "data", "tables.zip"), Path.Combine(served, "tables.zip"));
@@ -212,54 +210,23 @@ namespace Game.Tests
                 writer.Write(answer.ToJson());
             }
 
-            EngineLoop.Reset();
-            Type[] kept = { typeof(GameMainControl), typeof(AssetUpdate), typeof(PlatformListener), typeof(RoleFactory) };
-            object[] before = Array.ConvertAll(kept, k => Instance(k).GetValue(null));
-            foreach (Type k in kept) Instance(k).SetValue(null, null);
-            // The controllers of the other tests' GameMainControl stop listening while the start runs.
-            if (before[0] != null) foreach (BaseControl control in Controls(before[0])) control.ClearEvents();
-            if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
             try
             {
-                using (Program.StartServers(Path.Combine(example, "lobby.replies"), served))
+                TestSetup.WithFreshStart(() =>
                 {
-                    Program.Boot();
-                    string landed = Path.Combine(VersionConfig.GetBigDataAssetRoot(), "patch1.zip");
-                    for (float end = Time.time + 20f; Time.time < end && Application.loadedLevelName != "StateLogin"; ) Program.Run(1f / 30f);
-                    Assert.Equal(patch, File.ReadAllBytes(landed));
-                }
+                    using (Program.StartServers(Path.Combine(example, "lobby.replies"), served))
+                    {
+                        Program.Boot();
+                        string landed = Path.Combine(VersionConfig.GetBigDataAssetRoot(), "patch1.zip");
+                        for (float end = Time.time + 20f; Time.time < end && Application.loadedLevelName != "StateLogin"; ) Program.Run(1f / 30f);
+                        Assert.Equal(patch, File.ReadAllBytes(landed));
+                    }
+                });
             }
             finally
             {
-                // The start's controllers stop listening to the game's events; the others listen again.
-                if (GameMainControl.instance != null) foreach (BaseControl control in Controls(GameMainControl.instance)) control.ClearEvents();
-                if (before[0] != null) foreach (BaseControl control in Controls(before[0])) control.Init();
-                for (int i = 0; i < kept.Length; i++)
-                {
-                    // The start's own objects go, so that they stop reacting to the other tests.
-                    Component started = Instance(kept[i]).GetValue(null) as Component;
-                    if (started != null && started != before[i])
-                    {
-                        if (started is PlatformListener) TestSetup.Remove((PlatformListener)started);
-                        else UnityEngine.Object.DestroyImmediate(started.gameObject);
-                    }
-                    Instance(kept[i]).SetValue(null, before[i]);
-                }
-                EngineLoop.Reset();
                 Directory.Delete(served, true);
             }
-        }
-
-        static System.Collections.Generic.IEnumerable<BaseControl> Controls(object main)
-        {
-            foreach (string group in new[] { "m_PreGameControlGroup", "m_GameControlGroup", "m_SystemControlGroup" })
-                foreach (BaseControl control in (System.Collections.Generic.List<BaseControl>)typeof(GameMainControl).GetField(group, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main))
-                    yield return control;
-        }
-
-        static FieldInfo Instance(Type kept)
-        {
-            return typeof(SingletonBehaviour<>).MakeGenericType(kept).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
         }
     }
 }

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
+using UnityEngine;
 using System.Runtime.CompilerServices;
 
 namespace Game.Tests
@@ -28,6 +31,63 @@ namespace Game.Tests
             GameEventControl.instance.RemoveEventHandler(GameEvent.USER_PROPERTY_CHANGE, (EventHandler)typeof(PlatformListener)
                 .GetMethod("OnUserPropertyChange", BindingFlags.NonPublic | BindingFlags.Instance).CreateDelegate(typeof(EventHandler), listener));
             UnityEngine.Object.DestroyImmediate(listener.gameObject);
+        }
+    
+        /// <summary>The folder example/ of the checkout, or a file in it.</summary>
+        internal static string Example(string name)
+        {
+            string dir = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(dir, "example"))) dir = Path.GetDirectoryName(dir);
+            return Path.Combine(dir, "example", name);
+        }
+
+        /// <summary>
+        /// Runs the start in this process, which many tests share: the behaviours that the first
+        /// scene keeps start afresh, and afterwards the other tests get theirs back.
+        /// </summary>
+        internal static void WithFreshStart(Action run)
+        {
+            EngineLoop.Reset();
+            Type[] kept = { typeof(GameMainControl), typeof(AssetUpdate), typeof(PlatformListener), typeof(RoleFactory) };
+            object[] before = Array.ConvertAll(kept, k => Instance(k).GetValue(null));
+            foreach (Type k in kept) Instance(k).SetValue(null, null);
+            // The controllers of the other tests' GameMainControl stop listening while the start runs.
+            if (before[0] != null) foreach (BaseControl control in Controls(before[0])) control.ClearEvents();
+            if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
+            try
+            {
+                run();
+            }
+            finally
+            {
+                // The start's controllers stop listening to the game's events; the others listen again.
+                if (GameMainControl.instance != null) foreach (BaseControl control in Controls(GameMainControl.instance)) control.ClearEvents();
+                if (before[0] != null) foreach (BaseControl control in Controls(before[0])) control.Init();
+                for (int i = 0; i < kept.Length; i++)
+                {
+                    // The start's own objects go, so that they stop reacting to the other tests.
+                    Component started = Instance(kept[i]).GetValue(null) as Component;
+                    if (started != null && started != before[i])
+                    {
+                        if (started is PlatformListener) Remove((PlatformListener)started);
+                        else UnityEngine.Object.DestroyImmediate(started.gameObject);
+                    }
+                    Instance(kept[i]).SetValue(null, before[i]);
+                }
+                EngineLoop.Reset();
+            }
+        }
+
+        static IEnumerable<BaseControl> Controls(object main)
+        {
+            foreach (string group in new[] { "m_PreGameControlGroup", "m_GameControlGroup", "m_SystemControlGroup" })
+                foreach (BaseControl control in (List<BaseControl>)typeof(GameMainControl).GetField(group, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main))
+                    yield return control;
+        }
+
+        static FieldInfo Instance(Type kept)
+        {
+            return typeof(SingletonBehaviour<>).MakeGenericType(kept).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
         }
     }
 }

@@ -1,0 +1,206 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// More of the events part's panels as the game joins them: the controller made by
+    /// GameMainControl, the view placed, the request reaching a local game server and the reply
+    /// handed to GameMessageControl.
+    /// </summary>
+    [Collection("Engine")]
+    public class EventsJobs2Tests
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        /// <summary>The game server's end of one connection; the in-game controllers are made after it, as login does.</summary>
+        sealed class Server : IDisposable
+        {
+            readonly TcpListener m_Listener = new TcpListener(IPAddress.Loopback, 0);
+            readonly TcpClient m_Client;
+            readonly NetworkStream m_Stream;
+
+            public Server()
+            {
+                if (GameMainControl.instance == null)
+                {
+                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
+                }
+                if (SingletonBehaviour<AssetUpdate>.instance == null)
+                {
+                    new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
+                }
+                m_Listener.Start();
+                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)m_Listener.LocalEndpoint).Port);
+                m_Client = m_Listener.AcceptTcpClient();
+                m_Stream = m_Client.GetStream();
+                m_Stream.ReadTimeout = 5000;
+                DataShortcut.M_UserData.InitMyDetail(new UserDetail());
+                GameMainControl.instance.InitGameControl();
+            }
+
+            /// <summary>The next request of the given major and minor; others sent before it are passed over.</summary>
+            public Message Expect(int major, int minor)
+            {
+                while (true)
+                {
+                    Message msg = Message.ReadFrame(m_Stream);
+                    Assert.NotNull(msg);
+                    if (msg.major == major && msg.minor == minor)
+                    {
+                        msg.Clear();
+                        return msg;
+                    }
+                }
+            }
+
+            public void Dispose()
+            {
+                m_Client.Close();
+                m_Listener.Stop();
+            }
+        }
+
+        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
+        {
+            Message msg = new Message((int)protocol, 0);
+            foreach (object field in fields)
+            {
+                msg.Push(field);
+            }
+            msg.PushEnd();
+            new GameMessageControl().HandleMessage(msg);
+        }
+
+        static void Trigger(GameEvent gameEvent, params object[] args)
+        {
+            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(gameEvent, args);
+        }
+
+        static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, Any).GetValue(owner);
+        }
+
+        static T Pop<T>(Message msg)
+        {
+            T value = default(T);
+            msg.Pop(ref value);
+            return value;
+        }
+
+        static void Item(int code, string name)
+        {
+            if (!ItemInformationManager.instance.ContainsKey(code))
+            {
+                ItemInformationManager.instance.AddInformation(code, new ItemInformationManager.ItemInformation { itemCode = code, itemName = name });
+            }
+        }
+
+        /// <summary>
+        /// The reward popup opened after today's sign asks for the backpack's item 1 and shows the
+        /// day's rewards from the sign list reply; confirm moves it on to tomorrow's title.
+        /// </summary>
+        [Fact]
+        public void SevenDayRewardShowsTheSignedDaysRewardsAndConfirmPreviewsTomorrow()
+        {
+            using (Server server = new Server())
+            {
+                Item(0, "");
+                Item(8801, "Hat");
+                // result; count; per day: index, state, cost, item count, items (code, times, days); bonus flag, item count
+                Reply(MESSAGE_PROTOCOL.MSG_SEVEN_DAY_SIGN_INFO_ACK, 1, 2,
+                    0, 0, 0, 1, 8801, 0, 0,
+                    1, 0, 0, 0,
+                    1, 0);
+                DataShortcut.M_SevenGiftRewardData.SetDaySent(0);
+                DataShortcut.M_SevenGiftRewardData.SetPanelRewardType(SevenDayGiftData.RewardType.Today);
+                SevenDayRewardView view = EngineLoop.Place<SevenDayRewardView>(v => v.GetType().GetField("m_LabelItemNames", Any)
+                    .SetValue(v, new[] { EngineLoop.Place<UILabel>() }));
+                try
+                {
+                    Message request = server.Expect((int)Major.NEW_ITEMS_BASE, (int)NEW_ITEMS_BASE.NEW_ITEMS_ITEMSINFO_REQ);
+                    Assert.Equal((short)1, Pop<short>(request));
+                    Assert.Equal(1, Pop<int>(request));
+                    Assert.True(view.IsTodayTitle());
+                    Assert.Equal("Hat", Field<UILabel[]>(view, "m_LabelItemNames")[0].text);
+
+                    Trigger(GameEvent.SEVENGIFTREWARD_CONFIRM);
+                    Assert.False(view.IsTodayTitle());
+                    Assert.Equal(SevenDayGiftData.RewardType.Tomorrow, DataShortcut.M_SevenGiftRewardData.M_PanelRewardType);
+                }
+                finally
+                {
+                    UnityEngine.Object.DestroyImmediate(view.gameObject);
+                }
+            }
+        }
+        /// <summary>
+        /// A ladder team invite from the server pops a notice naming the inviter on any screen;
+        /// its confirm sends the acceptance for the inviter's team.
+        /// </summary>
+        [Fact]
+        public void LadderInvitePopsANoticeAndConfirmAcceptsTheTeam()
+        {
+            using (Server server = new Server())
+            {
+                GameObject prompt = new GameObject("prompt");
+                prompt.tag = "Prompt";
+                try
+                {
+                    Reply(MESSAGE_PROTOCOL.MSG_LM_INVITE_TEAM_ADD_NTF, "Eve", 42);
+                    NoticeDlgView view = EngineLoop.Place<NoticeDlgView>();
+                    Assert.Equal(string.Format(UserMgr.getInstance.languageReader[LanguageKey.Ladder_Invite], "Eve"), Field<UILabel>(view, "m_LabelContent").text);
+
+                    Trigger(GameEvent.NOTICEDLG_BTNCONFIRM_CLICK);
+                    Message request = server.Expect((int)Major.LM_BASE, (int)LM_BASE.LM_INVITE_TEAM_ACCEPT_REQ);
+                    Assert.Equal((byte)0, Pop<byte>(request));
+                    Assert.Equal(42, Pop<int>(request));
+                }
+                finally
+                {
+                    UnityEngine.Object.DestroyImmediate(prompt);
+                }
+            }
+        }
+        /// <summary>The forum hub opened shows only the open entrances and their red spots.</summary>
+        [Fact]
+        public void BlocActivityShowsTheOpenEntrancesAndTheirSpots()
+        {
+            using (new Server())
+            {
+                BlocActivityData data = DataShortcut.M_BlocActivityData;
+                data.M_IsClubOpen = true;
+                data.showClubSpot = true;
+                data.M_IsSpreadOpen = false;
+                data.M_IsPrayOpen = false;
+                BlocActivityView view = EngineLoop.Place<BlocActivityView>(v =>
+                {
+                    v.m_goSpreadBtn = new GameObject("spread");
+                    v.m_goSpreadSpot = new GameObject("spreadSpot");
+                    v.m_goClubBtn = new GameObject("club");
+                    v.m_goClubSpot = new GameObject("clubSpot");
+                    v.m_goPrayBtn = new GameObject("pray");
+                    v.m_goPraySpot = new GameObject("praySpot");
+                });
+                try
+                {
+                    Assert.True(view.m_goClubBtn.activeSelf);
+                    Assert.True(view.m_goClubSpot.activeSelf);
+                    Assert.False(view.m_goSpreadBtn.activeSelf);
+                    Assert.False(view.m_goPrayBtn.activeSelf);
+                }
+                finally
+                {
+                    data.M_IsClubOpen = false;
+                    data.showClubSpot = false;
+                    UnityEngine.Object.DestroyImmediate(view.gameObject);
+                }
+            }
+        }
+    }
+}

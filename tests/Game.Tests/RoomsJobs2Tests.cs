@@ -1,0 +1,160 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// More of the rooms part's jobs as the program joins them: controllers from GameMainControl,
+    /// the view placed, the request read off a local server socket, the reply handed to
+    /// GameMessageControl.
+    /// </summary>
+    [Collection("Engine")]
+    public class RoomsJobs2Tests
+    {
+        static void WithServer(System.Action<NetworkStream> run)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+                if (GameMainControl.instance == null)
+                {
+                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
+                }
+                GameMainControl.instance.InitGameControl();
+                using (TcpClient server = listener.AcceptTcpClient())
+                {
+                    NetworkStream stream = server.GetStream();
+                    stream.ReadTimeout = 5000;
+                    run(stream);
+                }
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        static Message Expect(NetworkStream stream, int protocol)
+        {
+            for (int i = 0; i < 20; i++)
+            {
+                Message request = Message.ReadFrame(stream);
+                Assert.NotNull(request);
+                if (request.protocol == protocol)
+                {
+                    request.Clear();
+                    return request;
+                }
+            }
+            throw new Xunit.Sdk.XunitException("No request " + protocol);
+        }
+
+        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
+        {
+            Message msg = new Message((int)protocol, 0);
+            foreach (object field in fields)
+            {
+                msg.Push(field);
+            }
+            msg.PushEnd();
+            new GameMessageControl().HandleMessage(msg);
+        }
+
+        static void Trigger(GameEvent gameEvent, params object[] args)
+        {
+            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(gameEvent, args);
+        }
+
+        static T Field<T>(object view, System.Type type, string name)
+        {
+            return (T)type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+        }
+
+        [Fact]
+        public void MusicListRankTabAsksForTheRankAndListsTheKnownSongs()
+        {
+            WithServer(stream =>
+            {
+                MusicInfo song = new MusicInfo();
+                song.songId = 77;
+                song.isOn = 1;
+                Singleton<PlayerMusicInfoModel>.instance.AddInformation(77, song);
+                MusicListView view = EngineLoop.Place<MusicListView>();
+                try
+                {
+                    Trigger(GameEvent.MUSICPLAY_RANK_CLICK);
+                    Expect(stream, 658);
+                    // result, count, then song, score, votes; song 5 is unknown here and left out
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_MUSIC_RANK_ACK, 0, (short)2, 5, 10, 1, 77, 90, 6);
+
+                    Assert.Equal(1, DataShortcut.M_MusicPlayData.GetRankDataCollection().count);
+                    Assert.Equal(77, DataShortcut.M_MusicPlayData.GetRankMusicSongIdByIndex(0));
+                    Assert.Equal(6, DataShortcut.M_MusicPlayData.GetMusicVote(77));
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    Singleton<PlayerMusicInfoModel>.instance.Remove(77);
+                }
+            });
+        }
+
+        [Fact]
+        public void InviteFromThePlayerListSendsTheNameAndRoom()
+        {
+            WithServer(stream =>
+            {
+                Trigger(GameEvent.ROOM_CLICKINVITE_MSG_INVITE, "Bob");
+                Message request = Expect(stream, (int)Major.XG_BASE + 130);
+                string name = null;
+                int room = 0;
+                request.Pop(ref name).Pop(ref room);
+                Assert.Equal("Bob", name);
+                Assert.Equal(DataShortcut.M_RoomData.GetRoomNum(), room);
+            });
+        }
+
+        [Fact]
+        public void TaskBoardAsksForTheTaskListAndShowsTheAcceptedTask()
+        {
+            WithServer(stream =>
+            {
+                InterActiveTaskModelInfo model = new InterActiveTaskModelInfo();
+                model.m_TaskId = 901;
+                model.m_Type = 1;
+                model.m_TaskTimes = 1;
+                Singleton<InterActiveTaskModel>.instance.AddInformation(901, model);
+                InterActiveTaskView view = EngineLoop.Place<InterActiveTaskView>();
+                try
+                {
+                    InterActiveCommunityData community = DataShortcut.M_InterActiveCommunityData;
+                    Message request = Expect(stream, (int)Major.NEW_SCENE_BASE_TRANSFER + (int)NEW_SCENE_BASE_TRANSFER.NEW_SCENE_GET_TASK_LIST_REQ);
+                    int serverId = -1, sceneId = -1;
+                    uint uid = 1;
+                    request.Pop(ref serverId).Pop(ref sceneId).Pop(ref uid);
+                    Assert.Equal(community.M_ServerId, serverId);
+                    Assert.Equal(community.M_Uid, uid);
+                    // server time, count, then task id, times done, state, condition count
+                    Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_TASK_LIST_ACK, 0L, (short)1, 901, (byte)0, (byte)TaskState.OnGoing, (byte)0);
+
+                    InterActiveTaskDataColl tasks = DataShortcut.M_InterActiveTaskData.GetTaskDataColl();
+                    Assert.Same(tasks, Field<UIBaseDataView>(view, typeof(InterActiveBaseTaskView), "m_TaskDataView").DataCollection);
+                    Assert.Equal(901, tasks.GetDataValueAt(0).M_TaskId);
+                    Assert.True(Field<UICheckbox>(view, typeof(InterActiveTaskView), "m_AcceptTab").isChecked);
+                    Assert.True(Field<GameObject>(view, typeof(InterActiveTaskView), "m_RightObj").activeSelf);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    DataShortcut.M_InterActiveTaskData.RemoveTaskInfo(901);
+                    Singleton<InterActiveTaskModel>.instance.Remove(901);
+                }
+            });
+        }
+    }
+}

@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.JobHelpers;
 
 namespace Game.Tests
 {
@@ -23,27 +24,6 @@ namespace Game.Tests
             }
             GameMainControl.instance.InitGameControl();
             DataShortcut.M_UserData.InitMyDetail(new UserDetail());
-        }
-
-        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
-        {
-            Message msg = new Message((int)protocol, 0);
-            foreach (object field in fields)
-            {
-                msg.Push(field);
-            }
-            msg.PushEnd();
-            new GameMessageControl().HandleMessage(msg);
-        }
-
-        static T Field<T>(object view, string name)
-        {
-            return (T)view.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
-        }
-
-        static void Trigger(GameEvent gameEvent, params object[] args)
-        {
-            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(gameEvent, args);
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.JobHelpers;
 
 namespace Game.Tests
 {
@@ -89,22 +90,6 @@ namespace Game.Tests
             }
         }
 
-        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
-        {
-            Message msg = new Message((int)protocol, 0);
-            foreach (object field in fields)
-            {
-                msg.Push(field);
-            }
-            msg.PushEnd();
-            new GameMessageControl().HandleMessage(msg);
-        }
-
-        static void Trigger(GameEvent gameEvent, params object[] args)
-        {
-            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(gameEvent, args);
-        }
-
         static int Count(GameEvent gameEvent, Action action)
         {
             int count = 0;
@@ -143,7 +128,6 @@ namespace Game.Tests
         {
             FieldOf(owner, name).SetValue(owner, value);
         }
-
 
         static T Pop<T>(Message msg)
         {

@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.JobHelpers;
 
 namespace Game.Tests
 {
@@ -74,17 +75,6 @@ namespace Game.Tests
             }
         }
 
-        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
-        {
-            Message msg = new Message((int)protocol, 0);
-            foreach (object field in fields)
-            {
-                msg.Push(field);
-            }
-            msg.PushEnd();
-            new GameMessageControl().HandleMessage(msg);
-        }
-
         /// <summary>Fills a config table as a record count and the rows' fields, as a table reply carries it.</summary>
         static void FillTable(Action<Message> parse, params object[] row)
         {
@@ -97,11 +87,6 @@ namespace Game.Tests
             msg.PushEnd();
             msg.Clear();
             parse(msg);
-        }
-
-        static void Trigger(GameEvent gameEvent, params object[] args)
-        {
-            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(gameEvent, args);
         }
 
         static object[] Catch(GameEvent gameEvent, Action action)

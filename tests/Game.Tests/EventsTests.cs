@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.JobHelpers;
 
 namespace Game.Tests
 {
@@ -71,19 +72,9 @@ namespace Game.Tests
             parse(msg);
         }
 
-        static T Field<T>(object view, string name)
-        {
-            return (T)view.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
-        }
-
         static void SetField(object view, string name, object value)
         {
             view.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, value);
-        }
-
-        static void Trigger(GameEvent gameEvent, params object[] args)
-        {
-            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(gameEvent, args);
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.JobHelpers;
 
 namespace Game.Tests
 {
@@ -43,27 +44,6 @@ namespace Game.Tests
             levels[2] = new ExpMangager.ExpMangagerInfo { Lv = 2, Exp = 1000 };
             Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
                 "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
-        }
-
-        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
-        {
-            Message msg = new Message((int)protocol, 0);
-            foreach (object field in fields)
-            {
-                msg.Push(field);
-            }
-            msg.PushEnd();
-            new GameMessageControl().HandleMessage(msg);
-        }
-
-        static T Field<T>(object view, string name)
-        {
-            return (T)view.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
-        }
-
-        static void Trigger(GameEvent gameEvent, params object[] args)
-        {
-            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(gameEvent, args);
         }
 
         /// <summary>

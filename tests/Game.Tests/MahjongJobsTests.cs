@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.JobHelpers;
 
 namespace Game.Tests
 {
@@ -59,17 +60,6 @@ namespace Game.Tests
             GameEventControl.instance.TriggerEvent(GameEvent.MAHJONG_PROTOCOL_FILTER_RESET_TIME);
         }
 
-        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
-        {
-            Message msg = new Message((int)protocol, 0);
-            foreach (object field in fields)
-            {
-                msg.Push(field);
-            }
-            msg.PushEnd();
-            new GameMessageControl().HandleMessage(msg);
-        }
-
         static object[] Seat(byte slot, byte ready, byte master, uint uid, string nickname)
         {
             return new object[] { slot, ready, master, uid, (int)uid, nickname, (byte)1, "", 0, 0, (uint)1000, (byte)0, (byte)0,
@@ -117,11 +107,6 @@ namespace Game.Tests
                     return msg;
                 }
             }
-        }
-
-        static T Field<T>(object view, string name)
-        {
-            return (T)view.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
         }
 
         static void SetField(object owner, string name, object value)

@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.JobHelpers;
 
 namespace Game.Tests
 {
@@ -62,17 +63,6 @@ namespace Game.Tests
             }
         }
 
-        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
-        {
-            Message msg = new Message((int)protocol, 0);
-            foreach (object field in fields)
-            {
-                msg.Push(field);
-            }
-            msg.PushEnd();
-            new GameMessageControl().HandleMessage(msg);
-        }
-
         /// <summary>
         /// Runs frames for the given seconds. Another test's engine reset takes GameMainControl out
         /// of the frame loop; its frame then runs here.
@@ -89,11 +79,6 @@ namespace Game.Tests
                     update.Invoke(GameMainControl.instance, null);
                 }
             }
-        }
-
-        static T Field<T>(object view, string name)
-        {
-            return (T)view.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
         }
 
         static List<object[]> Listen(GameEvent gameEvent, System.Action body)

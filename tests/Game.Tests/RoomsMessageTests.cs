@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static Game.Tests.JobHelpers;
 
 namespace Game.Tests
 {
@@ -23,17 +24,6 @@ namespace Game.Tests
                 // listening, so only the controllers a test makes answer its replies.
                 GameEventControl.instance.TriggerEvent(GameEvent.SOCKET_CONNECT_SUCESS);
             }
-        }
-
-        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
-        {
-            Message msg = new Message((int)protocol, 0);
-            foreach (object field in fields)
-            {
-                msg.Push(field);
-            }
-            msg.PushEnd();
-            new GameMessageControl().HandleMessage(msg);
         }
 
         /// <summary> A room user as RoomMessage reads it, wearing nothing. </summary>

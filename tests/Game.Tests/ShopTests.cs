@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.JobHelpers;
 
 namespace Game.Tests
 {
@@ -30,17 +31,6 @@ namespace Game.Tests
                 // Login gives the account id too (the platform listener reports money changes with it).
                 DataShortcut.GetMyDetail().strUserId = "acc_1";
             }
-        }
-
-        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
-        {
-            Message msg = new Message((int)protocol, 0);
-            foreach (object field in fields)
-            {
-                msg.Push(field);
-            }
-            msg.PushEnd();
-            new GameMessageControl().HandleMessage(msg);
         }
 
         /// <summary> Records the arguments of each time the event is raised while body runs. </summary>

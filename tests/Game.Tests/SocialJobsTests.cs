@@ -3,6 +3,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.JobHelpers;
 
 namespace Game.Tests
 {
@@ -52,43 +53,6 @@ namespace Game.Tests
             {
                 listener.Stop();
             }
-        }
-
-        /// <summary>Reads requests until the one with the given protocol; returns it ready to Pop.</summary>
-        static Message Expect(NetworkStream stream, int protocol)
-        {
-            for (int i = 0; i < 20; i++)
-            {
-                Message request = Message.ReadFrame(stream);
-                Assert.NotNull(request);
-                if (request.protocol == protocol)
-                {
-                    request.Clear();
-                    return request;
-                }
-            }
-            throw new Xunit.Sdk.XunitException("No request " + protocol);
-        }
-
-        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
-        {
-            Message msg = new Message((int)protocol, 0);
-            foreach (object field in fields)
-            {
-                msg.Push(field);
-            }
-            msg.PushEnd();
-            new GameMessageControl().HandleMessage(msg);
-        }
-
-        static T Field<T>(object view, string name)
-        {
-            return (T)view.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
-        }
-
-        static void Trigger(GameEvent gameEvent, params object[] args)
-        {
-            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(gameEvent, args);
         }
 
         [Fact]

@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.JobHelpers;
 
 namespace Game.Tests
 {
@@ -23,11 +24,6 @@ namespace Game.Tests
             if (GameMainControl.instance == null) new GameObject("GameMainControl").AddComponent<GameMainControl>();
             if (SingletonBehaviour<AssetUpdate>.instance == null) new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
             return GameMainControl.instance;
-        }
-
-        static void Trigger(GameEvent gameEvent, params object[] args)
-        {
-            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(gameEvent, args);
         }
 
         static void SetField(object owner, string name, object value)

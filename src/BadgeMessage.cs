@@ -1,6 +1,7 @@
 /// <summary>
-/// Badge replies outside the badge scene: the player's own badge summary (for the player info
-/// panel), the badges a player wears, and the own worn badges at login.
+/// Badge replies: the player's own badge summary (for the player info panel, or for the badge
+/// scene, which gets its own replies handed on), the badges a player wears, and the own worn
+/// badges at login.
 /// </summary>
 public class BadgeMessage
 {
@@ -17,8 +18,43 @@ public class BadgeMessage
     /// </summary>
     public static void BadgeCheckACK(Message msg)
     {
+        // In the badge scene the scene reads the summary itself, and shows once it has it.
+        StateBadgeSystem scene = UnityEngine.Object.FindObjectOfType<StateBadgeSystem>();
+        if (scene != null)
+        {
+            scene.GetAllInfo_BADGECHECKACK(msg);
+            return;
+        }
         int result = Singleton<BadgeSystemManager>.instance.badgeCheckAck(msg);
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.BADGE_CHECK_ACK, result);
+    }
+
+    /// <summary>
+    /// The badge scene's replies to its activate (4), upgrade (2), wear (6) and take-off (8)
+    /// requests, handed to the scene's handlers; away from the scene nothing waits for them.
+    /// </summary>
+    public static void BadgeSceneAck(Message msg)
+    {
+        StateBadgeSystem scene = UnityEngine.Object.FindObjectOfType<StateBadgeSystem>();
+        if (scene == null)
+        {
+            return;
+        }
+        switch (msg.protocol)
+        {
+            case (int)MESSAGE_PROTOCOL.MSG_XG_BADGE_JIHUO_ACK:
+                scene.Active_BADGEJIHUOACK(msg);
+                break;
+            case (int)MESSAGE_PROTOCOL.MSG_XG_BADGE_UP_ACK:
+                scene.UpGrade_BADGEUPACK(msg);
+                break;
+            case (int)MESSAGE_PROTOCOL.MSG_XG_BADGE_USE_ACK:
+                scene.Equip_BADGEUSEACK(msg);
+                break;
+            case (int)MESSAGE_PROTOCOL.MSG_XG_BADGE_NOUSE_ACK:
+                scene.Remove_BADGENOUSEACK(msg);
+                break;
+        }
     }
 
     /// <summary>

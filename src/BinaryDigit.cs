@@ -4,7 +4,7 @@ using System.Text;
 /// <summary>
 /// Bytes of one value as BytesWriter writes it and BytesReader and Message read it back: numbers in
 /// BitConverter's (the machine's) byte order, an enum as its underlying number, a char array as its
-/// UTF-8 bytes.
+/// UTF-8 bytes, a list as its items one after another (the count goes on the wire before it).
 /// </summary>
 public static class BinaryDigit
 {
@@ -27,6 +27,12 @@ public static class BinaryDigit
         if (value is double) return BitConverter.GetBytes((double)value);
         if (value is char[]) return Encoding.UTF8.GetBytes((char[])value);
         if (value is byte[]) return (byte[])value;
+        if (value is System.Collections.IList)
+        {
+            System.Collections.Generic.List<byte> items = new System.Collections.Generic.List<byte>();
+            foreach (object item in (System.Collections.IList)value) items.AddRange(GetBytes(item));
+            return items.ToArray();
+        }
         throw new ArgumentException("BinaryDigit cannot write " + (value == null ? "null" : value.GetType().Name));
     }
 }

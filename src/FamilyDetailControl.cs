@@ -28,7 +28,7 @@ public class FamilyDetailControl : BaseViewControl<FamilyDetailView> {
             int id = int.Parse (m_FamilyInfo.M_id);
             // The member count shown is the text before the first '/' of M_VAL0, while the full
             // value goes to the second label.
-            acn.RefreshWidget (m_FamilyInfo.M_PlayerName, m_FamilyInfo.M_Rank, m_FamilyInfo.M_VAL0.Split('/')[0], m_FamilyInfo.M_VAL2, m_FamilyInfo.M_Media, m_FamilyInfo.M_VAL0);
+            acn.RefreshWidget (m_FamilyInfo.M_VAL1, m_FamilyInfo.M_Rank, m_FamilyInfo.M_VAL0.Split('/')[0], m_FamilyInfo.M_VAL2, m_FamilyInfo.M_Media, m_FamilyInfo.M_VAL0);
 
             FamilyData fm_data = DataShortcut.M_FamilyData;
             // The member list is requested only once per guild; later openings reuse the stored

@@ -60,7 +60,7 @@ public class FamilyRankApplyControl : FamilyInviteBaseControl<FamilyRankApplyVie
 				defaultNotice = UserMgr.getInstance.languageReader [LanguageKey.PANEL_APPLY_APPLY_LABEL];
 			}
 			// Only the part of M_VAL0 before the first slash is shown.
-			acn.RefreshWidget(rankInfo.M_PlayerName, rankInfo.M_Rank, rankInfo.M_VAL0.Split('/')[0], rankInfo.M_VAL2, rankInfo.M_Media, defaultNotice);
+			acn.RefreshWidget(rankInfo.M_VAL1, rankInfo.M_Rank, rankInfo.M_VAL0.Split('/')[0], rankInfo.M_VAL2, rankInfo.M_Media, defaultNotice);
 		}
 		else
 		{

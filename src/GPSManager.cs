@@ -48,9 +48,12 @@ public class GPSManager
         isGetLBS = true;
     }
 
+    /// <summary>
+    /// A fresh list each call: the blog's place list inserts its own rows into what it gets.
+    /// </summary>
     public List<GPSInfo> GetGPSList()
     {
-        return m_GPSList;
+        return new List<GPSInfo>(m_GPSList);
     }
 
     /// <summary>

@@ -359,6 +359,12 @@ public class GameMessageControl
             case (int)MESSAGE_PROTOCOL.MSG_XG_BADGE_CHECK_ACK:
                 BadgeMessage.BadgeCheckACK(msg);
                 break;
+            case (int)MESSAGE_PROTOCOL.MSG_XG_BADGE_JIHUO_ACK:
+            case (int)MESSAGE_PROTOCOL.MSG_XG_BADGE_UP_ACK:
+            case (int)MESSAGE_PROTOCOL.MSG_XG_BADGE_USE_ACK:
+            case (int)MESSAGE_PROTOCOL.MSG_XG_BADGE_NOUSE_ACK:
+                BadgeMessage.BadgeSceneAck(msg);
+                break;
             #endregion
             #endregion
             //--ROOM--//

@@ -76,9 +76,9 @@ public class HouseFavouriteRankView : StateRankBaseView
         if (DataShortcut.M_StateRankData.CurRanakSort == StateRankData.RankSort.Total)
         {
             if (DataShortcut.M_StateRankData.CurRankType == StateRankData.RankListType.Host)
-                m_CheckBoxs[0].startsChecked = true;
-            else
                 m_CheckBoxs[2].startsChecked = true;
+            else
+                m_CheckBoxs[0].startsChecked = true;
         }
     }
 

@@ -31,7 +31,7 @@ public class MahjongRoomMsg
 
     /// <summary>
     /// byte count, then for each channel int channel id and int population. The lobby's list is
-    /// replaced.
+    /// replaced, and the table dialog's stake rows are rebuilt from the channel table.
     /// </summary>
     public static void OnGetChannelListAck(Message msg)
     {
@@ -47,6 +47,7 @@ public class MahjongRoomMsg
             lobbyData.AddInfomation(new MahjongChannelInfomation(0, channelId, population));
         }
         lobbyData.AcceptChangeOfChannelData();
+        DataShortcut.M_MahjongRoomSettingData.InitChnanelIndexDic();
     }
 
     public static void OnWelfareGetReq()

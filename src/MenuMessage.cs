@@ -31,7 +31,7 @@ public class MenuMessage
         // passes 6 and 4.
         DataShortcut.M_MailData.SetMailReadState(mailCount-mailReadCount, mailReadCount);
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.MAIL_UPDATE_STATE_ACK);
-        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.MENU_STATU_REFRESH, mailReadCount, (int)missionOverCount, (int)haveFlag, serverCount, systemMailCount);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.MENU_STATU_REFRESH, mailCount - mailReadCount, mailReadCount, giftCount, (int)missionOverCount, getCount);
     }
     #endregion
 

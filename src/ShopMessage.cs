@@ -63,7 +63,8 @@ public class ShopMessage
     }
 
     /// <summary>
-    /// int result, int product id; on 0 the purchase (money and items).
+    /// int result, int product id; on 0 the purchase (money and items), which the open room shop
+    /// (gift, transfiguration) then uses at once.
     /// </summary>
     public static void OnSHBuyItemAck(Message msg)
     {
@@ -76,6 +77,10 @@ public class ShopMessage
             ReadPurchase(msg);
         }
         Trigger(GameEvent.SHOP_SHBUYITEM_ACK, result, productId);
+        if (result == 0)
+        {
+            Trigger(GameEvent.ROOM_SHOP_BUY_ITEM_SUCCESS, productId);
+        }
     }
 
     /// <summary>

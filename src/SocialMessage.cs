@@ -257,7 +257,7 @@ public class SocialMessage
             msg.Pop(ref userIndex).Pop(ref displayId).Pop(ref nickname).Pop(ref head).Pop(ref headFrame).Pop(ref chatBubble)
                .Pop(ref remark).Pop(ref sex).Pop(ref vip).Pop(ref relation).Pop(ref lineState).Pop(ref chaseRoomType).Pop(ref roomID);
             msgData.UpdateUserInfo(userIndex, displayId, nickname, head, headFrame, chatBubble, remark, sex, vip, relation, MyGSCode, lineState, (ChaseRoomType)chaseRoomType, roomID);
-            Trigger(GameEvent.SOCIAL_REFRESH_USER_INFO, 0, userIndex, MyGSCode);
+            Trigger(GameEvent.SOCIAL_REFRESH_USER_INFO, 0, userIndex, MyGSCode, head);
         }
         else
         {
@@ -539,7 +539,7 @@ public class SocialMessage
             {
                 info.SetOfflineTime(FormatOfflineTime(offlineTime));
             }
-            Trigger(GameEvent.SOCIAL_REFRESH_USER_INFO, 0, userIndex, gsCode);
+            Trigger(GameEvent.SOCIAL_REFRESH_USER_INFO, 0, userIndex, gsCode, head);
         }
         else
         {

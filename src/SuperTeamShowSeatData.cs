@@ -6,9 +6,9 @@ using System.Collections.Generic;
 public class SuperTeamShowSeatData : BaseData
 {
 	/// <summary>
-	/// Only two seats are stored, while the view can raise clicks for slots 0 to 4.
+	/// One entry for each of the five seats the view offers (slots 0 to 4).
 	/// </summary>
-	private const int MAXROLE = 2;
+	private const int MAXROLE = 5;
 	
 	SeatInfo [] m_seatInfo = new SeatInfo[MAXROLE];
 

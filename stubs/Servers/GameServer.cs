@@ -15,6 +15,8 @@ namespace Servers
     /// Reply file, one rule a line ('#' starts a comment):
     ///   connect => MAJOR MINOR FIELD...        sent when the client connects
     ///   MAJOR MINOR => MAJOR MINOR FIELD...    sent when a request MAJOR MINOR arrives
+    ///   MAJOR MINOR N => MAJOR MINOR FIELD...  sent instead when it arrives the Nth time (1, 2, ...)
+    ///                                          on a connection
     /// Several lines for one request are sent in their order. A field is TYPE:VALUE, TYPE one of
     /// byte sbyte bool short ushort int uint long ulong float double string; a string value may be
     /// quoted ("two words").
@@ -66,6 +68,7 @@ namespace Servers
                 try
                 {
                     Send(stream, "connect");
+                    Dictionary<string, int> arrivals = new Dictionary<string, int>();
                     Message request;
                     while ((request = Message.ReadFrame(stream)) != null)
                     {
@@ -74,7 +77,11 @@ namespace Servers
                         Console.WriteLine("[server] request " + request.major + " " + request.minor
                             + " (" + request.protocol + (name != null ? " " + name : "") + ") fields: "
                             + (frame.Length > Message.HeadSize ? BitConverter.ToString(frame, Message.HeadSize) : "none"));
-                        Send(stream, request.major + " " + request.minor);
+                        string key = request.major + " " + request.minor;
+                        int n;
+                        arrivals.TryGetValue(key, out n);
+                        arrivals[key] = ++n;
+                        Send(stream, _rules.ContainsKey(key + " " + n) ? key + " " + n : key);
                     }
                 }
                 catch (IOException) { }

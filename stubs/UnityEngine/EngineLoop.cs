@@ -89,10 +89,18 @@ namespace UnityEngine
 		/// <summary>As Place; setup then gives, before Awake, what the scene holds beyond blank objects.</summary>
 		public static T Place<T>(Action<T> setup) where T : MonoBehaviour { return (T)Place(typeof(T), null, typeof(T).Name, c => setup((T)c)); }
 
-		// The placed behaviour's own fields are filled; the blank objects in them are not.
-		static Component Place(Type type, Transform parent, string name, Action<Component> setup = null)
+		/// <summary>A prefab as the project's assets would hold it: a GameObject outside the scene with the
+		/// component T, its fields filled as Place fills them, then setup gives what the asset holds beyond
+		/// blank objects; Instantiate gives a live copy.</summary>
+		public static T Prefab<T>(string name, Action<T> setup = null) where T : Component
 		{
-			var go = new GameObject(name);
+			return (T)Place(typeof(T), null, name, setup == null ? null : (Action<Component>)(c => setup((T)c)), false);
+		}
+
+		// The placed behaviour's own fields are filled; the blank objects in them are not.
+		static Component Place(Type type, Transform parent, string name, Action<Component> setup = null, bool inScene = true)
+		{
+			var go = new GameObject(name, parent == null ? inScene : parent.gameObject.m_InScene);
 			if (parent != null) go.transform.SetParent(parent, false);
 			if (type != typeof(Transform)) go.AddRequired(type);
 			Component c = type == typeof(Transform) ? go.transform : go.AddRaw(type);

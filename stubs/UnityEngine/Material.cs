@@ -22,6 +22,9 @@ namespace UnityEngine
 
         public Material(Shader shader) { this.shader = shader; }
 
+        // A loaded material asset: the blank that Resources gives.
+        Material() { }
+
         public Material(Material source)
         {
             name = source.name;

@@ -16,24 +16,15 @@ namespace Game.Tests
     [Collection("Engine")]
     public class BlogJobsTests
     {
-        static void StartSession()
-        {
-            if (GameMainControl.instance == null)
-            {
-                new GameObject("GameMainControl").AddComponent<GameMainControl>();
-            }
-            GameMainControl.instance.InitGameControl();
-            DataShortcut.M_UserData.InitMyDetail(new UserDetail());
-        }
-
         /// <summary>
         /// Runs the job after the game server's blog login reply pointed the blog client at the
         /// stand-in, which serves answers: path (with "?query" when one query alone gets it) to JSON.
         /// </summary>
-        static void WithBlogServer(Dictionary<string, string> answers, System.Action run)
+        internal static void WithBlogServer(Dictionary<string, string> answers, System.Action run)
         {
             StartSession();
             string root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "blogjobs-" + System.Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(root);
             foreach (KeyValuePair<string, string> answer in answers)
             {
                 string file = System.IO.Path.Combine(root, answer.Key);
@@ -61,7 +52,7 @@ namespace Game.Tests
         }
 
         /// <summary>Runs frames until done holds, giving the HTTP answers time to arrive.</summary>
-        static void RunUntil(System.Func<bool> done)
+        internal static void RunUntil(System.Func<bool> done)
         {
             for (int i = 0; i < 100 && !done(); i++)
             {
@@ -70,7 +61,7 @@ namespace Game.Tests
             }
         }
 
-        const string Hana = "{\"code\":0,\"memberId\":5001,\"nick\":\"Hana\",\"subNick\":\"\",\"headImg\":\"h.png\",\"floatageDecorate\":0,"
+        internal const string Hana = "{\"code\":0,\"memberId\":5001,\"nick\":\"Hana\",\"subNick\":\"\",\"headImg\":\"h.png\",\"floatageDecorate\":0,"
             + "\"headDecorate\":0,\"skinDecorate\":0,\"markSlot1\":0,\"markSlot2\":0,\"sex\":1,\"chargeVip\":2,\"uid\":88}";
         const string Detail = "{\"code\":0,\"info\":{\"content\":\"hello\",\"address\":\"\",\"songId\":0}}";
         const string Counts = "{\"code\":0,\"transferCnt\":1,\"commentCnt\":2,\"praiseCnt\":3,\"giftCnt\":4,\"isPraise\":0}";
@@ -105,11 +96,11 @@ namespace Game.Tests
             });
         }
 
-        const string HanasHome = "{\"code\":0,\"attentionNum\":2,\"fansNum\":5,\"visitNum\":9,\"personInfo\":\"likes tea\","
+        internal const string HanasHome = "{\"code\":0,\"attentionNum\":2,\"fansNum\":5,\"visitNum\":9,\"personInfo\":\"likes tea\","
             + "\"forbidden\":0,\"inForbidden\":0,\"coverKey\":7,\"sex\":1,\"totalWeight\":12,\"totalFeeding\":3,\"topWeightImgs\":[]}";
 
         /// <summary>Places the home page as its scene holds it: three gift slots under the card.</summary>
-        static FriendsBlogHomePageView PlaceHomePage()
+        internal static FriendsBlogHomePageView PlaceHomePage()
         {
             BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
             return EngineLoop.Place<FriendsBlogHomePageView>(v =>

@@ -18,78 +18,6 @@ namespace Game.Tests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-        /// <summary>
-        /// The game server's end of one connection. Connecting starts a fresh session, so the
-        /// in-game controllers are made again after it, as LoginControl does after login.
-        /// </summary>
-        sealed class Server : IDisposable
-        {
-            readonly TcpListener m_Listener = new TcpListener(IPAddress.Loopback, 0);
-            readonly TcpClient m_Client;
-            readonly NetworkStream m_Stream;
-
-            public Server()
-            {
-                if (GameMainControl.instance == null)
-                {
-                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
-                }
-                // Going to a room starts the scene's loading on AssetUpdate.
-                if (SingletonBehaviour<AssetUpdate>.instance == null)
-                {
-                    new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
-                }
-                m_Listener.Start();
-                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)m_Listener.LocalEndpoint).Port);
-                m_Client = m_Listener.AcceptTcpClient();
-                m_Stream = m_Client.GetStream();
-                m_Stream.ReadTimeout = 5000;
-                // What login leaves: this player's detail and the server list.
-                DataShortcut.M_UserData.InitMyDetail(new UserDetail());
-                Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
-                    "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
-                GameMainControl.instance.InitGameControl();
-            }
-
-            /// <summary>The next request of the given major and minor; others sent before it are passed over.</summary>
-            public Message Expect(int major, int minor)
-            {
-                while (true)
-                {
-                    Message msg = Message.ReadFrame(m_Stream);
-                    Assert.NotNull(msg);
-                    if (msg.major == major && msg.minor == minor)
-                    {
-                        msg.Clear();
-                        return msg;
-                    }
-                }
-            }
-
-            public Message Expect(LM_BASE minor)
-            {
-                return Expect((int)Major.LM_BASE, (int)minor);
-            }
-
-            /// <summary>The server's answer to a request: the minor after the request's.</summary>
-            public void Answer(Message request, params object[] fields)
-            {
-                Message msg = new Message(request.major, request.minor + 1);
-                foreach (object field in fields)
-                {
-                    msg.Push(field);
-                }
-                msg.PushEnd();
-                new GameMessageControl().HandleMessage(msg);
-            }
-
-            public void Dispose()
-            {
-                m_Client.Close();
-                m_Listener.Stop();
-            }
-        }
-
         static int Count(GameEvent gameEvent, Action action)
         {
             int count = 0;
@@ -104,6 +32,12 @@ namespace Game.Tests
                 GameEventControl.instance.RemoveEventHandler(gameEvent, handler);
             }
             return count;
+        }
+
+        /// <summary>The server's answer to a request: the protocol after the request's.</summary>
+        static void Answer(Message request, params object[] fields)
+        {
+            Reply((MESSAGE_PROTOCOL)(request.protocol + 1), fields);
         }
 
         static FieldInfo FieldOf(object owner, string name)
@@ -150,21 +84,21 @@ namespace Game.Tests
         [Fact]
         public void LadderIntroAsksForTheSeasonAndCreatesATeam()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 BaseView view = EngineLoop.Place<BaseView>();
                 Trigger(GameEvent.LADDER_INTRO_OPEN, view);
-                server.Expect(LM_BASE.LM_STARTVIEW_REQ);
+                Expect(stream, (int)Major.LM_BASE + (int)LM_BASE.LM_STARTVIEW_REQ);
 
                 Trigger(GameEvent.LADDER_INTRO_CLICK_CREATETRAM);
-                Message request = server.Expect(LM_BASE.LM_CREATEM_TEAM_REQ);
-                int rooms = Count(GameEvent.ROOM_GOTO, () => server.Answer(request, 0));
+                Message request = Expect(stream, (int)Major.LM_BASE + (int)LM_BASE.LM_CREATEM_TEAM_REQ);
+                int rooms = Count(GameEvent.ROOM_GOTO, () => Answer(request, 0));
                 Assert.Equal(1, rooms);
                 Assert.True(DataShortcut.M_LadderData.IsSelfMaster());
                 Trigger(GameEvent.LADDER_INTRO_ClOSE);
                 DataShortcut.M_LadderData.Reset();
                 Close(view);
-            }
+            });
         }
 
         static void SeasonRows()
@@ -184,7 +118,7 @@ namespace Game.Tests
         [Fact]
         public void SeasonRewardShowsTheNextSeasonOnceTheGamesAreOver()
         {
-            using (new Server())
+            WithServer(stream =>
             {
                 SeasonRows();
                 Singleton<LadderCSVBonus>.instance.AddInformation(9201, new LadderCSVBonusNode { id = 9201, season = 2, itemCode1 = 7 });
@@ -195,7 +129,7 @@ namespace Game.Tests
                 Assert.Equal("title2", view.titleSprite.GetComponent<UISprite>().spriteName);
                 Assert.Equal(7, Singleton<LadderBonusSeasonData>.instance.GetDataValueAt(0).GetItemCode(0));
                 Close(view);
-            }
+            });
         }
 
         /// <summary>
@@ -205,24 +139,24 @@ namespace Game.Tests
         [Fact]
         public void LadderRankingAsksForTheListAndShowsThisPlayerUnranked()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 LadderRankView view = EngineLoop.Place<LadderRankView>(v => SetField(v, "m_MyRankView", EngineLoop.Place<LadderRankMyRankView>()));
                 Trigger(GameEvent.LADDER_RANK_CLICK_UP);
-                Message request = server.Expect(LM_BASE.LM_RANKLIST_REQ);
+                Message request = Expect(stream, (int)Major.LM_BASE + (int)LM_BASE.LM_RANKLIST_REQ);
                 Assert.Equal((byte)0, Pop<byte>(request));
 
                 UserDetailTaskData asked = null;
                 EventHandler detail = args => asked = (UserDetailTaskData)args[0];
                 GameEventControl.instance.AddEventHandler(GameEvent.GET_USER_DETAIL, detail);
-                server.Answer(request, 1, 1, "Zed", "", 900, 0, 4);
+                Answer(request, 1, 1, "Zed", "", 900, 0, 4);
                 GameEventControl.instance.RemoveEventHandler(GameEvent.GET_USER_DETAIL, detail);
 
                 LadderRankMyRankView mine = Field<LadderRankMyRankView>(view, "m_MyRankView");
                 Assert.True(Field<GameObject>(mine, "m_MyRankNotInRankList").activeSelf);
                 Assert.NotNull(asked);
                 Close(view);
-            }
+            });
         }
 
         static void Tasks()
@@ -241,20 +175,20 @@ namespace Game.Tests
         [Fact]
         public void LadderTaskBoardShowsTheScoreAndRefreshesATask()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 LadderTaskView view = EngineLoop.Place<LadderTaskView>();
                 Tasks();
                 Assert.Equal("500", Field<UILabel>(view, "m_ScoreLabel").text);
 
                 Trigger(GameEvent.LADDERTASK_REFRESH_CLICK, 1);
-                Message request = server.Expect(LM_BASE.LM_TASK_REFRESH_REQ);
+                Message request = Expect(stream, (int)Major.LM_BASE + (int)LM_BASE.LM_TASK_REFRESH_REQ);
                 Assert.Equal(12, Pop<int>(request));
-                server.Answer(request, 0, 13, 1);
+                Answer(request, 0, 13, 1);
                 Assert.Equal(13, DataShortcut.M_LadderTaskData.GetTaskByIndex(1).M_TaskId);
                 Assert.Equal(1, DataShortcut.M_LadderTaskData.GetRefreshCnt());
                 Close(view);
-            }
+            });
         }
 
         /// <summary>
@@ -264,7 +198,7 @@ namespace Game.Tests
         [Fact]
         public void LadderTaskClaimSendsTheMultiplierAndClosesOnTheReply()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 Tasks();
                 DataShortcut.M_LadderTaskData.SetSelectIndex(0);
@@ -273,14 +207,14 @@ namespace Game.Tests
                 Assert.Equal("X9", Field<UILabel>(view, "m_Demond2").text);
 
                 Trigger(GameEvent.LADDERTASKGETSCORE_BTN_CLICK, 2);
-                Message request = server.Expect(LM_BASE.LM_TASK_GET_REWARD_REQ);
+                Message request = Expect(stream, (int)Major.LM_BASE + (int)LM_BASE.LM_TASK_GET_REWARD_REQ);
                 Assert.Equal(11, Pop<int>(request));
                 Assert.Equal(3, Pop<int>(request));
-                int closed = Count(GameEvent.LADDERTASK_REFRESH_ACK, () => server.Answer(request, 0, 650));
+                int closed = Count(GameEvent.LADDERTASK_REFRESH_ACK, () => Answer(request, 0, 650));
                 Assert.Equal(1, closed);
                 Assert.Equal(650, DataShortcut.M_LadderTaskData.GetLadderScore());
                 Close(view);
-            }
+            });
         }
 
         // ---------------------------------------------------------------- super-team shows
@@ -301,17 +235,17 @@ namespace Game.Tests
         [Fact]
         public void ShowInfoDialogAsksForTheMatchAndListsTheTeams()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 SuperTeamShowInfoDailogView view = EngineLoop.Place<SuperTeamShowInfoDailogView>(v => SetField(v, "m_LabelTeamNames", Widgets<UILabel>(3)));
-                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, (int)SUPER_GROUP_BASE.SG_T_MATCH_ENTER_REQ);
+                Message request = Expect(stream, (int)Major.SUPER_GROUP_BASE + (int)SUPER_GROUP_BASE.SG_T_MATCH_ENTER_REQ);
                 // result, next match, time past, time left, screen, count; team: id, name, icon, score, members, audience
-                server.Answer(request, 0, (byte)0, 30, 600, (byte)2, (byte)1, 41, "Stars", "flag1", 900, (byte)1, "Ann", (byte)5);
+                Answer(request, 0, (byte)0, 30, 600, (byte)2, (byte)1, 41, "Stars", "flag1", 900, (byte)1, "Ann", (byte)5);
                 Assert.Equal("Stars", Field<UILabel[]>(view, "m_LabelTeamNames")[0].text);
                 Assert.Equal("2", Field<UILabel>(view, "m_screenLabel").text);
                 Assert.Equal(41, DataShortcut.M_SuperTeamShowInfoDailogData.M_TeamInfos[0].M_TeamID);
                 Close(view);
-            }
+            });
         }
 
         /// <summary>
@@ -320,18 +254,18 @@ namespace Game.Tests
         [Fact]
         public void ShowScoreBoardListsTheScoresAndCountsDown()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 SuperTeamShowScoreView view = EngineLoop.Place<SuperTeamShowScoreView>();
-                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, 112);
+                Message request = Expect(stream, (int)Major.SUPER_GROUP_BASE + 112);
                 // result, finish time, count; row: name, score, rate, gift, real
-                server.Answer(request, 0, 65, (byte)2, "Stars", 900, 1, 2, 950, "Moons", 800, 1, 2, 990);
+                Answer(request, 0, 65, (byte)2, "Stars", 900, 1, 2, 950, "Moons", 800, 1, 2, 990);
                 EngineLoop.Step();
                 Assert.Same(DataShortcut.M_SuperTeamShowScoreData.GetDataCollection(), Field<UIDataView>(view, "m_DataView").DataCollection);
                 Assert.Equal(2, DataShortcut.M_SuperTeamShowScoreData.GetDataCollection().count);
                 Assert.StartsWith("00:01:0", Field<UILabel>(view, "m_timeText").text);
                 Close(view);
-            }
+            });
         }
 
         /// <summary>
@@ -340,63 +274,63 @@ namespace Game.Tests
         [Fact]
         public void ShowAwardsRanksTheTeamsByTheirFinalScore()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 SuperTeamShowAwardsView view = EngineLoop.Place<SuperTeamShowAwardsView>();
-                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, 112);
-                server.Answer(request, 0, 0, (byte)2, "Stars", 900, 1, 2, 950, "Moons", 800, 1, 2, 990);
+                Message request = Expect(stream, (int)Major.SUPER_GROUP_BASE + 112);
+                Answer(request, 0, 0, (byte)2, "Stars", 900, 1, 2, 950, "Moons", 800, 1, 2, 990);
                 SuperTeamShowScoreDataCollection rows = Field<UIDataView>(view, "m_dataView").DataCollection as SuperTeamShowScoreDataCollection;
                 Assert.NotNull(rows);
                 Assert.Equal("Moons", rows.GetDataValueAt(0).M_GroupName);
                 Close(view);
-            }
+            });
         }
 
         /// <summary>The plan asks for the coming matches and lists them.</summary>
         [Fact]
         public void ShowPlanListsTheComingMatches()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 SuperTeamShowPlanView view = EngineLoop.Place<SuperTeamShowPlanView>();
-                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, (int)SUPER_GROUP_BASE.SG_GET_MATCH_PLAN_REQ);
-                server.Answer(request, 0, (byte)1, "Stars", 3600, (byte)2, (byte)1);
+                Message request = Expect(stream, (int)Major.SUPER_GROUP_BASE + (int)SUPER_GROUP_BASE.SG_GET_MATCH_PLAN_REQ);
+                Answer(request, 0, (byte)1, "Stars", 3600, (byte)2, (byte)1);
                 SuperTeamShowPlanDataCollection rows = DataShortcut.M_SuperTeamShowPlanData.GetCollectionData();
                 Assert.Same(rows, Field<UIDataView>(view, "m_DataView").DataCollection);
                 Assert.Equal(1, rows.count);
                 Assert.Equal("Stars", rows.GetDataValueAt(0).groupName);
                 Close(view);
-            }
+            });
         }
 
         /// <summary>The help board asks for the helpers' ranking and counts down to the next push.</summary>
         [Fact]
         public void ShowHelpListsTheHelpersAndTheTimeLeft()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 Singleton<LanguageReader>.instance.AddInformation("SUPERTEAMSHOWHELPTIMETIP", new LanguageReader.LanguageInformation { key = "SUPERTEAMSHOWHELPTIMETIP", text = "{0}h{1}m" });
                 SuperTeamShowHelpView view = EngineLoop.Place<SuperTeamShowHelpView>();
-                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, (int)SUPER_GROUP_BASE.SG_GET_HELP_RANK_REQ);
-                server.Answer(request, 0, 3700, (byte)1, 41, "Stars", 12, "rec41");
+                Message request = Expect(stream, (int)Major.SUPER_GROUP_BASE + (int)SUPER_GROUP_BASE.SG_GET_HELP_RANK_REQ);
+                Answer(request, 0, 3700, (byte)1, 41, "Stars", 12, "rec41");
                 Assert.Equal("1h1m", Field<UILabel>(view, "m_leftTime").text);
                 Assert.Equal("rec41", DataShortcut.M_SuperTeamShowHelpData.GetRecodeFileByIndex(0));
                 Close(view);
-            }
+            });
         }
 
         /// <summary>The mark dialog opens on the best mark and sends its score.</summary>
         [Fact]
         public void ShowMarkSendsTheChosenScore()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 SuperTeamShowMarkView view = EngineLoop.Place<SuperTeamShowMarkView>();
                 Trigger(GameEvent.SUPERTEAMSHOWSEAT_MARK_CLICK);
-                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, 93);
+                Message request = Expect(stream, (int)Major.SUPER_GROUP_BASE + 93);
                 Assert.Equal(int.Parse(Singleton<GlobalManager>.instance.superTeamMark[2]), Pop<int>(request));
                 Close(view);
-            }
+            });
         }
 
         /// <summary>The tutorial opens on the page it is made with and steps forward.</summary>
@@ -422,22 +356,22 @@ namespace Game.Tests
         [Fact]
         public void SuperTeamRankingAsksForTheFirstPageAndListsTheTeams()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 SuperTeamRankView view = EngineLoop.Place<SuperTeamRankView>(v =>
                 {
                     SetField(v, "m_DataView", new System.Collections.Generic.List<UIBaseDataView>(Widgets<UIDataView>(2)));
                     SetField(v, "m_SelfDataView", new System.Collections.Generic.List<UIDataView>(Widgets<UIDataView>(2)));
                 });
-                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, (int)SUPER_GROUP_BASE.SUPER_GROUP_RANK_LIST_REQ);
+                Message request = Expect(stream, (int)Major.SUPER_GROUP_BASE + (int)SUPER_GROUP_BASE.SUPER_GROUP_RANK_LIST_REQ);
                 Assert.Equal(0, Pop<int>(request));
                 // result, page, pages, refresh time, own rank (none); count; team: id, slot, name,
                 // master, members, flag, owner's flag, clothes
-                server.Answer(request, 0, 0, 1, 0, -1, 1, 41, 0, "Stars", "Ann", (byte)12, 3, (byte)1, "");
+                Answer(request, 0, 0, 1, 0, -1, 1, 41, 0, "Stars", "Ann", (byte)12, 3, (byte)1, "");
                 Assert.Equal(1, DataShortcut.M_StateRankData.GetStateRankDataCollection(StateRankData.RankSort.Total, StateRankData.RankListType.SuperTeam).count);
                 Assert.Equal(0f, Field<UISprite>(view, "m_NoGroup").alpha);
                 Close(view);
-            }
+            });
         }
 
         /// <summary>
@@ -447,16 +381,16 @@ namespace Game.Tests
         [Fact]
         public void DressUpEntryAsksForTheSavedLooksAndOffersToAddOne()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 SuperTeamDressUpEntryView view = EngineLoop.Place<SuperTeamDressUpEntryView>();
-                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, (int)SUPER_GROUP_BASE.SG_MEMBER_GET_AVATAR_ACTION_REQ);
+                Message request = Expect(stream, (int)Major.SUPER_GROUP_BASE + (int)SUPER_GROUP_BASE.SG_MEMBER_GET_AVATAR_ACTION_REQ);
                 // result, committed, count of looks
-                server.Answer(request, 0, (byte)0, (byte)0);
+                Answer(request, 0, (byte)0, (byte)0);
                 Assert.True(Field<GameObject>(view, "m_TweenObj").activeSelf);
                 Assert.False(Field<GameObject>(view, "m_CommitBtnObj").activeSelf);
                 Close(view);
-            }
+            });
         }
 
         /// <summary>
@@ -465,30 +399,30 @@ namespace Game.Tests
         [Fact]
         public void ShowRankingAsksForTheMatchTotalsAndListsTheTeams()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 SuperTeamShowRankView view = EngineLoop.Place<SuperTeamShowRankView>(v =>
                 {
                     SetField(v, "m_DataView", new System.Collections.Generic.List<UIBaseDataView>(Widgets<UIDataView>(2)));
                     SetField(v, "m_SelfDataView", new System.Collections.Generic.List<UIDataView>(Widgets<UIDataView>(2)));
                 });
-                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, (int)SUPER_GROUP_BASE.SG_MATCH_TOTAL_RANK_REQ);
+                Message request = Expect(stream, (int)Major.SUPER_GROUP_BASE + (int)SUPER_GROUP_BASE.SG_MATCH_TOTAL_RANK_REQ);
                 Assert.Equal(0, Pop<int>(request));
                 // page, pages, refresh time, own rank (none); count; team: id, name, first week's
                 // streak, clothes, master, streak, flag
-                server.Answer(request, 0, 1, 0, -1, 1, 41, "Stars", 2, "", "Ann", 5, 3);
+                Answer(request, 0, 1, 0, -1, 1, 41, "Stars", 2, "", "Ann", 5, 3);
                 Assert.Equal(1, DataShortcut.M_StateRankData.GetStateRankDataCollection(StateRankData.RankSort.Total, StateRankData.RankListType.SuperTeamShow).count);
                 // No team of this player's own: the no-team marker shows.
                 Assert.Equal(1f, Field<UISprite>(view, "m_NoRank").alpha);
                 Close(view);
-            }
+            });
         }
 
         /// <summary>Choosing a built-in flag and uploading it sends the flag's name.</summary>
         [Fact]
         public void TeamFlagUploadsTheChosenBuiltInFlag()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 if (SingletonBehaviour<AssetCache>.instance == null)
                 {
@@ -498,11 +432,11 @@ namespace Game.Tests
                 SuperTeamFlagView view = EngineLoop.Place<SuperTeamFlagView>();
                 Trigger(GameEvent.SUPERTEAMFLAG_ITEM_SELECT, 2);
                 Trigger(GameEvent.SUPERTEAMFLAG_UPLOAD_GUIDON_CLICK);
-                Message request = server.Expect((int)Major.SUPER_GROUP_BASE, (int)SUPER_GROUP_BASE.SG_UPLOAD_GUIDON_REQ);
+                Message request = Expect(stream, (int)Major.SUPER_GROUP_BASE + (int)SUPER_GROUP_BASE.SG_UPLOAD_GUIDON_REQ);
                 Assert.Equal("Flag2", Pop<string>(request));
-                Assert.Equal(1, Count(GameEvent.SUPERTEAMFLAG_UPLOAD_GUIDON_ACK, () => server.Answer(request, 0, "Flag2")));
+                Assert.Equal(1, Count(GameEvent.SUPERTEAMFLAG_UPLOAD_GUIDON_ACK, () => Answer(request, 0, "Flag2")));
                 Close(view);
-            }
+            });
         }
 
         /// <summary>
@@ -512,16 +446,16 @@ namespace Game.Tests
         [Fact]
         public void TeamShopShowsTheMoneyAndListsTheSceneItemsOfTheBag()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 SuperTeamShopView view = EngineLoop.Place<SuperTeamShopView>();
                 Assert.Equal(DataShortcut.GetMyDetail().M_GoldCash.ToString(), Field<UILabel>(view, "m_LblGold").text);
-                Message request = server.Expect((int)Major.HO_BASE, (int)HO_BASE.HO_ITEM_BIG_TYPE_REQ);
+                Message request = Expect(stream, (int)Major.HO_BASE + (int)HO_BASE.HO_ITEM_BIG_TYPE_REQ);
                 Assert.Equal((byte)19, Pop<byte>(request));
-                server.Answer(request, (byte)19, (short)0);
+                Answer(request, (byte)19, (short)0);
                 Assert.NotNull(Field<GridIntContents>(view, "m_GridIntContents").intContents);
                 Close(view);
-            }
+            });
         }
 
         // ---------------------------------------------------------------- recording and playback
@@ -532,7 +466,7 @@ namespace Game.Tests
         [Fact]
         public void ReplayKitButtonStartsHiddenAndShowsTheRecording()
         {
-            using (new Server())
+            WithServer(stream =>
             {
                 ReplayKitView view = EngineLoop.Place<ReplayKitView>();
                 Assert.False(view.gameObject.activeSelf);
@@ -541,7 +475,7 @@ namespace Game.Tests
                 Trigger(GameEvent.REPLAYKIT_LISTEN, "stop");
                 Assert.Equal("bt_luzhi", Field<UISprite>(view, "m_BtnSprite").spriteName);
                 Close(view);
-            }
+            });
         }
 
         /// <summary>
@@ -559,22 +493,24 @@ namespace Game.Tests
             free.Start();
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
-            using (new Server())
-            using (Servers.HttpServer files = new Servers.HttpServer(root, port))
+            WithServer(stream =>
             {
-                files.Start();
-                Singleton<ServerManager>.instance.ReadServerInfoByID(Msg.serverID).charaddress = files.Url;
-                DataShortcut.M_SuperTeamShowScoreData.Clear();
-                Trigger(GameEvent.PLAYBACK_CALL, "show.rec");
-                SuperTeamShowScoreDataCollection rows = DataShortcut.M_SuperTeamShowScoreData.GetDataCollection();
-                for (int i = 0; i < 200 && rows.count == 0; i++)
+                using (Servers.HttpServer files = new Servers.HttpServer(root, port))
                 {
-                    EngineLoop.Step();
-                    System.Threading.Thread.Sleep(10);
+                    files.Start();
+                    Singleton<ServerManager>.instance.ReadServerInfoByID(Msg.serverID).charaddress = files.Url;
+                    DataShortcut.M_SuperTeamShowScoreData.Clear();
+                    Trigger(GameEvent.PLAYBACK_CALL, "show.rec");
+                    SuperTeamShowScoreDataCollection rows = DataShortcut.M_SuperTeamShowScoreData.GetDataCollection();
+                    for (int i = 0; i < 200 && rows.count == 0; i++)
+                    {
+                        EngineLoop.Step();
+                        System.Threading.Thread.Sleep(10);
+                    }
+                    Assert.Equal(1, rows.count);
+                    Assert.Equal("Replayed", rows.GetDataValueAt(0).M_GroupName);
                 }
-                Assert.Equal(1, rows.count);
-                Assert.Equal("Replayed", rows.GetDataValueAt(0).M_GroupName);
-            }
+            });
             System.IO.Directory.Delete(root, true);
         }
 
@@ -588,7 +524,7 @@ namespace Game.Tests
         [Fact]
         public void DanceModeRunsTheRoundFromTheStartMessageToItsEnd()
         {
-            using (new Server())
+            WithServer(stream =>
             {
                 // A plain room, as entering one leaves the room data.
                 DataShortcut.M_RoomData.ResetToGeneralType();
@@ -621,7 +557,7 @@ namespace Game.Tests
                 Assert.Equal(new[] { DanceEvent.StartNotes, DanceEvent.BuildNotes }, seen.GetRange(0, 2));
                 Assert.Equal(new[] { DanceEvent.EndNotes, DanceEvent.EndDance }, seen.GetRange(seen.Count - 2, 2));
                 UnityEngine.Object.DestroyImmediate(room);
-            }
+            });
         }
     }
 }

@@ -1,8 +1,7 @@
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.JobHelpers;
 
 namespace Game.Tests
 {
@@ -38,11 +37,6 @@ namespace Game.Tests
             return msg;
         }
 
-        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
-        {
-            new GameMessageControl().HandleMessage(Frame(protocol, fields));
-        }
-
         static int Count(GameEvent gameEvent, System.Action action)
         {
             int count = 0;
@@ -70,19 +64,12 @@ namespace Game.Tests
             LadderCSVLevel levels = Singleton<LadderCSVLevel>.instance;
             levels.AddInformation(1, new LadderCSVLevelNode { level = 1, score = 0, iconName = "level1" });
             levels.AddInformation(2, new LadderCSVLevelNode { level = 2, score = 100, iconName = "level2" });
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            StateLadder view = null;
-            try
+            WithServer(stream =>
             {
-                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-                // A new connection drops the game controllers; login makes them again.
-                GameMainControl.instance.InitGameControl();
-                using (TcpClient server = listener.AcceptTcpClient())
+                StateLadder view = EngineLoop.Place<StateLadder>();
+                try
                 {
-                    view = EngineLoop.Place<StateLadder>();
-                    Message request = Message.ReadFrame(server.GetStream());
-                    Assert.Equal((int)Major.LM_BASE + (int)LM_BASE.LM_STARTVIEW_REQ, request.protocol);
+                    Expect(stream, (int)Major.LM_BASE + (int)LM_BASE.LM_STARTVIEW_REQ);
                     // The level pad's own widgets, as the room's prefab holds them.
                     typeof(StateLadder).GetField("m_LadderLevel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                         .SetValue(view, EngineLoop.Place<UILadderLevel>());
@@ -90,15 +77,11 @@ namespace Game.Tests
                     Reply(MESSAGE_PROTOCOL.MSG_LM_STARTVIEW_ACK, 5, 5, (byte)SeasonType.ETTKirin_SEASON_COUPLE, (byte)1, 0, 50, 3);
                     Assert.Equal("Icon_Qinglvsai", view.m_gameTitleSprite.spriteName);
                 }
-            }
-            finally
-            {
-                if (view != null)
+                finally
                 {
                     Object.DestroyImmediate(view.gameObject);
                 }
-                listener.Stop();
-            }
+            });
         }
 
         [Fact]

@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -17,59 +15,6 @@ namespace Game.Tests
     public class EventsJobs2Tests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-        /// <summary>The game server's end of one connection; the in-game controllers are made after it, as login does.</summary>
-        sealed class Server : IDisposable
-        {
-            readonly TcpListener m_Listener = new TcpListener(IPAddress.Loopback, 0);
-            readonly TcpClient m_Client;
-            readonly NetworkStream m_Stream;
-
-            public Server()
-            {
-                if (GameMainControl.instance == null)
-                {
-                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
-                }
-                if (SingletonBehaviour<AssetUpdate>.instance == null)
-                {
-                    new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
-                }
-                m_Listener.Start();
-                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)m_Listener.LocalEndpoint).Port);
-                m_Client = m_Listener.AcceptTcpClient();
-                m_Stream = m_Client.GetStream();
-                m_Stream.ReadTimeout = 5000;
-                DataShortcut.M_UserData.InitMyDetail(new UserDetail());
-                GameMainControl.instance.InitGameControl();
-            }
-
-            /// <summary>The next request of the given major and minor; others sent before it are passed over.</summary>
-            public Message Expect(int major, int minor)
-            {
-                while (true)
-                {
-                    Message msg = Message.ReadFrame(m_Stream);
-                    Assert.NotNull(msg);
-                    if (msg.major == major && msg.minor == minor)
-                    {
-                        msg.Clear();
-                        return msg;
-                    }
-                }
-            }
-
-            public void Dispose()
-            {
-                m_Client.Close();
-                m_Listener.Stop();
-            }
-        }
-
-        static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, Any).GetValue(owner);
-        }
 
         static T Pop<T>(Message msg)
         {
@@ -93,7 +38,7 @@ namespace Game.Tests
         [Fact]
         public void SevenDayRewardShowsTheSignedDaysRewardsAndConfirmPreviewsTomorrow()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 Item(0, "");
                 Item(8801, "Hat");
@@ -108,7 +53,7 @@ namespace Game.Tests
                     .SetValue(v, new[] { EngineLoop.Place<UILabel>() }));
                 try
                 {
-                    Message request = server.Expect((int)Major.NEW_ITEMS_BASE, (int)NEW_ITEMS_BASE.NEW_ITEMS_ITEMSINFO_REQ);
+                    Message request = Expect(stream, (int)Major.NEW_ITEMS_BASE + (int)NEW_ITEMS_BASE.NEW_ITEMS_ITEMSINFO_REQ);
                     Assert.Equal((short)1, Pop<short>(request));
                     Assert.Equal(1, Pop<int>(request));
                     Assert.True(view.IsTodayTitle());
@@ -122,7 +67,7 @@ namespace Game.Tests
                 {
                     UnityEngine.Object.DestroyImmediate(view.gameObject);
                 }
-            }
+            });
         }
         /// <summary>
         /// A ladder team invite from the server pops a notice naming the inviter on any screen;
@@ -131,7 +76,7 @@ namespace Game.Tests
         [Fact]
         public void LadderInvitePopsANoticeAndConfirmAcceptsTheTeam()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 GameObject prompt = new GameObject("prompt");
                 prompt.tag = "Prompt";
@@ -142,7 +87,7 @@ namespace Game.Tests
                     Assert.Equal(string.Format(UserMgr.getInstance.languageReader[LanguageKey.Ladder_Invite], "Eve"), Field<UILabel>(view, "m_LabelContent").text);
 
                     Trigger(GameEvent.NOTICEDLG_BTNCONFIRM_CLICK);
-                    Message request = server.Expect((int)Major.LM_BASE, (int)LM_BASE.LM_INVITE_TEAM_ACCEPT_REQ);
+                    Message request = Expect(stream, (int)Major.LM_BASE + (int)LM_BASE.LM_INVITE_TEAM_ACCEPT_REQ);
                     Assert.Equal((byte)0, Pop<byte>(request));
                     Assert.Equal(42, Pop<int>(request));
                 }
@@ -150,13 +95,13 @@ namespace Game.Tests
                 {
                     UnityEngine.Object.DestroyImmediate(prompt);
                 }
-            }
+            });
         }
         /// <summary>The forum hub opened shows only the open entrances and their red spots.</summary>
         [Fact]
         public void BlocActivityShowsTheOpenEntrancesAndTheirSpots()
         {
-            using (new Server())
+            WithServer(stream =>
             {
                 BlocActivityData data = DataShortcut.M_BlocActivityData;
                 data.M_IsClubOpen = true;
@@ -185,7 +130,7 @@ namespace Game.Tests
                     data.showClubSpot = false;
                     UnityEngine.Object.DestroyImmediate(view.gameObject);
                 }
-            }
+            });
         }
     }
 }

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -19,61 +17,6 @@ namespace Game.Tests
     public class EventsJobsTests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-        /// <summary>
-        /// The game server's end of one connection. Connecting starts a fresh session, so the
-        /// in-game controllers are made again after it, as login does.
-        /// </summary>
-        sealed class Server : IDisposable
-        {
-            readonly TcpListener m_Listener = new TcpListener(IPAddress.Loopback, 0);
-            readonly TcpClient m_Client;
-            readonly NetworkStream m_Stream;
-
-            public Server()
-            {
-                if (GameMainControl.instance == null)
-                {
-                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
-                }
-                // The scene's loader of prefabs.
-                if (SingletonBehaviour<AssetUpdate>.instance == null)
-                {
-                    new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
-                }
-                m_Listener.Start();
-                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)m_Listener.LocalEndpoint).Port);
-                m_Client = m_Listener.AcceptTcpClient();
-                m_Stream = m_Client.GetStream();
-                m_Stream.ReadTimeout = 5000;
-                // What login leaves: this player's detail and the server list.
-                DataShortcut.M_UserData.InitMyDetail(new UserDetail());
-                Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
-                    "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
-                GameMainControl.instance.InitGameControl();
-            }
-
-            /// <summary>The next request of the given major and minor; others sent before it are passed over.</summary>
-            public Message Expect(int major, int minor)
-            {
-                while (true)
-                {
-                    Message msg = Message.ReadFrame(m_Stream);
-                    Assert.NotNull(msg);
-                    if (msg.major == major && msg.minor == minor)
-                    {
-                        msg.Clear();
-                        return msg;
-                    }
-                }
-            }
-
-            public void Dispose()
-            {
-                m_Client.Close();
-                m_Listener.Stop();
-            }
-        }
 
         /// <summary>Fills a config table as a record count and the rows' fields, as a table reply carries it.</summary>
         static void FillTable(Action<Message> parse, params object[] row)
@@ -103,16 +46,6 @@ namespace Game.Tests
                 GameEventControl.instance.RemoveEventHandler(gameEvent, handler);
             }
             return caught;
-        }
-
-        static T Field<T>(object owner, string name)
-        {
-            Type type = owner.GetType();
-            while (type.GetField(name, Any) == null)
-            {
-                type = type.BaseType;
-            }
-            return (T)type.GetField(name, Any).GetValue(owner);
         }
 
         static void SetField(object owner, string name, object value)
@@ -159,7 +92,7 @@ namespace Game.Tests
         [Fact]
         public void StateRankAsksForTheLevelPageListsItAndAsksForTheTopPlayersDetail()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 StateRankData ranks = DataShortcut.M_StateRankData;
                 ranks.CurRankType = StateRankData.RankListType.LV;
@@ -167,7 +100,7 @@ namespace Game.Tests
                 StateRankView view = EngineLoop.Place<StateRankView>(RankWidgets);
                 try
                 {
-                    Message request = server.Expect((int)Major.RK_BASE, 0);
+                    Message request = Expect(stream, (int)Major.RK_BASE);
                     Assert.Equal(0, Pop<int>(request));
 
                     // page, pages, refresh time; own rank (none); count; name, member, vip, level,
@@ -177,14 +110,14 @@ namespace Game.Tests
                     Assert.Equal(1, ranks.GetStateRankDataCollection(StateRankData.RankSort.Total, StateRankData.RankListType.LV).count);
                     Assert.Equal("Ann", ranks.GetRankInfoByIndex(StateRankData.RankSort.Total, 0).M_PlayerName);
                     Assert.True(Field<GameObject>(view, "m_NoRankPanel").activeSelf);
-                    Message detail = server.Expect((int)AppNetServerCode.COMMUNITY, (int)COMMUNITY_CLI_SRV_CODE.REQUEST_USER_DETAIL);
+                    Message detail = Expect(stream, (int)AppNetServerCode.COMMUNITY + (int)COMMUNITY_CLI_SRV_CODE.REQUEST_USER_DETAIL);
                     Assert.Equal("Ann", Pop<string>(detail));
                 }
                 finally
                 {
                     Close(view);
                 }
-            }
+            });
         }
 
         /// <summary>
@@ -194,7 +127,7 @@ namespace Game.Tests
         [Fact]
         public void WeekRankAsksForThisServersWeekAndSwitchesToTheCrossServerList()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 StateRankData ranks = DataShortcut.M_StateRankData;
                 ranks.CurRankType = StateRankData.RankListType.LV;
@@ -203,14 +136,14 @@ namespace Game.Tests
                 WeekRankView view = EngineLoop.Place<WeekRankView>(RankWidgets);
                 try
                 {
-                    server.Expect((int)Major.RK_BASE, 14);
+                    Expect(stream, (int)Major.RK_BASE + 14);
                     // count; uid, name, hero, sex, grey, same-name text, value
                     Reply(MESSAGE_PROTOCOL.MSG_SERVER_WEEKRANK_LV_ACK, 1, 7, "Bob", (byte)0, (byte)1, 0, "", 44);
                     Assert.Equal("Bob", ranks.GetRankInfoByIndex(StateRankData.RankSort.Week, 0).M_PlayerName);
 
                     Trigger(GameEvent.WEEKRANK_CHANGE_RANKSORT);
                     Assert.Equal(StateRankData.RankSort.ServerWeek, ranks.CurRanakSort);
-                    Message request = server.Expect(26700, 1);
+                    Message request = Expect(stream, 26700 + 1);
                     Assert.Equal((byte)StateRankData.RankListType.LV, Pop<byte>(request));
                 }
                 finally
@@ -218,7 +151,7 @@ namespace Game.Tests
                     Close(view);
                     ranks.CurRanakSort = StateRankData.RankSort.Total;
                 }
-            }
+            });
         }
 
         /// <summary>
@@ -228,14 +161,14 @@ namespace Game.Tests
         [Fact]
         public void ServerWeekRankOpensOnConsumptionAndListsTheOtherServersRows()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 StateRankData ranks = DataShortcut.M_StateRankData;
                 ranks.ClearData(StateRankData.RankSort.ServerWeek, StateRankData.RankListType.Consumption);
                 ServerWeekRankView view = EngineLoop.Place<ServerWeekRankView>(RankWidgets);
                 try
                 {
-                    Message request = server.Expect(26700, 1);
+                    Message request = Expect(stream, 26700 + 1);
                     Assert.Equal((byte)StateRankData.RankListType.Consumption, Pop<byte>(request));
 
                     // result, category; count; server, uid, name, hero, sex, grey, same-name text, value
@@ -250,14 +183,14 @@ namespace Game.Tests
                 {
                     Close(view);
                 }
-            }
+            });
         }
 
         /// <summary>The rank entry shows the scene and opens the week ranking.</summary>
         [Fact]
         public void RankEntryOpensTheWeekRanking()
         {
-            using (new Server())
+            WithServer(stream =>
             {
                 HideSceneLoad.ShowScene = false;
                 RankEntryView view = EngineLoop.Place<RankEntryView>();
@@ -270,7 +203,7 @@ namespace Game.Tests
                 {
                     Close(view);
                 }
-            }
+            });
         }
 
         // ---------------------------------------------------------------- player detail
@@ -282,14 +215,14 @@ namespace Game.Tests
         [Fact]
         public void DetailRequestReachesTheServerAndTheReplyAnswersTheAsker()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 DataShortcut.M_UserData.PurgeUserDetail("Dee");
                 object asker = new object();
                 UserDetailTaskData task = new UserDetailTaskData();
                 task.SetInfo(Singleton<ServerManager>.instance.M_MyGSCode, "Dee", asker);
                 Trigger(GameEvent.GET_USER_DETAIL, task);
-                Message request = server.Expect((int)AppNetServerCode.COMMUNITY, (int)COMMUNITY_CLI_SRV_CODE.REQUEST_USER_DETAIL);
+                Message request = Expect(stream, (int)AppNetServerCode.COMMUNITY + (int)COMMUNITY_CLI_SRV_CODE.REQUEST_USER_DETAIL);
                 Assert.Equal("Dee", Pop<string>(request));
 
                 object[] ack = Catch(GameEvent.GET_USER_DETAIL_ACK, () => Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK,
@@ -313,7 +246,7 @@ namespace Game.Tests
                 Assert.Equal(new List<string> { "Dee" }, (List<string>)ack[0]);
                 Assert.Equal(3, DataShortcut.M_UserData.GetUserDetail("Dee").M_Level);
                 Assert.Same(asker, ack[1]);
-            }
+            });
         }
 
         // ---------------------------------------------------------------- activity
@@ -325,7 +258,7 @@ namespace Game.Tests
         [Fact]
         public void ActivityPanelAsksForTheListAndShowsTheFirstActivity()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 Singleton<ActivityInfoTable>.instance.AddInformation(4501, new ActivityInformation
                 {
@@ -336,7 +269,7 @@ namespace Game.Tests
                 ActivityView view = EngineLoop.Place<ActivityView>(v => Field<UIDraggablePanel>(v, "m_TaskDragPanel").gameObject.AddComponent<UIPanel>());
                 try
                 {
-                    server.Expect(4500, 0);
+                    Expect(stream, 4500 + 0);
                     // count; activity id, task count
                     Reply(MESSAGE_PROTOCOL.MSG_XG_GET_ACTIVITY_LIST_ACK, (byte)1, 4501, (byte)0);
 
@@ -348,7 +281,7 @@ namespace Game.Tests
                 {
                     Close(view);
                 }
-            }
+            });
         }
 
         /// <summary>
@@ -358,7 +291,7 @@ namespace Game.Tests
         [Fact]
         public void DailySignAsksForTheMonthAndShowsItsDays()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 if (SingletonBehaviour<NewPlayerGuideManager>.instance == null)
                 {
@@ -370,7 +303,7 @@ namespace Game.Tests
                 DailySignView view = EngineLoop.Place<DailySignView>();
                 try
                 {
-                    server.Expect(5000, 28);
+                    Expect(stream, 5000 + 28);
                     // year, month, day, flag, signs today, signs allowed
                     object[] redPoint = Catch(GameEvent.DAILYSIGN_VIEW_REDPOINT,
                         () => Reply(MESSAGE_PROTOCOL.MSG_XG_MONTH_GET_GIFT_INFO_ACK, 2026, 11, 2, (byte)0, (byte)0, (byte)1));
@@ -383,7 +316,7 @@ namespace Game.Tests
                 {
                     Close(view);
                 }
-            }
+            });
         }
 
         // ---------------------------------------------------------------- menu
@@ -395,7 +328,7 @@ namespace Game.Tests
         [Fact]
         public void MenuAsksForTheActivityRewardStateAndLightsItsRedPoint()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 int activity = (int)MenuType.Activity;
                 MenuView view = EngineLoop.Place<MenuView>(v =>
@@ -406,8 +339,8 @@ namespace Game.Tests
                 });
                 try
                 {
-                    server.Expect(4500, 0);
-                    server.Expect(4500, 4);
+                    Expect(stream, 4500 + 0);
+                    Expect(stream, 4500 + 4);
                     Reply(MESSAGE_PROTOCOL.MSG_XG_HAVA_ACTIVITY_REWARD_ACK, (byte)2);
 
                     Assert.True(view.m_RedPoints[activity].activeSelf);
@@ -417,7 +350,7 @@ namespace Game.Tests
                 {
                     Close(view);
                 }
-            }
+            });
         }
 
         // ---------------------------------------------------------------- tips
@@ -426,7 +359,7 @@ namespace Game.Tests
         [Fact]
         public void PlainTipShowsItsTextAndClosesOnClick()
         {
-            using (new Server())
+            WithServer(stream =>
             {
                 GameObject prompt = new GameObject("prompt");
                 prompt.tag = "Prompt";
@@ -444,14 +377,14 @@ namespace Game.Tests
                 {
                     UnityEngine.Object.DestroyImmediate(prompt);
                 }
-            }
+            });
         }
 
         /// <summary>A notice shows its text and its confirm click closes it and calls back.</summary>
         [Fact]
         public void NoticeShowsItsTextAndConfirmCallsBack()
         {
-            using (new Server())
+            WithServer(stream =>
             {
                 GameObject prompt = new GameObject("prompt");
                 prompt.tag = "Prompt";
@@ -470,7 +403,7 @@ namespace Game.Tests
                 {
                     UnityEngine.Object.DestroyImmediate(prompt);
                 }
-            }
+            });
         }
     }
 }

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -53,11 +51,6 @@ namespace Game.Tests
             return msg;
         }
 
-        static void Reply(MESSAGE_PROTOCOL protocol, params object[] fields)
-        {
-            new GameMessageControl().HandleMessage(Frame((int)protocol, fields));
-        }
-
         /// <summary>
         /// Fills a config table as a record count and the rows' fields, the way a table reply
         /// carries it.
@@ -85,28 +78,6 @@ namespace Game.Tests
         {
             DailyActiveRewardModel.instance.Clear();
             DataShortcut.M_ActiveTaskData.Reset();
-        }
-
-        static void WithServer(System.Action<NetworkStream> run)
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            try
-            {
-                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-                // A new connection drops the game controllers; login makes them again.
-                GameMainControl.instance.InitGameControl();
-                using (TcpClient server = listener.AcceptTcpClient())
-                {
-                    NetworkStream stream = server.GetStream();
-                    stream.ReadTimeout = 5000;
-                    run(stream);
-                }
-            }
-            finally
-            {
-                listener.Stop();
-            }
         }
 
         [Fact]

@@ -1,4 +1,3 @@
-using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
@@ -16,60 +15,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class GroupsJobsTests
     {
-        static readonly object s_Lock = new object();
-
-        /// <summary>What login gives: the in-game controllers, the player's details, the server list.</summary>
-        static void StartSession()
-        {
-            lock (s_Lock)
-            {
-                if (GameMainControl.instance == null)
-                {
-                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
-                }
-                // The scene's loader of prefabs.
-                if (SingletonBehaviour<AssetUpdate>.instance == null)
-                {
-                    new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
-                }
-                if (SingletonBehaviour<RoleFactory>.instance == null)
-                {
-                    new GameObject("RoleFactory").AddComponent<RoleFactory>();
-                }
-                GameMainControl.instance.InitGameControl();
-                DataShortcut.M_UserData.InitMyDetail(new UserDetail());
-                // The level table that members' levels come from.
-                var levels = (System.Collections.Generic.Dictionary<int, ExpMangager.ExpMangagerInfo>)typeof(ExpMangager)
-                    .GetField("_ExpMangagerInfos", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ExpMangager.instance);
-                levels[1] = new ExpMangager.ExpMangagerInfo { Lv = 1, Exp = 0 };
-                levels[2] = new ExpMangager.ExpMangagerInfo { Lv = 2, Exp = 1000 };
-                Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
-                    "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
-            }
-        }
-
-        /// <summary>Runs the job with the client connected to a local server socket.</summary>
-        static void WithServer(System.Action<NetworkStream> run)
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            try
-            {
-                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-                StartSession();
-                using (TcpClient server = listener.AcceptTcpClient())
-                {
-                    NetworkStream stream = server.GetStream();
-                    stream.ReadTimeout = 5000;
-                    run(stream);
-                }
-            }
-            finally
-            {
-                listener.Stop();
-            }
-        }
-
         /// <summary>Runs the job on a placed view with the server connected; the view goes after.</summary>
         static void WithView<TView>(System.Action<NetworkStream> before, System.Action<NetworkStream, TView> run) where TView : MonoBehaviour
         {
@@ -94,19 +39,6 @@ namespace Game.Tests
         static int Family(FAMILY_BASE minor)
         {
             return (int)Major.FAMILY_BASE + (int)minor;
-        }
-
-        static T Field<T>(object view, string name)
-        {
-            for (System.Type type = view.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (field != null)
-                {
-                    return (T)field.GetValue(view);
-                }
-            }
-            throw new Xunit.Sdk.XunitException("No field " + name);
         }
 
         /// <summary>What a button's message calls on its view.</summary>
@@ -232,6 +164,8 @@ namespace Game.Tests
                 FamilyDetailView view = EngineLoop.Place<FamilyDetailView>();
                 try
                 {
+                    // The family's name, not its master's.
+                    Assert.Equal("Roses", Text(view, "m_FamilyName"));
                     Assert.Equal("5", Text(view, "m_Num"));
                     Assert.Equal("5/30", Field<UILabel>(view, "m_Num1").param);
                     int familyID = 0;
@@ -376,6 +310,7 @@ namespace Game.Tests
                 FamilyRankApplyView view = EngineLoop.Place<FamilyRankApplyView>();
                 try
                 {
+                    Assert.Equal("Roses", Text(view, "m_FamilyName"));
                     int familyID = 0;
                     Expect(stream, Family(FAMILY_BASE.FAMILY_BASE_INFO_REQ)).Pop(ref familyID);
                     Assert.Equal(31, familyID);
@@ -385,6 +320,12 @@ namespace Game.Tests
                     Click(view, "OnInviteClick");
                     Expect(stream, Family(FAMILY_BASE.FAMILY_APPLY_REQ)).Pop(ref familyID);
                     Assert.Equal(31, familyID);
+
+                    // result, sent to the family (1), not joined yet: the row shows it applied.
+                    Reply(MESSAGE_PROTOCOL.MSG_FAMILY_FAMILY_APPLY_ACK, 0, (byte)1, (byte)0);
+                    RankInfo row = DataShortcut.M_StateRankData.GetRankInfoByIndex(StateRankData.RankSort.Total, 0);
+                    Assert.True(row.M_AlreadyApply);
+                    Assert.False(row.M_CanApply);
                 }
                 finally
                 {
@@ -506,7 +447,8 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Trigger(GameEvent.SUPERGROUP_VIEW_CREATE, (int)CurSuperGroupState.MyGroup);
+                // The team scene is asked for, and no load is left pending for the other tests.
+                GroupsJobs2Tests.WithoutSceneChange(() => Trigger(GameEvent.SUPERGROUP_VIEW_CREATE, (int)CurSuperGroupState.MyGroup));
                 // The scene holds a head node, a name and a title for each of the eight places.
                 SuperGroupView view = EngineLoop.Place<SuperGroupView>(v =>
                 {

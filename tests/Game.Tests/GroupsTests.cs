@@ -1,6 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
@@ -15,62 +12,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class GroupsTests
     {
-        static readonly object s_Lock = new object();
-
-        static void EnsureGame()
-        {
-            lock (s_Lock)
-            {
-                if (GameMainControl.instance == null)
-                {
-                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
-                }
-                StartSession();
-            }
-        }
-
-        /// <summary>
-        /// What login gives: the in-game controllers, the player's own details and the server
-        /// list. A new connection drops all three, so it runs again after connecting.
-        /// </summary>
-        static void StartSession()
-        {
-            GameMainControl.instance.InitGameControl();
-            DataShortcut.M_UserData.InitMyDetail(new UserDetail());
-            // The level table that members' and applicants' levels come from.
-            var levels = (System.Collections.Generic.Dictionary<int, ExpMangager.ExpMangagerInfo>)typeof(ExpMangager)
-                .GetField("_ExpMangagerInfos", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ExpMangager.instance);
-            levels[1] = new ExpMangager.ExpMangagerInfo { Lv = 1, Exp = 0 };
-            levels[2] = new ExpMangager.ExpMangagerInfo { Lv = 2, Exp = 1000 };
-            Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
-                "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
-        }
-
-        /// <summary>
-        /// Runs the action with the client connected to a local server socket and hands the
-        /// server's end to the check.
-        /// </summary>
-        static void WithServer(System.Action<NetworkStream> run)
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            try
-            {
-                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-                StartSession();
-                using (TcpClient server = listener.AcceptTcpClient())
-                {
-                    NetworkStream stream = server.GetStream();
-                    stream.ReadTimeout = 5000;
-                    run(stream);
-                }
-            }
-            finally
-            {
-                listener.Stop();
-            }
-        }
-
         /// <summary>familyID, name, notice, rank, master, exp, members, limit, transfer, insignia ...</summary>
         static void ReplyBaseInfo(int familyID, string masterName)
         {
@@ -86,7 +27,6 @@ namespace Game.Tests
         [Fact]
         public void FamilyApplyScreenAsksForApplicantsAndListsThem()
         {
-            EnsureGame();
             WithServer(stream =>
             {
                 DataShortcut.GetMyDetail().SetFamilyInfo(7, "Roses", 2);
@@ -116,7 +56,7 @@ namespace Game.Tests
         [Fact]
         public void FamilyListReplyFillsTheRankRowsTheApplyDialogReads()
         {
-            EnsureGame();
+            StartSession();
             DataShortcut.GetMyDetail().ClearFamilyInfo();
             DataShortcut.M_StateRankData.ClearData(StateRankData.RankSort.Total, StateRankData.RankListType.Family);
             // result, page, pages, refresh flag, own rank (-1), rows, then the row
@@ -135,7 +75,7 @@ namespace Game.Tests
         [Fact]
         public void MemberListSortsByDutyAndLeavesTheMasterOutOfTheManagerList()
         {
-            EnsureGame();
+            StartSession();
             DataShortcut.GetMyDetail().SetFamilyInfo(8, "Lilies", 1);
             ReplyBaseInfo(8, "Ann");
             Reply(MESSAGE_PROTOCOL.MSG_FAMILY_FAMILY_GET_MEMBER_LIST_ACK, Concat(new object[] { 0, 8, 3 },
@@ -152,7 +92,7 @@ namespace Game.Tests
         [Fact]
         public void QuitReplyTakesThePlayerOutOfTheFamilyOnlyOnSuccess()
         {
-            EnsureGame();
+            StartSession();
             DataShortcut.GetMyDetail().SetFamilyInfo(9, "Tulips", 1);
             Reply(MESSAGE_PROTOCOL.MSG_FAMILY_FAMILY_QUIT_ACK, 1);
             Assert.Equal(9, DataShortcut.GetMyDetail().GetFamilyID());
@@ -163,7 +103,7 @@ namespace Game.Tests
         [Fact]
         public void FamilyTaskReplyFillsTheBoxesTheActivityAndEachTasksCount()
         {
-            EnsureGame();
+            StartSession();
             // result, families, activity, max, shown box, got box, three box flags, tasks, then
             // task id, state, count
             Reply(MESSAGE_PROTOCOL.MSG_FAMILY_TASK_INIT_ACK, 0, 12, 30, 100, (byte)1, (byte)0,
@@ -180,7 +120,6 @@ namespace Game.Tests
         [Fact]
         public void BabyStageScreenAsksForStagesAndShowsTheExploreButton()
         {
-            EnsureGame();
             WithServer(stream =>
             {
                 BabyStageView view = EngineLoop.Place<BabyStageView>();
@@ -211,7 +150,7 @@ namespace Game.Tests
         [Fact]
         public void WeddingStartReplyStartsTheCountdownAndTheTimeOverClearsIt()
         {
-            EnsureGame();
+            StartSession();
             int raised = 0;
             EventHandler handler = args => raised++;
             GameEventControl.instance.AddEventHandler(GameEvent.WEDDING_BEGIN_COUNTDOWN, handler);
@@ -233,7 +172,7 @@ namespace Game.Tests
         [Fact]
         public void CheckRoomReplyTellsWhetherTheWeddingRoomExistsAndIsFree()
         {
-            EnsureGame();
+            StartSession();
             // result 0: max free level, state, free type
             Reply(MESSAGE_PROTOCOL.MSG_MG_CHECK_ROOM_ACK, 0, (byte)3, (byte)1, (byte)2);
             Assert.True(DataShortcut.M_WeddingData.M_IsWeddingRoomCreated);
@@ -248,10 +187,9 @@ namespace Game.Tests
         [Fact]
         public void ProposalFromAPlayerMenuGoesToTheServer()
         {
-            EnsureGame();
-            DataShortcut.GetMyDetail().SetCoupleState(0);
             WithServer(stream =>
             {
+                DataShortcut.GetMyDetail().SetCoupleState(0);
                 Trigger(GameEvent.MARRIAGE_ON_MARRYBUTTONCLICK, "Bob");
                 Message request = Message.ReadFrame(stream);
                 Assert.Equal((int)Major.MG_BASE + (int)MG_BASE.MG_MRGAPP_REQ, request.protocol);

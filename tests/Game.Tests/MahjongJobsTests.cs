@@ -20,29 +20,14 @@ namespace Game.Tests
 
         static void EnsureGame()
         {
-            if (GameMainControl.instance == null)
-            {
-                new GameObject("GameMainControl").AddComponent<GameMainControl>();
-            }
-            GameMainControl.instance.InitGameControl();
-            DataShortcut.M_UserData.InitMyDetail(new UserDetail());
+            StartSession();
             DataShortcut.GetMyDetail().strUserId = "acc_500";
-            if (SingletonBehaviour<AssetUpdate>.instance == null)
-            {
-                new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
-            }
-            // The main scene's factory that builds the hands and avatars.
-            if (SingletonBehaviour<RoleFactory>.instance == null)
-            {
-                new GameObject("RoleFactory").AddComponent<RoleFactory>();
-            }
+            // The main scene's hand prefabs.
             if (SingletonBehaviour<RoleFactory>.instance.MJHandManPrefab == null)
             {
                 SingletonBehaviour<RoleFactory>.instance.MJHandManPrefab = new GameObject("MJHandMan");
                 SingletonBehaviour<RoleFactory>.instance.MJHandWomanPrefab = new GameObject("MJHandWoman");
             }
-            Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
-                "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
             MahjongChannelModle channels = Singleton<MahjongChannelModle>.instance;
             if (!channels.ContainsKey(3))
             {
@@ -73,40 +58,6 @@ namespace Game.Tests
             fields.AddRange(Seat(0, 0, 1, MyUid, "Me"));
             fields.AddRange(Seat(1, 1, 0, 600, "Bob"));
             Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_FAST_OPEN_ACK, fields.ToArray());
-        }
-
-        static void WithServer(System.Action<NetworkStream> run)
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            try
-            {
-                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-                using (TcpClient server = listener.AcceptTcpClient())
-                {
-                    NetworkStream stream = server.GetStream();
-                    stream.ReadTimeout = 5000;
-                    run(stream);
-                }
-            }
-            finally
-            {
-                listener.Stop();
-            }
-        }
-
-        /// <summary> The next request of the given protocol; others sent before it are passed over. </summary>
-        static Message Expect(NetworkStream stream, int protocol)
-        {
-            while (true)
-            {
-                Message msg = Message.ReadFrame(stream);
-                Assert.NotNull(msg);
-                if (msg.protocol == protocol)
-                {
-                    return msg;
-                }
-            }
         }
 
         static void SetField(object owner, string name, object value)

@@ -22,20 +22,8 @@ namespace Game.Tests
         {
             lock (s_Lock)
             {
-                if (GameMainControl.instance == null)
-                {
-                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
-                }
-                // What login gives: the in-game controllers and the player's own details.
-                GameMainControl.instance.InitGameControl();
-                DataShortcut.M_UserData.InitMyDetail(new UserDetail());
-                // Entering a room switches scene, which starts its loading on AssetUpdate.
-                if (SingletonBehaviour<AssetUpdate>.instance == null)
-                {
-                    new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
-                }
-                Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
-                    "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
+                // What login gives (entering a room switches scene, which loads on AssetUpdate).
+                StartSession();
                 // The stake channel as the config table gives it.
                 Channel(3, 100, 5);
                 Channel(4, 400, 8);
@@ -131,26 +119,6 @@ namespace Game.Tests
                 flow.Add(slot);
             }
             return flow.ToArray();
-        }
-
-        static void WithServer(System.Action<NetworkStream> run)
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            try
-            {
-                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-                using (TcpClient server = listener.AcceptTcpClient())
-                {
-                    NetworkStream stream = server.GetStream();
-                    stream.ReadTimeout = 5000;
-                    run(stream);
-                }
-            }
-            finally
-            {
-                listener.Stop();
-            }
         }
 
         [Fact]

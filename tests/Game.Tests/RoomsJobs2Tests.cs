@@ -15,46 +15,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class RoomsJobs2Tests
     {
-        static void WithServer(System.Action<NetworkStream> run)
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            try
-            {
-                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-                if (GameMainControl.instance == null)
-                {
-                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
-                }
-                GameMainControl.instance.InitGameControl();
-                using (TcpClient server = listener.AcceptTcpClient())
-                {
-                    NetworkStream stream = server.GetStream();
-                    stream.ReadTimeout = 5000;
-                    run(stream);
-                }
-            }
-            finally
-            {
-                listener.Stop();
-            }
-        }
-
-        static Message Expect(NetworkStream stream, int protocol)
-        {
-            for (int i = 0; i < 20; i++)
-            {
-                Message request = Message.ReadFrame(stream);
-                Assert.NotNull(request);
-                if (request.protocol == protocol)
-                {
-                    request.Clear();
-                    return request;
-                }
-            }
-            throw new Xunit.Sdk.XunitException("No request " + protocol);
-        }
-
         static T Field<T>(object view, System.Type type, string name)
         {
             return (T)type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);

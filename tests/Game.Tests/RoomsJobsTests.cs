@@ -15,48 +15,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class RoomsJobsTests
     {
-        static readonly object s_Lock = new object();
-
-        /// <summary>What login gives: the in-game controllers, the player's details, the server list.</summary>
-        static void StartSession()
-        {
-            lock (s_Lock)
-            {
-                if (GameMainControl.instance == null)
-                {
-                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
-                }
-                GameMainControl.instance.InitGameControl();
-                UserDetail me = new UserDetail();
-                me.GetAvatarInfo().ChangeName("Me");
-                DataShortcut.M_UserData.InitMyDetail(me);
-                Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
-                    "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
-            }
-        }
-
-        /// <summary>Runs the job with the client connected to a local server socket.</summary>
-        static void WithServer(System.Action<NetworkStream> run)
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            try
-            {
-                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-                StartSession();
-                using (TcpClient server = listener.AcceptTcpClient())
-                {
-                    NetworkStream stream = server.GetStream();
-                    stream.ReadTimeout = 5000;
-                    run(stream);
-                }
-            }
-            finally
-            {
-                listener.Stop();
-            }
-        }
-
         static void Destroy(Component view)
         {
             if (view != null)

@@ -8,6 +8,7 @@ namespace Game.Tests
     /// Server replies of the rooms part, handed to GameMessageControl as the game's main loop
     /// hands them, and read back from the data the views show.
     /// </summary>
+    [Collection("Engine")]
     public class RoomsMessageTests
     {
         static readonly object s_Lock = new object();

@@ -10,6 +10,7 @@ namespace Game.Tests
     /// Rules of the rooms part's tables and data: the song table, the reward table, the wheel's
     /// prize table and the wheel's spin list.
     /// </summary>
+    [Collection("Engine")]
     public class RoomsTests
     {
         /// <summary>

@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -17,57 +15,6 @@ namespace Game.Tests
     public class ShopJobsTests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-        /// <summary>
-        /// The game server's end of one connection. Connecting starts a fresh session, so the
-        /// in-game controllers are made again after it, as LoginControl does after login.
-        /// </summary>
-        sealed class Server : IDisposable
-        {
-            readonly TcpListener m_Listener = new TcpListener(IPAddress.Loopback, 0);
-            readonly TcpClient m_Client;
-            readonly NetworkStream m_Stream;
-
-            public Server()
-            {
-                if (GameMainControl.instance == null)
-                {
-                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
-                }
-                m_Listener.Start();
-                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)m_Listener.LocalEndpoint).Port);
-                m_Client = m_Listener.AcceptTcpClient();
-                m_Stream = m_Client.GetStream();
-                m_Stream.ReadTimeout = 5000;
-                GameMainControl.instance.InitGameControl();
-                // The player's own details, as login gives them.
-                if (!ReferenceEquals(DataShortcut.GetMyDetail(), DataShortcut.GetMyDetail()))
-                {
-                    DataShortcut.M_UserData.InitMyDetail(new UserDetail());
-                }
-            }
-
-            /// <summary>The next request of the given major and minor; others sent before it are passed over.</summary>
-            public Message Expect(int major, int minor)
-            {
-                while (true)
-                {
-                    Message msg = Message.ReadFrame(m_Stream);
-                    Assert.NotNull(msg);
-                    if (msg.major == major && msg.minor == minor)
-                    {
-                        msg.Clear();
-                        return msg;
-                    }
-                }
-            }
-
-            public void Dispose()
-            {
-                m_Client.Close();
-                m_Listener.Stop();
-            }
-        }
 
         static int Count(GameEvent gameEvent, Action action)
         {
@@ -95,11 +42,6 @@ namespace Game.Tests
                     return f;
                 }
             }
-        }
-
-        static T Field<T>(object owner, string name)
-        {
-            return (T)FieldOf(owner, name).GetValue(owner);
         }
 
         static void SetField(object owner, string name, object value)
@@ -177,7 +119,7 @@ namespace Game.Tests
         [Fact]
         public void MainShopAsksForTimedProductsAndShowsTheList()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 ShopMainView view = EngineLoop.Place<ShopMainView>(v =>
                 {
@@ -187,7 +129,7 @@ namespace Game.Tests
                     list.AddComponent<GridIntContents>();
                 });
                 Trigger(GameEvent.SHOP_MAINVIEW_OPEN, view);
-                Assert.Equal((byte)ShopType.Normal, Pop<byte>(server.Expect((int)Major.SH_BASE, (int)SH_BASE.SH_GET_TIMER_PRODUCT_REQ)));
+                Assert.Equal((byte)ShopType.Normal, Pop<byte>(Expect(stream, (int)Major.SH_BASE + (int)SH_BASE.SH_GET_TIMER_PRODUCT_REQ)));
 
                 HideSceneLoad.ShowScene = false;
                 Reply(MESSAGE_PROTOCOL.MSG_SH_GET_TIMER_PRODUCT_ACK, (short)0);
@@ -195,7 +137,7 @@ namespace Game.Tests
                 Assert.Equal(1f, Field<UILabel>(view, "m_LabelNoItem").alpha);
                 Trigger(GameEvent.SHOP_MAINVIEW_CLOSE);
                 Close(view);
-            }
+            });
         }
 
         // ---------------------------------------------------------------- lottery
@@ -207,7 +149,7 @@ namespace Game.Tests
         [Fact]
         public void LotteryAsksForPricesAndShowsTheCoupons()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 DataShortcut.M_NiuDanData.CurNiuDanType = NiuDanData.NiuDanType.Coin;
                 NiuDanView view = EngineLoop.Place<NiuDanView>(v =>
@@ -219,15 +161,15 @@ namespace Game.Tests
                     SetField(v, "m_Animation", Slots<Animation>(4));
                     SetField(v, "M_ResLoad", Slots<ResourceLoad>(2));
                 });
-                server.Expect((int)Major.LOTTERY_BASE, (int)LOTTERY_BASE.LOTTERY_GET_NiuDan_INFO_REQ);
-                server.Expect((int)Major.LOTTERY_BASE, (int)LOTTERY_BASE.LOTTERY_GET_EGG_QUAN_REQ);
+                Expect(stream, (int)Major.LOTTERY_BASE + (int)LOTTERY_BASE.LOTTERY_GET_NiuDan_INFO_REQ);
+                Expect(stream, (int)Major.LOTTERY_BASE + (int)LOTTERY_BASE.LOTTERY_GET_EGG_QUAN_REQ);
 
                 Reply(MESSAGE_PROTOCOL.MSG_LOTTERY_GET_EGG_QUAN_ACK, 6, 9);
                 // the coupon count and icon are the view's label 15 and sprite 13
                 Assert.Equal("6", Field<UILabel[]>(view, "m_UILabel")[15].text);
                 Assert.Equal("iconJinBiiNiuDanJuan", Field<UISprite[]>(view, "m_UISprite")[13].spriteName);
                 Close(view);
-            }
+            });
         }
 
         // ---------------------------------------------------------------- month card, pay
@@ -239,7 +181,7 @@ namespace Game.Tests
         [Fact]
         public void MonthCardShowsItsStateAndABuyStaysUnpaid()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 MonthCardView view = EngineLoop.Place<MonthCardView>(v =>
                 {
@@ -248,7 +190,7 @@ namespace Game.Tests
                     SetField(v, "m_Listener", Slots<UIEventListener>(3));
                     Field<UIImageButton>(v, "m_ButtonImage").target = v.gameObject.AddComponent<UISprite>();
                 });
-                server.Expect((int)Major.MONTH_CARD_BASE, (int)MONTH_CARD_BASE.GET_MONTH_CARD_INFO_REQ);
+                Expect(stream, (int)Major.MONTH_CARD_BASE + (int)MONTH_CARD_BASE.GET_MONTH_CARD_INFO_REQ);
 
                 // state 2: no card, days left, no rewards
                 Reply(MESSAGE_PROTOCOL.MSG_MRRTH_GET_INFO_ACK, (byte)2, 0, (byte)0);
@@ -257,10 +199,10 @@ namespace Game.Tests
 
                 DataShortcut.GetMyDetail().strUserId = "acc_42";
                 Pay(() => Trigger(GameEvent.MONTHCARD_BUTTON_CLICK));
-                server.Expect(5000, 66);
+                Expect(stream, 5000 + 66);
                 Assert.Equal(2, DataShortcut.M_PayData.GetMonthCardState());
                 Close(view);
-            }
+            });
         }
 
         /// <summary>
@@ -270,23 +212,23 @@ namespace Game.Tests
         [Fact]
         public void MembershipBuyGoesToThePlatformAndStaysUnpaid()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 MemberRechargeView view = EngineLoop.Place<MemberRechargeView>(v =>
                 {
                     SetField(v, "m_MemberBoxs", Slots<UICheckbox>(4));
                     SetField(v, "PanelReward", Array.ConvertAll(Slots<Transform>(4), t => t.gameObject));
                 });
-                server.Expect(4800, 0);
-                server.Expect(5000, 74);
+                Expect(stream, 4800);
+                Expect(stream, 5000 + 74);
 
                 DataShortcut.GetMyDetail().strUserId = "acc_42";
                 Trigger(GameEvent.MEMBERRECHARGE_MEMBER_TYPE_SELECT, 1);
                 Pay(() => Trigger(GameEvent.MEMBERRECHARGE_RECHARGE_CLICK));
-                server.Expect(5000, 66);
+                Expect(stream, 5000 + 66);
                 Assert.Equal(0, DataShortcut.GetMyDetail().M_Membership);
                 Close(view);
-            }
+            });
         }
 
         /// <summary>
@@ -296,7 +238,7 @@ namespace Game.Tests
         [Fact]
         public void RechargeEntryMarksAWaitingVipReward()
         {
-            using (new Server())
+            WithServer(stream =>
             {
                 RechargeEntryView view = EngineLoop.Place<RechargeEntryView>();
                 GameObject redPoint = Field<GameObject>(view, "m_RedPointOfVip");
@@ -307,22 +249,22 @@ namespace Game.Tests
                 Reply(MESSAGE_PROTOCOL.MSG_VIP_RECHARGE_INFO_RESPOND, 0, 1, 0, (byte)1, 0);
                 Assert.False(redPoint.activeSelf);
                 Close(view);
-            }
+            });
         }
 
         /// <summary> The first-pay offer is asked for through the pay controller. </summary>
         [Fact]
         public void FirstPayOfferIsAskedForOnRequest()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 Trigger(GameEvent.PAY_FP_GETINFO);
-                server.Expect((int)Major.FIRST_PAY_BASE, (int)FIRST_PAY_BASE.FP_GETINFO_REQ);
+                Expect(stream, (int)Major.FIRST_PAY_BASE + (int)FIRST_PAY_BASE.FP_GETINFO_REQ);
                 int acks = Count(GameEvent.PAY_FP_GETINFO_ACK, () =>
                     Reply(MESSAGE_PROTOCOL.MSG_FP_GETINFO_ACK, 1, 60, "", 30, (byte)0));
                 Assert.Equal(1, acks);
                 Assert.Equal(30, Singleton<PropleManager>.instance.rechargeNum);
-            }
+            });
         }
 
         // ---------------------------------------------------------------- bag
@@ -334,18 +276,18 @@ namespace Game.Tests
         [Fact]
         public void BagAsksForTheWardrobeAndListsItsItems()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 BagView view = EngineLoop.Place<BagView>();
-                server.Expect((int)Major.HO_BASE, (int)HO_BASE.HO_WARDROBE_REQ);
-                server.Expect((int)Major.HO_BASE, (int)HO_BASE.HO_WARDROBE_ITEM_REQ);
+                Expect(stream, (int)Major.HO_BASE + (int)HO_BASE.HO_WARDROBE_REQ);
+                Expect(stream, (int)Major.HO_BASE + (int)HO_BASE.HO_WARDROBE_ITEM_REQ);
 
                 // one record: code, times, expired, date, equipped, quality, effect, remind, reserve, use
                 Item(9910001, (byte)AvatarType.Avatar, 0, 2);
                 Reply(MESSAGE_PROTOCOL.MSG_HOI_WARDROBE_ACK, (short)1, 9910001, -1, (byte)0, "", (byte)0, 2, 0, 0, 0, 0);
                 Assert.Contains(9910001, Field<GridIntContents>(view, "m_GridIntContents").intContents);
                 Close(view);
-            }
+            });
         }
 
         /// <summary>
@@ -355,7 +297,7 @@ namespace Game.Tests
         [Fact]
         public void StarForgeSendsTheChosenItemAndShowsTheNewStars()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 int before = DataShortcut.GetMyDetail().GetAvatarStar();
                 StarForceView view = EngineLoop.Place<StarForceView>();
@@ -364,14 +306,14 @@ namespace Game.Tests
 
                 DataShortcut.M_StarForceData.SetItemCodeSelected(9910001);
                 Trigger(GameEvent.STARFORCE_BTNFORCE_CLICK);
-                Assert.Equal(9910001, Pop<int>(server.Expect(1900, 10)));
+                Assert.Equal(9910001, Pop<int>(Expect(stream, 1900 + 10)));
 
                 // result, stars gained, cost
                 Reply(MESSAGE_PROTOCOL.MSG_SHOP_FORGE_ACK, 0, 5, 300);
                 Assert.Equal((before + 5).ToString(), stars.text);
                 DataShortcut.M_StarForceData.SetItemCodeSelected(0);
                 Close(view);
-            }
+            });
         }
 
         // ---------------------------------------------------------------- dress-up
@@ -383,7 +325,7 @@ namespace Game.Tests
         [Fact]
         public void DressUpShowsTheMoneyAndUsesAnItemThroughTheServer()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 UserDetail me = DataShortcut.GetMyDetail();
                 DressUpView view = EngineLoop.Place<DressUpView>();
@@ -391,11 +333,11 @@ namespace Game.Tests
                 Assert.Equal(me.M_DiamondCash.ToString(), Field<UILabel>(view, "m_MCash").text);
 
                 Trigger(GameEvent.DRESSUP_USE_CLICK, 9910002);
-                Message request = server.Expect((int)Major.HO_BASE, (int)HO_BASE.HO_DBLCLICK_REQ);
+                Message request = Expect(stream, (int)Major.HO_BASE + (int)HO_BASE.HO_DBLCLICK_REQ);
                 Assert.Equal(9910002, Pop<int>(request));
                 Assert.Equal(1, Pop<int>(request));
                 Close(view);
-            }
+            });
         }
 
         /// <summary>
@@ -405,15 +347,15 @@ namespace Game.Tests
         [Fact]
         public void WardrobeAsksForTheOutfitsAndUnlocksASlot()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 WardrobeView view = EngineLoop.Place<WardrobeView>();
-                server.Expect(26500, 0);
+                Expect(stream, 26500);
 
                 Trigger(GameEvent.WARDROBE_ON_UNLOCK_CLICK, 2);
-                Assert.Equal((byte)2, Pop<byte>(server.Expect(26500, 2)));
+                Assert.Equal((byte)2, Pop<byte>(Expect(stream, 26500 + 2)));
                 Close(view);
-            }
+            });
         }
 
         // ---------------------------------------------------------------- small buys, codes, names
@@ -422,7 +364,7 @@ namespace Game.Tests
         [Fact]
         public void EnergyBuyShowsItsOfferAndAsksTheServerToBuy()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 Trigger(GameEvent.ENERGYBUY_VIEW_CREATE, "20 energy", "10 diamonds");
                 EnergyBuyView view = EngineLoop.Place<EnergyBuyView>();
@@ -430,9 +372,9 @@ namespace Game.Tests
                 Assert.Equal("10 diamonds", Field<UILabel>(view, "m_Label2").text);
 
                 Trigger(GameEvent.ENERGYBUY_VIEW_BUY_CLICK);
-                server.Expect(4800, 20);
+                Expect(stream, 4800 + 20);
                 Close(view);
-            }
+            });
         }
 
         /// <summary>
@@ -442,16 +384,16 @@ namespace Game.Tests
         [Fact]
         public void RedeemCodeIsSentAndAPrizeRefreshesTheActivityRewards()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 ExchangeView view = EngineLoop.Place<ExchangeView>();
                 Trigger(GameEvent.EXCHANGE_USER_GET_PRAISE_CLICK, "CODE42");
-                Assert.Equal("CODE42", Pop<string>(server.Expect(700, 156)));
+                Assert.Equal("CODE42", Pop<string>(Expect(stream, 700 + 156)));
 
                 Reply(MESSAGE_PROTOCOL.MSG_EXCHANGE_USER_RECORDER_ACK, 0, 0, 1, 0);
-                server.Expect(4500, 4);
+                Expect(stream, 4500 + 4);
                 Close(view);
-            }
+            });
         }
 
         /// <summary>
@@ -461,16 +403,16 @@ namespace Game.Tests
         [Fact]
         public void RenameCardChecksForABookedNameThenShowsThePanel()
         {
-            using (Server server = new Server())
+            WithServer(stream =>
             {
                 RenameCardView view = EngineLoop.Place<RenameCardView>();
                 Assert.False(view.gameObject.activeSelf);
-                server.Expect(MsgID.Player, (int)PlayerMsgSubID.emPlayerCheckRandomName);
+                Expect(stream, MsgID.Player + (int)PlayerMsgSubID.emPlayerCheckRandomName);
 
                 Reply(MESSAGE_PROTOCOL.MSG_XG_USER_CHECK_NAME_USED_ACK, 0, "");
                 Assert.True(view.gameObject.activeSelf);
                 Close(view);
-            }
+            });
         }
     }
 }

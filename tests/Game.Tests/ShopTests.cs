@@ -10,6 +10,7 @@ namespace Game.Tests
     /// licences), handed to GameMessageControl as the game's main loop hands them, and read back
     /// from the data the views show.
     /// </summary>
+    [Collection("Engine")]
     public class ShopTests
     {
         static readonly object s_Lock = new object();

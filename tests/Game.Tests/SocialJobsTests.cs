@@ -15,46 +15,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class SocialJobsTests
     {
-        static readonly object s_Lock = new object();
-
-        /// <summary>What login gives: the in-game controllers, the player's details, the server list.</summary>
-        static void StartSession()
-        {
-            lock (s_Lock)
-            {
-                if (GameMainControl.instance == null)
-                {
-                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
-                }
-                GameMainControl.instance.InitGameControl();
-                DataShortcut.M_UserData.InitMyDetail(new UserDetail());
-                Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
-                    "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
-            }
-        }
-
-        /// <summary>Runs the job with the client connected to a local server socket.</summary>
-        static void WithServer(System.Action<NetworkStream> run)
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            try
-            {
-                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-                StartSession();
-                using (TcpClient server = listener.AcceptTcpClient())
-                {
-                    NetworkStream stream = server.GetStream();
-                    stream.ReadTimeout = 5000;
-                    run(stream);
-                }
-            }
-            finally
-            {
-                listener.Stop();
-            }
-        }
-
         [Fact]
         public void SocialScreenAsksForMutualFriendsAndListsThem()
         {
@@ -175,44 +135,9 @@ namespace Game.Tests
             });
         }
 
-        /// <summary>
-        /// Runs the job with the blog server stand-in serving one answer at path, after the game
-        /// server's blog login reply pointed the blog client at it.
-        /// </summary>
         static void WithBlogServer(string path, string json, System.Action run)
         {
-            string root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "blog-" + System.Guid.NewGuid().ToString("N"));
-            string file = System.IO.Path.Combine(root, path);
-            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
-            System.IO.File.WriteAllText(file, json);
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            try
-            {
-                using (Servers.HttpServer blog = new Servers.HttpServer(root, port))
-                {
-                    blog.Start();
-                    // result, token, memberId, blog, photo and report URLs
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_BLOG_REGISTER_ACK, 0, "token", "1001", blog.Url, blog.Url, blog.Url);
-                    run();
-                }
-            }
-            finally
-            {
-                System.IO.Directory.Delete(root, true);
-            }
-        }
-
-        /// <summary>Runs frames until done holds, giving the HTTP answers time to arrive.</summary>
-        static void RunUntil(System.Func<bool> done)
-        {
-            for (int i = 0; i < 100 && !done(); i++)
-            {
-                System.Threading.Thread.Sleep(20);
-                EngineLoop.Step(0.5f);
-            }
+            BlogJobsTests.WithBlogServer(new System.Collections.Generic.Dictionary<string, string> { { path, json } }, run);
         }
 
         [Fact]
@@ -225,7 +150,7 @@ namespace Game.Tests
                 try
                 {
                     UILabel count = Field<UILabel>(view, "m_MyDynamicCount");
-                    RunUntil(() => count.text == "4");
+                    BlogJobsTests.RunUntil(() => count.text == "4");
                     Assert.Equal("4", count.text);
                     Assert.True(Field<GameObject>(view, "m_SelectedOptionDot").activeSelf);
                 }
@@ -250,7 +175,7 @@ namespace Game.Tests
                 try
                 {
                     Trigger(GameEvent.FRIENDSBLOGUSER_GETUSER, new System.Collections.Generic.List<long> { 5001 }, requester);
-                    RunUntil(() => answer != null);
+                    BlogJobsTests.RunUntil(() => answer != null);
                     Assert.NotNull(answer);
                     Assert.Equal("Hana", DataShortcut.M_FriendsBlogUserData.GetInformation(5001).NickName);
                 }

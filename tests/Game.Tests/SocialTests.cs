@@ -13,32 +13,10 @@ namespace Game.Tests
     [Collection("Engine")]
     public class SocialTests
     {
-        static readonly object s_Lock = new object();
-        static bool s_GameControls;
-
-        static void EnsureGame()
-        {
-            lock (s_Lock)
-            {
-                if (GameMainControl.instance == null)
-                {
-                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
-                }
-                // The in-game controllers, as LoginControl makes them after login.
-                if (!s_GameControls)
-                {
-                    GameMainControl.instance.InitGameControl();
-                    s_GameControls = true;
-                }
-                Singleton<ServerManager>.instance.SetServerStatusData(MyJSON.JsonMapper.ToObject(
-                    "[{\"per\":0,\"status\":1,\"recommend\":0,\"isNew\":0,\"id\":" + Msg.serverID + "}]"));
-            }
-        }
-
         [Fact]
         public void MutualFriendsReplyShowsTheFriendUnderItsTitleOnTheFriendsTab()
         {
-            EnsureGame();
+            StartSession();
             SocialView view = EngineLoop.Place<SocialView>();
             int gsCode = Singleton<ServerManager>.instance.M_MyGSCode;
 
@@ -63,7 +41,7 @@ namespace Game.Tests
         [Fact]
         public void MailListThenReadShowsCountsAndTheOpenedMail()
         {
-            EnsureGame();
+            StartSession();
             MailView view = EngineLoop.Place<MailView>();
 
             // page, hasMore, count, read, unread; mail: id, sender, title, date, attachment (none),
@@ -85,7 +63,7 @@ namespace Game.Tests
         [Fact]
         public void PrivateLineIsStoredAsReceivedAndMarksTheSenderUnread()
         {
-            EnsureGame();
+            StartSession();
             int before = Singleton<ChatUserListManager>.instance.M_UnreadPrivateMessageCount;
 
             Reply(MESSAGE_PROTOCOL.MSG_XG_PRIVATE_TALK_NTF, 51, "Bea", "hello");

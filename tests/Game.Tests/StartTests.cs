@@ -1,12 +1,15 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.JobHelpers;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
     /// <summary>
     /// The start against the server stand-ins (example/): the update (version answered, nothing to
-    /// patch, config tables downloaded and read) and the login handshake into the community scene.
+    /// patch, config tables downloaded and read), the login handshake into the community scene, and a
+    /// new player's role creation on the way in.
     /// </summary>
     [Collection("Engine")]
     public class StartTests
@@ -34,6 +37,32 @@ namespace Game.Tests
                     Assert.True(RunUntil("StateInterActiveCommunity", 20f), "login did not reach the community: " + Application.loadedLevelName);
                     Assert.Equal("Tester", DataShortcut.GetMyDatail().M_NickName);
                     Assert.Equal(1, Msg.serverID);
+                }
+            });
+        }
+
+        [Fact]
+        public void NewPlayer_CreatesTheRole_ThenEntersTheCommunity()
+        {
+            TestSetup.WithFreshStart(() =>
+            {
+                using (Program.StartServers(TestSetup.Example("newplayer.replies"), TestSetup.Example("data")))
+                {
+                    Program.Boot();
+
+                    Assert.True(RunUntil("StateNewPlayerNew", 40f), "login did not reach the role creation: " + Application.loadedLevelName);
+                    Program.Run(0.5f);
+                    NewPlayerNewView view = Object.FindObjectOfType<NewPlayerNewView>();
+                    Assert.Equal(Gender.Female, Field<RoleGroup>(view, "m_RoleGroupFemale").GetMainGender());
+
+                    Field<UIInput>(view, "m_InputName").SendMessage("OnInput", "Tester\n");
+                    Field<UIEventListener>(view, "m_ButtonFemale").SendMessage("OnClick");
+                    Program.Run(1f);
+                    Assert.Equal(Gender.Female, Field<RoleGroup>(view, "m_RoleGroupSelected").GetMainGender());
+                    Field<UIEventListener>(view, "m_ButtonConfirmGender").SendMessage("OnClick");
+
+                    Assert.True(RunUntil("StateInterActiveCommunity", 20f), "role creation did not reach the community: " + Application.loadedLevelName);
+                    Assert.Equal(Gender.Female, DataShortcut.GetMyDatail().M_Gender);
                 }
             });
         }

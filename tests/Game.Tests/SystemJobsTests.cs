@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.IO.Compression;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -90,15 +88,10 @@ namespace Game.Tests
             Main();
             GameObject popup = new GameObject("popup");
             popup.tag = "PopupNode";
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
             try
             {
-                ClientSocket.instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-                using (TcpClient client = listener.AcceptTcpClient())
+                WithServer(stream =>
                 {
-                    NetworkStream stream = client.GetStream();
-                    stream.ReadTimeout = 5000;
                     GameMainControl.instance.GetPanelBuySystem().ShowPanelBuy(8701, ShopType.Kitty);
                     PanelbuySingleView view = EngineLoop.Place<PanelbuySingleView>(v =>
                     {
@@ -107,19 +100,15 @@ namespace Game.Tests
                     });
                     Trigger(GameEvent.SHOP_SINGLEBUYCONFIRM_CLICK);
 
-                    Message msg;
-                    do { msg = Message.ReadFrame(stream); } while (msg != null && !(msg.major == (int)Major.SH_BASE && msg.minor == (int)SH_BASE.SH_BUYITEM_REQ));
-                    Assert.NotNull(msg);
-                    msg.Clear();
+                    Message msg = Expect(stream, (int)Major.SH_BASE + (int)SH_BASE.SH_BUYITEM_REQ);
                     int productId = 0;
                     msg.Pop(ref productId);
                     Assert.Equal(9701, productId);
                     Assert.True(view == null);
-                }
+                }, session: false);
             }
             finally
             {
-                listener.Stop();
                 UnityEngine.Object.DestroyImmediate(popup);
             }
         }

@@ -1,0 +1,665 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.JobHelpers;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// More of the dance part's screens as the game joins them: the ladder and rift shops and the
+    /// super-team show's seats, music, gifts and leader board.
+    /// </summary>
+    [Collection("Engine")]
+    public class DanceJobs2Tests
+    {
+        /// <summary>A field of the view or of one of its base classes.</summary>
+        static T Member<T>(object owner, string name)
+        {
+            for (System.Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (field != null)
+                {
+                    return (T)field.GetValue(owner);
+                }
+            }
+            throw new Xunit.Sdk.XunitException("No field " + name);
+        }
+
+        static void SetMember(object owner, string name, object value)
+        {
+            owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner, value);
+        }
+
+        static T Pop<T>(Message msg)
+        {
+            T value = default(T);
+            msg.Pop(ref value);
+            return value;
+        }
+
+        static int SuperGroup(SUPER_GROUP_BASE minor)
+        {
+            return (int)Major.SUPER_GROUP_BASE + (int)minor;
+        }
+
+        /// <summary>The shop and item tables' rows for one product of a shop.</summary>
+        static void Product(int productId, int itemCode, ShopType shop)
+        {
+            BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
+            ((SortedDictionary<int, ShopInformationManager.ShopInformation>)typeof(ShopInformationManager).GetField("_shopInformations", flags).GetValue(shops))[productId] =
+                new ShopInformationManager.ShopInformation { productID = productId, itemCode = itemCode, isSale = 1, shopType = (byte)shop };
+            Dictionary<ShopType, List<int>> byShop = (Dictionary<ShopType, List<int>>)typeof(ShopInformationManager).GetField("m_ProductIDs", flags).GetValue(shops);
+            if (!byShop.ContainsKey(shop))
+            {
+                byShop[shop] = new List<int>();
+            }
+            if (!byShop[shop].Contains(productId))
+            {
+                byShop[shop].Add(productId);
+            }
+            if (!ItemInformationManager.instance.ContainsKey(itemCode))
+            {
+                ItemInformationManager.instance.AddInformation(itemCode, new ItemInformationManager.ItemInformation { itemCode = itemCode, itemName = "item" + itemCode, bigType = 1 });
+            }
+        }
+
+        /// <summary>What the shop scene's list holds besides blank objects: its panel and grid.</summary>
+        static void ShopList(ShopBaseView view)
+        {
+            GameObject list = Member<GameObject>(view, "objShopList");
+            list.AddComponent<UIPanel>();
+            list.AddComponent<UIResourceGrid>();
+            list.AddComponent<GridIntContents>();
+        }
+
+        /// <summary>A member of the show on stage, as the enter reply lists them.</summary>
+        static void OnStage(int userIndex, string name)
+        {
+            UGCRoleInfo role = new UGCRoleInfo();
+            role.SetData(0, Gender.Female, name, userIndex, new List<TeamShowAvatarInfo>(), new List<int>(), new List<int>());
+            DataShortcut.M_SuperTeamShowData.AddRoleInfo(role);
+            DataShortcut.M_SuperTeamShowData.M_CurrentUserindex = 0;
+            DataShortcut.M_SuperTeamShowData.SetTeamName(7, "Stars");
+            DataShortcut.M_SuperTeamShowData.SetPlayback(SuperTeamShowData.PlayMode.NormalPlay);
+        }
+
+        /// <summary>The gift feed row's prefab: a box holding the sender's head, frame, text, count and icon.</summary>
+        static void GiftFeed(SuperTeamGiftView view)
+        {
+            GameObject box = new GameObject("Box");
+            box.transform.SetParent(Member<GameObject>(view, "giftSendTemplate").transform, false);
+            new GameObject("Head").AddComponent<UIPhoto>().transform.SetParent(box.transform, false);
+            new GameObject("HeadFrame").AddComponent<UISprite>().transform.SetParent(box.transform, false);
+            new GameObject("GiftContent").AddComponent<UILabel>().transform.SetParent(box.transform, false);
+            new GameObject("GiftCount").AddComponent<UILabel>().transform.SetParent(box.transform, false);
+            new GameObject("Avatar2D").AddComponent<ResourceLoad>().transform.SetParent(box.transform, false);
+        }
+
+        /// <summary>The song table's rows for two songs, of 60 s and 50 s.</summary>
+        static void Songs()
+        {
+            foreach (int song in new[] { 9101, 9102 })
+            {
+                if (!Singleton<MusicInfoManager>.instance.ContainsSongId(song))
+                {
+                    Singleton<MusicInfoManager>.instance.AddInformation(song, new MusicInfoManager.SongInfo { songId = song, endTime = song == 9101 ? 60 : 50 });
+                }
+            }
+        }
+
+        /// <summary>The leader board as its scene holds it: grids, the four song-order marks and the commit tween.</summary>
+        static SuperTeamShowLeaderView PlaceLeaderBoard()
+        {
+            return EngineLoop.Place<SuperTeamShowLeaderView>(v =>
+            {
+                Member<GridIntContents>(v, "m_ShowerGridContent").gameObject.AddComponent<UIResourceGrid>();
+                Member<GridIntContents>(v, "m_AvatarGridContent").gameObject.AddComponent<UIResourceGrid>();
+                GameObject tween = new GameObject("CommitTween");
+                tween.transform.SetParent(v.transform, false);
+                SetMember(v, "m_CommitBtnTween", tween.AddComponent<TweenScale>());
+                List<UISprite> orders = Member<List<UISprite>>(v, "m_SelectMusicSpriteList");
+                for (int i = 0; i < SuperTeamShowLeaderData.SELECTMUSICNUM; i++)
+                {
+                    GameObject order = new GameObject("order" + i);
+                    order.transform.SetParent(v.transform, false);
+                    orders.Add(order.AddComponent<UISprite>());
+                }
+            });
+        }
+
+        /// <summary>The global table's row that places a built dancer standing alone.</summary>
+        static void DancerPlace()
+        {
+            if (!GlobalManager.instance.ContainsKey("Avatar_location_man"))
+            {
+                GlobalManager.instance.AddInformation("Avatar_location_man", new GlobalManager.GlobalData { key = "Avatar_location_man", value = "0,0,0" });
+            }
+        }
+
+        /// <summary>
+        /// The global table's default show motions (walk, display, show) for both genders, and the
+        /// item table's rows for them, each of its motion type.
+        /// </summary>
+        static void DefaultMotions()
+        {
+            string[] kinds = { "walk", "display", "show" };
+            for (int i = 0; i < kinds.Length; i++)
+            {
+                int motion = 887111 + i;
+                foreach (string gender in new[] { "man", "woman" })
+                {
+                    string key = "superteam_default_" + gender + "_" + kinds[i];
+                    if (!GlobalManager.instance.ContainsKey(key))
+                    {
+                        GlobalManager.instance.AddInformation(key, new GlobalManager.GlobalData { key = key, value = motion.ToString() });
+                    }
+                }
+                if (!ItemInformationManager.instance.ContainsKey(motion))
+                {
+                    ItemInformationManager.instance.AddInformation(motion, new ItemInformationManager.ItemInformation { itemCode = motion, itemName = kinds[i], smallType = (byte)(SuperTeamShopType.Walk + i) });
+                }
+            }
+        }
+
+        /// <summary>Presses the confirm button of the notice the job popped up.</summary>
+        static void ConfirmNotice()
+        {
+            GameObject prompt = new GameObject("prompt");
+            prompt.tag = "Prompt";
+            NoticeDlgView dialog = EngineLoop.Place<NoticeDlgView>();
+            try
+            {
+                Trigger(GameEvent.NOTICEDLG_BTNCONFIRM_CLICK);
+            }
+            finally
+            {
+                if (dialog != null)
+                {
+                    Object.DestroyImmediate(dialog.gameObject);
+                }
+                Object.DestroyImmediate(prompt);
+            }
+        }
+
+        // ---------------------------------------------------------------- shops
+
+        /// <summary>
+        /// The ladder shop asks for the timed products, then for the unlocked slots, and lists the
+        /// season's items; unlocking a chosen item sends its season and slot, and the reply marks
+        /// the slot unlocked.
+        /// </summary>
+        [Fact]
+        public void LadderShopListsTheSeasonAndUnlocksTheChosenSlot()
+        {
+            WithServer(stream =>
+            {
+                Product(988801, 887101, ShopType.Ladder);
+                Singleton<LadderUnlockModel>.instance.AddInformation(988801, new LadderUnlockInfo { m_Season = 3, m_Slot = 2, m_NeedUnlock = 1, m_Credits = 40, m_ProductID = 988801 });
+                LadderShopView view = EngineLoop.Place<LadderShopView>(v =>
+                {
+                    ShopList(v);
+                    LadderShopResCell cell = EngineLoop.Place<LadderShopResCell>();
+                    cell.transform.SetParent(v.transform, false);
+                    SetMember(v, "m_UnlockItemCell", cell);
+                });
+                try
+                {
+                    Assert.Equal((byte)ShopType.Ladder, Pop<byte>(Expect(stream, (int)Major.SH_BASE + (int)SH_BASE.SH_GET_TIMER_PRODUCT_REQ)));
+                    Reply(MESSAGE_PROTOCOL.MSG_SH_GET_TIMER_PRODUCT_ACK, (short)0);
+                    Expect(stream, (int)Major.LM_BASE + (int)LM_BASE.LM_SHOP_UNLOCK_LIST_REQ);
+                    HideSceneLoad.ShowScene = false;
+                    // state, count; season, bits of its unlocked slots
+                    Reply(MESSAGE_PROTOCOL.MSG_LM_UNLOCK_LIST_ACK, 0, (byte)1, 3, 0);
+                    Assert.True(HideSceneLoad.ShowScene);
+                    Assert.Equal(new[] { 887101 }, Member<GameObject>(view, "objShopList").GetComponent<GridIntContents>().intContents);
+
+                    Trigger(GameEvent.SHOP_LISTCELLCONTENT_CLICK, 887101);
+                    Trigger(GameEvent.SHOP_LADDERUNLOCK_CLICK, 887101);
+                    Assert.True(Member<GameObject>(view, "m_ObjPanelUnlock").activeSelf);
+                    Assert.Equal("40", Member<UILabel>(view, "m_LabelUnlockCredits").text);
+                    Member<UIEventListener>(view, "m_ButtonUnlockConfirm").gameObject.SendMessage("OnClick");
+                    Message request = Expect(stream, (int)Major.LM_BASE + (int)LM_BASE.LM_SHOP_UNLOCK_SLOT_REQ);
+                    Assert.Equal(3, Pop<int>(request));
+                    Assert.Equal((byte)2, Pop<byte>(request));
+
+                    Reply(MESSAGE_PROTOCOL.MSG_LM_UNLOCK_SLOT_ACK, 0, 3, (byte)2);
+                    Assert.True(DataShortcut.M_ShopData.IsLadderSlotUnlock(3, 2));
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The rift shop shows the rift coins; buying an item sends its rift product, and a change
+        /// of the coins shows on the label.
+        /// </summary>
+        [Fact]
+        public void RiftShopShowsTheCoinsAndBuysTheRiftProduct()
+        {
+            WithServer(stream =>
+            {
+                Product(988802, 887102, ShopType.Rift);
+                DataShortcut.GetMyDetail().SetRCash(120);
+                RiftShopView view = EngineLoop.Place<RiftShopView>(ShopList);
+                try
+                {
+                    Assert.Equal("120", Member<UILabel>(view, "m_LabelRiftCoin").text);
+                    Trigger(GameEvent.SHOP_BUYNOW_CLICK, 887102);
+                    Assert.Equal(988802, Pop<int>(Expect(stream, (int)Major.TUITU_BASE + 6)));
+                    // result; gold, diamonds, count of items
+                    Reply(MESSAGE_PROTOCOL.MSG_TT_MAIL_BUY_ACK, 0, 10, 20, (short)0);
+                    Assert.Equal(20, DataShortcut.GetMyDetail().M_DiamondCash);
+                    DataShortcut.GetMyDetail().SetRCash(77);
+                    Assert.Equal("77", Member<UILabel>(view, "m_LabelRiftCoin").text);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        // ---------------------------------------------------------------- super-team show
+
+        /// <summary>
+        /// Taking a seat asks to pay its price; once accepted the request names the seat and this
+        /// player, and the reply takes the diamonds and opens the mark panel.
+        /// </summary>
+        [Fact]
+        public void ShowSeatIsBoughtAfterTheNoticeAndOpensTheMarkPanel()
+        {
+            WithServer(stream =>
+            {
+                DataShortcut.M_SuperTeamShowData.SetPlayback(SuperTeamShowData.PlayMode.NormalPlay);
+                DataShortcut.M_SuperTeamShowSeatData.UpdateSeatPrice(1, 300);
+                GameObject markDialog = new GameObject("MarkDialog");
+                int opened = 0;
+                SuperTeamShowSeatView view = EngineLoop.Place<SuperTeamShowSeatView>(v =>
+                {
+                    Popup popup = Member<Popup>(v, "m_markPopup");
+                    popup.gameObject.AddComponent<Resource>().resource = markDialog;
+                    popup.PopupFinished += dialog => opened++;
+                });
+                try
+                {
+                    view.gameObject.SendMessage("TwoSeat");
+                    ConfirmNotice();
+                    Message request = Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_ROOM_GRAB_SEAT_REQ));
+                    Assert.Equal(1, Pop<int>(request));
+                    Assert.Equal(DataShortcut.M_UserData.M_MyDetail.userIndex, Pop<int>(request));
+
+                    Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_SEAT_ACK, 0, 500);
+                    Assert.Equal(500, DataShortcut.GetMyDetail().M_DiamondCash);
+                    Assert.Equal(1, opened);
+                }
+                finally
+                {
+                    Member<Popup>(view, "m_markPopup").ClosePopup();
+                    Object.DestroyImmediate(view.gameObject);
+                    Object.DestroyImmediate(markDialog);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Another player taking a seat shows that player's photo on the seat and seats the
+        /// player's dancer at the loaded scene's anchor of that seat.
+        /// </summary>
+        [Fact]
+        public void ShowSeatShowsThePlayerWhoTakesASeat()
+        {
+            WithServer(stream =>
+            {
+                DancerPlace();
+                // The show scene's five seat anchors, as the loaded scene holds them.
+                GameObject scene = new GameObject("ShowScene");
+                for (int i = 0; i < 5; i++)
+                {
+                    SeatPosInfo anchor = EngineLoop.Place<SeatPosInfo>();
+                    anchor.m_posIndex = i;
+                    anchor.transform.SetParent(scene.transform, false);
+                }
+                SuperTeamShowSeatView view = EngineLoop.Place<SuperTeamShowSeatView>(v =>
+                {
+                    UIPhoto[] photos = new UIPhoto[5];
+                    for (int i = 0; i < photos.Length; i++)
+                    {
+                        photos[i] = new GameObject("photo" + i).AddComponent<UIPhoto>();
+                        photos[i].transform.SetParent(v.transform, false);
+                        photos[i].gameObject.SetActive(false);
+                    }
+                    SetMember(v, "m_photos", photos);
+                });
+                try
+                {
+                    Trigger(GameEvent.SUPERTEAMSHOW_LOADSCENEOVER, scene.transform);
+                    // seat, price, user index, name, gender, photo; count of songs; count of clothes
+                    Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_BROADCAST_GRAB_SEAT_ACK, (byte)2, 300, 55, "Bo", (byte)1, "head55", (byte)0, 0);
+                    UIPhoto photo = Member<UIPhoto[]>(view, "m_photos")[2];
+                    Assert.True(photo.gameObject.activeSelf);
+                    // The photo starts loading on its next frame.
+                    EngineLoop.Step();
+                    Assert.Equal("head55", photo.textureName);
+                    Assert.NotNull(scene.transform.GetChild(2).GetComponentInChildren<RoleGroup>());
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    Object.DestroyImmediate(scene);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The show's music starts with the song that is playing at the time past: 95 s into songs
+        /// of 60 s and 50 s is the second song.
+        /// </summary>
+        [Fact]
+        public void ShowMusicStartsTheSongPlayingAtTheTimePast()
+        {
+            WithServer(stream =>
+            {
+                Songs();
+                SuperTeamShowMusicView view = EngineLoop.Place<SuperTeamShowMusicView>();
+                GameObject player = null;
+                try
+                {
+                    Trigger(GameEvent.SUPERTEAMSHOWMUSIC_PLAY_ACK, new List<int> { 9101, 9102 }, 95000);
+                    for (int i = 0; i < 20 && (player == null || player.GetComponent<AudioSource>().clip == null); i++)
+                    {
+                        EngineLoop.Step();
+                        player = GameObject.Find("SuperTeamShowMusic");
+                    }
+                    Assert.NotNull(player);
+                    Assert.Equal("9102", player.GetComponent<AudioSource>().clip.name);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    if (player != null)
+                    {
+                        Object.DestroyImmediate(player);
+                    }
+                }
+            });
+        }
+
+        /// <summary>
+        /// Sending an owned gift to the member on stage names the gift, the member, the sender's
+        /// kind and the team; the reply takes one gift from the bag.
+        /// </summary>
+        [Fact]
+        public void ShowGiftIsSentToTheMemberOnStageAndLeavesTheBag()
+        {
+            WithServer(stream =>
+            {
+                Product(988803, 887103, ShopType.SuperTeamGift);
+                if (!Singleton<SuperTeamGiftModel>.instance.ContainsKey(988803))
+                {
+                    Singleton<SuperTeamGiftModel>.instance.AddInformation(988803, new SuperTeamGiftModelInfo { productId = 988803, scoreEarn = 5 });
+                }
+                DataShortcut.M_BagData.AddItemToBag(887103, 3);
+                OnStage(41, "Ann");
+                SuperTeamGiftView view = EngineLoop.Place<SuperTeamGiftView>(GiftFeed);
+                try
+                {
+                    // The shop list shows the gift and the player picks it.
+                    int changed = 0;
+                    view.DataChanged = () => changed++;
+                    int index = Singleton<ShopInformationManager>.instance.GetProductIDByShop(ShopType.SuperTeamGift).IndexOf(988803);
+                    view.GetDataValueAt(index);
+                    view.selectIndex = index;
+                    Member<UIExtendDataView>(view, "giftDataView").ItemClicked(index, index, string.Empty);
+                    Message request = Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_ROOM_SEND_GIFT_REQ));
+                    Assert.Equal(988803, Pop<int>(request));
+                    Assert.Equal(41, Pop<int>(request));
+                    Assert.Equal((byte)1, Pop<byte>(request));
+                    Assert.Equal(7, Pop<int>(request));
+
+                    Reply(MESSAGE_PROTOCOL.MSG_SUPER_ROOM_SEND_GIFT_ACK, 0, 90, 988803);
+                    Assert.Equal(2, DataShortcut.M_BagData.GetBagInfoByItemcode(887103).GetTimes());
+                    Assert.Equal(1, changed);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        /// <summary>
+        /// A gift that is not in the bag asks first, showing its price; confirming sends it.
+        /// </summary>
+        [Fact]
+        public void ShowGiftNotInTheBagAsksToPayFirst()
+        {
+            WithServer(stream =>
+            {
+                Product(988805, 887105, ShopType.SuperTeamGift);
+                Singleton<ShopInformationManager>.instance[988805].costMoney = 30;
+                if (!Singleton<SuperTeamGiftModel>.instance.ContainsKey(988805))
+                {
+                    Singleton<SuperTeamGiftModel>.instance.AddInformation(988805, new SuperTeamGiftModelInfo { productId = 988805 });
+                }
+                OnStage(41, "Ann");
+                SuperTeamGiftView view = EngineLoop.Place<SuperTeamGiftView>(v =>
+                {
+                    GiftFeed(v);
+                    Member<GameObject>(v, "sendNoticeDlg").SetActive(false);
+                });
+                try
+                {
+                    int index = Singleton<ShopInformationManager>.instance.GetProductIDByShop(ShopType.SuperTeamGift).IndexOf(988805);
+                    view.GetDataValueAt(index);
+                    view.selectIndex = index;
+                    Member<UIExtendDataView>(view, "giftDataView").ItemClicked(index, index, string.Empty);
+                    Assert.True(Member<GameObject>(view, "sendNoticeDlg").activeSelf);
+                    Assert.Equal("30", Member<UILabel>(view, "sendPriceLabel").text);
+
+                    view.gameObject.SendMessage("OnSendOKClick");
+                    Assert.False(Member<GameObject>(view, "sendNoticeDlg").activeSelf);
+                    Assert.Equal(988805, Pop<int>(Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_ROOM_SEND_GIFT_REQ))));
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The leader board asks for the leader's choices and the curtain calls; with nothing
+        /// chosen it offers the first demonstrator slot and keeps the commit button hidden; a
+        /// commit is sent and its reply marks the choices committed.
+        /// </summary>
+        [Fact]
+        public void ShowLeaderLoadsTheChoicesAndCommitsThem()
+        {
+            WithServer(stream =>
+            {
+                SuperTeamShowLeaderView view = PlaceLeaderBoard();
+                try
+                {
+                    Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_PLAYINFO_REQ));
+                    // result; committed, scene, curtain call, count of demonstrators, count of songs
+                    Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_GET_PLAYERINFO_ACK, 0, (byte)0, 0, 0, (byte)0, (byte)0);
+                    Assert.Equal(new List<int> { 0 }, Member<GridIntContents>(view, "m_ShowerGridContent").intContents);
+                    Assert.False(Member<GameObject>(view, "m_CommitBtn").activeSelf);
+
+                    Trigger(GameEvent.SUPERTEAMSHOWLEADER_COMMIT_CLICK);
+                    Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_COMMIT_PLAY_REQ));
+                    Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_SHOWSTAR_COMMIT_ACK, 0);
+                    Assert.Equal((byte)1, DataShortcut.M_SuperTeamShowLeaderData.GetCommitFlag());
+                }
+                finally
+                {
+                    if (view != null)
+                    {
+                        Object.DestroyImmediate(view.gameObject);
+                    }
+                }
+            });
+        }
+
+        /// <summary>
+        /// A song the leader picks takes the first free place in the order: with the first place
+        /// taken by the saved choices, the request and its reply use the second.
+        /// </summary>
+        [Fact]
+        public void ShowLeaderPutsAPickedSongInTheFirstFreePlace()
+        {
+            WithServer(stream =>
+            {
+                Songs();
+                SuperTeamShowLeaderView view = PlaceLeaderBoard();
+                try
+                {
+                    // result; committed, scene, curtain call, no demonstrators; one song: id, place
+                    Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_GET_PLAYERINFO_ACK, 0, (byte)0, 0, 0, (byte)0, (byte)1, 9101, 0);
+                    List<UISprite> orders = Member<List<UISprite>>(view, "m_SelectMusicSpriteList");
+                    Assert.True(orders[0].gameObject.activeSelf);
+                    Assert.False(orders[1].gameObject.activeSelf);
+
+                    SuperTeamMusicDataCollection songs = DataShortcut.M_SuperTeamShowLeaderData.GetMusicDataCollection();
+                    int index = 0;
+                    while (index < songs.count && songs.GetDataValueAt(index).songId != 9102)
+                    {
+                        index++;
+                    }
+                    Trigger(GameEvent.SUPERTEAMSHOWLEADER_MUSICSELECT_CLICK, index, SelectMode.Add);
+                    Message request = Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_SELECT_MUSIC_REQ));
+                    Assert.Equal(9102, Pop<int>(request));
+                    Assert.Equal((byte)1, Pop<byte>(request));
+
+                    Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_SELECT_MUSIC_ACK, 0, 9102, (byte)1);
+                    Assert.True(orders[1].gameObject.activeSelf);
+                    Assert.Equal(1, songs.GetOrderBySongid(9102));
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Liking the member on stage names that member; the reply starts the cool-down and the
+        /// count the server broadcasts shows on the stage. The show is at its awards, where the
+        /// view loads no stage and asks for the awards instead.
+        /// </summary>
+        [Fact]
+        public void ShowLikeNamesTheMemberOnStageAndShowsTheCount()
+        {
+            WithServer(stream =>
+            {
+                OnStage(41, "Ann");
+                DataShortcut.M_SuperTeamShowData.M_ShowStatus = ShowStatus.Awards;
+                SuperTeamShowView view = EngineLoop.Place<SuperTeamShowView>();
+                try
+                {
+                    Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_AWARDS_INFO_REQ));
+                    view.gameObject.SendMessage("ClickAgree");
+                    Assert.Equal(41, Pop<int>(Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_ROOM_LIKES_REQ))));
+                    Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_CLICK_AGREE_ACK, 0);
+                    Assert.True(DataShortcut.M_SuperTeamShowData.GetAgreeCD() < Singleton<GlobalManager>.instance.superTeamAgreeCd);
+                    Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_BROADCAST_CLICK_AGREE_ACK, 7);
+                    Assert.Equal("7", Member<UILabel>(view, "m_AgreeNum").text);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The detail of the member on stage lists the clothes worn, switches to the chosen
+        /// motions, and its add-friend button asks for that member as a friend.
+        /// </summary>
+        [Fact]
+        public void ShowRoleDetailListsTheMembersClothesAndMotionsAndAddsAFriend()
+        {
+            WithServer(stream =>
+            {
+                DancerPlace();
+                // A coat, worn in slot 2.
+                if (!ItemInformationManager.instance.ContainsKey(887104))
+                {
+                    ItemInformationManager.instance.AddInformation(887104, new ItemInformationManager.ItemInformation { itemCode = 887104, itemName = "coat", lt = "2" });
+                }
+                UGCRoleInfo role = new UGCRoleInfo();
+                role.SetData(0, Gender.Female, "Ann", 41, new List<TeamShowAvatarInfo> { new TeamShowAvatarInfo(887104, 1, 0) }, new List<int>(),
+                    new List<int> { 501, Singleton<GlobalManager>.instance.superTeamDefaultWomanWalk });
+                DataShortcut.M_SuperTeamShowData.AddRoleInfo(role);
+                DataShortcut.M_SuperTeamShowData.M_CurrentUserindex = 0;
+                SuperTeamShowRoleDetailView view = EngineLoop.Place<SuperTeamShowRoleDetailView>(v =>
+                {
+                    Member<GridIntContents>(v, "m_GridIntContent").gameObject.AddComponent<UIResourceGrid>();
+                    Member<GameObject>(v, "m_MotionCheck").SetActive(false);
+                });
+                try
+                {
+                    GridIntContents grid = Member<GridIntContents>(view, "m_GridIntContent");
+                    Assert.Equal(new List<int> { 887104 }, grid.intContents);
+                    view.gameObject.SendMessage("ShowMotion");
+                    Assert.Equal(new List<int> { 501 }, grid.intContents);
+
+                    view.gameObject.SendMessage("AddFriend");
+                    Assert.Equal("Ann", Pop<string>(Expect(stream, 700 + 23)));
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The dress-up screen opened from the entry on a slot asks for the team's shared motions;
+        /// committing sends the slot with the look, and the reply keeps the look saved in that slot.
+        /// </summary>
+        [Fact]
+        public void DressUpCommitsTheLookOfTheChosenSlot()
+        {
+            WithServer(stream =>
+            {
+                DancerPlace();
+                DefaultMotions();
+                SuperTeamDressUpEntryView entry = EngineLoop.Place<SuperTeamDressUpEntryView>(v =>
+                {
+                    // The entry's stage of dancers, with its show rule.
+                    SuperTeamRoles roles = EngineLoop.Place<SuperTeamRoles>();
+                    roles.transform.SetParent(v.transform, false);
+                    SetMember(v, "m_teamRole", roles);
+                });
+                SuperTeamDressUpView view = null;
+                try
+                {
+                    Trigger(GameEvent.SUPERTEAMDRESSUP_VIEW_CREATE, (byte)1);
+                    view = EngineLoop.Place<SuperTeamDressUpView>(v =>
+                        Member<GridIntContents>(v, "m_GridIntContents").gameObject.AddComponent<UIResourceGrid>());
+                    Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_GET_ACTION_REQ));
+                    Trigger(GameEvent.SUPERTEAMDRESSUP_COMMIT_CLICK);
+                    Assert.Equal((byte)1, Pop<byte>(Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_MEMBER_SAVE_AVATAR_ACTION_REQ))));
+                    // result; slot, counts of default parts, clothes and motions
+                    Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_FIGHT_SELFEABLE_SAVE_ACTION_ACK, 0, (byte)1, (byte)0, (byte)0, (byte)0);
+                    Assert.Contains(1, DataShortcut.M_SuperTeamDressUpData.GetDressUpList());
+                }
+                finally
+                {
+                    if (view != null)
+                    {
+                        Object.DestroyImmediate(view.gameObject);
+                    }
+                    Object.DestroyImmediate(entry.gameObject);
+                }
+            });
+        }
+    }
+}

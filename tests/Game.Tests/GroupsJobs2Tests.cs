@@ -1,0 +1,514 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.JobHelpers;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// More of the groups part's jobs (family tasks, the house ranking, the wedding room) run as
+    /// the program joins them, and the rules they rest on.
+    /// </summary>
+    [Collection("Engine")]
+    public class GroupsJobs2Tests
+    {
+        static int Family(FAMILY_BASE minor)
+        {
+            return (int)Major.FAMILY_BASE + (int)minor;
+        }
+
+        static T Get<T>(object owner, string name)
+        {
+            for (System.Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+                if (field != null)
+                {
+                    return (T)field.GetValue(owner);
+                }
+            }
+            throw new Xunit.Sdk.XunitException("No field " + name);
+        }
+
+        /// <summary>What a button's message calls on its view.</summary>
+        static void Click(object view, string method, params object[] args)
+        {
+            for (System.Type type = view.GetType(); type != null; type = type.BaseType)
+            {
+                MethodInfo info = type.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+                if (info != null)
+                {
+                    info.Invoke(view, args);
+                    return;
+                }
+            }
+            throw new Xunit.Sdk.XunitException("No method " + method);
+        }
+
+        /// <summary>The arguments of each time the event is raised while the action runs.</summary>
+        static List<object[]> Listen(GameEvent gameEvent, System.Action action)
+        {
+            List<object[]> raised = new List<object[]>();
+            EventHandler handler = args => raised.Add(args);
+            GameEventControl.instance.AddEventHandler(gameEvent, handler);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                GameEventControl.instance.RemoveEventHandler(gameEvent, handler);
+            }
+            return raised;
+        }
+
+        /// <summary>
+        /// Runs the action with the scene changer deaf: a scene the job asks for is seen through its
+        /// event, and no load is left pending for the other tests.
+        /// </summary>
+        internal static void WithoutSceneChange(System.Action run)
+        {
+            List<BaseControl> group = (List<BaseControl>)typeof(GameMainControl)
+                .GetField("m_PreGameControlGroup", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameMainControl.instance);
+            BaseControl scenes = group.Find(c => c is SceneEnterControl);
+            scenes.ClearEvents();
+            try
+            {
+                run();
+            }
+            finally
+            {
+                scenes.Init();
+            }
+        }
+
+        #region Family tasks
+
+        [Fact]
+        public void FamilyTaskPanelAsksForTheTasksAndTheLeaderClaimsTheOpenBox()
+        {
+            WithServer(stream =>
+            {
+                // The player ("Me") leads family 7.
+                DataShortcut.GetMyDetail().SetFamilyInfo(7, "Roses", 2);
+                Reply(MESSAGE_PROTOCOL.MSG_FAMILY_BASE_INFO_ACK, 0, 7, "Roses", "Hello", 3, 1, "Me", 50,
+                    2, 30, 0, 0, (byte)4, (byte)0, 2, 100);
+                FamilyTaskView view = EngineLoop.Place<FamilyTaskView>(v => v.M_ActivitySlider.foreground = new GameObject("bar").transform);
+                try
+                {
+                    Expect(stream, Family(FAMILY_BASE.FAMILY_TASK_INIT_REQ));
+                    // result, families, activity, max, shown box, got box, box flags (open, lock,
+                    // not open), no tasks
+                    Reply(MESSAGE_PROTOCOL.MSG_FAMILY_TASK_INIT_ACK, 0, 12, 30, 100, (byte)0, (byte)0,
+                        (byte)1, (byte)2, (byte)0, 0);
+                    Assert.Equal("30/100", view.M_ActivityLabel.text);
+                    Assert.Equal(0.3f, view.M_ActivitySlider.sliderValue, 3);
+                    Assert.Equal(1f, view.M_GetRewardBtn.alpha);
+                    Assert.Equal(0f, view.M_SendRewardBtn.alpha);
+                    Assert.Equal(1f, view.M_RewardBox1Guang.alpha);
+
+                    Click(view, "OnClickGetReward");
+                    Expect(stream, Family(FAMILY_BASE.FAMILY_TASK_BOX_REWARD_REQ));
+                    // result, box, no items
+                    Reply(MESSAGE_PROTOCOL.MSG_FAMILY_TASK_BOX_REWARD_ACK, 0, (byte)0, 0);
+                    Assert.Equal(1f, view.M_RewardBox1Get.alpha);
+                    Assert.Equal(0f, view.M_RewardBox1Guang.alpha);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void AMemberSeesTheAskButtonAndTheLockedBoxInsteadOfTheClaim()
+        {
+            WithServer(stream =>
+            {
+                // Ann leads family 7; the player is a member.
+                DataShortcut.GetMyDetail().SetFamilyInfo(7, "Roses", 2);
+                Reply(MESSAGE_PROTOCOL.MSG_FAMILY_BASE_INFO_ACK, 0, 7, "Roses", "Hello", 3, 1, "Ann", 50,
+                    2, 30, 0, 0, (byte)4, (byte)0, 2, 100);
+                FamilyTaskView view = EngineLoop.Place<FamilyTaskView>(v => v.M_ActivitySlider.foreground = new GameObject("bar").transform);
+                try
+                {
+                    Expect(stream, Family(FAMILY_BASE.FAMILY_TASK_INIT_REQ));
+                    // the first box waits for the leader (lock), the last is already claimed
+                    Reply(MESSAGE_PROTOCOL.MSG_FAMILY_TASK_INIT_ACK, 0, 12, 30, 100, (byte)0, (byte)0,
+                        (byte)2, (byte)0, (byte)3, 0);
+                    Assert.Equal(0f, view.M_GetRewardBtn.alpha);
+                    Assert.Equal(0f, view.M_SendRewardBtn.alpha);
+                    Assert.Equal(1f, view.M_RewardFinishBtn.alpha);
+
+                    // With the last box still to come, the member may ask and sees the lock.
+                    Reply(MESSAGE_PROTOCOL.MSG_FAMILY_TASK_INIT_ACK, 0, 12, 30, 100, (byte)0, (byte)0,
+                        (byte)2, (byte)0, (byte)0, 0);
+                    Assert.Equal(1f, view.M_SendRewardBtn.alpha);
+                    Assert.Equal(0f, view.M_GetRewardBtn.alpha);
+                    Assert.Equal(1f, view.M_RewardBox1Lock.alpha);
+                    Assert.True(view.M_NoSendBoxCollider.enabled);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        #endregion
+
+        #region House ranking
+
+        /// <summary>
+        /// The ranking screen as its scene holds it: boards and own rows for total and week of the
+        /// rich list (first two) and of the host list (last two), with a tab for each.
+        /// </summary>
+        static HouseFavouriteRankView PlaceHouseRank()
+        {
+            return EngineLoop.Place<HouseFavouriteRankView>(v =>
+            {
+                List<UIBaseDataView> boards = Get<List<UIBaseDataView>>(v, "m_DataView");
+                List<UIDataView> own = Get<List<UIDataView>>(v, "m_SelfDataView");
+                List<UICheckbox> tabs = Get<List<UICheckbox>>(v, "m_CheckBoxs");
+                for (int i = 0; i < 4; i++)
+                {
+                    boards.Add(EngineLoop.Place<UIDataView>());
+                    own.Add(EngineLoop.Place<UIDataView>());
+                    boards[i].transform.parent = v.transform;
+                    own[i].transform.parent = v.transform;
+                    UICheckbox tab = new GameObject("tab" + i).AddComponent<UICheckbox>();
+                    tab.transform.parent = v.transform;
+                    tab.startsChecked = false;
+                    tab.radioButtonRoot = v.transform;
+                    tab.eventReceiver = v.gameObject;
+                    tab.functionName = "OnRankListClick";
+                    tabs.Add(tab);
+                }
+                for (int i = 0; i < 2; i++)
+                {
+                    foreach (string list in new[] { "m_RankTypeObj", "m_RankTypeTitleObj" })
+                    {
+                        GameObject type = new GameObject(list + i);
+                        type.transform.parent = v.transform;
+                        Get<List<GameObject>>(v, list).Add(type);
+                    }
+                }
+            });
+        }
+
+        [Fact]
+        public void HouseRankOpensOnTheChosenBoardAndAsksForItsFirstPage()
+        {
+            WithServer(stream =>
+            {
+                DataShortcut.M_StateRankData.ClearData(StateRankData.RankSort.Total, StateRankData.RankListType.Host);
+                DataShortcut.M_StateRankData.ClearData(StateRankData.RankSort.Total, StateRankData.RankListType.Forbes);
+                List<object[]> scenes = null;
+                // The entry's host button.
+                WithoutSceneChange(() => scenes = Listen(GameEvent.ROOM_GOTO,
+                    () => Trigger(GameEvent.HOUSEFAVOURITERANK_VIEW_CREATE, StateRankData.RankListType.Host)));
+                Assert.Equal(State.StateHouseFavouriteRank, scenes[0][0]);
+
+                HouseFavouriteRankView view = PlaceHouseRank();
+                try
+                {
+                    // The tabs start on the next frame.
+                    EngineLoop.Step();
+                    byte type = 0;
+                    int page = -1;
+                    Expect(stream, (int)MESSAGE_PROTOCOL.MSG_XG_RANK_INFO_ACK - 1).Pop(ref type).Pop(ref page);
+                    Assert.Equal((byte)StateRankData.RankListType.Host, type);
+                    Assert.Equal(0, page);
+
+                    // type, page, pages, refresh time, own rank (none), rows, then name, vip,
+                    // member, level, head time, head frame, server
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_RANK_INFO_ACK, (byte)StateRankData.RankListType.Host, 0, 1, 0, -1, 1,
+                        "Ann", (byte)0, (byte)0, (ushort)3, "", 0, 1);
+                    Assert.Equal("Ann", DataShortcut.M_StateRankData.GetRankInfoByIndex(StateRankData.RankSort.Total, 0).M_PlayerName);
+                    List<UIBaseDataView> boards = Get<List<UIBaseDataView>>(view, "m_DataView");
+                    Assert.True(boards[2].gameObject.activeSelf);
+                    Assert.False(boards[0].gameObject.activeSelf);
+                    Assert.True(Get<GameObject>(view, "m_NoRankPanel").activeSelf);
+
+                    // The host board's week tab asks for the week's rows.
+                    DataShortcut.M_StateRankData.ClearData(StateRankData.RankSort.Week, StateRankData.RankListType.Host);
+                    Get<List<UICheckbox>>(view, "m_CheckBoxs")[3].isChecked = true;
+                    Expect(stream, (int)MESSAGE_PROTOCOL.MSG_SERVER_WEEKRANK_INFO_ACK - 1).Pop(ref type);
+                    Assert.Equal((byte)StateRankData.RankListType.Host, type);
+                    Assert.True(boards[3].gameObject.activeSelf);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        #endregion
+        #region Wedding room
+
+        static int Marry(MARRY_SYS_BASE minor)
+        {
+            return (int)Major.MARRY_SYS_BASE + (int)minor;
+        }
+
+        /// <summary>
+        /// The wedding room 5 "Hall" as the room's replies leave it: the player ("Me") hosts in
+        /// seat 0, Bob sits in seat 1, and the guests given (name, blessing) watch from seat 4 on.
+        /// </summary>
+        static RoomData WeddingRoom(params object[] guests)
+        {
+            // The global table's places of a role and of a pair.
+            foreach (string place in new[] { "Avatar_location_man", "Avatar_location_baby", "Avatar_location_leftman",
+                "Avatar_location_rightman", "Avatar_location_leftbaby", "Avatar_location_rightbaby" })
+            {
+                if (!GlobalManager.instance.ContainsKey(place))
+                {
+                    GlobalManager.instance.AddInformation(place, new GlobalManager.GlobalData { key = place, value = "0,0,0" });
+                }
+            }
+            RoomData room = DataShortcut.M_RoomData;
+            room.Reset();
+            room.SetRoomBaseInfo((byte)ROOM_TYPE.WEDDING, 5, "Hall", 0);
+            room.SetRoomLimit(8);
+            room.SetMasterSlot(0);
+            room.AddRoomUserData(0, DataShortcut.GetMyDetail(), 0);
+            UserDetail bob = new UserDetail();
+            bob.GetAvatarInfo().ChangeName("Bob");
+            room.AddRoomUserData(1, bob, 0);
+            for (int i = 0; i < guests.Length; i += 2)
+            {
+                UserDetail guest = new UserDetail();
+                guest.GetAvatarInfo().ChangeName((string)guests[i]);
+                room.AddRoomUserData((byte)(4 + i / 2), guest, 0, (int)guests[i + 1]);
+            }
+            return room;
+        }
+
+        /// <summary>The wedding scene's root, its four seats placed.</summary>
+        static StateWedding PlaceWedding()
+        {
+            return EngineLoop.Place<StateWedding>(v =>
+            {
+                Transform[] seats = Get<Transform[]>(v, "m_SlotNodes");
+                for (int i = 0; i < seats.Length; i++)
+                {
+                    seats[i] = new GameObject("seat" + i).transform;
+                    seats[i].parent = v.transform;
+                }
+            });
+        }
+
+        [Fact]
+        public void WeddingHostStartsTheCeremonyAndTheCountdownRunsDown()
+        {
+            WithServer(stream =>
+            {
+                RoomData room = WeddingRoom();
+                StateWedding view = PlaceWedding();
+                try
+                {
+                    EngineLoop.Step();
+                    Assert.Equal("Hall", Get<UILabel>(view, "m_LabelRoomName").text);
+                    Assert.True(Get<UIButton>(view, "m_BtnStart").gameObject.activeSelf);
+                    Assert.NotNull(Get<RoleGroup[]>(view, "m_RoleGroups")[1]);
+
+                    Click(view, "OnClickStart");
+                    Expect(stream, Marry(MARRY_SYS_BASE.MR_START_MARRY_REQ));
+                    // result, seconds
+                    Reply(MESSAGE_PROTOCOL.MSG_ROOM_MR_START_MARRY_ACK, 0, 30);
+                    Assert.False(Get<UIButton>(view, "m_BtnStart").isEnabled);
+                    EngineLoop.Step(1f);
+                    Assert.Equal("29", Get<UILabel>(view, "m_LabelCountDown").text);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    room.Reset();
+                    DataShortcut.M_WeddingData.Reset();
+                }
+            });
+        }
+
+        [Fact]
+        public void ThePartnerLeavingDuringTheCountdownCancelsItAndFreesTheStartButton()
+        {
+            WithServer(stream =>
+            {
+                RoomData room = WeddingRoom();
+                StateWedding view = PlaceWedding();
+                try
+                {
+                    Reply(MESSAGE_PROTOCOL.MSG_ROOM_MR_START_MARRY_ACK, 0, 30);
+                    Assert.False(Get<UIButton>(view, "m_BtnStart").isEnabled);
+
+                    // Bob (seat 1) leaves; the player stays master.
+                    Reply(MESSAGE_PROTOCOL.MSG_RM_OUTOF_BROADCAST_ACK, (byte)1, (byte)0);
+                    Assert.Null(Get<RoleGroup[]>(view, "m_RoleGroups")[1]);
+                    Assert.True(Get<UIButton>(view, "m_BtnStart").isEnabled);
+                    Assert.False(Get<UILabel>(view, "m_LabelCountDown").gameObject.activeSelf);
+                    Assert.Equal(0, DataShortcut.M_WeddingData.M_CountDownTime);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    room.Reset();
+                    DataShortcut.M_WeddingData.Reset();
+                }
+            });
+        }
+
+        [Fact]
+        public void GuestListRanksTheWatchersByBlessingAndPullsTheChosenOneIntoTheInvitedSeat()
+        {
+            WithServer(stream =>
+            {
+                RoomData room = WeddingRoom("Cid", 5, "Dan", 50);
+                StateWedding wedding = PlaceWedding();
+                WeddingWatchListView view = null;
+                try
+                {
+                    EngineLoop.Step();
+                    // The host's invite button over the right seat opens the guest list.
+                    Click(wedding, "OnClickRightSlotInvite");
+                    view = EngineLoop.Place<WeddingWatchListView>();
+                    EngineLoop.Step();
+                    WacthDataCollection guests = Singleton<WacthDataCollection>.instance;
+                    // Host and partner first, then the watchers by blessing spent.
+                    Assert.Equal(new[] { "Me", "Bob", "Dan", "Cid" }, new[] {
+                        guests.GetDataValueAt(0).m_SlotContent, guests.GetDataValueAt(1).m_SlotContent,
+                        guests.GetDataValueAt(2).m_SlotContent, guests.GetDataValueAt(3).m_SlotContent });
+
+                    Get<UIDataView>(view, "m_DataView").ItemClicked(0, 2, "join");
+                    byte seat = 0;
+                    string nickName = null;
+                    Expect(stream, Marry(MARRY_SYS_BASE.MR_PULLIN_REQ)).Pop(ref seat).Pop(ref nickName);
+                    Assert.Equal(2, seat);
+                    Assert.Equal("Dan", nickName);
+                    Assert.Equal(-1, DataShortcut.M_WeddingData.GetCurrentJoinSlot());
+                }
+                finally
+                {
+                    if (view != null)
+                    {
+                        Object.DestroyImmediate(view.gameObject);
+                    }
+                    Object.DestroyImmediate(wedding.gameObject);
+                    room.Reset();
+                    DataShortcut.M_WeddingData.Reset();
+                }
+            });
+        }
+
+        [Fact]
+        public void AGuestJoiningWithNoSeatChosenTakesTheFirstFreeSideSeat()
+        {
+            WithServer(stream =>
+            {
+                RoomData room = WeddingRoom("Dan", 50);
+                UserDetail eve = new UserDetail();
+                eve.GetAvatarInfo().ChangeName("Eve");
+                room.AddRoomUserData(2, eve, 0);
+                StateWedding wedding = PlaceWedding();
+                WeddingWatchListView view = null;
+                try
+                {
+                    // The guest list opened from the room's menu: no seat picked.
+                    view = EngineLoop.Place<WeddingWatchListView>();
+                    EngineLoop.Step();
+                    Assert.Equal("Dan", Singleton<WacthDataCollection>.instance.GetDataValueAt(3).m_SlotContent);
+                    Get<UIDataView>(view, "m_DataView").ItemClicked(0, 3, "join");
+                    byte seat = 0;
+                    string nickName = null;
+                    Expect(stream, Marry(MARRY_SYS_BASE.MR_PULLIN_REQ)).Pop(ref seat).Pop(ref nickName);
+                    // Seat 2 is Eve's.
+                    Assert.Equal(3, seat);
+                    Assert.Equal("Dan", nickName);
+                }
+                finally
+                {
+                    if (view != null)
+                    {
+                        Object.DestroyImmediate(view.gameObject);
+                    }
+                    Object.DestroyImmediate(wedding.gameObject);
+                    room.Reset();
+                    DataShortcut.M_WeddingData.Reset();
+                }
+            });
+        }
+
+        /// <summary>The marry shop's wish product 9101: a rose (item 17001, first wish tab) for 10 gold and 5 blessing.</summary>
+        static void WishRose()
+        {
+            ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
+            Get<SortedDictionary<int, ShopInformationManager.ShopInformation>>(shops, "_shopInformations")[9101] = new ShopInformationManager.ShopInformation
+            {
+                productID = 9101, itemCode = 17001, isSale = 1, shopType = (byte)ShopType.Marry, costMoney = 10, costType = 0, blessing = 5
+            };
+            Dictionary<ShopType, List<int>> byShop = Get<Dictionary<ShopType, List<int>>>(shops, "m_ProductIDs");
+            if (!byShop.ContainsKey(ShopType.Marry))
+            {
+                byShop[ShopType.Marry] = new List<int>();
+            }
+            if (!byShop[ShopType.Marry].Contains(9101))
+            {
+                byShop[ShopType.Marry].Add(9101);
+            }
+            if (!ItemInformationManager.instance.ContainsKey(17001))
+            {
+                ItemInformationManager.ItemInformation rose = new ItemInformationManager.ItemInformation();
+                rose.itemCode = 17001;
+                rose.itemName = "rose";
+                rose.bigType = (byte)ItemInformationManager.BigItemType.E_Express;
+                rose.smallType = 17;
+                ItemInformationManager.instance.AddInformation(17001, rose);
+            }
+        }
+
+        [Fact]
+        public void AWishIsConfirmedOnceThenBoughtAndItsBlessingCountsForTheRoom()
+        {
+            WishRose();
+            WithServer(stream =>
+            {
+                DataShortcut.GetMyDetail().SetGoldCash(120);
+                RoomData room = WeddingRoom();
+                StateWedding view = PlaceWedding();
+                try
+                {
+                    EngineLoop.Step();
+                    // The wish panel's first tab; the rose's button.
+                    DataShortcut.M_WeddingData.SetCurrnetSelectTabIndex(1);
+                    List<object[]> asked = Listen(GameEvent.WEDDING_SHOW_WISHBUYCONFIRM, () => Trigger(GameEvent.WEDDING_ON_WISHITEM_CLICKED, 17001));
+                    Assert.Equal("10", asked[0][0]);
+
+                    // Told not to ask again, the next wish is bought at once.
+                    PlayerPrefs.SetInt("WishConfirm", 1);
+                    Trigger(GameEvent.WEDDING_ON_WISHITEM_CLICKED, 17001);
+                    int productID = 0;
+                    Expect(stream, Marry(MARRY_SYS_BASE.MR_USEITEM_REQ)).Pop(ref productID);
+                    Assert.Equal(9101, productID);
+
+                    // who used which item
+                    Reply(MESSAGE_PROTOCOL.MSG_ROOM_MR_USEITEM_NTF, "Me", 17001);
+                    Assert.Equal("5", Get<UILabel>(view, "m_LabelBlessing").text);
+                }
+                finally
+                {
+                    // The shop table as it was.
+                    Get<SortedDictionary<int, ShopInformationManager.ShopInformation>>(ShopInformationManager.instance, "_shopInformations").Remove(9101);
+                    Get<Dictionary<ShopType, List<int>>>(ShopInformationManager.instance, "m_ProductIDs")[ShopType.Marry].Remove(9101);
+                    PlayerPrefs.DeleteKey("WishConfirm");
+                    Object.DestroyImmediate(view.gameObject);
+                    room.Reset();
+                    DataShortcut.M_WeddingData.Reset();
+                }
+            });
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,788 @@
+using System.Collections.Generic;
+using System.Net.Sockets;
+using System.Reflection;
+using Pathfinding;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.JobHelpers;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The rest of the rooms part's jobs as the program joins them: the controllers that
+    /// GameMainControl registers, the view placed, the request read off a local server socket, the
+    /// reply handed to GameMessageControl.
+    /// </summary>
+    [Collection("Engine")]
+    public class RoomsJobs3Tests
+    {
+        const int WorldRoomAdd = (int)Major.NEW_SCENE_BASE + (int)NEW_SCENE_BASE.NEW_SCENE_DANCE_ROOM_ADD_REQ;
+
+        static object Call(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+        }
+
+        /// <summary>Runs the job with a listener on the game event, taken away afterwards.</summary>
+        static List<object[]> Listen(GameEvent gameEvent, System.Action run)
+        {
+            List<object[]> raised = new List<object[]>();
+            EventHandler handler = args => raised.Add(args);
+            GameEventControl.instance.AddEventHandler(gameEvent, handler);
+            try
+            {
+                run();
+            }
+            finally
+            {
+                GameEventControl.instance.RemoveEventHandler(gameEvent, handler);
+            }
+            return raised;
+        }
+
+        static int PopWorldRoomId(NetworkStream stream)
+        {
+            Message request = Expect(stream, WorldRoomAdd);
+            byte sceneType = 0;
+            int roomId = 0;
+            request.Pop(ref sceneType).Pop(ref roomId);
+            return roomId;
+        }
+
+        [Fact]
+        public void ChaseAsksWhereThePlayerIsAndFollowsIntoTheWorldRoom()
+        {
+            WithServer(stream =>
+            {
+                Trigger(GameEvent.CHASEROOM_ONCLICK_GOROOM, "Bob", 9);
+                Message request = Expect(stream, (int)Major.XG_BASE + 152);
+                int gsCode = 0;
+                string name = null;
+                request.Pop(ref gsCode).Pop(ref name);
+                Assert.Equal(9, gsCode);
+                Assert.Equal("Bob", name);
+
+                // result, then room type and, for a world room, its id
+                Reply(MESSAGE_PROTOCOL.MSG_XG_USER_CHASE_CHAR_ROOM_ACK, 0, (byte)ChaseRoomType.WorldRoom, 42);
+
+                Assert.Equal(42, PopWorldRoomId(stream));
+                Assert.Equal(ChaseRoomType.Channel, DataShortcut.M_ChaseRoomData.M_RoomType);
+            });
+        }
+
+        [Fact]
+        public void InviteShowsWhoInvitesAndConfirmJoinsTheirWorldRoom()
+        {
+            WithServer(stream =>
+            {
+                GameObject prompt = new GameObject("Prompt");
+                prompt.tag = "Prompt";
+                // room type, server, nickname, user index, room id, password, planet, channel
+                Reply(MESSAGE_PROTOCOL.MSG_WORLD_INVITE_ACK, (byte)InviteRoomType.WorldRoom, 7, "Ann", 3, 42, "", 0, 0);
+                RoomInviteView view = EngineLoop.Place<RoomInviteView>();
+                try
+                {
+                    Assert.Equal("Ann", Field<UILabel>(view, "m_InvitedName").text);
+                    Assert.Same(prompt.transform, view.transform.parent);
+
+                    Call(view, "OnConfirmClick");
+
+                    Assert.Equal(42, PopWorldRoomId(stream));
+                }
+                finally
+                {
+                    Trigger(GameEvent.ROOMINVITE_OPER_ACK);
+                    Object.DestroyImmediate(view.gameObject);
+                    Object.DestroyImmediate(prompt);
+                }
+            });
+        }
+
+        [Fact]
+        public void MagicRoomAsksForTheBlackMarketAndGreysItWhileClosed()
+        {
+            WithServer(stream =>
+            {
+                // The black market's list, as an earlier visit left it, is due for a refresh.
+                DataShortcut.M_BlackMarketData.SetSystemRefleshTime(-1);
+                EngineLoop.Step();
+                MagicroomView view = EngineLoop.Place<MagicroomView>();
+                try
+                {
+                    Expect(stream, (int)Major.BLACK_MARKET_BASE);
+                    // closed: result, seconds to the next opening
+                    Reply(MESSAGE_PROTOCOL.MSG_BLACKMARKET_ENTER_ACK, BlackMarketShopMessage.ERR_BLACKMARKET_CLOSE, 3600);
+
+                    Assert.False(Field<GameObject>(view, "m_BlackMarket").activeSelf);
+                    Assert.True(Field<GameObject>(view, "m_BlackMarketGrey").activeSelf);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void AdventurePopUpClosesOnlyAfterItsFirstSecond()
+        {
+            WithServer(stream =>
+            {
+                CommunityQiYiView view = EngineLoop.Place<CommunityQiYiView>();
+                try
+                {
+                    List<object[]> closed = Listen(GameEvent.INTERACTIVECOMMUNITY_ADVENTURE_CLOSE, () =>
+                    {
+                        Call(view, "onClickItem");
+                        EngineLoop.RunFor(1.2f);
+                        Call(view, "onClickItem");
+                    });
+                    Assert.Single(closed);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The menu's prefab holds a UIEventListener on its arrow button, which the view's Awake
+        /// reads; a blank button has none, and Awake stops there.
+        /// </summary>
+        static CommunityMenuView PlaceMenu()
+        {
+            return EngineLoop.Place<CommunityMenuView>(AddArrowListener);
+        }
+
+        static void AddArrowListener(CommunityMenuView view)
+        {
+            UIButtonTween arrow = (UIButtonTween)typeof(CommunityMenuView).GetField("m_BtnTween", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+            arrow.gameObject.AddComponent<UIEventListener>();
+        }
+
+        [Fact]
+        public void CommunityMenuListsTheTableAndAnNpcEntryWalksToThatNpc()
+        {
+            WithServer(stream =>
+            {
+                CommunityMenu baker = new CommunityMenu { m_Type = (byte)CommunityMenuType.Npc, m_Id = 5, m_Name = "Baker" };
+                Singleton<CommunityMenuModel>.instance.AddInformation(5, baker);
+                CommunityMenuView view = null;
+                try
+                {
+                    view = PlaceMenu();
+                    CommunityMenuDataCollection menu = DataShortcut.M_CommunityMenuData.GetCommunityMenuDataCollection(0);
+                    Assert.Same(menu, Field<UIExtendDataView>(view, "m_DataView").DataCollection);
+                    Assert.Equal("Baker", menu.GetDataValueAt(0).M_Name);
+
+                    List<object[]> moves = Listen(GameEvent.INTERACTIVECREATEFACTORY_MOVE_TO_NPC, () => Call(view, "OnItemClick", 0, 0, ""));
+                    Assert.Equal(5u, (uint)Assert.Single(moves)[0]);
+                }
+                finally
+                {
+                    if (view != null) Object.DestroyImmediate(view.gameObject);
+                    Singleton<CommunityMenuModel>.instance.Remove(5);
+                }
+            });
+        }
+
+        [Fact]
+        public void MiniMapMenuShowsTheEntriesThatAreNotTips()
+        {
+            WithServer(stream =>
+            {
+                Singleton<CommunityMenuModel>.instance.AddInformation(5, new CommunityMenu { m_Type = (byte)CommunityMenuType.Npc, m_Id = 5, m_Name = "Baker" });
+                Singleton<CommunityMenuModel>.instance.AddInformation(6, new CommunityMenu { m_Type = (byte)CommunityMenuType.Tips, m_Id = 6, m_Name = "Hint" });
+                CommunityMenuView menu = null;
+                CommunityMiniMapMenuView view = null;
+                try
+                {
+                    menu = PlaceMenu();
+                    view = EngineLoop.Place<CommunityMiniMapMenuView>(AddArrowListener);
+                    CommunityMenuDataCollection shown = (CommunityMenuDataCollection)Field<UIExtendDataView>(view, "m_DataView").DataCollection;
+                    Assert.Equal(2, DataShortcut.M_CommunityMenuData.GetCommunityMenuDataCollection(0).count);
+                    Assert.Equal(1, shown.count);
+                    Assert.Equal("Baker", shown.GetDataValueAt(0).M_Name);
+                }
+                finally
+                {
+                    if (view != null) Object.DestroyImmediate(view.gameObject);
+                    if (menu != null) Object.DestroyImmediate(menu.gameObject);
+                    Singleton<CommunityMenuModel>.instance.Remove(5);
+                    Singleton<CommunityMenuModel>.instance.Remove(6);
+                }
+            });
+        }
+
+        [Fact]
+        public void ClickedNpcThatWalksIsAskedToStopThenFramedWithItsTaskList()
+        {
+            WithServer(stream =>
+            {
+                Singleton<CommunityNPCModel>.instance.AddInformation(31u, new NPCInfo { NPCID = 31, movePoint = "1,0,1;2,0,2" });
+                CommunityNPCView view = EngineLoop.Place<CommunityNPCView>();
+                RoleActionBase npc = new GameObject("Npc").AddComponent<RoleActionBase>();
+                typeof(RoleActionInterface).GetField("m_Uid", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(npc, 31u);
+                // The factory walks the player up to the NPC, then calls back.
+                EventHandler walk = args => ((System.Action)args[2])();
+                GameEventControl.instance.AddEventHandler(GameEvent.INTERACTIVECREATEFACTORY_CHECK_DISTANCE_AND_FIND, walk);
+                try
+                {
+                    Trigger(GameEvent.COMMUNITYNPC_ONCOMMUNITYNPC_CLICK, npc);
+                    Message request = Expect(stream, (int)Major.NEW_SCENE_BASE_TRANSFER + (int)NEW_SCENE_BASE_TRANSFER.NEW_SCENE_NPC_OPER_REQ);
+                    int serverId = 0, sceneId = 0;
+                    uint uid = 0, npcId = 0;
+                    byte oper = 9;
+                    request.Pop(ref serverId).Pop(ref sceneId).Pop(ref uid).Pop(ref npcId).Pop(ref oper);
+                    Assert.Equal(31u, npcId);
+                    Assert.Equal(0, oper);
+
+                    // npc id, state 0: stopped
+                    List<object[]> shown = Listen(GameEvent.COMMUNITYNPC_ONFINISHCLOSETONPC, () =>
+                        Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_NPC_OPERATE_ACK, 31u, (byte)0));
+                    Assert.Equal(EInterActiveShowTaskType.TaskList, Assert.Single(shown)[0]);
+                    Assert.Equal(31u, shown[0][1]);
+                }
+                finally
+                {
+                    GameEventControl.instance.RemoveEventHandler(GameEvent.INTERACTIVECREATEFACTORY_CHECK_DISTANCE_AND_FIND, walk);
+                    Object.DestroyImmediate(npc.gameObject);
+                    Object.DestroyImmediate(view.gameObject);
+                    Singleton<CommunityNPCModel>.instance.Remove(31u);
+                }
+            });
+        }
+        [Fact]
+        public void PlayerListShowsWhoIsInTheSceneAndTrackAsksWhereTheyAre()
+        {
+            WithServer(stream =>
+            {
+                // The user-detail reply has brought one other player into the scene.
+                UserDetail zed = new UserDetail();
+                zed.GetAvatarInfo().ChangeName("Zed");
+                DataShortcut.M_InterActiveCommunityData.GetPlayerCharacterInfo(77u).SetUserDetail(zed);
+                InterActivePlayerListView view = EngineLoop.Place<InterActivePlayerListView>();
+                try
+                {
+                    PlayerInfoDataCollection players = DataShortcut.M_InterActivePlayerListData.GetPlayerInfoDataCollection();
+                    int index = -1;
+                    for (int i = 0; i < players.count; i++)
+                    {
+                        if (players.GetDataValueAt(i).M_Uid == 77u) index = i;
+                    }
+                    Assert.Equal("Zed", players.GetDataValueAt(index).M_PlayerName);
+
+                    Trigger(GameEvent.INTERACTIVEPLAYERLIST_ON_TRACKBTN_CLICK, index);
+
+                    Message request = Expect(stream, (int)Major.NEW_SCENE_BASE_TRANSFER + (int)NEW_SCENE_BASE_TRANSFER.NEW_SCENE_TRACK_PLAYER_POS_REQ);
+                    int serverId = 0, sceneId = 0;
+                    uint target = 0;
+                    request.Pop(ref serverId).Pop(ref sceneId).Pop(ref target);
+                    Assert.Equal(77u, target);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    DataShortcut.M_InterActiveCommunityData.M_CharacterDic.Remove(77u);
+                }
+            });
+        }
+
+        [Fact]
+        public void LobbySceneWaitsForTheTaskRedPointReply()
+        {
+            WithServer(stream =>
+            {
+                // The protocol table lists the task red point among the replies to wait for.
+                Singleton<ProtocolModel>.instance.AddInformation(4014, new ProtocolInfo());
+                StateLobby lobby = EngineLoop.Place<StateLobby>();
+                try
+                {
+                    EngineLoop.Step();
+                    Expect(stream, (int)Major.TASK_BASE + 14);
+                    Assert.True(lobby.PanelWaiting.activeSelf);
+
+                    // has tasks, active tasks
+                    byte[] reply = Message.ToFrame((int)Major.TASK_BASE + 15, 0, (byte)1, (byte)0);
+                    stream.Write(reply, 0, reply.Length);
+                    for (int i = 0; i < 100 && lobby.PanelWaiting.activeSelf; i++)
+                    {
+                        System.Threading.Thread.Sleep(10);
+                        EngineLoop.Step();
+                    }
+                    Assert.False(lobby.PanelWaiting.activeSelf);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(lobby.gameObject);
+                    Singleton<ProtocolModel>.instance.Remove(4014);
+                }
+            });
+        }
+
+        [Fact]
+        public void CommunityHallSceneAsksForTheTalkPathAndWaitsForIt()
+        {
+            WithServer(stream =>
+            {
+                // The hall's scene holds the new-player guide beside its root.
+                NewPlayerGuideManager guide = SingletonBehaviour<NewPlayerGuideManager>.instance == null ? EngineLoop.Place<NewPlayerGuideManager>() : null;
+                Singleton<ProtocolModel>.instance.AddInformation(794, new ProtocolInfo());
+                StateCommunityHall hall = EngineLoop.Place<StateCommunityHall>();
+                try
+                {
+                    EngineLoop.Step();
+                    Expect(stream, (int)Major.XG_BASE + 94);
+                    Assert.True(hall.PanelWaiting.activeSelf);
+
+                    byte[] reply = Message.ToFrame((int)Major.XG_BASE + 95, 0, "up\\load");
+                    stream.Write(reply, 0, reply.Length);
+                    for (int i = 0; i < 100 && hall.PanelWaiting.activeSelf; i++)
+                    {
+                        System.Threading.Thread.Sleep(10);
+                        EngineLoop.Step();
+                    }
+                    Assert.False(hall.PanelWaiting.activeSelf);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(hall.gameObject);
+                    if (guide != null) Object.DestroyImmediate(guide.gameObject);
+                    Singleton<ProtocolModel>.instance.Remove(794);
+                }
+            });
+        }
+
+        /// <summary> A room as the room replies carry it: no song, nine slots open, the player alone in it. </summary>
+        static object[] Room(string name, DANCE_MODE mode)
+        {
+            List<object> room = new List<object> { (byte)ROOM_TYPE.GENERAL, 12, name, (byte)mode, (byte)0, 1, (byte)0, 11, (byte)0, (byte)2 };
+            for (int i = 0; i < 9; i++) room.Add((byte)0);
+            // users: slot, ready, nickname, sex, level, server, user index, member, VIP, items worn
+            // the player, in slot 0
+            room.AddRange(new object[] { (byte)1, (byte)0, (byte)0, "Me", (byte)1, (ushort)5, DataShortcut.GetMyDetail().M_GSCode, 100, (byte)0, (byte)0, (byte)0 });
+            return room.ToArray();
+        }
+
+        static readonly GameObject[] s_Dancers = new GameObject[2];
+        static readonly string[] s_Places = { "Avatar_location_man", "Avatar_location_baby" };
+        static readonly List<string> s_Added = new List<string>();
+
+        /// <summary> Takes away the room view, its dancers and what PlaceRoomView gave the factory and the table. </summary>
+        static void RemoveRoomView(RoomView view)
+        {
+            // The view takes its dancers away as it goes.
+            Object.DestroyImmediate(view.gameObject);
+            RoleFactory factory = SingletonBehaviour<RoleFactory>.instance;
+            if (factory.ManPrefab == s_Dancers[0]) factory.ManPrefab = null;
+            if (factory.WomenPrefab == s_Dancers[1]) factory.WomenPrefab = null;
+            foreach (string key in s_Added)
+            {
+                Singleton<GlobalManager>.instance.Remove(key);
+            }
+            s_Added.Clear();
+        }
+
+        /// <summary> The room views sit under a UIPanel in their scenes; their title reads its clip. </summary>
+        static T PlaceRoomView<T>() where T : RoomView
+        {
+            // The scene's role factory holds the dancers' prefabs.
+            RoleFactory factory = SingletonBehaviour<RoleFactory>.instance;
+            if (factory.ManPrefab == null) factory.ManPrefab = s_Dancers[0] = EngineLoop.Prefab<Transform>("Man").gameObject;
+            if (factory.WomenPrefab == null) factory.WomenPrefab = s_Dancers[1] = EngineLoop.Prefab<Transform>("Woman").gameObject;
+            // The global table places a lone dancer and a baby.
+            foreach (string key in s_Places)
+            {
+                if (Singleton<GlobalManager>.instance.ContainsKey(key)) continue;
+                Singleton<GlobalManager>.instance.AddInformation(key, new GlobalManager.GlobalData { key = key, value = "0,0,0" });
+                s_Added.Add(key);
+            }
+            T view = EngineLoop.Place<T>(v =>
+            {
+                v.gameObject.AddComponent<UIPanel>();
+                // The scene's nine seats: a stand point, a turn and each seat's widgets.
+                foreach (FieldInfo field in typeof(RoomView).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                {
+                    System.Type kind = field.FieldType.GetElementType();
+                    if (!field.FieldType.IsArray || !field.IsDefined(typeof(SerializeField), false)) continue;
+                    System.Array seats = System.Array.CreateInstance(kind, 9);
+                    for (int i = 0; i < 9 && kind != typeof(Vector3); i++)
+                    {
+                        GameObject seat = new GameObject(field.Name + i);
+                        seat.transform.SetParent(v.transform, false);
+                        seats.SetValue(kind == typeof(GameObject) ? (object)seat : kind == typeof(Transform) ? seat.transform : seat.AddComponent(kind), i);
+                    }
+                    field.SetValue(v, seats);
+                }
+            });
+            EngineLoop.Step();
+            return view;
+        }
+
+        [Fact]
+        public void RoomScreenShowsTheRoomAndSendsTheRevertModeAndTalkPathRequests()
+        {
+            WithServer(stream =>
+            {
+                Reply(MESSAGE_PROTOCOL.MSG_RM_ALLINFO_ACK, Room("Party", DANCE_MODE.DANCEMODE_FREE));
+                RoomView view = PlaceRoomView<RoomView>();
+                try
+                {
+                    Assert.Equal("Party", Field<UILabel>(view, "m_RoomName").text);
+                    Message revert = Expect(stream, (int)Major.RM_BASE + (int)RM_BASE.RM_CHANGE_REVERTMODE_REQ);
+                    byte diff = 9;
+                    revert.Pop(ref diff);
+                    Assert.Equal((byte)DataShortcut.M_DanceData.M_RevertModeDiff, diff);
+                    Expect(stream, (int)Major.RM_BASE + (int)RM_BASE.RM_TALK_PATH_REQ);
+                }
+                finally
+                {
+                    RemoveRoomView(view);
+                }
+            });
+        }
+
+        [Fact]
+        public void WorldRoomScreenShowsTheRoomAndSendsItsRevertMode()
+        {
+            WithServer(stream =>
+            {
+                List<object> info = new List<object> { 5 };
+                info.AddRange(Room("Globe", DANCE_MODE.DANCEMODE_FREE));
+                Reply(MESSAGE_PROTOCOL.MSG_WORLDROOM_ALLINFO_ACK, info.ToArray());
+                WorldRoomView view = PlaceRoomView<WorldRoomView>();
+                try
+                {
+                    Assert.Equal("Globe", view.transform.Find("m_RoomName").GetComponent<UILabel>().text);
+                    Expect(stream, (int)Major.NEW_SCENE_BASE_TRANSFER + (int)NEW_SCENE_BASE_TRANSFER.NEW_SCENE_DANCE_ROOM_CHANGE_REVERTMODE_REQ);
+                }
+                finally
+                {
+                    RemoveRoomView(view);
+                }
+            });
+        }
+
+        [Fact]
+        public void SoundEffectPlaysUnderItsParentAndGoesWhenDone()
+        {
+            WithServer(stream =>
+            {
+                GameObject parent = new GameObject("Speaker");
+                try
+                {
+                    GameMainControl.instance.GetSoundSystem().Play("click", "SoundEffect", parent.transform);
+                    for (int i = 0; i < 100 && parent.transform.childCount == 0; i++)
+                    {
+                        System.Threading.Thread.Sleep(10);
+                        EngineLoop.Step();
+                    }
+                    AudioSource sound = parent.GetComponentInChildren<AudioSource>();
+                    Assert.NotNull(sound.clip);
+                    Assert.Equal(1f, sound.spatialBlend);
+
+                    EngineLoop.RunFor(sound.clip.length + 1.5f);
+                    Assert.Equal(0, parent.transform.childCount);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(parent);
+                }
+            });
+        }
+        /// <summary> An NPC row as the NPC table loads it, its task list read from taskIDs. </summary>
+        static void AddNpc(NPCInfo npc)
+        {
+            typeof(CommunityNPCModel).GetMethod("OnInformationHanlder", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Singleton<CommunityNPCModel>.instance, new object[] { npc });
+            Singleton<CommunityNPCModel>.instance.AddInformation(npc.NPCID, npc);
+        }
+
+        static void RemoveNpc(uint id)
+        {
+            Singleton<CommunityNPCModel>.instance.Remove(id);
+            ((Dictionary<uint, List<int>>)typeof(CommunityNPCModel).GetField("m_taskDic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Singleton<CommunityNPCModel>.instance)).Remove(id);
+        }
+
+        [Fact]
+        public void NpcTaskDialogAsksForTheTasksThenShowsTheNpcAndItsTask()
+        {
+            WithServer(stream =>
+            {
+                AddNpc(new NPCInfo { NPCID = 32, name = "Baker", dialog = "Fresh bread!", taskIDs = "902", movePoint = "0" });
+                InterActiveTaskModelInfo model = new InterActiveTaskModelInfo();
+                model.m_TaskId = 902;
+                model.m_Type = 1;
+                model.m_TaskTimes = 1;
+                Singleton<InterActiveTaskModel>.instance.AddInformation(902, model);
+                Trigger(GameEvent.INTERACTIVENPCTASK_VIEW_CREATE, EInterActiveShowTaskType.TaskList, 32u);
+                InterActiveNpcTaskView view = EngineLoop.Place<InterActiveNpcTaskView>();
+                try
+                {
+                    Expect(stream, (int)Major.NEW_SCENE_BASE_TRANSFER + (int)NEW_SCENE_BASE_TRANSFER.NEW_SCENE_GET_TASK_LIST_REQ);
+                    // server time, count, then task id, times done, state, condition count
+                    Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_TASK_LIST_ACK, 0L, (short)1, 902, (byte)0, (byte)TaskState.OnGoing, (byte)0);
+
+                    Assert.Equal("Baker", ((UILabel)typeof(InterActiveBaseTaskView).GetField("m_TitleLabel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view)).text);
+                    Assert.Equal("Fresh bread!", Field<UILabel>(view, "m_NpcSpeak").text);
+                    InterActiveTaskDataColl tasks = DataShortcut.M_InterActiveTaskData.GetTaskDataColl();
+                    Assert.Equal(1, tasks.count);
+                    Assert.Equal(902, tasks.GetDataValueAt(0).M_TaskId);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    DataShortcut.M_InterActiveTaskData.RemoveTaskInfo(902);
+                    Singleton<InterActiveTaskModel>.instance.Remove(902);
+                    RemoveNpc(32);
+                }
+            });
+        }
+        [Fact]
+        public void ActionCardPageListsTheShopsCardsAndPlayingOneAsksTheServer()
+        {
+            WithServer(stream =>
+            {
+                // The shop table's interaction product 5301, an action card for one, item 620100.
+                BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+                ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
+                ((SortedDictionary<int, ShopInformationManager.ShopInformation>)typeof(ShopInformationManager).GetField("_shopInformations", flags).GetValue(shops))[5301] =
+                    new ShopInformationManager.ShopInformation { productID = 5301, itemCode = 620100, isSale = 1, title = (int)InterActionCardType.ActionCard, criticalFlag = (byte)CardOperType.Buy, shopType = (byte)ShopType.Interaction };
+                Dictionary<ShopType, List<int>> byShop = (Dictionary<ShopType, List<int>>)typeof(ShopInformationManager).GetField("m_ProductIDs", flags).GetValue(shops);
+                bool hadShop = byShop.ContainsKey(ShopType.Interaction);
+                if (!hadShop) byShop[ShopType.Interaction] = new List<int>();
+                byShop[ShopType.Interaction].Add(5301);
+                Singleton<ActionCardRulesModel>.instance.AddInformation(620100, new ActionCardRule { m_ItemCode = 620100, m_Type = (byte)InteractAction.SingleAction, m_PlayDistance = "1.5" });
+                // The player has ticked "don't remind" on the buy confirmation.
+                DataShortcut.M_PlayerInteractionData.M_ShowTip = false;
+                // The factory walks up to the other player, then plays the card.
+                EventHandler play = args => ((System.Action)args[2])();
+                GameEventControl.instance.AddEventHandler(GameEvent.INTERACTIVECREATEFACTORY_PLAY_ACTION_CARD, play);
+                Trigger(GameEvent.PLAYERINTERACTION_VIEW_CREATE, 88u);
+                PlayerInteractionView view = EngineLoop.Place<PlayerInteractionView>();
+                try
+                {
+                    Trigger(GameEvent.PLAYERINTERACTION_ON_PAGE_CLICK, (int)InterActionCardType.ActionCard);
+                    InterActionCardDataCollection cards = DataShortcut.M_PlayerInteractionData.GetInterActionCardDataCollection();
+                    Assert.Same(cards, view.M_DataView.DataCollection);
+                    Assert.Equal(1, cards.count);
+                    Assert.Equal(5301, cards.GetDataValueAt(0).M_ProductID);
+
+                    Trigger(GameEvent.PLAYERINTERACTION_ON_INTERACTION_CARD_CLICKED, 0);
+
+                    Message request = Expect(stream, (int)Major.NEW_SCENE_BASE_TRANSFER + (int)NEW_SCENE_BASE_TRANSFER.NEW_SCENE_PROP_ACTION_REQ);
+                    int serverId = 0, sceneId = 0;
+                    uint uid = 0, productId = 0, target = 0;
+                    byte rule = 0;
+                    request.Pop(ref serverId).Pop(ref sceneId).Pop(ref uid).Pop(ref productId).Pop(ref rule).Pop(ref target);
+                    Assert.Equal(5301u, productId);
+                    Assert.Equal((byte)InteractAction.SingleAction, rule);
+                    Assert.Equal(88u, target);
+                }
+                finally
+                {
+                    GameEventControl.instance.RemoveEventHandler(GameEvent.INTERACTIVECREATEFACTORY_PLAY_ACTION_CARD, play);
+                    Object.DestroyImmediate(view.gameObject);
+                    DataShortcut.M_PlayerInteractionData.M_ShowTip = true;
+                    Singleton<ActionCardRulesModel>.instance.Remove(620100);
+                    byShop[ShopType.Interaction].Remove(5301);
+                    if (!hadShop) byShop.Remove(ShopType.Interaction);
+                    ((SortedDictionary<int, ShopInformationManager.ShopInformation>)typeof(ShopInformationManager).GetField("_shopInformations", flags).GetValue(shops)).Remove(5301);
+                }
+            });
+        }
+        [Fact]
+        public void PlayerMenuAsksForTheClickedPlayersDetailAndOffersToAddThem()
+        {
+            WithServer(stream =>
+            {
+                // The scene's user-detail reply has brought player 78; the player's own role stands in the scene.
+                UserDetail dee = new UserDetail();
+                dee.GetAvatarInfo().ChangeName("Dee");
+                DataShortcut.M_InterActiveCommunityData.GetPlayerCharacterInfo(78u).SetUserDetail(dee);
+                DataShortcut.M_UserData.PurgeUserDetail("Dee");
+                RoleActionBase before = DataShortcut.M_InterActiveCommunityData.M_MyRoleActionBase;
+                RoleActionBase me = new GameObject("Me").AddComponent<RoleActionBase>();
+                DataShortcut.M_InterActiveCommunityData.M_MyRoleActionBase = me;
+                Trigger(GameEvent.INTERACTIVEMENU_VIEW_CREATE, 78u, RoleGroundState.Ground);
+                InterActiveMenuView view = EngineLoop.Place<InterActiveMenuView>();
+                try
+                {
+                    Message request = Expect(stream, (int)AppNetServerCode.COMMUNITY + (int)COMMUNITY_CLI_SRV_CODE.REQUEST_USER_DETAIL);
+                    string nick = null;
+                    request.Pop(ref nick);
+                    Assert.Equal("Dee", nick);
+
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK,
+                        0, 5, 6, "", "Dee", (byte)0, (byte)0, (byte)0,
+                        "", "", "", "", "",
+                        (byte)1, (ushort)3, 0, 0, 0, 0, 0, 0,
+                        0, 0, (byte)0, "", (ushort)0,
+                        (short)0, (short)0, (short)0, (short)0, (short)0,
+                        0, 0,
+                        (byte)0, 0,
+                        0, 0,
+                        0, 0, 0, 0, 0, 0,
+                        0,
+                        (uint)0,
+                        (byte)0, "", (byte)0, (byte)0,
+                        (ushort)0, (ushort)0, 0,
+                        0, 0,
+                        (byte)0,
+                        0);
+
+                    Assert.Equal("Dee", Field<string>(view, "m_Nickname"));
+                    Assert.Equal(78u, Field<uint>(view, "m_Uid"));
+                    Assert.True(Field<GameObject>(view, "m_AddFriendBtn").activeSelf);
+                    Assert.False(Field<GameObject>(view, "m_SelfAddFriend").activeSelf);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    DataShortcut.M_InterActiveCommunityData.M_MyRoleActionBase = before;
+                    Object.DestroyImmediate(me.gameObject);
+                    DataShortcut.M_InterActiveCommunityData.M_CharacterDic.Remove(78u);
+                }
+            });
+        }
+        [Fact]
+        public void EvolutionConfirmAsksTheServerToEvolveTheChosenItem()
+        {
+            WithServer(stream =>
+            {
+                AvatarEvolutionView view = EngineLoop.Place<AvatarEvolutionView>();
+                try
+                {
+                    // The player has picked item 130001 in the effect bag.
+                    DataShortcut.M_EffectBagData.SetSelectItemCode(130001);
+                    Trigger(GameEvent.AVATAREVOLUTION_CONFIRM_CLICK);
+
+                    Message request = Expect(stream, (int)Major.NEW_ITEMS_BASE + (int)NEW_ITEMS_BASE.NEW_ITEMS_AVTAR_EVOLVE_REQ);
+                    int itemCode = 0;
+                    request.Pop(ref itemCode);
+                    Assert.Equal(130001, itemCode);
+                }
+                finally
+                {
+                    DataShortcut.M_EffectBagData.SetSelectItemCode(0);
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+        [Fact]
+        public void MiniMapClickWalksThePlayerThereAndDrawsTheRouteToIt()
+        {
+            WithServer(stream =>
+            {
+                // The player's role in the community scene, with its path seeker.
+                MasterActionController walker = EngineLoop.Place<MasterActionController>(c => c.gameObject.AddComponent<Seeker>());
+                RoleActionBase before = DataShortcut.M_InterActiveCommunityData.M_MyRoleActionBase;
+                DataShortcut.M_InterActiveCommunityData.M_MyRoleActionBase = walker.GetComponent<MasterRoleActionBase>();
+                EngineLoop.Step();
+                MiniMapView view = EngineLoop.Place<MiniMapView>();
+                try
+                {
+                    view.OnMapClick(new Vector3(10f, 0f, 5f));
+                    Assert.Equal(new Vector3(10f, 0f, 5f), walker.path.vectorPath[walker.path.vectorPath.Count - 1]);
+
+                    EngineLoop.RunFor(0.3f);
+                    Vector3[] line = Field<Vector3[]>(view.lineRender, "m_Positions");
+                    Assert.True(line.Length >= 2);
+                    Assert.Equal(new Vector3(10f, view.lineHeight, 5f), line[line.Length - 1]);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    DataShortcut.M_InterActiveCommunityData.M_MyRoleActionBase = before;
+                    Object.DestroyImmediate(walker.gameObject);
+                }
+            });
+        }
+        [Fact]
+        public void GiftShopOpensOnItsFirstTabAndBuyingAnItemAsksTheShop()
+        {
+            WithServer(stream =>
+            {
+                // The shop and title tables: gift product 7701 under the title "Flowers".
+                BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+                ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
+                SortedDictionary<int, ShopInformationManager.ShopInformation> products = (SortedDictionary<int, ShopInformationManager.ShopInformation>)typeof(ShopInformationManager).GetField("_shopInformations", flags).GetValue(shops);
+                products[7701] = new ShopInformationManager.ShopInformation { productID = 7701, itemCode = 300001, isSale = 1, title = 5, shopType = (byte)ShopType.Gift };
+                Dictionary<ShopType, List<int>> byShop = (Dictionary<ShopType, List<int>>)typeof(ShopInformationManager).GetField("m_ProductIDs", flags).GetValue(shops);
+                List<int> giftsBefore = byShop.ContainsKey(ShopType.Gift) ? byShop[ShopType.Gift] : null;
+                byShop[ShopType.Gift] = new List<int> { 7701 };
+                Singleton<ShopTitleModel>.instance.AddInformation(5, new ShopTitle { id = 5, name = "Flowers" });
+                DataShortcut.M_RoomShopData.Reset();
+                // The player has ticked "don't ask again" on the buy confirmation.
+                DataShortcut.M_GiftData.SetBuyHint(true);
+                RoomShopView view = EngineLoop.Place<RoomShopView>(v => typeof(RoomShopView).GetField("m_ShopType", flags).SetValue(v, ShopType.Gift));
+                try
+                {
+                    Assert.Equal(new List<int> { 7701 }, DataShortcut.M_RoomShopData.GetItemsByType(ShopType.Gift, 205));
+
+                    Trigger(GameEvent.ROOM_SHOP_ITEM_CLICK, 7701, (int)ShopType.Gift);
+
+                    Message request = Expect(stream, (int)Major.SH_BASE + (int)SH_BASE.SH_BUYITEM_REQ);
+                    int productId = 0;
+                    request.Pop(ref productId);
+                    Assert.Equal(7701, productId);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    DataShortcut.M_GiftData.SetBuyHint(false);
+                    DataShortcut.M_RoomShopData.Reset();
+                    Singleton<ShopTitleModel>.instance.Remove(5);
+                    if (giftsBefore != null) byShop[ShopType.Gift] = giftsBefore; else byShop.Remove(ShopType.Gift);
+                    products.Remove(7701);
+                }
+            });
+        }
+        [Fact]
+        public void CommunitySceneAsksForTheOtherPlayersThenSaysItHasLoaded()
+        {
+            WithServer(stream =>
+            {
+                // The enter reply has listed player 90 in the scene; this is the player's first visit.
+                InterActiveCommunityData community = DataShortcut.M_InterActiveCommunityData;
+                bool firstBefore = community.IsFirstEnter;
+                community.IsFirstEnter = true;
+                community.AddPlayerId(90u, false);
+                InterActiveCreateFactoryView view = EngineLoop.Place<InterActiveCreateFactoryView>();
+                try
+                {
+                    Message request = Expect(stream, (int)Major.NEW_SCENE_BASE_TRANSFER + (int)NEW_SCENE_BASE_TRANSFER.NEW_SCENE_OBJECT_DEATAIL_REQ);
+                    int serverId = 0, sceneId = 0;
+                    short count = 0;
+                    request.Pop(ref serverId).Pop(ref sceneId).Pop(ref count);
+                    List<uint> asked = new List<uint>();
+                    for (int i = 0; i < count; i++)
+                    {
+                        uint uid = 0;
+                        request.Pop(ref uid);
+                        asked.Add(uid);
+                    }
+                    Assert.Contains(90u, asked);
+                    Assert.DoesNotContain(community.M_Uid, asked);
+
+                    // count, then uid, colour, new-player flag, first-enter flag and the user
+                    Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_USER_DETAIL_ACK, (short)asked.Count, 90u, (byte)0, (byte)0, (byte)0,
+                        "Vic", (byte)1, (ushort)5, 9, 190, (byte)0, (byte)0, (byte)0);
+
+                    Message loaded = Expect(stream, (int)Major.NEW_SCENE_BASE_TRANSFER + (int)NEW_SCENE_BASE_TRANSFER.NEW_SCENE_LOAD_FINISH_REQ);
+                    uint me = 1;
+                    loaded.Pop(ref serverId).Pop(ref sceneId).Pop(ref me);
+                    Assert.Equal(community.M_Uid, me);
+                    Assert.DoesNotContain(90u, community.GetPlayerIdList());
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    community.IsFirstEnter = firstBefore;
+                    community.RemovePlayerId(90u);
+                    community.M_CharacterDic.Remove(90u);
+                }
+            });
+        }
+    }
+}

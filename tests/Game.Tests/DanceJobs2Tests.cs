@@ -32,13 +32,6 @@ namespace Game.Tests
             owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner, value);
         }
 
-        static T Pop<T>(Message msg)
-        {
-            T value = default(T);
-            msg.Pop(ref value);
-            return value;
-        }
-
         static int SuperGroup(SUPER_GROUP_BASE minor)
         {
             return (int)Major.SUPER_GROUP_BASE + (int)minor;
@@ -161,26 +154,6 @@ namespace Game.Tests
                 {
                     ItemInformationManager.instance.AddInformation(motion, new ItemInformationManager.ItemInformation { itemCode = motion, itemName = kinds[i], smallType = (byte)(SuperTeamShopType.Walk + i) });
                 }
-            }
-        }
-
-        /// <summary>Presses the confirm button of the notice the job popped up.</summary>
-        static void ConfirmNotice()
-        {
-            GameObject prompt = new GameObject("prompt");
-            prompt.tag = "Prompt";
-            NoticeDlgView dialog = EngineLoop.Place<NoticeDlgView>();
-            try
-            {
-                Trigger(GameEvent.NOTICEDLG_BTNCONFIRM_CLICK);
-            }
-            finally
-            {
-                if (dialog != null)
-                {
-                    Object.DestroyImmediate(dialog.gameObject);
-                }
-                Object.DestroyImmediate(prompt);
             }
         }
 

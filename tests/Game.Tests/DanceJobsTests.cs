@@ -16,58 +16,10 @@ namespace Game.Tests
     [Collection("Engine")]
     public class DanceJobsTests
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-        static int Count(GameEvent gameEvent, Action action)
-        {
-            int count = 0;
-            EventHandler handler = args => count++;
-            GameEventControl.instance.AddEventHandler(gameEvent, handler);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                GameEventControl.instance.RemoveEventHandler(gameEvent, handler);
-            }
-            return count;
-        }
-
         /// <summary>The server's answer to a request: the protocol after the request's.</summary>
         static void Answer(Message request, params object[] fields)
         {
             Reply((MESSAGE_PROTOCOL)(request.protocol + 1), fields);
-        }
-
-        static FieldInfo FieldOf(object owner, string name)
-        {
-            for (Type type = owner.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(name, Any | BindingFlags.DeclaredOnly);
-                if (field != null)
-                {
-                    return field;
-                }
-            }
-            throw new MissingFieldException(owner.GetType().Name, name);
-        }
-
-        static T Field<T>(object owner, string name)
-        {
-            return (T)FieldOf(owner, name).GetValue(owner);
-        }
-
-        static void SetField(object owner, string name, object value)
-        {
-            FieldOf(owner, name).SetValue(owner, value);
-        }
-
-        static T Pop<T>(Message msg)
-        {
-            T value = default(T);
-            msg.Pop(ref value);
-            return value;
         }
 
         static void Close(Component view)
@@ -92,7 +44,7 @@ namespace Game.Tests
 
                 Trigger(GameEvent.LADDER_INTRO_CLICK_CREATETRAM);
                 Message request = Expect(stream, (int)Major.LM_BASE + (int)LM_BASE.LM_CREATEM_TEAM_REQ);
-                int rooms = Count(GameEvent.ROOM_GOTO, () => Answer(request, 0));
+                int rooms = Listen(GameEvent.ROOM_GOTO, () => Answer(request, 0)).Count;
                 Assert.Equal(1, rooms);
                 Assert.True(DataShortcut.M_LadderData.IsSelfMaster());
                 Trigger(GameEvent.LADDER_INTRO_ClOSE);
@@ -210,7 +162,7 @@ namespace Game.Tests
                 Message request = Expect(stream, (int)Major.LM_BASE + (int)LM_BASE.LM_TASK_GET_REWARD_REQ);
                 Assert.Equal(11, Pop<int>(request));
                 Assert.Equal(3, Pop<int>(request));
-                int closed = Count(GameEvent.LADDERTASK_REFRESH_ACK, () => Answer(request, 0, 650));
+                int closed = Listen(GameEvent.LADDERTASK_REFRESH_ACK, () => Answer(request, 0, 650)).Count;
                 Assert.Equal(1, closed);
                 Assert.Equal(650, DataShortcut.M_LadderTaskData.GetLadderScore());
                 Close(view);
@@ -434,7 +386,7 @@ namespace Game.Tests
                 Trigger(GameEvent.SUPERTEAMFLAG_UPLOAD_GUIDON_CLICK);
                 Message request = Expect(stream, (int)Major.SUPER_GROUP_BASE + (int)SUPER_GROUP_BASE.SG_UPLOAD_GUIDON_REQ);
                 Assert.Equal("Flag2", Pop<string>(request));
-                Assert.Equal(1, Count(GameEvent.SUPERTEAMFLAG_UPLOAD_GUIDON_ACK, () => Answer(request, 0, "Flag2")));
+                Assert.Equal(1, Listen(GameEvent.SUPERTEAMFLAG_UPLOAD_GUIDON_ACK, () => Answer(request, 0, "Flag2")).Count);
                 Close(view);
             });
         }

@@ -37,22 +37,6 @@ namespace Game.Tests
             return msg;
         }
 
-        static int Count(GameEvent gameEvent, System.Action action)
-        {
-            int count = 0;
-            EventHandler handler = args => count++;
-            GameEventControl.instance.AddEventHandler(gameEvent, handler);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                GameEventControl.instance.RemoveEventHandler(gameEvent, handler);
-            }
-            return count;
-        }
-
         /// <summary>
         /// The ladder room placed as its scene places it opens LadderControl's view, which asks the
         /// server for the season; the reply shows the season's title on the view.
@@ -88,8 +72,8 @@ namespace Game.Tests
         public void LadderStartViewReplyFillsTheSeasonAndTellsTheScreens()
         {
             EnsureGame();
-            int raised = Count(GameEvent.LADDER_INTRO_MSG_STARTVIEW, () =>
-                Reply(MESSAGE_PROTOCOL.MSG_LM_STARTVIEW_ACK, 5, 6, (byte)SeasonType.ETTKirin_SEASON_COUPLE, (byte)0, 30, 1200, 7));
+            int raised = Listen(GameEvent.LADDER_INTRO_MSG_STARTVIEW, () =>
+                Reply(MESSAGE_PROTOCOL.MSG_LM_STARTVIEW_ACK, 5, 6, (byte)SeasonType.ETTKirin_SEASON_COUPLE, (byte)0, 30, 1200, 7)).Count;
 
             LadderData data = DataShortcut.M_LadderData;
             Assert.Equal(1, raised);
@@ -109,8 +93,8 @@ namespace Game.Tests
             EnsureGame();
             object[] ann = { "Ann", 3, (byte)0, (byte)0 };
             object[] bob = { "Bob", 4, (byte)1, (byte)0 };
-            int raised = Count(GameEvent.LADDERMSGRefreshAllPlayer, () =>
-                Reply(MESSAGE_PROTOCOL.MSG_LM_TEAM_ENTER_ACK, (byte)1, (byte)2, ann[0], ann[1], ann[2], ann[3], bob[0], bob[1], bob[2], bob[3]));
+            int raised = Listen(GameEvent.LADDERMSGRefreshAllPlayer, () =>
+                Reply(MESSAGE_PROTOCOL.MSG_LM_TEAM_ENTER_ACK, (byte)1, (byte)2, ann[0], ann[1], ann[2], ann[3], bob[0], bob[1], bob[2], bob[3])).Count;
 
             LadderData data = DataShortcut.M_LadderData;
             Assert.Equal(1, raised);
@@ -141,8 +125,8 @@ namespace Game.Tests
             Assert.Equal(1, tasks.GetRefreshCnt());
 
             tasks.SetSelectIndex(0);
-            int closed = Count(GameEvent.LADDERTASKGETSCORE_BTN_ACK, () =>
-                Reply(MESSAGE_PROTOCOL.MSG_LADDER_TASK_GET_SCORE_ACK, 0, 650));
+            int closed = Listen(GameEvent.LADDERTASKGETSCORE_BTN_ACK, () =>
+                Reply(MESSAGE_PROTOCOL.MSG_LADDER_TASK_GET_SCORE_ACK, 0, 650)).Count;
             Assert.Equal(1, closed);
             Assert.Equal(650, tasks.GetLadderScore());
             Assert.Equal(LadderTaskInfo.TaskStatus.GetScore, tasks.GetTaskByIndex(0).M_TaskStatus);
@@ -173,8 +157,8 @@ namespace Game.Tests
         public void LadderRankingReplyListsTheEntriesInOrder()
         {
             EnsureGame();
-            int raised = Count(GameEvent.LADDER_RANK_LIST_CHANGE, () =>
-                Reply(MESSAGE_PROTOCOL.MSG_LM_RANKLIST_ACK, 2, 1, "Ann", "Bob", 900, 0, 4, "Cid", "", 300, 2));
+            int raised = Listen(GameEvent.LADDER_RANK_LIST_CHANGE, () =>
+                Reply(MESSAGE_PROTOCOL.MSG_LM_RANKLIST_ACK, 2, 1, "Ann", "Bob", 900, 0, 4, "Cid", "", 300, 2)).Count;
 
             LadderRankModel ranking = Singleton<LadderRankModel>.instance;
             Assert.Equal(1, raised);

@@ -16,13 +16,6 @@ namespace Game.Tests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-        static T Pop<T>(Message msg)
-        {
-            T value = default(T);
-            msg.Pop(ref value);
-            return value;
-        }
-
         static void Item(int code, string name)
         {
             if (!ItemInformationManager.instance.ContainsKey(code))

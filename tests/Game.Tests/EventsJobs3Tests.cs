@@ -12,13 +12,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class EventsJobs3Tests
     {
-        static T Pop<T>(Message msg)
-        {
-            T value = default(T);
-            msg.Pop(ref value);
-            return value;
-        }
-
         static void Set(object owner, string name, object value)
         {
             owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(owner, value);
@@ -35,27 +28,6 @@ namespace Game.Tests
                     GlobalManager.instance.AddInformation(place, new GlobalManager.GlobalData { key = place, value = "0,0,0" });
                 }
             }
-        }
-
-        /// <summary>A player's detail reply as the detail request test gives it (level 3).</summary>
-        static object[] Detail(string name)
-        {
-            return new object[] { 0, 5, 6, "", name, (byte)0, (byte)0, (byte)0,
-                "", "", "", "", "",
-                (byte)1, (ushort)3, 0, 0, 0, 0, 0, 0,
-                0, 0, (byte)0, "", (ushort)0,
-                (short)0, (short)0, (short)0, (short)0, (short)0,
-                0, 0,
-                (byte)0, 0,
-                0, 0,
-                0, 0, 0, 0, 0, 0,
-                0,
-                (uint)0,
-                (byte)0, "", (byte)0, (byte)0,
-                (ushort)0, (ushort)0, 0,
-                0, 0,
-                (byte)0,
-                0 };
         }
 
         /// <summary>Widgets that sit in a holder each, as the prefab's slots do.</summary>

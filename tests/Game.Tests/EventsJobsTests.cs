@@ -16,8 +16,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class EventsJobsTests
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
         /// <summary>Fills a config table as a record count and the rows' fields, as a table reply carries it.</summary>
         static void FillTable(Action<Message> parse, params object[] row)
         {
@@ -46,18 +44,6 @@ namespace Game.Tests
                 GameEventControl.instance.RemoveEventHandler(gameEvent, handler);
             }
             return caught;
-        }
-
-        static void SetField(object owner, string name, object value)
-        {
-            owner.GetType().GetField(name, Any).SetValue(owner, value);
-        }
-
-        static T Pop<T>(Message msg)
-        {
-            T value = default(T);
-            msg.Pop(ref value);
-            return value;
         }
 
         static List<T> Widgets<T>(int count) where T : MonoBehaviour
@@ -225,23 +211,7 @@ namespace Game.Tests
                 Message request = Expect(stream, (int)AppNetServerCode.COMMUNITY + (int)COMMUNITY_CLI_SRV_CODE.REQUEST_USER_DETAIL);
                 Assert.Equal("Dee", Pop<string>(request));
 
-                object[] ack = Catch(GameEvent.GET_USER_DETAIL_ACK, () => Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK,
-                    0, 5, 6, "", "Dee", (byte)0, (byte)0, (byte)0,
-                    "", "", "", "", "",
-                    (byte)1, (ushort)3, 0, 0, 0, 0, 0, 0,
-                    0, 0, (byte)0, "", (ushort)0,
-                    (short)0, (short)0, (short)0, (short)0, (short)0,
-                    0, 0,
-                    (byte)0, 0,
-                    0, 0,
-                    0, 0, 0, 0, 0, 0,
-                    0,
-                    (uint)0,
-                    (byte)0, "", (byte)0, (byte)0,
-                    (ushort)0, (ushort)0, 0,
-                    0, 0,
-                    (byte)0,
-                    0));
+                object[] ack = Catch(GameEvent.GET_USER_DETAIL_ACK, () => Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK, Detail("Dee")));
 
                 Assert.Equal(new List<string> { "Dee" }, (List<string>)ack[0]);
                 Assert.Equal(3, DataShortcut.M_UserData.GetUserDetail("Dee").M_Level);

@@ -65,11 +65,6 @@ namespace Game.Tests
             parse(msg);
         }
 
-        static void SetField(object view, string name, object value)
-        {
-            view.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, value);
-        }
-
         /// <summary>
         /// The daily panel with no activity milestones (their cells are prefab children that a
         /// placed view lacks).

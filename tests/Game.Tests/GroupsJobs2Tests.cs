@@ -31,38 +31,6 @@ namespace Game.Tests
             throw new Xunit.Sdk.XunitException("No field " + name);
         }
 
-        /// <summary>What a button's message calls on its view.</summary>
-        static void Click(object view, string method, params object[] args)
-        {
-            for (System.Type type = view.GetType(); type != null; type = type.BaseType)
-            {
-                MethodInfo info = type.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (info != null)
-                {
-                    info.Invoke(view, args);
-                    return;
-                }
-            }
-            throw new Xunit.Sdk.XunitException("No method " + method);
-        }
-
-        /// <summary>The arguments of each time the event is raised while the action runs.</summary>
-        static List<object[]> Listen(GameEvent gameEvent, System.Action action)
-        {
-            List<object[]> raised = new List<object[]>();
-            EventHandler handler = args => raised.Add(args);
-            GameEventControl.instance.AddEventHandler(gameEvent, handler);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                GameEventControl.instance.RemoveEventHandler(gameEvent, handler);
-            }
-            return raised;
-        }
-
         /// <summary>
         /// Runs the action with the scene changer deaf: a scene the job asks for is seen through its
         /// event, and no load is left pending for the other tests.

@@ -41,21 +41,6 @@ namespace Game.Tests
             return (int)Major.FAMILY_BASE + (int)minor;
         }
 
-        /// <summary>What a button's message calls on its view.</summary>
-        static void Click(object view, string method, params object[] args)
-        {
-            for (System.Type type = view.GetType(); type != null; type = type.BaseType)
-            {
-                MethodInfo info = type.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (info != null)
-                {
-                    info.Invoke(view, args);
-                    return;
-                }
-            }
-            throw new Xunit.Sdk.XunitException("No method " + method);
-        }
-
         static string Text(object view, string name)
         {
             return Field<UILabel>(view, name).text;
@@ -205,26 +190,6 @@ namespace Game.Tests
                     Object.DestroyImmediate(view.gameObject);
                 }
             });
-        }
-
-        /// <summary>Presses the confirm button of the notice the job popped up.</summary>
-        static void ConfirmNotice()
-        {
-            GameObject prompt = new GameObject("prompt");
-            prompt.tag = "Prompt";
-            NoticeDlgView dialog = EngineLoop.Place<NoticeDlgView>();
-            try
-            {
-                Trigger(GameEvent.NOTICEDLG_BTNCONFIRM_CLICK);
-            }
-            finally
-            {
-                if (dialog != null)
-                {
-                    Object.DestroyImmediate(dialog.gameObject);
-                }
-                Object.DestroyImmediate(prompt);
-            }
         }
 
         /// <summary>The player leads family 7 with Ann (master), Bob and Cid as members.</summary>

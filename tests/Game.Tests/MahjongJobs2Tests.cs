@@ -230,22 +230,6 @@ namespace Game.Tests
             return DataShortcut.M_MahjongData.GetPlayerMjByServerNum(0, server);
         }
 
-        static List<object[]> Listen(GameEvent gameEvent, System.Action body)
-        {
-            List<object[]> raised = new List<object[]>();
-            EventHandler handler = objs => raised.Add(objs);
-            GameEventControl.instance.AddEventHandler(gameEvent, handler);
-            try
-            {
-                body();
-            }
-            finally
-            {
-                GameEventControl.instance.RemoveEventHandler(gameEvent, handler);
-            }
-            return raised;
-        }
-
         [Fact]
         public void TheTableDealsTakesTheLostSuitAndPlaysADiscardADrawAndAPongFromTheServersReplies()
         {

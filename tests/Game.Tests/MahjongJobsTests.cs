@@ -60,11 +60,6 @@ namespace Game.Tests
             Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_FAST_OPEN_ACK, fields.ToArray());
         }
 
-        static void SetField(object owner, string name, object value)
-        {
-            owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner, value);
-        }
-
         /// <summary> The coin exchanges as the config table gives them. </summary>
         static void Exchanges()
         {

@@ -69,22 +69,6 @@ namespace Game.Tests
             }
         }
 
-        static List<object[]> Listen(GameEvent gameEvent, System.Action body)
-        {
-            List<object[]> raised = new List<object[]>();
-            EventHandler handler = objs => raised.Add(objs);
-            GameEventControl.instance.AddEventHandler(gameEvent, handler);
-            try
-            {
-                body();
-            }
-            finally
-            {
-                GameEventControl.instance.RemoveEventHandler(gameEvent, handler);
-            }
-            return raised;
-        }
-
         static object[] Concat(params object[][] parts)
         {
             List<object> all = new List<object>();

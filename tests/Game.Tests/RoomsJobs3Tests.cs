@@ -23,23 +23,6 @@ namespace Game.Tests
             return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
         }
 
-        /// <summary>Runs the job with a listener on the game event, taken away afterwards.</summary>
-        static List<object[]> Listen(GameEvent gameEvent, System.Action run)
-        {
-            List<object[]> raised = new List<object[]>();
-            EventHandler handler = args => raised.Add(args);
-            GameEventControl.instance.AddEventHandler(gameEvent, handler);
-            try
-            {
-                run();
-            }
-            finally
-            {
-                GameEventControl.instance.RemoveEventHandler(gameEvent, handler);
-            }
-            return raised;
-        }
-
         static int PopWorldRoomId(NetworkStream stream)
         {
             Message request = Expect(stream, WorldRoomAdd);
@@ -613,23 +596,7 @@ namespace Game.Tests
                     request.Pop(ref nick);
                     Assert.Equal("Dee", nick);
 
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK,
-                        0, 5, 6, "", "Dee", (byte)0, (byte)0, (byte)0,
-                        "", "", "", "", "",
-                        (byte)1, (ushort)3, 0, 0, 0, 0, 0, 0,
-                        0, 0, (byte)0, "", (ushort)0,
-                        (short)0, (short)0, (short)0, (short)0, (short)0,
-                        0, 0,
-                        (byte)0, 0,
-                        0, 0,
-                        0, 0, 0, 0, 0, 0,
-                        0,
-                        (uint)0,
-                        (byte)0, "", (byte)0, (byte)0,
-                        (ushort)0, (ushort)0, 0,
-                        0, 0,
-                        (byte)0,
-                        0);
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK, Detail("Dee"));
 
                     Assert.Equal("Dee", Field<string>(view, "m_Nickname"));
                     Assert.Equal(78u, Field<uint>(view, "m_Uid"));

@@ -38,30 +38,6 @@ namespace Game.Tests
             }
         }
 
-        static T Pop<T>(Message msg)
-        {
-            T value = default(T);
-            msg.Pop(ref value);
-            return value;
-        }
-
-        /// <summary>Records the arguments each time the event is raised while body runs.</summary>
-        static List<object[]> Listen(GameEvent gameEvent, Action body)
-        {
-            List<object[]> raised = new List<object[]>();
-            EventHandler handler = objs => raised.Add(objs);
-            GameEventControl.instance.AddEventHandler(gameEvent, handler);
-            try
-            {
-                body();
-            }
-            finally
-            {
-                GameEventControl.instance.RemoveEventHandler(gameEvent, handler);
-            }
-            return raised;
-        }
-
         /// <summary>Puts an item into the item table, as the config table would.</summary>
         static ItemInformationManager.ItemInformation Item(int itemCode, byte bigType, byte smallType)
         {

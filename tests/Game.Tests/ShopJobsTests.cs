@@ -14,48 +14,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class ShopJobsTests
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-        static int Count(GameEvent gameEvent, Action action)
-        {
-            int count = 0;
-            EventHandler handler = args => count++;
-            GameEventControl.instance.AddEventHandler(gameEvent, handler);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                GameEventControl.instance.RemoveEventHandler(gameEvent, handler);
-            }
-            return count;
-        }
-
-        static FieldInfo FieldOf(object owner, string name)
-        {
-            for (Type t = owner.GetType(); ; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
-                if (f != null)
-                {
-                    return f;
-                }
-            }
-        }
-
-        static void SetField(object owner, string name, object value)
-        {
-            FieldOf(owner, name).SetValue(owner, value);
-        }
-
-        static T Pop<T>(Message msg)
-        {
-            T value = default(T);
-            msg.Pop(ref value);
-            return value;
-        }
-
         /// <summary>n blank components, as a scene's array of n slots holds them.</summary>
         static T[] Slots<T>(int n) where T : Component
         {
@@ -260,8 +218,8 @@ namespace Game.Tests
             {
                 Trigger(GameEvent.PAY_FP_GETINFO);
                 Expect(stream, (int)Major.FIRST_PAY_BASE + (int)FIRST_PAY_BASE.FP_GETINFO_REQ);
-                int acks = Count(GameEvent.PAY_FP_GETINFO_ACK, () =>
-                    Reply(MESSAGE_PROTOCOL.MSG_FP_GETINFO_ACK, 1, 60, "", 30, (byte)0));
+                int acks = Listen(GameEvent.PAY_FP_GETINFO_ACK, () =>
+                    Reply(MESSAGE_PROTOCOL.MSG_FP_GETINFO_ACK, 1, 60, "", 30, (byte)0)).Count;
                 Assert.Equal(1, acks);
                 Assert.Equal(30, Singleton<PropleManager>.instance.rechargeNum);
             });

@@ -34,23 +34,6 @@ namespace Game.Tests
             }
         }
 
-        /// <summary> Records the arguments of each time the event is raised while body runs. </summary>
-        static List<object[]> Listen(GameEvent gameEvent, System.Action body)
-        {
-            List<object[]> raised = new List<object[]>();
-            EventHandler handler = objs => raised.Add(objs);
-            GameEventControl.instance.AddEventHandler(gameEvent, handler);
-            try
-            {
-                body();
-            }
-            finally
-            {
-                GameEventControl.instance.RemoveEventHandler(gameEvent, handler);
-            }
-            return raised;
-        }
-
         /// <summary> Puts an item into the item table, as the config table would. </summary>
         static void Item(int itemCode, byte bigType, byte smallType, byte quality)
         {

@@ -15,18 +15,11 @@ namespace Game.Tests
     [Collection("Engine")]
     public class SystemJobsTests
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
         static GameMainControl Main()
         {
             if (GameMainControl.instance == null) new GameObject("GameMainControl").AddComponent<GameMainControl>();
             if (SingletonBehaviour<AssetUpdate>.instance == null) new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
             return GameMainControl.instance;
-        }
-
-        static void SetField(object owner, string name, object value)
-        {
-            owner.GetType().GetField(name, Any).SetValue(owner, value);
         }
 
         static T[] Widgets<T>(int count) where T : MonoBehaviour

@@ -122,7 +122,7 @@ public class WeddingMessage
         int roomLimit = 0;
         int diamonds = 0;
         msg.Pop(ref roomLimit).Pop(ref diamonds);
-        DataShortcut.M_RoomData.SetRoomLimit(roomLimit);
+        DataShortcut.M_RoomData.SetCurrentRoomLimit(roomLimit);
         UserDetail me = DataShortcut.GetMyDatail();
         me.AddDiamondCash(diamonds - me.M_DiamondCash);
         Trigger(GameEvent.WEDDING_REFASH_ROOM_LIMIT);

@@ -226,7 +226,7 @@ namespace Game.Tests
         /// The wedding room 5 "Hall" as the room's replies leave it: the player ("Me") hosts in
         /// seat 0, Bob sits in seat 1, and the guests given (name, blessing) watch from seat 4 on.
         /// </summary>
-        static RoomData WeddingRoom(params object[] guests)
+        internal static RoomData WeddingRoom(params object[] guests)
         {
             // The global table's places of a role and of a pair.
             foreach (string place in new[] { "Avatar_location_man", "Avatar_location_baby", "Avatar_location_leftman",
@@ -256,7 +256,7 @@ namespace Game.Tests
         }
 
         /// <summary>The wedding scene's root, its four seats placed.</summary>
-        static StateWedding PlaceWedding()
+        internal static StateWedding PlaceWedding()
         {
             return EngineLoop.Place<StateWedding>(v =>
             {

@@ -1,0 +1,369 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.JobHelpers;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The dance round's own widgets on its hub: the keyboard, the score mode's bar and task cards,
+    /// and the stage scene switch.
+    /// </summary>
+    [Collection("Engine")]
+    public class DanceJobs3Tests
+    {
+        /// <summary>
+        /// A note key pressed tells the round which key it was and the anti-cheat channel too; the
+        /// round's switch hides the keys and its beat flag turns the beat key's collider off.
+        /// </summary>
+        [Fact]
+        public void KeyboardReportsTheNoteKeyAndFollowsTheRoundsSwitches()
+        {
+            GameObject room = new GameObject("DanceRoom");
+            DanceControl dance = room.AddComponent<DanceControl>();
+            DanceKeyboard keyboard = EngineLoop.Place<DanceKeyboard>(v =>
+            {
+                v.keys = new GameObject[5];
+                for (int i = 0; i < 5; i++)
+                {
+                    v.keys[i] = new GameObject("key" + i);
+                }
+                v.keys[4].AddComponent<BoxCollider>();
+            });
+            try
+            {
+                string pressed = null;
+                object pressedKey = null;
+                dance.AddEventHanlder(DanceEvent.NoteClick, args => { pressed = (string)args[0]; pressedKey = args[1]; });
+                List<object[]> reported = Listen(GameEvent.ANTIPLUG_KEYBOARD, () => Click(keyboard, "OnNoteClickLEFT"));
+
+                Assert.Equal(1, MyJSON.JsonMapper.ToObject(pressed)["key_down"].ToInt());
+                Assert.Same(keyboard.keys[1], pressedKey);
+                Assert.Single(reported);
+                Assert.Equal(1, (int)reported[0][0]);
+
+                dance.TriggerEvent(DanceEvent.SwitchKeyboard, "{\"show\":false}");
+                Assert.All(keyboard.keys, key => Assert.False(key.activeSelf));
+
+                dance.TriggerEvent(DanceEvent.BeatCanClick, "{\"canBeat\":false}");
+                Assert.False(keyboard.keys[4].GetComponent<BoxCollider>().enabled);
+            }
+            finally
+            {
+                foreach (GameObject key in keyboard.keys)
+                {
+                    Object.DestroyImmediate(key);
+                }
+                Object.DestroyImmediate(keyboard.gameObject);
+                Object.DestroyImmediate(room);
+            }
+        }
+
+        static string Tasks(int a, int b, int c)
+        {
+            return "[{\"taskId\":" + a + ",\"score\":100},{\"taskId\":" + b + ",\"score\":-50},{\"taskId\":" + c + ",\"score\":30}]";
+        }
+
+        /// <summary>
+        /// A score-mode round: the target score shows on the bar, the first step's task cards are
+        /// set, this player's judged grades tick the first card, and once the card's beats are all
+        /// in, its score is added and the bar runs to it on the frame loop.
+        /// </summary>
+        [Fact]
+        public void ScoreModeTicksTheTaskCardAndAddsItsScoreToTheBar()
+        {
+            StartSession();
+            QTELibraryMode library = QTELibraryMode.instance;
+            library.AddInformation(9101, new QTELibrary { id = 9101, arrange = "01" });
+            library.AddInformation(9102, new QTELibrary { id = 9102, arrange = "22" });
+            library.AddInformation(9103, new QTELibrary { id = 9103, arrange = "4" });
+            GameObject room = new GameObject("DanceRoom");
+            DanceControl dance = room.AddComponent<DanceControl>();
+            PlayerPrefs.SetInt("NeedTargetScoreHelp", 1);
+            DanceSingleScore[] cards = new DanceSingleScore[3];
+            DanceScore bar = EngineLoop.Place<DanceScore>(v =>
+            {
+                for (int i = 0; i < cards.Length; i++)
+                {
+                    cards[i] = EngineLoop.Place<DanceSingleScore>(card => SetField(card, "m_target", new[] { new GameObject("t0").AddComponent<UISprite>(), new GameObject("t1").AddComponent<UISprite>() }));
+                }
+                SetField(v, "m_singleScore", cards);
+                SetField(v, "m_targetTip", new GameObject("targetTip").AddComponent<TweenPosition>());
+                // The number as the prefab shows it before the round.
+                Field<UILabel>(v, "m_nowProgressLabel").text = "0";
+            });
+            try
+            {
+                string me = DataShortcut.GetMyDatail().M_WorldNickName;
+                dance.SetDanceData("TargetScore", 790);
+                dance.TriggerEvent(DanceEvent.GetTargetScore);
+                Assert.Equal("790", Field<UILabel>(bar, "m_targetScoreLabel").text);
+                Assert.Equal("/790", Field<UILabel>(bar, "m_targetProgressLabel").text);
+
+                dance.TriggerEvent(DanceEvent.SetScoreStringData,
+                    "{\"step\":2,\"index\":{\"0\":" + Tasks(9102, 9103, 9101) + "}}",
+                    "{\"step\":1,\"index\":" + Tasks(9101, 9102, 9103) + "}");
+                Assert.Equal("P", Field<UISprite[]>(cards[0], "m_target")[0].spriteName);
+                Assert.Equal("+100", Field<UILabel>(cards[0], "m_retLabel").text);
+                Assert.Equal(2, dance.GetDanceData("ScoreTaskCount").ToInt());
+
+                dance.TriggerEvent(DanceEvent.RefreshScoreStringData, "{\"grade\":0,\"UserName\":\"" + me + "\"}");
+                dance.TriggerEvent(DanceEvent.RefreshScoreStringData, "{\"grade\":1,\"UserName\":\"" + me + "\"}");
+                Assert.True(cards[0].GetComplete());
+                Assert.False(cards[1].GetComplete());
+                Assert.Equal("hui", Field<UISprite>(cards[1], "m_DiBan").spriteName);
+
+                dance.TriggerEvent(DanceEvent.RefreshScoreStringScoreData, "{\"nowScore\":200,\"UserName\":\"" + me + "\"}");
+                Assert.Equal(200, Singleton<DanceScoreMgr>.instance.GetNowScore());
+                dance.TriggerEvent(DanceEvent.CompleteScoreStringData);
+                for (int i = 0; i < 4; i++)
+                {
+                    EngineLoop.Step(0.25f);
+                }
+                Assert.Equal("300", Field<UILabel>(bar, "m_nowProgressLabel").text);
+                Assert.Equal(0.3f, Field<UISlider>(bar, "m_scoreSlider").sliderValue, 3);
+                Assert.Equal("jindulan", Field<UISprite>(bar, "m_foreground").spriteName);
+
+                dance.TriggerEvent(DanceEvent.CheckSetScoreString, 2);
+                Assert.Equal(9102, cards[0].GetTaskId());
+            }
+            finally
+            {
+                Object.DestroyImmediate(bar.gameObject);
+                Object.DestroyImmediate(Field<UITweener>(bar, "m_targetTip").gameObject);
+                foreach (DanceSingleScore card in cards)
+                {
+                    if (card != null)
+                    {
+                        foreach (UISprite target in Field<UISprite[]>(card, "m_target"))
+                        {
+                            Object.DestroyImmediate(target.gameObject);
+                        }
+                        Object.DestroyImmediate(card.gameObject);
+                    }
+                }
+                Object.DestroyImmediate(room);
+                PlayerPrefs.DeleteKey("NeedTargetScoreHelp");
+            }
+        }
+
+        /// <summary>
+        /// The stage scene placed in a round publishes the saved hide flag; the player's switch to
+        /// hide it is published and saved back to the settings when the round's scene closes.
+        /// </summary>
+        [Fact]
+        public void StageSceneSwitchIsPublishedAndSavedOnClose()
+        {
+            GameObject room = new GameObject("DanceRoom");
+            DanceControl dance = room.AddComponent<DanceControl>();
+            int saved = DataShortcut.M_GetGameSettingData.M_HideSceneFlag;
+            DataShortcut.M_GetGameSettingData.SetHideSceneFlag(0);
+            DanceScene scene = EngineLoop.Place<DanceScene>();
+            try
+            {
+                Assert.Equal(0, dance.GetDanceData("scene_flag").ToInt());
+                EngineLoop.Step();
+                dance.TriggerEvent(DanceEvent.SwitchScene, "{\"show\":false}");
+                Assert.Equal(1, dance.GetDanceData("scene_flag").ToInt());
+                Object.DestroyImmediate(scene.gameObject);
+                Assert.Equal(1, DataShortcut.M_GetGameSettingData.M_HideSceneFlag);
+            }
+            finally
+            {
+                if (scene != null)
+                {
+                    Object.DestroyImmediate(scene.gameObject);
+                }
+                DataShortcut.M_GetGameSettingData.SetHideSceneFlag(saved);
+                Object.DestroyImmediate(room);
+            }
+        }
+
+        /// <summary>
+        /// A team battle round: the start panel for two players shows on the round's data, the
+        /// bar on the notes' start, and the players' scores from the server's playing replies add
+        /// up per team on the labels and the bar's split on the frame loop.
+        /// </summary>
+        [Fact]
+        public void BattleBarSharesTheTeamsScoresFromThePlayingReplies()
+        {
+            StartSession();
+            string me = DataShortcut.GetMyDatail().M_WorldNickName;
+            GameObject room = new GameObject("BattleRoom");
+            DanceControl dance = room.AddComponent<DanceControl>();
+            if (SingletonBehaviour<DanceNetwork>.instance == null)
+            {
+                room.AddComponent<DanceNetwork>();
+            }
+            MyJSON.JsonData data = MyJSON.JsonMapper.ToObject("{\"roleCount\":2,\"roles\":{\"0\":{\"score\":0},\"1\":{\"worldName\":\"S-Bob\",\"score\":0}},\"red_team\":[0],\"blue_team\":[1]}");
+            data["roles"]["0"]["worldName"] = me;
+            dance.danceData = data.ToJson();
+            BattleGameUI view = EngineLoop.Place<BattleGameUI>(v =>
+            {
+                SetField(v, "m_StartUI", new[] { new GameObject("start2"), new GameObject("start4") });
+                Field<UILabel>(v, "m_RedScore").text = "0";
+                Field<UILabel>(v, "m_BlueScore").text = "0";
+            });
+            GameObject[] starts = Field<GameObject[]>(view, "m_StartUI");
+            foreach (GameObject start in starts)
+            {
+                start.SetActive(false);
+            }
+            try
+            {
+                dance.TriggerEvent(DanceEvent.InitData, dance.danceData);
+                Assert.True(starts[0].activeSelf);
+                Assert.False(starts[1].activeSelf);
+                GameObject blood = Field<GameObject>(view, "m_BloodUI");
+                blood.SetActive(false);
+                dance.TriggerEvent(DanceEvent.StartNotes);
+                Assert.True(blood.activeSelf);
+
+                Reply(MESSAGE_PROTOCOL.MSG_GX_PLAYING_ACK, (byte)0, me, (byte)0, 1, 300, 1, "pas");
+                Reply(MESSAGE_PROTOCOL.MSG_GX_PLAYING_ACK, (byte)1, "S-Bob", (byte)0, 1, 100, 1, "pas");
+                for (int i = 0; i < 4; i++)
+                {
+                    EngineLoop.Step(0.25f);
+                }
+                Assert.Equal("300", Field<UILabel>(view, "m_RedScore").text);
+                Assert.Equal("100", Field<UILabel>(view, "m_BlueScore").text);
+                Assert.Equal(0.75f, Field<UISlider>(view, "m_BloodProgressBar").sliderValue, 3);
+
+                dance.TriggerEvent(DanceEvent.EndDance);
+                Assert.False(blood.activeSelf);
+            }
+            finally
+            {
+                foreach (GameObject start in starts)
+                {
+                    Object.DestroyImmediate(start);
+                }
+                Object.DestroyImmediate(view.gameObject);
+                Object.DestroyImmediate(room);
+            }
+        }
+
+        /// <summary>
+        /// A rift round, played against the mission the start reply names: the round's start asks
+        /// the server for the rival, the reply seats this player and the rival, the start check
+        /// starts the dance, a judged note adds to this player's score, and the end sends the
+        /// points danced (start score and bonus taken off) and shows the reward the server gives.
+        /// </summary>
+        [Fact]
+        public void RiftRoundSendsThePointsDancedAndShowsTheReward()
+        {
+            bool showScene = HideSceneLoad.ShowScene;
+            WithServer(stream =>
+            {
+                Message start = new Message((int)MESSAGE_PROTOCOL.MSG_TUITU_START_ACK, 0);
+                foreach (object field in new object[] { 0, 2, "Rival", "head7", (byte)1, 4, 8000, 1000, 300, 50, 2 })
+                {
+                    start.Push(field);
+                }
+                start.PushEnd();
+                Assert.Equal(0, Singleton<RiftManager>.instance.OnTuiTuStartAck(start));
+                string me = DataShortcut.GetMyDatail().M_WorldNickName;
+                GameObject room = new GameObject("RiftRoom");
+                DanceControl dance = room.AddComponent<DanceControl>();
+                room.AddComponent<RiftNetwork>();
+                try
+                {
+                    string init = null, state = null, statis = null;
+                    dance.AddEventHanlder(DanceEvent.InitData, args => init = (string)args[0]);
+                    dance.AddEventHanlder(DanceEvent.RoleState, args => state = (string)args[0]);
+                    dance.AddEventHanlder(DanceEvent.StatisDance, args => statis = (string)args[0]);
+
+                    dance.TriggerEvent(DanceEvent.InitDance);
+                    Expect(stream, (int)Major.TUITU_BASE + 2);
+                    Reply(MESSAGE_PROTOCOL.MSG_TUITU_FINISHLOADING_ACK, 0, (byte)2, 1, 11, 1, 12, 1, 13, 1, 14);
+                    Assert.Equal("Rival", MyJSON.JsonMapper.ToObject(init)["roles"]["1"]["name"].ToString());
+                    Assert.Equal(0, dance.GetDanceSlot(me));
+                    Assert.Equal(8000, dance.GetDanceData("npc_scores")[0].ToInt());
+
+                    dance.TriggerEvent(DanceEvent.CheckStartTime);
+                    Assert.True(dance.startDance);
+                    dance.TriggerEvent(DanceEvent.JudgeResult, "{\"grade\":0,\"combo\":1,\"notesLevel\":1,\"baseScore\":500,\"unitScore\":500,\"PasName\":\"\"}");
+                    Assert.Equal(me, MyJSON.JsonMapper.ToObject(state)["UserName"].ToString());
+                    Assert.Equal(1500, dance.GetDanceData("roles")["0"]["score"].ToInt());
+
+                    dance.TriggerEvent(DanceEvent.EndDance);
+                    Message end = Expect(stream, (int)Major.TUITU_BASE + 4);
+                    Assert.Equal(200, Pop<int>(end));
+                    Reply(MESSAGE_PROTOCOL.MSG_TUITU_END_ACK, 0, 120, 45);
+                    Assert.Equal(120, MyJSON.JsonMapper.ToObject(statis)["gold"].ToInt());
+                }
+                finally
+                {
+                    Object.DestroyImmediate(room);
+                    HideSceneLoad.ShowScene = showScene;
+                }
+            });
+        }
+
+        static T[] Parts<T>(string name) where T : Component
+        {
+            return new[] { new GameObject(name + "0").AddComponent<T>(), new GameObject(name + "1").AddComponent<T>() };
+        }
+
+        /// <summary>
+        /// A team battle's score bars: the target shows on both sides, and a player's score goes
+        /// to the side of that player's team, its sprite picked by the tenths of the way to the
+        /// target.
+        /// </summary>
+        [Fact]
+        public void BattleScoreBarsShowEachTeamsPlayerAgainstTheTarget()
+        {
+            StartSession();
+            GameObject room = new GameObject("BattleRoom");
+            DanceControl dance = room.AddComponent<DanceControl>();
+            dance.danceData = "{\"TargetScore\":1000,\"roles\":{\"0\":{\"worldName\":\"S-Ann\"},\"1\":{\"worldName\":\"S-Bob\"}},\"red_team\":[0],\"blue_team\":[1]}";
+            PlayerPrefs.SetInt("NeedTargetScoreHelp", 1);
+            List<Component> parts = new List<Component>();
+            DanceBattleScore bars = EngineLoop.Place<DanceBattleScore>(v =>
+            {
+                SetField(v, "m_targetTip", new GameObject("targetTip").AddComponent<TweenPosition>());
+                SetField(v, "m_nowProgressLabel", Parts<UILabel>("now"));
+                SetField(v, "m_targetProgressLabel", Parts<UILabel>("target"));
+                SetField(v, "m_scoreSlider", Parts<UISlider>("slider"));
+                SetField(v, "m_foreground", Parts<UISprite>("foreground"));
+                SetField(v, "m_particles", Parts<ParticleSystem>("particle"));
+                SetField(v, "m_masterZone", new[] { new GameObject("zone0"), new GameObject("zone1") });
+            });
+            try
+            {
+                dance.TriggerEvent(DanceEvent.GetTargetScore);
+                UILabel[] now = Field<UILabel[]>(bars, "m_nowProgressLabel");
+                Assert.Equal("/1000", Field<UILabel[]>(bars, "m_targetProgressLabel")[1].text);
+                Assert.Equal("0", now[1].text);
+
+                dance.TriggerEvent(DanceEvent.RefreshScoreStringScoreData, "{\"nowScore\":800,\"UserName\":\"S-Bob\"}");
+                for (int i = 0; i < 4; i++)
+                {
+                    EngineLoop.Step(0.25f);
+                }
+                Assert.Equal("0", now[0].text);
+                Assert.Equal("800", now[1].text);
+                Assert.Equal("8", Field<UISprite[]>(bars, "m_foreground")[1].spriteName);
+                Assert.Equal(0.8f, Field<UISlider[]>(bars, "m_scoreSlider")[1].sliderValue, 3);
+            }
+            finally
+            {
+                foreach (string name in new[] { "m_nowProgressLabel", "m_targetProgressLabel", "m_scoreSlider", "m_foreground", "m_particles" })
+                {
+                    foreach (Component part in Field<Component[]>(bars, name))
+                    {
+                        Object.DestroyImmediate(part.gameObject);
+                    }
+                }
+                foreach (GameObject zone in Field<GameObject[]>(bars, "m_masterZone"))
+                {
+                    Object.DestroyImmediate(zone);
+                }
+                Object.DestroyImmediate(Field<UITweener>(bars, "m_targetTip").gameObject);
+                Object.DestroyImmediate(bars.gameObject);
+                Object.DestroyImmediate(room);
+                PlayerPrefs.DeleteKey("NeedTargetScoreHelp");
+            }
+        }
+    }
+}

@@ -1,0 +1,113 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.JobHelpers;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The lovers screen's divorce, as the program joins it: the screen's buttons, the notice's
+    /// confirm, the request on the wire and the reply handed to GameMessageControl.
+    /// </summary>
+    [Collection("Engine")]
+    public class GroupsJobs3Tests
+    {
+        static int Lovers(MG_BASE minor)
+        {
+            return (int)Major.MG_BASE + (int)minor;
+        }
+
+        [Fact]
+        public void DivorceAsksOnConfirmAndTheImmediateOneEndsTheMarriageAndLeavesTheScreen()
+        {
+            WithServer(stream =>
+            {
+                // The player is married.
+                DataShortcut.GetMyDetail().SetCoupleState(2);
+                MarryView view = EngineLoop.Place<MarryView>();
+                try
+                {
+                    // The request for a divorce goes out only once the notice is confirmed.
+                    Click(view, "DivroceRequestClicked");
+                    ConfirmNotice();
+                    byte type = 9;
+                    Expect(stream, Lovers(MG_BASE.MG_MRGDIV_REQ)).Pop(ref type);
+                    Assert.Equal(0, type);
+
+                    // The immediate divorce's confirm sends mode 1.
+                    Click(view, "OnDivroceImmediacyClicked");
+                    Expect(stream, Lovers(MG_BASE.MG_MRGDIV_REQ)).Pop(ref type);
+                    Assert.Equal(1, type);
+
+                    // result 0, mode 1: no longer married, and the screen goes to the community.
+                    List<object[]> scenes = null;
+                    GroupsJobs2Tests.WithoutSceneChange(() => scenes = Listen(GameEvent.ROOM_GOTO,
+                        () => Reply(MESSAGE_PROTOCOL.MSG_MG_MRGDIV_ACK, 0, (byte)1)));
+                    Assert.Equal(0, DataShortcut.GetMyDetail().GetCoupleState());
+                    Assert.Equal(State.StateInterActiveCommunity, scenes[0][0]);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void AMarriedPlayerOrOneProposingToThemselfSendsNoProposal()
+        {
+            WithServer(stream =>
+            {
+                DataShortcut.GetMyDetail().SetCoupleState(2);
+                Trigger(GameEvent.MARRIAGE_ON_MARRYBUTTONCLICK, "Bob");
+                DataShortcut.GetMyDetail().SetCoupleState(0);
+                Trigger(GameEvent.MARRIAGE_ON_MARRYBUTTONCLICK, "Me");
+                Trigger(GameEvent.MARRIAGE_ON_MARRYBUTTONCLICK, "Cid");
+                // The first proposal on the wire is the third.
+                string nickName = null;
+                Expect(stream, Lovers(MG_BASE.MG_MRGAPP_REQ)).Pop(ref nickName);
+                Assert.Equal("Cid", nickName);
+            });
+        }
+
+        [Fact]
+        public void MoreGuestPlacesAreBoughtOnlyWithEnoughDiamondsAndTheReplyShowsTheNewLimit()
+        {
+            WithServer(stream =>
+            {
+                RoomData room = GroupsJobs2Tests.WeddingRoom();
+                StateWedding view = GroupsJobs2Tests.PlaceWedding();
+                int price = Singleton<GlobalManager>.instance.Marry_buy_mcash;
+                try
+                {
+                    EngineLoop.Step();
+                    // One diamond short: a tip, no confirm.
+                    DataShortcut.GetMyDetail().SetDiamondCash(price - 1);
+                    Click(view, "OnClickBuyLimit");
+                    UILabel tips = Field<UILabel>(view, "m_LabelTips");
+                    Assert.Equal(UserMgr.getInstance.languageReader[LanguageKey.MARRY_NOENOUGH_DIAMOND], tips.text);
+
+                    DataShortcut.GetMyDetail().SetDiamondCash(price);
+                    Click(view, "OnClickBuyLimit");
+                    ConfirmNotice();
+                    Expect(stream, (int)Major.MARRY_SYS_BASE + (int)MARRY_SYS_BASE.MR_BUY_HALLLIMIT_REQ);
+
+                    // result, the room's new limit, the diamonds left
+                    Reply(MESSAGE_PROTOCOL.MSG_ROOM_MR_BUY_HALLLIMIT_ACK, 0, 12, 0);
+                    Assert.Equal(12, room.M_RoomLimit);
+                    Assert.Equal(0, DataShortcut.GetMyDetail().M_DiamondCash);
+                    // The seated stay.
+                    Assert.Equal("Bob", room.GetUserDetailBySlot(1).M_NickName);
+                    Assert.Equal(string.Format(UserMgr.getInstance.languageReader[LanguageKey.ROOM_WATCH_COUNT], room.GetValidSlotCount(), 12),
+                        Field<UILabel>(view, "m_LabelRoomLimit").text);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    room.Reset();
+                    DataShortcut.M_WeddingData.Reset();
+                }
+            });
+        }
+    }
+}

@@ -1,0 +1,161 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.JobHelpers;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The mahjong lobby's channel entry and the mahjong shop's purchase as the game joins them:
+    /// views placed as their scenes place them, requests reaching a local game server, replies
+    /// handed to GameMessageControl; and the winning-hand rules the table's scoring rests on.
+    /// </summary>
+    [Collection("Engine")]
+    public class MahjongJobs3Tests
+    {
+        const uint MyUid = 500;
+
+        static void EnsureGame()
+        {
+            StartSession();
+            MahjongChannelModle channels = Singleton<MahjongChannelModle>.instance;
+            if (!channels.ContainsKey(3))
+            {
+                channels.AddInformation(3, new MahjongChannelInfo { channelId = 3, name = "c3", score = 100, minCoin = 10, maxCoin = -1, ticket = 5 });
+            }
+            DataShortcut.M_MahjongLobbyData.SetUid(MyUid);
+        }
+
+        [Fact]
+        public void PickingAChannelEntersItFastOrOffersCoinsToAPlayerShortOfTheMinimum()
+        {
+            WithServer(stream =>
+            {
+                EnsureGame();
+                // The scene gives the lobby its channel list and the coin exchange popup.
+                GameObject exchange = new GameObject("exchange");
+                Popup coins = exchange.AddComponent<Popup>();
+                GameObject dialog = new GameObject("exchangeDialog");
+                coins.resource.resource = dialog;
+                UIExtendDataView list = new GameObject("list").AddComponent<UIExtendDataView>();
+                MahjongLobbyView view = EngineLoop.Place<MahjongLobbyView>(v =>
+                {
+                    SetField(v, "m_DataView", list);
+                    SetField(v, "m_ExchangeCoin", coins);
+                });
+                try
+                {
+                    Expect(stream, (int)Major.MJ_BASE + (int)MJ_BASE.MJ_CHANNEL_LIST_REQ);
+                    Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_LIST_ACK, (byte)1, 3, 40);
+                    Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_DICEUPDATE_ACK, 0, (byte)1, 50, (uint)7000);
+
+                    Click(view, "OnItemClick", 0, 0, "EnterChannel");
+                    Message enter = Expect(stream, (int)Major.MJ_BASE + (int)MJ_BASE.MJ_FAST_ENTER_ROOM_REQ);
+                    Assert.Equal(3, Pop<int>(enter));
+                    Assert.Null(coins.dialog);
+
+                    // Five coins, under the channel's minimum of ten: no request, the offer opens.
+                    Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_DICEUPDATE_ACK, 0, (byte)1, 50, (uint)5);
+                    Click(view, "OnItemClick", 0, 0, "EnterChannel");
+                    Assert.NotNull(coins.dialog);
+                }
+                finally
+                {
+                    if (coins.dialog != null)
+                    {
+                        coins.ClosePopup();
+                    }
+                    Object.DestroyImmediate(view.gameObject);
+                    Object.DestroyImmediate(exchange);
+                    Object.DestroyImmediate(dialog);
+                    Object.DestroyImmediate(list.gameObject);
+                }
+            });
+        }
+
+        [Fact]
+        public void ABoughtItemsReplyShowsTheCoinsLeftInTheShop()
+        {
+            WithServer(stream =>
+            {
+                EnsureGame();
+                // The shop table's product 9101, paid in diamonds.
+                ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
+                var products = (SortedDictionary<int, ShopInformationManager.ShopInformation>)typeof(ShopInformationManager)
+                    .GetField("_shopInformations", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shops);
+                products[9101] = new ShopInformationManager.ShopInformation { productID = 9101, itemCode = 520001, costType = 1, costMoney = 30 };
+                Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_DICEUPDATE_ACK, 0, (byte)1, 50, (uint)7000);
+                MahJongShopView view = EngineLoop.Place<MahJongShopView>();
+                try
+                {
+                    Assert.Equal("7000", Field<UILabel>(view, "m_RCash").text);
+                    // result, product, coins held now, no items
+                    Reply(MESSAGE_PROTOCOL.MSG_MJ_ROOM_BUY_ACK, 0, 9101, (uint)6500, (short)0);
+                    Assert.Equal("6500", Field<UILabel>(view, "m_RCash").text);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    products.Remove(9101);
+                }
+            });
+        }
+
+        /// <summary> A tile as the table's prefab makes it: the tile over a face mesh, set from the server's byte. </summary>
+        static MjPai Tile(byte server, List<GameObject> made)
+        {
+            GameObject tile = new GameObject("tile");
+            GameObject face = new GameObject("face");
+            face.AddComponent<MeshRenderer>();
+            face.AddComponent<MeshFilter>().sharedMesh = new Mesh { uv = new Vector2[80] };
+            face.transform.SetParent(tile.transform);
+            made.Add(tile);
+            MjPai pai = tile.AddComponent<MjPai>();
+            pai.SetData(server);
+            return pai;
+        }
+
+        static MahjongPengInfo Pong(byte server, List<GameObject> made)
+        {
+            MahjongPengInfo pong = new MahjongPengInfo();
+            for (int i = 0; i < 3; i++)
+            {
+                pong.AddMjPai(Tile(server, made));
+            }
+            return pong;
+        }
+
+        [Fact]
+        public void AHandHoldingTheLostSuitNeverWinsAndALonePairOnPongsPaysAsAGoldHook()
+        {
+            List<GameObject> made = new List<GameObject>();
+            try
+            {
+                // Characters 1-2-3, 5-5-5, 9-9 and bamboos 1-1-1, 5-6-7: a winning shape.
+                List<MjPai> hand = new List<MjPai>();
+                foreach (byte server in new byte[] { 0x01, 0x02, 0x03, 0x05, 0x05, 0x05, 0x09, 0x09, 0x11, 0x11, 0x11, 0x15, 0x16, 0x17 })
+                {
+                    hand.Add(Tile(server, made));
+                }
+                Assert.True(MjHuJudge.JudgeHu(hand, PaiType.Tong));
+                Assert.False(MjHuJudge.JudgeHu(hand, PaiType.Wang));
+
+                // Everything melded but one pair: four times, and four again when every set is a 2, 5 or 8.
+                Assert.Equal(4, MjHuJudge.CheckJinGouDiao(new List<byte> { 0x05, 0x05 }));
+                Assert.Equal(1, MjHuJudge.CheckJinGouDiao(new List<byte> { 0x05, 0x06 }));
+                List<MahjongPengInfo> pongs = new List<MahjongPengInfo> { Pong(0x12, made), Pong(0x28, made) };
+                Assert.Equal(4, MjHuJudge.CheckJiangJinGouDiao(new List<byte> { 0x05, 0x05 }, pongs));
+                pongs.Add(Pong(0x13, made));
+                Assert.Equal(1, MjHuJudge.CheckJiangJinGouDiao(new List<byte> { 0x05, 0x05 }, pongs));
+            }
+            finally
+            {
+                foreach (GameObject tile in made)
+                {
+                    Object.DestroyImmediate(tile);
+                }
+            }
+        }
+    }
+}

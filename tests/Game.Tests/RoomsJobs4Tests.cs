@@ -1,0 +1,123 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.JobHelpers;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The rooms part's music bar as the community scene places it, driven by MusicPlayControl,
+    /// which GameMainControl registers among its system controls.
+    /// </summary>
+    [Collection("Engine")]
+    public class RoomsJobs4Tests
+    {
+        /// <summary>
+        /// A song listened to (as a blog's listen button asks) shows its title and singer on the
+        /// bar and plays; the bar's pause button pauses it and shows the play button, and its play
+        /// button resumes the same song.
+        /// </summary>
+        [Fact]
+        public void MusicBarShowsTheListenedSongAndItsButtonsPauseAndResumeIt()
+        {
+            StartSession();
+            if (!MusicInfoManager.instance.ContainsKey(7702))
+            {
+                MusicInfoManager.instance.AddInformation(7702, new MusicInfoManager.SongInfo { songId = 7702, title = "Bar song", singer = "Sam" });
+            }
+            MusicPlayView bar = EngineLoop.Place<MusicPlayView>();
+            try
+            {
+                Trigger(GameEvent.MUSICPLAY_LISTEN, 7702);
+                Assert.Equal("Bar song-Sam", Field<UILabel>(bar, "m_songName").text);
+                Assert.Equal(7702, DataShortcut.M_MusicPlayData.PlayingMusicId);
+                // The music source is made when the first clip comes in. A blank clip ends at
+                // once and the player then moves on, so no more frames are run than that needs.
+                for (int i = 0; i < 5 && GameObject.Find("music") == null; i++)
+                {
+                    EngineLoop.Step();
+                }
+
+                bar.PauseMusic();
+                Assert.True(Field<GameObject>(bar, "m_PlayBtn").activeSelf);
+                Assert.False(Field<GameObject>(bar, "m_PauseBtn").activeSelf);
+
+                bar.PlayMusic();
+                Assert.False(Field<GameObject>(bar, "m_PlayBtn").activeSelf);
+                Assert.True(Field<GameObject>(bar, "m_PauseBtn").activeSelf);
+                Assert.Equal(7702, DataShortcut.M_MusicPlayData.PlayingMusicId);
+                Assert.Equal("Bar song-Sam", Field<UILabel>(bar, "m_songName").text);
+            }
+            finally
+            {
+                bar.StopMusic();
+                Object.DestroyImmediate(bar.gameObject);
+            }
+        }
+
+        /// <summary>
+        /// A show's script, played: at its motion's time the dancer is built (RoleFactory's
+        /// RoleGroup with AvatarCombine, under the scene's player node) and the event is reported;
+        /// at its end the show says it has finished and the dancer is taken away again.
+        /// </summary>
+        [Fact]
+        public void ShowScriptBuildsItsDancerForItsMotionAndRemovesItAtTheEnd()
+        {
+            StartSession();
+            foreach (string place in new[] { "Avatar_location_man", "Avatar_location_baby", "Avatar_location_leftman",
+                "Avatar_location_rightman", "Avatar_location_leftbaby", "Avatar_location_rightbaby" })
+            {
+                if (!GlobalManager.instance.ContainsKey(place))
+                {
+                    GlobalManager.instance.AddInformation(place, new GlobalManager.GlobalData { key = place, value = "0,0,0" });
+                }
+            }
+            GameObject stage = new GameObject("stage");
+            stage.tag = "Player";
+            UGCPlayer player = EngineLoop.Place<UGCPlayer>();
+            try
+            {
+                UGCRoleInfo role = new UGCRoleInfo();
+                role.SetData(0, Gender.Female, "Ann", 41, new List<TeamShowAvatarInfo>(), new List<int>(), new List<int>());
+                MotionInfo motion = new MotionInfo { M_BeginTime = 0, M_EndTime = 100, M_MotionName = "wave" };
+                motion.SetRoleInfo(role);
+                UGCInfo show = new UGCInfo();
+                show.AddEvents(motion);
+                show.M_UGCRoles.Add(role);
+                List<string> done = new List<string>();
+                bool finished = false;
+                player.OnEventExcute = index => done.Add(index);
+                player.M_OnPlayFinish = () => finished = true;
+
+                player.Reload(show);
+                player.Play();
+                for (int i = 0; i < 10 && done.Count == 0; i++)
+                {
+                    EngineLoop.Step();
+                }
+                Assert.Equal(new List<string> { "0" }, done);
+                RoleGroup dancer = stage.GetComponentInChildren<RoleGroup>();
+                Assert.NotNull(dancer);
+                Assert.Equal("Ann", dancer.GetMainRoleNickName());
+                Assert.Equal(Gender.Female, dancer.GetMainGender());
+                Assert.NotNull(dancer.GetComponentInChildren<AvatarCombine>());
+
+                for (int i = 0; i < 20 && !finished; i++)
+                {
+                    EngineLoop.Step();
+                }
+                Assert.True(finished);
+                Assert.Null(stage.GetComponentInChildren<RoleGroup>());
+            }
+            finally
+            {
+                foreach (UGCRole left in Object.FindObjectsOfType<UGCRole>())
+                {
+                    Object.DestroyImmediate(left.gameObject);
+                }
+                Object.DestroyImmediate(player.gameObject);
+                Object.DestroyImmediate(stage);
+            }
+        }
+    }
+}

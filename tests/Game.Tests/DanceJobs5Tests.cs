@@ -1,0 +1,246 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.JobHelpers;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The dance round's result screen and note bar.
+    /// </summary>
+    [Collection("Engine")]
+    public class DanceJobs5Tests
+    {
+        /// <summary>
+        /// The round's statistics open the result panel, light as many stars as were earned, rank
+        /// the dancers from 1 (a pair sharing a rank), and ask the server for the item's details.
+        /// </summary>
+        [Fact]
+        public void DanceStatisShowsRanksAndStars()
+        {
+            WithServer(stream =>
+            {
+                GameObject room = new GameObject("DanceRoom");
+                DanceControl dance = room.AddComponent<DanceControl>();
+                GameObject panel = new GameObject("panel");
+                panel.SetActive(false);
+                GameObject[] stars = { new GameObject("star0"), new GameObject("star1"), new GameObject("star2") };
+                DanceStatis view = EngineLoop.Place<DanceStatis>(v =>
+                {
+                    panel.transform.parent = v.transform;
+                    v.stars = stars;
+                });
+                try
+                {
+                    dance.danceData = "{\"danceType\":0,\"onlooker\":false}";
+                    string info = "\"info\":{\"playerCount\":3,\"innings\":1,\"earnExp\":10,\"extraExp\":0,\"vipExtraExp2\":0,\"BaseExp\":10,"
+                        + "\"earnGold\":5,\"extraGold\":0,\"vipExtraGold2\":0,\"BaseGold\":5,\"heart\":0,\"energy\":2,\"marriageState\":0,"
+                        + "\"extraExpInfo\":\"\",\"extraGoldInfo\":\"\",\"nowStars\":2,\"earnDiamond\":0,\"diamond\":0}";
+                    string roles = "\"roles\":[" + Role("A", 0) + "," + Role("B", 1) + "," + Role("C", 1) + "]";
+                    dance.TriggerEvent(DanceEvent.StatisDance, "{" + info + "," + roles + "}");
+
+                    Expect(stream, (int)Major.NEW_ITEMS_BASE + (int)NEW_ITEMS_BASE.NEW_ITEMS_ITEMSINFO_REQ);
+                    Assert.True(panel.activeSelf);
+                    Assert.Equal(new[] { true, true, false }, new[] { stars[0].activeSelf, stars[1].activeSelf, stars[2].activeSelf });
+                    Assert.Equal("A", DanceStatisManager.instance[1].nickname);
+                    Assert.Equal("B", DanceStatisManager.instance[2].nickname);
+                    Assert.Equal("C", DanceStatisManager.instance[2].nickname2);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    foreach (GameObject star in stars)
+                    {
+                        Object.DestroyImmediate(star);
+                    }
+                    Object.DestroyImmediate(room);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The tutorial's stage loads the room map's scene (map 0 gives Scene001) as soon as it
+        /// starts, with no switch event.
+        /// </summary>
+        [Fact]
+        public void DanceGuideSceneLoadsTheMapSceneAtStart()
+        {
+            StartSession();
+            GameObject room = new GameObject("DanceRoom");
+            room.AddComponent<DanceControl>();
+            int saved = DataShortcut.M_GetGameSettingData.M_HideSceneFlag;
+            DanceGuideScene scene = EngineLoop.Place<DanceGuideScene>();
+            try
+            {
+                EngineLoop.Step();
+                object data = Field<object>(scene, "_sceneData");
+                Assert.Equal("Scene" + (DataShortcut.M_RoomData.M_RoomMapID + 1).ToString().PadLeft(3, '0'), Field<string>(data, "sceneName"));
+            }
+            finally
+            {
+                Object.DestroyImmediate(scene.gameObject);
+                DataShortcut.M_GetGameSettingData.SetHideSceneFlag(saved);
+                Object.DestroyImmediate(room);
+            }
+        }
+
+        static GameObject[] NoteItems()
+        {
+            GameObject[] items = new GameObject[11];
+            for (int i = 0; i < items.Length; i++)
+            {
+                items[i] = new GameObject("item" + i);
+            }
+            items[1].AddComponent<UIGrid>();
+            return items;
+        }
+
+        /// <summary>
+        /// The note bar hides itself from the 2D camera when the notes are switched off (its layer
+        /// goes to TransparentFX), and the notes' end closes its panel.
+        /// </summary>
+        [Fact]
+        public void DanceNotesSwitchesOffAndClosesAtTheEnd()
+        {
+            GameObject room = new GameObject("DanceRoom");
+            DanceControl dance = room.AddComponent<DanceControl>();
+            GameObject[] items = NoteItems();
+            DanceNotes view = EngineLoop.Place<DanceNotes>(v => v.items = items);
+            try
+            {
+                dance.TriggerEvent(DanceEvent.SwitchNotes, "{\"show\":false}");
+                Assert.Equal(LayerMask.NameToLayer("TransparentFX"), view.gameObject.layer);
+
+                dance.TriggerEvent(DanceEvent.EndNotes);
+                Assert.False(items[0].activeSelf);
+            }
+            finally
+            {
+                Object.DestroyImmediate(view.gameObject);
+                foreach (GameObject item in items)
+                {
+                    Object.DestroyImmediate(item);
+                }
+                Object.DestroyImmediate(room);
+            }
+        }
+
+        /// <summary>
+        /// The tutorial's note bar always takes the plain (never reversed) note pattern, needing no
+        /// note data from the round.
+        /// </summary>
+        [Fact]
+        public void DanceGuideNotesUsesThePlainPattern()
+        {
+            StartSession();
+            GameObject room = new GameObject("DanceRoom");
+            DanceControl dance = room.AddComponent<DanceControl>();
+            GameObject[] items = NoteItems();
+            DanceGuideNotes view = EngineLoop.Place<DanceGuideNotes>(v => v.items = items);
+            // The path table's sequences, empty where the table isn't loaded.
+            Dictionary<int, List<int>> paths = Field<Dictionary<int, List<int>>>(Singleton<DancePathManager>.instance, "m_notePath");
+            List<int> added = new List<int>();
+            for (int d = 0; d <= 10; d++)
+            {
+                if (!paths.ContainsKey(d))
+                {
+                    paths[d] = new List<int>();
+                    Singleton<DancePathManager>.instance.AddInformation(d, new DancePathManager.DancePathModel { id = d });
+                    added.Add(d);
+                }
+            }
+            try
+            {
+                dance.TriggerEvent(DanceEvent.InitData);
+                Assert.Equal("DanceNotesNormal", Field<object>(view, "danceNotesAbstract").GetType().Name);
+            }
+            finally
+            {
+                foreach (int d in added)
+                {
+                    paths.Remove(d);
+                    Singleton<DancePathManager>.instance.Remove(d);
+                }
+                Object.DestroyImmediate(view.gameObject);
+                foreach (GameObject item in items)
+                {
+                    Object.DestroyImmediate(item);
+                }
+                Object.DestroyImmediate(room);
+            }
+        }
+
+        static T[] Two<T>() where T : Component
+        {
+            return new[] { new GameObject(typeof(T).Name + "0").AddComponent<T>(), new GameObject(typeof(T).Name + "1").AddComponent<T>() };
+        }
+
+        /// <summary>
+        /// In score mode the team nearer the target wins: 50 against a target of 60 beats 80, so
+        /// the red dancer fills the winner's column, and scores show as score/target.
+        /// </summary>
+        [Fact]
+        public void BattleScoreModeStatisPutsTheNearerTeamFirst()
+        {
+            StartSession();
+            GameObject room = new GameObject("BattleRoom");
+            DanceControl dance = room.AddComponent<DanceControl>();
+            UILabel[] nicknames = Two<UILabel>();
+            UILabel[] scores = Two<UILabel>();
+            UIButton[] buttons = Two<UIButton>();
+            foreach (UIButton button in buttons)
+            {
+                button.gameObject.AddComponent<UIButtonMessage>();
+            }
+            GameObject[] first = { new GameObject("first0"), new GameObject("first1") };
+            GameObject[] second = { new GameObject("second0"), new GameObject("second1") };
+            BattleScoreModeStatis view = EngineLoop.Place<BattleScoreModeStatis>(v =>
+            {
+                SetField(v, "m_Heads", Two<UIPhoto>());
+                SetField(v, "m_HeadFrames", Two<UISprite>());
+                SetField(v, "m_Nicknames", nicknames);
+                SetField(v, "m_Combos", Two<UILabel>());
+                SetField(v, "m_Scores", scores);
+                SetField(v, "m_Grades", Two<UISprite>());
+                SetField(v, "m_AddFriendBtns", buttons);
+                SetField(v, "m_FirstObjs", first);
+                SetField(v, "m_SecondObjs", second);
+                SetField(v, "m_WinScores", new UILabel[0]);
+                SetField(v, "m_LoseScore", new GameObject("lose").AddComponent<UILabel>());
+                SetField(v, "m_Players", new GameObject[0]);
+            });
+            try
+            {
+                dance.danceData = "{\"TargetScore\":60}";
+                view.StatisDance(MyJSON.JsonMapper.ToObject("[" + Player("A", 0, 50) + "," + Player("B", 1, 80) + "]"));
+
+                Assert.Equal("A", nicknames[0].text);
+                Assert.Equal("B", nicknames[1].text);
+                Assert.Equal(new[] { "50/60", "80/60" }, new[] { scores[0].text, scores[1].text });
+                Assert.True(first[0].activeSelf);
+                Assert.False(first[1].activeSelf);
+            }
+            finally
+            {
+                foreach (GameObject part in first.Concat(second).Concat(nicknames.Concat(scores).Select(l => l.gameObject)).Concat(buttons.Select(b => b.gameObject)))
+                {
+                    Object.DestroyImmediate(part);
+                }
+                Object.DestroyImmediate(view.gameObject);
+                Object.DestroyImmediate(room);
+            }
+        }
+
+        static string Player(string name, int team, int score)
+        {
+            return "{\"team\":" + team + ",\"score\":" + score + ",\"nickname\":\"" + name + "\",\"head\":\"h\",\"headframe\":0,\"combo\":1,\"grade\":0,\"gsCode\":1,\"memId\":2}";
+        }
+
+        static string Role(string name, int rank)
+        {
+            return "{\"rank\":" + rank + ",\"gsCode\":1,\"memId\":2,\"nickname\":\"" + name + "\",\"serverName\":\"s\",\"head\":\"h\","
+                + "\"grade\":1,\"combo\":3,\"score\":100,\"headframe\":0}";
+        }
+    }
+}

@@ -119,9 +119,11 @@ public class DanceNetwork : SingletonBehaviour<DanceNetwork>
 
     /// <summary>
     /// int note sequence seed, byte role count, then per role byte slot, string name, string world
-    /// name, int gsCode, byte diamond vip, byte vip level, byte sex, and 30 ints each of parts,
-    /// part effects and effect items. The roles go to InitData; danceData gets their slots and
-    /// scores.
+    /// name, int gsCode, byte diamond vip, byte vip level, byte sex, string head, int head frame,
+    /// and 30 ints each of parts, part effects and effect items. The roles go to InitData, with
+    /// their room state and default parts from the room; danceData gets the role count, their
+    /// slots, scores and heads, this player's room slot as "my_slot", and in a battle room the
+    /// slots of each team (team 0 red, 1 blue).
     /// </summary>
     private void OnGXFinishLoadingAck(Message message)
     {
@@ -134,6 +136,9 @@ public class DanceNetwork : SingletonBehaviour<DanceNetwork>
         JsonData playersData = new JsonData();
         JsonData slotDef = new JsonData();
         JsonData rolesDef = new JsonData();
+        JsonData redTeam = JsonMapper.ToObject("[]");
+        JsonData blueTeam = JsonMapper.ToObject("[]");
+        RoomData room = DataShortcut.M_RoomData;
         initData["sequenceSeed"] = seed;
         for (int i = 0; i < roleCount; i++)
         {
@@ -144,7 +149,9 @@ public class DanceNetwork : SingletonBehaviour<DanceNetwork>
             byte diamondVip = 0;
             byte vipLevel = 0;
             byte sex = 0;
-            message.Pop(ref slot).Pop(ref name).Pop(ref worldName).Pop(ref gsCode).Pop(ref diamondVip).Pop(ref vipLevel).Pop(ref sex);
+            string head = string.Empty;
+            int headFrame = 0;
+            message.Pop(ref slot).Pop(ref name).Pop(ref worldName).Pop(ref gsCode).Pop(ref diamondVip).Pop(ref vipLevel).Pop(ref sex).Pop(ref head).Pop(ref headFrame);
 
             JsonData playerData = new JsonData();
             playerData["name"] = name;
@@ -156,20 +163,33 @@ public class DanceNetwork : SingletonBehaviour<DanceNetwork>
             playerData["parts"] = PopParts(message);
             playerData["partsEft"] = PopParts(message);
             playerData["effectItems"] = PopParts(message);
+            playerData["curState"] = (int)room.GetRoomUserState(slot);
+            playerData["defaultParts"] = JsonMapper.ToObject(JsonMapper.ToJson(room.GetUserDetailBySlot(slot).GetAvatarInfo().GetDefaultParts()));
             playersData[slot.ToString()] = playerData;
 
             JsonData role = new JsonData();
             role["name"] = name;
             role["worldName"] = worldName;
             role["score"] = 0;
+            role["head"] = head;
+            role["headframe"] = headFrame;
             rolesDef[slot.ToString()] = role;
             slotDef[worldName] = (int)slot;
+            if (room.GetTeam(slot) == 0) redTeam.Add((int)slot);
+            if (room.GetTeam(slot) == 1) blueTeam.Add((int)slot);
         }
         initData["roles"] = playersData;
 
         JsonData danceJsonData = JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData);
         danceJsonData["slots"] = slotDef;
         danceJsonData["roles"] = rolesDef;
+        danceJsonData["my_slot"] = room.GetMySlot();
+        danceJsonData["roleCount"] = (int)roleCount;
+        if (room.M_DanceMode == DANCE_MODE.DANCEMODE_BATTLE)
+        {
+            danceJsonData["red_team"] = redTeam;
+            danceJsonData["blue_team"] = blueTeam;
+        }
         // danceData is stored before InitData fires, so its handlers read the new roles.
         EventControl<DanceControl, int>.instance.danceData = danceJsonData.ToJson();
         EventControl<DanceControl, int>.instance.TriggerEvent(DanceEvent.InitData, initData.ToJson());
@@ -238,7 +258,8 @@ public class DanceNetwork : SingletonBehaviour<DanceNetwork>
     /// int extra exp, int vip exp, int base exp, string extra exp text, int gold, int extra gold,
     /// int vip gold, int base gold, string extra gold text, int hearts, int energy, byte marriage
     /// state, byte stars, int innings, int diamonds earned, int diamonds; int reward count and per
-    /// reward int item, int times, int days. Earnings and rewards are kept for this player only.
+    /// reward int item, int times, int days. Earnings and rewards are kept for this player only;
+    /// each role gets its team from the room.
     /// </summary>
     private void OnGXAllEndAck(Message message)
     {
@@ -313,6 +334,7 @@ public class DanceNetwork : SingletonBehaviour<DanceNetwork>
             role["combo"] = combo;
             role["score"] = score;
             role["rank"] = (int)rank;
+            role["team"] = DataShortcut.M_RoomData.GetTeam(slot);
             rolesData.Add(role);
         }
         jsonData["roles"] = rolesData;

@@ -241,7 +241,7 @@ namespace Game.Tests
 
         static object[] Role(byte slot, string name, string worldName)
         {
-            List<object> fields = new List<object> { slot, name, worldName, 3, (byte)0, (byte)0, (byte)1 };
+            List<object> fields = new List<object> { slot, name, worldName, 3, (byte)0, (byte)0, (byte)1, "head", 0 };
             for (int i = 0; i < 90; i++)
             {
                 fields.Add(0);
@@ -272,7 +272,8 @@ namespace Game.Tests
         [Fact]
         public void OnlineRoundRunsFromLoadingToResults()
         {
-            EnsureGame();
+            StartSession();
+            DanceJobs10Tests.Room(DANCE_MODE.DANCEMODE_FREE, "Bob");
             DanceControl dance = ClubDanceScene();
             dance.danceData = "{}";
             string me = DataShortcut.GetMyDatail().M_WorldNickName;

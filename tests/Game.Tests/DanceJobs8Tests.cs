@@ -1,0 +1,222 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.JobHelpers;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The club round's network: the choose, approve, all-end and reward replies as
+    /// GameMessageControl hands them to ClubNetwork, and the requests it sends on the round's events.
+    /// </summary>
+    [Collection("Engine")]
+    public class DanceJobs8Tests
+    {
+        // ClubEvent and ClubStatisEvent are internal to the game: ChooseRequest 306, ChooseResult 307,
+        // ApproveRequest 309; ClubStatisEvent.StatisDance 500.
+        const int ChooseRequest = 306, ChooseResult = 307, ApproveRequest = 309, ClubStatisDance = 500;
+
+        /// <summary>
+        /// A club round's hub with the round's data. The club network stands on it, unless the one
+        /// network a run keeps (a SingletonBehaviour) already stands elsewhere: that one hears the
+        /// hub's replies through DanceNetwork.OnDanceMessage all the same.
+        /// </summary>
+        static DanceControl ClubRoom(string danceData)
+        {
+            GameObject room = new GameObject("ClubRoom");
+            DanceControl dance = room.AddComponent<DanceControl>();
+            dance.danceData = danceData;
+            if (SingletonBehaviour<DanceNetwork>.instance == null)
+            {
+                room.AddComponent<ClubNetwork>();
+            }
+            return dance;
+        }
+
+        [Fact]
+        public void ChooseReplyGivesTheSlotsOfTheChooserAndTheChosen()
+        {
+            DanceControl dance = ClubRoom("{\"slots\":{\"S-Ann\":0,\"S-Bob\":2}}");
+            try
+            {
+                List<object[]> results = new List<object[]>();
+                dance.AddEventHanlder(ChooseResult, args => results.Add(args));
+
+                Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_OVERTRUE_ACK, (byte)0, "Ann", "S-Bob");
+
+                MyJSON.JsonData result = MyJSON.JsonMapper.ToObject((string)Assert.Single(results)[0]);
+                Assert.Equal(0, result["slot"].ToInt());
+                Assert.Equal(2, result["choose_slot"].ToInt());
+            }
+            finally
+            {
+                Object.DestroyImmediate(dance.gameObject);
+            }
+        }
+
+        /// <summary>
+        /// The approve reply pairs the chooser with this player in club_group and plays the match
+        /// success on the club screen. ("my_slot" is given by the test: nothing in src/ writes it.)
+        /// </summary>
+        [Fact]
+        public void ApproveReplyPairsTheTwoAndPlaysTheMatchSuccess()
+        {
+            StartSession();
+            ServerManager servers = Singleton<ServerManager>.instance;
+            // Slots are keyed by the server's name and the nickname.
+            string server = servers.GetServerNameByGSCode(servers.M_MyGSCode);
+            DanceControl dance = ClubRoom("{\"slots\":{\"" + server + "-Ann\":0,\"" + server + "-Me\":1},\"my_slot\":1}");
+            Animation[] animations = new Animation[9];
+            for (int i = 0; i < animations.Length; i++)
+            {
+                animations[i] = new GameObject("animation" + i).AddComponent<Animation>();
+                animations[i].clip = new AnimationClip { name = "play", length = 1f };
+                animations[i].gameObject.SetActive(false);
+            }
+            ClubGameUI view = EngineLoop.Place<ClubGameUI>(v => v.animations = animations);
+            try
+            {
+                Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_ACP_LOVE_ACK, (byte)0, "Ann", 0, "Me", 1, 1);
+
+                Assert.Equal("[[0,1]]", MyJSON.JsonMapper.ToObject(dance.danceData)["club_group"].ToJson());
+                // AnimationFlag.MatchSuccess 6 plays; ChooseSuccess 4 doesn't.
+                Assert.True(animations[6].gameObject.activeSelf);
+                Assert.False(animations[4].gameObject.activeSelf);
+            }
+            finally
+            {
+                Object.DestroyImmediate(view.gameObject);
+                foreach (Animation animation in animations)
+                {
+                    Object.DestroyImmediate(animation.gameObject);
+                }
+                Object.DestroyImmediate(dance.gameObject);
+            }
+        }
+
+        static object[] Result(byte slot, string name, int score)
+        {
+            return new object[] { 0, "head", 0, slot, name, score, 40, 30, 0, 0, 0, 0, 40, "", 0, 0, 0, 30, "", 0,
+                (byte)0, (byte)0, 1, 0, 0 };
+        }
+
+        /// <summary>
+        /// The round's end ranks by score, and a club pair shares the rank of its better dancer
+        /// without taking a rank from the next one.
+        /// </summary>
+        [Fact]
+        public void AllEndReplyRanksAClubPairTogether()
+        {
+            StartSession();
+            string me = DataShortcut.GetMyDatail().M_WorldNickName;
+            DanceControl dance = ClubRoom("{\"roles\":{\"0\":{\"score\":0},\"1\":{\"score\":0},\"2\":{\"score\":0}},\"club_group\":[[0,1]]}");
+            try
+            {
+                string statis = null;
+                dance.AddEventHanlder(DanceEvent.StatisDance, args => statis = (string)args[0]);
+                List<object> fields = new List<object> { 3 };
+                fields.AddRange(Result(0, "S-Ann", 900));
+                fields.AddRange(Result(1, "S-Bob", 300));
+                fields.AddRange(Result(2, me, 500));
+
+                Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_ALLEND_ACK, fields.ToArray());
+
+                MyJSON.JsonData results = MyJSON.JsonMapper.ToObject(statis);
+                MyJSON.JsonData roles = results["roles"];
+                Assert.Equal(new[] { "S-Ann", me, "S-Bob" }, new[] { roles[0]["nickname"].ToString(), roles[1]["nickname"].ToString(), roles[2]["nickname"].ToString() });
+                Assert.Equal(new[] { 0, 1, 0 }, new[] { roles[0]["rank"].ToInt(), roles[1]["rank"].ToInt(), roles[2]["rank"].ToInt() });
+                Assert.Equal(2, results["info"]["userSlot"].ToInt());
+                Assert.Equal(40, results["info"]["earnExp"].ToInt());
+            }
+            finally
+            {
+                Object.DestroyImmediate(dance.gameObject);
+            }
+        }
+
+        /// <summary>
+        /// The reward reply opens the club result panel with its rewards; the card picked gets
+        /// the first of them.
+        /// </summary>
+        [Fact]
+        public void RewardReplyOpensTheClubResultPanel()
+        {
+            DanceControl dance = ClubRoom("{}");
+            GameObject panel = new GameObject("panel");
+            panel.SetActive(false);
+            int count = Singleton<GlobalManager>.instance.clubRewardCount;
+            List<GameObject> cards = new List<GameObject>();
+            List<object> fields = new List<object>();
+            for (int i = 0; i < count; i++)
+            {
+                GameObject card = new GameObject("card" + i);
+                card.AddComponent<UIButtonTween>();
+                card.AddComponent<BoxCollider>();
+                cards.Add(card);
+                fields.AddRange(new object[] { 11 + i, i + 1, 0 });
+            }
+            ClubStatis view = EngineLoop.Place<ClubStatis>(v =>
+            {
+                panel.transform.parent = v.transform;
+                v.rewardItems = cards;
+            });
+            try
+            {
+                Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_REWARD_ACK, fields.ToArray());
+                Assert.True(panel.activeSelf);
+
+                Click(view, "OnRewardClick", cards[0]);
+                ClubRewardsManager rewards = Singleton<ClubRewardsManager>.instance;
+                Assert.Equal(count, rewards.count);
+                Assert.Equal(11, rewards.GetDataValueAt(0).itemCode);
+                Assert.Equal(2, rewards.GetDataValueAt(1).times);
+            }
+            finally
+            {
+                Object.DestroyImmediate(view.gameObject);
+                foreach (GameObject card in cards)
+                {
+                    Object.DestroyImmediate(card);
+                }
+                Object.DestroyImmediate(dance.gameObject);
+                Singleton<ClubRewardsManager>.instance.Clear();
+            }
+        }
+
+        /// <summary>
+        /// The round's events reach the game server stand-in as club requests: a judged hit, a
+        /// choice, an approval and the end.
+        /// </summary>
+        [Fact]
+        public void ClubNetworkSendsTheRoundsRequests()
+        {
+            WithServer(stream =>
+            {
+                DanceControl dance = ClubRoom("{}");
+                try
+                {
+                    // The hub the network listens on: the one on its own object.
+                    DanceControl heard = SingletonBehaviour<DanceNetwork>.instance.GetComponent<DanceControl>();
+                    heard.TriggerEvent(DanceEvent.JudgeResult, "{\"grade\":1,\"combo\":4,\"notesLevel\":2,\"baseScore\":350,\"unitScore\":350,\"PasName\":\"pas\"}");
+                    Message playing = Expect(stream, (int)Major.GX_BASE + (int)GX_BASE.GX_CLUBDANCE_PLAYING_REQ);
+                    Assert.Equal((byte)1, Pop<byte>(playing));
+                    Assert.Equal(4, Pop<int>(playing));
+                    Assert.Equal(350, Pop<int>(playing));
+                    Assert.Equal(2, Pop<int>(playing));
+                    Assert.Equal("pas", Pop<string>(playing));
+
+                    heard.TriggerEvent(ChooseRequest, "{\"roleName\":\"S-Bob\"}");
+                    Assert.Equal("S-Bob", Pop<string>(Expect(stream, (int)Major.GX_BASE + (int)GX_BASE.GX_CLUBDANCE_OVERTRUE_REQ)));
+                    heard.TriggerEvent(ApproveRequest, "{\"roleName\":\"S-Ann\"}");
+                    Assert.Equal("S-Ann", Pop<string>(Expect(stream, (int)Major.GX_BASE + (int)GX_BASE.GX_CLUBDANCE_ACP_LOVE_REQ)));
+                    heard.TriggerEvent(DanceEvent.EndDance);
+                    Expect(stream, (int)Major.GX_BASE + (int)GX_BASE.GX_END_REQ);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(dance.gameObject);
+                }
+            });
+        }
+    }
+}

@@ -1,0 +1,781 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.JobHelpers;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The dance part's jobs that no other test ran: the score mode's judge, result and help, the
+    /// leader's spot changing hands, the ladder room's matching, level result and start screen,
+    /// the rift and team shops' lists, and the tutorial's guide steps and round.
+    /// </summary>
+    [Collection("Engine")]
+    public class DanceJobs9Tests
+    {
+        static T[] Children<T>(Component parent, int count) where T : Component
+        {
+            T[] children = new T[count];
+            for (int i = 0; i < count; i++)
+            {
+                GameObject child = new GameObject(typeof(T).Name + i);
+                child.transform.SetParent(parent.transform, false);
+                children[i] = child.AddComponent<T>();
+            }
+            return children;
+        }
+
+        static GameObject[] Objects(Component parent, string name, int count)
+        {
+            GameObject[] objects = new GameObject[count];
+            for (int i = 0; i < count; i++)
+            {
+                objects[i] = new GameObject(name + i);
+                objects[i].transform.SetParent(parent.transform, false);
+            }
+            return objects;
+        }
+
+        /// <summary>Runs the job with the language table holding these texts, then puts back what it held.</summary>
+        static void WithTexts(System.Action run, params string[] keysAndTexts)
+        {
+            LanguageReader texts = LanguageReader.instance;
+            var saved = new Dictionary<string, LanguageReader.LanguageInformation>();
+            for (int i = 0; i < keysAndTexts.Length; i += 2)
+            {
+                string key = keysAndTexts[i];
+                saved[key] = texts.ContainsKey(key) ? ((CollectionSingleton<LanguageReader, LanguageReader.LanguageInformation, string>)texts)[key] : null;
+                texts.AddInformation(key, new LanguageReader.LanguageInformation { key = key, text = keysAndTexts[i + 1] });
+            }
+            try
+            {
+                run();
+            }
+            finally
+            {
+                foreach (KeyValuePair<string, LanguageReader.LanguageInformation> row in saved)
+                {
+                    if (row.Value == null) texts.Remove(row.Key);
+                    else texts.AddInformation(row.Key, row.Value);
+                }
+            }
+        }
+
+        /// <summary>Runs the job with the ladder's level table as two levels (from 0 and from 100 points) of five stars.</summary>
+        static void WithLevels(System.Action run)
+        {
+            LadderCSVLevel levels = Singleton<LadderCSVLevel>.instance;
+            LadderCSVLevelNode[] saved = { levels.ContainsKey(1) ? levels[1] : null, levels.ContainsKey(2) ? levels[2] : null };
+            levels.AddInformation(1, new LadderCSVLevelNode { level = 1, score = 0, iconName = "level1", MaxStar = 5 });
+            levels.AddInformation(2, new LadderCSVLevelNode { level = 2, score = 100, iconName = "level2", MaxStar = 5 });
+            try
+            {
+                run();
+            }
+            finally
+            {
+                for (int i = 0; i < saved.Length; i++)
+                {
+                    if (saved[i] == null) levels.Remove(i + 1);
+                    else levels.AddInformation(i + 1, saved[i]);
+                }
+            }
+        }
+
+        // ---------------------------------------------------------------- score mode
+
+        /// <summary>
+        /// In score mode a note hit in the perfect window is judged perfect but keeps no combo; the
+        /// judge goes to the task cards and the first note moves the cards to step 2.
+        /// </summary>
+        [Fact]
+        public void ScoreModeJudgesAHitWithoutComboAndStepsTheTaskCards()
+        {
+            StartSession();
+            DataShortcut.M_RoomData.ResetToGeneralType();
+            GameObject room = new GameObject("DanceRoom");
+            DanceControl dance = room.AddComponent<DanceControl>();
+            // 240 BPM: one beat a second, notes from the song's start.
+            dance.danceData = "{\"songBPM\":240,\"songStartTime\":0,\"songEndTime\":60,\"songDifficulty\":1,\"slots\":{},\"ScoreTaskCount\":2}";
+            room.AddComponent<DanceScoreMode>();
+            try
+            {
+                EngineLoop.Step();
+                List<string> judged = new List<string>();
+                List<string> cards = new List<string>();
+                List<object> steps = new List<object>();
+                dance.AddEventHanlder(DanceEvent.JudgeResult, args => judged.Add((string)args[0]));
+                dance.AddEventHanlder(DanceEvent.RefreshScoreStringData, args => cards.Add((string)args[0]));
+                dance.AddEventHanlder(DanceEvent.CheckSetScoreString, args => steps.Add(args[0]));
+
+                // 0.8 s into the song: 0.05 s past the beat's judging point, the perfect window.
+                dance.passTime = 0.8f;
+                dance.TriggerEvent(DanceEvent.NotesJudge, "{\"notesHit\":2,\"notesLevel\":2,\"revertKeysNum\":0}");
+
+                MyJSON.JsonData result = MyJSON.JsonMapper.ToObject(judged[0]);
+                Assert.Equal(0, result["grade"].ToInt());
+                Assert.Equal(0, result["combo"].ToInt());
+                // 100 x (level 2's group value 1.5 + the first antibond) x perfect's 1.5
+                float baseScore = 100f * (1.5f + Singleton<GlobalManager>.instance.getAntibond(0)) * 1.5f;
+                Assert.Equal((int)baseScore, result["baseScore"].ToInt());
+                Assert.Equal((int)(baseScore + Singleton<ComboScoreManager>.instance.GetScore(0)), result["unitScore"].ToInt());
+                Assert.Equal(DataShortcut.GetMyDatail().M_WorldNickName, result["UserName"].ToString());
+                Assert.Equal(judged, cards);
+                Assert.Equal(new object[] { 2 }, steps);
+            }
+            finally
+            {
+                Object.DestroyImmediate(room);
+            }
+        }
+
+        /// <summary>
+        /// The score round's result shows each dancer's score against the target and how far from
+        /// the target it ended, above or below.
+        /// </summary>
+        [Fact]
+        public void ScoreStatisShowsEachScoreAgainstTheTarget()
+        {
+            WithTexts(() =>
+            {
+                GameObject room = new GameObject("DanceRoom");
+                DanceControl dance = room.AddComponent<DanceControl>();
+                DanceScoreStatic view = EngineLoop.Place<DanceScoreStatic>(v =>
+                {
+                    SetField(v, "m_nowScore", Children<UILabel>(v, 2));
+                    SetField(v, "m_leftScore", Children<UILabel>(v, 2));
+                });
+                try
+                {
+                    dance.danceData = "{\"TargetScore\":500}";
+                    dance.TriggerEvent(DanceEvent.StatisDance, "{\"roles\":[{\"score\":420},{\"score\":530}]}");
+
+                    UILabel[] now = Field<UILabel[]>(view, "m_nowScore");
+                    UILabel[] left = Field<UILabel[]>(view, "m_leftScore");
+                    Assert.Equal(new[] { "420/500", "530/500" }, new[] { now[0].text, now[1].text });
+                    Assert.Equal(new[] { "80 off", "30 off" }, new[] { left[0].text, left[1].text });
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    Object.DestroyImmediate(room);
+                }
+            }, "DANCESCORETIP2", "{0}/{1}", "DANCESCORETIP1", "{0} off");
+        }
+
+        /// <summary>
+        /// The target score's help shows the round's target; ticking "don't show again" is kept
+        /// when it closes, so the next round's bar opens no help.
+        /// </summary>
+        [Fact]
+        public void ScoreHelpShowsTheTargetAndKeepsTheTick()
+        {
+            GameObject room = new GameObject("DanceRoom");
+            DanceControl dance = room.AddComponent<DanceControl>();
+            dance.danceData = "{\"TargetScore\":790}";
+            bool had = PlayerPrefs.HasKey("NeedTargetScoreHelp");
+            int saved = PlayerPrefs.GetInt("NeedTargetScoreHelp");
+            PlayerPrefs.SetInt("NeedTargetScoreHelp", 0);
+            DanceScoreHelp help = EngineLoop.Place<DanceScoreHelp>();
+            try
+            {
+                EngineLoop.Step();
+                Assert.Equal("790", Field<UILabel>(help, "m_targetScoreLabel").text);
+
+                help.gameObject.SendMessage("OnSelect", true);
+                help.gameObject.SendMessage("CloseView");
+                Assert.Equal(1, PlayerPrefs.GetInt("NeedTargetScoreHelp"));
+            }
+            finally
+            {
+                Object.DestroyImmediate(help.gameObject);
+                Object.DestroyImmediate(room);
+                if (had) PlayerPrefs.SetInt("NeedTargetScoreHelp", saved);
+                else PlayerPrefs.DeleteKey("NeedTargetScoreHelp");
+            }
+        }
+
+        /// <summary>
+        /// In a round the dancer with the highest score takes the leader's spot: once another
+        /// dancer's score passes the leader's, the two glide on the frame loop into each other's
+        /// places.
+        /// </summary>
+        [Fact]
+        public void RoleManagerGlidesTheTopScorerIntoTheLeadersSpot()
+        {
+            StartSession();
+            DataShortcut.M_RoomData.ResetToGeneralType();
+            bool place = !GlobalManager.instance.ContainsKey("Avatar_location_man");
+            if (place)
+            {
+                GlobalManager.instance.AddInformation("Avatar_location_man", new GlobalManager.GlobalData { key = "Avatar_location_man", value = "0,0,0" });
+            }
+            GameObject room = new GameObject("DanceRoom");
+            DanceControl dance = room.AddComponent<DanceControl>();
+            GameObject[] roles = new GameObject[4];
+            for (int i = 0; i < roles.Length; i++)
+            {
+                int slot = i;
+                roles[i] = EngineLoop.Place<DanceRole>(r => r.flags = new[] { slot.ToString() }).gameObject;
+                roles[i].transform.localPosition = new Vector3(i, 0, 0);
+            }
+            DanceRoleManager manager = EngineLoop.Place<DanceRoleManager>(v => v.roles = roles);
+            try
+            {
+                string me = DataShortcut.GetMyDatail().M_WorldNickName;
+                dance.danceData = "{\"danceType\":0,\"slots\":{\"" + me + "\":0,\"S-Bob\":1},\"roles\":{\"0\":{\"score\":0},\"1\":{\"score\":0}}}";
+                EngineLoop.Step();
+                string bob = "{\"name\":\"Bob\",\"worldName\":\"S-Bob\",\"sex\":1,\"gsCode\":0,\"diamondvip\":0,\"vip_level\":0,"
+                    + "\"defaultParts\":[],\"parts\":[],\"partsEft\":[],\"effectItems\":[],\"curState\":{}}";
+                dance.TriggerEvent(DanceEvent.InitData, "{\"roles\":{\"0\":{\"name\":\"Me\",\"worldName\":\"" + me + "\",\"curState\":{}},\"1\":" + bob + "}}");
+
+                dance.danceData = "{\"danceType\":0,\"slots\":{\"" + me + "\":0,\"S-Bob\":1},\"roles\":{\"0\":{\"score\":100},\"1\":{\"score\":300}}}";
+                dance.TriggerEvent(DanceEvent.RoleState, "{\"UserName\":\"S-Bob\",\"grade\":0,\"combo\":1,\"notesLevel\":1,\"PasName\":\"p\"}");
+                for (int i = 0; i < 30; i++)
+                {
+                    EngineLoop.Step();
+                }
+
+                Assert.Equal(0f, roles[1].transform.localPosition.x, 3);
+                Assert.Equal(1f, roles[0].transform.localPosition.x, 3);
+                Assert.Equal(2f, roles[2].transform.localPosition.x, 3);
+            }
+            finally
+            {
+                Object.DestroyImmediate(manager.gameObject);
+                foreach (GameObject role in roles)
+                {
+                    Object.DestroyImmediate(role);
+                }
+                Object.DestroyImmediate(room);
+                if (place)
+                {
+                    GlobalManager.instance.Remove("Avatar_location_man");
+                }
+            }
+        }
+
+        // ---------------------------------------------------------------- ladder
+
+        /// <summary>
+        /// The ladder round's end reply opens the level result of a win within the level: the win
+        /// mark, the level's icon, the star already held shown lit, the stars won left to appear,
+        /// the stars past them hidden, and the extra gold.
+        /// </summary>
+        [Fact]
+        public void LadderRoundEndShowsTheStarsWonWithinTheLevel()
+        {
+            StartSession();
+            WithLevels(() =>
+            {
+                GameObject room = new GameObject("DanceRoom");
+                room.AddComponent<DanceControl>();
+                LadderLevelStatis[] panels = new LadderLevelStatis[6];
+                for (int i = 0; i < panels.Length; i++)
+                {
+                    panels[i] = EngineLoop.Place<LadderLevelStatis>(v =>
+                    {
+                        SetField(v, "m_CurStars", Objects(v, "star", 5));
+                        SetField(v, "m_CurMaxStars", Objects(v, "outline", 5));
+                        foreach (GameObject outline in Field<GameObject[]>(v, "m_CurMaxStars"))
+                        {
+                            outline.AddComponent<UISprite>();
+                        }
+                    });
+                    panels[i].gameObject.SetActive(false);
+                }
+                GameObject result = new GameObject("result");
+                result.SetActive(false);
+                LadderStatis view = EngineLoop.Place<LadderStatis>(v =>
+                {
+                    result.transform.SetParent(v.transform, false);
+                    SetField(v, "m_LadderLevelStatis", panels);
+                });
+                try
+                {
+                    int trans = Singleton<GlobalManager>.instance.Ladder_trans;
+                    // win, extra gold, extra exp, score and rank before, score and rank now: one star to three
+                    Reply(MESSAGE_PROTOCOL.MSG_LM_BATTLE_END_NTF_ACK, (byte)0, 10, 0, trans, 5, 3 * trans, 4);
+
+                    Assert.True(result.activeSelf);
+                    LadderLevelStatis win = panels[0];
+                    Assert.True(win.gameObject.activeSelf);
+                    Assert.False(panels[1].gameObject.activeSelf);
+                    Assert.Equal("Shenli", Field<UISprite>(win, "m_WinFlag").spriteName);
+                    Assert.Equal("level1", Field<UISprite>(win, "m_CurIcon").spriteName);
+                    GameObject[] stars = Field<GameObject[]>(win, "m_CurStars");
+                    Assert.Equal(new[] { false, true, true, false, false }, System.Array.ConvertAll(stars, s => s.activeSelf));
+                    Assert.Equal("Icon_Star", Field<GameObject[]>(win, "m_CurMaxStars")[0].GetComponent<UISprite>().spriteName);
+                    Assert.True(Field<GameObject>(win, "m_ExtGet").activeSelf);
+                    Assert.True(Field<GameObject>(win, "m_extGold").activeSelf);
+                    Assert.Equal("+10", Field<UILabel>(win, "m_extTitel").text);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    foreach (LadderLevelStatis panel in panels)
+                    {
+                        Object.DestroyImmediate(panel.gameObject);
+                    }
+                    Object.DestroyImmediate(room);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Once a match is found, the ladder game's start screen shows each team's level from the
+        /// start reply, and the team's server name where the player's server shows them.
+        /// </summary>
+        [Fact]
+        public void LadderStartScreenShowsEachTeamsLevelAndServer()
+        {
+            StartSession();
+            WithLevels(() =>
+            {
+                bool showServers = DataShortcut.M_UserData.HasLadderGSState();
+                ServerInfo server = Singleton<ServerManager>.instance.ReadServerInfoByID(Msg.serverID);
+                int code = server.GSCode;
+                string name = server.ShowServerName;
+                server.GSCode = 77;
+                server.ShowServerName = "North";
+                DataShortcut.M_UserData.SetLadderGSState(1);
+                LadderStartUI view = null;
+                try
+                {
+                    // error, score mode, count; per player: nickname, score, rank, team, server code
+                    Reply(MESSAGE_PROTOCOL.MSG_LM_PK_BATTLESTART_ACK, 0, (byte)0, (byte)2, "Ann", 40, 3, 0, 77, "Bob", 120, 9, 1, 78);
+                    view = EngineLoop.Place<LadderStartUI>(v =>
+                    {
+                        UILadderLevel[] pads = { EngineLoop.Place<UILadderLevel>(), EngineLoop.Place<UILadderLevel>() };
+                        foreach (UILadderLevel pad in pads)
+                        {
+                            pad.transform.SetParent(v.transform, false);
+                        }
+                        SetField(v, "m_LadderLevel", pads);
+                        SetField(v, "m_LadderGS", Objects(v, "server", 2));
+                        SetField(v, "m_LadderServerName", Children<UILabel>(v, 2));
+                    });
+
+                    UILadderLevel[] levels = Field<UILadderLevel[]>(view, "m_LadderLevel");
+                    Assert.Equal("level1", Field<UISprite>(levels[0], "m_Icon").spriteName);
+                    Assert.Equal("level2", Field<UISprite>(levels[1], "m_Icon").spriteName);
+                    Assert.True(Field<GameObject[]>(view, "m_LadderGS")[0].activeSelf);
+                    UILabel[] names = Field<UILabel[]>(view, "m_LadderServerName");
+                    Assert.Equal(new[] { "North", "" }, new[] { names[0].text, names[1].text });
+                }
+                finally
+                {
+                    DataShortcut.M_UserData.SetLadderGSState((byte)(showServers ? 1 : 0));
+                    server.GSCode = code;
+                    server.ShowServerName = name;
+                    if (view != null)
+                    {
+                        Object.DestroyImmediate(view.gameObject);
+                    }
+                }
+            });
+        }
+
+        /// <summary>
+        /// In the ladder room the team's master starts the matching: the identity check passes
+        /// with nothing to ask, the match request goes out and its reply shows the matching; the
+        /// master's cancel stops it and the start button comes back.
+        /// </summary>
+        [Fact]
+        public void LadderRoomMasterStartsAndCancelsTheMatching()
+        {
+            WithLevels(() => WithServer(stream =>
+            {
+                DataShortcut.M_LadderData.Reset();
+                // The global table's row that places a dancer standing alone.
+                bool place = !GlobalManager.instance.ContainsKey("Avatar_location_man");
+                if (place)
+                {
+                    GlobalManager.instance.AddInformation("Avatar_location_man", new GlobalManager.GlobalData { key = "Avatar_location_man", value = "0,0,0" });
+                }
+                // The room's scene holds the identity check beside the room.
+                IdentifyCodeView check = EngineLoop.Place<IdentifyCodeView>();
+                StateLadder view = EngineLoop.Place<StateLadder>(v =>
+                {
+                    v.slotTransform = System.Array.ConvertAll(Objects(v, "slot", 2), o => o.transform);
+                    SetField(v, "m_RolePos", new Vector3[2]);
+                    SetField(v, "m_InviteCouple", Objects(v, "invite", 2));
+                    SetField(v, "m_titleGO", Objects(v, "title", 3));
+                    SetField(v, "m_countTimePos", System.Array.ConvertAll(Objects(v, "time", 3), o => o.transform));
+                    UILadderLevel pad = EngineLoop.Place<UILadderLevel>();
+                    pad.transform.SetParent(v.transform, false);
+                    SetField(v, "m_LadderLevel", pad);
+                });
+                try
+                {
+                    Expect(stream, (int)Major.LM_BASE + (int)LM_BASE.LM_STARTVIEW_REQ);
+                    // master slot, count; the member: nickname, server code, gender, no parts worn
+                    Reply(MESSAGE_PROTOCOL.MSG_LM_TEAM_ENTER_ACK, (byte)0, (byte)1, DataShortcut.GetMyDatail().M_NickName, 0, (byte)0, (byte)0);
+                    Assert.True(DataShortcut.M_LadderData.IsSelfMaster());
+
+                    view.gameObject.SendMessage("ClickStartMatch");
+                    Assert.Equal((byte)0, Pop<byte>(Expect(stream, (int)Major.IDENTIFY_CODE_BASE + (int)IDENTIFY_CODE_BASE.IDENTIFY_CODE_LIST_REQ)));
+                    // result, use (the ladder), nothing to check
+                    Reply(MESSAGE_PROTOCOL.MSG_LOCAL_GET_RANDOM_FILE_LIST_ACK, 0, (byte)0, (byte)0);
+                    Expect(stream, (int)Major.LM_BASE + (int)LM_BASE.LM_START_MATCH_REQ);
+                    Reply(MESSAGE_PROTOCOL.MSG_LM_START_MATC_ACK, 0);
+                    Assert.True(view.m_pipeiing.activeSelf);
+                    Assert.False(view.m_startPipei.activeSelf);
+
+                    view.gameObject.SendMessage("OnCancelMatchClicked");
+                    Expect(stream, (int)Major.LM_BASE + (int)LM_BASE.LM_STOP_MATCH_REQ);
+                    Reply(MESSAGE_PROTOCOL.MSG_LM_STOP_MATCH_ACK, 0);
+                    Assert.False(view.m_pipeiing.activeSelf);
+                    Assert.True(view.m_startPipei.activeSelf);
+                }
+                finally
+                {
+                    // The room listens for the task list until it comes; this room goes first.
+                    GameEventControl.instance.RemoveEventHandler(GameEvent.LADDERTASK_REFRESH_ACK, (EventHandler)typeof(StateLadder)
+                        .GetMethod("CheckIsShowTaskNotice", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).CreateDelegate(typeof(EventHandler), view));
+                    foreach (RoleGroup role in Field<RoleGroup[]>(view, "roleGroup"))
+                    {
+                        if (role != null)
+                        {
+                            Object.DestroyImmediate(role.gameObject);
+                        }
+                    }
+                    Object.DestroyImmediate(view.gameObject);
+                    Object.DestroyImmediate(check.gameObject);
+                    DataShortcut.M_LadderData.Reset();
+                    if (place)
+                    {
+                        GlobalManager.instance.Remove("Avatar_location_man");
+                    }
+                }
+            }));
+        }
+
+        // ---------------------------------------------------------------- shops
+
+        /// <summary>
+        /// Runs the job with the shop's tables holding these items, each sold as one product of
+        /// the shop (id: the item's + 101000), and the shop's lists read afresh as at its first
+        /// opening; then takes them away.
+        /// </summary>
+        static void WithProducts(ShopType shopType, ItemInformationManager.ItemInformation[] items, int cost, System.Action run)
+        {
+            StartSession();
+            ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
+            ShopData shop = DataShortcut.M_ShopData;
+            SortedDictionary<int, ShopInformationManager.ShopInformation> products = Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(shops, "_shopInformations");
+            Dictionary<ShopType, List<int>> byShop = Field<Dictionary<ShopType, List<int>>>(shops, "m_ProductIDs");
+            System.Action readAfresh = () =>
+            {
+                Field<Dictionary<ShopType, List<int>>>(shop, "m_DicShopItems").Remove(shopType);
+                Field<Dictionary<ShopType, Dictionary<int, List<int>>>>(shop, "m_DicProductIDsByItem").Remove(shopType);
+            };
+            if (!byShop.ContainsKey(shopType))
+            {
+                byShop[shopType] = new List<int>();
+            }
+            foreach (ItemInformationManager.ItemInformation item in items)
+            {
+                int product = item.itemCode + 101000;
+                products[product] = new ShopInformationManager.ShopInformation { productID = product, itemCode = item.itemCode, isSale = 1, shopType = (byte)shopType, costMoney = cost };
+                byShop[shopType].Add(product);
+                ItemInformationManager.instance.AddInformation(item.itemCode, item);
+            }
+            readAfresh();
+            try
+            {
+                run();
+            }
+            finally
+            {
+                shop.m_ItemCodeSelected = -1;
+                foreach (ItemInformationManager.ItemInformation item in items)
+                {
+                    byShop[shopType].Remove(item.itemCode + 101000);
+                    products.Remove(item.itemCode + 101000);
+                    ItemInformationManager.instance.Remove(item.itemCode);
+                }
+                readAfresh();
+            }
+        }
+
+        /// <summary>
+        /// The rift shop's list, once its filter bar shows all items, has a cell for each product:
+        /// the item's name and rift price; the item the player picks, not yet owned, shows its buy
+        /// button in place of its name.
+        /// </summary>
+        [Fact]
+        public void RiftShopCellsShowThePriceAndThePickedItemsBuyButton()
+        {
+            const int item = 887903;
+            ItemInformationManager.ItemInformation[] items = { new ItemInformationManager.ItemInformation { itemCode = item, itemName = "Wand", bigType = 1 } };
+            WithProducts(ShopType.Rift, items, 35, () => WithServer(stream =>
+            {
+                RiftShopListCell template = EngineLoop.Prefab<RiftShopListCell>("RiftShopListCell");
+                RiftShopView view = EngineLoop.Place<RiftShopView>(v =>
+                {
+                    GameObject list = Field<GameObject>(v, "objShopList");
+                    list.AddComponent<UIPanel>();
+                    list.AddComponent<UIResourceGrid>();
+                    list.AddComponent<GridIntContents>();
+                    list.AddComponent<Resource>().resource = template.gameObject;
+                });
+                try
+                {
+                    // The shop's filter bar, its "All" tab pressed.
+                    Trigger(GameEvent.SHOPFILTERITEMTYPEALL_CLICK);
+                    Trigger(GameEvent.FILTER_CONFIRM);
+                    GameObject list = Field<GameObject>(view, "objShopList");
+                    int index = list.GetComponent<GridIntContents>().intContents.IndexOf(item);
+                    RiftShopListCell cell = list.transform.Find(index.ToString()).GetComponent<RiftShopListCell>();
+                    Assert.Equal("Wand", Field<UILabel>(cell, "m_LabelItemName").text);
+                    Assert.Equal("35", Field<UILabel>(cell, "m_LabelRiftCoin").text);
+                    Assert.False(Field<GameObject>(cell, "m_ObjButtonBuy").activeSelf);
+
+                    Trigger(GameEvent.SHOP_LISTCELLCONTENT_CLICK, item);
+                    Assert.True(Field<GameObject>(cell, "m_ObjButtonBuy").activeSelf);
+                    Assert.Equal(0f, Field<UILabel>(cell, "m_LabelItemName").alpha);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    Object.DestroyImmediate(template.gameObject);
+                }
+            }));
+        }
+
+        /// <summary>
+        /// In the team shop the scene category previews its first scene with the dancer hidden,
+        /// a picked scene shows in the preview, and a motion category lists its items for the
+        /// player's gender with the dancer and the gender switch shown.
+        /// </summary>
+        [Fact]
+        public void TeamShopCategoriesPreviewTheSceneOrShowTheDancer()
+        {
+            StartSession();
+            Gender me = DataShortcut.GetMyDetail().M_Gender;
+            byte gender = (byte)(me == Gender.Male ? 1 : me == Gender.Female ? 2 : 0);
+            ItemInformationManager.ItemInformation[] items =
+            {
+                new ItemInformationManager.ItemInformation { itemCode = 887911, itemName = "Stage", smallType = (byte)SuperTeamShopType.Scene },
+                new ItemInformationManager.ItemInformation { itemCode = 887912, itemName = "Strut", smallType = (byte)SuperTeamShopType.Walk, gender = gender },
+                new ItemInformationManager.ItemInformation { itemCode = 887913, itemName = "Garden", smallType = (byte)SuperTeamShopType.Scene },
+            };
+            WithProducts(ShopType.SuperTeam, items, 10, () => WithServer(stream =>
+            {
+                SuperTeamShopView view = EngineLoop.Place<SuperTeamShopView>();
+                try
+                {
+                    Trigger(GameEvent.SUPERTEAMSHOP_TYPE_SELECT, (int)SuperTeamShopType.Scene);
+                    Assert.True(Field<GameObject>(view, "m_ScenePreviewObj").activeSelf);
+                    Assert.Equal("887911", Field<UISprite>(view, "m_ScenePreview").spriteName);
+                    Assert.False(Field<GameObject>(view, "m_Gender").activeSelf);
+                    Assert.Equal(new List<int> { 887911, 887913 }, Field<GridIntContents>(view, "m_GridIntContents").intContents);
+
+                    Trigger(GameEvent.SUPERTEAMSHOP_ITEM_SELECT, 887913);
+                    Assert.Equal("887913", Field<UISprite>(view, "m_ScenePreview").spriteName);
+                    Assert.Equal(887913, DataShortcut.M_ShopData.m_ItemCodeSelected);
+
+                    Trigger(GameEvent.SUPERTEAMSHOP_TYPE_SELECT, (int)SuperTeamShopType.Walk);
+                    Assert.False(Field<GameObject>(view, "m_ScenePreviewObj").activeSelf);
+                    Assert.True(Field<GameObject>(view, "m_Gender").activeSelf);
+                    Assert.True(Field<UITexture>(view, "m_RenderShowTexture").enabled);
+                    Assert.Equal(new List<int> { 887912 }, Field<GridIntContents>(view, "m_GridIntContents").intContents);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            }));
+        }
+
+        // ---------------------------------------------------------------- the guide
+
+        /// <summary>A chain of blank objects, as the scene holds it under its root; returns the last.</summary>
+        static GameObject Path(GameObject root, params string[] names)
+        {
+            GameObject at = root;
+            foreach (string name in names)
+            {
+                GameObject child = new GameObject(name);
+                child.transform.SetParent(at.transform, false);
+                at = child;
+            }
+            return at;
+        }
+
+        /// <summary>A row of the guide's step table, in guide 9100.</summary>
+        static StepCsv Step(int id, string instruction, string param1, string param2 = "")
+        {
+            return new StepCsv { id = id, guideId = 9100, stepId = id - 9100, instruction = instruction, param1 = param1, param2 = param2, param3 = "", sceneName = "" };
+        }
+
+        /// <summary>
+        /// Runs the job with the step table holding these rows, the player in the tutorial's game
+        /// and the scene's guide manager on, started, and placed at the first row by the server's
+        /// reply; then ends the guide as the return to the login does and puts all back.
+        /// </summary>
+        static void WithGuide(StepCsv[] steps, System.Action<System.Net.Sockets.NetworkStream, NewPlayerGuideManager, DanceControl> run)
+        {
+            WithServer(stream =>
+            {
+                foreach (StepCsv step in steps)
+                {
+                    StepCsvManager.instance.AddInformation(step.id, step);
+                }
+                GameObject room = new GameObject("DanceRoom");
+                DanceControl dance = room.AddComponent<DanceControl>();
+                State scene = SwitchSceneManager.instance.GetCurState();
+                SetField(SwitchSceneManager.instance, "m_CurState", State.StateGuideGame);
+                System.Reflection.FieldInfo single = typeof(SingletonBehaviour<NewPlayerGuideManager>)
+                    .GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+                object kept = single.GetValue(null);
+                single.SetValue(null, null);
+                NewPlayerGuideManager guide = EngineLoop.Place<NewPlayerGuideManager>(v => v.isGuide = true);
+                try
+                {
+                    guide.StartGuide();
+                    Expect(stream, (int)Major.GUIDE_BASE + (int)GUIDE_BASE.GUIDE_GET_STEP_ID_REQ);
+                    Reply(MESSAGE_PROTOCOL.MSG_GUIDE_GET_STEP_ID_ACK, steps[0].id);
+                    run(stream, guide, dance);
+                }
+                finally
+                {
+                    // Back at the login the guide ends: its steps stop listening.
+                    Click(guide, "OnSceneChange", new object[] { new object[] { "StateLogin", "StateLogin" } });
+                    Object.DestroyImmediate(guide.gameObject);
+                    single.SetValue(null, kept);
+                    SetField(SwitchSceneManager.instance, "m_CurState", scene);
+                    foreach (StepCsv step in steps)
+                    {
+                        StepCsvManager.instance.Remove(step.id);
+                    }
+                    NewGuideData.instance.ReSetData();
+                    Object.DestroyImmediate(room);
+                }
+            });
+        }
+
+        const int StoredStep = (int)Major.GUIDE_BASE + (int)GUIDE_BASE.GUIDE_GET_SET_ID_REQ;
+
+        /// <summary>
+        /// The tutorial's beat step as the guide's table gives it: the judge starts watching, the
+        /// guide points at each ball of the built notes in turn and, once the player has clicked
+        /// them, the notes pass; a perfect beat makes the judge jump to its step for a perfect.
+        /// Each step reached is stored on the server.
+        /// </summary>
+        [Fact]
+        public void GuideLeadsTheBeatsBallsAndJumpsOnAPerfect()
+        {
+            StepCsv[] steps =
+            {
+                Step(9101, "BeatJudgeStart", "Perfect"),
+                Step(9102, "BeatClick", "2"),
+                Step(9103, "BeatJudgeFinish", "9105", "9104"),
+                Step(9104, "Click", "2", "Again"),
+                Step(9105, "Click", "2", "Next"),
+            };
+            WithGuide(steps, (stream, guide, dance) =>
+            {
+                // The tutorial game's keyboard, as its scene holds it.
+                GameObject game = new GameObject("StateGame");
+                GameObject balls = Path(game, "DanceKeyboard", "Anchor - Right", "PanelBall");
+                GameObject down = Path(balls, "Blue", "BlueBall");
+                GameObject up = Path(balls, "Pink", "PinkBall");
+                try
+                {
+                    Assert.Equal(9102, Pop<int>(Expect(stream, StoredStep)));
+                    Assert.Equal("BeatClick", guide.excutingInstruction);
+
+                    int passed = 0;
+                    dance.AddEventHanlder(DanceEvent.IsPass, args => passed++);
+                    dance.TriggerEvent(DanceEvent.BuildNotesDone, "{\"level\":2,\"pasName\":\"p\",\"notes\":\"0;1\",\"perfectTime\":1,\"punishmentCount\":1}");
+                    Assert.NotNull(down.GetComponent<OnGuideObj>());
+                    Assert.Null(up.GetComponent<OnGuideObj>());
+                    down.SendMessage("OnClick");
+                    Assert.NotNull(up.GetComponent<OnGuideObj>());
+                    dance.TriggerEvent(DanceEvent.JudgeResult, "{\"grade\":0,\"combo\":1}");
+                    up.SendMessage("OnClick");
+
+                    Assert.Equal(1, passed);
+                    Assert.Equal(9103, Pop<int>(Expect(stream, StoredStep)));
+                    Assert.Equal(9105, Pop<int>(Expect(stream, StoredStep)));
+                    Assert.Equal("Click", guide.excutingInstruction);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(game);
+                }
+            });
+        }
+
+        /// <summary>
+        /// A guide step on a task's state asks the server for the task list and waits: the guide
+        /// goes on to its next step only once the list has come.
+        /// </summary>
+        [Fact]
+        public void GuideTaskConditionWaitsForTheTaskList()
+        {
+            StepCsv[] steps =
+            {
+                Step(9101, "ConditionJudge", "Task", "77;1"),
+                Step(9102, "Click", "2", "Next"),
+            };
+            WithGuide(steps, (stream, guide, dance) =>
+            {
+                Expect(stream, (int)Major.TASK_BASE);
+                Assert.Equal("ConditionJudge", guide.excutingInstruction);
+
+                Trigger(GameEvent.NORMALTASK_GETLIST_ACK);
+                Assert.Equal(9102, Pop<int>(Expect(stream, StoredStep)));
+                Assert.Equal("Click", guide.excutingInstruction);
+            });
+        }
+
+        /// <summary>
+        /// The tutorial's round runs without the game server: once loaded it seats the player
+        /// alone in slot 0 with no score and hands the round its roles, the start check starts
+        /// the dance at once, and the dance's end tells the server that the tutorial was danced.
+        /// </summary>
+        [Fact]
+        public void GuideRoundSeatsThePlayerLocallyAndReportsItsEnd()
+        {
+            WithServer(stream =>
+            {
+                DataShortcut.M_RoomData.ResetToGeneralType();
+                bool newPlayerRoom = ModelLocator.getInstance.byIsNewPlayerRoom;
+                ModelLocator.getInstance.byIsNewPlayerRoom = false;
+                GameObject room = new GameObject("DanceRoom");
+                DanceControl dance = room.AddComponent<DanceControl>();
+                dance.danceData = "{\"songBPM\":240,\"songStartTime\":6,\"songEndTime\":12,\"songDifficulty\":1}";
+                room.AddComponent<DanceGuideNetwork>();
+                room.AddComponent<DanceMode>();
+                string init = null;
+                dance.AddEventHanlder(DanceEvent.InitData, args => init = (string)args[0]);
+                try
+                {
+                    HideSceneLoad.ShowScene = false;
+                    EngineLoop.Step();
+                    string me = DataShortcut.GetMyDatail().M_WorldNickName;
+                    MyJSON.JsonData roles = MyJSON.JsonMapper.ToObject(init)["roles"];
+                    Assert.Equal(1, roles.Count);
+                    Assert.Equal(me, roles["0"]["worldName"].ToString());
+                    MyJSON.JsonData data = MyJSON.JsonMapper.ToObject(dance.danceData);
+                    Assert.Equal(0, data["slots"][me].ToInt());
+                    Assert.Equal(0, data["roles"]["0"]["score"].ToInt());
+                    Assert.True(HideSceneLoad.ShowScene);
+
+                    dance.TriggerEvent(DanceEvent.CheckStartTime);
+                    Assert.True(dance.startDance);
+                    dance.TriggerEvent(DanceEvent.EndDance);
+                    Expect(stream, (int)Major.OTHER_BASE + 92);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(room);
+                    ModelLocator.getInstance.byIsNewPlayerRoom = newPlayerRoom;
+                }
+            });
+        }
+    }
+}

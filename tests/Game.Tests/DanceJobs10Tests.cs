@@ -31,18 +31,6 @@ namespace Game.Tests
             Reply(MESSAGE_PROTOCOL.MSG_RM_ALLINFO_ACK, room.ToArray());
         }
 
-        static T[] Parts<T>(Component view, string name, int count) where T : Component
-        {
-            T[] parts = new T[count];
-            for (int i = 0; i < count; i++)
-            {
-                GameObject part = new GameObject(name + i);
-                part.transform.parent = view.transform;
-                parts[i] = part.AddComponent<T>();
-            }
-            return parts;
-        }
-
         static object[] Loaded(byte slot, string name, string worldName)
         {
             List<object> fields = new List<object> { slot, name, worldName, 3, (byte)0, (byte)0, (byte)(slot % 2), "h" + name, 30 + slot };
@@ -54,13 +42,6 @@ namespace Game.Tests
         {
             return new object[] { slot, worldName, "S", 3, 9, "h", 0, (byte)1, 4, score, rank,
                 0, 0, 0, 0, "", 0, 0, 0, 0, "", 0, 0, (byte)0, (byte)0, 0, 0, 0, 0 };
-        }
-
-        static object[] Concat(params object[][] parts)
-        {
-            List<object> all = new List<object>();
-            foreach (object[] part in parts) all.AddRange(part);
-            return all.ToArray();
         }
 
         /// <summary>
@@ -88,29 +69,13 @@ namespace Game.Tests
             BattleStartUI start = EngineLoop.Place<BattleStartUI>(v =>
             {
                 v.gameObject.SetActive(false);
-                SetField(v, "m_Heads", Parts<UIPhoto>(v, "head", 4));
-                SetField(v, "m_Headframe", Parts<UISprite>(v, "frame", 4));
-                SetField(v, "m_Nicknames", Parts<UILabel>(v, "nickname", 4));
+                SetField(v, "m_Heads", DanceJobs6Tests.Parts<UIPhoto>(v, "head", 4));
+                SetField(v, "m_Headframe", DanceJobs6Tests.Parts<UISprite>(v, "frame", 4));
+                SetField(v, "m_Nicknames", DanceJobs6Tests.Parts<UILabel>(v, "nickname", 4));
             });
             BattleGameUI game = EngineLoop.Place<BattleGameUI>(v => SetField(v, "m_StartUI", new[] { two, start.gameObject }));
             BattleScoreStatis solo = EngineLoop.Place<BattleScoreStatis>(v => v.gameObject.SetActive(false));
-            BattleScoreStatis pairs = EngineLoop.Place<BattleScoreStatis>(v =>
-            {
-                v.gameObject.SetActive(false);
-                SetField(v, "m_Heads", Parts<UIPhoto>(v, "head", 4));
-                SetField(v, "m_HeadFrames", Parts<UISprite>(v, "frame", 4));
-                SetField(v, "m_Nicknames", Parts<UILabel>(v, "nickname", 4));
-                SetField(v, "m_Combos", Parts<UILabel>(v, "combo", 4));
-                SetField(v, "m_Scores", Parts<UILabel>(v, "score", 4));
-                SetField(v, "m_Grades", Parts<UISprite>(v, "grade", 4));
-                UIButton[] buttons = Parts<UIButton>(v, "addFriend", 4);
-                foreach (UIButton button in buttons) button.gameObject.AddComponent<UIButtonMessage>();
-                SetField(v, "m_AddFriendBtns", buttons);
-                SetField(v, "m_FirstObjs", System.Array.ConvertAll(Parts<Transform>(v, "first", 2), t => t.gameObject));
-                SetField(v, "m_SecondObjs", System.Array.ConvertAll(Parts<Transform>(v, "second", 2), t => t.gameObject));
-                SetField(v, "m_WinScores", Parts<UILabel>(v, "winScore", 1));
-                SetField(v, "m_Players", System.Array.ConvertAll(Parts<Transform>(v, "player", 4), t => t.gameObject));
-            });
+            BattleScoreStatis pairs = DanceJobs6Tests.Panel<BattleScoreStatis>(4);
             BattleStatis statis = EngineLoop.Place<BattleStatis>(v => SetField(v, "m_BattleScoreStatis", new[] { solo, pairs }));
             DanceRole[] dancers = new DanceRole[3];
             for (int i = 0; i < dancers.Length; i++)
@@ -127,7 +92,7 @@ namespace Game.Tests
             try
             {
                 EngineLoop.Step();
-                Reply(MESSAGE_PROTOCOL.MSG_GX_FINISHLOADING_ACK, Concat(new object[] { 7, (byte)3 },
+                Reply(MESSAGE_PROTOCOL.MSG_GX_FINISHLOADING_ACK, DanceTests.Concat(new object[] { 7, (byte)3 },
                     Loaded(0, "Me", me), Loaded(1, "Bob", "S-Bob"), Loaded(2, "Cid", "S-Cid")));
 
                 Assert.All(dancers, d => Assert.NotNull(Field<RoleGroup>(d, "roleGroup")));
@@ -137,7 +102,7 @@ namespace Game.Tests
                 Assert.Equal("hBob", Field<string>(Field<UIPhoto[]>(start, "m_Heads")[1], "m_LoadPhotoName"));
                 Assert.Equal("32", Field<UISprite[]>(start, "m_Headframe")[2].spriteName);
 
-                Reply(MESSAGE_PROTOCOL.MSG_GX_ALLEND_ACK, Concat(new object[] { (byte)3 },
+                Reply(MESSAGE_PROTOCOL.MSG_GX_ALLEND_ACK, DanceTests.Concat(new object[] { (byte)3 },
                     Result(1, "S-Bob", 300, 0), Result(0, me, 100, 1), Result(2, "S-Cid", 50, 2)));
 
                 Assert.True(pairs.gameObject.activeSelf);

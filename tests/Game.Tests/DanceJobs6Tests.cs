@@ -13,7 +13,7 @@ namespace Game.Tests
     public class DanceJobs6Tests
     {
         /// <summary>Widgets of a placed view, as children of it, so that they go with it.</summary>
-        static T[] Parts<T>(Component view, string name, int count) where T : Component
+        internal static T[] Parts<T>(Component view, string name, int count) where T : Component
         {
             T[] parts = new T[count];
             for (int i = 0; i < count; i++)
@@ -34,7 +34,7 @@ namespace Game.Tests
         /// A result panel as its scene holds it, hidden, with widgets for the given number of
         /// dancers.
         /// </summary>
-        static T Panel<T>(int dancers) where T : BattleScoreStatis
+        internal static T Panel<T>(int dancers) where T : BattleScoreStatis
         {
             return EngineLoop.Place<T>(v =>
             {

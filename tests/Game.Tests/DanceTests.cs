@@ -255,7 +255,7 @@ namespace Game.Tests
                 10, 1, 2, 7, "", 20, 1, 2, 17, "", 0, -5, (byte)0, (byte)2, 3, 0, 0, 1, 501, 1, -1 };
         }
 
-        static object[] Concat(params object[][] parts)
+        internal static object[] Concat(params object[][] parts)
         {
             List<object> all = new List<object>();
             foreach (object[] part in parts)

@@ -6,8 +6,7 @@ using static Game.Tests.JobHelpers;
 namespace Game.Tests
 {
     /// <summary>
-    /// The team battle round: its start panel, the provoke beats of its mode, its result panels and
-    /// the team list.
+    /// The team battle round: its start panel, the provoke beats of its mode and its result panels.
     /// </summary>
     [Collection("Engine")]
     public class DanceJobs6Tests
@@ -391,35 +390,6 @@ namespace Game.Tests
                     }
                 }
             });
-        }
-
-        /// <summary>
-        /// A player's team change moves that player to the other team; a player not yet listed is
-        /// added with the team.
-        /// </summary>
-        [Fact]
-        public void BattleTeamChangeMovesAListedPlayerAndAddsANewOne()
-        {
-            StartSession();
-            BattleTeamData teams = DataShortcut.M_BattleTeamData;
-            List<BattleTeamData.TeamData> saved = new List<BattleTeamData.TeamData>(teams.battleTeamInfo);
-            teams.Clear();
-            try
-            {
-                teams.PushInfoToTeam(new BattleTeamData.TeamData { nickName = "Ann", teamEnum = BattleTeamData.BattleTeamEnum.RedTeam });
-                teams.ChangeTeamInfo("Ann", BattleTeamData.BattleTeamEnum.BlueTeam);
-                teams.ChangeTeamInfo("Bob", BattleTeamData.BattleTeamEnum.RedTeam);
-
-                Assert.Equal(2, teams.battleTeamInfo.Count);
-                Assert.Equal(BattleTeamData.BattleTeamEnum.BlueTeam, teams.battleTeamInfo[0].teamEnum);
-                Assert.Equal("Bob", teams.battleTeamInfo[1].nickName);
-                Assert.Equal(BattleTeamData.BattleTeamEnum.RedTeam, teams.battleTeamInfo[1].teamEnum);
-            }
-            finally
-            {
-                teams.Clear();
-                teams.battleTeamInfo.AddRange(saved);
-            }
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
+using static Game.Tests.BlogJobsTests;
 
 namespace Game.Tests
 {
@@ -13,16 +14,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class BlogJobs2Tests
     {
-        static void WithBlogServer(Dictionary<string, string> answers, System.Action run)
-        {
-            BlogJobsTests.WithBlogServer(answers, run);
-        }
-
-        static void RunUntil(System.Func<bool> done)
-        {
-            BlogJobsTests.RunUntil(done);
-        }
-
         const string MyInfo = "client/user?qtype=getBasicInfo&memberId=1001";
 
         /// <summary>What the blog screen fetches first: the player's own blog details.</summary>
@@ -32,16 +23,19 @@ namespace Game.Tests
             RunUntil(() => DataShortcut.M_FriendsBlogUserData.GetMyInfomation() != null);
         }
 
-        /// <summary>Raises the event while the run lasts, returning whether it came.</summary>
-        static bool Raised(GameEvent gameEvent, System.Action run, System.Func<bool> until = null)
+        /// <summary>
+        /// Runs the action and the frames until the event is raised (the blog's answers arriving),
+        /// returning the event's arguments, or null where it did not come.
+        /// </summary>
+        internal static object[] Raised(GameEvent gameEvent, System.Action run)
         {
-            bool raised = false;
-            EventHandler onRaised = args => raised = true;
+            object[] raised = null;
+            EventHandler onRaised = args => raised = args;
             GameEventControl.instance.AddEventHandler(gameEvent, onRaised);
             try
             {
                 run();
-                RunUntil(() => raised);
+                RunUntil(() => raised != null);
             }
             finally
             {
@@ -66,7 +60,7 @@ namespace Game.Tests
                     UIInput input = Field<UIInput>(view, "m_Input");
                     Assert.Equal("//@Hana:hello//", input.DefaultText);
                     input.text = "me too";
-                    Assert.True(Raised(GameEvent.FRIENDSBLOGTRANS_SEND_SUCCESS, () => view.gameObject.SendMessage("OnSendDynamicClick")));
+                    Assert.NotNull(Raised(GameEvent.FRIENDSBLOGTRANS_SEND_SUCCESS, () => view.gameObject.SendMessage("OnSendDynamicClick")));
                 }
                 finally
                 {
@@ -86,18 +80,15 @@ namespace Game.Tests
                 // post 301, comment 71 by Hana, not the player's own
                 Trigger(GameEvent.FRIENDSBLOGREPLYCOMMENT_VIEW_CREATE, 301, 71, "Hana", false);
                 FriendsblogReplyCommentView view = EngineLoop.Place<FriendsblogReplyCommentView>();
-                object[] refreshed = null;
-                EventHandler onRefresh = args => refreshed = args;
-                GameEventControl.instance.AddEventHandler(GameEvent.FRIENDSBLOGLIST_DYDETAIL_REFRESH, onRefresh);
                 try
                 {
                     Field<UIInput>(view, "m_Input").text = "thanks";
-                    Assert.True(Raised(GameEvent.FRIENDSBLOGREPLYCOMMENT_SUCCESS, () => view.gameObject.SendMessage("OnSendDynamicClick")));
-                    Assert.Equal(new object[] { 301 }, refreshed);
+                    List<object[]> refreshed = Listen(GameEvent.FRIENDSBLOGLIST_DYDETAIL_REFRESH, () =>
+                        Assert.NotNull(Raised(GameEvent.FRIENDSBLOGREPLYCOMMENT_SUCCESS, () => view.gameObject.SendMessage("OnSendDynamicClick"))));
+                    Assert.Equal(new object[] { 301 }, refreshed[0]);
                 }
                 finally
                 {
-                    GameEventControl.instance.RemoveEventHandler(GameEvent.FRIENDSBLOGLIST_DYDETAIL_REFRESH, onRefresh);
                     Object.DestroyImmediate(view.gameObject);
                 }
             });
@@ -550,9 +541,6 @@ namespace Game.Tests
             }, () =>
             {
                 DataShortcut.M_FriendsBlogHomePageData.SetSelectMemberId(5006);
-                object[] preview = null;
-                EventHandler onPreview = args => preview = args;
-                GameEventControl.instance.AddEventHandler(GameEvent.FRIENDSBLOGPREVIEW_VIEW_OPEN_CLICK, onPreview);
                 // The scene's album picks a row layout a row: a month, or a photo.
                 FriendsPhotoView view = EngineLoop.Place<FriendsPhotoView>(v => typeof(PagingView)
                     .GetField("m_DataView", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
@@ -565,13 +553,13 @@ namespace Game.Tests
                     // the month, then the two photos
                     Assert.Equal(3, rows.count);
 
-                    Field<UIBaseDataView>(view, "m_DataView").ItemClicked(2, 2, "photo");
+                    object[] preview = Listen(GameEvent.FRIENDSBLOGPREVIEW_VIEW_OPEN_CLICK,
+                        () => Field<UIBaseDataView>(view, "m_DataView").ItemClicked(2, 2, "photo"))[0];
                     Assert.Equal("p2.jpg", preview[0]);
                     Assert.Equal(new List<string> { "p1.jpg", "p2.jpg" }, preview[1]);
                 }
                 finally
                 {
-                    GameEventControl.instance.RemoveEventHandler(GameEvent.FRIENDSBLOGPREVIEW_VIEW_OPEN_CLICK, onPreview);
                     Object.DestroyImmediate(view.gameObject);
                 }
             });
@@ -636,7 +624,7 @@ namespace Game.Tests
                 GameObject dynamicTab = new GameObject("dynamicTab");
                 FriendsDressUpView view = EngineLoop.Place<FriendsDressUpView>(v =>
                 {
-                    typeof(FriendsDressUpView).GetField("m_names", flags).SetValue(v, SocialJobs2Tests.Many<UILabel>("name", 1));
+                    SetField(v, "m_names", SystemJobsTests.Widgets<UILabel>(1));
                     Field<List<GameObject>>(v, "m_CheckBoxBtn").Add(dynamicTab);
                 });
                 try

@@ -63,10 +63,10 @@ namespace Game.Tests
 
         internal const string Hana = "{\"code\":0,\"memberId\":5001,\"nick\":\"Hana\",\"subNick\":\"\",\"headImg\":\"h.png\",\"floatageDecorate\":0,"
             + "\"headDecorate\":0,\"skinDecorate\":0,\"markSlot1\":0,\"markSlot2\":0,\"sex\":1,\"chargeVip\":2,\"uid\":88}";
-        const string Detail = "{\"code\":0,\"info\":{\"content\":\"hello\",\"address\":\"\",\"songId\":0}}";
+        internal const string Detail = "{\"code\":0,\"info\":{\"content\":\"hello\",\"address\":\"\",\"songId\":0}}";
         const string Counts = "{\"code\":0,\"transferCnt\":1,\"commentCnt\":2,\"praiseCnt\":3,\"giftCnt\":4,\"isPraise\":0}";
 
-        const string Post = "{\"code\":0,\"pageNo\":0,\"type\":0,\"dylist\":[{\"id\":301,\"memId\":5001,\"addTick\":100,\"srcDyId\":0,\"srcMemId\":0,\"top\":0,\"hot\":0,\"auth\":0}]}";
+        internal const string Post = "{\"code\":0,\"pageNo\":0,\"type\":0,\"dylist\":[{\"id\":301,\"memId\":5001,\"addTick\":100,\"srcDyId\":0,\"srcMemId\":0,\"top\":0,\"hot\":0,\"auth\":0}]}";
 
         [Fact]
         public void BlogListAsksForTheFirstPageAndListsThePost()

@@ -31,17 +31,11 @@ namespace Game.Tests
             Reply(MESSAGE_PROTOCOL.MSG_RM_ALLINFO_ACK, room.ToArray());
         }
 
-        static object[] Loaded(byte slot, string name, string worldName)
+        internal static object[] Loaded(byte slot, string name, string worldName)
         {
             List<object> fields = new List<object> { slot, name, worldName, 3, (byte)0, (byte)0, (byte)(slot % 2), "h" + name, 30 + slot };
             for (int i = 0; i < 90; i++) fields.Add(0);
             return fields.ToArray();
-        }
-
-        static object[] Result(byte slot, string worldName, int score, byte rank)
-        {
-            return new object[] { slot, worldName, "S", 3, 9, "h", 0, (byte)1, 4, score, rank,
-                0, 0, 0, 0, "", 0, 0, 0, 0, "", 0, 0, (byte)0, (byte)0, 0, 0, 0, 0 };
         }
 
         /// <summary>
@@ -77,18 +71,7 @@ namespace Game.Tests
             BattleScoreStatis solo = EngineLoop.Place<BattleScoreStatis>(v => v.gameObject.SetActive(false));
             BattleScoreStatis pairs = DanceJobs6Tests.Panel<BattleScoreStatis>(4);
             BattleStatis statis = EngineLoop.Place<BattleStatis>(v => SetField(v, "m_BattleScoreStatis", new[] { solo, pairs }));
-            DanceRole[] dancers = new DanceRole[3];
-            for (int i = 0; i < dancers.Length; i++)
-            {
-                string slot = i.ToString();
-                dancers[i] = EngineLoop.Place<DanceRole>(v => v.flags = new[] { slot });
-            }
-            // The global table's row that places a built dancer standing alone.
-            bool placed = GlobalManager.instance.ContainsKey("Avatar_location_man");
-            if (!placed)
-            {
-                GlobalManager.instance.AddInformation("Avatar_location_man", new GlobalManager.GlobalData { key = "Avatar_location_man", value = "0,0,0" });
-            }
+            DanceRole[] dancers = DanceJobs6Tests.Dancers(3);
             try
             {
                 EngineLoop.Step();
@@ -103,7 +86,7 @@ namespace Game.Tests
                 Assert.Equal("32", Field<UISprite[]>(start, "m_Headframe")[2].spriteName);
 
                 Reply(MESSAGE_PROTOCOL.MSG_GX_ALLEND_ACK, DanceTests.Concat(new object[] { (byte)3 },
-                    Result(1, "S-Bob", 300, 0), Result(0, me, 100, 1), Result(2, "S-Cid", 50, 2)));
+                    DanceTests.Result(1, "S-Bob", 300, 0), DanceTests.Result(0, me, 100, 1), DanceTests.Result(2, "S-Cid", 50, 2)));
 
                 Assert.True(pairs.gameObject.activeSelf);
                 Assert.Equal(new[] { "S-Bob", me, "", "S-Cid" }, System.Array.ConvertAll(Field<UILabel[]>(pairs, "m_Nicknames"), l => l.text ?? ""));
@@ -116,7 +99,6 @@ namespace Game.Tests
                 foreach (Component view in new Component[] { statis, pairs, solo, game, start }) Object.DestroyImmediate(view.gameObject);
                 Object.DestroyImmediate(two);
                 Object.DestroyImmediate(room);
-                if (!placed) GlobalManager.instance.Remove("Avatar_location_man");
                 DataShortcut.M_RoomData.SetRoomMode((byte)DANCE_MODE.DANCEMODE_FREE);
             }
         }

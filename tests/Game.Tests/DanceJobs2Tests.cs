@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
@@ -13,38 +12,18 @@ namespace Game.Tests
     [Collection("Engine")]
     public class DanceJobs2Tests
     {
-        /// <summary>A field of the view or of one of its base classes.</summary>
-        static T Member<T>(object owner, string name)
-        {
-            for (System.Type type = owner.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (field != null)
-                {
-                    return (T)field.GetValue(owner);
-                }
-            }
-            throw new Xunit.Sdk.XunitException("No field " + name);
-        }
-
-        static void SetMember(object owner, string name, object value)
-        {
-            owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner, value);
-        }
-
         static int SuperGroup(SUPER_GROUP_BASE minor)
         {
             return (int)Major.SUPER_GROUP_BASE + (int)minor;
         }
 
         /// <summary>The shop and item tables' rows for one product of a shop.</summary>
-        static void Product(int productId, int itemCode, ShopType shop)
+        internal static void Product(int productId, int itemCode, ShopType shop)
         {
-            BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
             ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
-            ((SortedDictionary<int, ShopInformationManager.ShopInformation>)typeof(ShopInformationManager).GetField("_shopInformations", flags).GetValue(shops))[productId] =
+            Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(shops, "_shopInformations")[productId] =
                 new ShopInformationManager.ShopInformation { productID = productId, itemCode = itemCode, isSale = 1, shopType = (byte)shop };
-            Dictionary<ShopType, List<int>> byShop = (Dictionary<ShopType, List<int>>)typeof(ShopInformationManager).GetField("m_ProductIDs", flags).GetValue(shops);
+            Dictionary<ShopType, List<int>> byShop = Field<Dictionary<ShopType, List<int>>>(shops, "m_ProductIDs");
             if (!byShop.ContainsKey(shop))
             {
                 byShop[shop] = new List<int>();
@@ -62,7 +41,7 @@ namespace Game.Tests
         /// <summary>What the shop scene's list holds besides blank objects: its panel and grid.</summary>
         static void ShopList(ShopBaseView view)
         {
-            GameObject list = Member<GameObject>(view, "objShopList");
+            GameObject list = Field<GameObject>(view, "objShopList");
             list.AddComponent<UIPanel>();
             list.AddComponent<UIResourceGrid>();
             list.AddComponent<GridIntContents>();
@@ -83,7 +62,7 @@ namespace Game.Tests
         static void GiftFeed(SuperTeamGiftView view)
         {
             GameObject box = new GameObject("Box");
-            box.transform.SetParent(Member<GameObject>(view, "giftSendTemplate").transform, false);
+            box.transform.SetParent(Field<GameObject>(view, "giftSendTemplate").transform, false);
             new GameObject("Head").AddComponent<UIPhoto>().transform.SetParent(box.transform, false);
             new GameObject("HeadFrame").AddComponent<UISprite>().transform.SetParent(box.transform, false);
             new GameObject("GiftContent").AddComponent<UILabel>().transform.SetParent(box.transform, false);
@@ -108,12 +87,12 @@ namespace Game.Tests
         {
             return EngineLoop.Place<SuperTeamShowLeaderView>(v =>
             {
-                Member<GridIntContents>(v, "m_ShowerGridContent").gameObject.AddComponent<UIResourceGrid>();
-                Member<GridIntContents>(v, "m_AvatarGridContent").gameObject.AddComponent<UIResourceGrid>();
+                Field<GridIntContents>(v, "m_ShowerGridContent").gameObject.AddComponent<UIResourceGrid>();
+                Field<GridIntContents>(v, "m_AvatarGridContent").gameObject.AddComponent<UIResourceGrid>();
                 GameObject tween = new GameObject("CommitTween");
                 tween.transform.SetParent(v.transform, false);
-                SetMember(v, "m_CommitBtnTween", tween.AddComponent<TweenScale>());
-                List<UISprite> orders = Member<List<UISprite>>(v, "m_SelectMusicSpriteList");
+                SetField(v, "m_CommitBtnTween", tween.AddComponent<TweenScale>());
+                List<UISprite> orders = Field<List<UISprite>>(v, "m_SelectMusicSpriteList");
                 for (int i = 0; i < SuperTeamShowLeaderData.SELECTMUSICNUM; i++)
                 {
                     GameObject order = new GameObject("order" + i);
@@ -124,7 +103,7 @@ namespace Game.Tests
         }
 
         /// <summary>The global table's row that places a built dancer standing alone.</summary>
-        static void DancerPlace()
+        internal static void DancerPlace()
         {
             if (!GlobalManager.instance.ContainsKey("Avatar_location_man"))
             {
@@ -176,7 +155,7 @@ namespace Game.Tests
                     ShopList(v);
                     LadderShopResCell cell = EngineLoop.Place<LadderShopResCell>();
                     cell.transform.SetParent(v.transform, false);
-                    SetMember(v, "m_UnlockItemCell", cell);
+                    SetField(v, "m_UnlockItemCell", cell);
                 });
                 try
                 {
@@ -187,13 +166,13 @@ namespace Game.Tests
                     // state, count; season, bits of its unlocked slots
                     Reply(MESSAGE_PROTOCOL.MSG_LM_UNLOCK_LIST_ACK, 0, (byte)1, 3, 0);
                     Assert.True(HideSceneLoad.ShowScene);
-                    Assert.Equal(new[] { 887101 }, Member<GameObject>(view, "objShopList").GetComponent<GridIntContents>().intContents);
+                    Assert.Equal(new[] { 887101 }, Field<GameObject>(view, "objShopList").GetComponent<GridIntContents>().intContents);
 
                     Trigger(GameEvent.SHOP_LISTCELLCONTENT_CLICK, 887101);
                     Trigger(GameEvent.SHOP_LADDERUNLOCK_CLICK, 887101);
-                    Assert.True(Member<GameObject>(view, "m_ObjPanelUnlock").activeSelf);
-                    Assert.Equal("40", Member<UILabel>(view, "m_LabelUnlockCredits").text);
-                    Member<UIEventListener>(view, "m_ButtonUnlockConfirm").gameObject.SendMessage("OnClick");
+                    Assert.True(Field<GameObject>(view, "m_ObjPanelUnlock").activeSelf);
+                    Assert.Equal("40", Field<UILabel>(view, "m_LabelUnlockCredits").text);
+                    Field<UIEventListener>(view, "m_ButtonUnlockConfirm").gameObject.SendMessage("OnClick");
                     Message request = Expect(stream, (int)Major.LM_BASE + (int)LM_BASE.LM_SHOP_UNLOCK_SLOT_REQ);
                     Assert.Equal(3, Pop<int>(request));
                     Assert.Equal((byte)2, Pop<byte>(request));
@@ -222,14 +201,14 @@ namespace Game.Tests
                 RiftShopView view = EngineLoop.Place<RiftShopView>(ShopList);
                 try
                 {
-                    Assert.Equal("120", Member<UILabel>(view, "m_LabelRiftCoin").text);
+                    Assert.Equal("120", Field<UILabel>(view, "m_LabelRiftCoin").text);
                     Trigger(GameEvent.SHOP_BUYNOW_CLICK, 887102);
                     Assert.Equal(988802, Pop<int>(Expect(stream, (int)Major.TUITU_BASE + 6)));
                     // result; gold, diamonds, count of items
                     Reply(MESSAGE_PROTOCOL.MSG_TT_MAIL_BUY_ACK, 0, 10, 20, (short)0);
                     Assert.Equal(20, DataShortcut.GetMyDetail().M_DiamondCash);
                     DataShortcut.GetMyDetail().SetRCash(77);
-                    Assert.Equal("77", Member<UILabel>(view, "m_LabelRiftCoin").text);
+                    Assert.Equal("77", Field<UILabel>(view, "m_LabelRiftCoin").text);
                 }
                 finally
                 {
@@ -255,7 +234,7 @@ namespace Game.Tests
                 int opened = 0;
                 SuperTeamShowSeatView view = EngineLoop.Place<SuperTeamShowSeatView>(v =>
                 {
-                    Popup popup = Member<Popup>(v, "m_markPopup");
+                    Popup popup = Field<Popup>(v, "m_markPopup");
                     popup.gameObject.AddComponent<Resource>().resource = markDialog;
                     popup.PopupFinished += dialog => opened++;
                 });
@@ -273,7 +252,7 @@ namespace Game.Tests
                 }
                 finally
                 {
-                    Member<Popup>(view, "m_markPopup").ClosePopup();
+                    Field<Popup>(view, "m_markPopup").ClosePopup();
                     Object.DestroyImmediate(view.gameObject);
                     Object.DestroyImmediate(markDialog);
                 }
@@ -307,14 +286,14 @@ namespace Game.Tests
                         photos[i].transform.SetParent(v.transform, false);
                         photos[i].gameObject.SetActive(false);
                     }
-                    SetMember(v, "m_photos", photos);
+                    SetField(v, "m_photos", photos);
                 });
                 try
                 {
                     Trigger(GameEvent.SUPERTEAMSHOW_LOADSCENEOVER, scene.transform);
                     // seat, price, user index, name, gender, photo; count of songs; count of clothes
                     Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_BROADCAST_GRAB_SEAT_ACK, (byte)2, 300, 55, "Bo", (byte)1, "head55", (byte)0, 0);
-                    UIPhoto photo = Member<UIPhoto[]>(view, "m_photos")[2];
+                    UIPhoto photo = Field<UIPhoto[]>(view, "m_photos")[2];
                     Assert.True(photo.gameObject.activeSelf);
                     // The photo starts loading on its next frame.
                     EngineLoop.Step();
@@ -388,7 +367,7 @@ namespace Game.Tests
                     int index = Singleton<ShopInformationManager>.instance.GetProductIDByShop(ShopType.SuperTeamGift).IndexOf(988803);
                     view.GetDataValueAt(index);
                     view.selectIndex = index;
-                    Member<UIExtendDataView>(view, "giftDataView").ItemClicked(index, index, string.Empty);
+                    Field<UIExtendDataView>(view, "giftDataView").ItemClicked(index, index, string.Empty);
                     Message request = Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_ROOM_SEND_GIFT_REQ));
                     Assert.Equal(988803, Pop<int>(request));
                     Assert.Equal(41, Pop<int>(request));
@@ -424,19 +403,19 @@ namespace Game.Tests
                 SuperTeamGiftView view = EngineLoop.Place<SuperTeamGiftView>(v =>
                 {
                     GiftFeed(v);
-                    Member<GameObject>(v, "sendNoticeDlg").SetActive(false);
+                    Field<GameObject>(v, "sendNoticeDlg").SetActive(false);
                 });
                 try
                 {
                     int index = Singleton<ShopInformationManager>.instance.GetProductIDByShop(ShopType.SuperTeamGift).IndexOf(988805);
                     view.GetDataValueAt(index);
                     view.selectIndex = index;
-                    Member<UIExtendDataView>(view, "giftDataView").ItemClicked(index, index, string.Empty);
-                    Assert.True(Member<GameObject>(view, "sendNoticeDlg").activeSelf);
-                    Assert.Equal("30", Member<UILabel>(view, "sendPriceLabel").text);
+                    Field<UIExtendDataView>(view, "giftDataView").ItemClicked(index, index, string.Empty);
+                    Assert.True(Field<GameObject>(view, "sendNoticeDlg").activeSelf);
+                    Assert.Equal("30", Field<UILabel>(view, "sendPriceLabel").text);
 
                     view.gameObject.SendMessage("OnSendOKClick");
-                    Assert.False(Member<GameObject>(view, "sendNoticeDlg").activeSelf);
+                    Assert.False(Field<GameObject>(view, "sendNoticeDlg").activeSelf);
                     Assert.Equal(988805, Pop<int>(Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_ROOM_SEND_GIFT_REQ))));
                 }
                 finally
@@ -462,8 +441,8 @@ namespace Game.Tests
                     Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_PLAYINFO_REQ));
                     // result; committed, scene, curtain call, count of demonstrators, count of songs
                     Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_GET_PLAYERINFO_ACK, 0, (byte)0, 0, 0, (byte)0, (byte)0);
-                    Assert.Equal(new List<int> { 0 }, Member<GridIntContents>(view, "m_ShowerGridContent").intContents);
-                    Assert.False(Member<GameObject>(view, "m_CommitBtn").activeSelf);
+                    Assert.Equal(new List<int> { 0 }, Field<GridIntContents>(view, "m_ShowerGridContent").intContents);
+                    Assert.False(Field<GameObject>(view, "m_CommitBtn").activeSelf);
 
                     Trigger(GameEvent.SUPERTEAMSHOWLEADER_COMMIT_CLICK);
                     Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_COMMIT_PLAY_REQ));
@@ -495,7 +474,7 @@ namespace Game.Tests
                 {
                     // result; committed, scene, curtain call, no demonstrators; one song: id, place
                     Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_GET_PLAYERINFO_ACK, 0, (byte)0, 0, 0, (byte)0, (byte)1, 9101, 0);
-                    List<UISprite> orders = Member<List<UISprite>>(view, "m_SelectMusicSpriteList");
+                    List<UISprite> orders = Field<List<UISprite>>(view, "m_SelectMusicSpriteList");
                     Assert.True(orders[0].gameObject.activeSelf);
                     Assert.False(orders[1].gameObject.activeSelf);
 
@@ -542,7 +521,7 @@ namespace Game.Tests
                     Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_CLICK_AGREE_ACK, 0);
                     Assert.True(DataShortcut.M_SuperTeamShowData.GetAgreeCD() < Singleton<GlobalManager>.instance.superTeamAgreeCd);
                     Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_BROADCAST_CLICK_AGREE_ACK, 7);
-                    Assert.Equal("7", Member<UILabel>(view, "m_AgreeNum").text);
+                    Assert.Equal("7", Field<UILabel>(view, "m_AgreeNum").text);
                 }
                 finally
                 {
@@ -573,12 +552,12 @@ namespace Game.Tests
                 DataShortcut.M_SuperTeamShowData.M_CurrentUserindex = 0;
                 SuperTeamShowRoleDetailView view = EngineLoop.Place<SuperTeamShowRoleDetailView>(v =>
                 {
-                    Member<GridIntContents>(v, "m_GridIntContent").gameObject.AddComponent<UIResourceGrid>();
-                    Member<GameObject>(v, "m_MotionCheck").SetActive(false);
+                    Field<GridIntContents>(v, "m_GridIntContent").gameObject.AddComponent<UIResourceGrid>();
+                    Field<GameObject>(v, "m_MotionCheck").SetActive(false);
                 });
                 try
                 {
-                    GridIntContents grid = Member<GridIntContents>(view, "m_GridIntContent");
+                    GridIntContents grid = Field<GridIntContents>(view, "m_GridIntContent");
                     Assert.Equal(new List<int> { 887104 }, grid.intContents);
                     view.gameObject.SendMessage("ShowMotion");
                     Assert.Equal(new List<int> { 501 }, grid.intContents);
@@ -609,14 +588,14 @@ namespace Game.Tests
                     // The entry's stage of dancers, with its show rule.
                     SuperTeamRoles roles = EngineLoop.Place<SuperTeamRoles>();
                     roles.transform.SetParent(v.transform, false);
-                    SetMember(v, "m_teamRole", roles);
+                    SetField(v, "m_teamRole", roles);
                 });
                 SuperTeamDressUpView view = null;
                 try
                 {
                     Trigger(GameEvent.SUPERTEAMDRESSUP_VIEW_CREATE, (byte)1);
                     view = EngineLoop.Place<SuperTeamDressUpView>(v =>
-                        Member<GridIntContents>(v, "m_GridIntContents").gameObject.AddComponent<UIResourceGrid>());
+                        Field<GridIntContents>(v, "m_GridIntContents").gameObject.AddComponent<UIResourceGrid>());
                     Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_GET_ACTION_REQ));
                     Trigger(GameEvent.SUPERTEAMDRESSUP_COMMIT_CLICK);
                     Assert.Equal((byte)1, Pop<byte>(Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_MEMBER_SAVE_AVATAR_ACTION_REQ))));

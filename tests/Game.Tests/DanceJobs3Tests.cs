@@ -21,15 +21,7 @@ namespace Game.Tests
         {
             GameObject room = new GameObject("DanceRoom");
             DanceControl dance = room.AddComponent<DanceControl>();
-            DanceKeyboard keyboard = EngineLoop.Place<DanceKeyboard>(v =>
-            {
-                v.keys = new GameObject[5];
-                for (int i = 0; i < 5; i++)
-                {
-                    v.keys[i] = new GameObject("key" + i);
-                }
-                v.keys[4].AddComponent<BoxCollider>();
-            });
+            DanceKeyboard keyboard = DanceJobs7Tests.Keyboard<DanceKeyboard>();
             try
             {
                 string pressed = null;
@@ -50,11 +42,7 @@ namespace Game.Tests
             }
             finally
             {
-                foreach (GameObject key in keyboard.keys)
-                {
-                    Object.DestroyImmediate(key);
-                }
-                Object.DestroyImmediate(keyboard.gameObject);
+                DanceJobs7Tests.Remove(keyboard);
                 Object.DestroyImmediate(room);
             }
         }
@@ -255,12 +243,7 @@ namespace Game.Tests
             bool showScene = HideSceneLoad.ShowScene;
             WithServer(stream =>
             {
-                Message start = new Message((int)MESSAGE_PROTOCOL.MSG_TUITU_START_ACK, 0);
-                foreach (object field in new object[] { 0, 2, "Rival", "head7", (byte)1, 4, 8000, 1000, 300, 50, 2 })
-                {
-                    start.Push(field);
-                }
-                start.PushEnd();
+                Message start = DanceTests.Frame(MESSAGE_PROTOCOL.MSG_TUITU_START_ACK, 0, 2, "Rival", "head7", (byte)1, 4, 8000, 1000, 300, 50, 2);
                 Assert.Equal(0, Singleton<RiftManager>.instance.OnTuiTuStartAck(start));
                 string me = DataShortcut.GetMyDatail().M_WorldNickName;
                 GameObject room = new GameObject("RiftRoom");
@@ -300,11 +283,6 @@ namespace Game.Tests
             });
         }
 
-        static T[] Parts<T>(string name) where T : Component
-        {
-            return new[] { new GameObject(name + "0").AddComponent<T>(), new GameObject(name + "1").AddComponent<T>() };
-        }
-
         /// <summary>
         /// A team battle's score bars: the target shows on both sides, and a player's score goes
         /// to the side of that player's team, its sprite picked by the tenths of the way to the
@@ -318,16 +296,15 @@ namespace Game.Tests
             DanceControl dance = room.AddComponent<DanceControl>();
             dance.danceData = "{\"TargetScore\":1000,\"roles\":{\"0\":{\"worldName\":\"S-Ann\"},\"1\":{\"worldName\":\"S-Bob\"}},\"red_team\":[0],\"blue_team\":[1]}";
             PlayerPrefs.SetInt("NeedTargetScoreHelp", 1);
-            List<Component> parts = new List<Component>();
             DanceBattleScore bars = EngineLoop.Place<DanceBattleScore>(v =>
             {
                 SetField(v, "m_targetTip", new GameObject("targetTip").AddComponent<TweenPosition>());
-                SetField(v, "m_nowProgressLabel", Parts<UILabel>("now"));
-                SetField(v, "m_targetProgressLabel", Parts<UILabel>("target"));
-                SetField(v, "m_scoreSlider", Parts<UISlider>("slider"));
-                SetField(v, "m_foreground", Parts<UISprite>("foreground"));
-                SetField(v, "m_particles", Parts<ParticleSystem>("particle"));
-                SetField(v, "m_masterZone", new[] { new GameObject("zone0"), new GameObject("zone1") });
+                SetField(v, "m_nowProgressLabel", DanceJobs6Tests.Parts<UILabel>(v, "now", 2));
+                SetField(v, "m_targetProgressLabel", DanceJobs6Tests.Parts<UILabel>(v, "target", 2));
+                SetField(v, "m_scoreSlider", DanceJobs6Tests.Parts<UISlider>(v, "slider", 2));
+                SetField(v, "m_foreground", DanceJobs6Tests.Parts<UISprite>(v, "foreground", 2));
+                SetField(v, "m_particles", DanceJobs6Tests.Parts<ParticleSystem>(v, "particle", 2));
+                SetField(v, "m_masterZone", DanceJobs6Tests.Objects(v, "zone", 2));
             });
             try
             {
@@ -348,17 +325,6 @@ namespace Game.Tests
             }
             finally
             {
-                foreach (string name in new[] { "m_nowProgressLabel", "m_targetProgressLabel", "m_scoreSlider", "m_foreground", "m_particles" })
-                {
-                    foreach (Component part in Field<Component[]>(bars, name))
-                    {
-                        Object.DestroyImmediate(part.gameObject);
-                    }
-                }
-                foreach (GameObject zone in Field<GameObject[]>(bars, "m_masterZone"))
-                {
-                    Object.DestroyImmediate(zone);
-                }
                 Object.DestroyImmediate(Field<UITweener>(bars, "m_targetTip").gameObject);
                 Object.DestroyImmediate(bars.gameObject);
                 Object.DestroyImmediate(room);

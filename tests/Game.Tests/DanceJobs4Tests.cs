@@ -56,14 +56,7 @@ namespace Game.Tests
         {
             GameObject room = new GameObject("DanceRoom");
             DanceControl dance = room.AddComponent<DanceControl>();
-            DanceGuidekeyboard keyboard = EngineLoop.Place<DanceGuidekeyboard>(v =>
-            {
-                v.keys = new GameObject[5];
-                for (int i = 0; i < 5; i++)
-                {
-                    v.keys[i] = new GameObject("key" + i);
-                }
-            });
+            DanceGuidekeyboard keyboard = DanceJobs7Tests.Keyboard<DanceGuidekeyboard>();
             try
             {
                 List<string> raised = new List<string>();
@@ -76,11 +69,7 @@ namespace Game.Tests
             }
             finally
             {
-                foreach (GameObject key in keyboard.keys)
-                {
-                    Object.DestroyImmediate(key);
-                }
-                Object.DestroyImmediate(keyboard.gameObject);
+                DanceJobs7Tests.Remove(keyboard);
                 Object.DestroyImmediate(room);
             }
         }
@@ -138,6 +127,23 @@ namespace Game.Tests
                 Object.DestroyImmediate(room);
             }
         }
+
+        /// <summary>
+        /// The club round's result as its scene holds it: its panel, hidden, and the reward cards.
+        /// </summary>
+        internal static ClubStatis ClubResult(int cards)
+        {
+            return EngineLoop.Place<ClubStatis>(v =>
+            {
+                DanceJobs6Tests.Objects(v, "panel", 1)[0].SetActive(false);
+                foreach (UIButtonTween card in DanceJobs6Tests.Parts<UIButtonTween>(v, "card", cards))
+                {
+                    card.gameObject.AddComponent<BoxCollider>();
+                    v.rewardItems.Add(card.gameObject);
+                }
+            });
+        }
+
             /// <summary>
         /// The club round's result: the rewards arrive, the panel opens, and the card picked gets
         /// the first reward while the others fill the other cards in order; then no card can be
@@ -148,21 +154,9 @@ namespace Game.Tests
         {
             GameObject room = new GameObject("DanceRoom");
             DanceControl dance = room.AddComponent<DanceControl>();
-            GameObject panel = new GameObject("panel");
-            panel.SetActive(false);
-            List<GameObject> cards = new List<GameObject>();
-            for (int i = 0; i < 3; i++)
-            {
-                GameObject card = new GameObject("card" + i);
-                card.AddComponent<UIButtonTween>();
-                card.AddComponent<BoxCollider>();
-                cards.Add(card);
-            }
-            ClubStatis view = EngineLoop.Place<ClubStatis>(v =>
-            {
-                panel.transform.parent = v.transform;
-                v.rewardItems = cards;
-            });
+            ClubStatis view = ClubResult(3);
+            GameObject panel = view.transform.GetChild(0).gameObject;
+            List<GameObject> cards = view.rewardItems;
             try
             {
                 // ClubStatisEvent.StatisDance, internal to the game: 500.
@@ -178,10 +172,6 @@ namespace Game.Tests
             finally
             {
                 Object.DestroyImmediate(view.gameObject);
-                foreach (GameObject card in cards)
-                {
-                    Object.DestroyImmediate(card);
-                }
                 Object.DestroyImmediate(room);
                 Singleton<ClubRewardsManager>.instance.Clear();
             }

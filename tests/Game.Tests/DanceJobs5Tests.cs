@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
@@ -169,72 +168,6 @@ namespace Game.Tests
                 }
                 Object.DestroyImmediate(room);
             }
-        }
-
-        static T[] Two<T>() where T : Component
-        {
-            return new[] { new GameObject(typeof(T).Name + "0").AddComponent<T>(), new GameObject(typeof(T).Name + "1").AddComponent<T>() };
-        }
-
-        /// <summary>
-        /// In score mode the team nearer the target wins: 50 against a target of 60 beats 80, so
-        /// the red dancer fills the winner's column, and scores show as score/target.
-        /// </summary>
-        [Fact]
-        public void BattleScoreModeStatisPutsTheNearerTeamFirst()
-        {
-            StartSession();
-            GameObject room = new GameObject("BattleRoom");
-            DanceControl dance = room.AddComponent<DanceControl>();
-            UILabel[] nicknames = Two<UILabel>();
-            UILabel[] scores = Two<UILabel>();
-            UIButton[] buttons = Two<UIButton>();
-            foreach (UIButton button in buttons)
-            {
-                button.gameObject.AddComponent<UIButtonMessage>();
-            }
-            GameObject[] first = { new GameObject("first0"), new GameObject("first1") };
-            GameObject[] second = { new GameObject("second0"), new GameObject("second1") };
-            BattleScoreModeStatis view = EngineLoop.Place<BattleScoreModeStatis>(v =>
-            {
-                SetField(v, "m_Heads", Two<UIPhoto>());
-                SetField(v, "m_HeadFrames", Two<UISprite>());
-                SetField(v, "m_Nicknames", nicknames);
-                SetField(v, "m_Combos", Two<UILabel>());
-                SetField(v, "m_Scores", scores);
-                SetField(v, "m_Grades", Two<UISprite>());
-                SetField(v, "m_AddFriendBtns", buttons);
-                SetField(v, "m_FirstObjs", first);
-                SetField(v, "m_SecondObjs", second);
-                SetField(v, "m_WinScores", new UILabel[0]);
-                SetField(v, "m_LoseScore", new GameObject("lose").AddComponent<UILabel>());
-                SetField(v, "m_Players", new GameObject[0]);
-            });
-            try
-            {
-                dance.danceData = "{\"TargetScore\":60}";
-                view.StatisDance(MyJSON.JsonMapper.ToObject("[" + Player("A", 0, 50) + "," + Player("B", 1, 80) + "]"));
-
-                Assert.Equal("A", nicknames[0].text);
-                Assert.Equal("B", nicknames[1].text);
-                Assert.Equal(new[] { "50/60", "80/60" }, new[] { scores[0].text, scores[1].text });
-                Assert.True(first[0].activeSelf);
-                Assert.False(first[1].activeSelf);
-            }
-            finally
-            {
-                foreach (GameObject part in first.Concat(second).Concat(nicknames.Concat(scores).Select(l => l.gameObject)).Concat(buttons.Select(b => b.gameObject)))
-                {
-                    Object.DestroyImmediate(part);
-                }
-                Object.DestroyImmediate(view.gameObject);
-                Object.DestroyImmediate(room);
-            }
-        }
-
-        static string Player(string name, int team, int score)
-        {
-            return "{\"team\":" + team + ",\"score\":" + score + ",\"nickname\":\"" + name + "\",\"head\":\"h\",\"headframe\":0,\"combo\":1,\"grade\":0,\"gsCode\":1,\"memId\":2}";
         }
 
         static string Role(string name, int rank)

@@ -24,9 +24,25 @@ namespace Game.Tests
             return parts;
         }
 
-        static GameObject[] Objects(Component view, string name, int count)
+        internal static GameObject[] Objects(Component view, string name, int count)
         {
             return System.Array.ConvertAll(Parts<Transform>(view, name, count), t => t.gameObject);
+        }
+
+        /// <summary>
+        /// The round's dancers of slots 0 up, as its scene holds them, with the global table's row
+        /// that places a built dancer standing alone.
+        /// </summary>
+        internal static DanceRole[] Dancers(int count)
+        {
+            DanceJobs2Tests.DancerPlace();
+            DanceRole[] roles = new DanceRole[count];
+            for (int i = 0; i < count; i++)
+            {
+                string slot = i.ToString();
+                roles[i] = EngineLoop.Place<DanceRole>(v => v.flags = new[] { slot });
+            }
+            return roles;
         }
 
         /// <summary>
@@ -111,7 +127,8 @@ namespace Game.Tests
 
         /// <summary>
         /// In the ladder's score mode the results go to the score mode's panel, whatever the number
-        /// of dancers, with each score shown against the target.
+        /// of dancers, with each score shown against the target; the team nearer the target wins:
+        /// 50 against a target of 60 beats 80.
         /// </summary>
         [Fact]
         public void BattleStatisInScoreModeOpensTheScorePanel()
@@ -135,6 +152,8 @@ namespace Game.Tests
                 Assert.True(score.gameObject.activeSelf);
                 Assert.False(solo.gameObject.activeSelf);
                 Assert.Equal("50/60", Field<UILabel[]>(score, "m_Scores")[0].text);
+                Assert.True(Field<GameObject[]>(score, "m_FirstObjs")[0].activeSelf);
+                Assert.False(Field<GameObject[]>(score, "m_FirstObjs")[1].activeSelf);
             }
             finally
             {
@@ -229,18 +248,15 @@ namespace Game.Tests
         [Fact]
         public void BattleModeProvokesOnTheTablesNoteAndThenPlaysOn()
         {
-            WithServer(stream =>
+            WithBattleRow(new DanceBattleCSVModel { type = 4, pasLv = "1" }, () => WithServer(stream =>
             {
                 DataShortcut.M_RoomData.ResetToGeneralType();
                 const int taskSet = 4;
-                DanceBattleCSVManager battleTable = Singleton<DanceBattleCSVManager>.instance;
                 DancePathManager pathTable = Singleton<DancePathManager>.instance;
                 Dictionary<int, List<int>> paths = Field<Dictionary<int, List<int>>>(pathTable, "m_notePath");
-                bool hadRow = battleTable.ContainsKey(taskSet), hadPath = paths.ContainsKey(taskSet);
-                DanceBattleCSVModel savedRow = hadRow ? battleTable[taskSet] : null;
+                bool hadPath = paths.ContainsKey(taskSet);
                 List<int> savedPath = hadPath ? paths[taskSet] : null;
                 DancePathManager.DancePathModel savedModel = pathTable.ContainsKey(taskSet) ? pathTable[taskSet] : null;
-                battleTable.AddInformation(taskSet, new DanceBattleCSVModel { type = taskSet, pasLv = "1" });
                 pathTable.AddInformation(taskSet, new DancePathManager.DancePathModel { id = taskSet, loopPoint = 1 });
                 paths[taskSet] = new List<int> { 1, 2, 3 };
 
@@ -280,11 +296,10 @@ namespace Game.Tests
                 finally
                 {
                     Object.DestroyImmediate(room);
-                    if (hadRow) battleTable.AddInformation(taskSet, savedRow); else battleTable.Remove(taskSet);
                     if (savedModel != null) pathTable.AddInformation(taskSet, savedModel); else pathTable.Remove(taskSet);
                     if (hadPath) paths[taskSet] = savedPath; else paths.Remove(taskSet);
                 }
-            });
+            }));
         }
 
         /// <summary>The battle table's row for the round's songs, given for the test and then put back.</summary>
@@ -303,7 +318,7 @@ namespace Game.Tests
             }
         }
 
-        static string Dancer(string name, int sex)
+        internal static string Dancer(string name, int sex)
         {
             return "{\"name\":\"" + name + "\",\"worldName\":\"S-" + name + "\",\"sex\":" + sex + ",\"gsCode\":0,\"diamondvip\":0,\"vip_level\":0,"
                 + "\"defaultParts\":[],\"parts\":[],\"partsEft\":[],\"effectItems\":[],\"curState\":0}";
@@ -340,18 +355,7 @@ namespace Game.Tests
                     SetField(v, "m_DanceSlots", danceSlots);
                     SetField(v, "m_EndSlots", endSlots);
                 });
-                DanceRole[] roles = new DanceRole[3];
-                for (int i = 0; i < roles.Length; i++)
-                {
-                    string slot = i.ToString();
-                    roles[i] = EngineLoop.Place<DanceRole>(v => v.flags = new[] { slot });
-                }
-                // The global table's row that places a built dancer standing alone.
-                bool placed = GlobalManager.instance.ContainsKey("Avatar_location_man");
-                if (!placed)
-                {
-                    GlobalManager.instance.AddInformation("Avatar_location_man", new GlobalManager.GlobalData { key = "Avatar_location_man", value = "0,0,0" });
-                }
+                DanceRole[] roles = Dancers(3);
                 try
                 {
                     // The dancers sign up as they start.
@@ -384,10 +388,6 @@ namespace Game.Tests
                     }
                     Object.DestroyImmediate(control.gameObject);
                     Object.DestroyImmediate(room);
-                    if (!placed)
-                    {
-                        GlobalManager.instance.Remove("Avatar_location_man");
-                    }
                 }
             });
         }

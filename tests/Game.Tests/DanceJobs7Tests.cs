@@ -106,9 +106,9 @@ namespace Game.Tests
             }
         }
 
-        static DanceKeyboard Keyboard()
+        internal static T Keyboard<T>() where T : DanceKeyboard
         {
-            return EngineLoop.Place<DanceKeyboard>(v =>
+            return EngineLoop.Place<T>(v =>
             {
                 v.keys = new GameObject[5];
                 for (int i = 0; i < 5; i++)
@@ -119,7 +119,7 @@ namespace Game.Tests
             });
         }
 
-        static void Remove(DanceKeyboard keyboard)
+        internal static void Remove(DanceKeyboard keyboard)
         {
             foreach (GameObject key in keyboard.keys)
             {
@@ -184,7 +184,7 @@ namespace Game.Tests
                 data["slots"][DataShortcut.GetMyDatail().M_WorldNickName] = 0;
                 bar.dance.danceData = data.ToJson();
                 bar.room.AddComponent<DanceMode>();
-                DanceKeyboard keyboard = Keyboard();
+                DanceKeyboard keyboard = Keyboard<DanceKeyboard>();
                 try
                 {
                     string judged = null;
@@ -237,9 +237,26 @@ namespace Game.Tests
             }
         }
 
-        static UISprite[] Sprites(string name)
+        /// <summary>
+        /// Runs the job in a plain room for a player at the reverse-notes level with the given
+        /// reverse pick, then puts the pick and the level back.
+        /// </summary>
+        static void WithReverseNotes(byte diff, System.Action run)
         {
-            return new[] { new GameObject(name + "0").AddComponent<UISprite>(), new GameObject(name + "1").AddComponent<UISprite>(), new GameObject(name + "2").AddComponent<UISprite>() };
+            StartSession();
+            DataShortcut.M_RoomData.ResetToGeneralType();
+            byte saved = DataShortcut.M_DanceData.M_RevertModeDiff;
+            DataShortcut.M_DanceData.SetRevertModeDiff(diff);
+            GlobalManager.GlobalData open = SetGlobal("opposite_notes_open", "0");
+            try
+            {
+                run();
+            }
+            finally
+            {
+                DataShortcut.M_DanceData.SetRevertModeDiff(saved);
+                RestoreGlobal("opposite_notes_open", open);
+            }
         }
 
         /// <summary>
@@ -250,51 +267,43 @@ namespace Game.Tests
         [Fact]
         public void RevertChooserShowsAtTheNotesAndKeepsThePick()
         {
-            StartSession();
-            DataShortcut.M_RoomData.ResetToGeneralType();
-            byte saved = DataShortcut.M_DanceData.M_RevertModeDiff;
-            DataShortcut.M_DanceData.SetRevertModeDiff(0);
-            GlobalManager.GlobalData open = SetGlobal("opposite_notes_open", "0");
-            GameObject room = new GameObject("DanceRoom");
-            DanceControl dance = room.AddComponent<DanceControl>();
-            PanelRevertMode panel = EngineLoop.Place<PanelRevertMode>(p =>
+            WithReverseNotes(0, () =>
             {
-                p.revertGameObject = new[] { new GameObject("mode0"), new GameObject("mode1"), new GameObject("mode2") };
-                p.revertGameObject[0].AddComponent<UIButtonTween>();
-                p.pngList = Sprites("word");
-                p.iconList = Sprites("icon");
-                p.bg = Sprites("bg");
-            });
-            DanceRevertDiff view = EngineLoop.Place<DanceRevertDiff>(v => v.panelChoose = panel);
-            try
-            {
-                string selected = null;
-                dance.AddEventHanlder(DanceEvent.SelectDiff, args => selected = (string)args[0]);
-                Assert.False(panel.gameObject.activeSelf);
-
-                dance.TriggerEvent(DanceEvent.StartNotes, "{\"oneBeatTime\":1}");
-                Assert.True(panel.gameObject.activeSelf);
-                panel.selectDialog(panel.revertGameObject[0]);
-                panel.selectDialog(panel.revertGameObject[2]);
-                Assert.Equal(2, DataShortcut.M_DanceData.M_RevertModeDiff);
-                Assert.Equal(2, MyJSON.JsonMapper.ToObject(selected)["selectDiff"].ToInt());
-                Assert.Equal("revert2", panel.iconList[0].spriteName);
-
-                dance.TriggerEvent(DanceEvent.EndDance);
-                Assert.False(panel.gameObject.activeSelf);
-            }
-            finally
-            {
-                DataShortcut.M_DanceData.SetRevertModeDiff(saved);
-                Object.DestroyImmediate(view.gameObject);
-                foreach (GameObject part in panel.pngList.Concat(panel.iconList).Concat(panel.bg).Select(p => p.gameObject).Concat(panel.revertGameObject))
+                GameObject room = new GameObject("DanceRoom");
+                DanceControl dance = room.AddComponent<DanceControl>();
+                PanelRevertMode panel = EngineLoop.Place<PanelRevertMode>(p =>
                 {
-                    Object.DestroyImmediate(part);
+                    p.revertGameObject = DanceJobs6Tests.Objects(p, "mode", 3);
+                    p.revertGameObject[0].AddComponent<UIButtonTween>();
+                    p.pngList = DanceJobs6Tests.Parts<UISprite>(p, "word", 3);
+                    p.iconList = DanceJobs6Tests.Parts<UISprite>(p, "icon", 3);
+                    p.bg = DanceJobs6Tests.Parts<UISprite>(p, "bg", 3);
+                });
+                DanceRevertDiff view = EngineLoop.Place<DanceRevertDiff>(v => v.panelChoose = panel);
+                try
+                {
+                    string selected = null;
+                    dance.AddEventHanlder(DanceEvent.SelectDiff, args => selected = (string)args[0]);
+                    Assert.False(panel.gameObject.activeSelf);
+
+                    dance.TriggerEvent(DanceEvent.StartNotes, "{\"oneBeatTime\":1}");
+                    Assert.True(panel.gameObject.activeSelf);
+                    panel.selectDialog(panel.revertGameObject[0]);
+                    panel.selectDialog(panel.revertGameObject[2]);
+                    Assert.Equal(2, DataShortcut.M_DanceData.M_RevertModeDiff);
+                    Assert.Equal(2, MyJSON.JsonMapper.ToObject(selected)["selectDiff"].ToInt());
+                    Assert.Equal("revert2", panel.iconList[0].spriteName);
+
+                    dance.TriggerEvent(DanceEvent.EndDance);
+                    Assert.False(panel.gameObject.activeSelf);
                 }
-                Object.DestroyImmediate(panel.gameObject);
-                Object.DestroyImmediate(room);
-                RestoreGlobal("opposite_notes_open", open);
-            }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    Object.DestroyImmediate(panel.gameObject);
+                    Object.DestroyImmediate(room);
+                }
+            });
         }
 
         static void Press(NoteBar bar, int key)
@@ -311,12 +320,7 @@ namespace Game.Tests
         [Fact]
         public void ReversedNotesKeepTheStepsKeysAndTellTheJudgeTheirCount()
         {
-            StartSession();
-            DataShortcut.M_RoomData.ResetToGeneralType();
-            byte saved = DataShortcut.M_DanceData.M_RevertModeDiff;
-            DataShortcut.M_DanceData.SetRevertModeDiff(1);
-            GlobalManager.GlobalData open = SetGlobal("opposite_notes_open", "0");
-            try
+            WithReverseNotes(1, () =>
             {
                 using (NoteBar bar = new NoteBar(2))
                 {
@@ -341,12 +345,7 @@ namespace Game.Tests
                     MyJSON.JsonData judge = MyJSON.JsonMapper.ToObject(judged);
                     Assert.Equal(new[] { 3, 3, 2 }, new[] { judge["notesHit"].ToInt(), judge["notesLevel"].ToInt(), judge["revertKeysNum"].ToInt() });
                 }
-            }
-            finally
-            {
-                DataShortcut.M_DanceData.SetRevertModeDiff(saved);
-                RestoreGlobal("opposite_notes_open", open);
-            }
+            });
         }
 
         /// <summary>

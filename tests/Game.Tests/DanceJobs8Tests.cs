@@ -21,7 +21,7 @@ namespace Game.Tests
         /// network a run keeps (a SingletonBehaviour) already stands elsewhere: that one hears the
         /// hub's replies through DanceNetwork.OnDanceMessage all the same.
         /// </summary>
-        static DanceControl ClubRoom(string danceData)
+        internal static DanceControl ClubRoom(string danceData)
         {
             GameObject room = new GameObject("ClubRoom");
             DanceControl dance = room.AddComponent<DanceControl>();
@@ -56,7 +56,8 @@ namespace Game.Tests
 
         /// <summary>
         /// The approve reply pairs the chooser with this player in club_group and plays the match
-        /// success on the club screen. ("my_slot" is given by the test: nothing in src/ writes it.)
+        /// success on the club screen. ("my_slot" is given by the test, as the finish-loading
+        /// reply leaves it.)
         /// </summary>
         [Fact]
         public void ApproveReplyPairsTheTwoAndPlaysTheMatchSuccess()
@@ -114,12 +115,8 @@ namespace Game.Tests
             {
                 string statis = null;
                 dance.AddEventHanlder(DanceEvent.StatisDance, args => statis = (string)args[0]);
-                List<object> fields = new List<object> { 3 };
-                fields.AddRange(Result(0, "S-Ann", 900));
-                fields.AddRange(Result(1, "S-Bob", 300));
-                fields.AddRange(Result(2, me, 500));
 
-                Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_ALLEND_ACK, fields.ToArray());
+                Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_ALLEND_ACK, DanceTests.Concat(new object[] { 3 }, Result(0, "S-Ann", 900), Result(1, "S-Bob", 300), Result(2, me, 500)));
 
                 MyJSON.JsonData results = MyJSON.JsonMapper.ToObject(statis);
                 MyJSON.JsonData roles = results["roles"];
@@ -142,30 +139,20 @@ namespace Game.Tests
         public void RewardReplyOpensTheClubResultPanel()
         {
             DanceControl dance = ClubRoom("{}");
-            GameObject panel = new GameObject("panel");
-            panel.SetActive(false);
             int count = Singleton<GlobalManager>.instance.clubRewardCount;
-            List<GameObject> cards = new List<GameObject>();
             List<object> fields = new List<object>();
             for (int i = 0; i < count; i++)
             {
-                GameObject card = new GameObject("card" + i);
-                card.AddComponent<UIButtonTween>();
-                card.AddComponent<BoxCollider>();
-                cards.Add(card);
                 fields.AddRange(new object[] { 11 + i, i + 1, 0 });
             }
-            ClubStatis view = EngineLoop.Place<ClubStatis>(v =>
-            {
-                panel.transform.parent = v.transform;
-                v.rewardItems = cards;
-            });
+            ClubStatis view = DanceJobs4Tests.ClubResult(count);
+            GameObject panel = view.transform.GetChild(0).gameObject;
             try
             {
                 Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_REWARD_ACK, fields.ToArray());
                 Assert.True(panel.activeSelf);
 
-                Click(view, "OnRewardClick", cards[0]);
+                Click(view, "OnRewardClick", view.rewardItems[0]);
                 ClubRewardsManager rewards = Singleton<ClubRewardsManager>.instance;
                 Assert.Equal(count, rewards.count);
                 Assert.Equal(11, rewards.GetDataValueAt(0).itemCode);
@@ -174,10 +161,6 @@ namespace Game.Tests
             finally
             {
                 Object.DestroyImmediate(view.gameObject);
-                foreach (GameObject card in cards)
-                {
-                    Object.DestroyImmediate(card);
-                }
                 Object.DestroyImmediate(dance.gameObject);
                 Singleton<ClubRewardsManager>.instance.Clear();
             }

@@ -13,29 +13,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class DanceJobs9Tests
     {
-        static T[] Children<T>(Component parent, int count) where T : Component
-        {
-            T[] children = new T[count];
-            for (int i = 0; i < count; i++)
-            {
-                GameObject child = new GameObject(typeof(T).Name + i);
-                child.transform.SetParent(parent.transform, false);
-                children[i] = child.AddComponent<T>();
-            }
-            return children;
-        }
-
-        static GameObject[] Objects(Component parent, string name, int count)
-        {
-            GameObject[] objects = new GameObject[count];
-            for (int i = 0; i < count; i++)
-            {
-                objects[i] = new GameObject(name + i);
-                objects[i].transform.SetParent(parent.transform, false);
-            }
-            return objects;
-        }
-
         /// <summary>Runs the job with the language table holding these texts, then puts back what it held.</summary>
         static void WithTexts(System.Action run, params string[] keysAndTexts)
         {
@@ -62,7 +39,7 @@ namespace Game.Tests
         }
 
         /// <summary>Runs the job with the ladder's level table as two levels (from 0 and from 100 points) of five stars.</summary>
-        static void WithLevels(System.Action run)
+        internal static void WithLevels(System.Action run)
         {
             LadderCSVLevel levels = Singleton<LadderCSVLevel>.instance;
             LadderCSVLevelNode[] saved = { levels.ContainsKey(1) ? levels[1] : null, levels.ContainsKey(2) ? levels[2] : null };
@@ -142,8 +119,8 @@ namespace Game.Tests
                 DanceControl dance = room.AddComponent<DanceControl>();
                 DanceScoreStatic view = EngineLoop.Place<DanceScoreStatic>(v =>
                 {
-                    SetField(v, "m_nowScore", Children<UILabel>(v, 2));
-                    SetField(v, "m_leftScore", Children<UILabel>(v, 2));
+                    SetField(v, "m_nowScore", DanceJobs6Tests.Parts<UILabel>(v, "now", 2));
+                    SetField(v, "m_leftScore", DanceJobs6Tests.Parts<UILabel>(v, "left", 2));
                 });
                 try
                 {
@@ -205,18 +182,11 @@ namespace Game.Tests
         {
             StartSession();
             DataShortcut.M_RoomData.ResetToGeneralType();
-            bool place = !GlobalManager.instance.ContainsKey("Avatar_location_man");
-            if (place)
-            {
-                GlobalManager.instance.AddInformation("Avatar_location_man", new GlobalManager.GlobalData { key = "Avatar_location_man", value = "0,0,0" });
-            }
             GameObject room = new GameObject("DanceRoom");
             DanceControl dance = room.AddComponent<DanceControl>();
-            GameObject[] roles = new GameObject[4];
+            GameObject[] roles = System.Array.ConvertAll(DanceJobs6Tests.Dancers(4), r => r.gameObject);
             for (int i = 0; i < roles.Length; i++)
             {
-                int slot = i;
-                roles[i] = EngineLoop.Place<DanceRole>(r => r.flags = new[] { slot.ToString() }).gameObject;
                 roles[i].transform.localPosition = new Vector3(i, 0, 0);
             }
             DanceRoleManager manager = EngineLoop.Place<DanceRoleManager>(v => v.roles = roles);
@@ -225,9 +195,7 @@ namespace Game.Tests
                 string me = DataShortcut.GetMyDatail().M_WorldNickName;
                 dance.danceData = "{\"danceType\":0,\"slots\":{\"" + me + "\":0,\"S-Bob\":1},\"roles\":{\"0\":{\"score\":0},\"1\":{\"score\":0}}}";
                 EngineLoop.Step();
-                string bob = "{\"name\":\"Bob\",\"worldName\":\"S-Bob\",\"sex\":1,\"gsCode\":0,\"diamondvip\":0,\"vip_level\":0,"
-                    + "\"defaultParts\":[],\"parts\":[],\"partsEft\":[],\"effectItems\":[],\"curState\":{}}";
-                dance.TriggerEvent(DanceEvent.InitData, "{\"roles\":{\"0\":{\"name\":\"Me\",\"worldName\":\"" + me + "\",\"curState\":{}},\"1\":" + bob + "}}");
+                dance.TriggerEvent(DanceEvent.InitData, "{\"roles\":{\"0\":{\"name\":\"Me\",\"worldName\":\"" + me + "\",\"curState\":{}},\"1\":" + DanceJobs6Tests.Dancer("Bob", 1) + "}}");
 
                 dance.danceData = "{\"danceType\":0,\"slots\":{\"" + me + "\":0,\"S-Bob\":1},\"roles\":{\"0\":{\"score\":100},\"1\":{\"score\":300}}}";
                 dance.TriggerEvent(DanceEvent.RoleState, "{\"UserName\":\"S-Bob\",\"grade\":0,\"combo\":1,\"notesLevel\":1,\"PasName\":\"p\"}");
@@ -248,10 +216,6 @@ namespace Game.Tests
                     Object.DestroyImmediate(role);
                 }
                 Object.DestroyImmediate(room);
-                if (place)
-                {
-                    GlobalManager.instance.Remove("Avatar_location_man");
-                }
             }
         }
 
@@ -275,8 +239,8 @@ namespace Game.Tests
                 {
                     panels[i] = EngineLoop.Place<LadderLevelStatis>(v =>
                     {
-                        SetField(v, "m_CurStars", Objects(v, "star", 5));
-                        SetField(v, "m_CurMaxStars", Objects(v, "outline", 5));
+                        SetField(v, "m_CurStars", DanceJobs6Tests.Objects(v, "star", 5));
+                        SetField(v, "m_CurMaxStars", DanceJobs6Tests.Objects(v, "outline", 5));
                         foreach (GameObject outline in Field<GameObject[]>(v, "m_CurMaxStars"))
                         {
                             outline.AddComponent<UISprite>();
@@ -352,8 +316,8 @@ namespace Game.Tests
                             pad.transform.SetParent(v.transform, false);
                         }
                         SetField(v, "m_LadderLevel", pads);
-                        SetField(v, "m_LadderGS", Objects(v, "server", 2));
-                        SetField(v, "m_LadderServerName", Children<UILabel>(v, 2));
+                        SetField(v, "m_LadderGS", DanceJobs6Tests.Objects(v, "server", 2));
+                        SetField(v, "m_LadderServerName", DanceJobs6Tests.Parts<UILabel>(v, "serverName", 2));
                     });
 
                     UILadderLevel[] levels = Field<UILadderLevel[]>(view, "m_LadderLevel");
@@ -387,21 +351,16 @@ namespace Game.Tests
             WithLevels(() => WithServer(stream =>
             {
                 DataShortcut.M_LadderData.Reset();
-                // The global table's row that places a dancer standing alone.
-                bool place = !GlobalManager.instance.ContainsKey("Avatar_location_man");
-                if (place)
-                {
-                    GlobalManager.instance.AddInformation("Avatar_location_man", new GlobalManager.GlobalData { key = "Avatar_location_man", value = "0,0,0" });
-                }
+                DanceJobs2Tests.DancerPlace();
                 // The room's scene holds the identity check beside the room.
                 IdentifyCodeView check = EngineLoop.Place<IdentifyCodeView>();
                 StateLadder view = EngineLoop.Place<StateLadder>(v =>
                 {
-                    v.slotTransform = System.Array.ConvertAll(Objects(v, "slot", 2), o => o.transform);
+                    v.slotTransform = DanceJobs6Tests.Parts<Transform>(v, "slot", 2);
                     SetField(v, "m_RolePos", new Vector3[2]);
-                    SetField(v, "m_InviteCouple", Objects(v, "invite", 2));
-                    SetField(v, "m_titleGO", Objects(v, "title", 3));
-                    SetField(v, "m_countTimePos", System.Array.ConvertAll(Objects(v, "time", 3), o => o.transform));
+                    SetField(v, "m_InviteCouple", DanceJobs6Tests.Objects(v, "invite", 2));
+                    SetField(v, "m_titleGO", DanceJobs6Tests.Objects(v, "title", 3));
+                    SetField(v, "m_countTimePos", DanceJobs6Tests.Parts<Transform>(v, "time", 3));
                     UILadderLevel pad = EngineLoop.Place<UILadderLevel>();
                     pad.transform.SetParent(v.transform, false);
                     SetField(v, "m_LadderLevel", pad);
@@ -443,10 +402,6 @@ namespace Game.Tests
                     Object.DestroyImmediate(view.gameObject);
                     Object.DestroyImmediate(check.gameObject);
                     DataShortcut.M_LadderData.Reset();
-                    if (place)
-                    {
-                        GlobalManager.instance.Remove("Avatar_location_man");
-                    }
                 }
             }));
         }
@@ -470,16 +425,11 @@ namespace Game.Tests
                 Field<Dictionary<ShopType, List<int>>>(shop, "m_DicShopItems").Remove(shopType);
                 Field<Dictionary<ShopType, Dictionary<int, List<int>>>>(shop, "m_DicProductIDsByItem").Remove(shopType);
             };
-            if (!byShop.ContainsKey(shopType))
-            {
-                byShop[shopType] = new List<int>();
-            }
             foreach (ItemInformationManager.ItemInformation item in items)
             {
-                int product = item.itemCode + 101000;
-                products[product] = new ShopInformationManager.ShopInformation { productID = product, itemCode = item.itemCode, isSale = 1, shopType = (byte)shopType, costMoney = cost };
-                byShop[shopType].Add(product);
                 ItemInformationManager.instance.AddInformation(item.itemCode, item);
+                DanceJobs2Tests.Product(item.itemCode + 101000, item.itemCode, shopType);
+                products[item.itemCode + 101000].costMoney = cost;
             }
             readAfresh();
             try

@@ -153,6 +153,7 @@ namespace Game.Tests
             WithServer(stream =>
             {
                 Tasks();
+                Assert.Equal(new System.Collections.Generic.List<int> { 0 }, DataShortcut.M_LadderTaskData.GetCanGetTaskIndexs());
                 DataShortcut.M_LadderTaskData.SetSelectIndex(0);
                 LadderTaskGetScoreView view = EngineLoop.Place<LadderTaskGetScoreView>();
                 Assert.Equal("2", Field<UISprite>(view, "m_mulity1").spriteName);
@@ -165,6 +166,8 @@ namespace Game.Tests
                 int closed = Listen(GameEvent.LADDERTASK_REFRESH_ACK, () => Answer(request, 0, 650)).Count;
                 Assert.Equal(1, closed);
                 Assert.Equal(650, DataShortcut.M_LadderTaskData.GetLadderScore());
+                Assert.Equal(LadderTaskInfo.TaskStatus.GetScore, DataShortcut.M_LadderTaskData.GetTaskByIndex(0).M_TaskStatus);
+                Assert.Empty(DataShortcut.M_LadderTaskData.GetCanGetTaskIndexs());
                 Close(view);
             });
         }

@@ -13,20 +13,7 @@ namespace Game.Tests
     [Collection("Engine")]
     public class DanceTests
     {
-        static readonly object s_Lock = new object();
-
-        static void EnsureGame()
-        {
-            lock (s_Lock)
-            {
-                if (GameMainControl.instance == null)
-                {
-                    new GameObject("GameMainControl").AddComponent<GameMainControl>();
-                }
-            }
-        }
-
-        static Message Frame(MESSAGE_PROTOCOL protocol, params object[] fields)
+        internal static Message Frame(MESSAGE_PROTOCOL protocol, params object[] fields)
         {
             Message msg = new Message((int)protocol, 0);
             foreach (object field in fields)
@@ -44,19 +31,14 @@ namespace Game.Tests
         [Fact]
         public void LadderRoomAsksForTheSeasonAndShowsTheReply()
         {
-            EnsureGame();
-            LadderCSVLevel levels = Singleton<LadderCSVLevel>.instance;
-            levels.AddInformation(1, new LadderCSVLevelNode { level = 1, score = 0, iconName = "level1" });
-            levels.AddInformation(2, new LadderCSVLevelNode { level = 2, score = 100, iconName = "level2" });
-            WithServer(stream =>
+            DanceJobs9Tests.WithLevels(() => WithServer(stream =>
             {
                 StateLadder view = EngineLoop.Place<StateLadder>();
                 try
                 {
                     Expect(stream, (int)Major.LM_BASE + (int)LM_BASE.LM_STARTVIEW_REQ);
                     // The level pad's own widgets, as the room's prefab holds them.
-                    typeof(StateLadder).GetField("m_LadderLevel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                        .SetValue(view, EngineLoop.Place<UILadderLevel>());
+                    SetField(view, "m_LadderLevel", EngineLoop.Place<UILadderLevel>());
 
                     Reply(MESSAGE_PROTOCOL.MSG_LM_STARTVIEW_ACK, 5, 5, (byte)SeasonType.ETTKirin_SEASON_COUPLE, (byte)1, 0, 50, 3);
                     Assert.Equal("Icon_Qinglvsai", view.m_gameTitleSprite.spriteName);
@@ -65,13 +47,13 @@ namespace Game.Tests
                 {
                     Object.DestroyImmediate(view.gameObject);
                 }
-            });
+            }));
         }
 
         [Fact]
         public void LadderStartViewReplyFillsTheSeasonAndTellsTheScreens()
         {
-            EnsureGame();
+            StartSession();
             int raised = Listen(GameEvent.LADDER_INTRO_MSG_STARTVIEW, () =>
                 Reply(MESSAGE_PROTOCOL.MSG_LM_STARTVIEW_ACK, 5, 6, (byte)SeasonType.ETTKirin_SEASON_COUPLE, (byte)0, 30, 1200, 7)).Count;
 
@@ -90,7 +72,7 @@ namespace Game.Tests
         [Fact]
         public void LadderTeamFillsFromTheFrontAndTheMasterFollows()
         {
-            EnsureGame();
+            StartSession();
             object[] ann = { "Ann", 3, (byte)0, (byte)0 };
             object[] bob = { "Bob", 4, (byte)1, (byte)0 };
             int raised = Listen(GameEvent.LADDERMSGRefreshAllPlayer, () =>
@@ -110,33 +92,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LadderTasksAreListedRefreshedAndClaimed()
-        {
-            EnsureGame();
-            LadderTaskData tasks = DataShortcut.M_LadderTaskData;
-            Reply(MESSAGE_PROTOCOL.MSG_LADDER_TASK_ACK, 500, 2, (byte)2, 11, 3, (byte)LadderTaskInfo.TaskStatus.Over, 12, 0, (byte)LadderTaskInfo.TaskStatus.Doing);
-            Assert.Equal(500, tasks.GetLadderScore());
-            Assert.Equal(2, tasks.GetRefreshCnt());
-            Assert.Equal(new List<int> { 0 }, tasks.GetCanGetTaskIndexs());
-
-            tasks.SetSelectIndex(1);
-            Reply(MESSAGE_PROTOCOL.MSG_LADDER_REFRESH_TASK_ACK, 0, 13, 1);
-            Assert.Equal(13, tasks.GetTaskByIndex(1).M_TaskId);
-            Assert.Equal(1, tasks.GetRefreshCnt());
-
-            tasks.SetSelectIndex(0);
-            int closed = Listen(GameEvent.LADDERTASKGETSCORE_BTN_ACK, () =>
-                Reply(MESSAGE_PROTOCOL.MSG_LADDER_TASK_GET_SCORE_ACK, 0, 650)).Count;
-            Assert.Equal(1, closed);
-            Assert.Equal(650, tasks.GetLadderScore());
-            Assert.Equal(LadderTaskInfo.TaskStatus.GetScore, tasks.GetTaskByIndex(0).M_TaskStatus);
-            Assert.Empty(tasks.GetCanGetTaskIndexs());
-        }
-
-        [Fact]
         public void LadderRoundEndShowsTheBonusBeforeTheNewLevel()
         {
-            EnsureGame();
+            StartSession();
             EngineLoop.Reset();
             DanceControl dance = new GameObject("LadderDance").AddComponent<DanceControl>();
             List<string> shown = new List<string>();
@@ -156,7 +114,7 @@ namespace Game.Tests
         [Fact]
         public void LadderRankingReplyListsTheEntriesInOrder()
         {
-            EnsureGame();
+            StartSession();
             int raised = Listen(GameEvent.LADDER_RANK_LIST_CHANGE, () =>
                 Reply(MESSAGE_PROTOCOL.MSG_LM_RANKLIST_ACK, 2, 1, "Ann", "Bob", 900, 0, 4, "Cid", "", 300, 2)).Count;
 
@@ -222,34 +180,7 @@ namespace Game.Tests
             Assert.Equal(-1, dance.GetDanceSlot("S-Bob"));
         }
 
-        static GameObject s_ClubScene;
-
-        /// <summary>
-        /// A fresh dance hub on the object of the club network (a SingletonBehaviour, so one a run).
-        /// </summary>
-        static DanceControl ClubDanceScene()
-        {
-            if (s_ClubScene == null)
-            {
-                s_ClubScene = new GameObject("ClubDance");
-                DanceControl first = s_ClubScene.AddComponent<DanceControl>();
-                s_ClubScene.AddComponent<ClubNetwork>();
-                return first;
-            }
-            return s_ClubScene.AddComponent<DanceControl>();
-        }
-
-        static object[] Role(byte slot, string name, string worldName)
-        {
-            List<object> fields = new List<object> { slot, name, worldName, 3, (byte)0, (byte)0, (byte)1, "head", 0 };
-            for (int i = 0; i < 90; i++)
-            {
-                fields.Add(0);
-            }
-            return fields.ToArray();
-        }
-
-        static object[] Result(byte slot, string worldName, int score, byte rank)
+        internal static object[] Result(byte slot, string worldName, int score, byte rank)
         {
             return new object[] { slot, worldName, "S", 3, 9, "head", 0, (byte)0, 4, score, rank,
                 10, 1, 2, 7, "", 20, 1, 2, 17, "", 0, -5, (byte)0, (byte)2, 3, 0, 0, 1, 501, 1, -1 };
@@ -274,14 +205,13 @@ namespace Game.Tests
         {
             StartSession();
             DanceJobs10Tests.Room(DANCE_MODE.DANCEMODE_FREE, "Bob");
-            DanceControl dance = ClubDanceScene();
-            dance.danceData = "{}";
+            DanceControl dance = DanceJobs8Tests.ClubRoom("{}");
             string me = DataShortcut.GetMyDatail().M_WorldNickName;
             string init = null, state = null, statis = null;
             dance.AddEventHanlder(DanceEvent.InitData, args => init = (string)args[0]);
             dance.AddEventHanlder(DanceEvent.StatisDance, args => statis = (string)args[0]);
 
-            Reply(MESSAGE_PROTOCOL.MSG_GX_FINISHLOADING_ACK, Concat(new object[] { 7, (byte)2 }, Role(0, "Me", me), Role(1, "Bob", "S-Bob")));
+            Reply(MESSAGE_PROTOCOL.MSG_GX_FINISHLOADING_ACK, Concat(new object[] { 7, (byte)2 }, DanceJobs10Tests.Loaded(0, "Me", me), DanceJobs10Tests.Loaded(1, "Bob", "S-Bob")));
             Assert.Equal("S-Bob", MyJSON.JsonMapper.ToObject(init)["roles"]["1"]["worldName"].ToString());
             Assert.Equal(1, dance.GetDanceSlot("S-Bob"));
 
@@ -305,8 +235,7 @@ namespace Game.Tests
         [Fact]
         public void ClubPlayingReplyReachesTheClubNetworkAndScoresThePair()
         {
-            DanceControl dance = ClubDanceScene();
-            dance.danceData = "{\"roles\":{\"0\":{\"worldName\":\"S-Ann\",\"score\":0},\"1\":{\"worldName\":\"S-Bob\",\"score\":0}},\"club_group\":[[0,1]]}";
+            DanceControl dance = DanceJobs8Tests.ClubRoom("{\"roles\":{\"0\":{\"worldName\":\"S-Ann\",\"score\":0},\"1\":{\"worldName\":\"S-Bob\",\"score\":0}},\"club_group\":[[0,1]]}");
             string state = null;
             dance.AddEventHanlder(DanceEvent.RoleState, args => state = (string)args[0]);
 

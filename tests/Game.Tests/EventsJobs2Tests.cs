@@ -1,8 +1,8 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
+using static Game.Tests.ShopTests;
 
 namespace Game.Tests
 {
@@ -14,16 +14,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class EventsJobs2Tests
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-        static void Item(int code, string name)
-        {
-            if (!ItemInformationManager.instance.ContainsKey(code))
-            {
-                ItemInformationManager.instance.AddInformation(code, new ItemInformationManager.ItemInformation { itemCode = code, itemName = name });
-            }
-        }
-
         /// <summary>
         /// The reward popup opened after today's sign asks for the backpack's item 1 and shows the
         /// day's rewards from the sign list reply; confirm moves it on to tomorrow's title.
@@ -33,8 +23,8 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Item(0, "");
-                Item(8801, "Hat");
+                Item(0, 0, 0).itemName = "";
+                Item(8801, 0, 0).itemName = "Hat";
                 // result; count; per day: index, state, cost, item count, items (code, times, days); bonus flag, item count
                 Reply(MESSAGE_PROTOCOL.MSG_SEVEN_DAY_SIGN_INFO_ACK, 1, 2,
                     0, 0, 0, 1, 8801, 0, 0,
@@ -42,8 +32,7 @@ namespace Game.Tests
                     1, 0);
                 DataShortcut.M_SevenGiftRewardData.SetDaySent(0);
                 DataShortcut.M_SevenGiftRewardData.SetPanelRewardType(SevenDayGiftData.RewardType.Today);
-                SevenDayRewardView view = EngineLoop.Place<SevenDayRewardView>(v => v.GetType().GetField("m_LabelItemNames", Any)
-                    .SetValue(v, new[] { EngineLoop.Place<UILabel>() }));
+                SevenDayRewardView view = EngineLoop.Place<SevenDayRewardView>(v => SetField(v, "m_LabelItemNames", new[] { EngineLoop.Place<UILabel>() }));
                 try
                 {
                     Message request = Expect(stream, (int)Major.NEW_ITEMS_BASE + (int)NEW_ITEMS_BASE.NEW_ITEMS_ITEMSINFO_REQ);

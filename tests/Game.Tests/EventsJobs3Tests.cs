@@ -1,6 +1,8 @@
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
+using static Game.Tests.EventsTests;
+using static Game.Tests.ShopTests;
 
 namespace Game.Tests
 {
@@ -12,11 +14,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class EventsJobs3Tests
     {
-        static void Set(object owner, string name, object value)
-        {
-            owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(owner, value);
-        }
-
         /// <summary>The global table's rows that place a built dancer, as the config gives them.</summary>
         static void DancerPlaces()
         {
@@ -25,7 +22,7 @@ namespace Game.Tests
             {
                 if (!GlobalManager.instance.ContainsKey(place))
                 {
-                    GlobalManager.instance.AddInformation(place, new GlobalManager.GlobalData { key = place, value = "0,0,0" });
+                    ShopJobs3Tests.Global(place, "0,0,0");
                 }
             }
         }
@@ -58,11 +55,11 @@ namespace Game.Tests
                 GameObject holder = new GameObject("slots");
                 ServerRankShowContent content = EngineLoop.Place<ServerRankShowContent>(c =>
                 {
-                    Set(c, "m_OnePlayerName", Slots<UILabel>(holder.transform, 3));
-                    Set(c, "m_OneServerName", Slots<UILabel>(holder.transform, 3));
-                    Set(c, "m_OneHead", Slots<UIPhoto>(holder.transform, 3));
+                    SetField(c, "m_OnePlayerName", Slots<UILabel>(holder.transform, 3));
+                    SetField(c, "m_OneServerName", Slots<UILabel>(holder.transform, 3));
+                    SetField(c, "m_OneHead", Slots<UIPhoto>(holder.transform, 3));
                 });
-                ServerRankShowView view = EngineLoop.Place<ServerRankShowView>(v => Set(v, "Contents", new[] { content }));
+                ServerRankShowView view = EngineLoop.Place<ServerRankShowView>(v => SetField(v, "Contents", new[] { content }));
                 try
                 {
                     Expect(stream, (int)Major.WORLD_RANK_BEGIN + 3);
@@ -147,7 +144,7 @@ namespace Game.Tests
             tabs.AddInformation(1, new OneYearActivityPanelInfo { ID = 1, bigImage = "dance", website = "", altasIndex = 0 });
             tabs.AddInformation(2, new OneYearActivityPanelInfo { ID = 2, bigImage = "party", website = "", altasIndex = 1 });
             UISprite[] pictures = { EngineLoop.Place<UISprite>(), EngineLoop.Place<UISprite>() };
-            OneYearActivityPanelView view = EngineLoop.Place<OneYearActivityPanelView>(v => Set(v, "m_bigGroup", pictures));
+            OneYearActivityPanelView view = EngineLoop.Place<OneYearActivityPanelView>(v => SetField(v, "m_bigGroup", pictures));
             try
             {
                 EngineLoop.Step();
@@ -184,8 +181,8 @@ namespace Game.Tests
                 GameObject[] pages = { new GameObject("page0"), new GameObject("page1") };
                 GuideHelperView view = EngineLoop.Place<GuideHelperView>(v =>
                 {
-                    Set(v, "m_tabs", tabs);
-                    Set(v, "m_children", pages);
+                    SetField(v, "m_tabs", tabs);
+                    SetField(v, "m_children", pages);
                     Field<UIDraggablePanel>(v, "m_draggablePanel").gameObject.AddComponent<UIPanel>();
                 });
                 try
@@ -219,11 +216,7 @@ namespace Game.Tests
             WithServer(stream =>
             {
                 // The badge table's row: id, type, order, attribute type, head slot.
-                Message row = new Message(0, 0);
-                foreach (int field in new[] { 1, 71, 1, 1, 1, 2 }) row.Push(field);
-                row.PushEnd();
-                row.Clear();
-                BadgeCSVData.instance.ParseMessage(row);
+                FillTable(BadgeCSVData.instance.ParseMessage, 71, 1, 1, 1, 2);
                 // The waiting layer that the game keeps across scenes.
                 GameObject waiting = new GameObject("waiting");
                 waiting.tag = "Waiting";
@@ -320,7 +313,7 @@ namespace Game.Tests
                     new GameObject("NewPlayerGuideManager").AddComponent<NewPlayerGuideManager>();
                 }
                 PlayerPrefs.DeleteKey("SAVED_TIME");
-                Set(DataShortcut.M_UserData, "m_isGetSignInfoOnce", true);
+                SetField(DataShortcut.M_UserData, "m_isGetSignInfoOnce", true);
                 DataShortcut.M_NewActivityData.Reset();
                 Singleton<ActivityInfoTable>.instance.AddInformation(4601, new ActivityInformation
                 {
@@ -371,10 +364,7 @@ namespace Game.Tests
         {
             StartSession();
             DancerPlaces();
-            if (!ItemInformationManager.instance.ContainsKey(8911))
-            {
-                ItemInformationManager.instance.AddInformation(8911, new ItemInformationManager.ItemInformation { itemCode = 8911, itemName = "Hat", bigType = 0, smallType = 101 });
-            }
+            Item(8911, 0, 101).itemName = "Hat";
             Trigger(GameEvent.ACTIVITYROLESHOW_VIEW_CREATE, 8911);
             ActivityRoleShowView view = EngineLoop.Place<ActivityRoleShowView>();
             try
@@ -399,12 +389,7 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                GameObject prompt = new GameObject("prompt");
-                prompt.tag = "Prompt";
-                if (!ItemInformationManager.instance.ContainsKey(8921))
-                {
-                    ItemInformationManager.instance.AddInformation(8921, new ItemInformationManager.ItemInformation { itemCode = 8921, itemName = "Fan", bigType = 1 });
-                }
+                Item(8921, 1, 0).itemName = "Fan";
                 ActiveShopSeasonModel.instance.AddInformation(5, new ActiveShopSeasonModel.SeasonInfo { m_ID = 5, m_SeasonName = "Spring", m_StartDate = "2026-01-01", m_EndDate = "2026-02-01", m_TitleSprite = "s5" });
                 ActiveShopModel.instance.AddInformation(9501, new ActiveShopProductInfo { m_SeasonID = 5, m_ProductIDs = "8921", m_Quantity = 1, m_OriginalPrice = 30, m_CurrentPrice = 20 });
                 ActiveRewardData rewards = DataShortcut.M_ActiveRewardData;
@@ -415,8 +400,7 @@ namespace Game.Tests
                 try
                 {
                     Trigger(GameEvent.ACTIVEREWARD_CELLEXCHANGE_CLICK, 0, 0);
-                    EngineLoop.Place<NoticeDlgView>();
-                    Trigger(GameEvent.NOTICEDLG_BTNCONFIRM_CLICK);
+                    ConfirmNotice();
                     Message request = Expect(stream, (int)MESSAGE_PROTOCOL.MSG_XG_TASK_EXCHANGE_ACK - 1);
                     Assert.Equal(5, Pop<int>(request));
                     Assert.Equal((byte)0, Pop<byte>(request));
@@ -430,7 +414,6 @@ namespace Game.Tests
                 finally
                 {
                     Object.DestroyImmediate(view.gameObject);
-                    Object.DestroyImmediate(prompt);
                     ActiveShopModel.instance.Remove(9501);
                     ActiveShopSeasonModel.instance.Remove(5);
                     rewards.SetActiveSeasonID(season);
@@ -457,9 +440,9 @@ namespace Game.Tests
                 UILabel[] names = System.Array.ConvertAll(slots, t => t.GetChild(0).GetComponent<UILabel>());
                 RankRoleShowView view = EngineLoop.Place<RankRoleShowView>(v =>
                 {
-                    Set(v, "m_FirstPos", slots);
-                    Set(v, "m_FirstNameLabel", names);
-                    Set(v, "m_NameTrans", System.Array.ConvertAll(slots, t =>
+                    SetField(v, "m_FirstPos", slots);
+                    SetField(v, "m_FirstNameLabel", names);
+                    SetField(v, "m_NameTrans", System.Array.ConvertAll(slots, t =>
                     {
                         GameObject tag = new GameObject("nameTag");
                         tag.transform.SetParent(holder.transform, false);

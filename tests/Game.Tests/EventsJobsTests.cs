@@ -4,6 +4,8 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
+using static Game.Tests.EventsTests;
+using static Game.Tests.ShopJobs3Tests;
 
 namespace Game.Tests
 {
@@ -16,57 +18,12 @@ namespace Game.Tests
     [Collection("Engine")]
     public class EventsJobsTests
     {
-        /// <summary>Fills a config table as a record count and the rows' fields, as a table reply carries it.</summary>
-        static void FillTable(Action<Message> parse, params object[] row)
-        {
-            Message msg = new Message(0, 0);
-            msg.Push(1);
-            foreach (object field in row)
-            {
-                msg.Push(field);
-            }
-            msg.PushEnd();
-            msg.Clear();
-            parse(msg);
-        }
-
-        static object[] Catch(GameEvent gameEvent, Action action)
-        {
-            object[] caught = null;
-            EventHandler handler = args => caught = args;
-            GameEventControl.instance.AddEventHandler(gameEvent, handler);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                GameEventControl.instance.RemoveEventHandler(gameEvent, handler);
-            }
-            return caught;
-        }
-
-        static List<T> Widgets<T>(int count) where T : MonoBehaviour
-        {
-            List<T> widgets = new List<T>();
-            for (int i = 0; i < count; i++)
-            {
-                widgets.Add(EngineLoop.Place<T>());
-            }
-            return widgets;
-        }
-
-        static void Close(Component view)
-        {
-            UnityEngine.Object.DestroyImmediate(view.gameObject);
-        }
-
         /// <summary>The rank screens' tabs, lists and own-rank lists, one per category up to Star.</summary>
-        static void RankWidgets(StateRankBaseView view)
+        internal static void RankWidgets(StateRankBaseView view)
         {
-            SetField(view, "m_DataView", new List<UIBaseDataView>(Widgets<UIDataView>(9)));
-            SetField(view, "m_SelfDataView", Widgets<UIDataView>(9));
-            SetField(view, "m_CheckBox", Widgets<UICheckbox>(9).ConvertAll(c => c.gameObject));
+            SetField(view, "m_DataView", new List<UIBaseDataView>(Placed<UIDataView>(view, 9)));
+            SetField(view, "m_SelfDataView", Placed<UIDataView>(view, 9));
+            SetField(view, "m_CheckBox", Placed<UICheckbox>(view, 9).ConvertAll(c => c.gameObject));
         }
 
         // ---------------------------------------------------------------- ranks
@@ -183,7 +140,7 @@ namespace Game.Tests
                 try
                 {
                     Assert.True(HideSceneLoad.ShowScene);
-                    Assert.NotNull(Catch(GameEvent.WEEKRANK_VIEW_CREATE, () => Trigger(GameEvent.RANKENTRY_WEEKRANK_CLICK)));
+                    Assert.NotEmpty(Listen(GameEvent.WEEKRANK_VIEW_CREATE, () => Trigger(GameEvent.RANKENTRY_WEEKRANK_CLICK)));
                 }
                 finally
                 {
@@ -211,7 +168,7 @@ namespace Game.Tests
                 Message request = Expect(stream, (int)AppNetServerCode.COMMUNITY + (int)COMMUNITY_CLI_SRV_CODE.REQUEST_USER_DETAIL);
                 Assert.Equal("Dee", Pop<string>(request));
 
-                object[] ack = Catch(GameEvent.GET_USER_DETAIL_ACK, () => Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK, Detail("Dee")));
+                object[] ack = Assert.Single(Listen(GameEvent.GET_USER_DETAIL_ACK, () => Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK, Detail("Dee"))));
 
                 Assert.Equal(new List<string> { "Dee" }, (List<string>)ack[0]);
                 Assert.Equal(3, DataShortcut.M_UserData.GetUserDetail("Dee").M_Level);
@@ -275,8 +232,8 @@ namespace Game.Tests
                 {
                     Expect(stream, 5000 + 28);
                     // year, month, day, flag, signs today, signs allowed
-                    object[] redPoint = Catch(GameEvent.DAILYSIGN_VIEW_REDPOINT,
-                        () => Reply(MESSAGE_PROTOCOL.MSG_XG_MONTH_GET_GIFT_INFO_ACK, 2026, 11, 2, (byte)0, (byte)0, (byte)1));
+                    object[] redPoint = Assert.Single(Listen(GameEvent.DAILYSIGN_VIEW_REDPOINT,
+                        () => Reply(MESSAGE_PROTOCOL.MSG_XG_MONTH_GET_GIFT_INFO_ACK, 2026, 11, 2, (byte)0, (byte)0, (byte)1)));
 
                     Assert.Equal("11", view.SpriteCurMonth.spriteName);
                     Assert.Equal(2, view.m_Grid.resourceCount);

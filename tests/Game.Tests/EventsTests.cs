@@ -55,7 +55,7 @@ namespace Game.Tests
         /// Fills a config table as a record count and the rows' fields, the way a table reply
         /// carries it.
         /// </summary>
-        static void FillTable(System.Action<Message> parse, params object[] rows)
+        internal static void FillTable(System.Action<Message> parse, params object[] rows)
         {
             object[] fields = new object[rows.Length + 1];
             fields[0] = 1;

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
+using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
+using static Game.Tests.GroupsJobsTests;
 
 namespace Game.Tests
 {
@@ -13,24 +15,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class GroupsJobs2Tests
     {
-        static int Family(FAMILY_BASE minor)
-        {
-            return (int)Major.FAMILY_BASE + (int)minor;
-        }
-
-        static T Get<T>(object owner, string name)
-        {
-            for (System.Type type = owner.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (field != null)
-                {
-                    return (T)field.GetValue(owner);
-                }
-            }
-            throw new Xunit.Sdk.XunitException("No field " + name);
-        }
-
         /// <summary>
         /// Runs the action with the scene changer deaf: a scene the job asks for is seen through its
         /// event, and no load is left pending for the other tests.
@@ -53,75 +37,65 @@ namespace Game.Tests
 
         #region Family tasks
 
+        /// <summary>Runs the job on the task panel of family 7, led by the master named, once it asked for the tasks.</summary>
+        static void WithFamilyTask(string master, System.Action<NetworkStream, FamilyTaskView> run)
+        {
+            WithView<FamilyTaskView>(stream =>
+            {
+                DataShortcut.GetMyDetail().SetFamilyInfo(7, "Roses", 2);
+                ReplyBaseInfo(7, 1, master);
+            }, (stream, view) =>
+            {
+                Expect(stream, Family(FAMILY_BASE.FAMILY_TASK_INIT_REQ));
+                run(stream, view);
+            }, v => v.M_ActivitySlider.foreground = new GameObject("bar").transform);
+        }
+
         [Fact]
         public void FamilyTaskPanelAsksForTheTasksAndTheLeaderClaimsTheOpenBox()
         {
-            WithServer(stream =>
+            // The player ("Me") leads family 7.
+            WithFamilyTask("Me", (stream, view) =>
             {
-                // The player ("Me") leads family 7.
-                DataShortcut.GetMyDetail().SetFamilyInfo(7, "Roses", 2);
-                Reply(MESSAGE_PROTOCOL.MSG_FAMILY_BASE_INFO_ACK, 0, 7, "Roses", "Hello", 3, 1, "Me", 50,
-                    2, 30, 0, 0, (byte)4, (byte)0, 2, 100);
-                FamilyTaskView view = EngineLoop.Place<FamilyTaskView>(v => v.M_ActivitySlider.foreground = new GameObject("bar").transform);
-                try
-                {
-                    Expect(stream, Family(FAMILY_BASE.FAMILY_TASK_INIT_REQ));
-                    // result, families, activity, max, shown box, got box, box flags (open, lock,
-                    // not open), no tasks
-                    Reply(MESSAGE_PROTOCOL.MSG_FAMILY_TASK_INIT_ACK, 0, 12, 30, 100, (byte)0, (byte)0,
-                        (byte)1, (byte)2, (byte)0, 0);
-                    Assert.Equal("30/100", view.M_ActivityLabel.text);
-                    Assert.Equal(0.3f, view.M_ActivitySlider.sliderValue, 3);
-                    Assert.Equal(1f, view.M_GetRewardBtn.alpha);
-                    Assert.Equal(0f, view.M_SendRewardBtn.alpha);
-                    Assert.Equal(1f, view.M_RewardBox1Guang.alpha);
+                // result, families, activity, max, shown box, got box, box flags (open, lock,
+                // not open), no tasks
+                Reply(MESSAGE_PROTOCOL.MSG_FAMILY_TASK_INIT_ACK, 0, 12, 30, 100, (byte)0, (byte)0,
+                    (byte)1, (byte)2, (byte)0, 0);
+                Assert.Equal("30/100", view.M_ActivityLabel.text);
+                Assert.Equal(0.3f, view.M_ActivitySlider.sliderValue, 3);
+                Assert.Equal(1f, view.M_GetRewardBtn.alpha);
+                Assert.Equal(0f, view.M_SendRewardBtn.alpha);
+                Assert.Equal(1f, view.M_RewardBox1Guang.alpha);
 
-                    Click(view, "OnClickGetReward");
-                    Expect(stream, Family(FAMILY_BASE.FAMILY_TASK_BOX_REWARD_REQ));
-                    // result, box, no items
-                    Reply(MESSAGE_PROTOCOL.MSG_FAMILY_TASK_BOX_REWARD_ACK, 0, (byte)0, 0);
-                    Assert.Equal(1f, view.M_RewardBox1Get.alpha);
-                    Assert.Equal(0f, view.M_RewardBox1Guang.alpha);
-                }
-                finally
-                {
-                    Object.DestroyImmediate(view.gameObject);
-                }
+                Click(view, "OnClickGetReward");
+                Expect(stream, Family(FAMILY_BASE.FAMILY_TASK_BOX_REWARD_REQ));
+                // result, box, no items
+                Reply(MESSAGE_PROTOCOL.MSG_FAMILY_TASK_BOX_REWARD_ACK, 0, (byte)0, 0);
+                Assert.Equal(1f, view.M_RewardBox1Get.alpha);
+                Assert.Equal(0f, view.M_RewardBox1Guang.alpha);
             });
         }
 
         [Fact]
         public void AMemberSeesTheAskButtonAndTheLockedBoxInsteadOfTheClaim()
         {
-            WithServer(stream =>
+            // Ann leads family 7; the player is a member.
+            WithFamilyTask("Ann", (stream, view) =>
             {
-                // Ann leads family 7; the player is a member.
-                DataShortcut.GetMyDetail().SetFamilyInfo(7, "Roses", 2);
-                Reply(MESSAGE_PROTOCOL.MSG_FAMILY_BASE_INFO_ACK, 0, 7, "Roses", "Hello", 3, 1, "Ann", 50,
-                    2, 30, 0, 0, (byte)4, (byte)0, 2, 100);
-                FamilyTaskView view = EngineLoop.Place<FamilyTaskView>(v => v.M_ActivitySlider.foreground = new GameObject("bar").transform);
-                try
-                {
-                    Expect(stream, Family(FAMILY_BASE.FAMILY_TASK_INIT_REQ));
-                    // the first box waits for the leader (lock), the last is already claimed
-                    Reply(MESSAGE_PROTOCOL.MSG_FAMILY_TASK_INIT_ACK, 0, 12, 30, 100, (byte)0, (byte)0,
-                        (byte)2, (byte)0, (byte)3, 0);
-                    Assert.Equal(0f, view.M_GetRewardBtn.alpha);
-                    Assert.Equal(0f, view.M_SendRewardBtn.alpha);
-                    Assert.Equal(1f, view.M_RewardFinishBtn.alpha);
+                // the first box waits for the leader (lock), the last is already claimed
+                Reply(MESSAGE_PROTOCOL.MSG_FAMILY_TASK_INIT_ACK, 0, 12, 30, 100, (byte)0, (byte)0,
+                    (byte)2, (byte)0, (byte)3, 0);
+                Assert.Equal(0f, view.M_GetRewardBtn.alpha);
+                Assert.Equal(0f, view.M_SendRewardBtn.alpha);
+                Assert.Equal(1f, view.M_RewardFinishBtn.alpha);
 
-                    // With the last box still to come, the member may ask and sees the lock.
-                    Reply(MESSAGE_PROTOCOL.MSG_FAMILY_TASK_INIT_ACK, 0, 12, 30, 100, (byte)0, (byte)0,
-                        (byte)2, (byte)0, (byte)0, 0);
-                    Assert.Equal(1f, view.M_SendRewardBtn.alpha);
-                    Assert.Equal(0f, view.M_GetRewardBtn.alpha);
-                    Assert.Equal(1f, view.M_RewardBox1Lock.alpha);
-                    Assert.True(view.M_NoSendBoxCollider.enabled);
-                }
-                finally
-                {
-                    Object.DestroyImmediate(view.gameObject);
-                }
+                // With the last box still to come, the member may ask and sees the lock.
+                Reply(MESSAGE_PROTOCOL.MSG_FAMILY_TASK_INIT_ACK, 0, 12, 30, 100, (byte)0, (byte)0,
+                    (byte)2, (byte)0, (byte)0, 0);
+                Assert.Equal(1f, view.M_SendRewardBtn.alpha);
+                Assert.Equal(0f, view.M_GetRewardBtn.alpha);
+                Assert.Equal(1f, view.M_RewardBox1Lock.alpha);
+                Assert.True(view.M_NoSendBoxCollider.enabled);
             });
         }
 
@@ -137,9 +111,9 @@ namespace Game.Tests
         {
             return EngineLoop.Place<HouseFavouriteRankView>(v =>
             {
-                List<UIBaseDataView> boards = Get<List<UIBaseDataView>>(v, "m_DataView");
-                List<UIDataView> own = Get<List<UIDataView>>(v, "m_SelfDataView");
-                List<UICheckbox> tabs = Get<List<UICheckbox>>(v, "m_CheckBoxs");
+                List<UIBaseDataView> boards = Field<List<UIBaseDataView>>(v, "m_DataView");
+                List<UIDataView> own = Field<List<UIDataView>>(v, "m_SelfDataView");
+                List<UICheckbox> tabs = Field<List<UICheckbox>>(v, "m_CheckBoxs");
                 for (int i = 0; i < 4; i++)
                 {
                     boards.Add(EngineLoop.Place<UIDataView>());
@@ -160,7 +134,7 @@ namespace Game.Tests
                     {
                         GameObject type = new GameObject(list + i);
                         type.transform.parent = v.transform;
-                        Get<List<GameObject>>(v, list).Add(type);
+                        Field<List<GameObject>>(v, list).Add(type);
                     }
                 }
             });
@@ -195,14 +169,14 @@ namespace Game.Tests
                     Reply(MESSAGE_PROTOCOL.MSG_XG_RANK_INFO_ACK, (byte)StateRankData.RankListType.Host, 0, 1, 0, -1, 1,
                         "Ann", (byte)0, (byte)0, (ushort)3, "", 0, 1);
                     Assert.Equal("Ann", DataShortcut.M_StateRankData.GetRankInfoByIndex(StateRankData.RankSort.Total, 0).M_PlayerName);
-                    List<UIBaseDataView> boards = Get<List<UIBaseDataView>>(view, "m_DataView");
+                    List<UIBaseDataView> boards = Field<List<UIBaseDataView>>(view, "m_DataView");
                     Assert.True(boards[2].gameObject.activeSelf);
                     Assert.False(boards[0].gameObject.activeSelf);
-                    Assert.True(Get<GameObject>(view, "m_NoRankPanel").activeSelf);
+                    Assert.True(Field<GameObject>(view, "m_NoRankPanel").activeSelf);
 
                     // The host board's week tab asks for the week's rows.
                     DataShortcut.M_StateRankData.ClearData(StateRankData.RankSort.Week, StateRankData.RankListType.Host);
-                    Get<List<UICheckbox>>(view, "m_CheckBoxs")[3].isChecked = true;
+                    Field<List<UICheckbox>>(view, "m_CheckBoxs")[3].isChecked = true;
                     Expect(stream, (int)MESSAGE_PROTOCOL.MSG_SERVER_WEEKRANK_INFO_ACK - 1).Pop(ref type);
                     Assert.Equal((byte)StateRankData.RankListType.Host, type);
                     Assert.True(boards[3].gameObject.activeSelf);
@@ -226,7 +200,7 @@ namespace Game.Tests
         /// The wedding room 5 "Hall" as the room's replies leave it: the player ("Me") hosts in
         /// seat 0, Bob sits in seat 1, and the guests given (name, blessing) watch from seat 4 on.
         /// </summary>
-        internal static RoomData WeddingRoom(params object[] guests)
+        static RoomData WeddingRoom(params object[] guests)
         {
             // The global table's places of a role and of a pair.
             foreach (string place in new[] { "Avatar_location_man", "Avatar_location_baby", "Avatar_location_leftman",
@@ -255,86 +229,73 @@ namespace Game.Tests
             return room;
         }
 
-        /// <summary>The wedding scene's root, its four seats placed.</summary>
-        internal static StateWedding PlaceWedding()
+        /// <summary>
+        /// Runs the job in that room (with the guests given) on the wedding scene's root, its four
+        /// seats placed; the scene goes after, and the room and the wedding are cleared.
+        /// </summary>
+        internal static void WithWedding(System.Action<NetworkStream, StateWedding> run, params object[] guests)
         {
-            return EngineLoop.Place<StateWedding>(v =>
+            try
             {
-                Transform[] seats = Get<Transform[]>(v, "m_SlotNodes");
-                for (int i = 0; i < seats.Length; i++)
+                WithView<StateWedding>(stream => WeddingRoom(guests), run, v =>
                 {
-                    seats[i] = new GameObject("seat" + i).transform;
-                    seats[i].parent = v.transform;
-                }
-            });
+                    Transform[] seats = Field<Transform[]>(v, "m_SlotNodes");
+                    for (int i = 0; i < seats.Length; i++)
+                    {
+                        seats[i] = new GameObject("seat" + i).transform;
+                        seats[i].parent = v.transform;
+                    }
+                });
+            }
+            finally
+            {
+                DataShortcut.M_RoomData.Reset();
+                DataShortcut.M_WeddingData.Reset();
+            }
         }
 
         [Fact]
         public void WeddingHostStartsTheCeremonyAndTheCountdownRunsDown()
         {
-            WithServer(stream =>
+            WithWedding((stream, view) =>
             {
-                RoomData room = WeddingRoom();
-                StateWedding view = PlaceWedding();
-                try
-                {
-                    EngineLoop.Step();
-                    Assert.Equal("Hall", Get<UILabel>(view, "m_LabelRoomName").text);
-                    Assert.True(Get<UIButton>(view, "m_BtnStart").gameObject.activeSelf);
-                    Assert.NotNull(Get<RoleGroup[]>(view, "m_RoleGroups")[1]);
+                EngineLoop.Step();
+                Assert.Equal("Hall", Field<UILabel>(view, "m_LabelRoomName").text);
+                Assert.True(Field<UIButton>(view, "m_BtnStart").gameObject.activeSelf);
+                Assert.NotNull(Field<RoleGroup[]>(view, "m_RoleGroups")[1]);
 
-                    Click(view, "OnClickStart");
-                    Expect(stream, Marry(MARRY_SYS_BASE.MR_START_MARRY_REQ));
-                    // result, seconds
-                    Reply(MESSAGE_PROTOCOL.MSG_ROOM_MR_START_MARRY_ACK, 0, 30);
-                    Assert.False(Get<UIButton>(view, "m_BtnStart").isEnabled);
-                    EngineLoop.Step(1f);
-                    Assert.Equal("29", Get<UILabel>(view, "m_LabelCountDown").text);
-                }
-                finally
-                {
-                    Object.DestroyImmediate(view.gameObject);
-                    room.Reset();
-                    DataShortcut.M_WeddingData.Reset();
-                }
+                Click(view, "OnClickStart");
+                Expect(stream, Marry(MARRY_SYS_BASE.MR_START_MARRY_REQ));
+                // result, seconds
+                Reply(MESSAGE_PROTOCOL.MSG_ROOM_MR_START_MARRY_ACK, 0, 30);
+                Assert.False(Field<UIButton>(view, "m_BtnStart").isEnabled);
+                EngineLoop.Step(1f);
+                Assert.Equal("29", Field<UILabel>(view, "m_LabelCountDown").text);
             });
         }
 
         [Fact]
         public void ThePartnerLeavingDuringTheCountdownCancelsItAndFreesTheStartButton()
         {
-            WithServer(stream =>
+            WithWedding((stream, view) =>
             {
-                RoomData room = WeddingRoom();
-                StateWedding view = PlaceWedding();
-                try
-                {
-                    Reply(MESSAGE_PROTOCOL.MSG_ROOM_MR_START_MARRY_ACK, 0, 30);
-                    Assert.False(Get<UIButton>(view, "m_BtnStart").isEnabled);
+                Reply(MESSAGE_PROTOCOL.MSG_ROOM_MR_START_MARRY_ACK, 0, 30);
+                Assert.False(Field<UIButton>(view, "m_BtnStart").isEnabled);
 
-                    // Bob (seat 1) leaves; the player stays master.
-                    Reply(MESSAGE_PROTOCOL.MSG_RM_OUTOF_BROADCAST_ACK, (byte)1, (byte)0);
-                    Assert.Null(Get<RoleGroup[]>(view, "m_RoleGroups")[1]);
-                    Assert.True(Get<UIButton>(view, "m_BtnStart").isEnabled);
-                    Assert.False(Get<UILabel>(view, "m_LabelCountDown").gameObject.activeSelf);
-                    Assert.Equal(0, DataShortcut.M_WeddingData.M_CountDownTime);
-                }
-                finally
-                {
-                    Object.DestroyImmediate(view.gameObject);
-                    room.Reset();
-                    DataShortcut.M_WeddingData.Reset();
-                }
+                // Bob (seat 1) leaves; the player stays master.
+                Reply(MESSAGE_PROTOCOL.MSG_RM_OUTOF_BROADCAST_ACK, (byte)1, (byte)0);
+                Assert.Null(Field<RoleGroup[]>(view, "m_RoleGroups")[1]);
+                Assert.True(Field<UIButton>(view, "m_BtnStart").isEnabled);
+                Assert.False(Field<UILabel>(view, "m_LabelCountDown").gameObject.activeSelf);
+                Assert.Equal(0, DataShortcut.M_WeddingData.M_CountDownTime);
             });
         }
 
         [Fact]
         public void GuestListRanksTheWatchersByBlessingAndPullsTheChosenOneIntoTheInvitedSeat()
         {
-            WithServer(stream =>
+            WithWedding((stream, wedding) =>
             {
-                RoomData room = WeddingRoom("Cid", 5, "Dan", 50);
-                StateWedding wedding = PlaceWedding();
                 WeddingWatchListView view = null;
                 try
                 {
@@ -349,7 +310,7 @@ namespace Game.Tests
                         guests.GetDataValueAt(0).m_SlotContent, guests.GetDataValueAt(1).m_SlotContent,
                         guests.GetDataValueAt(2).m_SlotContent, guests.GetDataValueAt(3).m_SlotContent });
 
-                    Get<UIDataView>(view, "m_DataView").ItemClicked(0, 2, "join");
+                    Field<UIDataView>(view, "m_DataView").ItemClicked(0, 2, "join");
                     byte seat = 0;
                     string nickName = null;
                     Expect(stream, Marry(MARRY_SYS_BASE.MR_PULLIN_REQ)).Pop(ref seat).Pop(ref nickName);
@@ -363,23 +324,18 @@ namespace Game.Tests
                     {
                         Object.DestroyImmediate(view.gameObject);
                     }
-                    Object.DestroyImmediate(wedding.gameObject);
-                    room.Reset();
-                    DataShortcut.M_WeddingData.Reset();
                 }
-            });
+            }, "Cid", 5, "Dan", 50);
         }
 
         [Fact]
         public void AGuestJoiningWithNoSeatChosenTakesTheFirstFreeSideSeat()
         {
-            WithServer(stream =>
+            WithWedding((stream, wedding) =>
             {
-                RoomData room = WeddingRoom("Dan", 50);
                 UserDetail eve = new UserDetail();
                 eve.GetAvatarInfo().ChangeName("Eve");
-                room.AddRoomUserData(2, eve, 0);
-                StateWedding wedding = PlaceWedding();
+                DataShortcut.M_RoomData.AddRoomUserData(2, eve, 0);
                 WeddingWatchListView view = null;
                 try
                 {
@@ -387,7 +343,7 @@ namespace Game.Tests
                     view = EngineLoop.Place<WeddingWatchListView>();
                     EngineLoop.Step();
                     Assert.Equal("Dan", Singleton<WacthDataCollection>.instance.GetDataValueAt(3).m_SlotContent);
-                    Get<UIDataView>(view, "m_DataView").ItemClicked(0, 3, "join");
+                    Field<UIDataView>(view, "m_DataView").ItemClicked(0, 3, "join");
                     byte seat = 0;
                     string nickName = null;
                     Expect(stream, Marry(MARRY_SYS_BASE.MR_PULLIN_REQ)).Pop(ref seat).Pop(ref nickName);
@@ -401,22 +357,19 @@ namespace Game.Tests
                     {
                         Object.DestroyImmediate(view.gameObject);
                     }
-                    Object.DestroyImmediate(wedding.gameObject);
-                    room.Reset();
-                    DataShortcut.M_WeddingData.Reset();
                 }
-            });
+            }, "Dan", 50);
         }
 
         /// <summary>The marry shop's wish product 9101: a rose (item 17001, first wish tab) for 10 gold and 5 blessing.</summary>
         static void WishRose()
         {
             ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
-            Get<SortedDictionary<int, ShopInformationManager.ShopInformation>>(shops, "_shopInformations")[9101] = new ShopInformationManager.ShopInformation
+            Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(shops, "_shopInformations")[9101] = new ShopInformationManager.ShopInformation
             {
                 productID = 9101, itemCode = 17001, isSale = 1, shopType = (byte)ShopType.Marry, costMoney = 10, costType = 0, blessing = 5
             };
-            Dictionary<ShopType, List<int>> byShop = Get<Dictionary<ShopType, List<int>>>(shops, "m_ProductIDs");
+            Dictionary<ShopType, List<int>> byShop = Field<Dictionary<ShopType, List<int>>>(shops, "m_ProductIDs");
             if (!byShop.ContainsKey(ShopType.Marry))
             {
                 byShop[ShopType.Marry] = new List<int>();
@@ -440,11 +393,9 @@ namespace Game.Tests
         public void AWishIsConfirmedOnceThenBoughtAndItsBlessingCountsForTheRoom()
         {
             WishRose();
-            WithServer(stream =>
+            WithWedding((stream, view) =>
             {
                 DataShortcut.GetMyDetail().SetGoldCash(120);
-                RoomData room = WeddingRoom();
-                StateWedding view = PlaceWedding();
                 try
                 {
                     EngineLoop.Step();
@@ -462,17 +413,14 @@ namespace Game.Tests
 
                     // who used which item
                     Reply(MESSAGE_PROTOCOL.MSG_ROOM_MR_USEITEM_NTF, "Me", 17001);
-                    Assert.Equal("5", Get<UILabel>(view, "m_LabelBlessing").text);
+                    Assert.Equal("5", Field<UILabel>(view, "m_LabelBlessing").text);
                 }
                 finally
                 {
                     // The shop table as it was.
-                    Get<SortedDictionary<int, ShopInformationManager.ShopInformation>>(ShopInformationManager.instance, "_shopInformations").Remove(9101);
-                    Get<Dictionary<ShopType, List<int>>>(ShopInformationManager.instance, "m_ProductIDs")[ShopType.Marry].Remove(9101);
+                    Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(ShopInformationManager.instance, "_shopInformations").Remove(9101);
+                    Field<Dictionary<ShopType, List<int>>>(ShopInformationManager.instance, "m_ProductIDs")[ShopType.Marry].Remove(9101);
                     PlayerPrefs.DeleteKey("WishConfirm");
-                    Object.DestroyImmediate(view.gameObject);
-                    room.Reset();
-                    DataShortcut.M_WeddingData.Reset();
                 }
             });
         }

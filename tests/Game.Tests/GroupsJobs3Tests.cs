@@ -20,36 +20,27 @@ namespace Game.Tests
         [Fact]
         public void DivorceAsksOnConfirmAndTheImmediateOneEndsTheMarriageAndLeavesTheScreen()
         {
-            WithServer(stream =>
+            // The player is married.
+            GroupsJobsTests.WithView<MarryView>(stream => DataShortcut.GetMyDetail().SetCoupleState(2), (stream, view) =>
             {
-                // The player is married.
-                DataShortcut.GetMyDetail().SetCoupleState(2);
-                MarryView view = EngineLoop.Place<MarryView>();
-                try
-                {
-                    // The request for a divorce goes out only once the notice is confirmed.
-                    Click(view, "DivroceRequestClicked");
-                    ConfirmNotice();
-                    byte type = 9;
-                    Expect(stream, Lovers(MG_BASE.MG_MRGDIV_REQ)).Pop(ref type);
-                    Assert.Equal(0, type);
+                // The request for a divorce goes out only once the notice is confirmed.
+                Click(view, "DivroceRequestClicked");
+                ConfirmNotice();
+                byte type = 9;
+                Expect(stream, Lovers(MG_BASE.MG_MRGDIV_REQ)).Pop(ref type);
+                Assert.Equal(0, type);
 
-                    // The immediate divorce's confirm sends mode 1.
-                    Click(view, "OnDivroceImmediacyClicked");
-                    Expect(stream, Lovers(MG_BASE.MG_MRGDIV_REQ)).Pop(ref type);
-                    Assert.Equal(1, type);
+                // The immediate divorce's confirm sends mode 1.
+                Click(view, "OnDivroceImmediacyClicked");
+                Expect(stream, Lovers(MG_BASE.MG_MRGDIV_REQ)).Pop(ref type);
+                Assert.Equal(1, type);
 
-                    // result 0, mode 1: no longer married, and the screen goes to the community.
-                    List<object[]> scenes = null;
-                    GroupsJobs2Tests.WithoutSceneChange(() => scenes = Listen(GameEvent.ROOM_GOTO,
-                        () => Reply(MESSAGE_PROTOCOL.MSG_MG_MRGDIV_ACK, 0, (byte)1)));
-                    Assert.Equal(0, DataShortcut.GetMyDetail().GetCoupleState());
-                    Assert.Equal(State.StateInterActiveCommunity, scenes[0][0]);
-                }
-                finally
-                {
-                    Object.DestroyImmediate(view.gameObject);
-                }
+                // result 0, mode 1: no longer married, and the screen goes to the community.
+                List<object[]> scenes = null;
+                GroupsJobs2Tests.WithoutSceneChange(() => scenes = Listen(GameEvent.ROOM_GOTO,
+                    () => Reply(MESSAGE_PROTOCOL.MSG_MG_MRGDIV_ACK, 0, (byte)1)));
+                Assert.Equal(0, DataShortcut.GetMyDetail().GetCoupleState());
+                Assert.Equal(State.StateInterActiveCommunity, scenes[0][0]);
             });
         }
 
@@ -73,40 +64,30 @@ namespace Game.Tests
         [Fact]
         public void MoreGuestPlacesAreBoughtOnlyWithEnoughDiamondsAndTheReplyShowsTheNewLimit()
         {
-            WithServer(stream =>
+            GroupsJobs2Tests.WithWedding((stream, view) =>
             {
-                RoomData room = GroupsJobs2Tests.WeddingRoom();
-                StateWedding view = GroupsJobs2Tests.PlaceWedding();
+                RoomData room = DataShortcut.M_RoomData;
                 int price = Singleton<GlobalManager>.instance.Marry_buy_mcash;
-                try
-                {
-                    EngineLoop.Step();
-                    // One diamond short: a tip, no confirm.
-                    DataShortcut.GetMyDetail().SetDiamondCash(price - 1);
-                    Click(view, "OnClickBuyLimit");
-                    UILabel tips = Field<UILabel>(view, "m_LabelTips");
-                    Assert.Equal(UserMgr.getInstance.languageReader[LanguageKey.MARRY_NOENOUGH_DIAMOND], tips.text);
+                EngineLoop.Step();
+                // One diamond short: a tip, no confirm.
+                DataShortcut.GetMyDetail().SetDiamondCash(price - 1);
+                Click(view, "OnClickBuyLimit");
+                UILabel tips = Field<UILabel>(view, "m_LabelTips");
+                Assert.Equal(UserMgr.getInstance.languageReader[LanguageKey.MARRY_NOENOUGH_DIAMOND], tips.text);
 
-                    DataShortcut.GetMyDetail().SetDiamondCash(price);
-                    Click(view, "OnClickBuyLimit");
-                    ConfirmNotice();
-                    Expect(stream, (int)Major.MARRY_SYS_BASE + (int)MARRY_SYS_BASE.MR_BUY_HALLLIMIT_REQ);
+                DataShortcut.GetMyDetail().SetDiamondCash(price);
+                Click(view, "OnClickBuyLimit");
+                ConfirmNotice();
+                Expect(stream, (int)Major.MARRY_SYS_BASE + (int)MARRY_SYS_BASE.MR_BUY_HALLLIMIT_REQ);
 
-                    // result, the room's new limit, the diamonds left
-                    Reply(MESSAGE_PROTOCOL.MSG_ROOM_MR_BUY_HALLLIMIT_ACK, 0, 12, 0);
-                    Assert.Equal(12, room.M_RoomLimit);
-                    Assert.Equal(0, DataShortcut.GetMyDetail().M_DiamondCash);
-                    // The seated stay.
-                    Assert.Equal("Bob", room.GetUserDetailBySlot(1).M_NickName);
-                    Assert.Equal(string.Format(UserMgr.getInstance.languageReader[LanguageKey.ROOM_WATCH_COUNT], room.GetValidSlotCount(), 12),
-                        Field<UILabel>(view, "m_LabelRoomLimit").text);
-                }
-                finally
-                {
-                    Object.DestroyImmediate(view.gameObject);
-                    room.Reset();
-                    DataShortcut.M_WeddingData.Reset();
-                }
+                // result, the room's new limit, the diamonds left
+                Reply(MESSAGE_PROTOCOL.MSG_ROOM_MR_BUY_HALLLIMIT_ACK, 0, 12, 0);
+                Assert.Equal(12, room.M_RoomLimit);
+                Assert.Equal(0, DataShortcut.GetMyDetail().M_DiamondCash);
+                // The seated stay.
+                Assert.Equal("Bob", room.GetUserDetailBySlot(1).M_NickName);
+                Assert.Equal(string.Format(UserMgr.getInstance.languageReader[LanguageKey.ROOM_WATCH_COUNT], room.GetValidSlotCount(), 12),
+                    Field<UILabel>(view, "m_LabelRoomLimit").text);
             });
         }
     }

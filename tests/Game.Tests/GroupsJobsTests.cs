@@ -15,8 +15,9 @@ namespace Game.Tests
     [Collection("Engine")]
     public class GroupsJobsTests
     {
-        /// <summary>Runs the job on a placed view with the server connected; the view goes after.</summary>
-        static void WithView<TView>(System.Action<NetworkStream> before, System.Action<NetworkStream, TView> run) where TView : MonoBehaviour
+        /// <summary>Runs the job on a placed view (setup gives what its scene holds) with the server connected; the view goes after.</summary>
+        internal static void WithView<TView>(System.Action<NetworkStream> before, System.Action<NetworkStream, TView> run,
+            System.Action<TView> setup = null) where TView : MonoBehaviour
         {
             WithServer(stream =>
             {
@@ -24,7 +25,7 @@ namespace Game.Tests
                 {
                     before(stream);
                 }
-                TView view = EngineLoop.Place<TView>();
+                TView view = setup == null ? EngineLoop.Place<TView>() : EngineLoop.Place<TView>(setup);
                 try
                 {
                     run(stream, view);
@@ -36,7 +37,7 @@ namespace Game.Tests
             });
         }
 
-        static int Family(FAMILY_BASE minor)
+        internal static int Family(FAMILY_BASE minor)
         {
             return (int)Major.FAMILY_BASE + (int)minor;
         }
@@ -49,13 +50,13 @@ namespace Game.Tests
         #region Family
 
         /// <summary>familyID, name, notice, rank, master, exp, members, limit, transfer, insignia ...</summary>
-        static void ReplyBaseInfo(int familyID, int masterIndex, string masterName)
+        internal static void ReplyBaseInfo(int familyID, int masterIndex, string masterName)
         {
             Reply(MESSAGE_PROTOCOL.MSG_FAMILY_BASE_INFO_ACK, 0, familyID, "Roses", "Hello", 3, masterIndex, masterName, 50,
                 2, 30, 0, 0, (byte)4, (byte)0, 2, 100);
         }
 
-        static object[] Member(int userIndex, string nickName, byte duty)
+        internal static object[] Member(int userIndex, string nickName, byte duty)
         {
             return new object[] { (byte)0, (byte)0, (byte)1, userIndex, nickName, 10, duty, 5, 1, (byte)1, 0 };
         }
@@ -769,7 +770,7 @@ namespace Game.Tests
 
         #endregion
 
-        static object[] Concat(params object[][] parts)
+        internal static object[] Concat(params object[][] parts)
         {
             System.Collections.Generic.List<object> all = new System.Collections.Generic.List<object>();
             foreach (object[] part in parts)

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
+using static Game.Tests.GroupsJobsTests;
 
 namespace Game.Tests
 {
@@ -12,25 +13,13 @@ namespace Game.Tests
     [Collection("Engine")]
     public class GroupsTests
     {
-        /// <summary>familyID, name, notice, rank, master, exp, members, limit, transfer, insignia ...</summary>
-        static void ReplyBaseInfo(int familyID, string masterName)
-        {
-            Reply(MESSAGE_PROTOCOL.MSG_FAMILY_BASE_INFO_ACK, 0, familyID, "Roses", "Hello", 3, 1, masterName, 50,
-                2, 30, 0, 0, (byte)4, (byte)0, 2, 100);
-        }
-
-        static object[] Member(int userIndex, string nickName, byte duty)
-        {
-            return new object[] { (byte)0, (byte)0, (byte)1, userIndex, nickName, 10, duty, 5, 1, (byte)1, 0 };
-        }
-
         [Fact]
         public void FamilyApplyScreenAsksForApplicantsAndListsThem()
         {
             WithServer(stream =>
             {
                 DataShortcut.GetMyDetail().SetFamilyInfo(7, "Roses", 2);
-                ReplyBaseInfo(7, "Ann");
+                ReplyBaseInfo(7, 1, "Ann");
                 FamilyApplyView view = EngineLoop.Place<FamilyApplyView>();
                 try
                 {
@@ -77,7 +66,7 @@ namespace Game.Tests
         {
             StartSession();
             DataShortcut.GetMyDetail().SetFamilyInfo(8, "Lilies", 1);
-            ReplyBaseInfo(8, "Ann");
+            ReplyBaseInfo(8, 1, "Ann");
             Reply(MESSAGE_PROTOCOL.MSG_FAMILY_FAMILY_GET_MEMBER_LIST_ACK, Concat(new object[] { 0, 8, 3 },
                 Member(2, "Cid", 50), Member(1, "Ann", 1), Member(3, "Bob", 20)));
 
@@ -198,16 +187,6 @@ namespace Game.Tests
                 request.Pop(ref nickName);
                 Assert.Equal("Bob", nickName);
             });
-        }
-
-        static object[] Concat(params object[][] parts)
-        {
-            System.Collections.Generic.List<object> all = new System.Collections.Generic.List<object>();
-            foreach (object[] part in parts)
-            {
-                all.AddRange(part);
-            }
-            return all.ToArray();
         }
     }
 }

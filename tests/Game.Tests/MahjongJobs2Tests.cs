@@ -4,6 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
+using static Game.Tests.MahjongTests;
 
 namespace Game.Tests
 {
@@ -15,26 +16,40 @@ namespace Game.Tests
     [Collection("Engine")]
     public class MahjongJobs2Tests
     {
-        const uint MyUid = 500;
-
-        /// <summary> Four players in room 77 on channel 3: me in slot 0 as host. </summary>
-        static void SeatFour()
+        /// <summary>
+        /// Runs the job with four players in room 77 on channel 3 (me in slot 0 as host), the room's
+        /// scene loaded and its hand and figure prefabs in the role factory, which gets its own back after.
+        /// </summary>
+        static void InRoom(System.Action<NetworkStream> run)
         {
-            StartSession();
-            MahjongChannelModle channels = Singleton<MahjongChannelModle>.instance;
-            if (!channels.ContainsKey(3))
+            WithServer(stream =>
             {
-                channels.AddInformation(3, new MahjongChannelInfo { channelId = 3, name = "c3", score = 100, minCoin = 10, maxCoin = -1, ticket = 5 });
-            }
-            DataShortcut.M_MahjongLobbyData.SetUid(MyUid);
-            Trigger(GameEvent.MAHJONG_PROTOCOL_FILTER_RESET);
-            Trigger(GameEvent.MAHJONG_PROTOCOL_FILTER_RESET_TIME);
-            List<object> fields = new List<object> { 0, (short)1, 3, 1, 77, "", (byte)0, (byte)4 };
-            fields.AddRange(Seat(0, 0, 1, MyUid, "Me", Gender.Male));
-            fields.AddRange(Seat(1, 1, 0, 600, "Bob", Gender.Male));
-            fields.AddRange(Seat(2, 1, 0, 700, "Cid", Gender.Female));
-            fields.AddRange(Seat(3, 1, 0, 800, "Dan", Gender.Female));
-            Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_FAST_OPEN_ACK, fields.ToArray());
+                EnsureGame();
+                List<object> fields = new List<object> { 0, (short)1, 3, 1, 77, "", (byte)0, (byte)4 };
+                fields.AddRange(Seat(0, 0, 1, MyUid, "Me", Gender.Male));
+                fields.AddRange(Seat(1, 1, 0, 600, "Bob", Gender.Male));
+                fields.AddRange(Seat(2, 1, 0, 700, "Cid", Gender.Female));
+                fields.AddRange(Seat(3, 1, 0, 800, "Dan", Gender.Female));
+                Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_FAST_OPEN_ACK, fields.ToArray());
+                Frames(2f);
+                RoleFactory factory = SingletonBehaviour<RoleFactory>.instance;
+                GameObject[] kept = { factory.MJHandManPrefab, factory.MJHandWomanPrefab, factory.ManPrefab, factory.WomenPrefab };
+                factory.MJHandManPrefab = Hand("MJHandMan");
+                factory.MJHandWomanPrefab = Hand("MJHandWoman");
+                factory.ManPrefab = Figure("Man");
+                factory.WomenPrefab = Figure("Woman");
+                try
+                {
+                    run(stream);
+                }
+                finally
+                {
+                    factory.MJHandManPrefab = kept[0];
+                    factory.MJHandWomanPrefab = kept[1];
+                    factory.ManPrefab = kept[2];
+                    factory.WomenPrefab = kept[3];
+                }
+            });
         }
 
         /// <summary> A prefab (outside the scene, as assets are) holding the given components. </summary>
@@ -63,15 +78,8 @@ namespace Game.Tests
             return hand;
         }
 
-        /// <summary> A seat as MahjongRoomMsg reads it: slot, ready, master, then the player, wearing nothing. </summary>
-        static object[] Seat(byte slot, byte ready, byte master, uint uid, string nickname, Gender gender)
-        {
-            return new object[] { slot, ready, master, uid, (int)uid, nickname, (byte)gender, "", 0, 0, (uint)1000, (byte)0, (byte)0,
-                0, 0, 0, 0, 0, (byte)0, 0, (byte)0 };
-        }
-
         /// <summary> A tile prefab as the table's scene gives it: a mesh whose face the tile's value maps. </summary>
-        static GameObject TilePrefab()
+        internal static GameObject TilePrefab()
         {
             GameObject tile = Prefab("MjPai", typeof(BoxCollider), typeof(MjPai));
             if (tile.transform.childCount == 0)
@@ -87,7 +95,7 @@ namespace Game.Tests
         /// What the scene gives a view's lists: each empty serialized array gets the given count of
         /// blank entries (objects placed under the view, or default values).
         /// </summary>
-        static void Fill(MonoBehaviour view, int count)
+        internal static void Fill(MonoBehaviour view, int count)
         {
             for (System.Type t = view.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
             {
@@ -129,12 +137,6 @@ namespace Game.Tests
             }
         }
 
-        static void Set(object owner, string name, object value)
-        {
-            owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic
-                | System.Reflection.BindingFlags.Public).SetValue(owner, value);
-        }
-
         static MahjongView PlaceTable()
         {
             return EngineLoop.Place<MahjongView>(v =>
@@ -155,15 +157,9 @@ namespace Game.Tests
         /// </summary>
         static void WithTable(byte[] mine, System.Action<NetworkStream, MahjongView> play)
         {
-            WithServer(stream =>
+            InRoom(stream =>
             {
-                SeatFour();
-                // Entering the room loads its scene; the table's views are placed in it.
-                Frames(2f);
-                RoleFactory factory = SingletonBehaviour<RoleFactory>.instance;
-                GameObject man = factory.MJHandManPrefab, woman = factory.MJHandWomanPrefab;
-                factory.MJHandManPrefab = Hand("MJHandMan");
-                factory.MJHandWomanPrefab = Hand("MJHandWoman");
+                // The table's views are placed in the room's scene.
                 MahjongPlayerView hands = EngineLoop.Place<MahjongPlayerView>(v => Fill(v, 4));
                 MahjongView table = PlaceTable();
                 try
@@ -180,8 +176,6 @@ namespace Game.Tests
                 {
                     Object.DestroyImmediate(table.gameObject);
                     Object.DestroyImmediate(hands.gameObject);
-                    factory.MJHandManPrefab = man;
-                    factory.MJHandWomanPrefab = woman;
                 }
             });
         }
@@ -211,7 +205,7 @@ namespace Game.Tests
         /// Runs frames for the given seconds. Another test's engine reset takes GameMainControl out
         /// of the frame loop; its frame (which hands on the queued table messages) then runs here.
         /// </summary>
-        static void Frames(float seconds)
+        internal static void Frames(float seconds)
         {
             bool stepped = Object.FindObjectOfType<GameMainControl>() != null;
             MethodInfo update = typeof(GameMainControl).GetMethod("Update", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -350,14 +344,8 @@ namespace Game.Tests
         [Fact]
         public void EachSeatGetsItsHandAndTheRoundWaitsForEveryLoaderThenSkipsStrayStepEnds()
         {
-            WithServer(stream =>
+            InRoom(stream =>
             {
-                SeatFour();
-                Frames(2f);
-                RoleFactory factory = SingletonBehaviour<RoleFactory>.instance;
-                GameObject man = factory.MJHandManPrefab, woman = factory.MJHandWomanPrefab;
-                factory.MJHandManPrefab = Hand("MJHandMan");
-                factory.MJHandWomanPrefab = Hand("MJHandWoman");
                 MahjongPlayerView hands = EngineLoop.Place<MahjongPlayerView>(v => Fill(v, 4));
                 try
                 {
@@ -388,8 +376,6 @@ namespace Game.Tests
                 finally
                 {
                     Object.DestroyImmediate(hands.gameObject);
-                    factory.MJHandManPrefab = man;
-                    factory.MJHandWomanPrefab = woman;
                 }
             });
         }
@@ -397,10 +383,8 @@ namespace Game.Tests
         [Fact]
         public void TheTableVoicesADiscardInTheDiscardersVoiceAndDelaysTheCuesTheTableDelays()
         {
-            WithServer(stream =>
+            InRoom(stream =>
             {
-                SeatFour();
-                Frames(2f);
                 MahjongSoundManager delays = Singleton<MahjongSoundManager>.instance;
                 if (!delays.ContainsKey("g_05"))
                 {
@@ -446,10 +430,8 @@ namespace Game.Tests
         [Fact]
         public void AKongsScoreChangesFloatOverTheSeatsThatPayAndGain()
         {
-            WithServer(stream =>
+            InRoom(stream =>
             {
-                SeatFour();
-                Frames(2f);
                 MahjongEffectView effects = EngineLoop.Place<MahjongEffectView>(v =>
                 {
                     Fill(v, 4);
@@ -480,17 +462,6 @@ namespace Game.Tests
             });
         }
 
-        /// <summary> A settlement flow: coin type, kong kind, hu type, hu bonus, gen, times, score, slots. </summary>
-        static object[] Flow(ECAL_COINTYPE type, int times, int score, params byte[] slots)
-        {
-            List<object> flow = new List<object> { (byte)type, (byte)0, (byte)1, (byte)0, (byte)0, times, score, (byte)slots.Length };
-            foreach (byte slot in slots)
-            {
-                flow.Add(slot);
-            }
-            return flow.ToArray();
-        }
-
         [Fact]
         public void TheResultsShowMyFlowsAndAnotherSeatsWhenItsPortraitIsPicked()
         {
@@ -509,10 +480,6 @@ namespace Game.Tests
                 Frames(2f);
 
                 // The room's results popup opens; its portraits are drawn from the scene's figures.
-                RoleFactory factory = SingletonBehaviour<RoleFactory>.instance;
-                GameObject man = factory.ManPrefab, woman = factory.WomenPrefab;
-                factory.ManPrefab = Figure("Man");
-                factory.WomenPrefab = Figure("Woman");
                 foreach (string place in new[] { "Avatar_location_man", "Avatar_location_baby" })
                 {
                     if (!Singleton<GlobalManager>.instance.ContainsKey(place))
@@ -532,7 +499,7 @@ namespace Game.Tests
                     wall.m_MjPaiPrefab = TilePrefab();
                     UISprite hu = new GameObject("hu").AddComponent<UISprite>();
                     hu.transform.SetParent(v.transform);
-                    Set(wall, "hu", hu);
+                    SetField(wall, "hu", hu);
                 });
                 try
                 {
@@ -553,8 +520,6 @@ namespace Game.Tests
                 finally
                 {
                     Object.DestroyImmediate(results.gameObject);
-                    factory.ManPrefab = man;
-                    factory.WomenPrefab = woman;
                 }
             });
         }
@@ -601,15 +566,9 @@ namespace Game.Tests
         [Fact]
         public void TheHostChangesTheTablesStakeInTheSettingsDialog()
         {
-            WithServer(stream =>
+            InRoom(stream =>
             {
-                SeatFour();
-                Frames(2f);
                 MahjongChannelModle channels = Singleton<MahjongChannelModle>.instance;
-                if (!channels.ContainsKey(4))
-                {
-                    channels.AddInformation(4, new MahjongChannelInfo { channelId = 4, name = "c4", score = 400, minCoin = 10, maxCoin = -1, ticket = 8 });
-                }
                 int open3 = channels[3].isOpen, open4 = channels[4].isOpen;
                 channels[3].isOpen = 1;
                 channels[4].isOpen = 1;
@@ -619,7 +578,7 @@ namespace Game.Tests
                 // The room's settings button.
                 Trigger(GameEvent.MAHJONGROOMSETTING_VIEW_CREATE, 1);
                 MahjongRoomSettingView dialog = EngineLoop.Place<MahjongRoomSettingView>(v =>
-                    Set(v, "m_CreateRoomDataView", new GameObject("rows").AddComponent<UIExtendDataView>()));
+                    SetField(v, "m_CreateRoomDataView", new GameObject("rows").AddComponent<UIExtendDataView>()));
                 try
                 {
                     MahjongCreatRoomInfoCollection rows = DataShortcut.M_MahjongRoomSettingData.GetCreateRoomData();
@@ -629,8 +588,7 @@ namespace Game.Tests
                     Assert.Equal(1f, rows.GetDataValueAt(1).M_ScoreSprite);
 
                     // The 400 stake, then OK: the new setting goes to the server.
-                    MethodInfo click = typeof(MahjongRoomSettingView).GetMethod("OnCreateRoomItemClick", BindingFlags.Instance | BindingFlags.NonPublic);
-                    click.Invoke(dialog, new object[] { 2, 2, "ScoreSelected" });
+                    Click(dialog, "OnCreateRoomItemClick", 2, 2, "ScoreSelected");
                     Assert.Equal(0f, rows.GetDataValueAt(1).M_ScoreSprite);
                     dialog.gameObject.SendMessage("OnCreateRoomObjOkClick");
                     Message request = Expect(stream, 25000 + (int)MJ_BASE.PLAY_CARDS_ROOM_SET_REQ);
@@ -654,14 +612,8 @@ namespace Game.Tests
         [Fact]
         public void TheRoomSeatsItsPlayersAndItsReadyButtonFollowsTheServer()
         {
-            WithServer(stream =>
+            InRoom(stream =>
             {
-                SeatFour();
-                Frames(2f);
-                RoleFactory factory = SingletonBehaviour<RoleFactory>.instance;
-                GameObject man = factory.ManPrefab, woman = factory.WomenPrefab;
-                factory.ManPrefab = Figure("Man");
-                factory.WomenPrefab = Figure("Woman");
                 // My coins: enough for the table's stake.
                 Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_DICEUPDATE_ACK, 0, (byte)1, 50, (uint)7000);
                 MahjongRoomView room = EngineLoop.Place<MahjongRoomView>(v => Fill(v, 4));
@@ -684,8 +636,6 @@ namespace Game.Tests
                 finally
                 {
                     Object.DestroyImmediate(room.gameObject);
-                    factory.ManPrefab = man;
-                    factory.WomenPrefab = woman;
                 }
             });
         }
@@ -794,16 +744,8 @@ namespace Game.Tests
         [Fact]
         public void TheBestHandReplayPlaysItsFragmentsInTurnThenEnds()
         {
-            WithServer(stream =>
+            InRoom(stream =>
             {
-                SeatFour();
-                Frames(2f);
-                RoleFactory factory = SingletonBehaviour<RoleFactory>.instance;
-                GameObject[] kept = { factory.MJHandManPrefab, factory.MJHandWomanPrefab, factory.ManPrefab, factory.WomenPrefab };
-                factory.MJHandManPrefab = Hand("MJHandMan");
-                factory.MJHandWomanPrefab = Hand("MJHandWoman");
-                factory.ManPrefab = Figure("Man");
-                factory.WomenPrefab = Figure("Woman");
                 // What the settlement gives: Bob was the best, winning on the 5 of characters.
                 DataShortcut.M_MahjongData.SetMVP(1);
                 DataShortcut.M_MahjongData.m_MVPhuType = 0x05;
@@ -814,9 +756,9 @@ namespace Game.Tests
                     {
                         TheBestOfMjOperate replay = EngineLoop.Place<TheBestOfMjOperate>(r =>
                         {
-                            Set(r, "endTime", 3f);
-                            Set(r, "m_MjPaiPrefab", TilePrefab());
-                            Set(r, "fragments", new[]
+                            SetField(r, "endTime", 3f);
+                            SetField(r, "m_MjPaiPrefab", TilePrefab());
+                            SetField(r, "fragments", new[]
                             {
                                 new MjBestInfo { waitTime = 0.5f, fragmentRoot = roots[0], avatarRoot = new Transform[0], AvatarMotionName = new string[0], HandMotionName = new string[0] },
                                 new MjBestInfo { waitTime = 1.5f, fragmentRoot = roots[1], avatarRoot = new Transform[0], AvatarMotionName = new string[0], HandMotionName = new string[0], m_ShowHand = true },
@@ -839,10 +781,6 @@ namespace Game.Tests
                 {
                     Object.DestroyImmediate(roots[0].gameObject);
                     Object.DestroyImmediate(roots[1].gameObject);
-                    factory.MJHandManPrefab = kept[0];
-                    factory.MJHandWomanPrefab = kept[1];
-                    factory.ManPrefab = kept[2];
-                    factory.WomenPrefab = kept[3];
                 }
             });
         }

@@ -3,6 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
+using static Game.Tests.MahjongTests;
 
 namespace Game.Tests
 {
@@ -14,19 +15,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class MahjongJobs3Tests
     {
-        const uint MyUid = 500;
-
-        static void EnsureGame()
-        {
-            StartSession();
-            MahjongChannelModle channels = Singleton<MahjongChannelModle>.instance;
-            if (!channels.ContainsKey(3))
-            {
-                channels.AddInformation(3, new MahjongChannelInfo { channelId = 3, name = "c3", score = 100, minCoin = 10, maxCoin = -1, ticket = 5 });
-            }
-            DataShortcut.M_MahjongLobbyData.SetUid(MyUid);
-        }
-
         [Fact]
         public void PickingAChannelEntersItFastOrOffersCoinsToAPlayerShortOfTheMinimum()
         {
@@ -81,9 +69,7 @@ namespace Game.Tests
             {
                 EnsureGame();
                 // The shop table's product 9101, paid in diamonds.
-                ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
-                var products = (SortedDictionary<int, ShopInformationManager.ShopInformation>)typeof(ShopInformationManager)
-                    .GetField("_shopInformations", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shops);
+                var products = Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(Singleton<ShopInformationManager>.instance, "_shopInformations");
                 products[9101] = new ShopInformationManager.ShopInformation { productID = 9101, itemCode = 520001, costType = 1, costMoney = 30 };
                 Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_DICEUPDATE_ACK, 0, (byte)1, 50, (uint)7000);
                 MahJongShopView view = EngineLoop.Place<MahJongShopView>();
@@ -102,16 +88,11 @@ namespace Game.Tests
             });
         }
 
-        /// <summary> A tile as the table's prefab makes it: the tile over a face mesh, set from the server's byte. </summary>
+        /// <summary> A tile made from the table's prefab, set from the server's byte. </summary>
         static MjPai Tile(byte server, List<GameObject> made)
         {
-            GameObject tile = new GameObject("tile");
-            GameObject face = new GameObject("face");
-            face.AddComponent<MeshRenderer>();
-            face.AddComponent<MeshFilter>().sharedMesh = new Mesh { uv = new Vector2[80] };
-            face.transform.SetParent(tile.transform);
-            made.Add(tile);
-            MjPai pai = tile.AddComponent<MjPai>();
+            MjPai pai = Object.Instantiate(MahjongJobs2Tests.TilePrefab()).GetComponent<MjPai>();
+            made.Add(pai.gameObject);
             pai.SetData(server);
             return pai;
         }

@@ -5,6 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
+using static Game.Tests.MahjongTests;
 
 namespace Game.Tests
 {
@@ -16,11 +17,9 @@ namespace Game.Tests
     [Collection("Engine")]
     public class MahjongJobsTests
     {
-        const uint MyUid = 500;
-
         static void EnsureGame()
         {
-            StartSession();
+            MahjongTests.EnsureGame();
             DataShortcut.GetMyDetail().strUserId = "acc_500";
             // The main scene's hand prefabs.
             if (SingletonBehaviour<RoleFactory>.instance.MJHandManPrefab == null)
@@ -28,36 +27,6 @@ namespace Game.Tests
                 SingletonBehaviour<RoleFactory>.instance.MJHandManPrefab = new GameObject("MJHandMan");
                 SingletonBehaviour<RoleFactory>.instance.MJHandWomanPrefab = new GameObject("MJHandWoman");
             }
-            MahjongChannelModle channels = Singleton<MahjongChannelModle>.instance;
-            if (!channels.ContainsKey(3))
-            {
-                MahjongChannelInfo info = new MahjongChannelInfo();
-                info.channelId = 3;
-                info.name = "c3";
-                info.score = 100;
-                info.minCoin = 10;
-                info.maxCoin = -1;
-                info.ticket = 5;
-                channels.AddInformation(3, info);
-            }
-            DataShortcut.M_MahjongLobbyData.SetUid(MyUid);
-            GameEventControl.instance.TriggerEvent(GameEvent.MAHJONG_PROTOCOL_FILTER_RESET);
-            GameEventControl.instance.TriggerEvent(GameEvent.MAHJONG_PROTOCOL_FILTER_RESET_TIME);
-        }
-
-        static object[] Seat(byte slot, byte ready, byte master, uint uid, string nickname)
-        {
-            return new object[] { slot, ready, master, uid, (int)uid, nickname, (byte)1, "", 0, 0, (uint)1000, (byte)0, (byte)0,
-                0, 0, 0, 0, 0, (byte)0, 0, (byte)0 };
-        }
-
-        /// <summary> Room 77 on channel 3 (stake 100), me in slot 0 as host, Bob in slot 1. </summary>
-        static void EnterRoom()
-        {
-            List<object> fields = new List<object> { 0, (short)1, 3, 1, 77, "", (byte)0, (byte)2 };
-            fields.AddRange(Seat(0, 0, 1, MyUid, "Me"));
-            fields.AddRange(Seat(1, 1, 0, 600, "Bob"));
-            Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_FAST_OPEN_ACK, fields.ToArray());
         }
 
         /// <summary> The coin exchanges as the config table gives them. </summary>
@@ -81,9 +50,6 @@ namespace Game.Tests
                 // 50 diamonds: enough for the 30 the second offer costs.
                 Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_DICEUPDATE_ACK, 0, (byte)1, 50, (uint)7000);
                 Mahjong_biduihuanView view = EngineLoop.Place<Mahjong_biduihuanView>();
-                GameObject prompt = new GameObject("prompt");
-                prompt.tag = "Prompt";
-                NoticeDlgView notice = null;
                 try
                 {
                     IDataCollection list = Field<UIExtendDataView>(view, "m_dataView").DataCollection;
@@ -91,8 +57,7 @@ namespace Game.Tests
                     Assert.Equal(2, DataShortcut.M_Mahjong_biduihuanData.getShowList().count);
 
                     GameEventControl.instance.TriggerEvent(GameEvent.MAHJONG_BIDUIHUAN_VIEW_CLICK_CELL, 1);
-                    notice = EngineLoop.Place<NoticeDlgView>();
-                    GameEventControl.instance.TriggerEvent(GameEvent.NOTICEDLG_BTNCONFIRM_CLICK);
+                    ConfirmNotice();
                     Message request = Expect(stream, 25000 + (int)SC.C2S_MJ.QA_EXCCHANGE);
                     byte id = 0;
                     request.Pop(ref id);
@@ -100,11 +65,6 @@ namespace Game.Tests
                 }
                 finally
                 {
-                    Object.DestroyImmediate(prompt);
-                    if (notice != null)
-                    {
-                        Object.DestroyImmediate(notice.gameObject);
-                    }
                     Object.DestroyImmediate(view.gameObject);
                 }
             });
@@ -217,17 +177,7 @@ namespace Game.Tests
                 Assert.False(Field<GameObject>(view, "m_DelBtn").activeSelf);
                 Assert.Equal(5f, Field<Transform>(view, "m_Trans").localPosition.x);
 
-                List<object[]> adds = new List<object[]>();
-                EventHandler handler = objs => adds.Add(objs);
-                GameEventControl.instance.AddEventHandler(GameEvent.SOCIAL_ONCLICK_ADDFRIEND, handler);
-                try
-                {
-                    view.gameObject.SendMessage("OnAddFriendClick");
-                }
-                finally
-                {
-                    GameEventControl.instance.RemoveEventHandler(GameEvent.SOCIAL_ONCLICK_ADDFRIEND, handler);
-                }
+                List<object[]> adds = Listen(GameEvent.SOCIAL_ONCLICK_ADDFRIEND, () => view.gameObject.SendMessage("OnAddFriendClick"));
                 Assert.Equal("Bob", (string)adds[0][0]);
             }
             finally

@@ -16,9 +16,9 @@ namespace Game.Tests
     public class MahjongTests
     {
         static readonly object s_Lock = new object();
-        const uint MyUid = 500;
+        internal const uint MyUid = 500;
 
-        static void EnsureGame()
+        internal static void EnsureGame()
         {
             lock (s_Lock)
             {
@@ -51,51 +51,23 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>
-        /// Runs frames for the given seconds. Another test's engine reset takes GameMainControl out
-        /// of the frame loop; its frame then runs here.
-        /// </summary>
-        static void RunFrames(float seconds)
-        {
-            bool stepped = Object.FindObjectOfType<GameMainControl>() != null;
-            MethodInfo update = typeof(GameMainControl).GetMethod("Update", BindingFlags.Instance | BindingFlags.NonPublic);
-            for (float t = 0; t < seconds; t += 0.1f)
-            {
-                EngineLoop.Step(0.1f);
-                if (!stepped)
-                {
-                    update.Invoke(GameMainControl.instance, null);
-                }
-            }
-        }
-
-        static object[] Concat(params object[][] parts)
-        {
-            List<object> all = new List<object>();
-            foreach (object[] part in parts)
-            {
-                all.AddRange(part);
-            }
-            return all.ToArray();
-        }
-
         /// <summary> A seat as MahjongRoomMsg reads it: slot, ready, master, then the player, wearing nothing. </summary>
-        static object[] Seat(byte slot, byte ready, byte master, uint uid, string nickname)
+        internal static object[] Seat(byte slot, byte ready, byte master, uint uid, string nickname, Gender gender)
         {
-            return new object[] { slot, ready, master, uid, (int)uid, nickname, (byte)1, "", 0, 0, (uint)1000, (byte)0, (byte)0,
+            return new object[] { slot, ready, master, uid, (int)uid, nickname, (byte)gender, "", 0, 0, (uint)1000, (byte)0, (byte)0,
                 0, 0, 0, 0, 0, (byte)0, 0, (byte)0 };
         }
 
         /// <summary> Enters room 77 on channel 3 as host of slot 0, with Bob ready in slot 1. </summary>
-        static void EnterRoom()
+        internal static void EnterRoom()
         {
-            Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_FAST_OPEN_ACK, Concat(
+            Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_FAST_OPEN_ACK, DanceTests.Concat(
                 new object[] { 0, (short)1, 3, 1, 77, "", (byte)0, (byte)2 },
-                Seat(0, 0, 1, MyUid, "Me"), Seat(1, 1, 0, 600, "Bob")));
+                Seat(0, 0, 1, MyUid, "Me", Gender.Male), Seat(1, 1, 0, 600, "Bob", Gender.Male)));
         }
 
         /// <summary> A settlement flow: coin type, kong kind, hu type, hu bonus, gen, times, score, slots. </summary>
-        static object[] Flow(ECAL_COINTYPE type, int times, int score, params byte[] slots)
+        internal static object[] Flow(ECAL_COINTYPE type, int times, int score, params byte[] slots)
         {
             List<object> flow = new List<object> { (byte)type, (byte)0, (byte)1, (byte)0, (byte)0, times, score, (byte)slots.Length };
             foreach (byte slot in slots)
@@ -112,9 +84,8 @@ namespace Game.Tests
             {
                 EnsureGame();
                 // The scene gives the lobby an extended data view.
-                FieldInfo dataView = typeof(MahjongLobbyView).GetField("m_DataView", BindingFlags.Instance | BindingFlags.NonPublic);
                 UIExtendDataView list = new GameObject("list").AddComponent<UIExtendDataView>();
-                MahjongLobbyView view = EngineLoop.Place<MahjongLobbyView>(v => dataView.SetValue(v, list));
+                MahjongLobbyView view = EngineLoop.Place<MahjongLobbyView>(v => SetField(v, "m_DataView", list));
                 try
                 {
 
@@ -166,7 +137,7 @@ namespace Game.Tests
             Assert.False(room.CheckSelfIsMaster());
 
             // Seat broadcasts go through the player filter by their protocol numbers.
-            Reply(MESSAGE_PROTOCOL.MSG_MJ_CHANGE_SLOT_ACK, Seat(2, 0, 0, 700, "Cid"));
+            Reply(MESSAGE_PROTOCOL.MSG_MJ_CHANGE_SLOT_ACK, Seat(2, 0, 0, 700, "Cid", Gender.Male));
             Assert.Equal("Cid", room.GetNickname(2));
 
             Reply(MESSAGE_PROTOCOL.MSG_MJ_ROOM_MASTER_QUIT_TIMEOUT_BRD, (byte)1, (byte)0);
@@ -193,7 +164,7 @@ namespace Game.Tests
             EnterRoom();
             MahjongData data = DataShortcut.M_MahjongData;
             // uid, room, error, 13 cards, two dice, banker slot 1, seconds left, sequence id
-            Reply(MESSAGE_PROTOCOL.MSG_MJ_ROLL_CARD_ACK, Concat(new object[] { (int)MyUid, 77, 0, (byte)13 },
+            Reply(MESSAGE_PROTOCOL.MSG_MJ_ROLL_CARD_ACK, DanceTests.Concat(new object[] { (int)MyUid, 77, 0, (byte)13 },
                 new object[] { (byte)1, (byte)2, (byte)3, (byte)4, (byte)5, (byte)6, (byte)7, (byte)8, (byte)9, (byte)11, (byte)12, (byte)13, (byte)15 },
                 new object[] { (byte)3, (byte)4, (byte)1, (byte)15, 9 }));
             Assert.True(DataShortcut.M_MahjongRoomData.M_IsStartGame);
@@ -205,7 +176,7 @@ namespace Game.Tests
             List<object[]> discards = Listen(GameEvent.MAHJONG_OUTCARD_BROAD, () =>
             {
                 Reply(MESSAGE_PROTOCOL.MSG_MJ_CAN_ACT_BRD, (int)MyUid, 77, (byte)1, (byte)15, (byte)0, (byte)15, 10);
-                RunFrames(2f);
+                MahjongJobs2Tests.Frames(2f);
             });
             Assert.Equal((byte)1, (byte)discards[0][0]);
             Assert.Equal((byte)15, (byte)discards[0][1]);
@@ -213,10 +184,10 @@ namespace Game.Tests
 
             // mvp slot, one player (the others' walls go to the table's tiles): score, wall, hu
             // type, shown cards, flows
-            Reply(MESSAGE_PROTOCOL.MSG_MJ_SETTLE_GAME_BRD, Concat(new object[] { (byte)0, (byte)1 },
+            Reply(MESSAGE_PROTOCOL.MSG_MJ_SETTLE_GAME_BRD, DanceTests.Concat(new object[] { (byte)0, (byte)1 },
                 new object[] { 0, "", (byte)1, (byte)0, (byte)2 },
                 Flow(ECAL_COINTYPE.ECAL_COINTYPE_HU, 2, 200, 1), Flow(ECAL_COINTYPE.ECAL_COINTYPE_GANG, 1, 50, 1)));
-            RunFrames(2f);
+            MahjongJobs2Tests.Frames(2f);
 
             MJGameOverCalData over = DataShortcut.M_MJGameOverCalData;
             Assert.Equal(250, over.getPlayers()[0].getTotalChangeScore());
@@ -269,7 +240,7 @@ namespace Game.Tests
                     Assert.Equal(77, roomId);
                     Assert.Equal(MyUid, uid);
 
-                    Reply(MESSAGE_PROTOCOL.MSG_MJ_BGM_BRD, Concat(new object[] { (byte)2 },
+                    Reply(MESSAGE_PROTOCOL.MSG_MJ_BGM_BRD, DanceTests.Concat(new object[] { (byte)2 },
                         Flow(ECAL_COINTYPE.ECAL_COINTYPE_GANG, 1, 100, 1, 2, 3), Flow(ECAL_COINTYPE.ECAL_COINTYPE_HuaZhu, 4, -40, 2)));
 
                     MahjongRoomGamingInfoData info = DataShortcut.M_MahjongRoomGamingInfoData;

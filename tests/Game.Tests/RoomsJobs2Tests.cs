@@ -15,11 +15,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class RoomsJobs2Tests
     {
-        static T Field<T>(object view, System.Type type, string name)
-        {
-            return (T)type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
-        }
-
         [Fact]
         public void MusicListRankTabAsksForTheRankAndListsTheKnownSongs()
         {
@@ -88,10 +83,10 @@ namespace Game.Tests
                     Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_TASK_LIST_ACK, 0L, (short)1, 901, (byte)0, (byte)TaskState.OnGoing, (byte)0);
 
                     InterActiveTaskDataColl tasks = DataShortcut.M_InterActiveTaskData.GetTaskDataColl();
-                    Assert.Same(tasks, Field<UIBaseDataView>(view, typeof(InterActiveBaseTaskView), "m_TaskDataView").DataCollection);
+                    Assert.Same(tasks, Field<UIBaseDataView>(view, "m_TaskDataView").DataCollection);
                     Assert.Equal(901, tasks.GetDataValueAt(0).M_TaskId);
-                    Assert.True(Field<UICheckbox>(view, typeof(InterActiveTaskView), "m_AcceptTab").isChecked);
-                    Assert.True(Field<GameObject>(view, typeof(InterActiveTaskView), "m_RightObj").activeSelf);
+                    Assert.True(Field<UICheckbox>(view, "m_AcceptTab").isChecked);
+                    Assert.True(Field<GameObject>(view, "m_RightObj").activeSelf);
                 }
                 finally
                 {

@@ -18,11 +18,6 @@ namespace Game.Tests
     {
         const int WorldRoomAdd = (int)Major.NEW_SCENE_BASE + (int)NEW_SCENE_BASE.NEW_SCENE_DANCE_ROOM_ADD_REQ;
 
-        static object Call(object target, string method, params object[] args)
-        {
-            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
-        }
-
         static int PopWorldRoomId(NetworkStream stream)
         {
             Message request = Expect(stream, WorldRoomAdd);
@@ -68,7 +63,7 @@ namespace Game.Tests
                     Assert.Equal("Ann", Field<UILabel>(view, "m_InvitedName").text);
                     Assert.Same(prompt.transform, view.transform.parent);
 
-                    Call(view, "OnConfirmClick");
+                    Click(view, "OnConfirmClick");
 
                     Assert.Equal(42, PopWorldRoomId(stream));
                 }
@@ -116,9 +111,9 @@ namespace Game.Tests
                 {
                     List<object[]> closed = Listen(GameEvent.INTERACTIVECOMMUNITY_ADVENTURE_CLOSE, () =>
                     {
-                        Call(view, "onClickItem");
+                        Click(view, "onClickItem");
                         EngineLoop.RunFor(1.2f);
-                        Call(view, "onClickItem");
+                        Click(view, "onClickItem");
                     });
                     Assert.Single(closed);
                 }
@@ -140,7 +135,7 @@ namespace Game.Tests
 
         static void AddArrowListener(CommunityMenuView view)
         {
-            UIButtonTween arrow = (UIButtonTween)typeof(CommunityMenuView).GetField("m_BtnTween", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+            UIButtonTween arrow = Field<UIButtonTween>(view, "m_BtnTween");
             arrow.gameObject.AddComponent<UIEventListener>();
         }
 
@@ -159,7 +154,7 @@ namespace Game.Tests
                     Assert.Same(menu, Field<UIExtendDataView>(view, "m_DataView").DataCollection);
                     Assert.Equal("Baker", menu.GetDataValueAt(0).M_Name);
 
-                    List<object[]> moves = Listen(GameEvent.INTERACTIVECREATEFACTORY_MOVE_TO_NPC, () => Call(view, "OnItemClick", 0, 0, ""));
+                    List<object[]> moves = Listen(GameEvent.INTERACTIVECREATEFACTORY_MOVE_TO_NPC, () => Click(view, "OnItemClick", 0, 0, ""));
                     Assert.Equal(5u, (uint)Assert.Single(moves)[0]);
                 }
                 finally
@@ -206,7 +201,7 @@ namespace Game.Tests
                 Singleton<CommunityNPCModel>.instance.AddInformation(31u, new NPCInfo { NPCID = 31, movePoint = "1,0,1;2,0,2" });
                 CommunityNPCView view = EngineLoop.Place<CommunityNPCView>();
                 RoleActionBase npc = new GameObject("Npc").AddComponent<RoleActionBase>();
-                typeof(RoleActionInterface).GetField("m_Uid", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(npc, 31u);
+                SetField(npc, "m_Uid", 31u);
                 // The factory walks the player up to the NPC, then calls back.
                 EventHandler walk = args => ((System.Action)args[2])();
                 GameEventControl.instance.AddEventHandler(GameEvent.INTERACTIVECREATEFACTORY_CHECK_DISTANCE_AND_FIND, walk);
@@ -289,11 +284,7 @@ namespace Game.Tests
                     // has tasks, active tasks
                     byte[] reply = Message.ToFrame((int)Major.TASK_BASE + 15, 0, (byte)1, (byte)0);
                     stream.Write(reply, 0, reply.Length);
-                    for (int i = 0; i < 100 && lobby.PanelWaiting.activeSelf; i++)
-                    {
-                        System.Threading.Thread.Sleep(10);
-                        EngineLoop.Step();
-                    }
+                    BlogJobsTests.RunUntil(() => !lobby.PanelWaiting.activeSelf);
                     Assert.False(lobby.PanelWaiting.activeSelf);
                 }
                 finally
@@ -321,11 +312,7 @@ namespace Game.Tests
 
                     byte[] reply = Message.ToFrame((int)Major.XG_BASE + 95, 0, "up\\load");
                     stream.Write(reply, 0, reply.Length);
-                    for (int i = 0; i < 100 && hall.PanelWaiting.activeSelf; i++)
-                    {
-                        System.Threading.Thread.Sleep(10);
-                        EngineLoop.Step();
-                    }
+                    BlogJobsTests.RunUntil(() => !hall.PanelWaiting.activeSelf);
                     Assert.False(hall.PanelWaiting.activeSelf);
                 }
                 finally
@@ -385,19 +372,7 @@ namespace Game.Tests
             {
                 v.gameObject.AddComponent<UIPanel>();
                 // The scene's nine seats: a stand point, a turn and each seat's widgets.
-                foreach (FieldInfo field in typeof(RoomView).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-                {
-                    System.Type kind = field.FieldType.GetElementType();
-                    if (!field.FieldType.IsArray || !field.IsDefined(typeof(SerializeField), false)) continue;
-                    System.Array seats = System.Array.CreateInstance(kind, 9);
-                    for (int i = 0; i < 9 && kind != typeof(Vector3); i++)
-                    {
-                        GameObject seat = new GameObject(field.Name + i);
-                        seat.transform.SetParent(v.transform, false);
-                        seats.SetValue(kind == typeof(GameObject) ? (object)seat : kind == typeof(Transform) ? seat.transform : seat.AddComponent(kind), i);
-                    }
-                    field.SetValue(v, seats);
-                }
+                MahjongJobs2Tests.Fill(v, 9);
             });
             EngineLoop.Step();
             return view;
@@ -506,7 +481,7 @@ namespace Game.Tests
                     // server time, count, then task id, times done, state, condition count
                     Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_TASK_LIST_ACK, 0L, (short)1, 902, (byte)0, (byte)TaskState.OnGoing, (byte)0);
 
-                    Assert.Equal("Baker", ((UILabel)typeof(InterActiveBaseTaskView).GetField("m_TitleLabel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view)).text);
+                    Assert.Equal("Baker", Field<UILabel>(view, "m_TitleLabel").text);
                     Assert.Equal("Fresh bread!", Field<UILabel>(view, "m_NpcSpeak").text);
                     InterActiveTaskDataColl tasks = DataShortcut.M_InterActiveTaskData.GetTaskDataColl();
                     Assert.Equal(1, tasks.count);
@@ -527,11 +502,10 @@ namespace Game.Tests
             WithServer(stream =>
             {
                 // The shop table's interaction product 5301, an action card for one, item 620100.
-                BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
                 ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
-                ((SortedDictionary<int, ShopInformationManager.ShopInformation>)typeof(ShopInformationManager).GetField("_shopInformations", flags).GetValue(shops))[5301] =
+                Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(shops, "_shopInformations")[5301] =
                     new ShopInformationManager.ShopInformation { productID = 5301, itemCode = 620100, isSale = 1, title = (int)InterActionCardType.ActionCard, criticalFlag = (byte)CardOperType.Buy, shopType = (byte)ShopType.Interaction };
-                Dictionary<ShopType, List<int>> byShop = (Dictionary<ShopType, List<int>>)typeof(ShopInformationManager).GetField("m_ProductIDs", flags).GetValue(shops);
+                Dictionary<ShopType, List<int>> byShop = Field<Dictionary<ShopType, List<int>>>(shops, "m_ProductIDs");
                 bool hadShop = byShop.ContainsKey(ShopType.Interaction);
                 if (!hadShop) byShop[ShopType.Interaction] = new List<int>();
                 byShop[ShopType.Interaction].Add(5301);
@@ -570,7 +544,7 @@ namespace Game.Tests
                     Singleton<ActionCardRulesModel>.instance.Remove(620100);
                     byShop[ShopType.Interaction].Remove(5301);
                     if (!hadShop) byShop.Remove(ShopType.Interaction);
-                    ((SortedDictionary<int, ShopInformationManager.ShopInformation>)typeof(ShopInformationManager).GetField("_shopInformations", flags).GetValue(shops)).Remove(5301);
+                    Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(shops, "_shopInformations").Remove(5301);
                 }
             });
         }
@@ -671,18 +645,17 @@ namespace Game.Tests
             WithServer(stream =>
             {
                 // The shop and title tables: gift product 7701 under the title "Flowers".
-                BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
                 ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
-                SortedDictionary<int, ShopInformationManager.ShopInformation> products = (SortedDictionary<int, ShopInformationManager.ShopInformation>)typeof(ShopInformationManager).GetField("_shopInformations", flags).GetValue(shops);
+                SortedDictionary<int, ShopInformationManager.ShopInformation> products = Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(shops, "_shopInformations");
                 products[7701] = new ShopInformationManager.ShopInformation { productID = 7701, itemCode = 300001, isSale = 1, title = 5, shopType = (byte)ShopType.Gift };
-                Dictionary<ShopType, List<int>> byShop = (Dictionary<ShopType, List<int>>)typeof(ShopInformationManager).GetField("m_ProductIDs", flags).GetValue(shops);
+                Dictionary<ShopType, List<int>> byShop = Field<Dictionary<ShopType, List<int>>>(shops, "m_ProductIDs");
                 List<int> giftsBefore = byShop.ContainsKey(ShopType.Gift) ? byShop[ShopType.Gift] : null;
                 byShop[ShopType.Gift] = new List<int> { 7701 };
                 Singleton<ShopTitleModel>.instance.AddInformation(5, new ShopTitle { id = 5, name = "Flowers" });
                 DataShortcut.M_RoomShopData.Reset();
                 // The player has ticked "don't ask again" on the buy confirmation.
                 DataShortcut.M_GiftData.SetBuyHint(true);
-                RoomShopView view = EngineLoop.Place<RoomShopView>(v => typeof(RoomShopView).GetField("m_ShopType", flags).SetValue(v, ShopType.Gift));
+                RoomShopView view = EngineLoop.Place<RoomShopView>(v => SetField(v, "m_ShopType", ShopType.Gift));
                 try
                 {
                     Assert.Equal(new List<int> { 7701 }, DataShortcut.M_RoomShopData.GetItemsByType(ShopType.Gift, 205));

@@ -53,7 +53,7 @@ namespace Game.Tests
                     Assert.Equal("Moon", Field<UILabel>(view, "m_CurChannelName").text);
                     Assert.Equal("1", Field<UILabel>(view, "m_PageLabel").text);
 
-                    Call(view, "ItemClicked", 1, 1, "");
+                    Click(view, "ItemClicked", 1, 1, "");
                     Message select = Expect(stream, (int)MessageDefine.CG_ELSE + (int)ElseMessageDefine.CG_CHANNELSEL_REQ);
                     ushort planet = 0, channel = 0;
                     select.Pop(ref planet).Pop(ref channel);
@@ -138,11 +138,6 @@ namespace Game.Tests
                 }
             });
         }
-            static object Call(object target, string method, params object[] args)
-        {
-            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
-        }
-
         [Fact]
         public void WorldRoomCreateSendsTheChosenModeAndTypedPassword()
         {
@@ -155,8 +150,8 @@ namespace Game.Tests
                 {
                     Assert.Same(DataShortcut.M_WorldRoomCreateData.GetCellData(), Field<UIBaseDataView>(view, "m_DataView").DataCollection);
                     Trigger(GameEvent.WORLDROOMCREATE_CLEAR_PWD);
-                    Call(view, "OnBtnNumberClick", "4");
-                    Call(view, "OnBtnNumberClick", "2");
+                    Click(view, "OnBtnNumberClick", "4");
+                    Click(view, "OnBtnNumberClick", "2");
                     Assert.Equal("42", Field<UILabel>(view, "PawText").text);
 
                     view.OnConfirmClick();
@@ -185,11 +180,11 @@ namespace Game.Tests
                 EnterRoomView view = EngineLoop.Place<EnterRoomView>();
                 try
                 {
-                    Call(view, "OnNumClick", new GameObject("4"));
-                    Call(view, "OnNumClick", new GameObject("7"));
+                    Click(view, "OnNumClick", new GameObject("4"));
+                    Click(view, "OnNumClick", new GameObject("7"));
                     Assert.Equal("47", Field<UILabel>(view, "m_RoomValue").text);
 
-                    Call(view, "OnEnterRoomOkClick");
+                    Click(view, "OnEnterRoomOkClick");
 
                     Message request = Expect(stream, (int)Major.NEW_SCENE_BASE + (int)NEW_SCENE_BASE.NEW_SCENE_DANCE_ROOM_ADD_REQ);
                     byte sceneType = 0;
@@ -217,7 +212,7 @@ namespace Game.Tests
                 MusicPlayVoteView view = EngineLoop.Place<MusicPlayVoteView>();
                 try
                 {
-                    Call(view, "OnVoteClick", view.gameObject);
+                    Click(view, "OnVoteClick", view.gameObject);
                     Message request = Expect(stream, 652);
                     int songId = 0;
                     request.Pop(ref songId);
@@ -333,7 +328,7 @@ namespace Game.Tests
                 try
                 {
                     Field<UIInput>(view, "m_BaseRoomPwInput").text = "1234";
-                    Call(view, "OnBaseRoomConfirmClick");
+                    Click(view, "OnBaseRoomConfirmClick");
 
                     Message request = Expect(stream, (int)Major.RM_BASE + (int)RM_BASE.RM_INTO_REQ);
                     int roomId = 0;

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
@@ -10,8 +9,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class ShopJobs2Tests
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
         /// <summary>
         /// A placed property bar registers itself on open; the server's balance reply updates the
         /// own player's gold, which the bar shows.
@@ -43,16 +40,11 @@ namespace Game.Tests
                 DataShortcut.M_ShopData.ClearCartData();
                 CartButtonView view = EngineLoop.Place<CartButtonView>();
                 Assert.Equal("0", Field<UILabel>(view, "m_LabelCartItemCount").text);
-                // a product in the shop table, as the config table would give it
-                var products = Field<System.Collections.Generic.SortedDictionary<int, ShopInformationManager.ShopInformation>>(ShopInformationManager.instance, "_shopInformations");
-                ShopInformationManager.ShopInformation product = new ShopInformationManager.ShopInformation();
-                product.productID = 987001;
-                product.itemCode = 987002;
-                products[product.productID] = product;
-                DataShortcut.M_ShopData.AddToCart(product.productID);
+                Action removeProduct = ShopJobs3Tests.Product(987001, 987002);
+                DataShortcut.M_ShopData.AddToCart(987001);
                 Assert.Equal("1", Field<UILabel>(view, "m_LabelCartItemCount").text);
                 DataShortcut.M_ShopData.ClearCartData();
-                products.Remove(product.productID);
+                removeProduct();
                 UnityEngine.Object.DestroyImmediate(view.gameObject);
             });
         }
@@ -79,7 +71,7 @@ namespace Game.Tests
             {
                 UICheckbox box = new GameObject("quality").AddComponent<UICheckbox>();
                 ShopFilterMultiSelectionView view = EngineLoop.Place<ShopFilterMultiSelectionView>(v =>
-                    typeof(ShopFilterMultiSelectionView).GetField("m_QualityBoxes", Any).SetValue(v, new[] { box }));
+                    SetField(v, "m_QualityBoxes", new[] { box }));
                 box.isChecked = false;
                 GameEventControl.instance.TriggerEvent(GameEvent.SHOP_CHANGEGENDER_CLICK, true);
                 Assert.True(box.isChecked);
@@ -102,7 +94,7 @@ namespace Game.Tests
                     GameObject grid = new GameObject("grid");
                     grid.AddComponent<UIPanel>();
                     grid.AddComponent<UIResourceGrid>();
-                    typeof(EffectBagView).GetField("m_GridIntContents", Any).SetValue(v, grid.AddComponent<GridIntContents>());
+                    SetField(v, "m_GridIntContents", grid.AddComponent<GridIntContents>());
                 });
                 EngineLoop.Step();
                 UILabel hint = Field<UILabel>(view, "m_TishiText");

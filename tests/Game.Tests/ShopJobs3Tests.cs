@@ -4,6 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
+using static Game.Tests.ShopTests;
 
 namespace Game.Tests
 {
@@ -13,55 +14,15 @@ namespace Game.Tests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-        static T Get<T>(object owner, string name)
-        {
-            for (Type t = owner.GetType(); ; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
-                if (f != null)
-                {
-                    return (T)f.GetValue(owner);
-                }
-            }
-        }
-
-        static void Set(object owner, string name, object value)
-        {
-            for (Type t = owner.GetType(); ; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
-                if (f != null)
-                {
-                    f.SetValue(owner, value);
-                    return;
-                }
-            }
-        }
-
-        /// <summary>Puts an item into the item table, as the config table would.</summary>
-        static ItemInformationManager.ItemInformation Item(int itemCode, byte bigType, byte smallType)
-        {
-            if (!ItemInformationManager.instance.ContainsKey(itemCode))
-            {
-                ItemInformationManager.ItemInformation info = new ItemInformationManager.ItemInformation();
-                info.itemCode = itemCode;
-                info.itemName = "item" + itemCode;
-                info.bigType = bigType;
-                info.smallType = smallType;
-                ItemInformationManager.instance.AddInformation(itemCode, info);
-            }
-            return ItemInformationManager.instance[itemCode];
-        }
-
         /// <summary>
         /// Puts a product on sale in a shop's table, as the config table would, and lets the shop
         /// data list it afresh; the returned action takes it out again.
         /// </summary>
-        static Action Product(int productID, int itemCode, ShopType shopType = ShopType.Normal, int cost = 0)
+        internal static Action Product(int productID, int itemCode, ShopType shopType = ShopType.Normal, int cost = 0)
         {
-            var products = Get<SortedDictionary<int, ShopInformationManager.ShopInformation>>(ShopInformationManager.instance, "_shopInformations");
-            var byShop = Get<Dictionary<ShopType, List<int>>>(ShopInformationManager.instance, "m_ProductIDs");
-            var listed = Get<System.Collections.IDictionary>(DataShortcut.M_ShopData, "m_DicProductIDsByItem");
+            var products = Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(ShopInformationManager.instance, "_shopInformations");
+            var byShop = Field<Dictionary<ShopType, List<int>>>(ShopInformationManager.instance, "m_ProductIDs");
+            var listed = Field<System.Collections.IDictionary>(DataShortcut.M_ShopData, "m_DicProductIDsByItem");
             ShopInformationManager.ShopInformation product = new ShopInformationManager.ShopInformation();
             product.productID = productID;
             product.itemCode = itemCode;
@@ -84,13 +45,13 @@ namespace Game.Tests
         }
 
         /// <summary>Sets a row of the settings table, as the config table gives it; the returned action takes it out.</summary>
-        static Action Global(string key, string value)
+        internal static Action Global(string key, string value)
         {
             GlobalManager.instance.AddInformation(key, new GlobalManager.GlobalData { key = key, value = value });
             return () => GlobalManager.instance.Remove(key);
         }
 
-        static void Close(Component view)
+        internal static void Close(Component view)
         {
             if (view != null)
             {
@@ -99,7 +60,7 @@ namespace Game.Tests
         }
 
         /// <summary>count blank widgets under the view, as its scene's list of slots holds them.</summary>
-        static List<T> Placed<T>(Component view, int count) where T : MonoBehaviour
+        internal static List<T> Placed<T>(Component view, int count) where T : MonoBehaviour
         {
             List<T> placed = new List<T>();
             for (int i = 0; i < count; i++)
@@ -112,9 +73,9 @@ namespace Game.Tests
         }
 
         /// <summary>The shop list as a scene gives it: a clipped panel with a grid of item codes.</summary>
-        static void ShopList(ShopBaseView v)
+        internal static void ShopList(ShopBaseView v)
         {
-            GameObject list = Get<GameObject>(v, "objShopList");
+            GameObject list = Field<GameObject>(v, "objShopList");
             list.AddComponent<UIPanel>();
             list.AddComponent<UIResourceGrid>();
             list.AddComponent<GridIntContents>();
@@ -129,7 +90,7 @@ namespace Game.Tests
             WithServer(stream =>
             {
                 // the scene controller stops listening, so that no scene is loaded
-                List<BaseControl> group = Get<List<BaseControl>>(GameMainControl.instance, "m_PreGameControlGroup");
+                List<BaseControl> group = Field<List<BaseControl>>(GameMainControl.instance, "m_PreGameControlGroup");
                 BaseControl scenes = group.Find(c => c is SceneEnterControl);
                 scenes.ClearEvents();
                 List<object[]> gone;
@@ -158,9 +119,9 @@ namespace Game.Tests
             {
                 UserDetail me = DataShortcut.GetMyDetail();
                 DisneyShopView view = EngineLoop.Place<DisneyShopView>(ShopList);
-                Assert.Equal(me.M_GoldCash.ToString(), Get<UILabel>(view, "m_LabelGlodCount").text);
-                Assert.Equal(me.M_DiamondCash.ToString(), Get<UILabel>(view, "m_LabelDiamondCount").text);
-                Assert.Equal("x" + DataShortcut.M_BagData.GetSmallDeductionCount(), Get<UILabel>(view, "m_LabelDeductionTenCount").text);
+                Assert.Equal(me.M_GoldCash.ToString(), Field<UILabel>(view, "m_LabelGlodCount").text);
+                Assert.Equal(me.M_DiamondCash.ToString(), Field<UILabel>(view, "m_LabelDiamondCount").text);
+                Assert.Equal("x" + DataShortcut.M_BagData.GetSmallDeductionCount(), Field<UILabel>(view, "m_LabelDeductionTenCount").text);
                 Assert.Equal(ShopType.Disney, DataShortcut.M_ShopData.M_ShopType);
                 Close(view);
             });
@@ -174,7 +135,7 @@ namespace Game.Tests
             {
                 ShopFriendListView view = EngineLoop.Place<ShopFriendListView>();
                 Expect(stream, (int)MESSAGE_PROTOCOL.MSG_XG_FRIEND_BOTH_ACK - 1);
-                Assert.Same(DataShortcut.M_SocialData.GetAttentionFriendsDataCollection(), Get<UIDataView>(view, "dataViewFriendList").DataCollection);
+                Assert.Same(DataShortcut.M_SocialData.GetAttentionFriendsDataCollection(), Field<UIDataView>(view, "dataViewFriendList").DataCollection);
                 Close(view);
             });
         }
@@ -195,11 +156,11 @@ namespace Game.Tests
                 try
                 {
                     Assert.Equal((byte)ShopType.NiuDan, Pop<byte>(Expect(stream, (int)Major.SH_BASE + (int)SH_BASE.SH_GET_TIMER_PRODUCT_REQ)));
-                    Assert.Equal(coins.ToString(), Get<UILabel>(view, "labelDuiHuanBi").text);
+                    Assert.Equal(coins.ToString(), Field<UILabel>(view, "labelDuiHuanBi").text);
 
                     // result, coins left, the item won and its record
                     Reply(MESSAGE_PROTOCOL.MSG_LOTTERY_NiuDan_EXCHANGE_EGG_ACK, 0, 55, 9930031, 9930031, 1, (byte)0, "", (byte)0, 1, 0, 0, 0, 0);
-                    Assert.Equal("55", Get<UILabel>(view, "labelDuiHuanBi").text);
+                    Assert.Equal("55", Field<UILabel>(view, "labelDuiHuanBi").text);
                     Assert.Equal(55, me.M_NiudanCash);
                 }
                 finally
@@ -228,13 +189,13 @@ namespace Game.Tests
                     DataShortcut.M_ShopData.SetShopType(ShopType.NiuDan);
                     DataShortcut.M_ShopData.m_ItemCodeSelected = 9930032;
                     // the item cell as the popup's prefab holds it
-                    view = EngineLoop.Place<PanelNiuDanBuySingleView>(v => Set(v, "itemCell", Placed<ShopListResCell>(v, 1)[0]));
-                    Assert.Equal("5", Get<UILabel>(view, "labelTotCost").text);
-                    Get<UILabel>(view, "labelCount").text = "1";
-                    Get<UIEventListener>(view, "btnCountAdd").gameObject.SendMessage("OnClick");
-                    Assert.Equal("10", Get<UILabel>(view, "labelTotCost").text);
+                    view = EngineLoop.Place<PanelNiuDanBuySingleView>(v => SetField(v, "itemCell", Placed<ShopListResCell>(v, 1)[0]));
+                    Assert.Equal("5", Field<UILabel>(view, "labelTotCost").text);
+                    Field<UILabel>(view, "labelCount").text = "1";
+                    Field<UIEventListener>(view, "btnCountAdd").gameObject.SendMessage("OnClick");
+                    Assert.Equal("10", Field<UILabel>(view, "labelTotCost").text);
 
-                    Get<UIEventListener>(view, "btnDuiHuan").gameObject.SendMessage("OnClick");
+                    Field<UIEventListener>(view, "btnDuiHuan").gameObject.SendMessage("OnClick");
                     Message request = Expect(stream, (int)Major.LOTTERY_BASE + (int)LOTTERY_BASE.LOTTERY_EXCHANGE_REQ);
                     Assert.Equal(9930033, Pop<int>(request));
                     Assert.Equal(2, Pop<int>(request));
@@ -267,7 +228,7 @@ namespace Game.Tests
                 ShopCartView view = EngineLoop.Place<ShopCartView>();
                 try
                 {
-                    Assert.Equal(gold.ToString(), Get<UILabel>(view, "labelGoldCount").text);
+                    Assert.Equal(gold.ToString(), Field<UILabel>(view, "labelGoldCount").text);
                     Trigger(GameEvent.SHOP_CART_CONFIRM_CLICK);
                     Message request = Expect(stream, (int)Major.SH_BASE + (int)SH_BASE.SH_BATCHBUY_REQ);
                     Pop<int>(request);
@@ -277,7 +238,7 @@ namespace Game.Tests
 
                     // result, gold and diamonds now held, no item records
                     Reply(MESSAGE_PROTOCOL.MSG_SH_BATCH_BUY_ACK, 0, gold + 7, diamond, (short)0);
-                    Assert.Equal((gold + 7).ToString(), Get<UILabel>(view, "labelGoldCount").text);
+                    Assert.Equal((gold + 7).ToString(), Field<UILabel>(view, "labelGoldCount").text);
                     Assert.Equal(0, DataShortcut.M_ShopData.GetCartItemCount());
                 }
                 finally
@@ -310,10 +271,10 @@ namespace Game.Tests
                     Item(9930001, (byte)AvatarType.Prop, 0);
                     Trigger(GameEvent.BAGBATCHUSE_VIEW_CREATE, 9930001);
                     view = EngineLoop.Place<BagBatchUseView>();
-                    Assert.Equal("item9930001", Get<UILabel>(view, "m_NameLabel").text);
+                    Assert.Equal("item9930001", Field<UILabel>(view, "m_NameLabel").text);
 
-                    Get<UIInput>(view, "m_NumInput").text = "3";
-                    Get<UIEventListener>(view, "m_BtnOK").gameObject.SendMessage("OnClick");
+                    Field<UIInput>(view, "m_NumInput").text = "3";
+                    Field<UIEventListener>(view, "m_BtnOK").gameObject.SendMessage("OnClick");
                     Message request = Expect(stream, (int)Major.HO_BASE + (int)HO_BASE.HO_DBLCLICK_REQ);
                     Assert.Equal(9930001, Pop<int>(request));
                     Assert.Equal(3, Pop<int>(request));
@@ -357,15 +318,15 @@ namespace Game.Tests
                         9930011, -1, (byte)0, "", (byte)0, 2, 0, 0, 0, 0,
                         9930012, -1, (byte)0, "", (byte)0, 3, 0, 0, 0, 0);
                     EngineLoop.Step();
-                    List<int> shown = Get<GridIntContents>(bag, "m_GridIntContents").intContents;
+                    List<int> shown = Field<GridIntContents>(bag, "m_GridIntContents").intContents;
                     Assert.Contains(9930011, shown);
 
-                    Get<UICheckbox>(filter, "m_CheckboxQuality3").gameObject.SendMessage("OnClick");
-                    Get<UIEventListener>(filter, "m_BtnFilterConfirm").gameObject.SendMessage("OnClick");
-                    shown = Get<GridIntContents>(bag, "m_GridIntContents").intContents;
+                    Field<UICheckbox>(filter, "m_CheckboxQuality3").gameObject.SendMessage("OnClick");
+                    Field<UIEventListener>(filter, "m_BtnFilterConfirm").gameObject.SendMessage("OnClick");
+                    shown = Field<GridIntContents>(bag, "m_GridIntContents").intContents;
                     Assert.Contains(9930012, shown);
                     Assert.DoesNotContain(9930011, shown);
-                    Assert.Equal(1f, Get<UISprite>(filter, "m_SpriteFilter").alpha);
+                    Assert.Equal(1f, Field<UISprite>(filter, "m_SpriteFilter").alpha);
                 }
                 finally
                 {
@@ -393,8 +354,8 @@ namespace Game.Tests
                 int diamond = me.M_DiamondCash;
                 FlyChipUpView view = EngineLoop.Place<FlyChipUpView>(v =>
                 {
-                    Set(v, "m_tip", Placed<UILabel>(v, 3).ToArray());
-                    Set(v, "m_UI", Placed<UISprite>(v, 2).ConvertAll(c => c.gameObject).ToArray());
+                    SetField(v, "m_tip", Placed<UILabel>(v, 3).ToArray());
+                    SetField(v, "m_UI", Placed<UISprite>(v, 2).ConvertAll(c => c.gameObject).ToArray());
                 });
                 try
                 {
@@ -407,7 +368,7 @@ namespace Game.Tests
                     // result, chips left, the wing, diamonds left
                     Reply(MESSAGE_PROTOCOL.MSG_FLIGHT_UPGRADE_LICENSE_ACK, 0, 30, 9930021, 777);
                     Assert.Equal(777, me.M_DiamondCash);
-                    Assert.EndsWith("30", Get<UILabel>(view, "m_HaveChipCount").text);
+                    Assert.EndsWith("30", Field<UILabel>(view, "m_HaveChipCount").text);
                     Assert.Null(DataShortcut.M_FlyChipUpData.GetCurInfo());
                 }
                 finally
@@ -429,10 +390,10 @@ namespace Game.Tests
                 BeautyShopView view = EngineLoop.Place<BeautyShopView>();
                 try
                 {
-                    Assert.True(Get<GameObject>(view, "m_AvatarEvolveObjOfLight").activeSelf);
-                    Assert.False(Get<GameObject>(view, "m_AvatarEvolveObjOfGrey").activeSelf);
-                    Assert.False(Get<GameObject>(view, "m_EffectInsetObjOfLight").activeSelf);
-                    Assert.True(Get<GameObject>(view, "m_EffectInsetObjOfGrey").activeSelf);
+                    Assert.True(Field<GameObject>(view, "m_AvatarEvolveObjOfLight").activeSelf);
+                    Assert.False(Field<GameObject>(view, "m_AvatarEvolveObjOfGrey").activeSelf);
+                    Assert.False(Field<GameObject>(view, "m_EffectInsetObjOfLight").activeSelf);
+                    Assert.True(Field<GameObject>(view, "m_EffectInsetObjOfGrey").activeSelf);
                 }
                 finally
                 {
@@ -473,11 +434,11 @@ namespace Game.Tests
                     {
                         foreach (string item in new[] { "m_MatItem", "m_ComposeItem", "m_ExtraItem", "m_AllComposePanelItem", "m_AllComposeSuccessItem" })
                         {
-                            Set(v, item, Placed<StarComposeItem>(v, 1)[0]);
+                            SetField(v, item, Placed<StarComposeItem>(v, 1)[0]);
                         }
                     });
-                    Assert.True(Get<GameObject>(view, "m_StateAllCompose").activeSelf);
-                    Assert.False(Get<GameObject>(view, "m_StateSuccess").activeSelf);
+                    Assert.True(Field<GameObject>(view, "m_StateAllCompose").activeSelf);
+                    Assert.False(Field<GameObject>(view, "m_StateSuccess").activeSelf);
 
                     Trigger(GameEvent.STARCOMPOSE_SINGLE_COMPOSE_CLICK, false);
                     Message request = Expect(stream, (int)Major.HO_BASE + (int)HO_BASE.HO_ITEM_COMPOSTAR_ITEM_REQ);
@@ -486,8 +447,8 @@ namespace Game.Tests
 
                     // result, state (1: composed), the item; one count record: the material, 2 left
                     Reply(MESSAGE_PROTOCOL.MSG_HOI_ITEMSCOMPOSITE_ACK, 0, (byte)1, 9930062, (byte)1, 9930061, 2);
-                    Assert.False(Get<GameObject>(view, "m_StateAllCompose").activeSelf);
-                    Assert.True(Get<GameObject>(view, "m_StateSuccess").activeSelf);
+                    Assert.False(Field<GameObject>(view, "m_StateAllCompose").activeSelf);
+                    Assert.True(Field<GameObject>(view, "m_StateSuccess").activeSelf);
                 });
             }
             finally
@@ -518,9 +479,9 @@ namespace Game.Tests
                     reply[i] = 100 + i;
                 }
                 Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_SWORD_BULLETSCREEN_GET_ACHIEVEMENT_ACK, reply);
-                Assert.Equal("101", Get<UILabel>(view, "m_LabelGetLike").text);
-                Assert.Equal("102", Get<UILabel>(view, "m_LabelScore").text);
-                Assert.Equal("116", Get<UILabel>(view, "m_LabelSendBarrage").text);
+                Assert.Equal("101", Field<UILabel>(view, "m_LabelGetLike").text);
+                Assert.Equal("102", Field<UILabel>(view, "m_LabelScore").text);
+                Assert.Equal("116", Field<UILabel>(view, "m_LabelSendBarrage").text);
                 Close(view);
             });
         }
@@ -545,22 +506,20 @@ namespace Game.Tests
                 me.SetAvatarStarRank(3);
                 StateRankView view = EngineLoop.Place<StateRankView>(v =>
                 {
-                    Set(v, "m_DataView", new List<UIBaseDataView>(Placed<UIDataView>(v, 9)));
-                    Set(v, "m_SelfDataView", Placed<UIDataView>(v, 9));
-                    Set(v, "m_CheckBox", Placed<UICheckbox>(v, 9).ConvertAll(c => c.gameObject));
-                    Set(v, "HelpReward", Placed<UISprite>(v, 3).ConvertAll(c => c.gameObject).ToArray());
-                    Set(v, "HelpRewardAvatar", Placed<ResourceLoad>(v, 3).ToArray());
-                    Set(v, "HelpRewardName", Placed<UILabel>(v, 3).ToArray());
-                    Set(v, "HelpRewardCount", Placed<UILabel>(v, 3).ToArray());
+                    EventsJobsTests.RankWidgets(v);
+                    SetField(v, "HelpReward", Placed<UISprite>(v, 3).ConvertAll(c => c.gameObject).ToArray());
+                    SetField(v, "HelpRewardAvatar", Placed<ResourceLoad>(v, 3).ToArray());
+                    SetField(v, "HelpRewardName", Placed<UILabel>(v, 3).ToArray());
+                    SetField(v, "HelpRewardCount", Placed<UILabel>(v, 3).ToArray());
                 });
                 try
                 {
                     Assert.Equal(0, Pop<int>(Expect(stream, 2000 + 26)));
                     Trigger(GameEvent.STARRANK_OPENHELP_CLICK);
-                    Assert.True(Get<GameObject>(view, "PanelHelpOnList").activeSelf);
-                    Assert.Equal("item9930071", Get<UILabel[]>(view, "HelpRewardName")[1].text);
-                    Assert.Equal("x2", Get<UILabel[]>(view, "HelpRewardCount")[1].text);
-                    Assert.False(Get<GameObject[]>(view, "HelpReward")[2].activeSelf);
+                    Assert.True(Field<GameObject>(view, "PanelHelpOnList").activeSelf);
+                    Assert.Equal("item9930071", Field<UILabel[]>(view, "HelpRewardName")[1].text);
+                    Assert.Equal("x2", Field<UILabel[]>(view, "HelpRewardCount")[1].text);
+                    Assert.False(Field<GameObject[]>(view, "HelpReward")[2].activeSelf);
                 }
                 finally
                 {
@@ -595,7 +554,7 @@ namespace Game.Tests
                 try
                 {
                     Assert.Equal((byte)ShopType.Compose, Pop<byte>(Expect(stream, (int)Major.SH_BASE + (int)SH_BASE.SH_GET_TIMER_PRODUCT_REQ)));
-                    Assert.Equal(me.M_GoldCash.ToString(), Get<UILabel>(view, "m_GoldLabel").text);
+                    Assert.Equal(me.M_GoldCash.ToString(), Field<UILabel>(view, "m_GoldLabel").text);
 
                     Trigger(GameEvent.SHOP_LISTCELLCONTENT_CLICK, 9930082);
                     Trigger(GameEvent.COMPOSESHOP_SEND_MESSAGE);
@@ -638,7 +597,7 @@ namespace Game.Tests
                 DataShortcut.M_BagData.AddItemToBag(900050, 7);
                 FragmentComposeView view = EngineLoop.Place<FragmentComposeView>(v =>
                 {
-                    GameObject grid = Get<GridIntContents>(v, "m_intContent").gameObject;
+                    GameObject grid = Field<GridIntContents>(v, "m_intContent").gameObject;
                     grid.AddComponent<UIPanel>();
                     grid.AddComponent<UIResourceGrid>();
                 });
@@ -647,12 +606,12 @@ namespace Game.Tests
                     // the view announces itself when it starts
                     EngineLoop.Step();
                     Assert.Equal((int)FragmentComposeType.Check, Pop<int>(Expect(stream, 24100 + 1)));
-                    Assert.Equal("7", Get<UILabel>(view, "m_labelHair").text);
+                    Assert.Equal("7", Field<UILabel>(view, "m_labelHair").text);
 
                     // result, free refreshes, cost, three products (id, converted), seconds to refresh, vouchers, diamonds
                     Reply(MESSAGE_PROTOCOL.MSG_SHOP_CHIP_REFRESH_ACK, 0, (byte)1, (byte)10, (byte)3, 9930091, (byte)0, 9930092, (byte)0, 9930093, (byte)1, 3600, 0, 500);
                     Assert.Equal(500, me.M_DiamondCash);
-                    Assert.True(Get<GameObject>(view, "m_BottomObj").activeSelf);
+                    Assert.True(Field<GameObject>(view, "m_BottomObj").activeSelf);
                 }
                 finally
                 {
@@ -679,20 +638,20 @@ namespace Game.Tests
                 GameObject popupParent = Popup.popupParent;
                 ComposeView view = EngineLoop.Place<ComposeView>(v =>
                 {
-                    GameObject grid = Get<GridIntContents>(v, "m_intContent").gameObject;
+                    GameObject grid = Field<GridIntContents>(v, "m_intContent").gameObject;
                     grid.AddComponent<UIPanel>();
                     grid.AddComponent<UIResourceGrid>();
-                    Set(v, "m_Conditions", Placed<UISprite>(v, 6).ConvertAll(c => c.gameObject));
+                    SetField(v, "m_Conditions", Placed<UISprite>(v, 6).ConvertAll(c => c.gameObject));
                 });
                 try
                 {
                     Expect(stream, 5000 + (int)OTHER_BASE.COMPOSE_REWARD_GET_INFO_REQ);
-                    Assert.Equal(me.M_GoldCash.ToString(), Get<UILabel>(view, "m_GoldLabel").text);
+                    Assert.Equal(me.M_GoldCash.ToString(), Field<UILabel>(view, "m_GoldLabel").text);
 
                     HideSceneLoad.ShowScene = false;
                     // result, refresh cost, seconds and text; one task: product, reward, count, weight, condition type and count, state, level
                     Reply(MESSAGE_PROTOCOL.MSG_COMPOSE_ALL_INFO_ACK, 0, 10, 3600, "01:00", 1, 9930101, 0, 0, 1, 1, 3, 0, 1);
-                    Assert.Equal("01:00", Get<UILabel>(view, "m_RefreshTime").param);
+                    Assert.Equal("01:00", Field<UILabel>(view, "m_RefreshTime").param);
                     Assert.True(HideSceneLoad.ShowScene);
                 }
                 finally
@@ -723,8 +682,8 @@ namespace Game.Tests
                 try
                 {
                     Trigger(GameEvent.BLACKMARKET_REFRESH_PRAY_CLICK);
-                    Assert.True(Get<GameObject>(view, "m_Notice").activeSelf);
-                    Assert.True(Get<GameObject>(view, "m_Diamond").activeSelf);
+                    Assert.True(Field<GameObject>(view, "m_Notice").activeSelf);
+                    Assert.True(Field<GameObject>(view, "m_Diamond").activeSelf);
                     view.NoticeComfirm();
                     Expect(stream, 24000 + (int)BLACK_MARKET_BASE.BLACK_MARKET_REFRESH_REQ);
 
@@ -765,27 +724,27 @@ namespace Game.Tests
                 DataShortcut.M_BagData.AddItemToBag(9930123, 3);
                 BabyShopView view = EngineLoop.Place<BabyShopView>(v =>
                 {
-                    Get<GridIntContents>(v, "m_IntContents").gameObject.AddComponent<UIPanel>();
-                    Get<GridIntContents>(v, "m_IntContents").gameObject.AddComponent<UIResourceGrid>();
-                    Set(v, "m_CailiaoItemIcon", Placed<ResourceLoad>(v, 4).ToArray());
-                    Set(v, "m_CailiaoItemCount", Placed<UILabel>(v, 4).ToArray());
-                    Set(v, "m_CailiaoItemBG", Placed<UISprite>(v, 4).ToArray());
+                    Field<GridIntContents>(v, "m_IntContents").gameObject.AddComponent<UIPanel>();
+                    Field<GridIntContents>(v, "m_IntContents").gameObject.AddComponent<UIResourceGrid>();
+                    SetField(v, "m_CailiaoItemIcon", Placed<ResourceLoad>(v, 4).ToArray());
+                    SetField(v, "m_CailiaoItemCount", Placed<UILabel>(v, 4).ToArray());
+                    SetField(v, "m_CailiaoItemBG", Placed<UISprite>(v, 4).ToArray());
                 });
                 try
                 {
                     Trigger(GameEvent.BABYSHOP_CHECK_BOX_CLICK, PlayerPart.Hair);
-                    Assert.Contains(9930121, Get<GridIntContents>(view, "m_IntContents").intContents);
+                    Assert.Contains(9930121, Field<GridIntContents>(view, "m_IntContents").intContents);
                     Trigger(GameEvent.BABYSHOP_ITEM_SELECTED, 9930121);
-                    Assert.Equal("3/2", Get<UILabel[]>(view, "m_CailiaoItemCount")[0].text);
-                    Assert.True(Get<UIButton>(view, "m_BuyBtn").isEnabled);
+                    Assert.Equal("3/2", Field<UILabel[]>(view, "m_CailiaoItemCount")[0].text);
+                    Assert.True(Field<UIButton>(view, "m_BuyBtn").isEnabled);
 
                     Trigger(GameEvent.BABYSHOP_RECHARGE_CLICK);
                     Assert.Equal(9930122, Pop<int>(Expect(stream, (int)AppNetServerCode.BABY + (int)BABY_CLI_SRV_CODE.BABY_SHOP_BUY_REQ)));
                     // result, the outfit; one material spent: code, times
                     Reply(MESSAGE_PROTOCOL.Msg_Hoi_baby_shop_buy_ack, 0, 9930121, 1, 9930123, 2);
                     Assert.Equal(1, DataShortcut.M_BagData.GetItemTimes(9930121));
-                    Assert.Equal("1/2", Get<UILabel[]>(view, "m_CailiaoItemCount")[0].text);
-                    Assert.False(Get<UIButton>(view, "m_BuyBtn").isEnabled);
+                    Assert.Equal("1/2", Field<UILabel[]>(view, "m_CailiaoItemCount")[0].text);
+                    Assert.False(Field<UIButton>(view, "m_BuyBtn").isEnabled);
                 }
                 finally
                 {
@@ -824,7 +783,7 @@ namespace Game.Tests
                 EffectExtractView view = EngineLoop.Place<EffectExtractView>();
                 try
                 {
-                    Assert.Equal("0/0", Get<UILabel>(view, "m_CostForExtract").text);
+                    Assert.Equal("0/0", Field<UILabel>(view, "m_CostForExtract").text);
                     Trigger(GameEvent.EFFECTEXTRACT_SELECT_ITEM, 9930131);
                     Trigger(GameEvent.EFFECTEXTRACT_SELECT_ITEM, 9930132);
                     Trigger(GameEvent.EFFECTEXTRACT_INSET_CLICK);
@@ -862,8 +821,8 @@ namespace Game.Tests
                 }
                 VipRechargeView view = EngineLoop.Place<VipRechargeView>(v =>
                 {
-                    Get<UIResourceGrid>(v, "m_UIResourceGrid").gameObject.AddComponent<UIPanel>();
-                    Get<GameObject>(v, "m_UIDesLabel").AddComponent<UIPanel>();
+                    Field<UIResourceGrid>(v, "m_UIResourceGrid").gameObject.AddComponent<UIPanel>();
+                    Field<GameObject>(v, "m_UIDesLabel").AddComponent<UIPanel>();
                 });
                 try
                 {
@@ -871,15 +830,15 @@ namespace Game.Tests
                     // experience; three level records: level, state (1 taken, 2 waiting, 0 none), no items
                     Reply(MESSAGE_PROTOCOL.MSG_VIP_RECHARGE_INFO_RESPOND, 150, 3, 0, (byte)1, 0, 1, (byte)2, 0, 2, (byte)0, 0);
                     Assert.Equal(1, (int)me.M_VIPLevel);
-                    Assert.Equal("150/300", Get<UILabel>(view, "m_LblRechargeExp").text);
-                    Assert.Equal("150", Get<UILabel>(view, "m_LblNextRecharge").text);
-                    Assert.True(Get<BoxCollider>(view, "m_RewardBtnColl").enabled);
+                    Assert.Equal("150/300", Field<UILabel>(view, "m_LblRechargeExp").text);
+                    Assert.Equal("150", Field<UILabel>(view, "m_LblNextRecharge").text);
+                    Assert.True(Field<BoxCollider>(view, "m_RewardBtnColl").enabled);
 
                     Trigger(GameEvent.VIPRECHARGE_GET_REWARD_CLICK);
                     Assert.Equal(1, Pop<int>(Expect(stream, 4800 + 16)));
                     Reply(MESSAGE_PROTOCOL.MSG_VIP_RECHARGE_GET_REWARD_RESPOND, 0, 1);
                     Assert.Equal(VipRechargeRewardState.Received, DataShortcut.M_VipRechargeData.GetRewardState(1));
-                    Assert.False(Get<BoxCollider>(view, "m_RewardBtnColl").enabled);
+                    Assert.False(Field<BoxCollider>(view, "m_RewardBtnColl").enabled);
                 }
                 finally
                 {
@@ -904,17 +863,13 @@ namespace Game.Tests
             {
                 UserDetail me = DataShortcut.GetMyDetail();
                 int gold = me.M_GoldCash, diamond = me.M_DiamondCash;
-                GameObject prompt = new GameObject("prompt");
-                prompt.tag = "Prompt";
                 Item(9930006, (byte)AvatarType.Prop, 0);
                 Action removeProduct = Product(9930007, 9930006);
-                RoomShopView view = EngineLoop.Place<RoomShopView>(v => Set(v, "m_ShopType", ShopType.ChangeModel));
-                NoticeDlgView notice = null;
+                RoomShopView view = EngineLoop.Place<RoomShopView>(v => SetField(v, "m_ShopType", ShopType.ChangeModel));
                 try
                 {
                     Trigger(GameEvent.ROOM_SHOP_ITEM_CLICK, 9930007, (int)ShopType.ChangeModel);
-                    notice = EngineLoop.Place<NoticeDlgView>();
-                    Trigger(GameEvent.NOTICEDLG_BTNCONFIRM_CLICK);
+                    ConfirmNotice();
                     Assert.Equal(9930007, Pop<int>(Expect(stream, (int)Major.SH_BASE + (int)SH_BASE.SH_BUYITEM_REQ)));
 
                     // result, product; gold and diamonds now held, no item records
@@ -927,9 +882,7 @@ namespace Game.Tests
                 {
                     me.SetDiamondCash(diamond);
                     removeProduct();
-                    Close(notice);
                     Close(view);
-                    UnityEngine.Object.DestroyImmediate(prompt);
                 }
             });
         }
@@ -946,11 +899,11 @@ namespace Game.Tests
                 ushort level = me.M_Level;
                 // the popup's prefab, as the scene gives it
                 GameObject panel = new GameObject("PanelStarEft");
-                StarEffectView view = EngineLoop.Place<StarEffectView>(v => Get<Popup>(v, "m_PopupStarEft").resource.resource = panel);
+                StarEffectView view = EngineLoop.Place<StarEffectView>(v => Field<Popup>(v, "m_PopupStarEft").resource.resource = panel);
                 try
                 {
                     me.SetLevel((ushort)GlobalManager.instance.CanPlayStarEftLevelLimit);
-                    Popup popup = Get<Popup>(view, "m_PopupStarEft");
+                    Popup popup = Field<Popup>(view, "m_PopupStarEft");
                     Assert.Null(popup.dialog);
                     Reply(MESSAGE_PROTOCOL.MSG_GET_STAR_FASHION_ACK);
                     Assert.NotNull(popup.dialog);
@@ -979,7 +932,7 @@ namespace Game.Tests
                 try
                 {
                     Trigger(GameEvent.DRESSUPSPECIFIC_HEADFRAME_REFRESH, me.M_NickName);
-                    Assert.Equal("frame7", Get<UISprite>(view, "m_HeadFrame").spriteName);
+                    Assert.Equal("frame7", Field<UISprite>(view, "m_HeadFrame").spriteName);
                 }
                 finally
                 {
@@ -1007,9 +960,9 @@ namespace Game.Tests
                 }
                 GameEventControl.instance.RemoveEventHandler(GameEvent.DRESSUPPERSONALPANEL_REFRESH_OVER, over);
                 Assert.Equal(1, done);
-                Assert.Equal("0", Get<UISprite>(view, "m_HeadFrame").spriteName);
-                Assert.Equal("0", Get<UISprite>(view, "m_DefaultDi").spriteName);
-                Assert.False(Get<UISprite>(view, "m_SpecialDi").gameObject.activeSelf);
+                Assert.Equal("0", Field<UISprite>(view, "m_HeadFrame").spriteName);
+                Assert.Equal("0", Field<UISprite>(view, "m_DefaultDi").spriteName);
+                Assert.False(Field<UISprite>(view, "m_SpecialDi").gameObject.activeSelf);
                 Close(view);
             });
         }
@@ -1046,18 +999,14 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                GameObject prompt = new GameObject("prompt");
-                prompt.tag = "Prompt";
                 Item(9930004, (byte)AvatarType.Prop, 0);
                 Action removeProduct = Product(9930005, 9930004);
                 DataShortcut.M_BagData.AddItemToBag(9930004, 2);
-                RoomShopView view = EngineLoop.Place<RoomShopView>(v => Set(v, "m_ShopType", ShopType.ChangeModel));
-                NoticeDlgView notice = null;
+                RoomShopView view = EngineLoop.Place<RoomShopView>(v => SetField(v, "m_ShopType", ShopType.ChangeModel));
                 try
                 {
                     Trigger(GameEvent.ROOM_SHOP_ITEM_CLICK, 9930005, (int)ShopType.ChangeModel);
-                    notice = EngineLoop.Place<NoticeDlgView>();
-                    Trigger(GameEvent.NOTICEDLG_BTNCONFIRM_CLICK);
+                    ConfirmNotice();
                     Message request = Expect(stream, 5000 + 88);
                     Assert.Equal((byte)DataShortcut.M_RoomData.M_SlotSelected, Pop<byte>(request));
                     Assert.Equal(9930004, Pop<int>(request));
@@ -1070,9 +1019,7 @@ namespace Game.Tests
                 {
                     DataShortcut.M_BagData.AddItemTimes(9930004, -DataShortcut.M_BagData.GetItemTimes(9930004));
                     removeProduct();
-                    Close(notice);
                     Close(view);
-                    UnityEngine.Object.DestroyImmediate(prompt);
                 }
             });
         }

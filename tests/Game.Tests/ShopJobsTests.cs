@@ -3,6 +3,8 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
+using static Game.Tests.ShopJobs3Tests;
+using static Game.Tests.ShopTests;
 
 namespace Game.Tests
 {
@@ -24,21 +26,6 @@ namespace Game.Tests
                 slots[i] = typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
             }
             return slots;
-        }
-
-        /// <summary> Puts an item into the item table, as the config table would. </summary>
-        static void Item(int itemCode, byte bigType, byte smallType, byte quality)
-        {
-            if (!ItemInformationManager.instance.ContainsKey(itemCode))
-            {
-                ItemInformationManager.ItemInformation info = new ItemInformationManager.ItemInformation();
-                info.itemCode = itemCode;
-                info.itemName = "item" + itemCode;
-                info.bigType = bigType;
-                info.smallType = smallType;
-                info.quality = quality;
-                ItemInformationManager.instance.AddInformation(itemCode, info);
-            }
         }
 
         /// <summary>
@@ -63,11 +50,6 @@ namespace Game.Tests
             }
         }
 
-        static void Close(Component view)
-        {
-            UnityEngine.Object.DestroyImmediate(view.gameObject);
-        }
-
         // ---------------------------------------------------------------- shop
 
         /// <summary>
@@ -79,13 +61,7 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                ShopMainView view = EngineLoop.Place<ShopMainView>(v =>
-                {
-                    GameObject list = Field<GameObject>(v, "objShopList");
-                    list.AddComponent<UIPanel>();
-                    list.AddComponent<UIResourceGrid>();
-                    list.AddComponent<GridIntContents>();
-                });
+                ShopMainView view = EngineLoop.Place<ShopMainView>(ShopList);
                 Trigger(GameEvent.SHOP_MAINVIEW_OPEN, view);
                 Assert.Equal((byte)ShopType.Normal, Pop<byte>(Expect(stream, (int)Major.SH_BASE + (int)SH_BASE.SH_GET_TIMER_PRODUCT_REQ)));
 

@@ -35,7 +35,7 @@ namespace Game.Tests
         }
 
         /// <summary> Puts an item into the item table, as the config table would. </summary>
-        static void Item(int itemCode, byte bigType, byte smallType, byte quality)
+        internal static ItemInformationManager.ItemInformation Item(int itemCode, byte bigType, byte smallType, byte quality = 0)
         {
             ItemInformationManager.ItemInformation info = new ItemInformationManager.ItemInformation();
             info.itemCode = itemCode;
@@ -50,6 +50,7 @@ namespace Game.Tests
                     ItemInformationManager.instance.AddInformation(itemCode, info);
                 }
             }
+            return ItemInformationManager.instance[itemCode];
         }
 
         /// <summary> A bag record as BackPackMessage reads it: code, times, expired, date, equipped, quality, effect, remind, reserve, use. </summary>

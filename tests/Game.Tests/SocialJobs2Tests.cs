@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
@@ -16,18 +15,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class SocialJobs2Tests
     {
-        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
-
-        internal static T[] Many<T>(string name, int count) where T : Component
-        {
-            T[] all = new T[count];
-            for (int i = 0; i < count; i++)
-            {
-                all[i] = new GameObject(name + i).AddComponent<T>();
-            }
-            return all;
-        }
-
         /// <summary>
         /// Answers the one HTTP request that the run makes at url with 200 and returns its body.
         /// </summary>
@@ -82,11 +69,11 @@ namespace Game.Tests
                         new GameObject("load").AddComponent<ResourceLoad>().transform.SetParent(icons[i].transform);
                         new GameObject("frame").AddComponent<UISprite>().transform.SetParent(icons[i].transform);
                     }
-                    typeof(GiveFlowerView).GetField("flowerCountsGroup", Private).SetValue(v, Many<UILabel>("count", 5));
-                    typeof(GiveFlowerView).GetField("flowerNamesGroup", Private).SetValue(v, Many<UILabel>("name", 5));
-                    typeof(GiveFlowerView).GetField("flowerIconGroup", Private).SetValue(v, icons);
-                    typeof(GiveFlowerView).GetField("flowerSelectedGroup", Private).SetValue(v, System.Array.ConvertAll(Many<Transform>("selected", 5), t => t.gameObject));
-                    typeof(GiveFlowerView).GetField("flowerVIPGroup", Private).SetValue(v, Many<UISprite>("vip", 5));
+                    SetField(v, "flowerCountsGroup", SystemJobsTests.Widgets<UILabel>(5));
+                    SetField(v, "flowerNamesGroup", SystemJobsTests.Widgets<UILabel>(5));
+                    SetField(v, "flowerIconGroup", icons);
+                    SetField(v, "flowerSelectedGroup", System.Array.ConvertAll(SystemJobsTests.Widgets<UISprite>(5), w => w.gameObject));
+                    SetField(v, "flowerVIPGroup", SystemJobsTests.Widgets<UISprite>(5));
                 });
                 try
                 {
@@ -130,13 +117,13 @@ namespace Game.Tests
                 template.transform.localScale = new Vector3(1, 30, 1);
                 UILabel templateLabel = template.AddComponent<UILabel>();
                 BarrageCell templateCell = template.AddComponent<BarrageCell>();
-                typeof(BarrageCell).GetField("label", Private).SetValue(templateCell, templateLabel);
-                typeof(BarrageCell).GetField("cameraGo", Private).SetValue(templateCell, camera);
+                SetField(templateCell, "label", templateLabel);
+                SetField(templateCell, "cameraGo", camera);
                 BarrageView view = EngineLoop.Place<BarrageView>(v =>
                 {
-                    typeof(BarrageView).GetField("prefab", Private).SetValue(v, templateLabel);
-                    typeof(BarrageView).GetField("m_camra", Private).SetValue(v, camera.transform);
-                    typeof(BarrageView).GetField("m_Yup", Private).SetValue(v, 100f);
+                    SetField(v, "prefab", templateLabel);
+                    SetField(v, "m_camra", camera.transform);
+                    SetField(v, "m_Yup", 100f);
                 });
                 try
                 {
@@ -299,7 +286,7 @@ namespace Game.Tests
             try
             {
                 // The list's share button on song 77.
-                typeof(MusicListView).GetMethod("ItemTouch", Private).Invoke(list, new object[] { 77, 0, "share" });
+                Click(list, "ItemTouch", 77, 0, "share");
                 Assert.Equal(77, control.M_MusicId);
             }
             finally

@@ -22,19 +22,15 @@ namespace Game.Tests
             {
                 Trigger(GameEvent.FRIENDSBLOGCOMMENT_VIEW_CREATE, 301);
                 FriendsBlogCommentView view = EngineLoop.Place<FriendsBlogCommentView>();
-                object[] reload = null;
-                EventHandler onReload = args => reload = args;
-                GameEventControl.instance.AddEventHandler(GameEvent.FRIENDSBLOGCOMMENTLIST_REFRESHAFTERSEND, onReload);
                 try
                 {
                     Field<UIInput>(view, "m_Input").text = "nice post";
-                    view.gameObject.SendMessage("OnSendDynamicClick");
-                    BlogJobsTests.RunUntil(() => reload != null);
+                    object[] reload = BlogJobs2Tests.Raised(GameEvent.FRIENDSBLOGCOMMENTLIST_REFRESHAFTERSEND,
+                        () => view.gameObject.SendMessage("OnSendDynamicClick"));
                     Assert.Equal(new object[] { 301, CommentType.Comment }, reload);
                 }
                 finally
                 {
-                    GameEventControl.instance.RemoveEventHandler(GameEvent.FRIENDSBLOGCOMMENTLIST_REFRESHAFTERSEND, onReload);
                     if (view != null)
                     {
                         Object.DestroyImmediate(view.gameObject);
@@ -48,9 +44,8 @@ namespace Game.Tests
         {
             BlogJobsTests.WithBlogServer(new Dictionary<string, string>
             {
-                { "client/dynamic?qtype=getList&pageNo=0&type=0&memberId=0&posStart=0",
-                    "{\"code\":0,\"pageNo\":0,\"type\":0,\"dylist\":[{\"id\":301,\"memId\":5001,\"addTick\":100,\"srcDyId\":0,\"srcMemId\":0,\"top\":0,\"hot\":0,\"auth\":0}]}" },
-                { "client/dynamic?qtype=dyDetail&dyId=301", "{\"code\":0,\"info\":{\"content\":\"hello\",\"address\":\"\",\"songId\":0}}" },
+                { "client/dynamic?qtype=getList&pageNo=0&type=0&memberId=0&posStart=0", BlogJobsTests.Post },
+                { "client/dynamic?qtype=dyDetail&dyId=301", BlogJobsTests.Detail },
                 { "client/dynamic?qtype=dyDetailChange&dyId=301", "{\"code\":0,\"transferCnt\":0,\"commentCnt\":1,\"praiseCnt\":0,\"giftCnt\":0,\"isPraise\":0}" },
                 { "client/user?qtype=getBasicInfo&memberId=5001", BlogJobsTests.Hana },
                 { "client/dyRelation?qtype=listComment&dyId=301&pageNo=0&posStart=0",

@@ -164,9 +164,7 @@ namespace Game.Tests
         [Fact]
         public void BlogUsersAreFetchedFromTheBlogServerAndTheRequesterIsAnswered()
         {
-            StartSession();
-            WithBlogServer("client/user", "{\"code\":0,\"memberId\":5001,\"nick\":\"Hana\",\"subNick\":\"\",\"headImg\":\"h.png\","
-                + "\"floatageDecorate\":0,\"headDecorate\":0,\"skinDecorate\":0,\"markSlot1\":0,\"markSlot2\":0,\"sex\":1,\"chargeVip\":2,\"uid\":88}", () =>
+            WithBlogServer("client/user", BlogJobsTests.Hana, () =>
             {
                 object requester = new object();
                 object[] answer = null;

@@ -15,7 +15,7 @@ namespace Game.Tests
     public class StartTests
     {
         // Steps the start a frame at a time until the scene is loaded or the game time is up.
-        static bool RunUntil(string scene, float seconds)
+        internal static bool RunUntil(string scene, float seconds)
         {
             for (float end = Time.time + seconds; Time.time < end && Application.loadedLevelName != scene; ) Program.Run(1f / 30f);
             return Application.loadedLevelName == scene;

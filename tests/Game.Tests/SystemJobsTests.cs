@@ -22,7 +22,7 @@ namespace Game.Tests
             return GameMainControl.instance;
         }
 
-        static T[] Widgets<T>(int count) where T : MonoBehaviour
+        internal static T[] Widgets<T>(int count) where T : MonoBehaviour
         {
             T[] widgets = new T[count];
             for (int i = 0; i < count; i++) widgets[i] = EngineLoop.Place<T>();
@@ -196,7 +196,7 @@ namespace Game.Tests
                     {
                         Program.Boot();
                         string landed = Path.Combine(VersionConfig.GetBigDataAssetRoot(), "patch1.zip");
-                        for (float end = Time.time + 20f; Time.time < end && Application.loadedLevelName != "StateLogin"; ) Program.Run(1f / 30f);
+                        StartTests.RunUntil("StateLogin", 20f);
                         Assert.Equal(patch, File.ReadAllBytes(landed));
                     }
                 });

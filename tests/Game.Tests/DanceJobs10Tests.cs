@@ -75,7 +75,7 @@ namespace Game.Tests
             try
             {
                 EngineLoop.Step();
-                Reply(MESSAGE_PROTOCOL.MSG_GX_FINISHLOADING_ACK, DanceTests.Concat(new object[] { 7, (byte)3 },
+                Reply(MESSAGE_PROTOCOL.MSG_GX_FINISHLOADING_ACK, Concat(new object[] { 7, (byte)3 },
                     Loaded(0, "Me", me), Loaded(1, "Bob", "S-Bob"), Loaded(2, "Cid", "S-Cid")));
 
                 Assert.All(dancers, d => Assert.NotNull(Field<RoleGroup>(d, "roleGroup")));
@@ -85,7 +85,7 @@ namespace Game.Tests
                 Assert.Equal("hBob", Field<string>(Field<UIPhoto[]>(start, "m_Heads")[1], "m_LoadPhotoName"));
                 Assert.Equal("32", Field<UISprite[]>(start, "m_Headframe")[2].spriteName);
 
-                Reply(MESSAGE_PROTOCOL.MSG_GX_ALLEND_ACK, DanceTests.Concat(new object[] { (byte)3 },
+                Reply(MESSAGE_PROTOCOL.MSG_GX_ALLEND_ACK, Concat(new object[] { (byte)3 },
                     DanceTests.Result(1, "S-Bob", 300, 0), DanceTests.Result(0, me, 100, 1), DanceTests.Result(2, "S-Cid", 50, 2)));
 
                 Assert.True(pairs.gameObject.activeSelf);

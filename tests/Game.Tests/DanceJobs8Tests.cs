@@ -116,7 +116,7 @@ namespace Game.Tests
                 string statis = null;
                 dance.AddEventHanlder(DanceEvent.StatisDance, args => statis = (string)args[0]);
 
-                Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_ALLEND_ACK, DanceTests.Concat(new object[] { 3 }, Result(0, "S-Ann", 900), Result(1, "S-Bob", 300), Result(2, me, 500)));
+                Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_ALLEND_ACK, Concat(new object[] { 3 }, Result(0, "S-Ann", 900), Result(1, "S-Bob", 300), Result(2, me, 500)));
 
                 MyJSON.JsonData results = MyJSON.JsonMapper.ToObject(statis);
                 MyJSON.JsonData roles = results["roles"];

@@ -186,16 +186,6 @@ namespace Game.Tests
                 10, 1, 2, 7, "", 20, 1, 2, 17, "", 0, -5, (byte)0, (byte)2, 3, 0, 0, 1, 501, 1, -1 };
         }
 
-        internal static object[] Concat(params object[][] parts)
-        {
-            List<object> all = new List<object>();
-            foreach (object[] part in parts)
-            {
-                all.AddRange(part);
-            }
-            return all.ToArray();
-        }
-
         /// <summary>
         /// An online round as the server drives it: the roles on loading, the start, a hit of
         /// another player, and the results with this player's earnings.

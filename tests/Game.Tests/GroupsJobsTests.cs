@@ -770,14 +770,5 @@ namespace Game.Tests
 
         #endregion
 
-        internal static object[] Concat(params object[][] parts)
-        {
-            System.Collections.Generic.List<object> all = new System.Collections.Generic.List<object>();
-            foreach (object[] part in parts)
-            {
-                all.AddRange(part);
-            }
-            return all.ToArray();
-        }
     }
 }

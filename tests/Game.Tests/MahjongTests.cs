@@ -61,7 +61,7 @@ namespace Game.Tests
         /// <summary> Enters room 77 on channel 3 as host of slot 0, with Bob ready in slot 1. </summary>
         internal static void EnterRoom()
         {
-            Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_FAST_OPEN_ACK, DanceTests.Concat(
+            Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_FAST_OPEN_ACK, Concat(
                 new object[] { 0, (short)1, 3, 1, 77, "", (byte)0, (byte)2 },
                 Seat(0, 0, 1, MyUid, "Me", Gender.Male), Seat(1, 1, 0, 600, "Bob", Gender.Male)));
         }
@@ -164,7 +164,7 @@ namespace Game.Tests
             EnterRoom();
             MahjongData data = DataShortcut.M_MahjongData;
             // uid, room, error, 13 cards, two dice, banker slot 1, seconds left, sequence id
-            Reply(MESSAGE_PROTOCOL.MSG_MJ_ROLL_CARD_ACK, DanceTests.Concat(new object[] { (int)MyUid, 77, 0, (byte)13 },
+            Reply(MESSAGE_PROTOCOL.MSG_MJ_ROLL_CARD_ACK, Concat(new object[] { (int)MyUid, 77, 0, (byte)13 },
                 new object[] { (byte)1, (byte)2, (byte)3, (byte)4, (byte)5, (byte)6, (byte)7, (byte)8, (byte)9, (byte)11, (byte)12, (byte)13, (byte)15 },
                 new object[] { (byte)3, (byte)4, (byte)1, (byte)15, 9 }));
             Assert.True(DataShortcut.M_MahjongRoomData.M_IsStartGame);
@@ -184,7 +184,7 @@ namespace Game.Tests
 
             // mvp slot, one player (the others' walls go to the table's tiles): score, wall, hu
             // type, shown cards, flows
-            Reply(MESSAGE_PROTOCOL.MSG_MJ_SETTLE_GAME_BRD, DanceTests.Concat(new object[] { (byte)0, (byte)1 },
+            Reply(MESSAGE_PROTOCOL.MSG_MJ_SETTLE_GAME_BRD, Concat(new object[] { (byte)0, (byte)1 },
                 new object[] { 0, "", (byte)1, (byte)0, (byte)2 },
                 Flow(ECAL_COINTYPE.ECAL_COINTYPE_HU, 2, 200, 1), Flow(ECAL_COINTYPE.ECAL_COINTYPE_GANG, 1, 50, 1)));
             MahjongJobs2Tests.Frames(2f);
@@ -240,7 +240,7 @@ namespace Game.Tests
                     Assert.Equal(77, roomId);
                     Assert.Equal(MyUid, uid);
 
-                    Reply(MESSAGE_PROTOCOL.MSG_MJ_BGM_BRD, DanceTests.Concat(new object[] { (byte)2 },
+                    Reply(MESSAGE_PROTOCOL.MSG_MJ_BGM_BRD, Concat(new object[] { (byte)2 },
                         Flow(ECAL_COINTYPE.ECAL_COINTYPE_GANG, 1, 100, 1, 2, 3), Flow(ECAL_COINTYPE.ECAL_COINTYPE_HuaZhu, 4, -40, 2)));
 
                     MahjongRoomGamingInfoData info = DataShortcut.M_MahjongRoomGamingInfoData;

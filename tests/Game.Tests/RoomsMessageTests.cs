@@ -52,7 +52,7 @@ namespace Game.Tests
                 DataShortcut.M_RoomListData.AddRoomInfo(9, 1, "Old", 1, 0, 0, 0, 0, 0, 0, 0, 0, "", 0);
                 view = EngineLoop.Place<StateLobbyView>();
 
-                Reply(MESSAGE_PROTOCOL.MSG_ROOMALLINFO_ACK, DanceTests.Concat(new object[] { 1, (byte)0 }, Room(3, "Hall")));
+                Reply(MESSAGE_PROTOCOL.MSG_ROOMALLINFO_ACK, Concat(new object[] { 1, (byte)0 }, Room(3, "Hall")));
 
                 RoomListData rooms = DataShortcut.M_RoomListData;
                 Assert.Null(rooms.GetRoomInfoByNum(9));
@@ -75,7 +75,7 @@ namespace Game.Tests
             EnsureGame();
             object[] head = { (byte)ROOM_TYPE.GENERAL, 7, "Dance", (byte)0, (byte)0, 3, (byte)0, 11, (byte)0, (byte)2 };
             object[] slots = { (byte)1, (byte)0, (byte)2, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0 };
-            Reply(MESSAGE_PROTOCOL.MSG_RM_ALLINFO_ACK, DanceTests.Concat(head, slots, new object[] { (byte)1 }, User(0, "Ann")));
+            Reply(MESSAGE_PROTOCOL.MSG_RM_ALLINFO_ACK, Concat(head, slots, new object[] { (byte)1 }, User(0, "Ann")));
 
             RoomData room = DataShortcut.M_RoomData;
             Assert.Equal(7, room.GetRoomNum());
@@ -100,7 +100,7 @@ namespace Game.Tests
             EnsureGame();
             object[] head = { (byte)ROOM_TYPE.GENERAL, 12, "Party", (byte)0, (byte)0, 1, (byte)0, 11, (byte)0, (byte)2 };
             object[] slots = { (byte)1, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0 };
-            Reply(MESSAGE_PROTOCOL.MSG_RM_ALLINFO_ACK, DanceTests.Concat(head, slots, new object[] { (byte)1 }, User(0, "Ann")));
+            Reply(MESSAGE_PROTOCOL.MSG_RM_ALLINFO_ACK, Concat(head, slots, new object[] { (byte)1 }, User(0, "Ann")));
             RoomControl control = new RoomControl();
             control.Init();
             RoomView view = null;

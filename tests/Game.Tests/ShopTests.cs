@@ -59,16 +59,6 @@ namespace Game.Tests
             return new object[] { itemCode, times, (byte)0, "", (byte)0, quality, 0, 0, 0, 0 };
         }
 
-        static object[] Concat(params object[][] parts)
-        {
-            List<object> all = new List<object>();
-            foreach (object[] part in parts)
-            {
-                all.AddRange(part);
-            }
-            return all.ToArray();
-        }
-
         [Fact]
         public void LotteryInfoAndCouponRepliesFillTheLotteryData()
         {

@@ -97,16 +97,30 @@ namespace UnityEngine
 			return (T)Place(typeof(T), null, name, setup == null ? null : (Action<Component>)(c => setup((T)c)), false);
 		}
 
+		/// <summary>Fills a component of a placed object or prefab as the asset holds it: its serialized
+		/// references get blank objects, as Place gives the placed behaviour's own.</summary>
+		public static void Fill(Component c) { FillFields(c); }
+
 		// The placed behaviour's own fields are filled; the blank objects in them are not.
 		static Component Place(Type type, Transform parent, string name, Action<Component> setup = null, bool inScene = true)
 		{
 			var go = new GameObject(name, parent == null ? inScene : parent.gameObject.m_InScene);
 			if (parent != null) go.transform.SetParent(parent, false);
+			// With a setup, as a scene is loaded whole before its Awakes, the behaviours placed wake once the
+			// setup has given them what the scene holds.
+			List<MonoBehaviour> outer = s_Waking;
+			if (setup != null && go.m_InScene) s_Waking = new List<MonoBehaviour>();
+			List<MonoBehaviour> waking = s_Waking;
 			if (type != typeof(Transform)) go.AddRequired(type);
 			Component c = type == typeof(Transform) ? go.transform : go.AddRaw(type);
 			if (parent == null) FillFields(c);
 			if (setup != null) setup(c);
 			if (c != go.transform) Added(c);
+			if (waking != outer)
+			{
+				s_Waking = outer;
+				foreach (MonoBehaviour mb in waking) Wake(mb);
+			}
 			return c;
 		}
 
@@ -177,12 +191,20 @@ namespace UnityEngine
 			return !mb.m_Destroyed && mb.m_Enabled && mb.m_Awoken && mb.m_GameObject.activeInHierarchy;
 		}
 
+		static List<MonoBehaviour> s_Waking;
+
 		internal static void Added(Component c)
 		{
 			GameObject go = c.m_GameObject;
 			if (!go.m_InScene || !(c is MonoBehaviour mb)) return;
 			s_Behaviours.Add(mb);
-			if (!go.activeInHierarchy) return;
+			if (s_Waking != null) s_Waking.Add(mb);
+			else Wake(mb);
+		}
+
+		static void Wake(MonoBehaviour mb)
+		{
+			if (mb.m_Awoken || mb.m_Destroyed || !mb.m_GameObject.activeInHierarchy) return;
 			mb.m_Awoken = true;
 			Call(mb, "Awake");
 			Enable(mb);

@@ -21,10 +21,30 @@ namespace Game.Tests
             return Application.loadedLevelName == scene;
         }
 
+        // Runs the job with the start's console output (the game's log and the stand-ins') kept, and hands it on.
+        internal static string WithLog(System.Action run)
+        {
+            TextWriter error = System.Console.Error, output = System.Console.Out;
+            StringWriter log = new StringWriter();
+            TextWriter both = TextWriter.Synchronized(log);
+            System.Console.SetError(both);
+            System.Console.SetOut(both);
+            try
+            {
+                run();
+            }
+            finally
+            {
+                System.Console.SetError(error);
+                System.Console.SetOut(output);
+            }
+            return log.ToString();
+        }
+
         [Fact]
         public void UpdateThenLogin_EnterTheCommunity()
         {
-            TestSetup.WithFreshStart(() =>
+            string log = WithLog(() => TestSetup.WithFreshStart(() =>
             {
                 using (Program.StartServers(TestSetup.Example("lobby.replies"), TestSetup.Example("data")))
                 {
@@ -35,10 +55,35 @@ namespace Game.Tests
                     Assert.Equal("Loading...", GameMainControl.instance.M_DiscreteTips[1]);
 
                     Assert.True(RunUntil("StateInterActiveCommunity", 20f), "login did not reach the community: " + Application.loadedLevelName);
+                    Program.Run(1f);
                     Assert.Equal("Tester", DataShortcut.GetMyDatail().M_NickName);
                     Assert.Equal(1, Msg.serverID);
+                    // The own role is built to the end: it takes over the scene's audio listener.
+                    var roles = Field<System.Collections.Generic.Dictionary<uint, RoleActionBase>>(Object.FindObjectOfType<InterActiveCreateFactoryView>(), "m_PlayerBases");
+                    Assert.NotNull(roles[1001].GetComponent<AudioListener>());
+                    Assert.False(GameMainControl.instance.GetComponent<AudioListener>().enabled);
                 }
-            });
+            }));
+            Assert.DoesNotContain("Exception", log);
+        }
+
+        /// <summary>A report goes to the report server that the start's server list names.</summary>
+        [Fact]
+        public void ReportFromTheCommunity_ReachesTheServerListsReportServer()
+        {
+            string log = WithLog(() => TestSetup.WithFreshStart(() =>
+            {
+                using (Program.StartServers(TestSetup.Example("lobby.replies"), TestSetup.Example("data")))
+                {
+                    Program.Boot();
+                    Assert.True(RunUntil("StateInterActiveCommunity", 40f), "login did not reach the community: " + Application.loadedLevelName);
+                    Trigger(GameEvent.REPORT_VIEW_CREATE, ReportType.HeadPhoto, "Ann", 42, "hello all", "1700000000", "a;b;");
+                    ReportView view = EngineLoop.Place<ReportView>();
+                    view.gameObject.SendMessage("OnReportClick");
+                    Program.Run(1f);
+                }
+            }));
+            Assert.Contains("[http] POST /report (", log);
         }
 
         [Fact]

@@ -129,6 +129,8 @@ namespace Game.Tests
                 FamilyUserColletion members = DataShortcut.M_FamilyData.GetUserColletion(7);
                 Assert.Same(members, Field<UIDataView>(view, "m_DataView").DataCollection);
                 Assert.Equal("Ann", members.GetDataValueAt(0).M_NickName);
+                // 10 exp is below level 1's 100 in the start's level table
+                Assert.Equal(1, members.GetDataValueAt(0).M_UserLevel);
 
                 // signed flag, pending applications
                 Reply(MESSAGE_PROTOCOL.MSG_FAMILY_FAMILY_GET_SIGN_STATE_ACK, 0, (byte)1, 2);

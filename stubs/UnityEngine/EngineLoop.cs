@@ -27,6 +27,12 @@ namespace UnityEngine
 		public static bool Quitting { get; internal set; }
 		/// <summary>Scene names in build order, where the game gives them (index → name for LoadLevel(int)).</summary>
 		public static readonly List<string> SceneNames = new List<string>();
+		/// <summary>What a loaded scene gives its root behaviour (the game's behaviour named after it) beyond
+		/// blank objects, before its Awake, by scene name; the start fills it.</summary>
+		public static readonly Dictionary<string, Action<Component>> SceneRoots = new Dictionary<string, Action<Component>>();
+		/// <summary>Called with the scene's name once a loaded scene's root behaviour is placed; the start
+		/// places there the rest of what the scene holds.</summary>
+		public static Action<string> SceneLoaded;
 
 		/// <summary>One frame: Time, Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, end of frame, Destroy.</summary>
 		public static void Step(float dt = 1f / 30f)
@@ -76,6 +82,7 @@ namespace UnityEngine
 			s_Behaviours.RemoveAll(mb => !s_Kept.Contains(mb.gameObject.transform.root.gameObject));
 			s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroy.Clear(); s_PendingOps.Clear();
 			s_PendingScene = null;
+			SceneRoots.Clear(); SceneLoaded = null;
 			Quitting = false;
 			Time.Reset();
 			Application.ResetState();
@@ -558,8 +565,11 @@ namespace UnityEngine
 				if (!go.m_Destroyed && go.transform.parent == null && !s_Kept.Contains(go)) DestroyGameObject(go);
 			Application.SetLoaded(name);
 			Type t = FindType(name);
+			Action<Component> root;
+			SceneRoots.TryGetValue(name, out root);
 			if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(EngineLoop).Assembly && !t.IsAbstract)
-				Place(t);
+				Place(t, null, t.Name, root);
+			if (SceneLoaded != null) SceneLoaded(name);
 			s_PendingOps.Clear();
 		}
 	}

@@ -24,32 +24,6 @@ namespace Game.Tests
             return msg;
         }
 
-        /// <summary>
-        /// The ladder room placed as its scene places it opens LadderControl's view, which asks the
-        /// server for the season; the reply shows the season's title on the view.
-        /// </summary>
-        [Fact]
-        public void LadderRoomAsksForTheSeasonAndShowsTheReply()
-        {
-            DanceJobs9Tests.WithLevels(() => WithServer(stream =>
-            {
-                StateLadder view = EngineLoop.Place<StateLadder>();
-                try
-                {
-                    Expect(stream, (int)Major.LM_BASE + (int)LM_BASE.LM_STARTVIEW_REQ);
-                    // The level pad's own widgets, as the room's prefab holds them.
-                    SetField(view, "m_LadderLevel", EngineLoop.Place<UILadderLevel>());
-
-                    Reply(MESSAGE_PROTOCOL.MSG_LM_STARTVIEW_ACK, 5, 5, (byte)SeasonType.ETTKirin_SEASON_COUPLE, (byte)1, 0, 50, 3);
-                    Assert.Equal("Icon_Qinglvsai", view.m_gameTitleSprite.spriteName);
-                }
-                finally
-                {
-                    Object.DestroyImmediate(view.gameObject);
-                }
-            }));
-        }
-
         [Fact]
         public void LadderStartViewReplyFillsTheSeasonAndTellsTheScreens()
         {

@@ -295,35 +295,6 @@ namespace Game.Tests
             });
         }
 
-        [Fact]
-        public void CommunityHallSceneAsksForTheTalkPathAndWaitsForIt()
-        {
-            WithServer(stream =>
-            {
-                // The hall's scene holds the new-player guide beside its root.
-                NewPlayerGuideManager guide = SingletonBehaviour<NewPlayerGuideManager>.instance == null ? EngineLoop.Place<NewPlayerGuideManager>() : null;
-                Singleton<ProtocolModel>.instance.AddInformation(794, new ProtocolInfo());
-                StateCommunityHall hall = EngineLoop.Place<StateCommunityHall>();
-                try
-                {
-                    EngineLoop.Step();
-                    Expect(stream, (int)Major.XG_BASE + 94);
-                    Assert.True(hall.PanelWaiting.activeSelf);
-
-                    byte[] reply = Message.ToFrame((int)Major.XG_BASE + 95, 0, "up\\load");
-                    stream.Write(reply, 0, reply.Length);
-                    BlogJobsTests.RunUntil(() => !hall.PanelWaiting.activeSelf);
-                    Assert.False(hall.PanelWaiting.activeSelf);
-                }
-                finally
-                {
-                    Object.DestroyImmediate(hall.gameObject);
-                    if (guide != null) Object.DestroyImmediate(guide.gameObject);
-                    Singleton<ProtocolModel>.instance.Remove(794);
-                }
-            });
-        }
-
         /// <summary> A room as the room replies carry it: no song, nine slots open, the player alone in it. </summary>
         static object[] Room(string name, DANCE_MODE mode)
         {

@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
@@ -8,17 +10,57 @@ namespace Game.Tests
 {
     /// <summary>
     /// The start against the server stand-ins (example/): the update (version answered, nothing to
-    /// patch, config tables downloaded and read), the login handshake into the community scene, and a
-    /// new player's role creation on the way in.
+    /// patch, config tables downloaded and read), the login handshake into the community scene, a
+    /// new player's role creation on the way in, and the scenes entered from the community with what
+    /// the start places there.
     /// </summary>
     [Collection("Engine")]
     public class StartTests
     {
-        // Steps the start a frame at a time until the scene is loaded or the game time is up.
+        // Steps the start a frame at a time until the scene is loaded and its load has ended (the next
+        // start then begins with no load half done), or the game time is up.
         internal static bool RunUntil(string scene, float seconds)
         {
-            for (float end = Time.time + seconds; Time.time < end && Application.loadedLevelName != scene; ) Program.Run(1f / 30f);
-            return Application.loadedLevelName == scene;
+            Func<bool> there = () => Application.loadedLevelName == scene && Singleton<SwitchSceneManager>.instance.IsIdle();
+            for (float end = Time.time + seconds; Time.time < end && !there(); ) Program.Run(1f / 30f);
+            return there();
+        }
+
+        // The community's answer to leaving it for another scene: left (0).
+        static readonly string Leave = Rule(Major.NEW_SCENE_BASE, (int)NEW_SCENE_BASE.NEW_SCENE_LEAVE_REQ, (int)NEW_SCENE_BASE.NEW_SCENE_LEAVE_ACK, "int:0");
+
+        // A reply file line: the request MAJOR MINOR answered with the reply minor and its fields.
+        static string Rule(Major major, int request, int reply, string fields)
+        {
+            return (int)major + " " + request + " => " + (int)major + " " + reply + " " + fields;
+        }
+
+        // The start with the lobby's replies and these more, stepped into the community; then the job,
+        // which can read the start's log (the requests the server read).
+        static void InTheCommunity(Action<Func<string>> job, params string[] replies)
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllLines(file, File.ReadAllLines(TestSetup.Example("lobby.replies")).Concat(replies));
+            TextWriter console = Console.Out;
+            StringWriter log = new StringWriter();
+            Console.SetOut(TextWriter.Synchronized(log));
+            try
+            {
+                TestSetup.WithFreshStart(() =>
+                {
+                    using (Program.StartServers(file, TestSetup.Example("data")))
+                    {
+                        Program.Boot();
+                        Assert.True(RunUntil("StateInterActiveCommunity", 40f), "did not reach the community: " + Application.loadedLevelName);
+                        job(() => { lock (Console.Out) return log.ToString(); });
+                    }
+                });
+            }
+            finally
+            {
+                Console.SetOut(console);
+                File.Delete(file);
+            }
         }
 
         [Fact]
@@ -65,6 +107,85 @@ namespace Game.Tests
                     Assert.Equal(Gender.Female, DataShortcut.GetMyDatail().M_Gender);
                 }
             });
+        }
+
+        /// <summary>The community's camera rig follows the role it is given, its pivot at the camera's
+        /// distance from it.</summary>
+        [Fact]
+        public void Community_CameraFollowsItsTarget()
+        {
+            InTheCommunity(log =>
+            {
+                CameraSetting camera = Object.FindObjectOfType<CameraSetting>();
+                Transform role = new GameObject("role").transform;
+                role.position = new Vector3(4f, 0f, 4f);
+                // As the community's role factory does for the player's role.
+                camera.SetTarget(role);
+                Program.Run(0.2f);
+                // The pivot stands back from the role by the camera's distance, raised by its offset.
+                Vector3 back = new Vector3(camera.offset.x, camera.offset.y, camera.offset.z - camera.distance);
+                Assert.Equal(back.magnitude, Vector3.Distance(camera.transform.GetChild(0).position, role.position), 3);
+            });
+        }
+
+        /// <summary>Entered from the community, the hall asks for the private talk path (794).</summary>
+        [Fact]
+        public void CommunityHall_AsksForTheTalkPath()
+        {
+            InTheCommunity(log =>
+            {
+                Trigger(GameEvent.ROOM_GOTO, State.StateCommunityHall);
+                Assert.True(RunUntil("StateCommunityHall", 10f), "did not reach the hall: " + Application.loadedLevelName);
+                Program.Run(0.5f);
+                Assert.Contains("[server] request 700 94 ", log());
+            }, Leave);
+        }
+
+        /// <summary>Entered from the community, the ladder room asks for its tasks and the season; the
+        /// team's master starts the matching (the identity check asks nothing) and cancels it.</summary>
+        [Fact]
+        public void Ladder_AsksForTheTasks_TheMasterStartsAndCancelsTheMatching()
+        {
+            Major lm = Major.LM_BASE;
+            // The level pad reads the ladder's level table, which no config table of the game fills
+            // (ConfigTableDataMgr hands none to LadderCSVLevel): the two rows of the ladder tests stand in.
+            DanceJobs9Tests.WithLevels(() => InTheCommunity(log =>
+            {
+                try
+                {
+                    Trigger(GameEvent.ROOM_GOTO, State.StateLadder);
+                    Assert.True(RunUntil("StateLadder", 10f), "did not reach the ladder: " + Application.loadedLevelName);
+                    Program.Run(0.5f);
+                    StateLadder room = Object.FindObjectOfType<StateLadder>();
+                    Assert.Equal(1200, DataShortcut.M_LadderTaskData.GetLadderScore());
+                    Assert.Equal("Icon_Qinglvsai", room.m_gameTitleSprite.spriteName);
+                    Assert.True(DataShortcut.M_LadderData.IsSelfMaster());
+
+                    room.gameObject.SendMessage("ClickStartMatch");
+                    Program.Run(0.5f);
+                    Assert.True(room.m_pipeiing.activeSelf);
+                    Assert.False(room.m_startPipei.activeSelf);
+
+                    room.gameObject.SendMessage("OnCancelMatchClicked");
+                    Program.Run(0.5f);
+                    Assert.False(room.m_pipeiing.activeSelf);
+                    Assert.True(room.m_startPipei.activeSelf);
+                }
+                finally
+                {
+                    DataShortcut.M_LadderData.Reset();
+                }
+            }, Leave,
+                // ladder score, refreshes left, no tasks
+                Rule(lm, (int)LM_BASE.LM_TASK_INTO_SCREEN_REQ, (int)LM_BASE.LM_TASK_INTO_SCREEN_ACK, "int:1200 int:3 byte:0"),
+                // season 5 (next 5), the couples' season, started, an hour left, score 50, rank 3
+                Rule(lm, (int)LM_BASE.LM_STARTVIEW_REQ, (int)LM_BASE.LM_STARTVIEW_ACK, "int:5 int:5 byte:" + (int)SeasonType.ETTKirin_SEASON_COUPLE + " byte:1 int:3600 int:50 int:3"),
+                // the team: master slot 0, one member, the player (server code 0, gender 0, no parts)
+                Rule(lm, (int)LM_BASE.LM_STARTVIEW_REQ, (int)LM_BASE.LM_TEAM_ENTER_ACK, "byte:0 byte:1 string:Tester int:0 byte:0 byte:0"),
+                // the identity check: result 0, the ladder's, nothing to check
+                Rule(Major.IDENTIFY_CODE_BASE, (int)IDENTIFY_CODE_BASE.IDENTIFY_CODE_LIST_REQ, (int)IDENTIFY_CODE_BASE.IDENTIFY_CODE_LIST_ACK, "int:0 byte:0 byte:0"),
+                Rule(lm, (int)LM_BASE.LM_START_MATCH_REQ, (int)LM_BASE.LM_START_MATC_ACK, "int:0"),
+                Rule(lm, (int)LM_BASE.LM_STOP_MATCH_REQ, (int)LM_BASE.LM_STOP_MATCH_ACK, "int:0")));
         }
     }
 }

@@ -45,7 +45,8 @@ public class BabyMessage
 
     /// <summary>
     /// result (int: 0 adopted, 1 already has a baby, 2 same adoption refused). On success the
-    /// baby info is asked for again and the adoption animation plays.
+    /// own baby's avatar info (its reply stores the baby) and its info are asked for, and the
+    /// adoption animation plays.
     /// </summary>
     public static void OnBabyAdoptAck(Message msg)
     {
@@ -54,6 +55,7 @@ public class BabyMessage
         msg.Pop(ref result);
         if (result == 0)
         {
+            UserMessage.BB_AVATAR_INFO_REQ(DataShortcut.M_UserData.M_MyNickName);
             UserMessage.BabyInfoReq();
             Trigger(GameEvent.BABY_ADOPTION_ANIMATION, 0, true);
         }

@@ -69,6 +69,7 @@ public class StateWedding : BaseView
     private int m_MenuUserIndex;
     private int m_MenuGSCode;
     private string m_SceneName = string.Empty;
+    private int m_PlayingMotions;
 
     private void OnEnable()
     {
@@ -298,19 +299,31 @@ public class StateWedding : BaseView
 
     #region Ceremony
     /// <summary>
-    /// The couple in slots 0 and 1 play their wedding motions.
+    /// The couple in slots 0 and 1 play their wedding motions; when the last of them has played,
+    /// the ceremony ends (WEDDING_END).
     /// </summary>
     public void StartWedding(string[] maleMotions, string[] femaleMotions)
     {
         m_LabelCountDown.gameObject.SetActive(false);
         HideStartButton();
+        m_PlayingMotions = 0;
         if (m_RoleGroups[0] != null)
         {
-            m_RoleGroups[0].PlayMotionList(maleMotions, null, MotionConfig.CONST_WEDDING_MOTION_RES_PATH);
+            m_PlayingMotions++;
+            m_RoleGroups[0].PlayMotionList(maleMotions, OnWeddingMotionEnd, MotionConfig.CONST_WEDDING_MOTION_RES_PATH);
         }
         if (m_RoleGroups[1] != null)
         {
-            m_RoleGroups[1].PlayMotionList(femaleMotions, null, MotionConfig.CONST_WEDDING_MOTION_RES_PATH);
+            m_PlayingMotions++;
+            m_RoleGroups[1].PlayMotionList(femaleMotions, OnWeddingMotionEnd, MotionConfig.CONST_WEDDING_MOTION_RES_PATH);
+        }
+    }
+
+    private void OnWeddingMotionEnd()
+    {
+        if (--m_PlayingMotions == 0)
+        {
+            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.WEDDING_END);
         }
     }
 

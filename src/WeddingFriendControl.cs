@@ -17,7 +17,8 @@ public class WeddingFriendControl : BaseViewControl<WeddingFriendListView>
     {
         if (acn != null)
         {
-            acn.RefreshFriends(DataShortcut.M_SocialData.GetFriendsDataCollection());
+            DataShortcut.M_SocialData.AttentionFriendsAcceptChanges(SocialType.FriendAndAttention);
+            acn.RefreshFriends(DataShortcut.M_SocialData.GetAttentionFriendsDataCollection());
         }
         else
         {

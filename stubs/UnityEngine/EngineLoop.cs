@@ -27,6 +27,9 @@ namespace UnityEngine
 		public static bool Quitting { get; internal set; }
 		/// <summary>Scene names in build order, where the game gives them (index → name for LoadLevel(int)).</summary>
 		public static readonly List<string> SceneNames = new List<string>();
+		/// <summary>What a scene gives its root behaviour beyond blank objects, by scene name (the start fills it): run
+		/// on the root placed on load, before its Awake.</summary>
+		public static readonly Dictionary<string, Action<Component>> SceneRoots = new Dictionary<string, Action<Component>>();
 
 		/// <summary>One frame: Time, Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, end of frame, Destroy.</summary>
 		public static void Step(float dt = 1f / 30f)
@@ -559,7 +562,11 @@ namespace UnityEngine
 			Application.SetLoaded(name);
 			Type t = FindType(name);
 			if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(EngineLoop).Assembly && !t.IsAbstract)
-				Place(t);
+			{
+				Action<Component> setup;
+				SceneRoots.TryGetValue(name, out setup);
+				Place(t, null, t.Name, setup);
+			}
 			s_PendingOps.Clear();
 		}
 	}

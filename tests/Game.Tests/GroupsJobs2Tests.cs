@@ -230,22 +230,14 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Runs the job in that room (with the guests given) on the wedding scene's root, its four
-        /// seats placed; the scene goes after, and the room and the wedding are cleared.
+        /// Runs the job in that room (with the guests given) on the wedding scene's root, with the
+        /// seats the start gives it; the scene goes after, and the room and the wedding are cleared.
         /// </summary>
         internal static void WithWedding(System.Action<NetworkStream, StateWedding> run, params object[] guests)
         {
             try
             {
-                WithView<StateWedding>(stream => WeddingRoom(guests), run, v =>
-                {
-                    Transform[] seats = Field<Transform[]>(v, "m_SlotNodes");
-                    for (int i = 0; i < seats.Length; i++)
-                    {
-                        seats[i] = new GameObject("seat" + i).transform;
-                        seats[i].parent = v.transform;
-                    }
-                });
+                WithView<StateWedding>(stream => WeddingRoom(guests), run, Program.WeddingSeats);
             }
             finally
             {
@@ -255,7 +247,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WeddingHostStartsTheCeremonyAndTheCountdownRunsDown()
+        public void WeddingHostStartsTheCeremonyWhichEndsWhenTheCouplesMotionsHavePlayed()
         {
             WithWedding((stream, view) =>
             {
@@ -271,6 +263,19 @@ namespace Game.Tests
                 Assert.False(Field<UIButton>(view, "m_BtnStart").isEnabled);
                 EngineLoop.Step(1f);
                 Assert.Equal("29", Field<UILabel>(view, "m_LabelCountDown").text);
+                for (int i = 0; i < 29; i++)
+                {
+                    EngineLoop.Step(1f);
+                }
+                Expect(stream, Marry(MARRY_SYS_BASE.MR_TIME_OVER_REQ));
+                // result: the ceremony begins, and ends when the couple's motions have played
+                Reply(MESSAGE_PROTOCOL.MSG_ROOM_MR_TIME_OVER_ACK, 0);
+                Assert.True(DataShortcut.M_WeddingData.M_IsWeddingPlaying);
+                for (int i = 0; i < 10; i++)
+                {
+                    EngineLoop.Step();
+                }
+                Expect(stream, 57014);
             });
         }
 

@@ -15,7 +15,7 @@ namespace Game.Tests
     public class EventsJobs3Tests
     {
         /// <summary>The global table's rows that place a built dancer, as the config gives them.</summary>
-        static void DancerPlaces()
+        internal static void DancerPlaces()
         {
             foreach (string place in new[] { "Avatar_location_man", "Avatar_location_baby", "Avatar_location_leftman",
                 "Avatar_location_rightman", "Avatar_location_leftbaby", "Avatar_location_rightbaby" })

@@ -567,21 +567,31 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WeddingFriendListShowsThePlayersFriends()
+        public void WeddingFriendListShowsThePlayersFriendsAndInvitesTheOneChosen()
         {
             WithServer(stream =>
             {
-                // count, then userIndex, nickname, head, headFrame, sex, couple, vip, state
-                Reply(MESSAGE_PROTOCOL.MSG_XG_FRIEND_BOTH_ACK, 1, 42, "Ann", "ann.png", 3, (byte)0, (byte)0, (byte)2, (byte)1);
+                // count, then userIndex, nickname, head, headFrame, sex, couple, vip, state (Bob offline)
+                Reply(MESSAGE_PROTOCOL.MSG_XG_FRIEND_BOTH_ACK, 2, 42, "Ann", "ann.png", 3, (byte)0, (byte)0, (byte)2, (byte)1,
+                    43, "Bob", "bob.png", 3, (byte)1, (byte)0, (byte)0, (byte)0);
+                DataShortcut.M_RoomData.SetRoomBaseInfo((byte)ROOM_TYPE.WEDDING, 5, "Hall", 0);
                 WeddingFriendListView view = EngineLoop.Place<WeddingFriendListView>();
                 try
                 {
-                    SocialDataCollection friends = DataShortcut.M_SocialData.GetFriendsDataCollection();
-                    Assert.Same(friends, Field<UIDataView>(view, "m_DataView").DataCollection);
+                    UIDataView list = Field<UIDataView>(view, "m_DataView");
+                    SocialDataCollection friends = (SocialDataCollection)list.DataCollection;
+                    Assert.Equal(new[] { "Ann", "Bob" }, new[] { friends.GetDataValueAt(0).nickName, friends.GetDataValueAt(1).nickName });
+                    list.ItemClicked(0, 1, "invite");
+                    string nickName = null;
+                    int room = 0;
+                    Expect(stream, (int)Major.XG_BASE + 130).Pop(ref nickName).Pop(ref room);
+                    Assert.Equal("Bob", nickName);
+                    Assert.Equal(5, room);
                 }
                 finally
                 {
                     Object.DestroyImmediate(view.gameObject);
+                    DataShortcut.M_RoomData.Reset();
                 }
             });
         }
@@ -660,26 +670,6 @@ namespace Game.Tests
         #region Baby
 
         [Fact]
-        public void BabyRenameSendsTheNewNameAndTheReplyStoresIt()
-        {
-            // The player has a baby (its info came with the login).
-            WithView<BabyChangeNameView>(stream => DataShortcut.M_UserData.SetBabyDetail(new BabyDetail()), (stream, view) =>
-            {
-                Field<UIInput>(view, "m_Input").text = "Bo";
-                Click(view, "OnClickChangeBabyName");
-                int type = 0;
-                string name = null;
-                Expect(stream, (int)Major.BABY_BASE + (int)BABY_CLI_SRV_CODE.BABY_CHANGE_NAME_REQ).Pop(ref type).Pop(ref name);
-                Assert.Equal("Bo", name);
-
-                // status, name, renames so far
-                Reply(MESSAGE_PROTOCOL.MSG_HOI_BABY_CHANGE_NAME_ACK, (byte)0, "Bo", 1);
-                Assert.Equal("Bo", DataShortcut.M_UserData.GetMyBabyDetail().M_NickName);
-                Assert.Equal(1, DataShortcut.M_UserData.GetMyBabyDetail().GetChangeNameTimes());
-            });
-        }
-
-        [Fact]
         public void BabyBagAsksForTheBabysItemsAndKeepsThem()
         {
             // The item table's row for a baby outfit.
@@ -714,9 +704,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AdoptingTheBoyIsSentOnConfirm()
+        public void AnAdoptedBabyIsStoredSoTheHallShowsItAndItsNewNameSticks()
         {
-            WithView<BabyAdoptView>(null, (stream, view) =>
+            // The player has no baby yet.
+            WithView<BabyAdoptView>(stream => DataShortcut.M_UserData.SetBabyDetail(null), (stream, view) =>
             {
                 Click(view, "OnBabyAdoptMaleClick");
                 ConfirmNotice();
@@ -725,6 +716,45 @@ namespace Game.Tests
                 Expect(stream, (int)Major.BABY_BASE + (int)BABY_CLI_SRV_CODE.BABY_ADOPT_BABY_REQ).Pop(ref type).Pop(ref gender);
                 Assert.Equal(1, type);
                 Assert.Equal(1, gender);
+
+                // result 0: adopted; the own baby's avatar info is asked for
+                Reply(MESSAGE_PROTOCOL.MSG_BABY_ADOPT_BABY_ACK, 0);
+                string owner = null;
+                Expect(stream, (int)Major.BABY_BASE + (int)BABY_CLI_SRV_CODE.BABY_AVATARINFO).Pop(ref owner);
+                Assert.Equal("Me", owner);
+                // owner, error, lineage, egg index, gender, avatar, points, export nick, parent, no outfit
+                Reply(MESSAGE_PROTOCOL.MSG_HOI_BABY_AVATAR_INFO_ACK, "Me", (byte)0, (byte)0, 9, (byte)1, 0, 0, "", 0, (byte)0);
+
+                EventsJobs3Tests.DancerPlaces();
+                BabyHallView hall = EngineLoop.Place<BabyHallView>();
+                BabyChangeNameView rename = null;
+                try
+                {
+                    Expect(stream, (int)MESSAGE_PROTOCOL.MSG_XG_BABY_INFO_ACK - 1);
+                    // who, one row: state, gender, food, play, sleep, status, online end
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_BABY_INFO_ACK, (byte)0, 1, 1, 1, 50, 50, 50, 0, 0);
+                    Assert.False(Field<GameObject>(hall, "m_PanelBabyAdopt").activeSelf);
+
+                    rename = EngineLoop.Place<BabyChangeNameView>();
+                    Field<UIInput>(rename, "m_Input").text = "Bo";
+                    Click(rename, "OnClickChangeBabyName");
+                    string name = null;
+                    Expect(stream, (int)Major.BABY_BASE + (int)BABY_CLI_SRV_CODE.BABY_CHANGE_NAME_REQ).Pop(ref type).Pop(ref name);
+                    Assert.Equal("Bo", name);
+                    // status, name, renames so far
+                    Reply(MESSAGE_PROTOCOL.MSG_HOI_BABY_CHANGE_NAME_ACK, (byte)0, "Bo", 1);
+                    Assert.Equal("Bo", DataShortcut.M_UserData.GetMyBabyDetail().M_NickName);
+                    Assert.Equal("Bo", Field<UILabel>(hall, "m_BabyName").text);
+                }
+                finally
+                {
+                    if (rename != null)
+                    {
+                        Object.DestroyImmediate(rename.gameObject);
+                    }
+                    Object.DestroyImmediate(hall.gameObject);
+                    DataShortcut.M_UserData.SetBabyDetail(null);
+                }
             });
         }
 

@@ -301,10 +301,11 @@ namespace Game.Tests
         /// <summary>
         /// After the newcomer's guide the lobby asks for the month's sign state and then the
         /// activity list; activities with a poster are queued and, not yet seen today, the
-        /// new-activity pop-up opens.
+        /// new-activity pop-up opens showing their posters; the lobby opened again the same day
+        /// leaves it closed.
         /// </summary>
         [Fact]
-        public void LobbyQueuesTheActivitiesWithPostersAndOpensTheNewActivityPopup()
+        public void LobbyOpensTheNewActivityPopupWithThePostersOnceADay()
         {
             WithServer(stream =>
             {
@@ -313,43 +314,62 @@ namespace Game.Tests
                     new GameObject("NewPlayerGuideManager").AddComponent<NewPlayerGuideManager>();
                 }
                 PlayerPrefs.DeleteKey("SAVED_TIME");
-                SetField(DataShortcut.M_UserData, "m_isGetSignInfoOnce", true);
                 DataShortcut.M_NewActivityData.Reset();
-                Singleton<ActivityInfoTable>.instance.AddInformation(4601, new ActivityInformation
+                foreach (int id in new[] { 4601, 4602 })
                 {
-                    ID = 4601, title = "t4601", bigImage = "poster4601", url = "0", period = "", activityIds = "0", channelLimit = ""
-                });
+                    Singleton<ActivityInfoTable>.instance.AddInformation(id, new ActivityInformation
+                    {
+                        ID = id, title = "t" + id, bigImage = "poster" + id, url = "0", period = "", activityIds = "0", channelLimit = ""
+                    });
+                }
                 Reply(MESSAGE_PROTOCOL.MSG_GW_CHANNELLIST_ACK, 1, (byte)0, (ushort)1, (ushort)3, "Sun", 100, 10, 1, 1);
                 DataShortcut.GetMyDatail().SetChannelInfo(1, 3);
-                GameObject poster = new GameObject("newActivity");
-                CommunityHallView view = EngineLoop.Place<CommunityHallView>(v => Field<Popup>(v, "m_NewActivity").resource.resource = poster);
-                Popup popup = Field<Popup>(view, "m_NewActivity");
+                // The pop-up's prefab: its view with two poster sprites.
+                NewActivityView prefab = EngineLoop.Prefab<NewActivityView>("newActivity", v => SetField(v, "m_BigImages", new[] {
+                    EngineLoop.Prefab<UISprite>("BigImage0"), EngineLoop.Prefab<UISprite>("BigImage1") }));
+                foreach (UISprite sprite in Field<UISprite[]>(prefab, "m_BigImages"))
+                {
+                    sprite.transform.SetParent(prefab.transform, false);
+                }
                 try
                 {
-                    Trigger(GameEvent.COMMUNITYHALL_NEW_GUILD_FINISH);
-                    Expect(stream, (int)Major.OTHER_BASE + 28);
-                    // year, month, day, flag, signs today, signs allowed
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_MONTH_GET_GIFT_INFO_ACK, 2026, 12, 13, (byte)0, (byte)1, (byte)1);
-                    Expect(stream, 4500);
-                    // count; activity id, task count
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_GET_ACTIVITY_LIST_ACK, (byte)1, 4601, (byte)0);
-
-                    Assert.Equal(new System.Collections.Generic.List<int> { 4601 }, DataShortcut.M_NewActivityData.GetCurNewActivities());
-                    Assert.NotNull(popup.dialog);
-
-                    // Seen today already: the next list leaves it closed.
-                    popup.ClosePopup();
-                    PlayerPrefs.SetString("SAVED_TIME", System.DateTime.Now.ToString("yyyy-MM-dd"));
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_GET_ACTIVITY_LIST_ACK, (byte)1, 4601, (byte)0);
-                    Assert.Null(popup.dialog);
+                    for (int day = 0; day < 2; day++)
+                    {
+                        SetField(DataShortcut.M_UserData, "m_isGetSignInfoOnce", true);
+                        CommunityHallView view = EngineLoop.Place<CommunityHallView>(v => Field<Popup>(v, "m_NewActivity").resource.resource = prefab.gameObject);
+                        Popup popup = Field<Popup>(view, "m_NewActivity");
+                        try
+                        {
+                            Trigger(GameEvent.COMMUNITYHALL_NEW_GUILD_FINISH);
+                            Expect(stream, (int)Major.OTHER_BASE + 28);
+                            // year, month, day, flag, signs today, signs allowed
+                            Reply(MESSAGE_PROTOCOL.MSG_XG_MONTH_GET_GIFT_INFO_ACK, 2026, 12, 13, (byte)0, (byte)1, (byte)1);
+                            Expect(stream, 4500);
+                            // count; activity id, task count
+                            Reply(MESSAGE_PROTOCOL.MSG_XG_GET_ACTIVITY_LIST_ACK, (byte)2, 4601, (byte)0, 4602, (byte)0);
+                            if (day == 0)
+                            {
+                                UISprite[] posters = Field<UISprite[]>(popup.dialog.GetComponent<NewActivityView>(), "m_BigImages");
+                                Assert.Equal(new[] { "poster4601", "poster4602" }, new[] { posters[0].spriteName, posters[1].spriteName });
+                            }
+                            else
+                            {
+                                Assert.Null(popup.dialog);
+                            }
+                        }
+                        finally
+                        {
+                            popup.ClosePopup();
+                            Object.DestroyImmediate(view.gameObject);
+                        }
+                    }
                 }
                 finally
                 {
-                    popup.ClosePopup();
                     PlayerPrefs.DeleteKey("SAVED_TIME");
-                    Object.DestroyImmediate(view.gameObject);
-                    Object.DestroyImmediate(poster);
+                    Object.DestroyImmediate(prefab.gameObject);
                     Singleton<ActivityInfoTable>.instance.Remove(4601);
+                    Singleton<ActivityInfoTable>.instance.Remove(4602);
                     DataShortcut.M_NewActivityData.Reset();
                 }
             });

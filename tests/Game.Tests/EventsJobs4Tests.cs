@@ -58,34 +58,5 @@ namespace Game.Tests
                 }
             });
         }
-
-        /// <summary>
-        /// Opening the new-activity pop-up records today, so the lobby leaves it closed for the
-        /// rest of the day.
-        /// </summary>
-        [Fact]
-        public void OpeningTheNewActivityPopupKeepsItClosedForTheDay()
-        {
-            StartSession();
-            PlayerPrefs.DeleteKey("SAVED_TIME");
-            GameObject poster = new GameObject("newActivity");
-            CommunityHallView view = EngineLoop.Place<CommunityHallView>(v => Field<Popup>(v, "m_NewActivity").resource.resource = poster);
-            Popup popup = Field<Popup>(view, "m_NewActivity");
-            try
-            {
-                // raised by the pop-up's panel as it opens
-                Trigger(GameEvent.NEWACTIVITY_VIEW_OPEN);
-
-                view.OpenNewActivity();
-                Assert.Null(popup.dialog);
-            }
-            finally
-            {
-                popup.ClosePopup();
-                PlayerPrefs.DeleteKey("SAVED_TIME");
-                Object.DestroyImmediate(view.gameObject);
-                Object.DestroyImmediate(poster);
-            }
-        }
     }
 }

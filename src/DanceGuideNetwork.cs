@@ -133,6 +133,7 @@ public class DanceGuideNetwork : EventBehaviour
         playerData["parts"] = emptyJSONArray;
         playerData["partsEft"] = emptyJSONArray1;
         playerData["effectItems"] = emptyJSONArray2;
+        playerData["curState"] = (int)DataShortcut.M_RoomData.M_SelfUserState();
 
         playersData["0"] = playerData;
 
@@ -202,6 +203,10 @@ public class DanceGuideNetwork : EventBehaviour
                     addFakePlayerData["parts"] = emptyJSONArray3;
                     addFakePlayerData["partsEft"] = emptyJSONArray4;
                     addFakePlayerData["effectItems"] = emptyJSONArray5;
+                    // Partners stand ready in the default parts of their gender.
+                    addFakePlayerData["curState"] = (int)RoomUserState.IsReady;
+                    addFakePlayerData["defaultParts"] = JsonMapper.ToObject(JsonMapper.ToJson(CommonUtil.GetArrayByString(genders[i] == (byte)Gender.Male
+                        ? Singleton<GlobalManager>.instance.defaultMaleAvatatParts : Singleton<GlobalManager>.instance.defaultFemaleAvatarParts)));
                     playersData[(i + 1).ToString()] = addFakePlayerData;
                     // The npc list holds partner world names in the same order as their role keys
                     // 1, 2 and so on.

@@ -122,8 +122,8 @@ public class DanceNetwork : SingletonBehaviour<DanceNetwork>
     /// name, int gsCode, byte diamond vip, byte vip level, byte sex, string head, int head frame,
     /// and 30 ints each of parts, part effects and effect items. The roles go to InitData, with
     /// their room state and default parts from the room; danceData gets the role count, their
-    /// slots, scores and heads, this player's room slot as "my_slot", and in a battle room the
-    /// slots of each team (team 0 red, 1 blue).
+    /// slots, scores and heads, this player's room slot as "my_slot", and in a battle room or the
+    /// ladder game the slots of each team (team 0 red, 1 blue).
     /// </summary>
     private void OnGXFinishLoadingAck(Message message)
     {
@@ -139,6 +139,8 @@ public class DanceNetwork : SingletonBehaviour<DanceNetwork>
         JsonData redTeam = JsonMapper.ToObject("[]");
         JsonData blueTeam = JsonMapper.ToObject("[]");
         RoomData room = DataShortcut.M_RoomData;
+        // The ladder game's teams come with its match (LM_PK_BATTLESTART_ACK), not from a room.
+        bool ladder = Singleton<SwitchSceneManager>.instance.GetCurState() == State.StateLadderGame;
         initData["sequenceSeed"] = seed;
         for (int i = 0; i < roleCount; i++)
         {
@@ -175,8 +177,9 @@ public class DanceNetwork : SingletonBehaviour<DanceNetwork>
             role["headframe"] = headFrame;
             rolesDef[slot.ToString()] = role;
             slotDef[worldName] = (int)slot;
-            if (room.GetTeam(slot) == 0) redTeam.Add((int)slot);
-            if (room.GetTeam(slot) == 1) blueTeam.Add((int)slot);
+            int team = ladder ? DataShortcut.M_LadderData.GetTeam(worldName) : room.GetTeam(slot);
+            if (team == 0) redTeam.Add((int)slot);
+            if (team == 1) blueTeam.Add((int)slot);
         }
         initData["roles"] = playersData;
 
@@ -185,7 +188,7 @@ public class DanceNetwork : SingletonBehaviour<DanceNetwork>
         danceJsonData["roles"] = rolesDef;
         danceJsonData["my_slot"] = room.GetMySlot();
         danceJsonData["roleCount"] = (int)roleCount;
-        if (room.M_DanceMode == DANCE_MODE.DANCEMODE_BATTLE)
+        if (room.M_DanceMode == DANCE_MODE.DANCEMODE_BATTLE || ladder)
         {
             danceJsonData["red_team"] = redTeam;
             danceJsonData["blue_team"] = blueTeam;

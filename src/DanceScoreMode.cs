@@ -25,6 +25,12 @@ public class DanceScoreMode : DanceMode
             return 0;
         }
     }
+    /// <summary>The round's target score comes with the round's start.</summary>
+    protected override void OnStart()
+    {
+        CheckUpdateScore();
+    }
+
     protected override void NotesJudge(object[] args)
     {
         string json = (string)args[0];

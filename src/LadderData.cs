@@ -374,6 +374,17 @@ public class LadderData : BaseData
         }
     }
 
+    /// <summary>The team of a player of the match, or -1.</summary>
+    public int GetTeam(string nickname)
+    {
+        foreach (LadderMatchInfo info in m_MatchInfos)
+        {
+            if (info.nickname == nickname)
+                return info.team;
+        }
+        return -1;
+    }
+
     /// <summary>The server of a player of the match, or 0.</summary>
     public int GetGSCode(string nickname)
     {

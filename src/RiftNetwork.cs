@@ -144,6 +144,8 @@ public class RiftNetwork : EventBehaviour
 			jsonData3["parts"] = jsonData4;
 			jsonData3["partsEft"] = jsonData5;
 			jsonData3["effectItems"] = jsonData6;
+			// The player leads the rift alone; the rival stands ready beside.
+			jsonData3["curState"] = (int)RoomUserState.IsMaster;
 			// Role "0" is the player and role "1" is the computer rival; the order matters because
 			// EndDance reads roles[0].
 			jsonData2["0"] = jsonData3;
@@ -182,6 +184,7 @@ public class RiftNetwork : EventBehaviour
 			jsonData7["partsEft"] = jsonData9;
 			jsonData7["effectItems"] = jsonData10;
 			jsonData7["defaultParts"] = jsonData11;
+			jsonData7["curState"] = (int)RoomUserState.IsReady;
 			jsonData2["1"] = jsonData7;
 			jsonData["roles"] = jsonData2;
 			JsonData jsonData12 = JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData);

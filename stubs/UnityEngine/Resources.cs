@@ -19,6 +19,9 @@ namespace UnityEngine
 		}
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
+		/// <summary>Assets that the start gives the bundles, by name; a bundle gives any other as a blank placeholder.</summary>
+		public static readonly Dictionary<string, Object> Bundled = new Dictionary<string, Object>();
+
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 
 		// A blank asset of the asked type: a GameObject (holding the component where one is asked) outside the scene, or an empty object.
@@ -43,7 +46,11 @@ namespace UnityEngine
 		public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return new AssetBundleCreateRequest { assetBundle = new AssetBundle() }; }
 
 		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-		public Object LoadAsset(string name, Type type) { return Resources.Blank(type, name); }
+		public Object LoadAsset(string name, Type type)
+		{
+			Object bundled;
+			return Resources.Bundled.TryGetValue(name, out bundled) && type.IsInstanceOfType(bundled) ? bundled : Resources.Blank(type, name);
+		}
 		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
 		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest { asset = LoadAsset(name, type) }; }
 		public AssetBundleRequest LoadAssetAsync<T>(string name) { return LoadAssetAsync(name, typeof(T)); }

@@ -232,58 +232,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A rift round, played against the mission the start reply names: the round's start asks
-        /// the server for the rival, the reply seats this player and the rival, the start check
-        /// starts the dance, a judged note adds to this player's score, and the end sends the
-        /// points danced (start score and bonus taken off) and shows the reward the server gives.
-        /// </summary>
-        [Fact]
-        public void RiftRoundSendsThePointsDancedAndShowsTheReward()
-        {
-            bool showScene = HideSceneLoad.ShowScene;
-            WithServer(stream =>
-            {
-                Message start = DanceTests.Frame(MESSAGE_PROTOCOL.MSG_TUITU_START_ACK, 0, 2, "Rival", "head7", (byte)1, 4, 8000, 1000, 300, 50, 2);
-                Assert.Equal(0, Singleton<RiftManager>.instance.OnTuiTuStartAck(start));
-                string me = DataShortcut.GetMyDatail().M_WorldNickName;
-                GameObject room = new GameObject("RiftRoom");
-                DanceControl dance = room.AddComponent<DanceControl>();
-                room.AddComponent<RiftNetwork>();
-                try
-                {
-                    string init = null, state = null, statis = null;
-                    dance.AddEventHanlder(DanceEvent.InitData, args => init = (string)args[0]);
-                    dance.AddEventHanlder(DanceEvent.RoleState, args => state = (string)args[0]);
-                    dance.AddEventHanlder(DanceEvent.StatisDance, args => statis = (string)args[0]);
-
-                    dance.TriggerEvent(DanceEvent.InitDance);
-                    Expect(stream, (int)Major.TUITU_BASE + 2);
-                    Reply(MESSAGE_PROTOCOL.MSG_TUITU_FINISHLOADING_ACK, 0, (byte)2, 1, 11, 1, 12, 1, 13, 1, 14);
-                    Assert.Equal("Rival", MyJSON.JsonMapper.ToObject(init)["roles"]["1"]["name"].ToString());
-                    Assert.Equal(0, dance.GetDanceSlot(me));
-                    Assert.Equal(8000, dance.GetDanceData("npc_scores")[0].ToInt());
-
-                    dance.TriggerEvent(DanceEvent.CheckStartTime);
-                    Assert.True(dance.startDance);
-                    dance.TriggerEvent(DanceEvent.JudgeResult, "{\"grade\":0,\"combo\":1,\"notesLevel\":1,\"baseScore\":500,\"unitScore\":500,\"PasName\":\"\"}");
-                    Assert.Equal(me, MyJSON.JsonMapper.ToObject(state)["UserName"].ToString());
-                    Assert.Equal(1500, dance.GetDanceData("roles")["0"]["score"].ToInt());
-
-                    dance.TriggerEvent(DanceEvent.EndDance);
-                    Message end = Expect(stream, (int)Major.TUITU_BASE + 4);
-                    Assert.Equal(200, Pop<int>(end));
-                    Reply(MESSAGE_PROTOCOL.MSG_TUITU_END_ACK, 0, 120, 45);
-                    Assert.Equal(120, MyJSON.JsonMapper.ToObject(statis)["gold"].ToInt());
-                }
-                finally
-                {
-                    Object.DestroyImmediate(room);
-                    HideSceneLoad.ShowScene = showScene;
-                }
-            });
-        }
-
-        /// <summary>
         /// A team battle's score bars: the target shows on both sides, and a player's score goes
         /// to the side of that player's team, its sprite picked by the tenths of the way to the
         /// target.

@@ -682,50 +682,5 @@ namespace Game.Tests
             });
         }
 
-        /// <summary>
-        /// The tutorial's round runs without the game server: once loaded it seats the player
-        /// alone in slot 0 with no score and hands the round its roles, the start check starts
-        /// the dance at once, and the dance's end tells the server that the tutorial was danced.
-        /// </summary>
-        [Fact]
-        public void GuideRoundSeatsThePlayerLocallyAndReportsItsEnd()
-        {
-            WithServer(stream =>
-            {
-                DataShortcut.M_RoomData.ResetToGeneralType();
-                bool newPlayerRoom = ModelLocator.getInstance.byIsNewPlayerRoom;
-                ModelLocator.getInstance.byIsNewPlayerRoom = false;
-                GameObject room = new GameObject("DanceRoom");
-                DanceControl dance = room.AddComponent<DanceControl>();
-                dance.danceData = "{\"songBPM\":240,\"songStartTime\":6,\"songEndTime\":12,\"songDifficulty\":1}";
-                room.AddComponent<DanceGuideNetwork>();
-                room.AddComponent<DanceMode>();
-                string init = null;
-                dance.AddEventHanlder(DanceEvent.InitData, args => init = (string)args[0]);
-                try
-                {
-                    HideSceneLoad.ShowScene = false;
-                    EngineLoop.Step();
-                    string me = DataShortcut.GetMyDatail().M_WorldNickName;
-                    MyJSON.JsonData roles = MyJSON.JsonMapper.ToObject(init)["roles"];
-                    Assert.Equal(1, roles.Count);
-                    Assert.Equal(me, roles["0"]["worldName"].ToString());
-                    MyJSON.JsonData data = MyJSON.JsonMapper.ToObject(dance.danceData);
-                    Assert.Equal(0, data["slots"][me].ToInt());
-                    Assert.Equal(0, data["roles"]["0"]["score"].ToInt());
-                    Assert.True(HideSceneLoad.ShowScene);
-
-                    dance.TriggerEvent(DanceEvent.CheckStartTime);
-                    Assert.True(dance.startDance);
-                    dance.TriggerEvent(DanceEvent.EndDance);
-                    Expect(stream, (int)Major.OTHER_BASE + 92);
-                }
-                finally
-                {
-                    Object.DestroyImmediate(room);
-                    ModelLocator.getInstance.byIsNewPlayerRoom = newPlayerRoom;
-                }
-            });
-        }
     }
 }

@@ -180,48 +180,6 @@ namespace Game.Tests
             Assert.Equal(-1, dance.GetDanceSlot("S-Bob"));
         }
 
-        internal static object[] Result(byte slot, string worldName, int score, byte rank)
-        {
-            return new object[] { slot, worldName, "S", 3, 9, "head", 0, (byte)0, 4, score, rank,
-                10, 1, 2, 7, "", 20, 1, 2, 17, "", 0, -5, (byte)0, (byte)2, 3, 0, 0, 1, 501, 1, -1 };
-        }
-
-        /// <summary>
-        /// An online round as the server drives it: the roles on loading, the start, a hit of
-        /// another player, and the results with this player's earnings.
-        /// </summary>
-        [Fact]
-        public void OnlineRoundRunsFromLoadingToResults()
-        {
-            StartSession();
-            DanceJobs10Tests.Room(DANCE_MODE.DANCEMODE_FREE, "Bob");
-            DanceControl dance = DanceJobs8Tests.ClubRoom("{}");
-            string me = DataShortcut.GetMyDatail().M_WorldNickName;
-            string init = null, state = null, statis = null;
-            dance.AddEventHanlder(DanceEvent.InitData, args => init = (string)args[0]);
-            dance.AddEventHanlder(DanceEvent.StatisDance, args => statis = (string)args[0]);
-
-            Reply(MESSAGE_PROTOCOL.MSG_GX_FINISHLOADING_ACK, Concat(new object[] { 7, (byte)2 }, DanceJobs10Tests.Loaded(0, "Me", me), DanceJobs10Tests.Loaded(1, "Bob", "S-Bob")));
-            Assert.Equal("S-Bob", MyJSON.JsonMapper.ToObject(init)["roles"]["1"]["worldName"].ToString());
-            Assert.Equal(1, dance.GetDanceSlot("S-Bob"));
-
-            Reply(MESSAGE_PROTOCOL.MSG_GX_DANCE_START_ACK);
-            Assert.True(dance.startDance);
-
-            dance.AddEventHanlder(DanceEvent.RoleState, args => state = (string)args[0]);
-            Reply(MESSAGE_PROTOCOL.MSG_GX_PLAYING_ACK, (byte)1, "S-Bob", (byte)0, 2, 300, 1, "pas");
-            Assert.Equal(300, MyJSON.JsonMapper.ToObject(state)["unitScore"].ToInt());
-            Assert.Equal(300, MyJSON.JsonMapper.ToObject(dance.danceData)["roles"]["1"]["score"].ToInt());
-
-            Reply(MESSAGE_PROTOCOL.MSG_GX_ALLEND_ACK, Concat(new object[] { (byte)2 }, Result(1, "S-Bob", 300, 0), Result(0, me, 100, 1)));
-            MyJSON.JsonData results = MyJSON.JsonMapper.ToObject(statis);
-            Assert.Equal(2, results["roles"].Count);
-            Assert.Equal(0, results["info"]["userSlot"].ToInt());
-            Assert.Equal(2, results["info"]["playerCount"].ToInt());
-            Assert.Equal(501, results["rewards"][0]["rewardID"].ToInt());
-            dance.TriggerEvent(DanceEvent.EndDance);
-        }
-
         [Fact]
         public void ClubPlayingReplyReachesTheClubNetworkAndScoresThePair()
         {

@@ -54,6 +54,9 @@ namespace Game.Tests
             // The controllers of the other tests' GameMainControl stop listening while the start runs.
             if (before[0] != null) foreach (BaseControl control in Controls(before[0])) control.ClearEvents();
             if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
+            // A scene switch that an earlier start left half done would hold up this one's.
+            typeof(SwitchSceneManager).GetField("m_CurLoadingState", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Singleton<SwitchSceneManager>.instance, SwitchSceneState.IDLE);
+            typeof(SwitchSceneManager).GetField("m_NextState", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Singleton<SwitchSceneManager>.instance, State.StateInvalid);
             try
             {
                 run();

@@ -79,56 +79,6 @@ namespace Game.Tests
         const int ChooseSwitch = 305, ApproveSwitch = 308, MatchChoose = 302, MatchApprove = 303;
 
         /// <summary>
-        /// The club round's switches show the choose button and one approve button; a click on
-        /// either hides it and raises the matching club event, the approve one with the button's
-        /// index.
-        /// </summary>
-        [Fact]
-        public void ClubGameUIChooseAndApproveButtons()
-        {
-            GameObject room = new GameObject("DanceRoom");
-            DanceControl dance = room.AddComponent<DanceControl>();
-            GameObject[] items = new GameObject[6];
-            for (int i = 0; i < items.Length; i++)
-            {
-                items[i] = new GameObject("item" + i);
-                items[i].SetActive(false);
-            }
-            ClubGameUI view = EngineLoop.Place<ClubGameUI>(v => v.items = items);
-            try
-            {
-                List<object[]> chosen = new List<object[]>();
-                List<object[]> approved = new List<object[]>();
-                dance.AddEventHanlder(MatchChoose, args => chosen.Add(args));
-                dance.AddEventHanlder(MatchApprove, args => approved.Add(args));
-
-                dance.TriggerEvent(ChooseSwitch, "{\"show\":true}");
-                Assert.True(items[0].activeSelf);
-                Click(view, "OnChooseClick");
-                Assert.False(items[0].activeSelf);
-                Assert.Single(chosen);
-
-                dance.TriggerEvent(ApproveSwitch, "{\"approve_trigger\":2,\"show\":true}");
-                Assert.False(items[1].activeSelf);
-                Assert.True(items[2].activeSelf);
-                Assert.False(items[3].activeSelf);
-                Click(view, "OnApproveClick", items[2]);
-                Assert.False(items[2].activeSelf);
-                Assert.Single(approved);
-                Assert.Equal(1, MyJSON.JsonMapper.ToObject((string)approved[0][0])["approve_trigger"].ToInt());
-            }
-            finally
-            {
-                Object.DestroyImmediate(view.gameObject);
-                foreach (GameObject item in items)
-                {
-                    Object.DestroyImmediate(item);
-                }
-                Object.DestroyImmediate(room);
-            }
-        }
-
-        /// <summary>
         /// The club round's result as its scene holds it: its panel, hidden, and the reward cards.
         /// </summary>
         internal static ClubStatis ClubResult(int cards)

@@ -6,15 +6,14 @@ using static Game.Tests.JobHelpers;
 namespace Game.Tests
 {
     /// <summary>
-    /// The club round's network: the choose, approve, all-end and reward replies as
-    /// GameMessageControl hands them to ClubNetwork, and the requests it sends on the round's events.
+    /// The club round's network: the all-end reply as GameMessageControl hands it to ClubNetwork,
+    /// and the requests it sends on the round's events.
     /// </summary>
     [Collection("Engine")]
     public class DanceJobs8Tests
     {
-        // ClubEvent and ClubStatisEvent are internal to the game: ChooseRequest 306, ChooseResult 307,
-        // ApproveRequest 309; ClubStatisEvent.StatisDance 500.
-        const int ChooseRequest = 306, ChooseResult = 307, ApproveRequest = 309, ClubStatisDance = 500;
+        // ClubEvent is internal to the game: ChooseRequest 306, ApproveRequest 309.
+        const int ChooseRequest = 306, ApproveRequest = 309;
 
         /// <summary>
         /// A club round's hub with the round's data. The club network stands on it, unless the one
@@ -31,68 +30,6 @@ namespace Game.Tests
                 room.AddComponent<ClubNetwork>();
             }
             return dance;
-        }
-
-        [Fact]
-        public void ChooseReplyGivesTheSlotsOfTheChooserAndTheChosen()
-        {
-            DanceControl dance = ClubRoom("{\"slots\":{\"S-Ann\":0,\"S-Bob\":2}}");
-            try
-            {
-                List<object[]> results = new List<object[]>();
-                dance.AddEventHanlder(ChooseResult, args => results.Add(args));
-
-                Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_OVERTRUE_ACK, (byte)0, "Ann", "S-Bob");
-
-                MyJSON.JsonData result = MyJSON.JsonMapper.ToObject((string)Assert.Single(results)[0]);
-                Assert.Equal(0, result["slot"].ToInt());
-                Assert.Equal(2, result["choose_slot"].ToInt());
-            }
-            finally
-            {
-                Object.DestroyImmediate(dance.gameObject);
-            }
-        }
-
-        /// <summary>
-        /// The approve reply pairs the chooser with this player in club_group and plays the match
-        /// success on the club screen. ("my_slot" is given by the test, as the finish-loading
-        /// reply leaves it.)
-        /// </summary>
-        [Fact]
-        public void ApproveReplyPairsTheTwoAndPlaysTheMatchSuccess()
-        {
-            StartSession();
-            ServerManager servers = Singleton<ServerManager>.instance;
-            // Slots are keyed by the server's name and the nickname.
-            string server = servers.GetServerNameByGSCode(servers.M_MyGSCode);
-            DanceControl dance = ClubRoom("{\"slots\":{\"" + server + "-Ann\":0,\"" + server + "-Me\":1},\"my_slot\":1}");
-            Animation[] animations = new Animation[9];
-            for (int i = 0; i < animations.Length; i++)
-            {
-                animations[i] = new GameObject("animation" + i).AddComponent<Animation>();
-                animations[i].clip = new AnimationClip { name = "play", length = 1f };
-                animations[i].gameObject.SetActive(false);
-            }
-            ClubGameUI view = EngineLoop.Place<ClubGameUI>(v => v.animations = animations);
-            try
-            {
-                Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_ACP_LOVE_ACK, (byte)0, "Ann", 0, "Me", 1, 1);
-
-                Assert.Equal("[[0,1]]", MyJSON.JsonMapper.ToObject(dance.danceData)["club_group"].ToJson());
-                // AnimationFlag.MatchSuccess 6 plays; ChooseSuccess 4 doesn't.
-                Assert.True(animations[6].gameObject.activeSelf);
-                Assert.False(animations[4].gameObject.activeSelf);
-            }
-            finally
-            {
-                Object.DestroyImmediate(view.gameObject);
-                foreach (Animation animation in animations)
-                {
-                    Object.DestroyImmediate(animation.gameObject);
-                }
-                Object.DestroyImmediate(dance.gameObject);
-            }
         }
 
         static object[] Result(byte slot, string name, int score)
@@ -128,41 +65,6 @@ namespace Game.Tests
             finally
             {
                 Object.DestroyImmediate(dance.gameObject);
-            }
-        }
-
-        /// <summary>
-        /// The reward reply opens the club result panel with its rewards; the card picked gets
-        /// the first of them.
-        /// </summary>
-        [Fact]
-        public void RewardReplyOpensTheClubResultPanel()
-        {
-            DanceControl dance = ClubRoom("{}");
-            int count = Singleton<GlobalManager>.instance.clubRewardCount;
-            List<object> fields = new List<object>();
-            for (int i = 0; i < count; i++)
-            {
-                fields.AddRange(new object[] { 11 + i, i + 1, 0 });
-            }
-            ClubStatis view = DanceJobs4Tests.ClubResult(count);
-            GameObject panel = view.transform.GetChild(0).gameObject;
-            try
-            {
-                Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_REWARD_ACK, fields.ToArray());
-                Assert.True(panel.activeSelf);
-
-                Click(view, "OnRewardClick", view.rewardItems[0]);
-                ClubRewardsManager rewards = Singleton<ClubRewardsManager>.instance;
-                Assert.Equal(count, rewards.count);
-                Assert.Equal(11, rewards.GetDataValueAt(0).itemCode);
-                Assert.Equal(2, rewards.GetDataValueAt(1).times);
-            }
-            finally
-            {
-                Object.DestroyImmediate(view.gameObject);
-                Object.DestroyImmediate(dance.gameObject);
-                Singleton<ClubRewardsManager>.instance.Clear();
             }
         }
 

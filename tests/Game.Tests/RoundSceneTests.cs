@@ -55,6 +55,13 @@ namespace Game.Tests
             {
                 using (Program.StartServers(TestSetup.Example("lobby.replies"), TestSetup.Example("data")))
                 {
+                    // The start reads afresh the tables that a round reads: a table that other tests
+                    // filled is not read again.
+                    Singleton<GlobalManager>.instance.Clear();
+                    Singleton<MusicInfoManager>.instance.Clear();
+                    Singleton<DancePathManager>.instance.Clear();
+                    Singleton<DanceListManager>.instance.Clear();
+                    Singleton<DanceBattleCSVManager>.instance.Clear();
                     Program.Boot();
                     Assert.True(StartTests.RunUntil("StateInterActiveCommunity", 30f), "login did not reach the community: " + Application.loadedLevelName);
                     if (SingletonBehaviour<DanceNetwork>.instance != null) Object.DestroyImmediate(SingletonBehaviour<DanceNetwork>.instance.gameObject);
@@ -226,6 +233,66 @@ namespace Game.Tests
                 // The round's end (the mode's, at the song's end) reports it and goes back.
                 DanceControl.instance.TriggerEvent(DanceEvent.EndDance);
                 Assert.True(StartTests.RunUntil("StateInterActiveCommunity", 10f), "the guide did not go back: " + Application.loadedLevelName);
+            });
+        }
+
+        // The club's events (internal to the game): ClubStart 300, ChooseRequest 306, ApproveRequest
+        // 309, ApproveFailure 311; ClubUIEvent.AddHearts 600.
+        const int ClubStart = 300, ChooseRequest = 306, ApproveRequest = 309, ApproveFailure = 311, AddHearts = 600;
+
+        static void RunTo(float passTime)
+        {
+            while (DanceControl.instance.passTime < passTime) Program.Run(1f / 30f);
+        }
+
+        /// <summary>
+        /// A heartbeat room's round with two players, on its beat clock (a beat a second, the notes
+        /// from 2 s; turns of 3 show, 3 match and 1 result beats): this player shows first, Bob
+        /// chooses this player, whose approve asks for Bob and the reply pairs them (hearts); then
+        /// Bob shows, this player chooses him, he does not approve in time and the choose fails;
+        /// the club phase follows, and the reward reply opens the result's cards.
+        /// </summary>
+        [Fact]
+        public void HeartbeatRoomRoundChoosesApprovesAndEndsOnTheRewards()
+        {
+            InRound("StateClubGame", () =>
+            {
+                // The approve reply names this player by the server's name; the login's character
+                // info leaves the player's server unset (a gap of the login), so it is set here.
+                DataShortcut.GetMyDatail().SetGSInfo(Singleton<ServerManager>.instance.M_MyGSCode);
+                Started(DANCE_MODE.DANCEMODE_HEARTBEAT, "Bob")();
+            }, () =>
+            {
+                string me = DataShortcut.GetMyDatail().M_WorldNickName;
+                DanceControl dance = DanceControl.instance;
+                List<string> raised = new List<string>();
+                foreach (int club in new[] { ClubStart, ChooseRequest, ApproveRequest, ApproveFailure, AddHearts })
+                {
+                    int flag = club;
+                    dance.AddEventHanlder(flag, args => raised.Add(flag + (args.Length > 0 ? (string)args[0] : "")));
+                }
+                Program.Run(1f);
+                Reply(MESSAGE_PROTOCOL.MSG_GX_FINISHLOADING_ACK, Concat(new object[] { 7, (byte)2 }, Loaded(0, "Me", me), Loaded(1, "Bob", "S-Bob")));
+                Reply(MESSAGE_PROTOCOL.MSG_GX_DANCE_START_ACK);
+                ClubGameUI ui = Object.FindObjectOfType<ClubGameUI>();
+
+                RunTo(5.5f);
+                Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_OVERTRUE_ACK, (byte)1, "Bob", me);
+                Assert.True(ui.items[1].activeSelf);
+                Click(ui, "OnApproveClick", ui.items[1]);
+                Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_ACP_LOVE_ACK, (byte)1, "Bob", 0, DataShortcut.GetMyDatail().M_NickName, 1, 1);
+                Assert.Equal("[[1,0]]", dance.GetDanceData("club_group").ToJson());
+
+                RunTo(12.5f);
+                Assert.True(ui.items[0].activeSelf);
+                Click(ui, "OnChooseClick");
+                Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_OVERTRUE_ACK, (byte)0, "Me", "S-Bob");
+                RunTo(16.5f);
+                Assert.Equal(new[] { ApproveRequest + "{\"roleName\":\"S-Bob\"}", AddHearts.ToString(), ChooseRequest + "{\"roleName\":\"S-Bob\"}",
+                    ApproveFailure + "{\"slot\":0}", ClubStart.ToString() }, raised.ConvertAll(r => r.StartsWith(AddHearts.ToString()) ? AddHearts.ToString() : r));
+
+                Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_REWARD_ACK, 501, 1, -1, 502, 1, -1, 503, 1, -1, 504, 1, -1);
+                Assert.True(Object.FindObjectOfType<ClubStatis>().transform.GetChild(0).gameObject.activeSelf);
             });
         }
     }

@@ -158,7 +158,7 @@ public class InterActiveCommunityMsg
         }
     }
 
-    /// <summary> uid and flying flag of a player who came in. </summary>
+    /// <summary> uid and flying flag of a player who came in, who comes into view. </summary>
     public static void OnNewSceneEnterNTF(Message msg)
     {
         msg.Clear();
@@ -166,7 +166,9 @@ public class InterActiveCommunityMsg
         byte fly = 0;
         msg.Pop(ref uid).Pop(ref fly);
         Data.AddPlayerId(uid, fly == 1);
+        Data.UpdateMyView(uid, true);
         Trigger(GameEvent.INTERACTIVECREATEFACTORY_USER_ENTER_NTF, uid);
+        Trigger(GameEvent.INTERACTIVECOMMUNITY_AUTO_REFRESH);
     }
 
     /// <summary> int result of the own leave. </summary>
@@ -221,7 +223,7 @@ public class InterActiveCommunityMsg
 
     /// <summary>
     /// count, then for each player the uid, colour type, new-player flag, first-enter flag and the
-    /// user as RoomMessage.PopRoomUser reads it.
+    /// user as RoomMessage.PopRoomUser reads it. The players come into view.
     /// </summary>
     public static void OnNewSceneUserDetailAck(Message msg)
     {
@@ -239,9 +241,11 @@ public class InterActiveCommunityMsg
             data.SetColouration(uid, colorType);
             data.SetNewPlayerState(uid, newPlayer);
             data.SetFirstEnterCommunityState(uid, firstEnter);
+            data.UpdateMyView(uid, true);
             recvList.Add(uid);
         }
         Trigger(GameEvent.INTERACTIVECREATEFACTORY_USERDETAIL_ACK, recvList);
+        Trigger(GameEvent.INTERACTIVECOMMUNITY_AUTO_REFRESH);
     }
 
     public static void onFinishLoadReq(int serverId, int sceneId, uint uid)

@@ -413,7 +413,8 @@ public enum MESSAGE_PROTOCOL
 	MSG_WORLD_FRIEND_DEL_ACK = 60179,
 	MSG_WORLD_FRIEND_LIST_ACK = 60180,
 	MSG_WORLD_FRIEND_USERDETAIL_ACK = 60181,
-	MSG_WORLD_INIT_ACK = 60182,
+	// Above the others, so that its request (one less, as SocialMessage sends it) is no other message's number.
+	MSG_WORLD_INIT_ACK = 60255,
 	MSG_WORLD_INVITE_ACK = 60183,
 	MSG_WORLD_INVITE_OPER_ACK = 60184,
 	MSG_WORLD_MJ_INFO_ACK = 60185,

@@ -93,6 +93,7 @@ public class RoomData : BaseData
     public ROOM_TYPE M_RoomType { get { return m_RoomType; } }
     public DANCE_MODE M_DanceMode { get { return m_DanceMode; } }
     public int M_RoomLimit { get { return m_RoomLimit; } }
+    public int M_SlotCount { get { return m_RoomSlotDetail.Length; } }
     public string M_SongName { get { return Singleton<MusicInfoManager>.instance.GetSongTitleByID(m_nSongTitle); } }
     public int M_SongTitle { get { return m_nSongTitle; } }
     public byte M_SongRandType { get { return m_nSongRandType; } }

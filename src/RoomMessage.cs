@@ -90,8 +90,8 @@ public class RoomMessage
 
     /// <summary>
     /// Room wire form: room type, room number, name, mode, master slot, map id, map random flag,
-    /// song id, song random type, song star level, then one slot state a seat (room limit of them),
-    /// then the user count and for each user its slot, ready flag and PopRoomUser.
+    /// song id, song random type, song star level, then one slot state a seat (9, or a wedding's
+    /// configured number), then the user count and for each user its slot, ready flag and PopRoomUser.
     /// </summary>
     public static void PopRoomInfo(Message msg, ChaseRoomType chaseRoomType = ChaseRoomType.BaseRoom)
     {
@@ -106,7 +106,7 @@ public class RoomMessage
         room.InitMyRoomCreateLimit();
         room.SetMapInfo(mapId, mapRand);
         room.SetSongInfo(songId, songRand, songLevel);
-        for (int i = 0; i < room.M_RoomLimit; i++)
+        for (int i = 0; i < room.M_SlotCount; i++)
         {
             byte slotState = 0;
             msg.Pop(ref slotState);

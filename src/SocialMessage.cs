@@ -398,7 +398,10 @@ public class SocialMessage
         Send(MESSAGE_PROTOCOL.MSG_WORLD_INIT_ACK);
     }
 
-    /// <summary> int result; on success uint uid of the player on the world server. </summary>
+    /// <summary>
+    /// int result; on success uint uid of the player on the world server. The scene change that
+    /// waited for it goes on with the result, as after a leave.
+    /// </summary>
     public static void OnWorldInitAck(Message msg)
     {
         msg.Clear();
@@ -410,6 +413,7 @@ public class SocialMessage
             msg.Pop(ref uid);
             DataShortcut.M_MahjongLobbyData.SetUid(uid);
         }
+        Trigger(GameEvent.ROOM_OUTOF_ACK, result);
     }
 
     public static void OnWorldFriendAddReq(int gsCode, uint userIndex, string nickname)
@@ -553,10 +557,30 @@ public class SocialMessage
         Send(MESSAGE_PROTOCOL.MSG_WORLD_FRIEND_USERDETAIL_ACK, gsCode, nickname);
     }
 
-    /// <summary> The player detail of another server, in the layout of the own server's detail. </summary>
+    /// <summary>
+    /// The player detail of another server, in the layout of the own server's detail, then on
+    /// success int gsCode of the player's server. The detail goes from the own server's players to
+    /// the other servers' ones, under that server's code and the nickname.
+    /// </summary>
     public static void OnWorldFriendUserDetailAck(Message msg)
     {
+        msg.Clear();
+        int result = 0;
+        msg.Pop(ref result);
         UserMessage.MSG_XG_USERDETAIL_ACK(msg);
+        if (result == 0)
+        {
+            int gsCode = 0, userIndex = 0, gsUserIndex = 0;
+            string headTime = string.Empty, nickname = string.Empty;
+            msg.Pop(ref gsCode);
+            msg.Clear();
+            msg.Pop(ref result).Pop(ref userIndex).Pop(ref gsUserIndex).Pop(ref headTime).Pop(ref nickname);
+            UserDetail detail = DataShortcut.M_UserData.GetUserDetail(nickname);
+            DataShortcut.M_UserData.PurgeUserDetail(nickname);
+            detail.SetGSInfo(gsCode);
+            DataShortcut.M_GSUserData.AddUserDetail(detail);
+        }
+        Trigger(GameEvent.MSG_GS_USER_DETAIL_ACK, result);
     }
 
     public static void OnWorldPhotoReq(int gsCode, int memberId)
@@ -669,7 +693,7 @@ public class SocialMessage
         Send(MESSAGE_PROTOCOL.MSG_WORLD_INVITE_OPER_ACK, gsCode, userIndex, (byte)oper);
     }
 
-    /// <summary> int result. </summary>
+    /// <summary> int result; the invitation panel closes. </summary>
     public static void OnWorldInviteOperAck(Message msg)
     {
         msg.Clear();
@@ -679,6 +703,7 @@ public class SocialMessage
         {
             PromptDlg.getInstance.initSimple(MessageErrorHandler.GetErrorString(result), "Notice");
         }
+        Trigger(GameEvent.ROOMINVITE_OPER_ACK);
     }
     #endregion
 }

@@ -35,7 +35,7 @@ namespace Game.Tests
             }
         }
 
-        static void Channel(int channelId, int score, int ticket)
+        internal static void Channel(int channelId, int score, int ticket)
         {
             MahjongChannelModle channels = Singleton<MahjongChannelModle>.instance;
             if (!channels.ContainsKey(channelId))

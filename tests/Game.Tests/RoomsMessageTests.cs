@@ -33,6 +33,11 @@ namespace Game.Tests
             return new object[] { slot, (byte)0, nickName, (byte)1, (ushort)5, 9, 100 + slot, (byte)0, (byte)0, (byte)0 };
         }
 
+        static object[] OpenSlots(int count)
+        {
+            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Repeat<object>((byte)SLOT_STATE.SLOT_OPEN, count));
+        }
+
         static object[] Room(byte num, string name)
         {
             // number, state, name, players, watchers, lock, mode, type, VIP level, VIP new,
@@ -92,6 +97,24 @@ namespace Game.Tests
             Reply(MESSAGE_PROTOCOL.MSG_RM_OUTOF_BROADCAST_ACK, (byte)0, (byte)1);
             Assert.False(room.PlayerIsInRoom(0));
             Assert.True(room.isMaster(1));
+        }
+
+        [Fact]
+        public void AWeddingRoomAfterANormalOneSeatsTheCouple()
+        {
+            EnsureGame();
+            object[] general = { (byte)ROOM_TYPE.GENERAL, 7, "Dance", (byte)0, (byte)0, 3, (byte)0, 11, (byte)0, (byte)2 };
+            Reply(MESSAGE_PROTOCOL.MSG_RM_ALLINFO_ACK, Concat(general, OpenSlots(9), new object[] { (byte)0 }));
+            // The wedding room: one slot state for each of its places (the global table's number), the
+            // couple's two taken.
+            object[] wedding = { (byte)ROOM_TYPE.WEDDING, 5, "Hall", (byte)0, (byte)0, 3, (byte)0, 11, (byte)0, (byte)2 };
+            object[] slots = OpenSlots(Singleton<GlobalManager>.instance.Marry_limit_number);
+            slots[0] = slots[1] = (byte)SLOT_STATE.SLOT_USER;
+            Reply(MESSAGE_PROTOCOL.MSG_RM_ALLINFO_ACK, Concat(wedding, slots, new object[] { (byte)2 }, User(0, "Ann"), User(1, "Bob")));
+
+            RoomData room = DataShortcut.M_RoomData;
+            Assert.Equal("Ann", room.GetNickName(0));
+            Assert.Equal("Bob", room.GetNickName(1));
         }
 
         [Fact]

@@ -42,6 +42,43 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LevelThreePlayer_GetsTheWorldUid_ThenEntersTheCommunity()
+        {
+            TestSetup.WithFreshStart(() =>
+            {
+                using (Program.StartServers(TestSetup.Example("level3.replies"), TestSetup.Example("data")))
+                {
+                    Program.Boot();
+                    Assert.True(RunUntil("StateInterActiveCommunity", 40f), "login did not reach the community: " + Application.loadedLevelName);
+
+                    // A mahjong room (server 1, room 77, the stake channel 3) seats the player; its ready request
+                    // carries the world uid.
+                    MahjongTests.Channel(3, 100, 5);
+                    Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_FAST_OPEN_ACK, Concat(new object[] { 0, (short)1, 3, 1, 77, "", (byte)0, (byte)1 },
+                        MahjongTests.Seat(0, 0, 1, 0u, "Tester", Gender.Male)));
+                    // The scene change that the room's reply goes on with ends (no room scene is placed).
+                    for (float end = Time.time + 10f; Time.time < end && !Singleton<SwitchSceneManager>.instance.IsIdle(); ) Program.Run(1f / 30f);
+                    MahjongRoomData room = DataShortcut.M_MahjongRoomData;
+                    StringWriter log = new StringWriter();
+                    TextWriter console = System.Console.Out;
+                    System.Console.SetOut(log);
+                    try
+                    {
+                        MahjongRoomMsg.OnRoomReadyReq(room.M_ServerId, room.M_RoomId, room.M_MyUid, 1);
+                        for (int i = 0; i < 100 && !log.ToString().Contains("request 25000 101"); i++) System.Threading.Thread.Sleep(20);
+                    }
+                    finally
+                    {
+                        System.Console.SetOut(console);
+                    }
+                    // server 1, room 77, uid 7001 (as the world-init reply gave it), ready
+                    Assert.Contains("fields: 01-00-00-00-4D-00-00-00-59-1B-00-00-01", log.ToString());
+
+                }
+            });
+        }
+
+        [Fact]
         public void NewPlayer_CreatesTheRole_ThenEntersTheCommunity()
         {
             TestSetup.WithFreshStart(() =>

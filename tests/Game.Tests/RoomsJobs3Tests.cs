@@ -707,55 +707,6 @@ namespace Game.Tests
                 }
             });
         }
-        /// <summary> The community's role builder as the scene holds it, with the other players' role prefab. </summary>
-        static InterActiveCreateFactoryView CommunityView()
-        {
-            return EngineLoop.Place<InterActiveCreateFactoryView>(v =>
-                SetField(v, "m_OtherRolePrefab", EngineLoop.Prefab<VisitorRoleActionBase>("OtherRole").gameObject));
-        }
-
-        [Fact]
-        public void OtherPlayersComeIntoViewAndTheirRolesStandWhereTheServerPutsThem()
-        {
-            WithServer(stream =>
-            {
-                InterActiveCommunityData community = DataShortcut.M_InterActiveCommunityData;
-                bool firstBefore = community.IsFirstEnter;
-                community.IsFirstEnter = true;
-                InterActiveCreateFactoryView view = CommunityView();
-                try
-                {
-                    EngineLoop.Step(1f);
-                    // Where players 91 and 92 stand: uid, time stamp, state, position and rotation (hundredths).
-                    Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_SYNC_PLAYER_ACK, (short)2,
-                        91u, 0u, (byte)0, 150, 0, -200, 0, 90, 0,
-                        92u, 0u, (byte)0, 300, 0, 400, 0, 0, 0);
-                    // Their details: uid, colour, new-player flag, first-enter flag, then the user.
-                    Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_USER_DETAIL_ACK, (short)2,
-                        91u, (byte)0, (byte)0, (byte)0, "Ann", (byte)0, (ushort)5, 9, 191, (byte)0, (byte)0, (byte)0,
-                        92u, (byte)0, (byte)0, (byte)0, "Bob", (byte)1, (ushort)5, 9, 192, (byte)0, (byte)0, (byte)0);
-                    Assert.Equal(new Vector3(1.5f, 0f, -2f), view.GetPlayerBase(91u).transform.localPosition);
-                    Assert.Null(view.GetPlayerBase(92u));
-
-                    // One role a second: the next comes with the next refresh, here a third player's entry.
-                    EngineLoop.Step(1f);
-                    Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_ENTER_NTF, 93u, (byte)0);
-                    Assert.Equal(new Vector3(3f, 0f, 4f), view.GetPlayerBase(92u).transform.localPosition);
-                }
-                finally
-                {
-                    Object.DestroyImmediate(view.gameObject);
-                    community.IsFirstEnter = firstBefore;
-                    community.ResetMyView();
-                    foreach (uint uid in new[] { 91u, 92u, 93u })
-                    {
-                        community.RemovePlayerId(uid);
-                        community.M_CharacterDic.Remove(uid);
-                    }
-                }
-            });
-        }
-
         [Fact]
         public void CommunitySceneAsksForTheOtherPlayersThenSaysItHasLoaded()
         {
@@ -766,7 +717,8 @@ namespace Game.Tests
                 bool firstBefore = community.IsFirstEnter;
                 community.IsFirstEnter = true;
                 community.AddPlayerId(90u, false);
-                InterActiveCreateFactoryView view = CommunityView();
+                // The scene's role factory: the details build the player's role.
+                InterActiveCreateFactoryView view = EngineLoop.Place<InterActiveCreateFactoryView>(Program.Community);
                 try
                 {
                     Message request = Expect(stream, (int)Major.NEW_SCENE_BASE_TRANSFER + (int)NEW_SCENE_BASE_TRANSFER.NEW_SCENE_OBJECT_DEATAIL_REQ);

@@ -176,6 +176,23 @@ namespace Game.Tests
             });
         }
 
+        /// <summary> The server tells a player's detail request from the lobby's room list request. </summary>
+        [Fact]
+        public void DetailRequestHasANumberOfItsOwn()
+        {
+            WithServer(stream =>
+            {
+                DataShortcut.M_UserData.PurgeUserDetail("Dee");
+                RoomListMessage.OnRoomAllInfoReq();
+                UserMessage.XG_USERDETAIL_REQ("Dee");
+                Expect(stream, (int)MESSAGE_PROTOCOL.MSG_ROOMALLINFO_ACK - 1);
+                Message detail = Message.ReadFrame(stream);
+                Assert.NotEqual((int)MESSAGE_PROTOCOL.MSG_ROOMALLINFO_ACK - 1, detail.protocol);
+                detail.Clear();
+                Assert.Equal("Dee", Pop<string>(detail));
+            });
+        }
+
         /// <summary>
         /// The same for a player of another server: the world server answers, and the detail is
         /// kept with that server's players, where the asking screens read it.

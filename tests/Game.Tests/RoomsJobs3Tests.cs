@@ -77,6 +77,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RefusingAnInviteClosesThePanelOnTheServersAnswer()
+        {
+            WithServer(stream =>
+            {
+                GameObject prompt = new GameObject("Prompt");
+                prompt.tag = "Prompt";
+                // room type, server, nickname, user index, room id, password, planet, channel
+                Reply(MESSAGE_PROTOCOL.MSG_WORLD_INVITE_ACK, (byte)InviteRoomType.WorldRoom, 7, "Ann", 3, 42, "", 0, 0);
+                RoomInviteView view = EngineLoop.Place<RoomInviteView>();
+                try
+                {
+                    view.gameObject.SendMessage("OnCancelClick");
+                    Message refusal = Expect(stream, (int)MESSAGE_PROTOCOL.MSG_WORLD_INVITE_OPER_ACK - 1);
+                    Assert.Equal(7, Pop<int>(refusal));
+                    Assert.Equal(3, Pop<int>(refusal));
+                    Assert.Equal((byte)InviteOper.Reduce, Pop<byte>(refusal));
+
+                    Reply(MESSAGE_PROTOCOL.MSG_WORLD_INVITE_OPER_ACK, 0);
+                    Assert.Equal(AnimationOrTween.Direction.Reverse, Field<TweenPosition>(view, "m_TweenPosition").direction);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    Object.DestroyImmediate(prompt);
+                }
+            });
+        }
+
+        [Fact]
         public void MagicRoomAsksForTheBlackMarketAndGreysItWhileClosed()
         {
             WithServer(stream =>
@@ -659,7 +688,8 @@ namespace Game.Tests
                 bool firstBefore = community.IsFirstEnter;
                 community.IsFirstEnter = true;
                 community.AddPlayerId(90u, false);
-                InterActiveCreateFactoryView view = EngineLoop.Place<InterActiveCreateFactoryView>();
+                // The scene's role factory: the details build the player's role.
+                InterActiveCreateFactoryView view = EngineLoop.Place<InterActiveCreateFactoryView>(Program.Community);
                 try
                 {
                     Message request = Expect(stream, (int)Major.NEW_SCENE_BASE_TRANSFER + (int)NEW_SCENE_BASE_TRANSFER.NEW_SCENE_OBJECT_DEATAIL_REQ);
@@ -692,6 +722,7 @@ namespace Game.Tests
                     community.IsFirstEnter = firstBefore;
                     community.RemovePlayerId(90u);
                     community.M_CharacterDic.Remove(90u);
+                    community.ResetMyView();
                 }
             });
         }

@@ -129,6 +129,74 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LevelThreePlayer_GetsTheWorldUid_ThenEntersTheCommunity()
+        {
+            TestSetup.WithFreshStart(() =>
+            {
+                using (Program.StartServers(TestSetup.Example("level3.replies"), TestSetup.Example("data")))
+                {
+                    Program.Boot();
+                    Assert.True(RunUntil("StateInterActiveCommunity", 40f), "login did not reach the community: " + Application.loadedLevelName);
+
+                    // A mahjong room (server 1, room 77, the stake channel 3) seats the player; its ready request
+                    // carries the world uid.
+                    MahjongTests.Channel(3, 100, 5);
+                    Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_FAST_OPEN_ACK, Concat(new object[] { 0, (short)1, 3, 1, 77, "", (byte)0, (byte)1 },
+                        MahjongTests.Seat(0, 0, 1, 0u, "Tester", Gender.Male)));
+                    // The scene change that the room's reply goes on with ends (no room scene is placed).
+                    for (float end = Time.time + 10f; Time.time < end && !Singleton<SwitchSceneManager>.instance.IsIdle(); ) Program.Run(1f / 30f);
+                    MahjongRoomData room = DataShortcut.M_MahjongRoomData;
+                    StringWriter log = new StringWriter();
+                    TextWriter console = System.Console.Out;
+                    System.Console.SetOut(log);
+                    try
+                    {
+                        MahjongRoomMsg.OnRoomReadyReq(room.M_ServerId, room.M_RoomId, room.M_MyUid, 1);
+                        for (int i = 0; i < 100 && !log.ToString().Contains("request 25000 101"); i++) System.Threading.Thread.Sleep(20);
+                    }
+                    finally
+                    {
+                        System.Console.SetOut(console);
+                    }
+                    // server 1, room 77, uid 7001 (as the world-init reply gave it), ready
+                    Assert.Contains("fields: 01-00-00-00-4D-00-00-00-59-1B-00-00-01", log.ToString());
+
+                }
+            });
+        }
+
+        [Fact]
+        public void Community_OtherPlayersRolesStandWhereTheServerPutsThem()
+        {
+            TestSetup.WithFreshStart(() =>
+            {
+                using (Program.StartServers(TestSetup.Example("lobby.replies"), TestSetup.Example("data")))
+                {
+                    Program.Boot();
+                    Assert.True(RunUntil("StateInterActiveCommunity", 40f), "login did not reach the community: " + Application.loadedLevelName);
+                    Program.Run(1f);
+                    InterActiveCreateFactoryView community = Object.FindObjectOfType<InterActiveCreateFactoryView>();
+
+                    // Where players 91 and 92 stand: uid, time stamp, state, position and rotation (hundredths).
+                    Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_SYNC_PLAYER_ACK, (short)2,
+                        91u, 0u, (byte)0, 150, 0, -200, 0, 90, 0,
+                        92u, 0u, (byte)0, 300, 0, 400, 0, 0, 0);
+                    // Their details: uid, colour, new-player flag, first-enter flag, then the user.
+                    Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_USER_DETAIL_ACK, (short)2,
+                        91u, (byte)0, (byte)0, (byte)0, "Ann", (byte)0, (ushort)5, 1, 191, (byte)0, (byte)0, (byte)0,
+                        92u, (byte)0, (byte)0, (byte)0, "Bob", (byte)1, (ushort)5, 1, 192, (byte)0, (byte)0, (byte)0);
+                    Assert.Equal(new Vector3(1.5f, 0f, -2f), community.GetPlayerBase(91u).transform.localPosition);
+                    Assert.Null(community.GetPlayerBase(92u));
+
+                    // A role a second: the next one comes with the next refresh, here a third player's entry.
+                    Program.Run(1f);
+                    Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_ENTER_NTF, 93u, (byte)0);
+                    Assert.Equal(new Vector3(3f, 0f, 4f), community.GetPlayerBase(92u).transform.localPosition);
+                }
+            });
+        }
+
+        [Fact]
         public void NewPlayer_CreatesTheRole_ThenEntersTheCommunity()
         {
             TestSetup.WithFreshStart(() =>

@@ -251,6 +251,40 @@ namespace Game.Tests
             }, Leave);
         }
 
+        /// <summary>Entered from the community, the wedding room 5 seats the couple (the player hosting in
+        /// seat 0, Bob in seat 1) on the seats that the start gives the scene, the master icon over the host's.</summary>
+        [Fact]
+        public void Wedding_SeatsTheCoupleOnTheScenesSeats()
+        {
+            // RM_INTO_ACK: result, a wedding room (type 1) "Hall", mode, master slot, map and song with their
+            // flags, its 50 slot states (the global table's default), then two users: slot, ready, nickname,
+            // sex, level, server code, user index, member and vip level, no worn items.
+            string room = "int:0 byte:1 int:5 string:Hall byte:0 byte:0 int:0 byte:0 int:0 byte:0 byte:0 "
+                + string.Concat(Enumerable.Repeat("byte:0 ", 50)) + "byte:2 "
+                + "byte:0 byte:0 string:Tester byte:1 ushort:1 int:0 int:1001 byte:0 byte:0 byte:0 "
+                + "byte:1 byte:0 string:Bob byte:0 ushort:1 int:0 int:1002 byte:0 byte:0 byte:0";
+            InTheCommunity(log =>
+            {
+                try
+                {
+                    SceneEnterParams enter = new SceneEnterParams();
+                    enter.EnterRoom(5, "");
+                    Trigger(GameEvent.ROOM_GOTO, State.StateWedding, enter);
+                    Assert.True(RunUntil("StateWedding", 10f), "did not reach the wedding: " + Application.loadedLevelName);
+                    Program.Run(0.5f);
+                    StateWedding wedding = Object.FindObjectOfType<StateWedding>();
+                    Assert.Same(wedding.transform, Field<Transform[]>(wedding, "m_SlotNodes")[1].parent);
+                    Assert.NotNull(Field<RoleGroup[]>(wedding, "m_RoleGroups")[1]);
+                    Assert.True(Field<Transform>(wedding, "m_MasterIcon").gameObject.activeSelf);
+                }
+                finally
+                {
+                    DataShortcut.M_RoomData.Reset();
+                    DataShortcut.M_WeddingData.Reset();
+                }
+            }, Leave, Rule(Major.RM_BASE, (int)RM_BASE.RM_INTO_REQ, (int)RM_BASE.RM_INTO_ACK, room));
+        }
+
         /// <summary>Entered from the community, the ladder room asks for its tasks and the season; the
         /// team's master starts the matching (the identity check asks nothing) and cancels it.</summary>
         [Fact]

@@ -45,34 +45,6 @@ namespace Game.Tests
             return roles;
         }
 
-        /// <summary>
-        /// A result panel as its scene holds it, hidden, with widgets for the given number of
-        /// dancers.
-        /// </summary>
-        internal static T Panel<T>(int dancers) where T : BattleScoreStatis
-        {
-            return EngineLoop.Place<T>(v =>
-            {
-                v.gameObject.SetActive(false);
-                SetField(v, "m_Heads", Parts<UIPhoto>(v, "head", dancers));
-                SetField(v, "m_HeadFrames", Parts<UISprite>(v, "frame", dancers));
-                SetField(v, "m_Nicknames", Parts<UILabel>(v, "nickname", dancers));
-                SetField(v, "m_Combos", Parts<UILabel>(v, "combo", dancers));
-                SetField(v, "m_Scores", Parts<UILabel>(v, "score", dancers));
-                SetField(v, "m_Grades", Parts<UISprite>(v, "grade", dancers));
-                UIButton[] buttons = Parts<UIButton>(v, "addFriend", dancers);
-                foreach (UIButton button in buttons)
-                {
-                    button.gameObject.AddComponent<UIButtonMessage>();
-                }
-                SetField(v, "m_AddFriendBtns", buttons);
-                SetField(v, "m_FirstObjs", Objects(v, "first", 2));
-                SetField(v, "m_SecondObjs", Objects(v, "second", 2));
-                SetField(v, "m_WinScores", Parts<UILabel>(v, "winScore", 1));
-                SetField(v, "m_Players", Objects(v, "player", 4));
-            });
-        }
-
         static string Player(string name, int team, int score, int grade)
         {
             return "{\"team\":" + team + ",\"score\":" + score + ",\"nickname\":\"" + name + "\",\"head\":\"head" + name + "\",\"headframe\":2,"
@@ -92,7 +64,7 @@ namespace Game.Tests
             GameObject room = new GameObject("BattleRoom");
             DanceControl dance = room.AddComponent<DanceControl>();
             BattleScoreStatis solo = EngineLoop.Place<BattleScoreStatis>();
-            BattleScoreStatis pairs = Panel<BattleScoreStatis>(4);
+            BattleScoreStatis pairs = Program.ScorePanel<BattleScoreStatis>(4);
             BattleStatis view = EngineLoop.Place<BattleStatis>(v => SetField(v, "m_BattleScoreStatis", new[] { solo, pairs }));
             try
             {
@@ -137,8 +109,8 @@ namespace Game.Tests
             GameObject room = new GameObject("BattleRoom");
             DanceControl dance = room.AddComponent<DanceControl>();
             dance.danceData = "{\"TargetScore\":60}";
-            BattleScoreStatis solo = Panel<BattleScoreStatis>(2);
-            BattleScoreModeStatis score = Panel<BattleScoreModeStatis>(2);
+            BattleScoreStatis solo = Program.ScorePanel<BattleScoreStatis>(2);
+            BattleScoreModeStatis score = Program.ScorePanel<BattleScoreModeStatis>(2);
             BattleStatis view = EngineLoop.Place<BattleStatis>(v =>
             {
                 SetField(v, "m_BattleScoreStatis", new[] { solo });
@@ -173,7 +145,7 @@ namespace Game.Tests
         public void BattleScoreStatisShowsADrawAndHidesTheEmptyPlaces()
         {
             StartSession();
-            BattleScoreStatis panel = Panel<BattleScoreStatis>(2);
+            BattleScoreStatis panel = Program.ScorePanel<BattleScoreStatis>(2);
             try
             {
                 panel.StatisDance(MyJSON.JsonMapper.ToObject("[" + Player("Ann", 0, 200, 1) + "," + Player("Bob", 1, 200, 1) + "]"));

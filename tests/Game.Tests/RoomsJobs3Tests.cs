@@ -48,8 +48,8 @@ namespace Game.Tests
             });
         }
 
-        [Fact]
-        public void InviteShowsWhoInvitesAndConfirmJoinsTheirWorldRoom()
+        // Ann (server 7, user 3) invites the player to her world room 42; the invitation panel shows it.
+        static void WithInvite(System.Action<NetworkStream, RoomInviteView, GameObject> run)
         {
             WithServer(stream =>
             {
@@ -60,12 +60,7 @@ namespace Game.Tests
                 RoomInviteView view = EngineLoop.Place<RoomInviteView>();
                 try
                 {
-                    Assert.Equal("Ann", Field<UILabel>(view, "m_InvitedName").text);
-                    Assert.Same(prompt.transform, view.transform.parent);
-
-                    Click(view, "OnConfirmClick");
-
-                    Assert.Equal(42, PopWorldRoomId(stream));
+                    run(stream, view, prompt);
                 }
                 finally
                 {
@@ -77,31 +72,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void InviteShowsWhoInvitesAndConfirmJoinsTheirWorldRoom()
+        {
+            WithInvite((stream, view, prompt) =>
+            {
+                Assert.Equal("Ann", Field<UILabel>(view, "m_InvitedName").text);
+                Assert.Same(prompt.transform, view.transform.parent);
+
+                Click(view, "OnConfirmClick");
+
+                Assert.Equal(42, PopWorldRoomId(stream));
+            });
+        }
+
+        [Fact]
         public void RefusingAnInviteClosesThePanelOnTheServersAnswer()
         {
-            WithServer(stream =>
+            WithInvite((stream, view, prompt) =>
             {
-                GameObject prompt = new GameObject("Prompt");
-                prompt.tag = "Prompt";
-                // room type, server, nickname, user index, room id, password, planet, channel
-                Reply(MESSAGE_PROTOCOL.MSG_WORLD_INVITE_ACK, (byte)InviteRoomType.WorldRoom, 7, "Ann", 3, 42, "", 0, 0);
-                RoomInviteView view = EngineLoop.Place<RoomInviteView>();
-                try
-                {
-                    view.gameObject.SendMessage("OnCancelClick");
-                    Message refusal = Expect(stream, (int)MESSAGE_PROTOCOL.MSG_WORLD_INVITE_OPER_ACK - 1);
-                    Assert.Equal(7, Pop<int>(refusal));
-                    Assert.Equal(3, Pop<int>(refusal));
-                    Assert.Equal((byte)InviteOper.Reduce, Pop<byte>(refusal));
+                view.gameObject.SendMessage("OnCancelClick");
+                Message refusal = Expect(stream, (int)MESSAGE_PROTOCOL.MSG_WORLD_INVITE_OPER_ACK - 1);
+                Assert.Equal(7, Pop<int>(refusal));
+                Assert.Equal(3, Pop<int>(refusal));
+                Assert.Equal((byte)InviteOper.Reduce, Pop<byte>(refusal));
 
-                    Reply(MESSAGE_PROTOCOL.MSG_WORLD_INVITE_OPER_ACK, 0);
-                    Assert.Equal(AnimationOrTween.Direction.Reverse, Field<TweenPosition>(view, "m_TweenPosition").direction);
-                }
-                finally
-                {
-                    Object.DestroyImmediate(view.gameObject);
-                    Object.DestroyImmediate(prompt);
-                }
+                Reply(MESSAGE_PROTOCOL.MSG_WORLD_INVITE_OPER_ACK, 0);
+                Assert.Equal(AnimationOrTween.Direction.Reverse, Field<TweenPosition>(view, "m_TweenPosition").direction);
             });
         }
 

@@ -36,49 +36,46 @@ namespace Game.Tests
         }
 
         // The start with the lobby's replies and these more, stepped into the community; then the job,
-        // which can read the start's log (the requests the server read).
-        static void InTheCommunity(Action<Func<string>> job, params string[] replies)
+        // which can read the start's log (the requests the server read); the log is handed on.
+        static string InTheCommunity(Action<Func<string>> job, params string[] replies)
         {
             string file = Path.GetTempFileName();
             File.WriteAllLines(file, File.ReadAllLines(TestSetup.Example("lobby.replies")).Concat(replies));
-            TextWriter console = Console.Out;
-            StringWriter log = new StringWriter();
-            Console.SetOut(TextWriter.Synchronized(log));
             try
             {
-                TestSetup.WithFreshStart(() =>
+                return WithLog(log => TestSetup.WithFreshStart(() =>
                 {
                     using (Program.StartServers(file, TestSetup.Example("data")))
                     {
                         Program.Boot();
                         Assert.True(RunUntil("StateInterActiveCommunity", 40f), "did not reach the community: " + Application.loadedLevelName);
-                        job(() => { lock (Console.Out) return log.ToString(); });
+                        job(log);
                     }
-                });
+                }));
             }
             finally
             {
-                Console.SetOut(console);
                 File.Delete(file);
             }
         }
 
-        // Runs the job with the start's console output (the game's log and the stand-ins') kept, and hands it on.
-        internal static string WithLog(System.Action run)
+        // Runs the job with the start's console output (the game's log and the stand-ins') kept, which the
+        // job can read as it goes; the whole is handed on.
+        internal static string WithLog(Action<Func<string>> run)
         {
-            TextWriter error = System.Console.Error, output = System.Console.Out;
+            TextWriter error = Console.Error, output = Console.Out;
             StringWriter log = new StringWriter();
             TextWriter both = TextWriter.Synchronized(log);
-            System.Console.SetError(both);
-            System.Console.SetOut(both);
+            Console.SetError(both);
+            Console.SetOut(both);
             try
             {
-                run();
+                run(() => { lock (both) return log.ToString(); });
             }
             finally
             {
-                System.Console.SetError(error);
-                System.Console.SetOut(output);
+                Console.SetError(error);
+                Console.SetOut(output);
             }
             return log.ToString();
         }
@@ -86,7 +83,7 @@ namespace Game.Tests
         [Fact]
         public void UpdateThenLogin_EnterTheCommunity()
         {
-            string log = WithLog(() => TestSetup.WithFreshStart(() =>
+            string log = WithLog(_ => TestSetup.WithFreshStart(() =>
             {
                 using (Program.StartServers(TestSetup.Example("lobby.replies"), TestSetup.Example("data")))
                 {
@@ -113,18 +110,13 @@ namespace Game.Tests
         [Fact]
         public void ReportFromTheCommunity_ReachesTheServerListsReportServer()
         {
-            string log = WithLog(() => TestSetup.WithFreshStart(() =>
+            string log = InTheCommunity(_ =>
             {
-                using (Program.StartServers(TestSetup.Example("lobby.replies"), TestSetup.Example("data")))
-                {
-                    Program.Boot();
-                    Assert.True(RunUntil("StateInterActiveCommunity", 40f), "login did not reach the community: " + Application.loadedLevelName);
-                    Trigger(GameEvent.REPORT_VIEW_CREATE, ReportType.HeadPhoto, "Ann", 42, "hello all", "1700000000", "a;b;");
-                    ReportView view = EngineLoop.Place<ReportView>();
-                    view.gameObject.SendMessage("OnReportClick");
-                    Program.Run(1f);
-                }
-            }));
+                Trigger(GameEvent.REPORT_VIEW_CREATE, ReportType.HeadPhoto, "Ann", 42, "hello all", "1700000000", "a;b;");
+                ReportView view = EngineLoop.Place<ReportView>();
+                view.gameObject.SendMessage("OnReportClick");
+                Program.Run(1f);
+            });
             Assert.Contains("[http] POST /report (", log);
         }
 
@@ -248,6 +240,7 @@ namespace Game.Tests
                 Assert.True(RunUntil("StateCommunityHall", 10f), "did not reach the hall: " + Application.loadedLevelName);
                 Program.Run(0.5f);
                 Assert.Contains("[server] request 700 94 ", log());
+                Assert.DoesNotContain("Exception", log());
             }, Leave);
         }
 

@@ -67,7 +67,7 @@ namespace Servers
 
         public void Dispose()
         {
-            if (_listener.IsListening) _listener.Stop();
+            // Close alone stops it too; a Stop before it would make Close take the port up again to let it go.
             _listener.Close();
         }
     }

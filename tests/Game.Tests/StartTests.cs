@@ -35,12 +35,17 @@ namespace Game.Tests
             return (int)major + " " + request + " => " + (int)major + " " + reply + " " + fields;
         }
 
-        // The start with the lobby's replies and these more, stepped into the community; then the job,
-        // which can read the start's log (the requests the server read); the log is handed on.
+        // The start with the lobby's replies (or the named example reply file's) and these more, stepped into the
+        // community; then the job, which can read the start's log (the requests the server read); the log is handed on.
         static string InTheCommunity(Action<Func<string>> job, params string[] replies)
         {
+            return InTheCommunity("lobby.replies", job, replies);
+        }
+
+        static string InTheCommunity(string replyFile, Action<Func<string>> job, params string[] replies)
+        {
             string file = Path.GetTempFileName();
-            File.WriteAllLines(file, File.ReadAllLines(TestSetup.Example("lobby.replies")).Concat(replies));
+            File.WriteAllLines(file, File.ReadAllLines(TestSetup.Example(replyFile)).Concat(replies));
             try
             {
                 return WithLog(log => TestSetup.WithFreshStart(() =>
@@ -123,38 +128,21 @@ namespace Game.Tests
         [Fact]
         public void LevelThreePlayer_GetsTheWorldUid_ThenEntersTheCommunity()
         {
-            TestSetup.WithFreshStart(() =>
+            string log = InTheCommunity("level3.replies", readLog =>
             {
-                using (Program.StartServers(TestSetup.Example("level3.replies"), TestSetup.Example("data")))
-                {
-                    Program.Boot();
-                    Assert.True(RunUntil("StateInterActiveCommunity", 40f), "login did not reach the community: " + Application.loadedLevelName);
-
-                    // A mahjong room (server 1, room 77, the stake channel 3) seats the player; its ready request
-                    // carries the world uid.
-                    MahjongTests.Channel(3, 100, 5);
-                    Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_FAST_OPEN_ACK, Concat(new object[] { 0, (short)1, 3, 1, 77, "", (byte)0, (byte)1 },
-                        MahjongTests.Seat(0, 0, 1, 0u, "Tester", Gender.Male)));
-                    // The scene change that the room's reply goes on with ends (no room scene is placed).
-                    for (float end = Time.time + 10f; Time.time < end && !Singleton<SwitchSceneManager>.instance.IsIdle(); ) Program.Run(1f / 30f);
-                    MahjongRoomData room = DataShortcut.M_MahjongRoomData;
-                    StringWriter log = new StringWriter();
-                    TextWriter console = System.Console.Out;
-                    System.Console.SetOut(log);
-                    try
-                    {
-                        MahjongRoomMsg.OnRoomReadyReq(room.M_ServerId, room.M_RoomId, room.M_MyUid, 1);
-                        for (int i = 0; i < 100 && !log.ToString().Contains("request 25000 101"); i++) System.Threading.Thread.Sleep(20);
-                    }
-                    finally
-                    {
-                        System.Console.SetOut(console);
-                    }
-                    // server 1, room 77, uid 7001 (as the world-init reply gave it), ready
-                    Assert.Contains("fields: 01-00-00-00-4D-00-00-00-59-1B-00-00-01", log.ToString());
-
-                }
+                // A mahjong room (server 1, room 77, the stake channel 3) seats the player; its ready request
+                // carries the world uid.
+                MahjongTests.Channel(3, 100, 5);
+                Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_FAST_OPEN_ACK, Concat(new object[] { 0, (short)1, 3, 1, 77, "", (byte)0, (byte)1 },
+                    MahjongTests.Seat(0, 0, 1, 0u, "Tester", Gender.Male)));
+                // The scene change that the room's reply goes on with ends (no room scene is placed).
+                for (float end = Time.time + 10f; Time.time < end && !Singleton<SwitchSceneManager>.instance.IsIdle(); ) Program.Run(1f / 30f);
+                MahjongRoomData room = DataShortcut.M_MahjongRoomData;
+                MahjongRoomMsg.OnRoomReadyReq(room.M_ServerId, room.M_RoomId, room.M_MyUid, 1);
+                for (int i = 0; i < 100 && !readLog().Contains("request 25000 101"); i++) System.Threading.Thread.Sleep(20);
             });
+            // server 1, room 77, uid 7001 (as the world-init reply gave it), ready
+            Assert.Contains("fields: 01-00-00-00-4D-00-00-00-59-1B-00-00-01", log);
         }
 
         [Fact]

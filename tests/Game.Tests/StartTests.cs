@@ -27,22 +27,22 @@ namespace Game.Tests
         }
 
         // The community's answer to leaving it for another scene: left (0).
-        static readonly string Leave = Rule(Major.NEW_SCENE_BASE, (int)NEW_SCENE_BASE.NEW_SCENE_LEAVE_REQ, (int)NEW_SCENE_BASE.NEW_SCENE_LEAVE_ACK, "int:0");
+        internal static readonly string Leave = Rule(Major.NEW_SCENE_BASE, (int)NEW_SCENE_BASE.NEW_SCENE_LEAVE_REQ, (int)NEW_SCENE_BASE.NEW_SCENE_LEAVE_ACK, "int:0");
 
         // A reply file line: the request MAJOR MINOR answered with the reply minor and its fields.
-        static string Rule(Major major, int request, int reply, string fields)
+        internal static string Rule(Major major, int request, int reply, string fields)
         {
             return (int)major + " " + request + " => " + (int)major + " " + reply + " " + fields;
         }
 
         // The start with the lobby's replies (or the named example reply file's) and these more, stepped into the
         // community; then the job, which can read the start's log (the requests the server read); the log is handed on.
-        static string InTheCommunity(Action<Func<string>> job, params string[] replies)
+        internal static string InTheCommunity(Action<Func<string>> job, params string[] replies)
         {
             return InTheCommunity("lobby.replies", job, replies);
         }
 
-        static string InTheCommunity(string replyFile, Action<Func<string>> job, params string[] replies)
+        internal static string InTheCommunity(string replyFile, Action<Func<string>> job, params string[] replies)
         {
             string file = Path.GetTempFileName();
             File.WriteAllLines(file, File.ReadAllLines(TestSetup.Example(replyFile)).Concat(replies));

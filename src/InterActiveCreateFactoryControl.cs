@@ -1404,11 +1404,13 @@ public class InterActiveCreateFactoryControl : BaseViewControl<InterActiveCreate
     protected override void OnUpdate()
     {
         passtime += Time.deltaTime;
-        // The colour countdowns are ticked about once a second, using the time that really passed.
+        // The colour countdowns are ticked about once a second, using the time that really passed;
+        // the roles in view are refreshed on the same tick, so each missing one gets built in turn.
         if (passtime > 1)
         {
             CheckColourationTime(passtime);
             passtime = 0;
+            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.INTERACTIVECOMMUNITY_AUTO_REFRESH);
         }
 
         #region 定时发送自己位置

@@ -180,13 +180,15 @@ public class InterActiveCommunityMsg
         Trigger(GameEvent.ROOM_OUTOF_ACK, result);
     }
 
-    /// <summary> uid of a player who left. </summary>
+    /// <summary> uid of a player who left: he goes out of view and his details go. </summary>
     public static void OnNewSceneQutNTF(Message msg)
     {
         msg.Clear();
         uint uid = 0;
         msg.Pop(ref uid);
         Data.RemovePlayerId(uid);
+        Data.M_InMyView.Remove(uid);
+        Data.RemoveUserDetail(uid);
         Trigger(GameEvent.INTERACTIVECREATEFACTORY_USER_OUT_NTF, uid);
     }
 

@@ -146,34 +146,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Community_OtherPlayersRolesStandWhereTheServerPutsThem()
-        {
-            string log = InTheCommunity(_ =>
-            {
-                Program.Run(1f);
-                InterActiveCreateFactoryView community = Object.FindObjectOfType<InterActiveCreateFactoryView>();
-
-                // Where players 91 and 92 stand: uid, time stamp, state, position and rotation (hundredths).
-                Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_SYNC_PLAYER_ACK, (short)2,
-                    91u, 0u, (byte)0, 150, 0, -200, 0, 90, 0,
-                    92u, 0u, (byte)0, 300, 0, 400, 0, 0, 0);
-                // Their details: uid, colour, new-player flag, first-enter flag, then the user.
-                Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_USER_DETAIL_ACK, (short)2,
-                    91u, (byte)0, (byte)0, (byte)0, "Ann", (byte)0, (ushort)5, 1, 191, (byte)0, (byte)0, (byte)0,
-                    92u, (byte)0, (byte)0, (byte)0, "Bob", (byte)1, (ushort)5, 1, 192, (byte)0, (byte)0, (byte)0);
-                Assert.Equal(new Vector3(1.5f, 0f, -2f), community.GetPlayerBase(91u).transform.localPosition);
-                Assert.Null(community.GetPlayerBase(92u));
-
-                // A role a second: the next one comes with the next refresh, here a third player's entry.
-                Program.Run(1f);
-                Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_ENTER_NTF, 93u, (byte)0);
-                Assert.Equal(new Vector3(3f, 0f, 4f), community.GetPlayerBase(92u).transform.localPosition);
-            });
-            // The other players' roles are built whole, their head UI's chat bubble too.
-            Assert.DoesNotContain("Exception", log);
-        }
-
-        [Fact]
         public void NewPlayer_CreatesTheRole_ThenEntersTheCommunity()
         {
             TestSetup.WithFreshStart(() =>

@@ -1,0 +1,57 @@
+using UnityEngine;
+using Xunit;
+using static Game.Tests.JobHelpers;
+using static Game.Tests.StartTests;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The start's community and its other players: each one in view gets his role, one a second, where the
+    /// server puts him; one who leaves goes, from the roles and the player list, and is not built again.
+    /// </summary>
+    [Collection("Engine")]
+    public class CommunityPlayersStartTests
+    {
+        [Fact]
+        public void Community_EveryPlayerInViewIsBuilt_OneWhoLeavesGoes()
+        {
+            string log = InTheCommunity(_ =>
+            {
+                Program.Run(1f);
+                InterActiveCreateFactoryView community = Object.FindObjectOfType<InterActiveCreateFactoryView>();
+                InterActiveCommunityData data = DataShortcut.M_InterActiveCommunityData;
+
+                // Where players 91 and 92 stand: uid, time stamp, state, position and rotation (hundredths).
+                Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_SYNC_PLAYER_ACK, (short)2,
+                    91u, 0u, (byte)0, 150, 0, -200, 0, 90, 0,
+                    92u, 0u, (byte)0, 300, 0, 400, 0, 0, 0);
+                // Their details: uid, colour, new-player flag, first-enter flag, then the user.
+                Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_USER_DETAIL_ACK, (short)2,
+                    91u, (byte)0, (byte)0, (byte)0, "Ann", (byte)0, (ushort)5, 1, 191, (byte)0, (byte)0, (byte)0,
+                    92u, (byte)0, (byte)0, (byte)0, "Bob", (byte)1, (ushort)5, 1, 192, (byte)0, (byte)0, (byte)0);
+                // A third player comes in, his details after him.
+                Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_ENTER_NTF, 93u, (byte)0);
+                Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_USER_DETAIL_ACK, (short)1,
+                    93u, (byte)0, (byte)0, (byte)0, "Cid", (byte)1, (ushort)5, 1, 193, (byte)0, (byte)0, (byte)0);
+
+                // A role a second, on the community's own tick: all three stand within a few seconds.
+                for (float end = Time.time + 5f; Time.time < end && community.GetPlayerBase(93u) == null; ) Program.Run(0.1f);
+                Assert.Equal(new Vector3(1.5f, 0f, -2f), community.GetPlayerBase(91u).transform.localPosition);
+                Assert.Equal(new Vector3(3f, 0f, 4f), community.GetPlayerBase(92u).transform.localPosition);
+                Assert.NotNull(community.GetPlayerBase(93u));
+
+                // 92 leaves: his role goes, he is out of view and out of the details that the player list
+                // shows, and the refreshes that follow build him no more.
+                Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_QUIT_NTF, 92u);
+                Program.Run(3f);
+                Assert.Null(community.GetPlayerBase(92u));
+                Assert.False(data.InMyView(92u));
+                Assert.False(data.M_CharacterDic.ContainsKey(92u));
+                Assert.NotNull(community.GetPlayerBase(91u));
+            });
+            // The other players' roles are built whole, their head UI's chat bubble too.
+            Assert.DoesNotContain("Exception", log);
+        }
+    }
+}

@@ -43,6 +43,7 @@ namespace Game.Tests
             info.bigType = bigType;
             info.smallType = smallType;
             info.quality = quality;
+            info.directIds = "0";
             lock (s_Lock)
             {
                 if (!ItemInformationManager.instance.ContainsKey(itemCode))

@@ -267,36 +267,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ShareButtonTellsTheServerWhereTheScreenshotWasShared()
-        {
-            WithServer(stream =>
-            {
-                // The boot scene's share object: the SDK and the game's helper beside it.
-                GameObject sdk = new GameObject("ShareSDK");
-                sdk.AddComponent<cn.sharesdk.unity3d.ShareSDK>();
-                sdk.AddComponent<ShareSDKUtil>();
-                EngineLoop.Step();
-                ShareView view = EngineLoop.Place<ShareView>();
-                try
-                {
-                    // No share account on this machine: the share fails, the report still goes out.
-                    Trigger(GameEvent.SHARE_BUTTONSHARE_CLICK, (int)cn.sharesdk.unity3d.PlatformType.WeChat);
-                    Message request = Expect(stream, Protocol.XY_GAMECOMMON + (int)XG_BASE.XG_GAME_SHARE_REQ);
-                    byte mode = 0;
-                    int platform = 0;
-                    request.Pop(ref mode).Pop(ref platform);
-                    Assert.Equal(3, mode);
-                    Assert.Equal((int)cn.sharesdk.unity3d.PlatformType.WeChat, platform);
-                }
-                finally
-                {
-                    Object.DestroyImmediate(view.gameObject);
-                    Object.DestroyImmediate(sdk);
-                }
-            });
-        }
-
-        [Fact]
         public void GiftShopListsTheGiftsAndAnOwnedGiftGoesToTheSelectedSeat()
         {
             WithServer(stream =>

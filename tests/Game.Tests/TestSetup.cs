@@ -48,7 +48,7 @@ namespace Game.Tests
         internal static void WithFreshStart(Action run)
         {
             EngineLoop.Reset();
-            Type[] kept = { typeof(GameMainControl), typeof(AssetUpdate), typeof(PlatformListener), typeof(RoleFactory) };
+            Type[] kept = { typeof(GameMainControl), typeof(AssetUpdate), typeof(PlatformListener), typeof(RoleFactory), typeof(NewPlayerGuideManager) };
             object[] before = Array.ConvertAll(kept, k => Instance(k).GetValue(null));
             foreach (Type k in kept) Instance(k).SetValue(null, null);
             // The controllers of the other tests' GameMainControl stop listening while the start runs.

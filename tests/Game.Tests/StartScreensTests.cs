@@ -46,6 +46,7 @@ namespace Game.Tests
                     Assert.True(StartTests.RunUntil("StateLogin", 20f), "did not reach the login: " + Application.loadedLevelName);
                     Object.FindObjectOfType<LoginView>().SendMessage("OpenPatchDlg");
                     ServerListView list = Object.FindObjectOfType<ServerListView>();
+                    Program.Run(0.1f);
                     Assert.Same(Singleton<ServerCollection>.instance, list.m_ServerListDataView.DataCollection);
                     list.SendMessage("Close");
                     Assert.False(list.gameObject.activeSelf);
@@ -53,6 +54,7 @@ namespace Game.Tests
                 }
             }));
             Assert.Equal(2, log.Split("[server] client connected").Length - 1);
+            Assert.DoesNotContain("Exception", log);
         }
 
         /// <summary>In the hall the guide's finish button asks for the month's sign state, then for the

@@ -11,6 +11,7 @@ public class WeddingFriendControl : BaseViewControl<WeddingFriendListView>
     {
         AddOpenViewEvent(GameEvent.WEDDINGFRIEDNVIEW_OPEN);
         AddCloseViewEvent(GameEvent.WEDDINGFRIEDNVIEW_CLOSE);
+        AddSingleViewEvent(GameEvent.SOCIAL_ALL_ACK, OnFriendListAck);
     }
 
     protected override void OnInitView(params object[] objs)
@@ -19,6 +20,7 @@ public class WeddingFriendControl : BaseViewControl<WeddingFriendListView>
         {
             DataShortcut.M_SocialData.AttentionFriendsAcceptChanges(SocialType.FriendAndAttention);
             acn.RefreshFriends(DataShortcut.M_SocialData.GetAttentionFriendsDataCollection());
+            SocialMessage.XG_FRIEND_BOTH_REQ();
         }
         else
         {
@@ -32,5 +34,11 @@ public class WeddingFriendControl : BaseViewControl<WeddingFriendListView>
 
     public override void Reset()
     {
+    }
+
+    /// <summary>The friend list's reply (SOCIAL_ALL_ACK) fills the bound list.</summary>
+    void OnFriendListAck(params object[] objs)
+    {
+        DataShortcut.M_SocialData.AttentionFriendsAcceptChanges(SocialType.FriendAndAttention);
     }
 }

@@ -1,0 +1,68 @@
+// The start's part of the group scenes (family, lovers, baby, garden, super group, house favourites):
+// each scene's screen with the parts that the game's code reads, its art blank.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class Program
+{
+    /// <summary>The family scene: its screen, whose family list panel holds the list screen
+    /// (FamilyRankView) with a list and an own row list of the total ranking.</summary>
+    static void Family()
+    {
+        FamilyView family = EngineLoop.Place<FamilyView>();
+        FamilyRankView list = EngineLoop.Place<FamilyRankView>(rank =>
+        {
+            Get<List<UIBaseDataView>>(rank, "m_DataView").Add(Child<UIDataView>(rank));
+            Get<List<UIDataView>>(rank, "m_SelfDataView").Add(Child<UIDataView>(rank));
+        });
+        list.transform.SetParent(Get<GameObject>(family, "m_FamilyList").transform, false);
+    }
+
+    /// <summary>The super group scene: its screen with a head node, a nickname and a title for each of
+    /// the eight places and its two flag photos, and the node that pop-ups hang on.</summary>
+    static void SuperGroup()
+    {
+        EngineLoop.Place<SuperGroupView>(view =>
+        {
+            Set(view, "m_HeadNodes", Parts<Transform>(view, "head", 8));
+            Set(view, "m_NickNames", Parts<UILabel>(view, "nickname", 8));
+            Set(view, "m_Appellation", Parts<UILabel>(view, "title", 8));
+            EngineLoop.Fill(Get<SuperTeamFlagPhoto>(view, "m_TeamFlagPhoto"));
+            EngineLoop.Fill(Get<SuperTeamFlagPhoto>(view, "m_LastWeekFlagPhoto"));
+        });
+        new GameObject("PopupNode").tag = "PopupNode";
+    }
+
+    /// <summary>The house ranking scene: boards and own rows for total and week of the rich list
+    /// (first two) and of the host list (last two), a tab for each in one group, and the titles of
+    /// the two lists.</summary>
+    static void HouseFavouriteRank()
+    {
+        EngineLoop.Place<HouseFavouriteRankView>(view =>
+        {
+            for (int i = 0; i < 4; i++)
+            {
+                Get<List<UIBaseDataView>>(view, "m_DataView").Add(Child<UIDataView>(view));
+                Get<List<UIDataView>>(view, "m_SelfDataView").Add(Child<UIDataView>(view));
+            }
+            foreach (UICheckbox tab in Parts<UICheckbox>(view, "tab", 4))
+            {
+                tab.startsChecked = false;
+                tab.radioButtonRoot = view.transform;
+                tab.eventReceiver = view.gameObject;
+                tab.functionName = "OnRankListClick";
+                Get<List<UICheckbox>>(view, "m_CheckBoxs").Add(tab);
+            }
+            Get<List<GameObject>>(view, "m_RankTypeObj").AddRange(Items(view, "type", 2));
+            Get<List<GameObject>>(view, "m_RankTypeTitleObj").AddRange(Items(view, "typeTitle", 2));
+        });
+    }
+
+    // A behaviour placed as a child of a placed one, its own fields filled.
+    static T Child<T>(Component owner) where T : MonoBehaviour
+    {
+        T child = EngineLoop.Place<T>();
+        child.transform.SetParent(owner.transform, false);
+        return child;
+    }
+}

@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
@@ -20,28 +20,26 @@ namespace Game.Tests
         [Fact]
         public void DivorceAsksOnConfirmAndTheImmediateOneEndsTheMarriageAndLeavesTheScreen()
         {
+            int divorce = (int)MG_BASE.MG_MRGDIV_REQ;
             // The player is married.
-            GroupsJobsTests.WithView<MarryView>(stream => DataShortcut.GetMyDetail().SetCoupleState(2), (stream, view) =>
+            StartTests.InTheCommunity(log =>
             {
-                // The request for a divorce goes out only once the notice is confirmed.
+                MarryView view = GroupScenesStartTests.Press<MarryView>("OnMarryClick", "StateMarry");
+                // The request for a divorce goes out only once the notice is confirmed; the
+                // immediate divorce's confirm sends mode 1.
                 Click(view, "DivroceRequestClicked");
                 ConfirmNotice();
-                byte type = 9;
-                Expect(stream, Lovers(MG_BASE.MG_MRGDIV_REQ)).Pop(ref type);
-                Assert.Equal(0, type);
-
-                // The immediate divorce's confirm sends mode 1.
                 Click(view, "OnDivroceImmediacyClicked");
-                Expect(stream, Lovers(MG_BASE.MG_MRGDIV_REQ)).Pop(ref type);
-                Assert.Equal(1, type);
+                Program.Run(0.5f);
+                Assert.Equal(new[] { "00", "01" }, log().Split('\n').Where(line => line.StartsWith("[server] request 3000 " + divorce + " "))
+                    .Select(line => line.Trim().Split(' ').Last()));
 
-                // result 0, mode 1: no longer married, and the screen goes to the community.
-                List<object[]> scenes = null;
-                GroupsJobs2Tests.WithoutSceneChange(() => scenes = Listen(GameEvent.ROOM_GOTO,
-                    () => Reply(MESSAGE_PROTOCOL.MSG_MG_MRGDIV_ACK, 0, (byte)1)));
+                // The reply (mode 1): no longer married, and the screen goes to the community.
                 Assert.Equal(0, DataShortcut.GetMyDetail().GetCoupleState());
-                Assert.Equal(State.StateInterActiveCommunity, scenes[0][0]);
-            });
+                Assert.True(StartTests.RunUntil("StateInterActiveCommunity", 10f), "did not go back: " + Application.loadedLevelName);
+            }, GroupScenesStartTests.Coupled(2), StartTests.Leave,
+                // the second divorce request (MG_MRGDIV): result 0, mode 1
+                "3000 2 2 => 3000 3 int:0 byte:1");
         }
 
         [Fact]

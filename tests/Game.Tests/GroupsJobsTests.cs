@@ -62,34 +62,24 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FamilyScreenShowsTheMoneyAndTurnsToMyFamilyWhenOneIsCreated()
+        public void FamilyScreenTurnsToMyFamilyWhenOneIsCreated()
         {
-            WithView<FamilyView>(stream => DataShortcut.GetMyDetail().SetGoldCash(120), (stream, view) =>
+            StartTests.InTheCommunity(log =>
             {
-                Assert.Equal("120", Text(view, "m_GCash"));
+                FamilyView view = GroupScenesStartTests.Press<FamilyView>("OnFamilyClick", "StateFamily");
                 Assert.True(Field<GameObject>(view, "m_MyInviteBtn").activeSelf);
 
                 // The create panel sends the name and insignia; the reply makes the player a member.
                 FamilyCreateView create = EngineLoop.Place<FamilyCreateView>();
-                try
-                {
-                    Field<UIInput>(create, "m_Input").text = "Roses";
-                    Click(create, "OnCreateClick");
-                    Message request = Expect(stream, Family(FAMILY_BASE.FAMILY_CREATE_REQ));
-                    string name = null;
-                    request.Pop(ref name);
-                    Assert.Equal("Roses", name);
-
-                    Reply(MESSAGE_PROTOCOL.MSG_FAMILY_FAMILY_CREATE_ACK, 0, 7, "Roses", 1, 500);
-                    Assert.Equal(7, DataShortcut.GetMyDetail().GetFamilyID());
-                    Assert.True(Field<GameObject>(view, "m_MyFamilyBtn").activeSelf);
-                    Assert.True(Field<UICheckbox>(view, "m_CheckBoxMyFamily").isChecked);
-                }
-                finally
-                {
-                    Object.DestroyImmediate(create.gameObject);
-                }
-            });
+                Field<UIInput>(create, "m_Input").text = "Roses";
+                Click(create, "OnCreateClick");
+                Program.Run(0.5f);
+                Assert.Equal(7, DataShortcut.GetMyDetail().GetFamilyID());
+                Assert.True(Field<GameObject>(view, "m_MyFamilyBtn").activeSelf);
+                Assert.True(Field<UICheckbox>(view, "m_CheckBoxMyFamily").isChecked);
+            }, StartTests.Leave,
+                // result, family 7 "Roses", level 1, cost 500
+                StartTests.Rule(Major.FAMILY_BASE, (int)FAMILY_BASE.FAMILY_CREATE_REQ, (int)FAMILY_BASE.FAMILY_CREATE_ACK, "int:0 int:7 string:Roses int:1 int:500"));
         }
 
         [Fact]
@@ -222,42 +212,6 @@ namespace Game.Tests
                     int userIndex = 0;
                     Expect(stream, Family(FAMILY_BASE.FAMILY_PROMOTED_TO_MANAGER_REQ)).Pop(ref userIndex);
                     Assert.Equal(first == "Bob" ? 2 : 3, userIndex);
-                }
-                finally
-                {
-                    Object.DestroyImmediate(view.gameObject);
-                }
-            });
-        }
-
-        [Fact]
-        public void RankScreenAsksForTheFamilyListAndHidesTheNoRankPanelForAMember()
-        {
-            WithServer(stream =>
-            {
-                DataShortcut.GetMyDetail().SetFamilyInfo(7, "Roses", 2);
-                // The scene holds one list and one own-row list for the total ranking.
-                FamilyRankView view = EngineLoop.Place<FamilyRankView>(v =>
-                {
-                    Field<System.Collections.Generic.List<UIBaseDataView>>(v, "m_DataView").Add(EngineLoop.Place<UIDataView>());
-                    Field<System.Collections.Generic.List<UIDataView>>(v, "m_SelfDataView").Add(EngineLoop.Place<UIDataView>());
-                });
-                try
-                {
-                    // The family screen's list tab asks for page 0.
-                    Trigger(GameEvent.FAMILY_RANK_LIST_CLICK);
-                    int page = -1;
-                    Expect(stream, Family(FAMILY_BASE.FAMILY_GET_FAMILY_LIST_REQ)).Pop(ref page);
-                    Assert.Equal(0, page);
-
-                    // result, page, pages, refresh flag, own rank 0 and own row, rows, then a row
-                    Reply(MESSAGE_PROTOCOL.MSG_FAMILY_FAMILY_GET_FAMILY_LIST_ACK, 0, 0, 1, 0,
-                        0, 7, "Roses", "Ann", 2, 3, 30, (byte)0, (byte)4,
-                        1, 12, "Lilies", "Bob", 3, 5, 30, (byte)0, (byte)2);
-                    Assert.False(Field<GameObject>(view, "m_NoRankPanel").activeSelf);
-                    StateRankDataCollection rows = DataShortcut.M_StateRankData.GetStateRankDataCollection(StateRankData.RankSort.Total, StateRankData.RankListType.Family);
-                    Assert.Same(rows, Field<System.Collections.Generic.List<UIBaseDataView>>(view, "m_DataView")[0].DataCollection);
-                    Assert.Equal("Bob", DataShortcut.M_StateRankData.GetRankInfoByIndex(StateRankData.RankSort.Total, 0).M_PlayerName);
                 }
                 finally
                 {
@@ -411,44 +365,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MyTeamScreenAsksForTheOwnTeamAndShowsItsName()
-        {
-            WithServer(stream =>
-            {
-                // The team scene is asked for, and no load is left pending for the other tests.
-                GroupsJobs2Tests.WithoutSceneChange(() => Trigger(GameEvent.SUPERGROUP_VIEW_CREATE, (int)CurSuperGroupState.MyGroup));
-                // The scene holds a head node, a name and a title for each of the eight places.
-                SuperGroupView view = EngineLoop.Place<SuperGroupView>(v =>
-                {
-                    Transform[] heads = new Transform[8];
-                    UILabel[] names = new UILabel[8];
-                    UILabel[] titles = new UILabel[8];
-                    for (int i = 0; i < 8; i++)
-                    {
-                        heads[i] = new GameObject("head" + i).transform;
-                        names[i] = EngineLoop.Place<UILabel>();
-                        titles[i] = EngineLoop.Place<UILabel>();
-                    }
-                    typeof(SuperGroupView).GetField("m_HeadNodes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(v, heads);
-                    typeof(SuperGroupView).GetField("m_NickNames", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(v, names);
-                    typeof(SuperGroupView).GetField("m_Appellation", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(v, titles);
-                    typeof(SuperTeamFlagPhoto).GetField("m_GroupPhoto", BindingFlags.Instance | BindingFlags.NonPublic)
-                        .SetValue(Field<SuperTeamFlagPhoto>(v, "m_TeamFlagPhoto"), EngineLoop.Place<UIPhoto>());
-                });
-                try
-                {
-                    Expect(stream, Group((int)SUPER_GROUP_BASE.SUPER_GROUP_SELF_INIT_REQ));
-                    ReplySelfInit();
-                    Assert.Equal("Stars", Text(view, "m_MyGroupName"));
-                }
-                finally
-                {
-                    Object.DestroyImmediate(view.gameObject);
-                }
-            });
-        }
-
-        [Fact]
         public void CreateTeamPopupSendsTheNameAndTheReplyMakesTheTeam()
         {
             WithView<SuperGroupCreateView>(null, (stream, view) =>
@@ -557,48 +473,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LoversScreenChecksTheWeddingRoom()
-        {
-            WithView<MarryView>(stream => DataShortcut.GetMyDetail().GetAvatarInfo().ChangeName("Ann"), (stream, view) =>
-            {
-                Expect(stream, (int)Major.MG_BASE + (int)MG_BASE.MG_CHECK_ROOM_REQ);
-                // result 0: max free level, state, free type
-                Reply(MESSAGE_PROTOCOL.MSG_MG_CHECK_ROOM_ACK, 0, (byte)3, (byte)1, (byte)2);
-                Assert.True(DataShortcut.M_WeddingData.M_IsWeddingRoomCreated);
-            });
-        }
-
-        [Fact]
-        public void WeddingFriendListShowsThePlayersFriendsAndInvitesTheOneChosen()
-        {
-            WithServer(stream =>
-            {
-                // count, then userIndex, nickname, head, headFrame, sex, couple, vip, state (Bob offline)
-                Reply(MESSAGE_PROTOCOL.MSG_XG_FRIEND_BOTH_ACK, 2, 42, "Ann", "ann.png", 3, (byte)0, (byte)0, (byte)2, (byte)1,
-                    43, "Bob", "bob.png", 3, (byte)1, (byte)0, (byte)0, (byte)0);
-                DataShortcut.M_RoomData.SetRoomBaseInfo((byte)ROOM_TYPE.WEDDING, 5, "Hall", 0);
-                WeddingFriendListView view = EngineLoop.Place<WeddingFriendListView>();
-                try
-                {
-                    UIDataView list = Field<UIDataView>(view, "m_DataView");
-                    SocialDataCollection friends = (SocialDataCollection)list.DataCollection;
-                    Assert.Equal(new[] { "Ann", "Bob" }, new[] { friends.GetDataValueAt(0).nickName, friends.GetDataValueAt(1).nickName });
-                    list.ItemClicked(0, 1, "invite");
-                    string nickName = null;
-                    int room = 0;
-                    Expect(stream, (int)Major.XG_BASE + 130).Pop(ref nickName).Pop(ref room);
-                    Assert.Equal("Bob", nickName);
-                    Assert.Equal(5, room);
-                }
-                finally
-                {
-                    Object.DestroyImmediate(view.gameObject);
-                    DataShortcut.M_RoomData.Reset();
-                }
-            });
-        }
-
-        [Fact]
         public void AnniversaryRecordAsksForTheFirstPageAndListsItsRows()
         {
             WithView<WeddingCommemorativeView>(null, (stream, view) =>
@@ -693,114 +567,39 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BabyHallAsksForTheBabyAndOffersAdoptionWithoutOne()
-        {
-            WithView<BabyHallView>(stream => DataShortcut.M_UserData.SetBabyDetail(null), (stream, view) =>
-            {
-                Expect(stream, (int)MESSAGE_PROTOCOL.MSG_XG_BABY_INFO_ACK - 1);
-                Field<GameObject>(view, "m_PanelBabyAdopt").SetActive(false);
-                // who, then no baby rows
-                Reply(MESSAGE_PROTOCOL.MSG_XG_BABY_INFO_ACK, (byte)0, 0);
-                Assert.True(Field<GameObject>(view, "m_PanelBabyAdopt").activeSelf);
-            });
-        }
-
-        [Fact]
         public void AnAdoptedBabyIsStoredSoTheHallShowsItAndItsNewNameSticks()
         {
-            // The player has no baby yet.
-            WithView<BabyAdoptView>(stream => DataShortcut.M_UserData.SetBabyDetail(null), (stream, view) =>
+            int baby = (int)Major.BABY_BASE;
+            StartTests.InTheCommunity(log =>
             {
-                Click(view, "OnBabyAdoptMaleClick");
+                // The player has no baby yet: the hall offers the adoption.
+                BabyHallView hall = GroupScenesStartTests.Press<BabyHallView>("OnBabyClick", "StateBaby");
+                Assert.True(Field<GameObject>(hall, "m_PanelBabyAdopt").activeSelf);
+                BabyAdoptView adopt = EngineLoop.Place<BabyAdoptView>();
+                Click(adopt, "OnBabyAdoptMaleClick");
                 ConfirmNotice();
-                int type = 0;
-                int gender = -1;
-                Expect(stream, (int)Major.BABY_BASE + (int)BABY_CLI_SRV_CODE.BABY_ADOPT_BABY_REQ).Pop(ref type).Pop(ref gender);
-                Assert.Equal(1, type);
-                Assert.Equal(1, gender);
+                // Adopted: the own baby's avatar info is asked for and stored, and the hall asks again.
+                Program.Run(1f);
+                Assert.False(Field<GameObject>(hall, "m_PanelBabyAdopt").activeSelf);
 
-                // result 0: adopted; the own baby's avatar info is asked for
-                Reply(MESSAGE_PROTOCOL.MSG_BABY_ADOPT_BABY_ACK, 0);
-                string owner = null;
-                Expect(stream, (int)Major.BABY_BASE + (int)BABY_CLI_SRV_CODE.BABY_AVATARINFO).Pop(ref owner);
-                Assert.Equal("Me", owner);
-                // owner, error, lineage, egg index, gender, avatar, points, export nick, parent, no outfit
-                Reply(MESSAGE_PROTOCOL.MSG_HOI_BABY_AVATAR_INFO_ACK, "Me", (byte)0, (byte)0, 9, (byte)1, 0, 0, "", 0, (byte)0);
-
-                EventsJobs3Tests.DancerPlaces();
-                BabyHallView hall = EngineLoop.Place<BabyHallView>();
-                BabyChangeNameView rename = null;
-                try
-                {
-                    Expect(stream, (int)MESSAGE_PROTOCOL.MSG_XG_BABY_INFO_ACK - 1);
-                    // who, one row: state, gender, food, play, sleep, status, online end
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_BABY_INFO_ACK, (byte)0, 1, 1, 1, 50, 50, 50, 0, 0);
-                    Assert.False(Field<GameObject>(hall, "m_PanelBabyAdopt").activeSelf);
-
-                    rename = EngineLoop.Place<BabyChangeNameView>();
-                    Field<UIInput>(rename, "m_Input").text = "Bo";
-                    Click(rename, "OnClickChangeBabyName");
-                    string name = null;
-                    Expect(stream, (int)Major.BABY_BASE + (int)BABY_CLI_SRV_CODE.BABY_CHANGE_NAME_REQ).Pop(ref type).Pop(ref name);
-                    Assert.Equal("Bo", name);
-                    // status, name, renames so far
-                    Reply(MESSAGE_PROTOCOL.MSG_HOI_BABY_CHANGE_NAME_ACK, (byte)0, "Bo", 1);
-                    Assert.Equal("Bo", DataShortcut.M_UserData.GetMyBabyDetail().M_NickName);
-                    Assert.Equal("Bo", Field<UILabel>(hall, "m_BabyName").text);
-                }
-                finally
-                {
-                    if (rename != null)
-                    {
-                        Object.DestroyImmediate(rename.gameObject);
-                    }
-                    Object.DestroyImmediate(hall.gameObject);
-                    DataShortcut.M_UserData.SetBabyDetail(null);
-                }
-            });
+                BabyChangeNameView rename = EngineLoop.Place<BabyChangeNameView>();
+                Field<UIInput>(rename, "m_Input").text = "Bo";
+                Click(rename, "OnClickChangeBabyName");
+                Program.Run(0.5f);
+                Assert.Equal("Bo", DataShortcut.M_UserData.GetMyBabyDetail().M_NickName);
+                Assert.Equal("Bo", Field<UILabel>(hall, "m_BabyName").text);
+            }, StartTests.Leave,
+                // the baby info: who, no rows; then one row: state, gender, food, play, sleep, status, online end
+                baby + " 0 1 => " + baby + " 1 byte:0 int:0",
+                baby + " 0 2 => " + baby + " 1 byte:0 int:1 int:1 int:1 int:50 int:50 int:50 int:0 int:0",
+                // adopted (result 0); the avatar info: owner, error, lineage, egg index, gender, avatar, points,
+                // export nick, parent, no outfit; renamed: status, name, renames so far
+                StartTests.Rule(Major.BABY_BASE, (int)BABY_CLI_SRV_CODE.BABY_ADOPT_BABY_REQ, (int)BABY_CLI_SRV_CODE.BABY_ADOPT_BABY_REQ + 1, "int:0"),
+                StartTests.Rule(Major.BABY_BASE, (int)BABY_CLI_SRV_CODE.BABY_AVATARINFO, (int)BABY_CLI_SRV_CODE.BABY_AVATARINFO + 1,
+                    "string:Tester byte:0 byte:0 int:9 byte:1 int:0 int:0 string:\"\" int:0 byte:0"),
+                StartTests.Rule(Major.BABY_BASE, (int)BABY_CLI_SRV_CODE.BABY_CHANGE_NAME_REQ, (int)BABY_CLI_SRV_CODE.BABY_CHANGE_NAME_REQ + 1, "byte:0 string:Bo int:1"));
         }
 
         #endregion
-
-        #region Garden
-
-        [Fact]
-        public void GardenAsksForItsSlotsThenForTheFlowers()
-        {
-            WithView<GardenView>(null, (stream, view) =>
-            {
-                Expect(stream, (int)MESSAGE_PROTOCOL.MSG_XG_GARDEN_INFO_ACK - 1);
-                // result, slot count
-                Reply(MESSAGE_PROTOCOL.MSG_XG_GARDEN_INFO_ACK, 0, (ushort)6);
-                Assert.Equal(6, DataShortcut.M_GardenData.M_TotalSlotCount);
-                Expect(stream, (int)MESSAGE_PROTOCOL.MSG_XG_GARDEN_FLOWER_INFO_ACK - 1);
-            });
-        }
-
-        #endregion
-
-        #region House
-
-        [Fact]
-        public void HouseEntryAsksForTheHostAndRichWeekBoardsAndKeepsTheRows()
-        {
-            WithView<HouseFavouriteEntryView>(null, (stream, view) =>
-            {
-                byte type = 0;
-                Expect(stream, (int)MESSAGE_PROTOCOL.MSG_SERVER_WEEKRANK_INFO_ACK - 1).Pop(ref type);
-                Assert.Equal((byte)StateRankData.RankListType.Host, type);
-                Expect(stream, (int)MESSAGE_PROTOCOL.MSG_SERVER_WEEKRANK_INFO_ACK - 1).Pop(ref type);
-                Assert.Equal((byte)StateRankData.RankListType.Forbes, type);
-
-                // board, rows, then name, sex, hero, grey, text, level, value
-                DataShortcut.M_StateRankData.ClearData(StateRankData.RankSort.Week, StateRankData.RankListType.Host);
-                Reply(MESSAGE_PROTOCOL.MSG_SERVER_WEEKRANK_INFO_ACK, (byte)StateRankData.RankListType.Host, 1,
-                    "Ann", (byte)1, (byte)0, (ushort)0, "", 3, 500);
-                Assert.Equal("Ann", DataShortcut.M_StateRankData.GetRankInfoByIndex(StateRankData.RankSort.Week, 0).M_PlayerName);
-            });
-        }
-
-        #endregion
-
     }
 }

@@ -18,6 +18,12 @@ public static partial class Program
         list.transform.SetParent(Get<GameObject>(family, "m_FamilyList").transform, false);
     }
 
+    /// <summary>The baby scene: the hall, its adoption panel hidden until the hall shows it.</summary>
+    static void BabyHall()
+    {
+        EngineLoop.Place<BabyHallView>(hall => Get<GameObject>(hall, "m_PanelBabyAdopt").SetActive(false));
+    }
+
     /// <summary>The super group scene: its screen with a head node, a nickname and a title for each of
     /// the eight places and its two flag photos, and the node that pop-ups hang on.</summary>
     static void SuperGroup()

@@ -77,6 +77,8 @@ namespace Game.Tests
                     }
                     Instance(kept[i]).SetValue(null, before[i]);
                 }
+                // The data that the start's game cached goes with it: the other tests read their own game's.
+                DataShortcut.Clear();
                 EngineLoop.Reset();
             }
         }

@@ -179,7 +179,8 @@ namespace Game.Tests
                     Assert.Equal(new[] { "Ann", "Bob" }, new[] { friends.GetDataValueAt(0).nickName, friends.GetDataValueAt(1).nickName });
                     list.ItemClicked(0, 1, "invite");
                     Program.Run(0.5f);
-                    Assert.Contains("[server] request 700 130 ", log());
+                    // "Bob", room 5
+                    Assert.Contains("[server] request 700 130 (830) fields: 03-00-00-00-42-6F-62-05-00-00-00", log());
                 }
                 finally
                 {

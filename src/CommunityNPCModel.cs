@@ -11,11 +11,14 @@ public class CommunityNPCModel : CollectionSingleton<CommunityNPCModel, NPCInfo,
     /// NPCID to task ids. Filled as each config row passes through OnInformationHanlder.
     /// </summary>
     Dictionary<uint, List<int>> m_taskDic = new Dictionary<uint, List<int>>();
+    /// <summary>
+    /// Rows are keyed by NPCID, the fifth field, as every lookup reads them.
+    /// </summary>
     protected override int indexerFieldID
     {
         get
         {
-            return 1;
+            return 5;
         }
     }
 

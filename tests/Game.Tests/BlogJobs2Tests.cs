@@ -14,10 +14,10 @@ namespace Game.Tests
     [Collection("Engine")]
     public class BlogJobs2Tests
     {
-        const string MyInfo = "client/user?qtype=getBasicInfo&memberId=1001";
+        internal const string MyInfo = "client/user?qtype=getBasicInfo&memberId=1001";
 
         /// <summary>What the blog screen fetches first: the player's own blog details.</summary>
-        static void FetchMyInfo()
+        internal static void FetchMyInfo()
         {
             Trigger(GameEvent.FRIENDSBLOGUSER_GETUSER, new List<long> { 1001 }, new object());
             RunUntil(() => DataShortcut.M_FriendsBlogUserData.GetMyInfomation() != null);
@@ -276,9 +276,8 @@ namespace Game.Tests
                 {
                     songs.RemoveInformation(0);
                 }
-                // The song table's one song that is on.
-                MusicInfo song = new MusicInfo { songId = 77, isOn = 1, songName = "Rain", singer = "Ivo", shareExternalPic = "pics/77.png" };
-                Singleton<PlayerMusicInfoModel>.instance.AddInformation(77, song);
+                // The player's song table of the start: songs 101 (new) and 102.
+                StartDataTests.PlayerSongs();
                 // The editor's scene holds five score stars.
                 FriendsBlogSendDynamicView editor = EngineLoop.Place<FriendsBlogSendDynamicView>(v =>
                 {
@@ -294,18 +293,17 @@ namespace Game.Tests
                 {
                     UIBaseDataView rows = Field<UIBaseDataView>(view, "m_DataView");
                     Assert.Same(songs, rows.DataCollection);
-                    Assert.Equal(1, songs.count);
+                    Assert.Equal(2, songs.count);
 
                     rows.ItemClicked(0, 0, "item");
-                    Assert.Equal(77, DataShortcut.M_FriendsBlogSendDynamicData.M_SongId);
+                    Assert.Equal(101, DataShortcut.M_FriendsBlogSendDynamicData.M_SongId);
                     Assert.True(Field<GameObject>(editor, "m_MusicShare").activeSelf);
-                    Assert.Equal("Rain", Field<UILabel>(editor, "m_MusicInfo").text);
+                    Assert.Equal("Sunny Day", Field<UILabel>(editor, "m_MusicInfo").text);
                 }
                 finally
                 {
                     Object.DestroyImmediate(view.gameObject);
                     Object.DestroyImmediate(editor.gameObject);
-                    Singleton<PlayerMusicInfoModel>.instance.Remove(77);
                     while (songs.count > 0)
                     {
                         songs.RemoveInformation(0);

@@ -52,21 +52,5 @@ namespace Game.Tests
             Assert.Equal("Speaker", attachment.M_ItemName);
             Assert.Null(ItemInformationManager.instance[5]);
         }
-
-        [Fact]
-        public void LanguageStreamGivesTheTextOfALanguageKey()
-        {
-            LanguageReader.instance.Clear();
-            UserMgr.getInstance.DSLanguageStream = Table(new[] { TString, TString },
-                new object[] { "NEWMAIL_DLG_ML_MAILREAD_ACK_TIP1", " days" }, new object[] { "NEWMAIL_DLG_ML_MAILREAD_ACK_TIP2", "locked" });
-
-            MailAttachment timed = new MailAttachment();
-            timed.SetMailAttachmentInfo(1, -1, 7);
-            MailAttachment other = new MailAttachment();
-            other.SetMailAttachmentInfo(1, -1, -1);
-
-            Assert.Equal("×7 days", timed.M_Cpunt);
-            Assert.Equal("locked", other.M_Cpunt);
-        }
     }
 }

@@ -102,15 +102,6 @@ namespace Game.Tests
             });
         }
 
-        /// <summary>The global table's row that places a built dancer standing alone.</summary>
-        internal static void DancerPlace()
-        {
-            if (!GlobalManager.instance.ContainsKey("Avatar_location_man"))
-            {
-                GlobalManager.instance.AddInformation("Avatar_location_man", new GlobalManager.GlobalData { key = "Avatar_location_man", value = "0,0,0" });
-            }
-        }
-
         /// <summary>
         /// The global table's default show motions (walk, display, show) for both genders, and the
         /// item table's rows for them, each of its motion type.
@@ -268,7 +259,6 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                DancerPlace();
                 // The show scene's five seat anchors, as the loaded scene holds them.
                 GameObject scene = new GameObject("ShowScene");
                 for (int i = 0; i < 5; i++)
@@ -539,7 +529,6 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                DancerPlace();
                 // A coat, worn in slot 2.
                 if (!ItemInformationManager.instance.ContainsKey(887104))
                 {
@@ -581,7 +570,6 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                DancerPlace();
                 DefaultMotions();
                 SuperTeamDressUpEntryView entry = EngineLoop.Place<SuperTeamDressUpEntryView>(v =>
                 {

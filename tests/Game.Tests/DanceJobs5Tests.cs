@@ -137,18 +137,6 @@ namespace Game.Tests
             DanceControl dance = room.AddComponent<DanceControl>();
             GameObject[] items = NoteItems();
             DanceGuideNotes view = EngineLoop.Place<DanceGuideNotes>(v => v.items = items);
-            // The path table's sequences, empty where the table isn't loaded.
-            Dictionary<int, List<int>> paths = Field<Dictionary<int, List<int>>>(Singleton<DancePathManager>.instance, "m_notePath");
-            List<int> added = new List<int>();
-            for (int d = 0; d <= 10; d++)
-            {
-                if (!paths.ContainsKey(d))
-                {
-                    paths[d] = new List<int>();
-                    Singleton<DancePathManager>.instance.AddInformation(d, new DancePathManager.DancePathModel { id = d });
-                    added.Add(d);
-                }
-            }
             try
             {
                 dance.TriggerEvent(DanceEvent.InitData);
@@ -156,11 +144,6 @@ namespace Game.Tests
             }
             finally
             {
-                foreach (int d in added)
-                {
-                    paths.Remove(d);
-                    Singleton<DancePathManager>.instance.Remove(d);
-                }
                 Object.DestroyImmediate(view.gameObject);
                 foreach (GameObject item in items)
                 {

@@ -30,12 +30,10 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The round's dancers of slots 0 up, as its scene holds them, with the global table's row
-        /// that places a built dancer standing alone.
+        /// The round's dancers of slots 0 up, as its scene holds them.
         /// </summary>
         internal static DanceRole[] Dancers(int count)
         {
-            DanceJobs2Tests.DancerPlace();
             DanceRole[] roles = new DanceRole[count];
             for (int i = 0; i < count; i++)
             {
@@ -223,14 +221,6 @@ namespace Game.Tests
             WithBattleRow(new DanceBattleCSVModel { type = 4, pasLv = "1" }, () => WithServer(stream =>
             {
                 DataShortcut.M_RoomData.ResetToGeneralType();
-                const int taskSet = 4;
-                DancePathManager pathTable = Singleton<DancePathManager>.instance;
-                Dictionary<int, List<int>> paths = Field<Dictionary<int, List<int>>>(pathTable, "m_notePath");
-                bool hadPath = paths.ContainsKey(taskSet);
-                List<int> savedPath = hadPath ? paths[taskSet] : null;
-                DancePathManager.DancePathModel savedModel = pathTable.ContainsKey(taskSet) ? pathTable[taskSet] : null;
-                pathTable.AddInformation(taskSet, new DancePathManager.DancePathModel { id = taskSet, loopPoint = 1 });
-                paths[taskSet] = new List<int> { 1, 2, 3 };
 
                 GameObject room = new GameObject("BattleRoom");
                 DanceControl dance = room.AddComponent<DanceControl>();
@@ -268,8 +258,6 @@ namespace Game.Tests
                 finally
                 {
                     Object.DestroyImmediate(room);
-                    if (savedModel != null) pathTable.AddInformation(taskSet, savedModel); else pathTable.Remove(taskSet);
-                    if (hadPath) paths[taskSet] = savedPath; else paths.Remove(taskSet);
                 }
             }));
         }

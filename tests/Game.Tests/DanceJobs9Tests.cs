@@ -13,31 +13,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class DanceJobs9Tests
     {
-        /// <summary>Runs the job with the language table holding these texts, then puts back what it held.</summary>
-        static void WithTexts(System.Action run, params string[] keysAndTexts)
-        {
-            LanguageReader texts = LanguageReader.instance;
-            var saved = new Dictionary<string, LanguageReader.LanguageInformation>();
-            for (int i = 0; i < keysAndTexts.Length; i += 2)
-            {
-                string key = keysAndTexts[i];
-                saved[key] = texts.ContainsKey(key) ? ((CollectionSingleton<LanguageReader, LanguageReader.LanguageInformation, string>)texts)[key] : null;
-                texts.AddInformation(key, new LanguageReader.LanguageInformation { key = key, text = keysAndTexts[i + 1] });
-            }
-            try
-            {
-                run();
-            }
-            finally
-            {
-                foreach (KeyValuePair<string, LanguageReader.LanguageInformation> row in saved)
-                {
-                    if (row.Value == null) texts.Remove(row.Key);
-                    else texts.AddInformation(row.Key, row.Value);
-                }
-            }
-        }
-
         /// <summary>Runs the job with the ladder's level table as two levels (from 0 and from 100 points) of five stars.</summary>
         internal static void WithLevels(System.Action run)
         {
@@ -113,31 +88,30 @@ namespace Game.Tests
         [Fact]
         public void ScoreStatisShowsEachScoreAgainstTheTarget()
         {
-            WithTexts(() =>
+            // The start's texts: DANCESCORETIP2 "{0}/{1}", DANCESCORETIP1 "{0} off".
+            StartSession();
+            GameObject room = new GameObject("DanceRoom");
+            DanceControl dance = room.AddComponent<DanceControl>();
+            DanceScoreStatic view = EngineLoop.Place<DanceScoreStatic>(v =>
             {
-                GameObject room = new GameObject("DanceRoom");
-                DanceControl dance = room.AddComponent<DanceControl>();
-                DanceScoreStatic view = EngineLoop.Place<DanceScoreStatic>(v =>
-                {
-                    SetField(v, "m_nowScore", DanceJobs6Tests.Parts<UILabel>(v, "now", 2));
-                    SetField(v, "m_leftScore", DanceJobs6Tests.Parts<UILabel>(v, "left", 2));
-                });
-                try
-                {
-                    dance.danceData = "{\"TargetScore\":500}";
-                    dance.TriggerEvent(DanceEvent.StatisDance, "{\"roles\":[{\"score\":420},{\"score\":530}]}");
+                SetField(v, "m_nowScore", DanceJobs6Tests.Parts<UILabel>(v, "now", 2));
+                SetField(v, "m_leftScore", DanceJobs6Tests.Parts<UILabel>(v, "left", 2));
+            });
+            try
+            {
+                dance.danceData = "{\"TargetScore\":500}";
+                dance.TriggerEvent(DanceEvent.StatisDance, "{\"roles\":[{\"score\":420},{\"score\":530}]}");
 
-                    UILabel[] now = Field<UILabel[]>(view, "m_nowScore");
-                    UILabel[] left = Field<UILabel[]>(view, "m_leftScore");
-                    Assert.Equal(new[] { "420/500", "530/500" }, new[] { now[0].text, now[1].text });
-                    Assert.Equal(new[] { "80 off", "30 off" }, new[] { left[0].text, left[1].text });
-                }
-                finally
-                {
-                    Object.DestroyImmediate(view.gameObject);
-                    Object.DestroyImmediate(room);
-                }
-            }, "DANCESCORETIP2", "{0}/{1}", "DANCESCORETIP1", "{0} off");
+                UILabel[] now = Field<UILabel[]>(view, "m_nowScore");
+                UILabel[] left = Field<UILabel[]>(view, "m_leftScore");
+                Assert.Equal(new[] { "420/500", "530/500" }, new[] { now[0].text, now[1].text });
+                Assert.Equal(new[] { "80 off", "30 off" }, new[] { left[0].text, left[1].text });
+            }
+            finally
+            {
+                Object.DestroyImmediate(view.gameObject);
+                Object.DestroyImmediate(room);
+            }
         }
 
         /// <summary>

@@ -55,7 +55,6 @@ namespace Game.Tests
 
         static void SeasonRows()
         {
-            Singleton<LanguageReader>.instance.AddInformation("Ladder_Season_Time", new LanguageReader.LanguageInformation { key = "Ladder_Season_Time", text = "{0} - {1}" });
             LadderCSVSeasonStatus seasons = Singleton<LadderCSVSeasonStatus>.instance;
             for (int id = seasons.count + 1; id <= 2; id++)
             {
@@ -264,7 +263,6 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Singleton<LanguageReader>.instance.AddInformation("SUPERTEAMSHOWHELPTIMETIP", new LanguageReader.LanguageInformation { key = "SUPERTEAMSHOWHELPTIMETIP", text = "{0}h{1}m" });
                 SuperTeamShowHelpView view = EngineLoop.Place<SuperTeamShowHelpView>();
                 Message request = Expect(stream, (int)Major.SUPER_GROUP_BASE + (int)SUPER_GROUP_BASE.SG_GET_HELP_RANK_REQ);
                 Answer(request, 0, 3700, (byte)1, 41, "Stars", 12, "rec41");

@@ -14,19 +14,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class EventsJobs3Tests
     {
-        /// <summary>The global table's rows that place a built dancer, as the config gives them.</summary>
-        internal static void DancerPlaces()
-        {
-            foreach (string place in new[] { "Avatar_location_man", "Avatar_location_baby", "Avatar_location_leftman",
-                "Avatar_location_rightman", "Avatar_location_leftbaby", "Avatar_location_rightbaby" })
-            {
-                if (!GlobalManager.instance.ContainsKey(place))
-                {
-                    ShopJobs3Tests.Global(place, "0,0,0");
-                }
-            }
-        }
-
         /// <summary>Widgets that sit in a holder each, as the prefab's slots do.</summary>
         static T[] Slots<T>(Transform holder, int count) where T : MonoBehaviour
         {
@@ -315,13 +302,6 @@ namespace Game.Tests
                 }
                 PlayerPrefs.DeleteKey("SAVED_TIME");
                 DataShortcut.M_NewActivityData.Reset();
-                foreach (int id in new[] { 4601, 4602 })
-                {
-                    Singleton<ActivityInfoTable>.instance.AddInformation(id, new ActivityInformation
-                    {
-                        ID = id, title = "t" + id, bigImage = "poster" + id, url = "0", period = "", activityIds = "0", channelLimit = ""
-                    });
-                }
                 Reply(MESSAGE_PROTOCOL.MSG_GW_CHANNELLIST_ACK, 1, (byte)0, (ushort)1, (ushort)3, "Sun", 100, 10, 1, 1);
                 DataShortcut.GetMyDatail().SetChannelInfo(1, 3);
                 // The pop-up's prefab: its view with two poster sprites.
@@ -345,12 +325,12 @@ namespace Game.Tests
                             // year, month, day, flag, signs today, signs allowed
                             Reply(MESSAGE_PROTOCOL.MSG_XG_MONTH_GET_GIFT_INFO_ACK, 2026, 12, 13, (byte)0, (byte)1, (byte)1);
                             Expect(stream, 4500);
-                            // count; activity id, task count
-                            Reply(MESSAGE_PROTOCOL.MSG_XG_GET_ACTIVITY_LIST_ACK, (byte)2, 4601, (byte)0, 4602, (byte)0);
+                            // count; activity id, task count (the start's activities 1 and 2, with posters)
+                            Reply(MESSAGE_PROTOCOL.MSG_XG_GET_ACTIVITY_LIST_ACK, (byte)2, 1, (byte)0, 2, (byte)0);
                             if (day == 0)
                             {
                                 UISprite[] posters = Field<UISprite[]>(popup.dialog.GetComponent<NewActivityView>(), "m_BigImages");
-                                Assert.Equal(new[] { "poster4601", "poster4602" }, new[] { posters[0].spriteName, posters[1].spriteName });
+                                Assert.Equal(new[] { "poster1", "poster2" }, new[] { posters[0].spriteName, posters[1].spriteName });
                             }
                             else
                             {
@@ -368,8 +348,6 @@ namespace Game.Tests
                 {
                     PlayerPrefs.DeleteKey("SAVED_TIME");
                     Object.DestroyImmediate(prefab.gameObject);
-                    Singleton<ActivityInfoTable>.instance.Remove(4601);
-                    Singleton<ActivityInfoTable>.instance.Remove(4602);
                     DataShortcut.M_NewActivityData.Reset();
                 }
             });
@@ -383,7 +361,6 @@ namespace Game.Tests
         public void ActivityRoleShowDressesThePlayersDancerInTheReward()
         {
             StartSession();
-            DancerPlaces();
             Item(8911, 0, 101).itemName = "Hat";
             Trigger(GameEvent.ACTIVITYROLESHOW_VIEW_CREATE, 8911);
             ActivityRoleShowView view = EngineLoop.Place<ActivityRoleShowView>();
@@ -409,12 +386,12 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Item(8921, 1, 0).itemName = "Fan";
-                ActiveShopSeasonModel.instance.AddInformation(5, new ActiveShopSeasonModel.SeasonInfo { m_ID = 5, m_SeasonName = "Spring", m_StartDate = "2026-01-01", m_EndDate = "2026-02-01", m_TitleSprite = "s5" });
-                ActiveShopModel.instance.AddInformation(9501, new ActiveShopProductInfo { m_SeasonID = 5, m_ProductIDs = "8921", m_Quantity = 1, m_OriginalPrice = 30, m_CurrentPrice = 20 });
+                // The start's season shop: season 1 (past) sells item 1001 for 20 coins.
+                Item(1001, 1, 0);
+                int held = DataShortcut.M_BagData.GetItemTimes(1001);
                 ActiveRewardData rewards = DataShortcut.M_ActiveRewardData;
                 int season = rewards.M_CurrentSeasonID;
-                rewards.SetActiveSeasonID(6);
+                rewards.SetActiveSeasonID(2);
                 rewards.SetActiveCoin(50);
                 ActiveRewardView view = EngineLoop.Place<ActiveRewardView>();
                 try
@@ -422,20 +399,18 @@ namespace Game.Tests
                     Trigger(GameEvent.ACTIVEREWARD_CELLEXCHANGE_CLICK, 0, 0);
                     ConfirmNotice();
                     Message request = Expect(stream, (int)MESSAGE_PROTOCOL.MSG_XG_TASK_EXCHANGE_ACK - 1);
-                    Assert.Equal(5, Pop<int>(request));
+                    Assert.Equal(1, Pop<int>(request));
                     Assert.Equal((byte)0, Pop<byte>(request));
 
                     // result; item, count, days, coins left
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_TASK_EXCHANGE_ACK, 0, 8921, 1, 0, 30);
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_TASK_EXCHANGE_ACK, 0, 1001, 1, 0, 30);
 
                     Assert.Equal(30, rewards.M_ActiveCoin);
-                    Assert.Equal(1, DataShortcut.M_BagData.GetItemTimes(8921));
+                    Assert.Equal(held + 1, DataShortcut.M_BagData.GetItemTimes(1001));
                 }
                 finally
                 {
                     Object.DestroyImmediate(view.gameObject);
-                    ActiveShopModel.instance.Remove(9501);
-                    ActiveShopSeasonModel.instance.Remove(5);
                     rewards.SetActiveSeasonID(season);
                 }
             });
@@ -452,7 +427,6 @@ namespace Game.Tests
             {
                 StateRankData ranks = DataShortcut.M_StateRankData;
                 ranks.CurRanakSort = StateRankData.RankSort.Week;
-                DancerPlaces();
                 DataShortcut.M_UserData.PurgeUserDetail("Ann");
                 HideSceneLoad.ShowScene = false;
                 GameObject holder = new GameObject("slots");
@@ -507,7 +481,6 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                DancerPlaces();
                 DataShortcut.M_UserData.PurgeUserDetail("Ann");
                 Trigger(GameEvent.PLAYERINFO_VIEW_CREATE, "Ann");
                 PlayerInfoView view = EngineLoop.Place<PlayerInfoView>();

@@ -233,22 +233,18 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Singleton<ActivityInfoTable>.instance.AddInformation(4501, new ActivityInformation
-                {
-                    ID = 4501, title = "t4501", timeWord = "Dec 1-31", description = "Dance daily", url = "0", period = "", activityIds = "0", channelLimit = ""
-                });
                 Trigger(GameEvent.ACTIVITY_VIEW_CREATE, 0);
                 // The task list's panel clips it, as in the prefab.
                 ActivityView view = EngineLoop.Place<ActivityView>(v => Field<UIDraggablePanel>(v, "m_TaskDragPanel").gameObject.AddComponent<UIPanel>());
                 try
                 {
                     Expect(stream, 4500 + 0);
-                    // count; activity id, task count
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_GET_ACTIVITY_LIST_ACK, (byte)1, 4501, (byte)0);
+                    // count; activity id, task count (the start's activity 1)
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_GET_ACTIVITY_LIST_ACK, (byte)1, 1, (byte)0);
 
                     Assert.Equal("Dec 1-31", Field<UILabel>(view, "m_ActivityTimeLabel").text);
                     Assert.Equal("Dance daily", Field<UILabel>(view, "m_ActivityDesLabel").text);
-                    Assert.Equal("t4501", Field<UISprite>(view, "m_TaskTitleSprite").spriteName);
+                    Assert.Equal("t1", Field<UISprite>(view, "m_TaskTitleSprite").spriteName);
                 }
                 finally
                 {
@@ -270,18 +266,16 @@ namespace Game.Tests
                 {
                     new GameObject("NewPlayerGuideManager").AddComponent<NewPlayerGuideManager>();
                 }
-                // id, month, day, award, count, days, vip
-                FillTable(Singleton<DailySignModel>.instance.ParseMessage, 9001, 11, 1, "1001", 1, 0, 0);
-                FillTable(Singleton<DailySignModel>.instance.ParseMessage, 9002, 11, 2, "1002", 1, 0, 0);
                 DailySignView view = EngineLoop.Place<DailySignView>();
                 try
                 {
                     Expect(stream, 5000 + 28);
                     // year, month, day, flag, signs today, signs allowed
                     object[] redPoint = Assert.Single(Listen(GameEvent.DAILYSIGN_VIEW_REDPOINT,
-                        () => Reply(MESSAGE_PROTOCOL.MSG_XG_MONTH_GET_GIFT_INFO_ACK, 2026, 11, 2, (byte)0, (byte)0, (byte)1)));
+                        () => Reply(MESSAGE_PROTOCOL.MSG_XG_MONTH_GET_GIFT_INFO_ACK, 2026, 12, 2, (byte)0, (byte)0, (byte)1)));
 
-                    Assert.Equal("11", view.SpriteCurMonth.spriteName);
+                    // The start's sign table holds two days of December.
+                    Assert.Equal("12", view.SpriteCurMonth.spriteName);
                     Assert.Equal(2, view.m_Grid.resourceCount);
                     Assert.Equal(new object[] { true }, redPoint);
                 }

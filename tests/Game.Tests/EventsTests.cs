@@ -65,38 +65,38 @@ namespace Game.Tests
             parse(msg);
         }
 
-        /// <summary>
-        /// The daily panel with no activity milestones (their cells are prefab children that a
-        /// placed view lacks).
-        /// </summary>
-        static void NoMilestones()
+        /// <summary>The daily panel with its milestone cell, a child of the panel's prefab that it copies for each milestone.</summary>
+        static ActiveTaskView DailyPanel()
         {
-            DailyActiveRewardModel.instance.Clear();
-            DataShortcut.M_ActiveTaskData.Reset();
+            return EngineLoop.Place<ActiveTaskView>(v =>
+            {
+                DailyRewardCell cell = EngineLoop.Place<DailyRewardCell>();
+                cell.transform.SetParent(v.transform, false);
+                SetField(v, "m_CellTemplete", cell);
+            });
         }
 
         [Fact]
         public void DailyTaskPanelAsksForTheListAndShowsActivityValueAndSeasonTitle()
         {
             EnsureGame();
-            NoMilestones();
-            FillTable(ActiveShopSeasonModel.instance.ParseMessage, 7, "Spring", "2026-12-01 00:00:00", "2026-12-31 00:00:00", "season7_title");
             WithServer(stream =>
             {
-                ActiveTaskView view = EngineLoop.Place<ActiveTaskView>();
+                ActiveTaskView view = DailyPanel();
                 try
                 {
                     Message request = Message.ReadFrame(stream);
                     Assert.Equal((int)MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_LIST_ACK - 1, request.protocol);
 
                     // result, activity value, coin, season, tasks (id, progress, state), milestones
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_LIST_ACK, 0, 35, 120, 7, (byte)1, 3001, 2, (byte)1, (byte)0);
+                    // (the start's season 2 and daily task 2)
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_LIST_ACK, 0, 35, 120, 2, (byte)1, 2, 2, (byte)1, (byte)0);
 
                     Assert.Equal("35", Field<UILabel>(view, "m_LabelActivevalue").text);
-                    Assert.Equal("season7_title", Field<string>(Field<UIPhoto>(view, "m_ActiveTitle"), "m_LoadPhotoName"));
+                    Assert.Equal("season2_title", Field<string>(Field<UIPhoto>(view, "m_ActiveTitle"), "m_LoadPhotoName"));
                     ActiveTaskData data = DataShortcut.M_ActiveTaskData;
                     Assert.Same(data.M_TaskDataCollection, Field<UIBaseDataView>(view, "m_DataviewTaskList").DataCollection);
-                    Assert.True(data.GetTaskInfoByID(3001).M_CanGet);
+                    Assert.True(data.GetTaskInfoByID(2).M_CanGet);
                     Assert.Equal(120, DataShortcut.M_ActiveRewardData.M_ActiveCoin);
                 }
                 finally
@@ -110,32 +110,28 @@ namespace Game.Tests
         public void ClaimingADailyTaskSendsItsIdAndCreditsTheTableReward()
         {
             EnsureGame();
-            NoMilestones();
-            FillTable(ActiveShopSeasonModel.instance.ParseMessage, 7, "Spring", "2026-12-01", "2026-12-31", "season7_title");
-            // id, goto type, destination, active coin, exp, gold
-            FillTable(ActiveTaskModel.instance.ParseMessage, 3002, (byte)0, "", 10, 0, 100);
             WithServer(stream =>
             {
-                ActiveTaskView view = EngineLoop.Place<ActiveTaskView>();
+                ActiveTaskView view = DailyPanel();
                 try
                 {
                     Message.ReadFrame(stream);
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_LIST_ACK, 0, 20, 50, 7, (byte)1, 3002, 1, (byte)1, (byte)0);
+                    // The start's daily task 2 gives 100 gold.
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_LIST_ACK, 0, 20, 50, 2, (byte)1, 2, 1, (byte)1, (byte)0);
                     DataShortcut.M_UserData.InitMyDetail(new UserDetail());
                     int gold = DataShortcut.GetMyDetail().M_GoldCash;
 
                     Trigger(GameEvent.ACTIVETASK_GET_CLICK, 0);
-                    Message request = Message.ReadFrame(stream);
-                    Assert.Equal((int)MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_REWARD_ACK - 1, request.protocol);
+                    Message request = Expect(stream, (int)MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_REWARD_ACK - 1);
                     int taskID;
                     request.Pop(out taskID);
-                    Assert.Equal(3002, taskID);
+                    Assert.Equal(2, taskID);
 
                     // result, task, activity value and coin after the claim
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_REWARD_ACK, 0, 3002, 30, 60);
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_REWARD_ACK, 0, 2, 30, 60);
 
                     Assert.Equal(gold + 100, DataShortcut.GetMyDetail().M_GoldCash);
-                    Assert.True(DataShortcut.M_ActiveTaskData.GetTaskInfoByID(3002).M_Received);
+                    Assert.True(DataShortcut.M_ActiveTaskData.GetTaskInfoByID(2).M_Received);
                     Assert.Equal("30", Field<UILabel>(view, "m_LabelActivevalue").text);
                     Assert.Equal(60, DataShortcut.M_ActiveRewardData.M_ActiveCoin);
                     // The reward popup took the queued rewards.
@@ -152,8 +148,6 @@ namespace Game.Tests
         public void NormalTaskListShowsTheSelectedTasksTextAndRewards()
         {
             EnsureGame();
-            // id, type, name, desc, icon, gold, diamond, exp, active coin
-            FillTable(TaskInfomationManager.instance.ParseMessage, 501, 1, "Wins", "Win {0} dances", "icon", 50, 0, 0, 0);
             WithServer(stream =>
             {
                 NormalTaskView view = EngineLoop.Place<NormalTaskView>();
@@ -168,7 +162,8 @@ namespace Game.Tests
 
                     Field<GameObject>(view, "m_SpriteAccept").SetActive(false);
                     // count; task id, progress, state, item rewards (code, times, days)
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_TASK_LIST_ACK, (byte)1, 501, 2, (byte)TaskState.OnGoing, (byte)1, 1001, 3, 0);
+                    // (the start's task 1: "Win {0} dances", 50 gold)
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_TASK_LIST_ACK, (byte)1, 1, 2, (byte)TaskState.OnGoing, (byte)1, 1001, 3, 0);
 
                     Assert.Equal("Win 2 dances", Field<UILabel>(view, "m_LabelTaskDesc").text);
                     // The table's gold comes first, then the item from the reply.
@@ -493,10 +488,8 @@ namespace Game.Tests
         [Fact]
         public void MilestonesComeFromTheRewardTableAndTheListMarksClaimedOnes()
         {
-            EnsureGame();
-            // id, item codes, quantity, activity value
-            FillTable(DailyActiveRewardModel.instance.ParseMessage, 1, "1001;1002", 1, 40);
-            FillTable(DailyActiveRewardModel.instance.ParseMessage, 2, "1003", 2, 100);
+            // The start's milestones: 40 (items 1001 and 1002) and 100.
+            StartSession();
             ActiveTaskData data = DataShortcut.M_ActiveTaskData;
             data.Reset();
 

@@ -202,15 +202,6 @@ namespace Game.Tests
         /// </summary>
         static RoomData WeddingRoom(params object[] guests)
         {
-            // The global table's places of a role and of a pair.
-            foreach (string place in new[] { "Avatar_location_man", "Avatar_location_baby", "Avatar_location_leftman",
-                "Avatar_location_rightman", "Avatar_location_leftbaby", "Avatar_location_rightbaby" })
-            {
-                if (!GlobalManager.instance.ContainsKey(place))
-                {
-                    GlobalManager.instance.AddInformation(place, new GlobalManager.GlobalData { key = place, value = "0,0,0" });
-                }
-            }
             RoomData room = DataShortcut.M_RoomData;
             room.Reset();
             room.SetRoomBaseInfo((byte)ROOM_TYPE.WEDDING, 5, "Hall", 0);

@@ -618,18 +618,7 @@ namespace Game.Tests
         [Fact]
         public void RingScreenShowsTheNextRingsPriceAndAsksForTheUpgrade()
         {
-            // The ring table's first three levels.
-            for (int level = 1; level <= 3; level++)
-            {
-                if (!Singleton<RingModel>.instance.ContainsKey(level))
-                {
-                    RingInfo ring = new RingInfo();
-                    ring.m_RingLv = level;
-                    ring.m_RingCost = level * 100;
-                    ring.m_RingPriceType = "G";
-                    Singleton<RingModel>.instance.AddInformation(level, ring);
-                }
-            }
+            // The start's ring table: the first ring's upgrade costs 100 gold.
             WithView<WeddingRingView>(null, (stream, view) =>
             {
                 Assert.Equal("100", Text(view, "m_lblUpdateRingNeedPrice"));
@@ -727,7 +716,6 @@ namespace Game.Tests
                 // owner, error, lineage, egg index, gender, avatar, points, export nick, parent, no outfit
                 Reply(MESSAGE_PROTOCOL.MSG_HOI_BABY_AVATAR_INFO_ACK, "Me", (byte)0, (byte)0, 9, (byte)1, 0, 0, "", 0, (byte)0);
 
-                EventsJobs3Tests.DancerPlaces();
                 BabyHallView hall = EngineLoop.Place<BabyHallView>();
                 BabyChangeNameView rename = null;
                 try

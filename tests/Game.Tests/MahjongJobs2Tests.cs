@@ -480,13 +480,6 @@ namespace Game.Tests
                 Frames(2f);
 
                 // The room's results popup opens; its portraits are drawn from the scene's figures.
-                foreach (string place in new[] { "Avatar_location_man", "Avatar_location_baby" })
-                {
-                    if (!Singleton<GlobalManager>.instance.ContainsKey(place))
-                    {
-                        Singleton<GlobalManager>.instance.AddInformation(place, new GlobalManager.GlobalData { key = place, value = "0,0,0" });
-                    }
-                }
                 MJGameOverCalView results = EngineLoop.Place<MJGameOverCalView>(v =>
                 {
                     Fill(v, 4);

@@ -16,21 +16,21 @@ namespace Game.Tests
     public class MahjongJobs3Tests
     {
         [Fact]
-        public void PickingAChannelEntersItFastOrOffersCoinsToAPlayerShortOfTheMinimum()
+        public void PickingAChannelEntersItFastOrOffersWelfareToAPlayerShortOfTheMinimum()
         {
             WithServer(stream =>
             {
                 EnsureGame();
-                // The scene gives the lobby its channel list and the coin exchange popup.
-                GameObject exchange = new GameObject("exchange");
-                Popup coins = exchange.AddComponent<Popup>();
-                GameObject dialog = new GameObject("exchangeDialog");
+                // The scene gives the lobby its channel list and the welfare popup.
+                GameObject welfare = new GameObject("welfare");
+                Popup coins = welfare.AddComponent<Popup>();
+                GameObject dialog = new GameObject("welfareDialog");
                 coins.resource.resource = dialog;
                 UIExtendDataView list = new GameObject("list").AddComponent<UIExtendDataView>();
                 MahjongLobbyView view = EngineLoop.Place<MahjongLobbyView>(v =>
                 {
                     SetField(v, "m_DataView", list);
-                    SetField(v, "m_ExchangeCoin", coins);
+                    SetField(v, "m_WelfarePopup", coins);
                 });
                 try
                 {
@@ -43,7 +43,8 @@ namespace Game.Tests
                     Assert.Equal(3, Pop<int>(enter));
                     Assert.Null(coins.dialog);
 
-                    // Five coins, under the channel's minimum of ten: no request, the offer opens.
+                    // Five coins, under the channel's minimum of ten and the start's welfare floor, with
+                    // claims left: no request, the welfare offer opens.
                     Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_DICEUPDATE_ACK, 0, (byte)1, 50, (uint)5);
                     Click(view, "OnItemClick", 0, 0, "EnterChannel");
                     Assert.NotNull(coins.dialog);
@@ -55,7 +56,7 @@ namespace Game.Tests
                         coins.ClosePopup();
                     }
                     Object.DestroyImmediate(view.gameObject);
-                    Object.DestroyImmediate(exchange);
+                    Object.DestroyImmediate(welfare);
                     Object.DestroyImmediate(dialog);
                     Object.DestroyImmediate(list.gameObject);
                 }

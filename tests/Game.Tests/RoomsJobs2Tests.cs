@@ -20,26 +20,22 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                MusicInfo song = new MusicInfo();
-                song.songId = 77;
-                song.isOn = 1;
-                Singleton<PlayerMusicInfoModel>.instance.AddInformation(77, song);
+                StartDataTests.PlayerSongs();
                 MusicListView view = EngineLoop.Place<MusicListView>();
                 try
                 {
                     Trigger(GameEvent.MUSICPLAY_RANK_CLICK);
                     Expect(stream, 658);
-                    // result, count, then song, score, votes; song 5 is unknown here and left out
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_MUSIC_RANK_ACK, 0, (short)2, 5, 10, 1, 77, 90, 6);
+                    // result, count, then song, score, votes; song 5 is not in the player's song table and left out
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_MUSIC_RANK_ACK, 0, (short)2, 5, 10, 1, 101, 90, 6);
 
                     Assert.Equal(1, DataShortcut.M_MusicPlayData.GetRankDataCollection().count);
-                    Assert.Equal(77, DataShortcut.M_MusicPlayData.GetRankMusicSongIdByIndex(0));
-                    Assert.Equal(6, DataShortcut.M_MusicPlayData.GetMusicVote(77));
+                    Assert.Equal(101, DataShortcut.M_MusicPlayData.GetRankMusicSongIdByIndex(0));
+                    Assert.Equal(6, DataShortcut.M_MusicPlayData.GetMusicVote(101));
                 }
                 finally
                 {
                     Object.DestroyImmediate(view.gameObject);
-                    Singleton<PlayerMusicInfoModel>.instance.Remove(77);
                 }
             });
         }
@@ -64,11 +60,6 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                InterActiveTaskModelInfo model = new InterActiveTaskModelInfo();
-                model.m_TaskId = 901;
-                model.m_Type = 1;
-                model.m_TaskTimes = 1;
-                Singleton<InterActiveTaskModel>.instance.AddInformation(901, model);
                 InterActiveTaskView view = EngineLoop.Place<InterActiveTaskView>();
                 try
                 {
@@ -80,19 +71,19 @@ namespace Game.Tests
                     Assert.Equal(community.M_ServerId, serverId);
                     Assert.Equal(community.M_Uid, uid);
                     // server time, count, then task id, times done, state, condition count
-                    Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_TASK_LIST_ACK, 0L, (short)1, 901, (byte)0, (byte)TaskState.OnGoing, (byte)0);
+                    // (the start's community task 1)
+                    Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_TASK_LIST_ACK, 0L, (short)1, 1, (byte)0, (byte)TaskState.OnGoing, (byte)0);
 
                     InterActiveTaskDataColl tasks = DataShortcut.M_InterActiveTaskData.GetTaskDataColl();
                     Assert.Same(tasks, Field<UIBaseDataView>(view, "m_TaskDataView").DataCollection);
-                    Assert.Equal(901, tasks.GetDataValueAt(0).M_TaskId);
+                    Assert.Equal(1, tasks.GetDataValueAt(0).M_TaskId);
                     Assert.True(Field<UICheckbox>(view, "m_AcceptTab").isChecked);
                     Assert.True(Field<GameObject>(view, "m_RightObj").activeSelf);
                 }
                 finally
                 {
                     Object.DestroyImmediate(view.gameObject);
-                    DataShortcut.M_InterActiveTaskData.RemoveTaskInfo(901);
-                    Singleton<InterActiveTaskModel>.instance.Remove(901);
+                    DataShortcut.M_InterActiveTaskData.RemoveTaskInfo(1);
                 }
             });
         }

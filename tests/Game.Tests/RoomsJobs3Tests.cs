@@ -223,10 +223,10 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Singleton<CommunityNPCModel>.instance.AddInformation(31u, new NPCInfo { NPCID = 31, movePoint = "1,0,1;2,0,2" });
+                // The start's NPC 2 walks between two points.
                 CommunityNPCView view = EngineLoop.Place<CommunityNPCView>();
                 RoleActionBase npc = new GameObject("Npc").AddComponent<RoleActionBase>();
-                SetField(npc, "m_Uid", 31u);
+                SetField(npc, "m_Uid", 2u);
                 // The factory walks the player up to the NPC, then calls back.
                 EventHandler walk = args => ((System.Action)args[2])();
                 GameEventControl.instance.AddEventHandler(GameEvent.INTERACTIVECREATEFACTORY_CHECK_DISTANCE_AND_FIND, walk);
@@ -238,21 +238,20 @@ namespace Game.Tests
                     uint uid = 0, npcId = 0;
                     byte oper = 9;
                     request.Pop(ref serverId).Pop(ref sceneId).Pop(ref uid).Pop(ref npcId).Pop(ref oper);
-                    Assert.Equal(31u, npcId);
+                    Assert.Equal(2u, npcId);
                     Assert.Equal(0, oper);
 
                     // npc id, state 0: stopped
                     List<object[]> shown = Listen(GameEvent.COMMUNITYNPC_ONFINISHCLOSETONPC, () =>
-                        Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_NPC_OPERATE_ACK, 31u, (byte)0));
+                        Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_NPC_OPERATE_ACK, 2u, (byte)0));
                     Assert.Equal(EInterActiveShowTaskType.TaskList, Assert.Single(shown)[0]);
-                    Assert.Equal(31u, shown[0][1]);
+                    Assert.Equal(2u, shown[0][1]);
                 }
                 finally
                 {
                     GameEventControl.instance.RemoveEventHandler(GameEvent.INTERACTIVECREATEFACTORY_CHECK_DISTANCE_AND_FIND, walk);
                     Object.DestroyImmediate(npc.gameObject);
                     Object.DestroyImmediate(view.gameObject);
-                    Singleton<CommunityNPCModel>.instance.Remove(31u);
                 }
             });
         }
@@ -332,10 +331,7 @@ namespace Game.Tests
         }
 
         static readonly GameObject[] s_Dancers = new GameObject[2];
-        static readonly string[] s_Places = { "Avatar_location_man", "Avatar_location_baby" };
-        static readonly List<string> s_Added = new List<string>();
-
-        /// <summary> Takes away the room view, its dancers and what PlaceRoomView gave the factory and the table. </summary>
+        /// <summary> Takes away the room view, its dancers and what PlaceRoomView gave the factory. </summary>
         static void RemoveRoomView(RoomView view)
         {
             // The view takes its dancers away as it goes.
@@ -343,11 +339,6 @@ namespace Game.Tests
             RoleFactory factory = SingletonBehaviour<RoleFactory>.instance;
             if (factory.ManPrefab == s_Dancers[0]) factory.ManPrefab = null;
             if (factory.WomenPrefab == s_Dancers[1]) factory.WomenPrefab = null;
-            foreach (string key in s_Added)
-            {
-                Singleton<GlobalManager>.instance.Remove(key);
-            }
-            s_Added.Clear();
         }
 
         /// <summary> The room views sit under a UIPanel in their scenes; their title reads its clip. </summary>
@@ -357,13 +348,6 @@ namespace Game.Tests
             RoleFactory factory = SingletonBehaviour<RoleFactory>.instance;
             if (factory.ManPrefab == null) factory.ManPrefab = s_Dancers[0] = EngineLoop.Prefab<Transform>("Man").gameObject;
             if (factory.WomenPrefab == null) factory.WomenPrefab = s_Dancers[1] = EngineLoop.Prefab<Transform>("Woman").gameObject;
-            // The global table places a lone dancer and a baby.
-            foreach (string key in s_Places)
-            {
-                if (Singleton<GlobalManager>.instance.ContainsKey(key)) continue;
-                Singleton<GlobalManager>.instance.AddInformation(key, new GlobalManager.GlobalData { key = key, value = "0,0,0" });
-                s_Added.Add(key);
-            }
             T view = EngineLoop.Place<T>(v =>
             {
                 v.gameObject.AddComponent<UIPanel>();
@@ -445,50 +429,30 @@ namespace Game.Tests
                 }
             });
         }
-        /// <summary> An NPC row as the NPC table loads it, its task list read from taskIDs. </summary>
-        static void AddNpc(NPCInfo npc)
-        {
-            typeof(CommunityNPCModel).GetMethod("OnInformationHanlder", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Singleton<CommunityNPCModel>.instance, new object[] { npc });
-            Singleton<CommunityNPCModel>.instance.AddInformation(npc.NPCID, npc);
-        }
-
-        static void RemoveNpc(uint id)
-        {
-            Singleton<CommunityNPCModel>.instance.Remove(id);
-            ((Dictionary<uint, List<int>>)typeof(CommunityNPCModel).GetField("m_taskDic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Singleton<CommunityNPCModel>.instance)).Remove(id);
-        }
-
         [Fact]
         public void NpcTaskDialogAsksForTheTasksThenShowsTheNpcAndItsTask()
         {
             WithServer(stream =>
             {
-                AddNpc(new NPCInfo { NPCID = 32, name = "Baker", dialog = "Fresh bread!", taskIDs = "902", movePoint = "0" });
-                InterActiveTaskModelInfo model = new InterActiveTaskModelInfo();
-                model.m_TaskId = 902;
-                model.m_Type = 1;
-                model.m_TaskTimes = 1;
-                Singleton<InterActiveTaskModel>.instance.AddInformation(902, model);
-                Trigger(GameEvent.INTERACTIVENPCTASK_VIEW_CREATE, EInterActiveShowTaskType.TaskList, 32u);
+                // The start's NPC 1, the baker, gives task 1.
+                Trigger(GameEvent.INTERACTIVENPCTASK_VIEW_CREATE, EInterActiveShowTaskType.TaskList, 1u);
                 InterActiveNpcTaskView view = EngineLoop.Place<InterActiveNpcTaskView>();
                 try
                 {
                     Expect(stream, (int)Major.NEW_SCENE_BASE_TRANSFER + (int)NEW_SCENE_BASE_TRANSFER.NEW_SCENE_GET_TASK_LIST_REQ);
                     // server time, count, then task id, times done, state, condition count
-                    Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_TASK_LIST_ACK, 0L, (short)1, 902, (byte)0, (byte)TaskState.OnGoing, (byte)0);
+                    Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_TASK_LIST_ACK, 0L, (short)1, 1, (byte)0, (byte)TaskState.OnGoing, (byte)0);
 
                     Assert.Equal("Baker", Field<UILabel>(view, "m_TitleLabel").text);
                     Assert.Equal("Fresh bread!", Field<UILabel>(view, "m_NpcSpeak").text);
                     InterActiveTaskDataColl tasks = DataShortcut.M_InterActiveTaskData.GetTaskDataColl();
                     Assert.Equal(1, tasks.count);
-                    Assert.Equal(902, tasks.GetDataValueAt(0).M_TaskId);
+                    Assert.Equal(1, tasks.GetDataValueAt(0).M_TaskId);
                 }
                 finally
                 {
                     Object.DestroyImmediate(view.gameObject);
-                    DataShortcut.M_InterActiveTaskData.RemoveTaskInfo(902);
-                    Singleton<InterActiveTaskModel>.instance.Remove(902);
-                    RemoveNpc(32);
+                    DataShortcut.M_InterActiveTaskData.RemoveTaskInfo(1);
                 }
             });
         }

@@ -64,14 +64,6 @@ namespace Game.Tests
         public void ShowScriptBuildsItsDancerForItsMotionAndRemovesItAtTheEnd()
         {
             StartSession();
-            foreach (string place in new[] { "Avatar_location_man", "Avatar_location_baby", "Avatar_location_leftman",
-                "Avatar_location_rightman", "Avatar_location_leftbaby", "Avatar_location_rightbaby" })
-            {
-                if (!GlobalManager.instance.ContainsKey(place))
-                {
-                    GlobalManager.instance.AddInformation(place, new GlobalManager.GlobalData { key = place, value = "0,0,0" });
-                }
-            }
             GameObject stage = new GameObject("stage");
             stage.tag = "Player";
             UGCPlayer player = EngineLoop.Place<UGCPlayer>();

@@ -91,7 +91,8 @@ namespace Game.Tests
 
         /// <summary>
         /// A free room's round: the loaded scene asks for the roles, the reply builds them, the start
-        /// starts the music's clock, and the all-end reply opens the result panel with its stars.
+        /// starts the music's clock, the notes show, and the all-end reply opens the result panel with
+        /// its stars.
         /// </summary>
         [Fact]
         public void FreeRoomRoundRunsFromTheStartAckToTheResults()
@@ -104,6 +105,9 @@ namespace Game.Tests
                 Assert.Equal(1, DanceControl.instance.GetDanceSlot("S-Bob"));
                 Reply(MESSAGE_PROTOCOL.MSG_GX_DANCE_START_ACK);
                 Assert.True(DanceControl.instance.startDance);
+                // At the song's notes time the bar builds the first step of the start's note path.
+                Program.Run(3f);
+                Assert.NotEqual(0, Object.FindObjectOfType<DanceNotes>().items[1].transform.childCount);
 
                 Reply(MESSAGE_PROTOCOL.MSG_GX_ALLEND_ACK, Concat(new object[] { (byte)2 }, Result(1, "S-Bob", 300, 0), Result(0, me, 100, 1)));
                 DanceStatis statis = Object.FindObjectOfType<DanceStatis>();

@@ -44,13 +44,6 @@ namespace Game.Tests
             };
         }
 
-        /// <summary>Sets a row of the settings table, as the config table gives it; the returned action takes it out.</summary>
-        internal static Action Global(string key, string value)
-        {
-            GlobalManager.instance.AddInformation(key, new GlobalManager.GlobalData { key = key, value = value });
-            return () => GlobalManager.instance.Remove(key);
-        }
-
         internal static void Close(Component view)
         {
             if (view != null)
@@ -385,8 +378,7 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                // the settings table opens the evolve entry and not the effect inset
-                Action removeGlobal = Global("evolve_open", "1");
+                // the start's settings table opens the evolve entry and not the effect inset
                 BeautyShopView view = EngineLoop.Place<BeautyShopView>();
                 try
                 {
@@ -397,7 +389,6 @@ namespace Game.Tests
                 }
                 finally
                 {
-                    removeGlobal();
                     Close(view);
                 }
             });
@@ -413,8 +404,7 @@ namespace Game.Tests
         [Fact]
         public void StarComposeComposesOnceAndShowsWhatIsLeft()
         {
-            // the recipe, its items and the quality limit, as the config tables give them
-            Action removeGlobal = Global("star_compose_quality_limit", "9");
+            // the recipe and its items, as the config tables give them (the quality limit is the start's)
             Item(9930061, (byte)AvatarType.Prop, 0).itemName = "xxMaterial";
             Item(9930062, (byte)AvatarType.Prop, 0).itemName = "xxStar";
             Item(9930063, (byte)AvatarType.Prop, 0).itemName = "xxExtra";
@@ -457,7 +447,6 @@ namespace Game.Tests
                 DataShortcut.M_BagData.AddItemTimes(9930061, -DataShortcut.M_BagData.GetItemTimes(9930061));
                 DataShortcut.M_StarComposeData.M_StarComposeColletion.Remove(9930061);
                 StarComposeModel.instance.Remove(9930061);
-                removeGlobal();
                 removeProduct();
             }
         }
@@ -500,10 +489,9 @@ namespace Game.Tests
                 StateRankData.RankListType type = ranks.CurRankType;
                 ranks.CurRankType = StateRankData.RankListType.Star;
                 ranks.ClearData(StateRankData.RankSort.Total, StateRankData.RankListType.Star);
-                // the star table's row for rank 3, as the config table gives it
-                Item(9930071, (byte)AvatarType.Prop, 0);
-                StarLevelManager.instance.AddInformation(3, new StarLevelManager.StarLevelInfo { level = 3, reward1 = 50, itemcode1 = 9930071, num1 = 2 });
-                me.SetAvatarStarRank(3);
+                // the start's star table: rank 1 gives 50 and two of item 1001
+                Item(1001, (byte)AvatarType.Prop, 0);
+                me.SetAvatarStarRank(1);
                 StateRankView view = EngineLoop.Place<StateRankView>(v =>
                 {
                     EventsJobsTests.RankWidgets(v);
@@ -517,7 +505,7 @@ namespace Game.Tests
                     Assert.Equal(0, Pop<int>(Expect(stream, 2000 + 26)));
                     Trigger(GameEvent.STARRANK_OPENHELP_CLICK);
                     Assert.True(Field<GameObject>(view, "PanelHelpOnList").activeSelf);
-                    Assert.Equal("item9930071", Field<UILabel[]>(view, "HelpRewardName")[1].text);
+                    Assert.Equal(ItemInformationManager.instance[1001].itemName, Field<UILabel[]>(view, "HelpRewardName")[1].text);
                     Assert.Equal("x2", Field<UILabel[]>(view, "HelpRewardCount")[1].text);
                     Assert.False(Field<GameObject[]>(view, "HelpReward")[2].activeSelf);
                 }
@@ -525,7 +513,6 @@ namespace Game.Tests
                 {
                     Close(view);
                     me.SetAvatarStarRank(0);
-                    StarLevelManager.instance.Remove(3);
                     ranks.CurRankType = type;
                 }
             });
@@ -542,14 +529,13 @@ namespace Game.Tests
             {
                 UserDetail me = DataShortcut.GetMyDetail();
                 ShopType shopType = DataShortcut.M_ShopData.M_ShopType;
-                // the shop's material and product, as the config tables give them
-                Action removeGlobal = Global("compose_shop_mat_itemcodes", "9930081");
-                Item(9930081, (byte)AvatarType.Prop, 0);
+                // the shop's product, as the config tables give it; its material is the start's first one
+                Item(1001, (byte)AvatarType.Prop, 0);
                 Item(9930082, (byte)AvatarType.Prop, 0);
                 Action removeProduct = Product(9930083, 9930082, ShopType.Compose);
                 var recipes = ShopInformationManager.instance.GetComposeShopInformation();
-                recipes[9930083] = new ShopInformationManager.ComposeShopInformation { productID = 9930083, ItemId1 = 9930081, Amount1 = 2 };
-                DataShortcut.M_BagData.AddItemToBag(9930081, 5);
+                recipes[9930083] = new ShopInformationManager.ComposeShopInformation { productID = 9930083, ItemId1 = 1001, Amount1 = 2 };
+                DataShortcut.M_BagData.AddItemToBag(1001, 5);
                 ComposeShopView view = EngineLoop.Place<ComposeShopView>(ShopList);
                 try
                 {
@@ -561,18 +547,17 @@ namespace Game.Tests
                     Assert.Equal(9930083, Pop<int>(Expect(stream, (int)Major.NEW_ITEMS_BASE + (int)NEW_ITEMS_BASE.NEW_ITEMS_COMPOSE_REQ)));
 
                     // result; one count record: the material, 3 left; the product's record
-                    Reply(MESSAGE_PROTOCOL.MSG_HOI_SHOP_COMPOSE_ACK, 0, (byte)1, 9930081, 3, 9930082, 1, (byte)0, "", (byte)0, 1, 0, 0, 0, 0);
-                    Assert.Equal(3, DataShortcut.M_BagData.GetItemTimes(9930081));
+                    Reply(MESSAGE_PROTOCOL.MSG_HOI_SHOP_COMPOSE_ACK, 0, (byte)1, 1001, 3, 9930082, 1, (byte)0, "", (byte)0, 1, 0, 0, 0, 0);
+                    Assert.Equal(3, DataShortcut.M_BagData.GetItemTimes(1001));
                     Assert.Equal(1, DataShortcut.M_BagData.GetItemTimes(9930082));
                 }
                 finally
                 {
                     Close(view);
-                    foreach (int code in new[] { 9930081, 9930082 })
+                    foreach (int code in new[] { 1001, 9930082 })
                     {
                         DataShortcut.M_BagData.AddItemTimes(code, -DataShortcut.M_BagData.GetItemTimes(code));
                     }
-                    removeGlobal();
                     recipes.Remove(9930083);
                     DataShortcut.M_ShopData.SetShopType(shopType);
                     removeProduct();
@@ -589,8 +574,6 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                // where the settings place a lone role
-                Action removeGlobal = Global("Avatar_location_man", "0,0,0");
                 UserDetail me = DataShortcut.GetMyDetail();
                 int diamond = me.M_DiamondCash;
                 Item(900050, (byte)AvatarType.Prop, 0);
@@ -615,7 +598,6 @@ namespace Game.Tests
                 }
                 finally
                 {
-                    removeGlobal();
                     Close(view);
                     me.SetDiamondCash(diamond);
                     DataShortcut.M_BagData.AddItemTimes(900050, -DataShortcut.M_BagData.GetItemTimes(900050));
@@ -632,8 +614,6 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                // where the settings place a lone role
-                Action removeGlobal = Global("Avatar_location_man", "0,0,0");
                 UserDetail me = DataShortcut.GetMyDetail();
                 GameObject popupParent = Popup.popupParent;
                 ComposeView view = EngineLoop.Place<ComposeView>(v =>
@@ -656,7 +636,6 @@ namespace Game.Tests
                 }
                 finally
                 {
-                    removeGlobal();
                     Close(view);
                     Popup.popupParent = popupParent;
                 }
@@ -672,8 +651,6 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                // where the settings place a lone role
-                Action removeGlobal = Global("Avatar_location_man", "0,0,0");
                 UserDetail me = DataShortcut.GetMyDetail();
                 int diamond = me.M_DiamondCash;
                 Item(9930111, (byte)AvatarType.Prop, 0);
@@ -694,7 +671,6 @@ namespace Game.Tests
                 }
                 finally
                 {
-                    removeGlobal();
                     Close(view);
                     me.SetDiamondCash(diamond);
                     removeProduct();
@@ -712,8 +688,6 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                // where the settings place a lone role
-                Action removeGlobal = Global("Avatar_location_man", "0,0,0");
                 // the outfit and its material, as the config tables give them
                 Item(9930121, (byte)AvatarType.Avatar, (byte)PlayerPart.Hair);
                 Item(9930123, (byte)AvatarType.Prop, 0);
@@ -748,7 +722,6 @@ namespace Game.Tests
                 }
                 finally
                 {
-                    removeGlobal();
                     Close(view);
                     foreach (int code in new[] { 9930121, 9930123 })
                     {
@@ -767,8 +740,6 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                // where the settings place a lone role
-                Action removeGlobal = Global("Avatar_location_man", "0,0,0");
                 // an outfit and an effect for the same part, as the item table gives them
                 ItemInformationManager.ItemInformation outfit = Item(9930131, (byte)AvatarType.Avatar, 3);
                 ItemInformationManager.ItemInformation effect = Item(9930132, 11, 103);
@@ -793,7 +764,6 @@ namespace Game.Tests
                 }
                 finally
                 {
-                    removeGlobal();
                     Close(view);
                     DataShortcut.M_BagData.AddItemTimes(9930131, -DataShortcut.M_BagData.GetItemTimes(9930131));
                 }
@@ -813,12 +783,6 @@ namespace Game.Tests
             {
                 UserDetail me = DataShortcut.GetMyDetail();
                 int vip = me.M_VIPLevel;
-                // the VIP table's costs, as the config table gives them
-                int[] costs = { 0, 100, 300 };
-                for (int i = 0; i < costs.Length; i++)
-                {
-                    VipRechargeModel.instance.AddInformation(i, new VipRechargeModelInfo { Lv = i, cost = costs[i] });
-                }
                 VipRechargeView view = EngineLoop.Place<VipRechargeView>(v =>
                 {
                     Field<UIResourceGrid>(v, "m_UIResourceGrid").gameObject.AddComponent<UIPanel>();
@@ -827,11 +791,12 @@ namespace Game.Tests
                 try
                 {
                     Expect(stream, 4800 + 14);
-                    // experience; three level records: level, state (1 taken, 2 waiting, 0 none), no items
-                    Reply(MESSAGE_PROTOCOL.MSG_VIP_RECHARGE_INFO_RESPOND, 150, 3, 0, (byte)1, 0, 1, (byte)2, 0, 2, (byte)0, 0);
-                    Assert.Equal(1, (int)me.M_VIPLevel);
-                    Assert.Equal("150/300", Field<UILabel>(view, "m_LblRechargeExp").text);
-                    Assert.Equal("150", Field<UILabel>(view, "m_LblNextRecharge").text);
+                    // experience; two level records: level, state (1 taken, 2 waiting), no items. The
+                    // start's VIP table: level 1 from 100.
+                    Reply(MESSAGE_PROTOCOL.MSG_VIP_RECHARGE_INFO_RESPOND, 50, 2, 0, (byte)1, 0, 1, (byte)2, 0);
+                    Assert.Equal(0, (int)me.M_VIPLevel);
+                    Assert.Equal("50/100", Field<UILabel>(view, "m_LblRechargeExp").text);
+                    Assert.Equal("50", Field<UILabel>(view, "m_LblNextRecharge").text);
                     Assert.True(Field<BoxCollider>(view, "m_RewardBtnColl").enabled);
 
                     Trigger(GameEvent.VIPRECHARGE_GET_REWARD_CLICK);
@@ -844,10 +809,6 @@ namespace Game.Tests
                 {
                     Close(view);
                     me.SetVIPLevel(vip);
-                    for (int i = 0; i < costs.Length; i++)
-                    {
-                        VipRechargeModel.instance.Remove(i);
-                    }
                 }
             });
         }

@@ -140,8 +140,9 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The membership screen asks for the player's membership and opens the pay page; buying a
-        /// membership goes to the platform, which leaves the player without one.
+        /// The membership screen asks for the player's membership and opens the pay page and shows
+        /// a tier's description rows; buying a membership goes to the platform, which leaves the
+        /// player without one.
         /// </summary>
         [Fact]
         public void MembershipBuyGoesToThePlatformAndStaysUnpaid()
@@ -158,6 +159,8 @@ namespace Game.Tests
 
                 DataShortcut.GetMyDetail().strUserId = "acc_42";
                 Trigger(GameEvent.MEMBERRECHARGE_MEMBER_TYPE_SELECT, 1);
+                // The tier's description rows, as many as the start's language table counts.
+                Assert.Equal(2, Field<GridIntContents>(view, "m_MemberDesItem").resourceGrid.resourceCount);
                 Pay(() => Trigger(GameEvent.MEMBERRECHARGE_RECHARGE_CLICK));
                 Expect(stream, 5000 + 66);
                 Assert.Equal(0, DataShortcut.GetMyDetail().M_Membership);

@@ -1,0 +1,115 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.JobHelpers;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// What the start's data gives the jobs that read it: the player's song table that the login's
+    /// reply names and the music server serves, the listed channel the login puts the player in,
+    /// the blog user cache's expiry from the global table, and the super-team show's stage from the
+    /// tables' archive.
+    /// </summary>
+    [Collection("Engine")]
+    public class StartDataTests
+    {
+        /// <summary>
+        /// The player's song table as the start serves it: the music version reply that the login
+        /// gets names it, and the game fetches it from the global table's music server (the start's
+        /// HTTP stand-in on the start's data).
+        /// </summary>
+        internal static void PlayerSongs()
+        {
+            if (Singleton<PlayerMusicInfoModel>.instance.count > 0)
+            {
+                return;
+            }
+            using (Servers.HttpServer music = new Servers.HttpServer(TestSetup.Example("data"), 18084))
+            {
+                music.Start();
+                // result, daily votes, table version, its file, season
+                Reply(MESSAGE_PROTOCOL.MSG_XG_MUSIC_VERSION_ACK, 0, (short)3, 1, "songinfo", (byte)1);
+                BlogJobsTests.RunUntil(() => Singleton<PlayerMusicInfoModel>.instance.count > 0);
+            }
+        }
+
+        /// <summary>
+        /// The login's music version reply names the player's song table; the game fetches it from
+        /// the music server, and the music list's all-songs tab lists its two songs, the new one first.
+        /// </summary>
+        [Fact]
+        public void TheMusicListShowsTheSongsOfTheTableTheLoginNames()
+        {
+            string log = StartTests.InTheCommunity(_ =>
+            {
+                Program.Run(1f);
+                MusicListView view = EngineLoop.Place<MusicListView>();
+                try
+                {
+                    Trigger(GameEvent.MUSICPLAY_MUSICLIST_CLICK);
+                    MusicPlayDataCollection songs = DataShortcut.M_MusicPlayData.GetListDataCollection();
+                    Assert.Equal(2, songs.count);
+                    Assert.Equal(new[] { 101, 102 }, new[] { songs.GetDataValueAt(0).songId, songs.GetDataValueAt(1).songId });
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+            Assert.Contains("[http] GET /music/songinfo", log);
+        }
+
+        /// <summary>
+        /// The login puts the player in the channel that the channel list names: the channel screen
+        /// opened in the community shows its name.
+        /// </summary>
+        [Fact]
+        public void TheChannelScreenShowsTheChannelTheLoginPutThePlayerIn()
+        {
+            StartTests.InTheCommunity(_ =>
+            {
+                ChannelView view = EngineLoop.Place<ChannelView>();
+                try
+                {
+                    Assert.Equal("Channel 1", Field<UILabel>(view, "m_CurChannelName").text);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The own blog user stays cached for the global table's expiry: asked for again a moment
+        /// later it is still there, and the post editor opens on it.
+        /// </summary>
+        [Fact]
+        public void TheOwnBlogUserStaysCachedWhileThePostEditorOpens()
+        {
+            BlogJobsTests.WithBlogServer(new Dictionary<string, string> { { BlogJobs2Tests.MyInfo, BlogJobsTests.Hana.Replace("5001", "1001") } }, () =>
+            {
+                BlogJobs2Tests.FetchMyInfo();
+                EngineLoop.Step(1f);
+                Trigger(GameEvent.FRIENDSBLOGUSER_GETUSER, new List<long> { 1001 }, new object());
+                Assert.NotNull(DataShortcut.M_FriendsBlogUserData.GetMyInfomation());
+                Object.DestroyImmediate(EngineLoop.Place<FriendsBlogSendDynamicView>().gameObject);
+            });
+        }
+
+        /// <summary>
+        /// The next show's message loads its scene's stage (scene 1001) from the start's data and
+        /// goes on to tell the show screen.
+        /// </summary>
+        [Fact]
+        public void NextShowLoadsItsStageFromTheStartsData()
+        {
+            StartSession();
+            // time past, time left, team, team name, scene, curtain call; no music, no dancers; seat cost
+            List<object[]> told = Listen(GameEvent.SUPERTEAMSHOW_NEXTSHOW_ACK, () =>
+                Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_SYNCHRONOUS_NEW_ROOM_ACK, 0, 60, 7, "Stars", 1001, 0, (byte)0, (byte)0, 10));
+            Assert.Single(told);
+        }
+    }
+}

@@ -238,8 +238,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Runs the job in a plain room for a player at the reverse-notes level with the given
-        /// reverse pick, then puts the pick and the level back.
+        /// Runs the job in a plain room for a player at the reverse-notes level of the global table
+        /// with the given reverse pick, then puts the pick and the level back.
         /// </summary>
         static void WithReverseNotes(byte diff, System.Action run)
         {
@@ -247,7 +247,9 @@ namespace Game.Tests
             DataShortcut.M_RoomData.ResetToGeneralType();
             byte saved = DataShortcut.M_DanceData.M_RevertModeDiff;
             DataShortcut.M_DanceData.SetRevertModeDiff(diff);
-            GlobalManager.GlobalData open = SetGlobal("opposite_notes_open", "0");
+            UserDetail me = DataShortcut.GetMyDatail();
+            ushort level = me.M_Level;
+            me.SetLevel((ushort)GlobalManager.instance.opposite_notes_open);
             try
             {
                 run();
@@ -255,7 +257,7 @@ namespace Game.Tests
             finally
             {
                 DataShortcut.M_DanceData.SetRevertModeDiff(saved);
-                RestoreGlobal("opposite_notes_open", open);
+                me.SetLevel(level);
             }
         }
 

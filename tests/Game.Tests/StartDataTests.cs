@@ -8,8 +8,8 @@ namespace Game.Tests
     /// <summary>
     /// What the start's data gives the jobs that read it: the player's song table that the login's
     /// reply names and the music server serves, the listed channel the login puts the player in,
-    /// the blog user cache's expiry from the global table, and the super-team show's stage from the
-    /// tables' archive.
+    /// the blog user cache's expiry from the global table, the album's slots from the VIP table's
+    /// level 0, and the super-team show's stage from the tables' archive.
     /// </summary>
     [Collection("Engine")]
     public class StartDataTests
@@ -95,6 +95,32 @@ namespace Game.Tests
                 Trigger(GameEvent.FRIENDSBLOGUSER_GETUSER, new List<long> { 1001 }, new object());
                 Assert.NotNull(DataShortcut.M_FriendsBlogUserData.GetMyInfomation());
                 Object.DestroyImmediate(EngineLoop.Place<FriendsBlogSendDynamicView>().gameObject);
+            });
+        }
+
+        /// <summary>
+        /// A photo uploaded to the player's own card redraws the album with as many slots as the
+        /// start's VIP table gives the player's level (level 0: four).
+        /// </summary>
+        [Fact]
+        public void AnUploadedPhotoRedrawsTheAlbumWithTheSlotsOfTheVipLevel()
+        {
+            WithServer(stream =>
+            {
+                Trigger(GameEvent.PLAYERINFO_VIEW_CREATE, "Me");
+                PlayerInfoView view = EngineLoop.Place<PlayerInfoView>();
+                try
+                {
+                    Expect(stream, (int)AppNetServerCode.COMMUNITY + (int)COMMUNITY_CLI_SRV_CODE.REQUEST_USER_DETAIL);
+                    DataShortcut.GetMyDetail().SetVIPLevel(0);
+                    // the upload's end: 0, done
+                    Trigger(GameEvent.PLAYERINFO_UPDATE_PHOTO_FINISH, 0);
+                    Assert.Equal(4, Field<GridIntContents>(view, "m_photoIntContents").resourceGrid.resourceCount);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
             });
         }
 

@@ -278,8 +278,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The wardrobe asks for the saved outfits on open; unlocking a slot asks the server for
-        /// that slot.
+        /// The wardrobe asks for the saved outfits on open and lists its slots; unlocking a slot asks
+        /// the server for that slot.
         /// </summary>
         [Fact]
         public void WardrobeAsksForTheOutfitsAndUnlocksASlot()
@@ -288,6 +288,9 @@ namespace Game.Tests
             {
                 WardrobeView view = EngineLoop.Place<WardrobeView>();
                 Expect(stream, 26500);
+                // slot used, slots unlocked (1): slot 0 "Look"; the start's global table gives two slots
+                Reply(MESSAGE_PROTOCOL.MSG_CLOSET_LIST_ACK, (byte)0, (byte)1, (byte)0, "Look");
+                Assert.Equal(2, DataShortcut.M_WardrobeData.GetMyWardrobeCollection().count);
 
                 Trigger(GameEvent.WARDROBE_ON_UNLOCK_CLICK, 2);
                 Assert.Equal((byte)2, Pop<byte>(Expect(stream, 26500 + 2)));

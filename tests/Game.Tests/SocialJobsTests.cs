@@ -124,6 +124,8 @@ namespace Game.Tests
                 try
                 {
                     Expect(stream, 700 + 149);
+                    // The count opens at the global table's most.
+                    Assert.Equal("10", Field<UILabel>(view, "m_CntLabel").text);
                     // count, then nick, userIndex, vip, elapse, addon, count, content, colour
                     Reply(MESSAGE_PROTOCOL.MSG_XG_AUTO_AUTO_LABA_LIST_ACK, 1, "Dan", 5, (byte)0, 10, (byte)1, 3, "hi all", (byte)2);
                     Assert.Single(GameMainControl.instance.GetGameData().GetAutoSpeakersData().ms_vAutoSpeakersData);

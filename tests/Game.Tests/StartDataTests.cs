@@ -8,7 +8,7 @@ namespace Game.Tests
     /// <summary>
     /// What the start's data gives the jobs that read it: the player's song table that the login's
     /// reply names and the music server serves, the listed channel the login puts the player in,
-    /// the blog user cache's expiry from the global table, the album's slots from the VIP table's
+    /// the blog user cache's expiry and the cross-server menu from the global table, the album's slots from the VIP table's
     /// level 0, and the super-team show's stage from the tables' archive.
     /// </summary>
     [Collection("Engine")]
@@ -96,6 +96,35 @@ namespace Game.Tests
                 Assert.NotNull(DataShortcut.M_FriendsBlogUserData.GetMyInfomation());
                 Object.DestroyImmediate(EngineLoop.Place<FriendsBlogSendDynamicView>().gameObject);
             });
+        }
+
+        /// <summary>
+        /// A player of another server opens the cross-server menu of the global table, its praise
+        /// entry (11) moved in among the first.
+        /// </summary>
+        [Fact]
+        public void APlayerOfAnotherServerOpensTheCrossServerMenu()
+        {
+            StartSession();
+            Trigger(GameEvent.CHATDETAILNEW_VIEW_CREATE, (int)ChatDetailType.Normal, 42, "Ann", Singleton<ServerManager>.instance.M_MyGSCode + 1);
+            // The scene holds one button a menu entry.
+            ChatDetailNewView view = EngineLoop.Place<ChatDetailNewView>(v =>
+            {
+                for (int i = 0; i < 12; i++)
+                {
+                    Field<List<GameObject>>(v, "m_HandleGroup").Add(new GameObject("handle" + i));
+                }
+            });
+            try
+            {
+                List<GameObject> handles = Field<List<GameObject>>(view, "m_HandleGroup");
+                Assert.True(handles[11].activeSelf);
+                Assert.False(handles[9].activeSelf, "Ann has no friends blog");
+            }
+            finally
+            {
+                Object.DestroyImmediate(view.gameObject);
+            }
         }
 
         /// <summary>

@@ -8,8 +8,9 @@ namespace Game.Tests
     /// <summary>
     /// What the start's data gives the jobs that read it: the player's song table that the login's
     /// reply names and the music server serves, the listed channel the login puts the player in,
-    /// the blog user cache's expiry and the cross-server menu from the global table, the album's slots from the VIP table's
-    /// level 0, and the super-team show's stage from the tables' archive.
+    /// the blog user cache's expiry and the cross-server menu from the global table, the emoji
+    /// table's pictures in a chat line, the album's slots from the VIP table's level 0, and the
+    /// super-team show's stage from the tables' archive.
     /// </summary>
     [Collection("Engine")]
     public class StartDataTests
@@ -125,6 +126,20 @@ namespace Game.Tests
             {
                 Object.DestroyImmediate(view.gameObject);
             }
+        }
+
+        /// <summary>A private line holding an emoji's shortcut shows that emoji's picture in its text.</summary>
+        [Fact]
+        public void AnEmojisShortcutInAPrivateLineShowsItsPicture()
+        {
+            StartSession();
+            Reply(MESSAGE_PROTOCOL.MSG_XG_PRIVATE_TALK_NTF, 52, "Cid", "hi /smile");
+            ChatInfo line = null;
+            foreach (int id in Singleton<ChatInfoManager>.instance.FillData(ChatInfoType.PRIVATE, "Cid"))
+            {
+                line = Singleton<ChatInfoManager>.instance[id];
+            }
+            Assert.Contains("<img src='smile/smile0'", line.chatInfoText);
         }
 
         /// <summary>

@@ -14,19 +14,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class EventsJobs3Tests
     {
-        /// <summary>The global table's rows that place a built dancer, as the config gives them.</summary>
-        internal static void DancerPlaces()
-        {
-            foreach (string place in new[] { "Avatar_location_man", "Avatar_location_baby", "Avatar_location_leftman",
-                "Avatar_location_rightman", "Avatar_location_leftbaby", "Avatar_location_rightbaby" })
-            {
-                if (!GlobalManager.instance.ContainsKey(place))
-                {
-                    ShopJobs3Tests.Global(place, "0,0,0");
-                }
-            }
-        }
-
         /// <summary>Widgets that sit in a holder each, as the prefab's slots do.</summary>
         static T[] Slots<T>(Transform holder, int count) where T : MonoBehaviour
         {
@@ -306,7 +293,6 @@ namespace Game.Tests
         public void ActivityRoleShowDressesThePlayersDancerInTheReward()
         {
             StartSession();
-            DancerPlaces();
             Item(8911, 0, 101).itemName = "Hat";
             Trigger(GameEvent.ACTIVITYROLESHOW_VIEW_CREATE, 8911);
             ActivityRoleShowView view = EngineLoop.Place<ActivityRoleShowView>();
@@ -332,12 +318,12 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Item(8921, 1, 0).itemName = "Fan";
-                ActiveShopSeasonModel.instance.AddInformation(5, new ActiveShopSeasonModel.SeasonInfo { m_ID = 5, m_SeasonName = "Spring", m_StartDate = "2026-01-01", m_EndDate = "2026-02-01", m_TitleSprite = "s5" });
-                ActiveShopModel.instance.AddInformation(9501, new ActiveShopProductInfo { m_SeasonID = 5, m_ProductIDs = "8921", m_Quantity = 1, m_OriginalPrice = 30, m_CurrentPrice = 20 });
+                // The start's season shop: season 1 (past) sells item 1001 for 20 coins.
+                Item(1001, 1, 0);
+                int held = DataShortcut.M_BagData.GetItemTimes(1001);
                 ActiveRewardData rewards = DataShortcut.M_ActiveRewardData;
                 int season = rewards.M_CurrentSeasonID;
-                rewards.SetActiveSeasonID(6);
+                rewards.SetActiveSeasonID(2);
                 rewards.SetActiveCoin(50);
                 ActiveRewardView view = EngineLoop.Place<ActiveRewardView>();
                 try
@@ -345,20 +331,18 @@ namespace Game.Tests
                     Trigger(GameEvent.ACTIVEREWARD_CELLEXCHANGE_CLICK, 0, 0);
                     ConfirmNotice();
                     Message request = Expect(stream, (int)MESSAGE_PROTOCOL.MSG_XG_TASK_EXCHANGE_ACK - 1);
-                    Assert.Equal(5, Pop<int>(request));
+                    Assert.Equal(1, Pop<int>(request));
                     Assert.Equal((byte)0, Pop<byte>(request));
 
                     // result; item, count, days, coins left
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_TASK_EXCHANGE_ACK, 0, 8921, 1, 0, 30);
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_TASK_EXCHANGE_ACK, 0, 1001, 1, 0, 30);
 
                     Assert.Equal(30, rewards.M_ActiveCoin);
-                    Assert.Equal(1, DataShortcut.M_BagData.GetItemTimes(8921));
+                    Assert.Equal(held + 1, DataShortcut.M_BagData.GetItemTimes(1001));
                 }
                 finally
                 {
                     Object.DestroyImmediate(view.gameObject);
-                    ActiveShopModel.instance.Remove(9501);
-                    ActiveShopSeasonModel.instance.Remove(5);
                     rewards.SetActiveSeasonID(season);
                 }
             });
@@ -375,7 +359,6 @@ namespace Game.Tests
             {
                 StateRankData ranks = DataShortcut.M_StateRankData;
                 ranks.CurRanakSort = StateRankData.RankSort.Week;
-                DancerPlaces();
                 DataShortcut.M_UserData.PurgeUserDetail("Ann");
                 HideSceneLoad.ShowScene = false;
                 GameObject holder = new GameObject("slots");
@@ -430,7 +413,6 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                DancerPlaces();
                 DataShortcut.M_UserData.PurgeUserDetail("Ann");
                 Trigger(GameEvent.PLAYERINFO_VIEW_CREATE, "Ann");
                 PlayerInfoView view = EngineLoop.Place<PlayerInfoView>();

@@ -140,8 +140,9 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The membership screen asks for the player's membership and opens the pay page; buying a
-        /// membership goes to the platform, which leaves the player without one.
+        /// The membership screen asks for the player's membership and opens the pay page and shows
+        /// a tier's description rows; buying a membership goes to the platform, which leaves the
+        /// player without one.
         /// </summary>
         [Fact]
         public void MembershipBuyGoesToThePlatformAndStaysUnpaid()
@@ -158,6 +159,8 @@ namespace Game.Tests
 
                 DataShortcut.GetMyDetail().strUserId = "acc_42";
                 Trigger(GameEvent.MEMBERRECHARGE_MEMBER_TYPE_SELECT, 1);
+                // The tier's description rows, as many as the start's language table counts.
+                Assert.Equal(2, Field<GridIntContents>(view, "m_MemberDesItem").resourceGrid.resourceCount);
                 Pay(() => Trigger(GameEvent.MEMBERRECHARGE_RECHARGE_CLICK));
                 Expect(stream, 5000 + 66);
                 Assert.Equal(0, DataShortcut.GetMyDetail().M_Membership);
@@ -275,8 +278,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The wardrobe asks for the saved outfits on open; unlocking a slot asks the server for
-        /// that slot.
+        /// The wardrobe asks for the saved outfits on open and lists its slots; unlocking a slot asks
+        /// the server for that slot.
         /// </summary>
         [Fact]
         public void WardrobeAsksForTheOutfitsAndUnlocksASlot()
@@ -285,6 +288,9 @@ namespace Game.Tests
             {
                 WardrobeView view = EngineLoop.Place<WardrobeView>();
                 Expect(stream, 26500);
+                // slot used, slots unlocked (1): slot 0 "Look"; the start's global table gives two slots
+                Reply(MESSAGE_PROTOCOL.MSG_CLOSET_LIST_ACK, (byte)0, (byte)1, (byte)0, "Look");
+                Assert.Equal(2, DataShortcut.M_WardrobeData.GetMyWardrobeCollection().count);
 
                 Trigger(GameEvent.WARDROBE_ON_UNLOCK_CLICK, 2);
                 Assert.Equal((byte)2, Pop<byte>(Expect(stream, 26500 + 2)));

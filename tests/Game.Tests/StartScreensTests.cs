@@ -57,7 +57,7 @@ namespace Game.Tests
         }
 
         /// <summary>In the hall the guide's finish button asks for the month's sign state, then for the
-        /// activity list; the start's activity has a poster, so the new-activity pop-up opens showing it;
+        /// activity list; the start's activity 1 has a poster, so the new-activity pop-up opens showing it;
         /// pressed again the same day, it stays closed.</summary>
         [Fact]
         public void Hall_GuideFinished_OpensTheNewActivityOnceADay()
@@ -76,7 +76,7 @@ namespace Game.Tests
                     Program.Run(1f);
                     if (day == 0)
                     {
-                        Assert.Equal("poster4601", Field<UISprite[]>(popup.dialog.GetComponent<NewActivityView>(), "m_BigImages")[0].spriteName);
+                        Assert.Equal("poster1", Field<UISprite[]>(popup.dialog.GetComponent<NewActivityView>(), "m_BigImages")[0].spriteName);
                         popup.ClosePopup();
                     }
                     else Assert.Null(popup.dialog);
@@ -86,7 +86,7 @@ namespace Game.Tests
                 // year, month, day, flag, signs today, signs allowed
                 StartTests.Rule(Major.OTHER_BASE, 28, 29, "int:2026 int:12 int:13 byte:0 byte:1 byte:1"),
                 // count; activity id, task count
-                "4500 0 => 4500 1 byte:1 int:4601 byte:0");
+                "4500 0 => 4500 1 byte:1 int:1 byte:0");
         }
 
         /// <summary>The community's screen syncs the time (27203). An NPC clicked is walked to by the own

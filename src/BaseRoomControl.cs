@@ -25,6 +25,7 @@ public class BaseRoomControl<T> : BaseViewControl<T> where T : RoomView
         //更新房间内玩家数据
         AddCustomerEvent(GameEvent.ROOM_INIT_SETTING, InitSetting);
         AddCustomerEvent(GameEvent.ROOM_X_START_ACK, StartAck);
+        AddCustomerEvent(GameEvent.ROOM_ALLINFO_ACK, BackToRoom);
         //房间FakeRoleData
         AddCustomerEvent(GameEvent.NEWGUIDE_ADDFAKEROLEINFO, AddFakeRoleInfo);
         //踢人
@@ -429,6 +430,15 @@ public class BaseRoomControl<T> : BaseViewControl<T> where T : RoomView
         else if(result != 0)
         {
             PromptDlg.getInstance.initSimple(MessageErrorHandler.GetErrorString(result), -250f);
+        }
+    }
+
+    // After a round the room's all-info reply leads back to the room, as the guide round goes back.
+    void BackToRoom(params object[] objs)
+    {
+        if (DataShortcut.M_RoomData.getWorldRoomType() == getRoomType() && EventControl<DanceControl, int>.instance != null)
+        {
+            Singleton<SwitchSceneManager>.instance.BackToLastScene();
         }
     }
 

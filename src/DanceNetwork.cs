@@ -33,7 +33,7 @@ public class DanceNetwork : SingletonBehaviour<DanceNetwork>
     /// <summary>
     /// Hands a dance reply to the network components of the running dance (those on the
     /// DanceControl object, and the DanceNetwork wherever it stands); without a dance it is
-    /// dropped.
+    /// dropped, but for the rift's start reply.
     /// </summary>
     public static void OnDanceMessage(Message msg)
     {
@@ -42,6 +42,15 @@ public class DanceNetwork : SingletonBehaviour<DanceNetwork>
         string handler;
         if (!s_Handlers.TryGetValue(msg.protocol, out handler))
         {
+            return;
+        }
+        // The rift's start reply comes where no round runs (the ladder room) and enters the rift.
+        if (control == null && msg.protocol == (int)MESSAGE_PROTOCOL.MSG_TUITU_START_ACK)
+        {
+            if (Singleton<RiftManager>.instance.OnTuiTuStartAck(msg) == 0)
+            {
+                Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ROOM_GOTO, State.StateRiftGame);
+            }
             return;
         }
         if (control != null)
@@ -63,6 +72,14 @@ public class DanceNetwork : SingletonBehaviour<DanceNetwork>
     protected override void OnAwake()
     {
         InitEventHandler();
+        GlobleEventController.instance.AddEventHandler(GlobleEvent.LeaveScene, LeaveScene);
+    }
+
+    /// <summary>The round's network, kept as a singleton, goes with its round scene.</summary>
+    private void LeaveScene(params object[] args)
+    {
+        GlobleEventController.instance.RemoveEventHandler(GlobleEvent.LeaveScene, LeaveScene);
+        Destroy(gameObject);
     }
 
     protected void SendMessage(GX_BASE minor, params object[] args)

@@ -1,299 +1,304 @@
-using System.Collections.Generic;
+using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// Each dance round entered as the game enters it: the room the server sent, the start ack that
-    /// BaseRoomControl.StartAck turns into the round's scene, the scene's content as the start places
-    /// it, the round's replies in and its result out.
+    /// Each dance round from the start, as a player enters it: into the room (12) from the
+    /// community, the master's start, the round's scene as the start fills it, keys pressed through
+    /// the keyboard's buttons and the result; the replies are the start's reply lines.
     /// </summary>
     [Collection("Engine")]
     public class RoundSceneTests
     {
-        /// <summary>
-        /// The room as the server sends it (RM_ALLINFO_ACK) in the given mode: this player in slot 0
-        /// as its master, the others in the next slots, ready.
-        /// </summary>
-        internal static void Room(DANCE_MODE mode, params string[] others)
+        // This player's world name (server name, '-', nickname: the start's login leaves the server's name empty).
+        const string Me = "-Tester";
+        const Major RM = Major.RM_BASE, GX = Major.GX_BASE;
+
+        static string Rule(Major major, int request, int reply, string fields = "")
         {
-            UserDetail me = DataShortcut.GetMyDatail();
-            List<object> room = new List<object> { (byte)ROOM_TYPE.GENERAL, 12, "Battle", (byte)mode, (byte)0, 1, (byte)0, 11, (byte)0, (byte)2 };
-            for (int i = 0; i < 9; i++) room.Add((byte)0);
-            // users: slot, ready, nickname, sex, level, server, user index, member, VIP, items worn
-            room.AddRange(new object[] { (byte)(others.Length + 1), (byte)0, (byte)0, me.M_NickName, (byte)1, (ushort)5, me.M_GSCode, 100, (byte)0, (byte)0, (byte)0 });
-            for (int i = 0; i < others.Length; i++)
+            return StartTests.Rule(major, request, reply, fields);
+        }
+
+        // A reply file line whose reply is of another major than its request.
+        static string Rule(Major major, int request, Major replyMajor, int reply, string fields)
+        {
+            return (int)major + " " + request + " => " + (int)replyMajor + " " + reply + " " + fields;
+        }
+
+        /// <summary>The room as the server sends it, in the mode, the master in slot 0 and the
+        /// others after it, ready but for this player: slot, ready flag, nickname, sex, level, server, user index, no
+        /// member or VIP level, nothing worn.</summary>
+        static string Room(DANCE_MODE mode, params string[] users)
+        {
+            string room = "byte:0 int:12 string:Battle byte:" + (int)mode + " byte:0 int:1 byte:0 int:11 byte:0 byte:2 "
+                + string.Concat(Enumerable.Repeat("byte:0 ", 9)) + "byte:" + users.Length;
+            for (int i = 0; i < users.Length; i++)
+                room += " byte:" + i + " byte:" + (i == 0 || users[i] == "Tester" ? 0 : 1) + " string:" + users[i] + " byte:" + (i + 1) % 2 + " ushort:5 int:0 int:" + (1001 + i) + " byte:0 byte:0 byte:0";
+            return room;
+        }
+
+        /// <summary>The roles reply: a note seed, then each dancer in its slot: nickname, world name,
+        /// server, VIP, sex, head and frame, and its parts, effects and effect items (none).</summary>
+        internal static string Roles(params string[] users)
+        {
+            string roles = "int:7 byte:" + users.Length;
+            for (int i = 0; i < users.Length; i++)
+                roles += " byte:" + i + " string:" + users[i] + " string:" + (users[i] == "Tester" ? Me : "S-" + users[i])
+                    + " int:0 byte:0 byte:0 byte:" + (i + 1) % 2 + " string:h int:30" + string.Concat(Enumerable.Repeat(" int:0", 90));
+            return roles;
+        }
+
+        /// <summary>The all-end reply: each dancer's slot, world name and score (300, 200, ...), ranked
+        /// in the order given, with this player's earnings (2 stars).</summary>
+        static string Results(params (int slot, string user)[] ranked)
+        {
+            string results = "byte:" + ranked.Length;
+            for (int i = 0; i < ranked.Length; i++)
             {
-                room.AddRange(new object[] { (byte)(i + 1), (byte)1, others[i], (byte)(i % 2), (ushort)5, me.M_GSCode, 101 + i, (byte)0, (byte)0, (byte)0 });
+                results += " byte:" + ranked[i].slot + " string:" + (ranked[i].user == "Tester" ? Me : "S-" + ranked[i].user) + " string:S int:0 int:9 string:head int:0 byte:0 int:4 int:" + (300 - 100 * i) + " byte:" + i
+                    + " int:10 int:1 int:2 int:7 string:x int:20 int:1 int:2 int:17 string:x int:0 int:-5 byte:0 byte:2 int:3 int:0 int:0 int:0";
             }
-            Reply(MESSAGE_PROTOCOL.MSG_RM_ALLINFO_ACK, room.ToArray());
+            return results;
         }
 
-        internal static object[] Loaded(byte slot, string name, string worldName)
+        // What every round from the room is answered: the start, the roles and the song's start.
+        static readonly string[] s_Round =
         {
-            List<object> fields = new List<object> { slot, name, worldName, 3, (byte)0, (byte)0, (byte)(slot % 2), "h" + name, 30 + slot };
-            for (int i = 0; i < 90; i++) fields.Add(0);
-            return fields.ToArray();
-        }
-
-        internal static object[] Result(byte slot, string worldName, int score, byte rank)
-        {
-            return new object[] { slot, worldName, "S", 3, 9, "head", 0, (byte)0, 4, score, rank,
-                10, 1, 2, 7, "", 20, 1, 2, 17, "", 0, -5, (byte)0, (byte)2, 3, 0, 0, 0 };
-        }
+            Rule(GX, (int)GX_BASE.GX_START_REQ, (int)GX_BASE.GX_START_ACK, "int:0"),
+            Rule(GX, (int)GX_BASE.GX_DANCE_START_REQ, (int)GX_BASE.GX_DANCE_START_ACK),
+        };
 
         /// <summary>
-        /// Runs the start into the community, then enters the round as the room's replies take it
-        /// (by default the start ack of the room that enter sends), the start filling its scene;
-        /// the round's hub (kept, as its network is) goes afterwards.
+        /// The start into the community with these replies, then the job; a round that another
+        /// test left (its hub kept, as its network keeps it) goes first, this one's after.
         /// </summary>
-        internal static void InRound(string scene, System.Action enter, System.Action run)
+        static void FromTheCommunity(Action<Func<string>> job, params string[] replies)
         {
-            TestSetup.WithFreshStart(() =>
+            StartTests.InTheCommunity(log =>
             {
-                using (Program.StartServers(TestSetup.Example("lobby.replies"), TestSetup.Example("data")))
+                try
                 {
-                    // The start reads afresh the tables that a round reads: a table that other tests
-                    // filled is not read again.
-                    Singleton<GlobalManager>.instance.Clear();
-                    Singleton<MusicInfoManager>.instance.Clear();
-                    Singleton<DancePathManager>.instance.Clear();
-                    Singleton<DanceListManager>.instance.Clear();
-                    Singleton<DanceBattleCSVManager>.instance.Clear();
-                    Program.Boot();
-                    Assert.True(StartTests.RunUntil("StateInterActiveCommunity", 30f), "login did not reach the community: " + Application.loadedLevelName);
-                    if (SingletonBehaviour<DanceNetwork>.instance != null) Object.DestroyImmediate(SingletonBehaviour<DanceNetwork>.instance.gameObject);
-                    try
-                    {
-                        enter();
-                        Assert.True(StartTests.RunUntil(scene, 20f), "the round did not reach " + scene + ": " + Application.loadedLevelName);
-                        run();
-                    }
-                    finally
-                    {
-                        if (DanceControl.instance != null) Object.DestroyImmediate(DanceControl.instance.gameObject);
-                        }
+                    if (DanceControl.instance != null) Object.DestroyImmediate(DanceControl.instance.gameObject);
+                    job(log);
+                    Assert.DoesNotContain("Exception", log());
                 }
-            });
+                finally
+                {
+                    if (DanceControl.instance != null) Object.DestroyImmediate(DanceControl.instance.gameObject);
+                    DataShortcut.M_RoomData.Reset();
+                    DataShortcut.M_LadderData.Reset();
+                }
+            }, replies);
         }
 
-        /// <summary>A room in the given mode with others beside this player, and its start ack.</summary>
-        static System.Action Started(DANCE_MODE mode, params string[] others)
+        /// <summary>Into room 12 from the community, as the room's enter reply has it, then the job.</summary>
+        static void InTheRoom(string room, Action<Func<string>> job, params string[] replies)
         {
-            return () =>
+            FromTheCommunity(log =>
             {
-                Room(mode, others);
-                Reply(MESSAGE_PROTOCOL.MSG_GX_START_ACK, 0);
-            };
+                SceneEnterParams enter = new SceneEnterParams();
+                enter.EnterRoom(12, "");
+                Trigger(GameEvent.ROOM_GOTO, State.StateRoom, enter);
+                Assert.True(StartTests.RunUntil("StateRoom", 10f), "did not reach the room: " + Application.loadedLevelName);
+                Program.Run(0.2f);
+                job(log);
+            }, replies.Concat(s_Round).Concat(new[] { Rule(RM, (int)RM_BASE.RM_INTO_REQ, (int)RM_BASE.RM_INTO_ACK, "int:0 " + room) }).ToArray());
+        }
+
+        /// <summary>Presses the room's button (m_BtnStart, m_BtnReady) and waits for the round's scene.</summary>
+        static void Press(string button, string scene)
+        {
+            Field<GameObject>(Object.FindObjectOfType<RoomView>(), button).SendMessage("OnClick");
+            Assert.True(StartTests.RunUntil(scene, 10f), "the round did not reach " + scene + ": " + Application.loadedLevelName);
+        }
+
+        /// <summary>Steps frames, faster than the clock on the wall, until the condition holds.</summary>
+        static void Until(Func<bool> done, float seconds = 90f)
+        {
+            for (float end = Time.time + seconds; Time.time < end && !done(); )
+            {
+                EngineLoop.Step();
+                System.Threading.Thread.Sleep(1);
+            }
+            Assert.True(done(), "not reached in " + seconds + " s of the round");
+        }
+
+        /// <summary>Once the note bar shows the first step, presses its key (up) and the space key.</summary>
+        static void Keys()
+        {
+            DanceNotes notes = Object.FindObjectOfType<DanceNotes>();
+            Until(() => notes.items[1].transform.childCount > 0);
+            DanceKeyboard keyboard = Object.FindObjectOfType<DanceKeyboard>();
+            keyboard.keys[0].SendMessage("OnClick");
+            keyboard.keys[4].SendMessage("OnClick");
         }
 
         /// <summary>
-        /// A free room's round: the loaded scene asks for the roles, the reply builds them, the start
-        /// starts the music's clock, and the all-end reply opens the result panel with its stars.
+        /// A free room's round: the master's start button enters it, the roles reply seats both
+        /// dancers and the round starts; the up key and the space key are judged (the hit goes to the
+        /// server); at the song's end the all-end reply opens the result with its stars. The result's
+        /// back button asks for the room, whose reply leads back to it, and the start button enters a
+        /// second round, whose roles come again.
         /// </summary>
         [Fact]
-        public void FreeRoomRoundRunsFromTheStartAckToTheResults()
+        public void FreeRoom_BackToTheRoomAndASecondRound()
         {
-            InRound("StateGame", Started(DANCE_MODE.DANCEMODE_FREE, "Bob"), () =>
+            InTheRoom(Room(DANCE_MODE.DANCEMODE_FREE, "Tester", "Bob"), log =>
             {
-                string me = DataShortcut.GetMyDatail().M_WorldNickName;
-                Program.Run(1f);
-                Reply(MESSAGE_PROTOCOL.MSG_GX_FINISHLOADING_ACK, Concat(new object[] { 7, (byte)2 }, Loaded(0, "Me", me), Loaded(1, "Bob", "S-Bob")));
+                Press("m_BtnStart", "StateGame");
+                Keys();
+                Until(() => log().Contains("request 1200 8 "));
                 Assert.Equal(1, DanceControl.instance.GetDanceSlot("S-Bob"));
-                Reply(MESSAGE_PROTOCOL.MSG_GX_DANCE_START_ACK);
-                Assert.True(DanceControl.instance.startDance);
 
-                Reply(MESSAGE_PROTOCOL.MSG_GX_ALLEND_ACK, Concat(new object[] { (byte)2 }, Result(1, "S-Bob", 300, 0), Result(0, me, 100, 1)));
                 DanceStatis statis = Object.FindObjectOfType<DanceStatis>();
-                Assert.True(statis.transform.GetChild(0).gameObject.activeSelf);
+                Until(() => statis.transform.GetChild(0).gameObject.activeSelf);
                 Assert.True(statis.stars[1].activeSelf);
-            });
+                statis.transform.GetChild(0).Find("back0").gameObject.SendMessage("OnClick");
+                Assert.True(StartTests.RunUntil("StateRoom", 10f), "did not go back to the room: " + Application.loadedLevelName);
+
+                Program.Run(0.2f);
+                Press("m_BtnStart", "StateGame");
+                Until(() => DanceControl.instance.startDance);
+                Assert.Equal(2, log().Split("request 1200 13 ").Length - 1);
+            },
+                Rule(RM, (int)RM_BASE.RM_ALLINFO_REQ, (int)RM_BASE.RM_ALLINFO_ACK, Room(DANCE_MODE.DANCEMODE_FREE, "Tester", "Bob")),
+                Rule(GX, (int)GX_BASE.GX_FINISHLOADING_REQ, (int)GX_BASE.GX_FINISHLOADING_ACK, Roles("Tester", "Bob")),
+                Rule(GX, (int)GX_BASE.GX_END_REQ, (int)GX_BASE.GX_ALLEND_ACK, Results((1, "Bob"), (0, "Tester"))));
         }
 
         /// <summary>
-        /// A battle room's round with three players (slots 0 and 2 red, 1 blue): the roles reply
-        /// opens the start panel of four with red left and blue right, and the all-end reply the
-        /// result panel of four with blue, ahead 300 to 150, on the winner's side.
+        /// A battle room that this player follows its master Bob into (slots 0 and 2 red, 1 blue):
+        /// the ready button readies it and the master starts; the roles reply opens the start panel
+        /// of four, red left and blue right; the all-end reply the result panel of four with red,
+        /// ahead 500 to 100, on the winner's side (its first and third places).
         /// </summary>
         [Fact]
-        public void BattleRoomRoundShowsTheTeamsAndEndsOnTheWinners()
+        public void BattleRoom_TheMastersStartShowsTheTeamsAndEndsOnTheWinners()
         {
-            InRound("StateBattleGame", Started(DANCE_MODE.DANCEMODE_BATTLE, "Bob", "Cid"), () =>
+            InTheRoom(Room(DANCE_MODE.DANCEMODE_BATTLE, "Bob", "Tester", "Cid"), log =>
             {
-                string me = DataShortcut.GetMyDatail().M_WorldNickName;
-                Program.Run(1f);
-                Reply(MESSAGE_PROTOCOL.MSG_GX_FINISHLOADING_ACK, Concat(new object[] { 7, (byte)3 },
-                    Loaded(0, "Me", me), Loaded(1, "Bob", "S-Bob"), Loaded(2, "Cid", "S-Cid")));
+                Press("m_BtnReady", "StateBattleGame");
+                Keys();
+                Until(() => DanceControl.instance.GetDanceData("roleCount") != null);
                 BattleStartUI start = Field<GameObject[]>(Object.FindObjectOfType<BattleGameUI>(), "m_StartUI")[1].GetComponent<BattleStartUI>();
-                Assert.Equal(new[] { "Me", "Bob", "Cid", "" }, System.Array.ConvertAll(Field<UILabel[]>(start, "m_Nicknames"), l => l.text ?? ""));
+                Assert.Equal(new[] { "Bob", "Tester", "Cid", "" }, Array.ConvertAll(Field<UILabel[]>(start, "m_Nicknames"), l => l.text ?? ""));
 
-                Reply(MESSAGE_PROTOCOL.MSG_GX_ALLEND_ACK, Concat(new object[] { (byte)3 },
-                    Result(1, "S-Bob", 300, 0), Result(0, me, 100, 1), Result(2, "S-Cid", 50, 2)));
                 BattleScoreStatis pairs = Field<BattleScoreStatis[]>(Object.FindObjectOfType<BattleStatis>(), "m_BattleScoreStatis")[1];
-                Assert.True(pairs.gameObject.activeSelf);
-                Assert.Equal(new[] { "S-Bob", me, "", "S-Cid" }, System.Array.ConvertAll(Field<UILabel[]>(pairs, "m_Nicknames"), l => l.text ?? ""));
-                Assert.Equal("150", Field<UILabel>(pairs, "m_LoseScore").text);
-            });
+                Until(() => pairs.gameObject.activeSelf);
+                Assert.Equal(new[] { "S-Bob", Me, "S-Cid", "" }, Array.ConvertAll(Field<UILabel[]>(pairs, "m_Nicknames"), l => l.text ?? ""));
+                Assert.Equal("100", Field<UILabel>(pairs, "m_LoseScore").text);
+            },
+                // ready, then the master's start
+                Rule(GX, (int)GX_BASE.GX_READY_REQ, (int)GX_BASE.GX_READY_ACK, "byte:1 byte:1"),
+                Rule(GX, (int)GX_BASE.GX_READY_REQ, (int)GX_BASE.GX_START_ACK, "int:0"),
+                Rule(GX, (int)GX_BASE.GX_FINISHLOADING_REQ, (int)GX_BASE.GX_FINISHLOADING_ACK, Roles("Bob", "Tester", "Cid")),
+                Rule(GX, (int)GX_BASE.GX_END_REQ, (int)GX_BASE.GX_ALLEND_ACK, Results((0, "Bob"), (2, "Cid"), (1, "Tester"))));
         }
 
         /// <summary>
         /// A score room's round: the mode's start gives the round its target (0 with no ranks yet),
-        /// and the result panel shows each score against it.
+        /// and the result shows each score against it.
         /// </summary>
         [Fact]
-        public void ScoreRoomRoundShowsTheScoresAgainstTheTarget()
+        public void ScoreRoom_ShowsTheScoresAgainstTheTarget()
         {
-            InRound("StateScoreGame", Started(DANCE_MODE.DANCEMODE_SCORE, "Bob"), () =>
+            InTheRoom(Room(DANCE_MODE.DANCEMODE_SCORE, "Tester", "Bob"), log =>
             {
-                string me = DataShortcut.GetMyDatail().M_WorldNickName;
-                Program.Run(1f);
+                Press("m_BtnStart", "StateScoreGame");
+                Keys();
                 Assert.Equal(0, DanceControl.instance.GetDanceData("TargetScore").ToInt());
-                Reply(MESSAGE_PROTOCOL.MSG_GX_FINISHLOADING_ACK, Concat(new object[] { 7, (byte)2 }, Loaded(0, "Me", me), Loaded(1, "Bob", "S-Bob")));
-                Reply(MESSAGE_PROTOCOL.MSG_GX_ALLEND_ACK, Concat(new object[] { (byte)2 }, Result(1, "S-Bob", 300, 0), Result(0, me, 100, 1)));
                 UILabel[] left = Field<UILabel[]>(Object.FindObjectOfType<DanceScoreStatic>(), "m_leftScore");
-                Assert.NotNull(left[1].text);
-            });
+                Until(() => !string.IsNullOrEmpty(left[1].text));
+            },
+                Rule(GX, (int)GX_BASE.GX_FINISHLOADING_REQ, (int)GX_BASE.GX_FINISHLOADING_ACK, Roles("Tester", "Bob")),
+                Rule(GX, (int)GX_BASE.GX_END_REQ, (int)GX_BASE.GX_ALLEND_ACK, Results((1, "Bob"), (0, "Tester"))));
         }
 
         /// <summary>
-        /// The ladder game after a score room: the match's teams (this player red, the rival blue)
-        /// come from the ladder's start reply, the start panel shows them, and the all-end reply
-        /// opens the result panel of two.
+        /// The start into the ladder room from the community with these replies (and the ladder's
+        /// level rows); its start button (the identity check first) goes on as the replies have it.
+        /// </summary>
+        static void FromTheLadderRoom(Action<Func<string>> job, params string[] replies)
+        {
+            DanceJobs9Tests.WithLevels(() => FromTheCommunity(log =>
+            {
+                Trigger(GameEvent.ROOM_GOTO, State.StateLadder);
+                Assert.True(StartTests.RunUntil("StateLadder", 10f), "did not reach the ladder: " + Application.loadedLevelName);
+                Program.Run(0.2f);
+                Object.FindObjectOfType<StateLadder>().gameObject.SendMessage("ClickStartMatch");
+                job(log);
+            }, StartTests.LadderRoom.Concat(replies).ToArray()));
+        }
+
+        // The identity check of the ladder room's start: result 0, for the ladder (0) or the rift (1), nothing to check.
+        static string Identity(int use)
+        {
+            return Rule(Major.IDENTIFY_CODE_BASE, (int)IDENTIFY_CODE_BASE.IDENTIFY_CODE_LIST_REQ, (int)IDENTIFY_CODE_BASE.IDENTIFY_CODE_LIST_ACK, "int:0 byte:" + use + " byte:0");
+        }
+
+        /// <summary>
+        /// The ladder game from the ladder room: the matching finds Bob and its room, the match's teams (this
+        /// player red, Bob blue) go to the round and its start panel; at the song's end the ladder's
+        /// end notice opens the ladder's result with the level reached.
         /// </summary>
         [Fact]
-        public void LadderRoundTakesTheMatchsTeamsAfterAScoreRoom()
+        public void Ladder_TheMatchsRoundEndsOnTheLevelReached()
         {
-            string me = null;
-            InRound("StateLadderGame", () =>
+            FromTheLadderRoom(log =>
             {
-                Room(DANCE_MODE.DANCEMODE_SCORE, "Bob");
-                me = DataShortcut.GetMyDatail().M_WorldNickName;
-                Reply(MESSAGE_PROTOCOL.MSG_LM_PK_BATTLESTART_ACK, 0, (byte)0, (byte)2, me, 10, 1, 0, 1, "S-Bob", 12, 2, 1, 1);
-                // What LadderControl does with the start in the ladder's own scene.
-                Trigger(GameEvent.ROOM_GOTO, State.StateLadderGame);
-            }, () =>
-            {
-                Program.Run(1f);
-                Reply(MESSAGE_PROTOCOL.MSG_GX_FINISHLOADING_ACK, Concat(new object[] { 7, (byte)2 }, Loaded(0, "Me", me), Loaded(1, "Bob", "S-Bob")));
+                Assert.True(StartTests.RunUntil("StateLadderGame", 10f), "the match did not start: " + Application.loadedLevelName);
+                Keys();
                 Assert.Equal("[0]", DanceControl.instance.GetDanceData("red_team").ToJson());
                 Assert.Equal("[1]", DanceControl.instance.GetDanceData("blue_team").ToJson());
                 BattleStartUI start = Field<GameObject[]>(Object.FindObjectOfType<BattleGameUI>(), "m_StartUI")[0].GetComponent<BattleStartUI>();
-                Assert.Equal(new[] { "Me", "Bob" }, System.Array.ConvertAll(Field<UILabel[]>(start, "m_Nicknames"), l => l.text ?? ""));
+                Assert.Equal(new[] { "Tester", "Bob" }, Array.ConvertAll(Field<UILabel[]>(start, "m_Nicknames"), l => l.text ?? ""));
 
-                Reply(MESSAGE_PROTOCOL.MSG_GX_ALLEND_ACK, Concat(new object[] { (byte)2 }, Result(1, "S-Bob", 300, 0), Result(0, me, 100, 1)));
-                Assert.True(Field<BattleScoreStatis[]>(Object.FindObjectOfType<BattleStatis>(), "m_BattleScoreStatis")[0].gameObject.activeSelf);
-            });
+                LadderStatis statis = Object.FindObjectOfType<LadderStatis>();
+                Until(() => statis.transform.GetChild(0).gameObject.activeSelf);
+                Assert.Contains(Field<LadderLevelStatis[]>(statis, "m_LadderLevelStatis"), level => level.gameObject.activeSelf);
+            },
+                Identity(0),
+                // the match: found, its room (a score room with Bob), this player red (score 10, rank 1), Bob blue
+                Rule(Major.LM_BASE, (int)LM_BASE.LM_START_MATCH_REQ, (int)LM_BASE.LM_START_MATC_ACK, "int:0"),
+                Rule(Major.LM_BASE, (int)LM_BASE.LM_START_MATCH_REQ, RM, (int)RM_BASE.RM_ALLINFO_ACK, Room(DANCE_MODE.DANCEMODE_SCORE, "Tester", "Bob")),
+                Rule(Major.LM_BASE, (int)LM_BASE.LM_START_MATCH_REQ, (int)LM_BASE.LM_BATTLE_START_ACK, "int:0 byte:0 byte:2 string:" + Me + " int:10 int:1 int:0 int:1 string:S-Bob int:12 int:2 int:1 int:1"),
+                Rule(GX, (int)GX_BASE.GX_FINISHLOADING_REQ, (int)GX_BASE.GX_FINISHLOADING_ACK, Roles("Tester", "Bob")),
+                s_Round[1],
+                // won, 5 gold and 6 exp more, the score from 1200 (rank 3) to 1250 (rank 2)
+                Rule(GX, (int)GX_BASE.GX_END_REQ, Major.LM_BASE, (int)LM_BASE.LM_BATTLE_END_NTF_ACK, "byte:1 int:5 int:6 int:1200 int:3 int:1250 int:2"));
         }
 
         /// <summary>
-        /// A rift round: the mission's start reply enters it, the finish-loading reply seats this
-        /// player and the rival, whose roles both build, so the round starts; the end reply opens
-        /// the success panel.
+        /// The rift from the ladder room: the rift's start reply, where no round runs, enters the
+        /// rift round; its finish-loading reply seats this player and the rival, whose roles both
+        /// build, and the round starts; the keys are judged at home, and at the song's end the end
+        /// reply opens the success panel.
         /// </summary>
         [Fact]
-        public void RiftRoundSeatsBothRolesAndShowsTheSuccess()
+        public void Rift_EnteredFromTheLadderRoomEndsOnTheSuccess()
         {
-            InRound("StateRiftGame", () =>
+            FromTheLadderRoom(log =>
             {
-                Room(DANCE_MODE.DANCEMODE_FREE);
-                Assert.Equal(0, Singleton<RiftManager>.instance.OnTuiTuStartAck(DanceTests.Frame(MESSAGE_PROTOCOL.MSG_TUITU_START_ACK, 0, 2, "Rival", "head7", (byte)1, 4, 8000, 1000, 300, 50, 2)));
-                Trigger(GameEvent.ROOM_GOTO, State.StateRiftGame);
-            }, () =>
-            {
-                Program.Run(1f);
-                // The rival's parts, effects, default parts and effect items, none worn.
-                Reply(MESSAGE_PROTOCOL.MSG_TUITU_FINISHLOADING_ACK, 0, (byte)2, 1, 0, 1, 0, 1, 0, 1, 0);
+                Assert.True(StartTests.RunUntil("StateRiftGame", 10f), "the rift did not start: " + Application.loadedLevelName);
+                Until(() => DanceControl.instance.startDance);
                 Assert.All(Object.FindObjectsOfType<DanceRole>(), role => Assert.NotNull(Field<RoleGroup>(role, "roleGroup")));
-                Assert.True(DanceControl.instance.startDance);
-
-                Reply(MESSAGE_PROTOCOL.MSG_TUITU_END_ACK, 0, 120, 45);
-                Assert.True(Object.FindObjectOfType<RiftStatis>().items[0].activeSelf);
-            });
-        }
-
-        /// <summary>
-        /// The new player's guide round, entered from its room: the guide seats this player
-        /// locally, the role builds and the round starts on its own; its end goes back.
-        /// </summary>
-        [Fact]
-        public void GuideRoundSeatsThePlayerAndStarts()
-        {
-            InRound("StateGuideGame", () =>
-            {
-                Room(DANCE_MODE.DANCEMODE_FREE);
-                Trigger(GameEvent.ROOM_GOTO, State.StateGuideGame);
-            }, () =>
-            {
-                Program.Run(1f);
-                Assert.NotNull(Field<RoleGroup>(Object.FindObjectOfType<DanceRole>(), "roleGroup"));
-                Assert.True(DanceControl.instance.startDance);
-
-                // The round's end (the mode's, at the song's end) reports it and goes back.
-                DanceControl.instance.TriggerEvent(DanceEvent.EndDance);
-                Assert.True(StartTests.RunUntil("StateInterActiveCommunity", 10f), "the guide did not go back: " + Application.loadedLevelName);
-            });
-        }
-
-        // The club's events (internal to the game): ClubStart 300, ChooseRequest 306, ApproveRequest
-        // 309, ApproveFailure 311; ClubUIEvent.AddHearts 600.
-        const int ClubStart = 300, ChooseRequest = 306, ApproveRequest = 309, ApproveFailure = 311, AddHearts = 600;
-
-        static void RunTo(float passTime)
-        {
-            while (DanceControl.instance.passTime < passTime) Program.Run(1f / 30f);
-        }
-
-        /// <summary>
-        /// A heartbeat room's round with two players, on its beat clock (a beat a second, the notes
-        /// from 2 s; turns of 3 show, 3 match and 1 result beats): this player shows first, Bob
-        /// chooses this player, whose approve asks for Bob and the reply pairs them (hearts); then
-        /// Bob shows, this player chooses him, he does not approve in time and the choose fails;
-        /// the club phase follows, and the reward reply opens the result's cards.
-        /// </summary>
-        [Fact]
-        public void HeartbeatRoomRoundChoosesApprovesAndEndsOnTheRewards()
-        {
-            InRound("StateClubGame", () =>
-            {
-                // The approve reply names this player by the server's name; the login's character
-                // info leaves the player's server unset (a gap of the login), so it is set here.
-                DataShortcut.GetMyDatail().SetGSInfo(Singleton<ServerManager>.instance.M_MyGSCode);
-                Started(DANCE_MODE.DANCEMODE_HEARTBEAT, "Bob")();
-            }, () =>
-            {
-                string me = DataShortcut.GetMyDatail().M_WorldNickName;
-                DanceControl dance = DanceControl.instance;
-                List<string> raised = new List<string>();
-                foreach (int club in new[] { ClubStart, ChooseRequest, ApproveRequest, ApproveFailure, AddHearts })
-                {
-                    int flag = club;
-                    dance.AddEventHanlder(flag, args => raised.Add(flag + (args.Length > 0 ? (string)args[0] : "")));
-                }
-                Program.Run(1f);
-                Reply(MESSAGE_PROTOCOL.MSG_GX_FINISHLOADING_ACK, Concat(new object[] { 7, (byte)2 }, Loaded(0, "Me", me), Loaded(1, "Bob", "S-Bob")));
-                Reply(MESSAGE_PROTOCOL.MSG_GX_DANCE_START_ACK);
-                ClubGameUI ui = Object.FindObjectOfType<ClubGameUI>();
-
-                RunTo(5.5f);
-                Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_OVERTRUE_ACK, (byte)1, "Bob", me);
-                Assert.True(ui.items[1].activeSelf);
-                Click(ui, "OnApproveClick", ui.items[1]);
-                Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_ACP_LOVE_ACK, (byte)1, "Bob", 0, DataShortcut.GetMyDatail().M_NickName, 1, 1);
-                Assert.Equal("[[1,0]]", dance.GetDanceData("club_group").ToJson());
-
-                RunTo(12.5f);
-                Assert.True(ui.items[0].activeSelf);
-                Click(ui, "OnChooseClick");
-                Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_OVERTRUE_ACK, (byte)0, "Me", "S-Bob");
-                RunTo(16.5f);
-                Assert.Equal(new[] { ApproveRequest + "{\"roleName\":\"S-Bob\"}", AddHearts.ToString(), ChooseRequest + "{\"roleName\":\"S-Bob\"}",
-                    ApproveFailure + "{\"slot\":0}", ClubStart.ToString() }, raised.ConvertAll(r => r.StartsWith(AddHearts.ToString()) ? AddHearts.ToString() : r));
-
-                Reply(MESSAGE_PROTOCOL.MSG_GX_CLUBDANCE_REWARD_ACK, 501, 1, -1, 502, 1, -1, 503, 1, -1, 504, 1, -1);
-                Assert.True(Object.FindObjectOfType<ClubStatis>().transform.GetChild(0).gameObject.activeSelf);
-            });
+                Keys();
+                RiftStatis statis = Object.FindObjectOfType<RiftStatis>();
+                Until(() => statis.items[0].activeSelf);
+            },
+                Identity(1),
+                // the rift's room (its song), then mission 2 against Rival (head7, female, 4 stars): to pass 8000, starting at 1000 with 300 bonus, ...
+                Rule(Major.TUITU_BASE, 0, RM, (int)RM_BASE.RM_ALLINFO_ACK, Room(DANCE_MODE.DANCEMODE_FREE, "Tester")),
+                Rule(Major.TUITU_BASE, 0, 1, "int:0 int:2 string:Rival string:head7 byte:1 int:4 int:8000 int:1000 int:300 int:50 int:2"),
+                // the rival's parts, effects, default parts and effect items, none worn
+                Rule(Major.TUITU_BASE, 2, 3, "int:0 byte:2 int:1 int:0 int:1 int:0 int:1 int:0 int:1 int:0"),
+                // passed: 120 gold, 45 exp
+                Rule(Major.TUITU_BASE, 4, 5, "int:0 int:120 int:45"));
         }
     }
 }

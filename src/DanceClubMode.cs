@@ -10,6 +10,8 @@ using UnityEngine;
 /// match (clubOneMatchBeats: the choose, clubChooseBeats + clubChoosePasBeats, then the approve,
 /// clubApproveBeats + clubApprovePasBeats), then its result (clubMatchResultBeats); the club phase
 /// follows the last turn. The others choose the dancer who showed; the dancer approves a chooser.
+/// In another dancer's show that dancer is a mine for this player: a hit costs its points times
+/// clubMineMultiples.
 /// </summary>
 public class DanceClubMode : DanceMode
 {
@@ -20,7 +22,8 @@ public class DanceClubMode : DanceMode
     // Choosers of the match not yet approved.
     private List<int> m_Waiting = new List<int>();
     private int m_Shower = -1;
-    private bool m_ShowMine;
+    // Another dancer shows: the other side is a mine.
+    private bool m_OnMine;
 
     private int _mySlot
     {
@@ -77,7 +80,7 @@ public class DanceClubMode : DanceMode
         bool mine = m_Shower == _mySlot;
         if (beat == 0)
         {
-            m_ShowMine = mine;
+            m_OnMine = !mine;
             EventControl<DanceControl, int>.instance.TriggerEvent(ClubEvent.ShowStart);
             if (mine)
             {
@@ -88,9 +91,10 @@ public class DanceClubMode : DanceMode
         }
         else if (beat == show)
         {
-            m_ShowMine = false;
+            m_OnMine = false;
             m_Choosers.Clear();
             m_Waiting.Clear();
+            HideApproves();
             EventControl<DanceControl, int>.instance.TriggerEvent(ClubEvent.MatchStart);
             if (!mine)
                 ChooseSwitch(true);
@@ -110,13 +114,16 @@ public class DanceClubMode : DanceMode
             }
             m_Waiting.Clear();
             if (mine)
-            {
-                JsonData approveData = new JsonData();
-                approveData["approve_trigger"] = 0;
-                approveData["show"] = false;
-                EventControl<DanceControl, int>.instance.TriggerEvent(ClubEvent.ApproveSwitch, approveData.ToJson());
-            }
+                HideApproves();
         }
+    }
+
+    private void HideApproves()
+    {
+        JsonData approveData = new JsonData();
+        approveData["approve_trigger"] = 0;
+        approveData["show"] = false;
+        EventControl<DanceControl, int>.instance.TriggerEvent(ClubEvent.ApproveSwitch, approveData.ToJson());
     }
 
     private void ChooseSwitch(bool show)
@@ -185,7 +192,7 @@ public class DanceClubMode : DanceMode
 
     /// <summary>
     /// Judges the hit as DanceScoreMode does, without combo, and scores it with the club points of
-    /// its grade, times clubMineMultiples in this player's own show.
+    /// its grade; on a mine (another dancer's show) they are taken off, times clubMineMultiples.
     /// </summary>
     protected override void NotesJudge(object[] args)
     {
@@ -208,7 +215,7 @@ public class DanceClubMode : DanceMode
         }
         GlobalManager global = Singleton<GlobalManager>.instance;
         int[] points = { global.clubPrefectPoint, global.clubGreatPoint, global.clubCoolPoint, global.clubBadPoint, global.clubMissPoint };
-        int score = points[grade] * (m_ShowMine ? global.clubMineMultiples : 1);
+        int score = m_OnMine ? -points[grade] * global.clubMineMultiples : points[grade];
         _judgeBeats = _beats;
 
         if (grade < (int)LEVEL_GRADE.LG_OUT_SIDE)

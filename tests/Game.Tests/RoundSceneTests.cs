@@ -74,11 +74,18 @@ namespace Game.Tests
         };
 
         /// <summary>
-        /// The start into the community with these replies, then the job; a round that another
-        /// test left (its hub kept, as its network keeps it) goes first, this one's after.
+        /// The start into the community with these replies, then the job. The start reads the
+        /// round's tables afresh; a round that another test left (its hub kept, as its network keeps
+        /// it) goes first, this one's after.
         /// </summary>
         static void FromTheCommunity(Action<Func<string>> job, params string[] replies)
         {
+            // A table that other tests filled is not read again.
+            Singleton<GlobalManager>.instance.Clear();
+            Singleton<MusicInfoManager>.instance.Clear();
+            Singleton<DancePathManager>.instance.Clear();
+            Singleton<DanceListManager>.instance.Clear();
+            Singleton<DanceBattleCSVManager>.instance.Clear();
             StartTests.InTheCommunity(log =>
             {
                 try
@@ -217,6 +224,52 @@ namespace Game.Tests
             },
                 Rule(GX, (int)GX_BASE.GX_FINISHLOADING_REQ, (int)GX_BASE.GX_FINISHLOADING_ACK, Roles("Tester", "Bob")),
                 Rule(GX, (int)GX_BASE.GX_END_REQ, (int)GX_BASE.GX_ALLEND_ACK, Results((1, "Bob"), (0, "Tester"))));
+        }
+
+        /// <summary>Presses the note's key (up) early in the beat from the notes' start (2 s, a beat a
+        /// second) and the space key at the beat's hit time, which is judged a perfect.</summary>
+        static void Hit(int beat)
+        {
+            DanceKeyboard keyboard = Object.FindObjectOfType<DanceKeyboard>();
+            Until(() => DanceControl.instance.passTime >= 2.1f + beat);
+            keyboard.keys[0].SendMessage("OnClick");
+            Until(() => DanceControl.instance.passTime >= 2.77f + beat);
+            keyboard.keys[4].SendMessage("OnClick");
+        }
+
+        /// <summary>
+        /// A heartbeat room's round with Bob, turns of 3 show, 3 match and 1 result beats: a perfect
+        /// in this player's show scores its 4 points; Bob's choice, come before the match, gets an
+        /// approve button, which goes when the match's choosers are cleared; in Bob's show Bob is a
+        /// mine, and a perfect costs its points twice over (-8). The end's replies open the reward
+        /// cards.
+        /// </summary>
+        [Fact]
+        public void HeartbeatRoom_APerfectOnAMineCostsItsPoints()
+        {
+            const int Playing = (int)GX_BASE.GX_CLUBDANCE_PLAYING_REQ;
+            InTheRoom(Room(DANCE_MODE.DANCEMODE_HEARTBEAT, "Tester", "Bob"), log =>
+            {
+                Press("m_BtnStart", "StateClubGame");
+                ClubGameUI ui = Object.FindObjectOfType<ClubGameUI>();
+                Hit(1);
+                // grade 0 (perfect), combo 0, 4 points
+                Until(() => log().Contains("request 1200 " + Playing + " (1318) fields: 00-00-00-00-00-04-00-00-00"));
+                Until(() => ui.items[1].activeSelf);
+                Until(() => DanceControl.instance.passTime > 5.1f);
+                Assert.False(ui.items[1].activeSelf);
+
+                Hit(8);
+                Until(() => log().Contains("request 1200 " + Playing + " (1318) fields: 00-00-00-00-00-F8-FF-FF-FF"));
+                Until(() => Object.FindObjectOfType<ClubStatis>().transform.GetChild(0).gameObject.activeSelf);
+            },
+                Rule(GX, (int)GX_BASE.GX_FINISHLOADING_REQ, (int)GX_BASE.GX_FINISHLOADING_ACK, Roles("Tester", "Bob")),
+                // with the first hit, Bob (slot 1) chooses this player
+                (int)GX + " " + Playing + " 1 => " + (int)GX + " " + (int)GX_BASE.GX_CLUBDANCE_OVERTRUE_ACK + " byte:1 string:S-Bob string:" + Me,
+                // the results (head, frame, slot, name, score, earnings, no rewards, stars, innings, diamonds) and the cards
+                Rule(GX, (int)GX_BASE.GX_END_REQ, (int)GX_BASE.GX_CLUBDANCE_ALLEND_ACK, "int:1 int:0 string:h int:0 byte:0 string:" + Me
+                    + " int:-4 int:10 int:20 int:0 int:0 int:0 int:0 int:7 string:x int:0 int:0 int:0 int:17 string:x int:0 byte:0 byte:2 int:3 int:0 int:0"),
+                Rule(GX, (int)GX_BASE.GX_END_REQ, (int)GX_BASE.GX_CLUBDANCE_REWARD_ACK, string.Concat(Enumerable.Repeat("int:501 int:1 int:-1 ", 4)).Trim()));
         }
 
         /// <summary>

@@ -50,6 +50,8 @@ public class DanceGuideNetwork : EventBehaviour
         // Waits five seconds so the end-of-dance results stay on screen before the previous scene
         // returns.
         yield return new WaitForSeconds(5f);
+        // The guide is done: the new player's room is a room again.
+        ModelLocator.getInstance.byIsNewPlayerRoom = false;
         Singleton<SwitchSceneManager>.instance.BackToLastScene();
     }
     /// <summary>

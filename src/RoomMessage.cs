@@ -53,8 +53,9 @@ public class RoomMessage
     }
 
     /// <summary>
-    /// int result; on 0 the whole room follows (see PopRoomInfo). The scene switch goes on with
-    /// the result.
+    /// int result; on 0 the whole room follows (see PopRoomInfo). The new player's room (made
+    /// under its name) is marked for the guide round and gets the guide's partners. The scene
+    /// switch goes on with the result.
     /// </summary>
     public static void MSG_ROOMCREATEOK_ACK(Message msg)
     {
@@ -64,6 +65,11 @@ public class RoomMessage
         if (result == 0)
         {
             PopRoomInfo(msg);
+            ModelLocator.getInstance.byIsNewPlayerRoom = DataShortcut.M_RoomData.GetRoomName() == Singleton<GlobalManager>.instance.newPlayerRoomName;
+            if (ModelLocator.getInstance.byIsNewPlayerRoom)
+            {
+                Trigger(GameEvent.NEWGUIDE_ADDFAKEROLEINFO, new NewPlayerRoomPartners());
+            }
         }
         Trigger(GameEvent.ROOM_GOTO_ACK, result);
     }

@@ -273,6 +273,40 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The new player's room, made under its name (as the lobby's create button asks), has the
+        /// guide's partner ready beside the player; the start button enters the guide round with no
+        /// request, where the partner dances too; after the round's end the guide goes back to the
+        /// room, which is then a room again.
+        /// </summary>
+        // The new player's room name in the start's global table.
+        const string NewPlayersRoom = "Newcomers";
+
+        [Fact]
+        public void NewPlayersRoom_StartsTheGuideRoundWithItsPartner()
+        {
+            FromTheCommunity(log =>
+            {
+                SceneEnterParams create = new SceneEnterParams();
+                create.CreateBaseRoom(NewPlayersRoom, "", ROOM_TYPE.GENERAL);
+                Trigger(GameEvent.ROOM_GOTO, State.StateRoom, create);
+                Assert.True(StartTests.RunUntil("StateRoom", 10f), "did not reach the room: " + Application.loadedLevelName);
+                Assert.Equal(RoomUserState.IsReady, DataShortcut.M_RoomData.GetRoomUserState(1));
+
+                Press("m_BtnStart", "StateGuideGame");
+                Until(() => DanceControl.instance.startDance);
+                Assert.Equal("[\"-Partner0\"]", DanceControl.instance.GetDanceData("npc").ToJson());
+                Assert.All(Object.FindObjectsOfType<DanceRole>(), role => Assert.NotNull(Field<RoleGroup>(role, "roleGroup")));
+                Keys();
+                Until(() => Application.loadedLevelName != "StateGuideGame");
+                Assert.True(StartTests.RunUntil("StateRoom", 10f), "the guide did not go back: " + Application.loadedLevelName);
+                Assert.False(ModelLocator.getInstance.byIsNewPlayerRoom);
+                Assert.DoesNotContain("request 1200 6 ", log());
+            },
+                // made (the creation's reply, 60120): the room, under the new player's room name, this player its master
+                Rule(Major.XG_BASE, 4, 0, (int)MESSAGE_PROTOCOL.MSG_ROOMCREATEOK_ACK, "int:0 " + Room(DANCE_MODE.DANCEMODE_FREE, "Tester").Replace("Battle", NewPlayersRoom)));
+        }
+
+        /// <summary>
         /// The start into the ladder room from the community with these replies (and the ladder's
         /// level rows); its start button (the identity check first) goes on as the replies have it.
         /// </summary>

@@ -93,6 +93,7 @@ namespace Game.Tests
                     if (DanceControl.instance != null) Object.DestroyImmediate(DanceControl.instance.gameObject);
                     job(log);
                     Assert.DoesNotContain("Exception", log());
+                    Assert.DoesNotContain("has no receiver", log());
                 }
                 finally
                 {
@@ -135,14 +136,14 @@ namespace Game.Tests
             Assert.True(done(), "not reached in " + seconds + " s of the round");
         }
 
-        /// <summary>Once the note bar shows the first step, presses its key (up) and the space key.</summary>
+        /// <summary>Once the note bar shows the first step, presses a wrong key (left: the bar starts
+        /// again, its mask fading in), the step's key (up) and the space key.</summary>
         static void Keys()
         {
             DanceNotes notes = Object.FindObjectOfType<DanceNotes>();
             Until(() => notes.items[1].transform.childCount > 0);
             DanceKeyboard keyboard = Object.FindObjectOfType<DanceKeyboard>();
-            keyboard.keys[0].SendMessage("OnClick");
-            keyboard.keys[4].SendMessage("OnClick");
+            foreach (int key in new[] { 1, 0, 4 }) keyboard.keys[key].SendMessage("OnClick");
         }
 
         /// <summary>

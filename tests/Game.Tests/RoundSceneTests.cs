@@ -30,9 +30,9 @@ namespace Game.Tests
             return (int)major + " " + request + " => " + (int)replyMajor + " " + reply + " " + fields;
         }
 
-        /// <summary>The room as the server sends it, in the mode, the master in slot 0 and the
-        /// others after it, ready but for this player: slot, ready flag, nickname, sex, level, server, user index, no
-        /// member or VIP level, nothing worn.</summary>
+        /// <summary>The room as the server sends it, in the mode, the master in slot 0 and the others
+        /// after it, ready but for this player: slot, ready flag, nickname, sex, level, server, user
+        /// index, no member or VIP level, nothing worn.</summary>
         static string Room(DANCE_MODE mode, params string[] users)
         {
             string room = "byte:0 int:12 string:Battle byte:" + (int)mode + " byte:0 int:1 byte:0 int:11 byte:0 byte:2 "
@@ -44,7 +44,7 @@ namespace Game.Tests
 
         /// <summary>The roles reply: a note seed, then each dancer in its slot: nickname, world name,
         /// server, VIP, sex, head and frame, and its parts, effects and effect items (none).</summary>
-        internal static string Roles(params string[] users)
+        static string Roles(params string[] users)
         {
             string roles = "int:7 byte:" + users.Length;
             for (int i = 0; i < users.Length; i++)
@@ -66,7 +66,7 @@ namespace Game.Tests
             return results;
         }
 
-        // What every round from the room is answered: the start, the roles and the song's start.
+        // What every round from the room is answered: the master's start and the song's start.
         static readonly string[] s_Round =
         {
             Rule(GX, (int)GX_BASE.GX_START_REQ, (int)GX_BASE.GX_START_ACK, "int:0"),
@@ -265,7 +265,7 @@ namespace Game.Tests
                 Until(() => Object.FindObjectOfType<ClubStatis>().transform.GetChild(0).gameObject.activeSelf);
             },
                 Rule(GX, (int)GX_BASE.GX_FINISHLOADING_REQ, (int)GX_BASE.GX_FINISHLOADING_ACK, Roles("Tester", "Bob")),
-                // with the first hit, Bob (slot 1) chooses this player
+                // at the first hit's request (its first arrival), Bob (slot 1) chooses this player
                 (int)GX + " " + Playing + " 1 => " + (int)GX + " " + (int)GX_BASE.GX_CLUBDANCE_OVERTRUE_ACK + " byte:1 string:S-Bob string:" + Me,
                 // the results (head, frame, slot, name, score, earnings, no rewards, stars, innings, diamonds) and the cards
                 Rule(GX, (int)GX_BASE.GX_END_REQ, (int)GX_BASE.GX_CLUBDANCE_ALLEND_ACK, "int:1 int:0 string:h int:0 byte:0 string:" + Me
@@ -273,15 +273,15 @@ namespace Game.Tests
                 Rule(GX, (int)GX_BASE.GX_END_REQ, (int)GX_BASE.GX_CLUBDANCE_REWARD_ACK, string.Concat(Enumerable.Repeat("int:501 int:1 int:-1 ", 4)).Trim()));
         }
 
+        // The new player's room name in the start's global table.
+        const string NewPlayersRoom = "Newcomers";
+
         /// <summary>
         /// The new player's room, made under its name (as the lobby's create button asks), has the
         /// guide's partner ready beside the player; the start button enters the guide round with no
         /// request, where the partner dances too; after the round's end the guide goes back to the
         /// room, which is then a room again.
         /// </summary>
-        // The new player's room name in the start's global table.
-        const string NewPlayersRoom = "Newcomers";
-
         [Fact]
         public void NewPlayersRoom_StartsTheGuideRoundWithItsPartner()
         {
@@ -330,9 +330,9 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The ladder game from the ladder room: the matching finds Bob and its room, the match's teams (this
-        /// player red, Bob blue) go to the round and its start panel; at the song's end the ladder's
-        /// end notice opens the ladder's result with the level reached.
+        /// The ladder game from the ladder room: the matching finds Bob and the match's room, the
+        /// match's teams (this player red, Bob blue) go to the round and its start panel; at the song's
+        /// end the ladder's end notice opens the ladder's result with the level reached.
         /// </summary>
         [Fact]
         public void Ladder_TheMatchsRoundEndsOnTheLevelReached()
@@ -364,8 +364,8 @@ namespace Game.Tests
         /// <summary>
         /// The rift from the ladder room: the rift's start reply, where no round runs, enters the
         /// rift round; its finish-loading reply seats this player and the rival, whose roles both
-        /// build, and the round starts; the keys are judged at home, and at the song's end the end
-        /// reply opens the success panel.
+        /// build, and the round starts; the keys are judged on the client, and at the song's end the
+        /// end reply opens the success panel.
         /// </summary>
         [Fact]
         public void Rift_EnteredFromTheLadderRoomEndsOnTheSuccess()
@@ -380,7 +380,8 @@ namespace Game.Tests
                 Until(() => statis.items[0].activeSelf);
             },
                 Identity(1),
-                // the rift's room (its song), then mission 2 against Rival (head7, female, 4 stars): to pass 8000, starting at 1000 with 300 bonus, ...
+                // the rift's room (its song), then mission 2 against Rival (head7, female, 4 stars): 8000
+                // to pass, 1000 to start with and 300 bonus, rebirth for 50, 2 rebirths left
                 Rule(Major.TUITU_BASE, 0, RM, (int)RM_BASE.RM_ALLINFO_ACK, Room(DANCE_MODE.DANCEMODE_FREE, "Tester")),
                 Rule(Major.TUITU_BASE, 0, 1, "int:0 int:2 string:Rival string:head7 byte:1 int:4 int:8000 int:1000 int:300 int:50 int:2"),
                 // the rival's parts, effects, default parts and effect items, none worn

@@ -82,6 +82,32 @@ public class ConfigTableDataMgr : MonoBehaviour
         exchangeegg_shop,
 		Mix_Shop,
         suit,
+        Gift_shop,
+        FriendsGift_shop,
+        FriendsDressUp_shop,
+        MahJong_shop,
+        Ladder_shop,
+        SuperTeam_shop,
+        SuperTeamGift_shop,
+        Disney_shop,
+        ChangeModel_shop,
+        Ladder_level,
+        Ladder_seasonstatus,
+        Ladder_bonus,
+        Ladder_task,
+        Ladder_unlock,
+        Mahjong_channel,
+        Mahjong_exchange,
+        Friends_mark,
+        Identify_code,
+        Gift,
+        SuperTeam_gift,
+        Baby_stage_buy,
+        Badge,
+        FashionBook_reward,
+        OneYear_activity,
+        Family_box,
+        Avatar_evolve,
         Count,
     };
 
@@ -177,6 +203,24 @@ public class ConfigTableDataMgr : MonoBehaviour
                     ShopInformationManager.instance.NiuDanShopStreamReader = bytesContent[(int)ConfigTableType.exchangeegg_shop];
                     configType = ConfigTableType.Mix_Shop;
                     ShopInformationManager.instance.ComposeShopStreamReader = bytesContent[(int)ConfigTableType.Mix_Shop];
+                    configType = ConfigTableType.Gift_shop;
+                    ShopInformationManager.instance.M_GiftStreamReader = bytesContent[(int)ConfigTableType.Gift_shop];
+                    configType = ConfigTableType.FriendsGift_shop;
+                    ShopInformationManager.instance.FriendsGiftShopStreamReader = bytesContent[(int)ConfigTableType.FriendsGift_shop];
+                    configType = ConfigTableType.FriendsDressUp_shop;
+                    ShopInformationManager.instance.FriendsDressUpStreamReader = bytesContent[(int)ConfigTableType.FriendsDressUp_shop];
+                    configType = ConfigTableType.MahJong_shop;
+                    ShopInformationManager.instance.MahJongShopStreamReader = bytesContent[(int)ConfigTableType.MahJong_shop];
+                    configType = ConfigTableType.Ladder_shop;
+                    ShopInformationManager.instance.LadderStreamReader = bytesContent[(int)ConfigTableType.Ladder_shop];
+                    configType = ConfigTableType.SuperTeam_shop;
+                    ShopInformationManager.instance.SuperTeamStreamReader = bytesContent[(int)ConfigTableType.SuperTeam_shop];
+                    configType = ConfigTableType.SuperTeamGift_shop;
+                    ShopInformationManager.instance.SuperTeamGiftStreamReader = bytesContent[(int)ConfigTableType.SuperTeamGift_shop];
+                    configType = ConfigTableType.Disney_shop;
+                    ShopInformationManager.instance.DisneyStreamReader = bytesContent[(int)ConfigTableType.Disney_shop];
+                    configType = ConfigTableType.ChangeModel_shop;
+                    ShopInformationManager.instance.BianShenStreamReader = bytesContent[(int)ConfigTableType.ChangeModel_shop];
 				}
                 catch
                 {
@@ -367,6 +411,57 @@ public class ConfigTableDataMgr : MonoBehaviour
                 break;
             case ConfigTableType.suit:
                 SuiModel.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.Ladder_level:
+                LadderCSVLevel.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.Ladder_seasonstatus:
+                LadderCSVSeasonStatus.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.Ladder_bonus:
+                LadderCSVBonus.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.Ladder_task:
+                LadderTaskModel.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.Ladder_unlock:
+                LadderUnlockModel.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.Mahjong_channel:
+                MahjongChannelModle.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.Mahjong_exchange:
+                MahjongExChangeMode.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.Friends_mark:
+                FriendsMarkModel.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.Identify_code:
+                IdentifyCodeKeyMgr.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.Gift:
+                GiftModel.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.SuperTeam_gift:
+                SuperTeamGiftModel.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.Baby_stage_buy:
+                BabyStageBuyModel.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.Badge:
+                BadgeCSVData.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.FashionBook_reward:
+                FashionBookRewardModel.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.OneYear_activity:
+                OneYearActivityPanelModel.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.Family_box:
+                Family_boxCSVModel.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.Avatar_evolve:
+                AvatarEvolveModel.instance.streamReader = bytesContent[index];
                 break;
             default:
                 break;

@@ -4,6 +4,6 @@
 public enum ItemBigType : byte
 {
     Effect = (byte)AvatarType.Effect,
-    MJHand = 14,
-    MJStage = 15,
+    MJHand = 30,
+    MJStage = 31,
 }

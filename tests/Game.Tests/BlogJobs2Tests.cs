@@ -128,13 +128,9 @@ namespace Game.Tests
         [Fact]
         public void GiftBoxOfAPostListsTheGiftsItGot()
         {
-            if (!ItemInformationManager.instance.ContainsKey(8101))
-            {
-                ItemInformationManager.instance.AddInformation(8101, new ItemInformationManager.ItemInformation { itemCode = 8101, itemName = "Rose" });
-            }
             WithBlogServer(new Dictionary<string, string>
             {
-                { "client/gift?qtype=giftStatisInfo&dyId=301", "{\"code\":0,\"list\":[{\"giftId\":8101,\"giftCnt\":6}]}" },
+                { "client/gift?qtype=giftStatisInfo&dyId=301", "{\"code\":0,\"list\":[{\"giftId\":209001,\"giftCnt\":6}]}" },
             }, () =>
             {
                 // The gift tab of the post's comment list asks for the totals.
@@ -314,28 +310,14 @@ namespace Game.Tests
             });
         }
 
-        /// <summary>The mark table's and item table's rows for one mark, "Star" (9001).</summary>
-        static void AddStarMark()
-        {
-            if (!FriendsMarkModel.instance.ContainsKey(9001))
-            {
-                FriendsMarkModel.instance.AddInformation(9001, new FriendsMarkCfgInfo { markId = 9001, isBegin = 1, useDispPriority = 1, tips = "won a dance" });
-            }
-            if (!ItemInformationManager.instance.ContainsKey(9001))
-            {
-                ItemInformationManager.instance.AddInformation(9001, new ItemInformationManager.ItemInformation { itemCode = 9001, itemName = "Star" });
-            }
-        }
-
         [Fact]
         public void MarksListTheOwnedMarkAndUsingItWearsIt()
         {
-            AddStarMark();
             WithBlogServer(new Dictionary<string, string>
             {
                 { MyInfo, BlogJobsTests.Hana.Replace("5001", "1001") },
-                { "client/mark?qtype=getAllMark", "{\"code\":0,\"data\":[{\"id\":3,\"markCode\":9001,\"getTime\":100,\"endTime\":-1,\"isUse\":0}]}" },
-                { "client/mark?qtype=opMark&&markId=3", "{\"code\":0,\"onMarkCode\":9001,\"offMarkCode\":0}" },
+                { "client/mark?qtype=getAllMark", "{\"code\":0,\"data\":[{\"id\":3,\"markCode\":216001,\"getTime\":100,\"endTime\":-1,\"isUse\":0}]}" },
+                { "client/mark?qtype=opMark&&markId=3", "{\"code\":0,\"onMarkCode\":216001,\"offMarkCode\":0}" },
             }, () =>
             {
                 FetchMyInfo();
@@ -355,7 +337,7 @@ namespace Game.Tests
                     RunUntil(() => marks.GetDataValueAt(0).M_isUse);
                     Assert.True(marks.GetDataValueAt(0).M_isUse);
                     Assert.True(Field<GameObject>(view, "m_oneMarkDetailUnUseBotton").activeSelf);
-                    Assert.Equal(9001, DataShortcut.M_FriendsBlogUserData.GetMyInfomation().M_Mark1);
+                    Assert.Equal(216001, DataShortcut.M_FriendsBlogUserData.GetMyInfomation().M_Mark1);
                 }
                 finally
                 {
@@ -367,10 +349,9 @@ namespace Game.Tests
         [Fact]
         public void MarkOfAHomePagesMemberShowsWhatItIs()
         {
-            AddStarMark();
             WithBlogServer(new Dictionary<string, string>
             {
-                { "client/user?qtype=getBasicInfo&memberId=5004", BlogJobsTests.Hana.Replace("5001", "5004").Replace("\"markSlot1\":0", "\"markSlot1\":9001") },
+                { "client/user?qtype=getBasicInfo&memberId=5004", BlogJobsTests.Hana.Replace("5001", "5004").Replace("\"markSlot1\":0", "\"markSlot1\":216001") },
             }, () =>
             {
                 Trigger(GameEvent.FRIENDSBLOGUSER_GETUSER, new List<long> { 5004 }, new object());
@@ -394,17 +375,13 @@ namespace Game.Tests
         [Fact]
         public void GiftPickedInTheIceBoxListsWhoSentIt()
         {
-            if (!ItemInformationManager.instance.ContainsKey(8101))
-            {
-                ItemInformationManager.instance.AddInformation(8101, new ItemInformationManager.ItemInformation { itemCode = 8101, itemName = "Rose" });
-            }
             WithBlogServer(new Dictionary<string, string>
             {
                 { "client/user?qtype=enterHome&memberId=5005", BlogJobsTests.HanasHome },
                 { "client/user?qtype=getBasicInfo&memberId=5005", BlogJobsTests.Hana.Replace("5001", "5005") },
-                { "client/gift?qtype=userGiftBoxList&memId=5005", "{\"code\":0,\"memId\":5005,\"list\":[{\"giftId\":8101,\"giftCnt\":6}]}" },
-                { "client/gift?qtype=userSingleGiftDetail&memId=5005&giftId=8101&pageNo=0&posStart=0",
-                    "{\"code\":0,\"memId\":5005,\"giftId\":8101,\"pageNo\":0,\"list\":[{\"id\":1,\"memId\":6001,\"giftCnt\":6,\"content\":\"for you\",\"updateTick\":100}]}" },
+                { "client/gift?qtype=userGiftBoxList&memId=5005", "{\"code\":0,\"memId\":5005,\"list\":[{\"giftId\":209001,\"giftCnt\":6}]}" },
+                { "client/gift?qtype=userSingleGiftDetail&memId=5005&giftId=209001&pageNo=0&posStart=0",
+                    "{\"code\":0,\"memId\":5005,\"giftId\":209001,\"pageNo\":0,\"list\":[{\"id\":1,\"memId\":6001,\"giftCnt\":6,\"content\":\"for you\",\"updateTick\":100}]}" },
                 { "client/user?qtype=getBasicInfo&memberId=6001", BlogJobsTests.Hana.Replace("5001", "6001").Replace("Hana", "Ivo") },
             }, () =>
             {
@@ -419,7 +396,7 @@ namespace Game.Tests
                     view = EngineLoop.Place<IceBoxSingleView>();
                     Trigger(GameEvent.FRIENDSGIFTRANK_VIEW_OPEN_ICEBOX);
                     FriendsGiftRankCollection gifts = DataShortcut.M_FriendsGiftRankData.GetFriendsGiftRankCollection();
-                    RunUntil(() => gifts.count > 0 && gifts.GetDataValueAt(0).M_GiftName == "Rose");
+                    RunUntil(() => gifts.count > 0 && gifts.GetDataValueAt(0).M_GiftName == "Bouquet");
 
                     Field<UIExtendDataView>(box, "m_IceBoxDataView").ItemSelected(0, 0, "iceBoxCell");
                     IceBoxSingleCollection rows = DataShortcut.M_IceBoxSingleData.M_IceBoxSingleCollection;
@@ -477,28 +454,11 @@ namespace Game.Tests
         [Fact]
         public void GiftSentToAPostsWriterIsBoughtWithDiamondsThroughTheBlogServer()
         {
-            StartSession();
-            // The shop and item tables' rows for one friends gift (product 9201, item 8102), as
-            // loaded before login; the shop's lists are read afresh.
-            System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-            var products = Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(ShopInformationManager.instance, "_shopInformations");
-            var byShop = Field<Dictionary<ShopType, List<int>>>(ShopInformationManager.instance, "m_ProductIDs");
-            products[9201] = new ShopInformationManager.ShopInformation { productID = 9201, itemCode = 8102, isSale = 1, costMoney = 10 };
-            byShop[ShopType.FriendsGift] = new List<int> { 9201 };
-            if (!ItemInformationManager.instance.ContainsKey(8102))
-            {
-                ItemInformationManager.instance.AddInformation(8102, new ItemInformationManager.ItemInformation { itemCode = 8102, itemName = "Tulip" });
-            }
-            System.Action forgetLists = () =>
-            {
-                ((Dictionary<ShopType, List<int>>)typeof(ShopData).GetField("m_DicShopItems", flags).GetValue(DataShortcut.M_ShopData)).Remove(ShopType.FriendsGift);
-                ((Dictionary<ShopType, Dictionary<int, List<int>>>)typeof(ShopData).GetField("m_DicProductIDsByItem", flags).GetValue(DataShortcut.M_ShopData)).Remove(ShopType.FriendsGift);
-            };
-            forgetLists();
+            // The start's friends gifts: the bouquet (product 309001, 10 diamonds) and the teddy.
             WithBlogServer(new Dictionary<string, string>
             {
                 { "client/user?qtype=getBasicInfo&memberId=5001", BlogJobsTests.Hana },
-                { "client/gift?qtype=sendGift&pId=9201&num=1&memId=5001&content=&dyId=301", "{\"code\":0,\"mcash\":90,\"remainCount\":0}" },
+                { "client/gift?qtype=sendGift&pId=309001&num=1&memId=5001&content=&dyId=301", "{\"code\":0,\"mcash\":90,\"remainCount\":0}" },
             }, () =>
             {
                 DataShortcut.M_FriendsGiftSendData.SetItemCodes();
@@ -511,7 +471,7 @@ namespace Game.Tests
                 try
                 {
                     Assert.Equal("Hana", Field<UILabel>(view, "m_ShowNameBottom").text);
-                    Assert.Equal(new List<int> { 8102 }, Field<GridIntContents>(view, "m_FriendsGridIntItem").intContents);
+                    Assert.Equal(new List<int> { 209001, 209002 }, Field<GridIntContents>(view, "m_FriendsGridIntItem").intContents);
                     Assert.Equal("10", Field<UILabel>(view, "m_Price").text);
 
                     view.OnSendClick();
@@ -523,10 +483,6 @@ namespace Game.Tests
                 finally
                 {
                     Object.DestroyImmediate(view.gameObject);
-                    products.Remove(9201);
-                    byShop.Remove(ShopType.FriendsGift);
-                    forgetLists();
-                    DataShortcut.M_FriendsGiftSendData.SetItemCodes();
                 }
             });
         }
@@ -602,21 +558,7 @@ namespace Game.Tests
         [Fact]
         public void DressUpShowsMyCardAndTheTabsDecorationsOnSale()
         {
-            StartSession();
-            // The shop and item tables' rows for one post decoration (product 9202, item 8202).
-            System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-            var products = Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(ShopInformationManager.instance, "_shopInformations");
-            var byShop = Field<Dictionary<ShopType, List<int>>>(ShopInformationManager.instance, "m_ProductIDs");
-            products[9202] = new ShopInformationManager.ShopInformation { productID = 9202, itemCode = 8202, isSale = 1 };
-            byShop[ShopType.FriendsDressUp] = new List<int> { 9202 };
-            if (!ItemInformationManager.instance.ContainsKey(8202))
-            {
-                ItemInformationManager.instance.AddInformation(8202, new ItemInformationManager.ItemInformation
-                    { itemCode = 8202, itemName = "Lace", smallType = (byte)FriendsDressUpType.Dynamic });
-            }
-            System.Action forgetLists = () =>
-                ((Dictionary<ShopType, List<int>>)typeof(ShopData).GetField("m_DicShopItems", flags).GetValue(DataShortcut.M_ShopData)).Remove(ShopType.FriendsDressUp);
-            forgetLists();
+            // The start's post decorations: a post frame (the posts' tab) and a comment bubble.
             WithBlogServer(new Dictionary<string, string> { { MyInfo, BlogJobsTests.Hana.Replace("5001", "1001") } }, () =>
             {
                 FetchMyInfo();
@@ -632,15 +574,12 @@ namespace Game.Tests
                     Assert.Equal("Hana", Field<UILabel[]>(view, "m_names")[0].text);
 
                     view.TypeBtnClick(dynamicTab);
-                    Assert.Equal(new List<int> { 8202 }, Field<GridIntContents>(view, "m_GridInContent").intContents);
+                    Assert.Equal(new List<int> { 210001 }, Field<GridIntContents>(view, "m_GridInContent").intContents);
                 }
                 finally
                 {
                     Object.DestroyImmediate(view.gameObject);
                     Object.DestroyImmediate(dynamicTab);
-                    products.Remove(9202);
-                    byShop.Remove(ShopType.FriendsDressUp);
-                    forgetLists();
                 }
             });
         }

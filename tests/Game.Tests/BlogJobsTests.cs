@@ -243,15 +243,11 @@ namespace Game.Tests
         [Fact]
         public void IceBoxOfAHomePageListsTheGiftsTheMemberHolds()
         {
-            if (!ItemInformationManager.instance.ContainsKey(8101))
-            {
-                ItemInformationManager.instance.AddInformation(8101, new ItemInformationManager.ItemInformation { itemCode = 8101, itemName = "Rose" });
-            }
             WithBlogServer(new Dictionary<string, string>
             {
                 { "client/user?qtype=enterHome&memberId=5002", HanasHome },
                 { "client/user?qtype=getBasicInfo&memberId=5002", Hana.Replace("5001", "5002") },
-                { "client/gift?qtype=userGiftBoxList&memId=5002", "{\"code\":0,\"memId\":5002,\"list\":[{\"giftId\":8101,\"giftCnt\":6}]}" },
+                { "client/gift?qtype=userGiftBoxList&memId=5002", "{\"code\":0,\"memId\":5002,\"list\":[{\"giftId\":209001,\"giftCnt\":6}]}" },
             }, () =>
             {
                 Trigger(GameEvent.FRIENDSBLOGHOMEPAGE_VIEW_CREATE, 5002L);
@@ -265,7 +261,7 @@ namespace Game.Tests
                     FriendsGiftRankCollection rows = DataShortcut.M_FriendsGiftRankData.GetFriendsGiftRankCollection();
                     RunUntil(() => rows.count > 0);
                     Assert.Equal(1, rows.count);
-                    Assert.Equal("Rose", rows.GetDataValueAt(0).M_GiftName);
+                    Assert.Equal("Bouquet", rows.GetDataValueAt(0).M_GiftName);
                     Assert.Same(rows, Field<UIExtendDataView>(view, "m_IceBoxDataView").DataCollection);
                 }
                 finally

@@ -5,10 +5,10 @@ using Xunit;
 
 namespace Game.Tests
 {
+    [Collection("Engine")]
     public class CoreDataTests
     {
         const byte TString = 0;
-        const byte TInt32 = 5;
 
         /// <summary>
         /// A config table as CollectionSingleton reads it: record count, column count, one type
@@ -40,16 +40,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ItemTableStreamNamesAMailAttachment()
+        public void ItemTableNamesAMailAttachment()
         {
-            ItemInformationManager.instance.Clear();
-            ItemInformationManager.instance.streamReader = Table(new[] { TInt32, TString },
-                new object[] { 900001, "Speaker" }, new object[] { 2, "Diamond" });
+            JobHelpers.StartSession();
 
             MailAttachment attachment = new MailAttachment();
-            attachment.SetMailAttachmentInfo(900001, 3, -1);
+            attachment.SetMailAttachmentInfo(201001, 3, -1);
 
-            Assert.Equal("Speaker", attachment.M_ItemName);
+            Assert.Equal("Red Coat", attachment.M_ItemName);
             Assert.Null(ItemInformationManager.instance[5]);
         }
 

@@ -17,7 +17,7 @@ namespace Game.Tests
             return (int)Major.SUPER_GROUP_BASE + (int)minor;
         }
 
-        /// <summary>The shop and item tables' rows for one product of a shop.</summary>
+        /// <summary>A product of a shop that no config table holds (the rift shop), for an item of the start's item table.</summary>
         internal static void Product(int productId, int itemCode, ShopType shop)
         {
             ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
@@ -31,10 +31,6 @@ namespace Game.Tests
             if (!byShop[shop].Contains(productId))
             {
                 byShop[shop].Add(productId);
-            }
-            if (!ItemInformationManager.instance.ContainsKey(itemCode))
-            {
-                ItemInformationManager.instance.AddInformation(itemCode, new ItemInformationManager.ItemInformation { itemCode = itemCode, itemName = "item" + itemCode, bigType = 1 });
             }
         }
 
@@ -148,8 +144,6 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Product(988801, 887101, ShopType.Ladder);
-                Singleton<LadderUnlockModel>.instance.AddInformation(988801, new LadderUnlockInfo { m_Season = 3, m_Slot = 2, m_NeedUnlock = 1, m_Credits = 40, m_ProductID = 988801 });
                 LadderShopView view = EngineLoop.Place<LadderShopView>(v =>
                 {
                     ShopList(v);
@@ -164,21 +158,22 @@ namespace Game.Tests
                     Expect(stream, (int)Major.LM_BASE + (int)LM_BASE.LM_SHOP_UNLOCK_LIST_REQ);
                     HideSceneLoad.ShowScene = false;
                     // state, count; season, bits of its unlocked slots
-                    Reply(MESSAGE_PROTOCOL.MSG_LM_UNLOCK_LIST_ACK, 0, (byte)1, 3, 0);
+                    Reply(MESSAGE_PROTOCOL.MSG_LM_UNLOCK_LIST_ACK, 0, (byte)1, 1, 0);
                     Assert.True(HideSceneLoad.ShowScene);
-                    Assert.Equal(new[] { 887101 }, Field<GameObject>(view, "objShopList").GetComponent<GridIntContents>().intContents);
+                    Assert.Equal(new[] { 212001, 212002 }, Field<GameObject>(view, "objShopList").GetComponent<GridIntContents>().intContents);
 
-                    Trigger(GameEvent.SHOP_LISTCELLCONTENT_CLICK, 887101);
-                    Trigger(GameEvent.SHOP_LADDERUNLOCK_CLICK, 887101);
+                    // The second item's product is locked in slot 2 of season 1, for 40 credits.
+                    Trigger(GameEvent.SHOP_LISTCELLCONTENT_CLICK, 212002);
+                    Trigger(GameEvent.SHOP_LADDERUNLOCK_CLICK, 212002);
                     Assert.True(Field<GameObject>(view, "m_ObjPanelUnlock").activeSelf);
                     Assert.Equal("40", Field<UILabel>(view, "m_LabelUnlockCredits").text);
                     Field<UIEventListener>(view, "m_ButtonUnlockConfirm").gameObject.SendMessage("OnClick");
                     Message request = Expect(stream, (int)Major.LM_BASE + (int)LM_BASE.LM_SHOP_UNLOCK_SLOT_REQ);
-                    Assert.Equal(3, Pop<int>(request));
+                    Assert.Equal(1, Pop<int>(request));
                     Assert.Equal((byte)2, Pop<byte>(request));
 
-                    Reply(MESSAGE_PROTOCOL.MSG_LM_UNLOCK_SLOT_ACK, 0, 3, (byte)2);
-                    Assert.True(DataShortcut.M_ShopData.IsLadderSlotUnlock(3, 2));
+                    Reply(MESSAGE_PROTOCOL.MSG_LM_UNLOCK_SLOT_ACK, 0, 1, (byte)2);
+                    Assert.True(DataShortcut.M_ShopData.IsLadderSlotUnlock(1, 2));
                 }
                 finally
                 {
@@ -196,13 +191,13 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Product(988802, 887102, ShopType.Rift);
+                Product(988802, 201001, ShopType.Rift);
                 DataShortcut.GetMyDetail().SetRCash(120);
                 RiftShopView view = EngineLoop.Place<RiftShopView>(ShopList);
                 try
                 {
                     Assert.Equal("120", Field<UILabel>(view, "m_LabelRiftCoin").text);
-                    Trigger(GameEvent.SHOP_BUYNOW_CLICK, 887102);
+                    Trigger(GameEvent.SHOP_BUYNOW_CLICK, 201001);
                     Assert.Equal(988802, Pop<int>(Expect(stream, (int)Major.TUITU_BASE + 6)));
                     // result; gold, diamonds, count of items
                     Reply(MESSAGE_PROTOCOL.MSG_TT_MAIL_BUY_ACK, 0, 10, 20, (short)0);
@@ -351,12 +346,8 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Product(988803, 887103, ShopType.SuperTeamGift);
-                if (!Singleton<SuperTeamGiftModel>.instance.ContainsKey(988803))
-                {
-                    Singleton<SuperTeamGiftModel>.instance.AddInformation(988803, new SuperTeamGiftModelInfo { productId = 988803, scoreEarn = 5 });
-                }
-                DataShortcut.M_BagData.AddItemToBag(887103, 3);
+                // The start's first team gift (its light stick), three held.
+                DataShortcut.M_BagData.AddItemToBag(214001, 3);
                 OnStage(41, "Ann");
                 SuperTeamGiftView view = EngineLoop.Place<SuperTeamGiftView>(GiftFeed);
                 try
@@ -364,18 +355,18 @@ namespace Game.Tests
                     // The shop list shows the gift and the player picks it.
                     int changed = 0;
                     view.DataChanged = () => changed++;
-                    int index = Singleton<ShopInformationManager>.instance.GetProductIDByShop(ShopType.SuperTeamGift).IndexOf(988803);
+                    int index = Singleton<ShopInformationManager>.instance.GetProductIDByShop(ShopType.SuperTeamGift).IndexOf(314001);
                     view.GetDataValueAt(index);
                     view.selectIndex = index;
                     Field<UIExtendDataView>(view, "giftDataView").ItemClicked(index, index, string.Empty);
                     Message request = Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_ROOM_SEND_GIFT_REQ));
-                    Assert.Equal(988803, Pop<int>(request));
+                    Assert.Equal(314001, Pop<int>(request));
                     Assert.Equal(41, Pop<int>(request));
                     Assert.Equal((byte)1, Pop<byte>(request));
                     Assert.Equal(7, Pop<int>(request));
 
-                    Reply(MESSAGE_PROTOCOL.MSG_SUPER_ROOM_SEND_GIFT_ACK, 0, 90, 988803);
-                    Assert.Equal(2, DataShortcut.M_BagData.GetBagInfoByItemcode(887103).GetTimes());
+                    Reply(MESSAGE_PROTOCOL.MSG_SUPER_ROOM_SEND_GIFT_ACK, 0, 90, 314001);
+                    Assert.Equal(2, DataShortcut.M_BagData.GetBagInfoByItemcode(214001).GetTimes());
                     Assert.Equal(1, changed);
                 }
                 finally
@@ -393,12 +384,7 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Product(988805, 887105, ShopType.SuperTeamGift);
-                Singleton<ShopInformationManager>.instance[988805].costMoney = 30;
-                if (!Singleton<SuperTeamGiftModel>.instance.ContainsKey(988805))
-                {
-                    Singleton<SuperTeamGiftModel>.instance.AddInformation(988805, new SuperTeamGiftModelInfo { productId = 988805 });
-                }
+                // The start's second team gift (its crown, for 30), none held.
                 OnStage(41, "Ann");
                 SuperTeamGiftView view = EngineLoop.Place<SuperTeamGiftView>(v =>
                 {
@@ -407,7 +393,7 @@ namespace Game.Tests
                 });
                 try
                 {
-                    int index = Singleton<ShopInformationManager>.instance.GetProductIDByShop(ShopType.SuperTeamGift).IndexOf(988805);
+                    int index = Singleton<ShopInformationManager>.instance.GetProductIDByShop(ShopType.SuperTeamGift).IndexOf(314002);
                     view.GetDataValueAt(index);
                     view.selectIndex = index;
                     Field<UIExtendDataView>(view, "giftDataView").ItemClicked(index, index, string.Empty);
@@ -416,7 +402,7 @@ namespace Game.Tests
 
                     view.gameObject.SendMessage("OnSendOKClick");
                     Assert.False(Field<GameObject>(view, "sendNoticeDlg").activeSelf);
-                    Assert.Equal(988805, Pop<int>(Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_ROOM_SEND_GIFT_REQ))));
+                    Assert.Equal(314002, Pop<int>(Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_ROOM_SEND_GIFT_REQ))));
                 }
                 finally
                 {
@@ -540,13 +526,9 @@ namespace Game.Tests
             WithServer(stream =>
             {
                 DancerPlace();
-                // A coat, worn in slot 2.
-                if (!ItemInformationManager.instance.ContainsKey(887104))
-                {
-                    ItemInformationManager.instance.AddInformation(887104, new ItemInformationManager.ItemInformation { itemCode = 887104, itemName = "coat", lt = "2" });
-                }
+                // The start's red coat, worn.
                 UGCRoleInfo role = new UGCRoleInfo();
-                role.SetData(0, Gender.Female, "Ann", 41, new List<TeamShowAvatarInfo> { new TeamShowAvatarInfo(887104, 1, 0) }, new List<int>(),
+                role.SetData(0, Gender.Female, "Ann", 41, new List<TeamShowAvatarInfo> { new TeamShowAvatarInfo(201001, 1, 0) }, new List<int>(),
                     new List<int> { 501, Singleton<GlobalManager>.instance.superTeamDefaultWomanWalk });
                 DataShortcut.M_SuperTeamShowData.AddRoleInfo(role);
                 DataShortcut.M_SuperTeamShowData.M_CurrentUserindex = 0;
@@ -558,7 +540,7 @@ namespace Game.Tests
                 try
                 {
                     GridIntContents grid = Field<GridIntContents>(view, "m_GridIntContent");
-                    Assert.Equal(new List<int> { 887104 }, grid.intContents);
+                    Assert.Equal(new List<int> { 201001 }, grid.intContents);
                     view.gameObject.SendMessage("ShowMotion");
                     Assert.Equal(new List<int> { 501 }, grid.intContents);
 

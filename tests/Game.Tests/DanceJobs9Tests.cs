@@ -38,27 +38,6 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Runs the job with the ladder's level table as two levels (from 0 and from 100 points) of five stars.</summary>
-        internal static void WithLevels(System.Action run)
-        {
-            LadderCSVLevel levels = Singleton<LadderCSVLevel>.instance;
-            LadderCSVLevelNode[] saved = { levels.ContainsKey(1) ? levels[1] : null, levels.ContainsKey(2) ? levels[2] : null };
-            levels.AddInformation(1, new LadderCSVLevelNode { level = 1, score = 0, iconName = "level1", MaxStar = 5 });
-            levels.AddInformation(2, new LadderCSVLevelNode { level = 2, score = 100, iconName = "level2", MaxStar = 5 });
-            try
-            {
-                run();
-            }
-            finally
-            {
-                for (int i = 0; i < saved.Length; i++)
-                {
-                    if (saved[i] == null) levels.Remove(i + 1);
-                    else levels.AddInformation(i + 1, saved[i]);
-                }
-            }
-        }
-
         // ---------------------------------------------------------------- score mode
 
         /// <summary>
@@ -230,60 +209,57 @@ namespace Game.Tests
         public void LadderRoundEndShowsTheStarsWonWithinTheLevel()
         {
             StartSession();
-            WithLevels(() =>
+            GameObject room = new GameObject("DanceRoom");
+            room.AddComponent<DanceControl>();
+            LadderLevelStatis[] panels = new LadderLevelStatis[6];
+            for (int i = 0; i < panels.Length; i++)
             {
-                GameObject room = new GameObject("DanceRoom");
-                room.AddComponent<DanceControl>();
-                LadderLevelStatis[] panels = new LadderLevelStatis[6];
-                for (int i = 0; i < panels.Length; i++)
+                panels[i] = EngineLoop.Place<LadderLevelStatis>(v =>
                 {
-                    panels[i] = EngineLoop.Place<LadderLevelStatis>(v =>
+                    SetField(v, "m_CurStars", DanceJobs6Tests.Objects(v, "star", 5));
+                    SetField(v, "m_CurMaxStars", DanceJobs6Tests.Objects(v, "outline", 5));
+                    foreach (GameObject outline in Field<GameObject[]>(v, "m_CurMaxStars"))
                     {
-                        SetField(v, "m_CurStars", DanceJobs6Tests.Objects(v, "star", 5));
-                        SetField(v, "m_CurMaxStars", DanceJobs6Tests.Objects(v, "outline", 5));
-                        foreach (GameObject outline in Field<GameObject[]>(v, "m_CurMaxStars"))
-                        {
-                            outline.AddComponent<UISprite>();
-                        }
-                    });
-                    panels[i].gameObject.SetActive(false);
-                }
-                GameObject result = new GameObject("result");
-                result.SetActive(false);
-                LadderStatis view = EngineLoop.Place<LadderStatis>(v =>
-                {
-                    result.transform.SetParent(v.transform, false);
-                    SetField(v, "m_LadderLevelStatis", panels);
-                });
-                try
-                {
-                    int trans = Singleton<GlobalManager>.instance.Ladder_trans;
-                    // win, extra gold, extra exp, score and rank before, score and rank now: one star to three
-                    Reply(MESSAGE_PROTOCOL.MSG_LM_BATTLE_END_NTF_ACK, (byte)0, 10, 0, trans, 5, 3 * trans, 4);
-
-                    Assert.True(result.activeSelf);
-                    LadderLevelStatis win = panels[0];
-                    Assert.True(win.gameObject.activeSelf);
-                    Assert.False(panels[1].gameObject.activeSelf);
-                    Assert.Equal("Shenli", Field<UISprite>(win, "m_WinFlag").spriteName);
-                    Assert.Equal("level1", Field<UISprite>(win, "m_CurIcon").spriteName);
-                    GameObject[] stars = Field<GameObject[]>(win, "m_CurStars");
-                    Assert.Equal(new[] { false, true, true, false, false }, System.Array.ConvertAll(stars, s => s.activeSelf));
-                    Assert.Equal("Icon_Star", Field<GameObject[]>(win, "m_CurMaxStars")[0].GetComponent<UISprite>().spriteName);
-                    Assert.True(Field<GameObject>(win, "m_ExtGet").activeSelf);
-                    Assert.True(Field<GameObject>(win, "m_extGold").activeSelf);
-                    Assert.Equal("+10", Field<UILabel>(win, "m_extTitel").text);
-                }
-                finally
-                {
-                    Object.DestroyImmediate(view.gameObject);
-                    foreach (LadderLevelStatis panel in panels)
-                    {
-                        Object.DestroyImmediate(panel.gameObject);
+                        outline.AddComponent<UISprite>();
                     }
-                    Object.DestroyImmediate(room);
-                }
+                });
+                panels[i].gameObject.SetActive(false);
+            }
+            GameObject result = new GameObject("result");
+            result.SetActive(false);
+            LadderStatis view = EngineLoop.Place<LadderStatis>(v =>
+            {
+                result.transform.SetParent(v.transform, false);
+                SetField(v, "m_LadderLevelStatis", panels);
             });
+            try
+            {
+                int trans = Singleton<GlobalManager>.instance.Ladder_trans;
+                // win, extra gold, extra exp, score and rank before, score and rank now: one star to three
+                Reply(MESSAGE_PROTOCOL.MSG_LM_BATTLE_END_NTF_ACK, (byte)0, 10, 0, trans, 5, 3 * trans, 4);
+
+                Assert.True(result.activeSelf);
+                LadderLevelStatis win = panels[0];
+                Assert.True(win.gameObject.activeSelf);
+                Assert.False(panels[1].gameObject.activeSelf);
+                Assert.Equal("Shenli", Field<UISprite>(win, "m_WinFlag").spriteName);
+                Assert.Equal("level1", Field<UISprite>(win, "m_CurIcon").spriteName);
+                GameObject[] stars = Field<GameObject[]>(win, "m_CurStars");
+                Assert.Equal(new[] { false, true, true, false, false }, System.Array.ConvertAll(stars, s => s.activeSelf));
+                Assert.Equal("Icon_Star", Field<GameObject[]>(win, "m_CurMaxStars")[0].GetComponent<UISprite>().spriteName);
+                Assert.True(Field<GameObject>(win, "m_ExtGet").activeSelf);
+                Assert.True(Field<GameObject>(win, "m_extGold").activeSelf);
+                Assert.Equal("+10", Field<UILabel>(win, "m_extTitel").text);
+            }
+            finally
+            {
+                Object.DestroyImmediate(view.gameObject);
+                foreach (LadderLevelStatis panel in panels)
+                {
+                    Object.DestroyImmediate(panel.gameObject);
+                }
+                Object.DestroyImmediate(room);
+            }
         }
 
         /// <summary>
@@ -294,77 +270,66 @@ namespace Game.Tests
         public void LadderStartScreenShowsEachTeamsLevelAndServer()
         {
             StartSession();
-            WithLevels(() =>
+            bool showServers = DataShortcut.M_UserData.HasLadderGSState();
+            ServerInfo server = Singleton<ServerManager>.instance.ReadServerInfoByID(Msg.serverID);
+            int code = server.GSCode;
+            string name = server.ShowServerName;
+            server.GSCode = 77;
+            server.ShowServerName = "North";
+            DataShortcut.M_UserData.SetLadderGSState(1);
+            LadderStartUI view = null;
+            try
             {
-                bool showServers = DataShortcut.M_UserData.HasLadderGSState();
-                ServerInfo server = Singleton<ServerManager>.instance.ReadServerInfoByID(Msg.serverID);
-                int code = server.GSCode;
-                string name = server.ShowServerName;
-                server.GSCode = 77;
-                server.ShowServerName = "North";
-                DataShortcut.M_UserData.SetLadderGSState(1);
-                LadderStartUI view = null;
-                try
+                // error, score mode, count; per player: nickname, score, rank, team, server code
+                Reply(MESSAGE_PROTOCOL.MSG_LM_PK_BATTLESTART_ACK, 0, (byte)0, (byte)2, "Ann", 40, 3, 0, 77, "Bob", 120, 9, 1, 78);
+                view = EngineLoop.Place<LadderStartUI>(v =>
                 {
-                    // error, score mode, count; per player: nickname, score, rank, team, server code
-                    Reply(MESSAGE_PROTOCOL.MSG_LM_PK_BATTLESTART_ACK, 0, (byte)0, (byte)2, "Ann", 40, 3, 0, 77, "Bob", 120, 9, 1, 78);
-                    view = EngineLoop.Place<LadderStartUI>(v =>
+                    UILadderLevel[] pads = { EngineLoop.Place<UILadderLevel>(), EngineLoop.Place<UILadderLevel>() };
+                    foreach (UILadderLevel pad in pads)
                     {
-                        UILadderLevel[] pads = { EngineLoop.Place<UILadderLevel>(), EngineLoop.Place<UILadderLevel>() };
-                        foreach (UILadderLevel pad in pads)
-                        {
-                            pad.transform.SetParent(v.transform, false);
-                        }
-                        SetField(v, "m_LadderLevel", pads);
-                        SetField(v, "m_LadderGS", DanceJobs6Tests.Objects(v, "server", 2));
-                        SetField(v, "m_LadderServerName", DanceJobs6Tests.Parts<UILabel>(v, "serverName", 2));
-                    });
-
-                    UILadderLevel[] levels = Field<UILadderLevel[]>(view, "m_LadderLevel");
-                    Assert.Equal("level1", Field<UISprite>(levels[0], "m_Icon").spriteName);
-                    Assert.Equal("level2", Field<UISprite>(levels[1], "m_Icon").spriteName);
-                    Assert.True(Field<GameObject[]>(view, "m_LadderGS")[0].activeSelf);
-                    UILabel[] names = Field<UILabel[]>(view, "m_LadderServerName");
-                    Assert.Equal(new[] { "North", "" }, new[] { names[0].text, names[1].text });
-                }
-                finally
-                {
-                    DataShortcut.M_UserData.SetLadderGSState((byte)(showServers ? 1 : 0));
-                    server.GSCode = code;
-                    server.ShowServerName = name;
-                    if (view != null)
-                    {
-                        Object.DestroyImmediate(view.gameObject);
+                        pad.transform.SetParent(v.transform, false);
                     }
+                    SetField(v, "m_LadderLevel", pads);
+                    SetField(v, "m_LadderGS", DanceJobs6Tests.Objects(v, "server", 2));
+                    SetField(v, "m_LadderServerName", DanceJobs6Tests.Parts<UILabel>(v, "serverName", 2));
+                });
+
+                UILadderLevel[] levels = Field<UILadderLevel[]>(view, "m_LadderLevel");
+                Assert.Equal("level1", Field<UISprite>(levels[0], "m_Icon").spriteName);
+                Assert.Equal("level2", Field<UISprite>(levels[1], "m_Icon").spriteName);
+                Assert.True(Field<GameObject[]>(view, "m_LadderGS")[0].activeSelf);
+                UILabel[] names = Field<UILabel[]>(view, "m_LadderServerName");
+                Assert.Equal(new[] { "North", "" }, new[] { names[0].text, names[1].text });
+            }
+            finally
+            {
+                DataShortcut.M_UserData.SetLadderGSState((byte)(showServers ? 1 : 0));
+                server.GSCode = code;
+                server.ShowServerName = name;
+                if (view != null)
+                {
+                    Object.DestroyImmediate(view.gameObject);
                 }
-            });
+            }
         }
 
         // ---------------------------------------------------------------- shops
 
         /// <summary>
-        /// Runs the job with the shop's tables holding these items, each sold as one product of
-        /// the shop (id: the item's + 101000), and the shop's lists read afresh as at its first
-        /// opening; then takes them away.
+        /// Runs the job with the rift shop (which no config table holds) selling the start's item
+        /// at the cost, and the shop's lists read afresh as at its first opening; then takes it away.
         /// </summary>
-        static void WithProducts(ShopType shopType, ItemInformationManager.ItemInformation[] items, int cost, System.Action run)
+        static void WithRiftProduct(int itemCode, int cost, System.Action run)
         {
             StartSession();
-            ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
             ShopData shop = DataShortcut.M_ShopData;
-            SortedDictionary<int, ShopInformationManager.ShopInformation> products = Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(shops, "_shopInformations");
-            Dictionary<ShopType, List<int>> byShop = Field<Dictionary<ShopType, List<int>>>(shops, "m_ProductIDs");
             System.Action readAfresh = () =>
             {
-                Field<Dictionary<ShopType, List<int>>>(shop, "m_DicShopItems").Remove(shopType);
-                Field<Dictionary<ShopType, Dictionary<int, List<int>>>>(shop, "m_DicProductIDsByItem").Remove(shopType);
+                Field<Dictionary<ShopType, List<int>>>(shop, "m_DicShopItems").Remove(ShopType.Rift);
+                Field<Dictionary<ShopType, Dictionary<int, List<int>>>>(shop, "m_DicProductIDsByItem").Remove(ShopType.Rift);
             };
-            foreach (ItemInformationManager.ItemInformation item in items)
-            {
-                ItemInformationManager.instance.AddInformation(item.itemCode, item);
-                DanceJobs2Tests.Product(item.itemCode + 101000, item.itemCode, shopType);
-                products[item.itemCode + 101000].costMoney = cost;
-            }
+            DanceJobs2Tests.Product(itemCode + 101000, itemCode, ShopType.Rift);
+            Singleton<ShopInformationManager>.instance[itemCode + 101000].costMoney = cost;
             readAfresh();
             try
             {
@@ -373,12 +338,8 @@ namespace Game.Tests
             finally
             {
                 shop.m_ItemCodeSelected = -1;
-                foreach (ItemInformationManager.ItemInformation item in items)
-                {
-                    byShop[shopType].Remove(item.itemCode + 101000);
-                    products.Remove(item.itemCode + 101000);
-                    ItemInformationManager.instance.Remove(item.itemCode);
-                }
+                Field<Dictionary<ShopType, List<int>>>(Singleton<ShopInformationManager>.instance, "m_ProductIDs")[ShopType.Rift].Remove(itemCode + 101000);
+                Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(Singleton<ShopInformationManager>.instance, "_shopInformations").Remove(itemCode + 101000);
                 readAfresh();
             }
         }
@@ -391,9 +352,8 @@ namespace Game.Tests
         [Fact]
         public void RiftShopCellsShowThePriceAndThePickedItemsBuyButton()
         {
-            const int item = 887903;
-            ItemInformationManager.ItemInformation[] items = { new ItemInformationManager.ItemInformation { itemCode = item, itemName = "Wand", bigType = 1 } };
-            WithProducts(ShopType.Rift, items, 35, () => WithServer(stream =>
+            const int item = 201001;
+            WithRiftProduct(item, 35, () => WithServer(stream =>
             {
                 RiftShopListCell template = EngineLoop.Prefab<RiftShopListCell>("RiftShopListCell");
                 RiftShopView view = EngineLoop.Place<RiftShopView>(v =>
@@ -412,7 +372,7 @@ namespace Game.Tests
                     GameObject list = Field<GameObject>(view, "objShopList");
                     int index = list.GetComponent<GridIntContents>().intContents.IndexOf(item);
                     RiftShopListCell cell = list.transform.Find(index.ToString()).GetComponent<RiftShopListCell>();
-                    Assert.Equal("Wand", Field<UILabel>(cell, "m_LabelItemName").text);
+                    Assert.Equal("Red Coat", Field<UILabel>(cell, "m_LabelItemName").text);
                     Assert.Equal("35", Field<UILabel>(cell, "m_LabelRiftCoin").text);
                     Assert.False(Field<GameObject>(cell, "m_ObjButtonBuy").activeSelf);
 
@@ -429,48 +389,41 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// In the team shop the scene category previews its first scene with the dancer hidden,
-        /// a picked scene shows in the preview, and a motion category lists its items for the
-        /// player's gender with the dancer and the gender switch shown.
+        /// In the team shop (the start's: a scene and a man's walk) the scene category previews its
+        /// scene with the dancer hidden, a picked scene is the one chosen, and a motion category
+        /// lists its items for the player's gender (a man's) with the dancer and the gender switch
+        /// shown.
         /// </summary>
         [Fact]
         public void TeamShopCategoriesPreviewTheSceneOrShowTheDancer()
         {
-            StartSession();
-            Gender me = DataShortcut.GetMyDetail().M_Gender;
-            byte gender = (byte)(me == Gender.Male ? 1 : me == Gender.Female ? 2 : 0);
-            ItemInformationManager.ItemInformation[] items =
+            WithServer(stream =>
             {
-                new ItemInformationManager.ItemInformation { itemCode = 887911, itemName = "Stage", smallType = (byte)SuperTeamShopType.Scene },
-                new ItemInformationManager.ItemInformation { itemCode = 887912, itemName = "Strut", smallType = (byte)SuperTeamShopType.Walk, gender = gender },
-                new ItemInformationManager.ItemInformation { itemCode = 887913, itemName = "Garden", smallType = (byte)SuperTeamShopType.Scene },
-            };
-            WithProducts(ShopType.SuperTeam, items, 10, () => WithServer(stream =>
-            {
+                Assert.Equal(Gender.Male, DataShortcut.GetMyDetail().M_Gender);
                 SuperTeamShopView view = EngineLoop.Place<SuperTeamShopView>();
                 try
                 {
                     Trigger(GameEvent.SUPERTEAMSHOP_TYPE_SELECT, (int)SuperTeamShopType.Scene);
                     Assert.True(Field<GameObject>(view, "m_ScenePreviewObj").activeSelf);
-                    Assert.Equal("887911", Field<UISprite>(view, "m_ScenePreview").spriteName);
+                    Assert.Equal("213001", Field<UISprite>(view, "m_ScenePreview").spriteName);
                     Assert.False(Field<GameObject>(view, "m_Gender").activeSelf);
-                    Assert.Equal(new List<int> { 887911, 887913 }, Field<GridIntContents>(view, "m_GridIntContents").intContents);
+                    Assert.Equal(new List<int> { 213001 }, Field<GridIntContents>(view, "m_GridIntContents").intContents);
 
-                    Trigger(GameEvent.SUPERTEAMSHOP_ITEM_SELECT, 887913);
-                    Assert.Equal("887913", Field<UISprite>(view, "m_ScenePreview").spriteName);
-                    Assert.Equal(887913, DataShortcut.M_ShopData.m_ItemCodeSelected);
+                    Trigger(GameEvent.SUPERTEAMSHOP_ITEM_SELECT, 213001);
+                    Assert.Equal(213001, DataShortcut.M_ShopData.m_ItemCodeSelected);
 
                     Trigger(GameEvent.SUPERTEAMSHOP_TYPE_SELECT, (int)SuperTeamShopType.Walk);
                     Assert.False(Field<GameObject>(view, "m_ScenePreviewObj").activeSelf);
                     Assert.True(Field<GameObject>(view, "m_Gender").activeSelf);
                     Assert.True(Field<UITexture>(view, "m_RenderShowTexture").enabled);
-                    Assert.Equal(new List<int> { 887912 }, Field<GridIntContents>(view, "m_GridIntContents").intContents);
+                    Assert.Equal(new List<int> { 213002 }, Field<GridIntContents>(view, "m_GridIntContents").intContents);
                 }
                 finally
                 {
+                    DataShortcut.M_ShopData.m_ItemCodeSelected = -1;
                     Object.DestroyImmediate(view.gameObject);
                 }
-            }));
+            });
         }
 
         // ---------------------------------------------------------------- the guide

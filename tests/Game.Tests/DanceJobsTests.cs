@@ -53,33 +53,22 @@ namespace Game.Tests
             });
         }
 
-        static void SeasonRows()
-        {
-            Singleton<LanguageReader>.instance.AddInformation("Ladder_Season_Time", new LanguageReader.LanguageInformation { key = "Ladder_Season_Time", text = "{0} - {1}" });
-            LadderCSVSeasonStatus seasons = Singleton<LadderCSVSeasonStatus>.instance;
-            for (int id = seasons.count + 1; id <= 2; id++)
-            {
-                seasons.AddInformation(id, new LadderCSVSeasonStatusNode { id = id, start_date = "2027/0" + id + "/01 0:00", end_date = "2027/0" + id + "/28 0:00", bonusTitle = "title" + id });
-            }
-        }
-
         /// <summary>
         /// With the current season's games over, the reward screen shows the next season's dates,
-        /// title and reward rows.
+        /// title and reward rows from the start's season and reward tables.
         /// </summary>
         [Fact]
         public void SeasonRewardShowsTheNextSeasonOnceTheGamesAreOver()
         {
             WithServer(stream =>
             {
-                SeasonRows();
-                Singleton<LadderCSVBonus>.instance.AddInformation(9201, new LadderCSVBonusNode { id = 9201, season = 2, itemCode1 = 7 });
+                Singleton<LanguageReader>.instance.AddInformation("Ladder_Season_Time", new LanguageReader.LanguageInformation { key = "Ladder_Season_Time", text = "{0} - {1}" });
                 Reply(MESSAGE_PROTOCOL.MSG_LM_STARTVIEW_ACK, 1, 2, (byte)SeasonType.ETTKirin_SEASON_SINGLE, (byte)0, 0, 0, 0);
 
                 LadderSeasonRewardView view = EngineLoop.Place<LadderSeasonRewardView>(v => v.titleSprite.AddComponent<UISprite>());
                 Assert.Contains("2027/02/01", view.timeLabel.text);
                 Assert.Equal("title2", view.titleSprite.GetComponent<UISprite>().spriteName);
-                Assert.Equal(7, Singleton<LadderBonusSeasonData>.instance.GetDataValueAt(0).GetItemCode(0));
+                Assert.Equal(212002, Singleton<LadderBonusSeasonData>.instance.GetDataValueAt(0).GetItemCode(0));
                 Close(view);
             });
         }
@@ -111,13 +100,9 @@ namespace Game.Tests
             });
         }
 
+        /// <summary>The server's task board: the start's ladder tasks 11 (done) and 12.</summary>
         static void Tasks()
         {
-            LadderTaskModel model = Singleton<LadderTaskModel>.instance;
-            if (model[11] == null)
-            {
-                model.AddInformation(11, new LadderTaskTable { taskID = 11, Double = "1;2;3", spend = "0;5;9" });
-            }
             Reply(MESSAGE_PROTOCOL.MSG_LADDER_TASK_ACK, 500, 2, (byte)2, 11, 3, (byte)LadderTaskInfo.TaskStatus.Over, 12, 0, (byte)LadderTaskInfo.TaskStatus.Doing);
         }
 

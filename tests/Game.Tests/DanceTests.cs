@@ -252,17 +252,13 @@ namespace Game.Tests
         [Fact]
         public void SeasonRewardsListOnlyTheChosenSeasonsRows()
         {
-            LadderCSVBonus bonus = Singleton<LadderCSVBonus>.instance;
-            bonus.AddInformation(901, new LadderCSVBonusNode { id = 901, season = 90, itemCode1 = 7 });
-            bonus.AddInformation(902, new LadderCSVBonusNode { id = 902, season = 91, itemCode1 = 8 });
-            bonus.AddInformation(903, new LadderCSVBonusNode { id = 903, season = 90, itemCode2 = 9 });
+            StartSession();
 
             LadderBonusSeasonData season = Singleton<LadderBonusSeasonData>.instance;
-            season.SetSeasonInfo(90);
-            Assert.Equal(2, season.count);
-            Assert.Equal(7, season.GetDataValueAt(0).GetItemCode(0));
-            Assert.Equal(9, season.GetDataValueAt(1).GetItemCode(1));
-            Assert.Equal(0, season.GetDataValueAt(1).GetItemCode(4));
+            season.SetSeasonInfo(2);
+            Assert.Equal(1, season.count);
+            Assert.Equal(212002, season.GetDataValueAt(0).GetItemCode(0));
+            Assert.Equal(0, season.GetDataValueAt(0).GetItemCode(4));
         }
     }
 }

@@ -366,38 +366,10 @@ namespace Game.Tests
             }, "Dan", 50);
         }
 
-        /// <summary>The marry shop's wish product 9101: a rose (item 17001, first wish tab) for 10 gold and 5 blessing.</summary>
-        static void WishRose()
-        {
-            ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
-            Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(shops, "_shopInformations")[9101] = new ShopInformationManager.ShopInformation
-            {
-                productID = 9101, itemCode = 17001, isSale = 1, shopType = (byte)ShopType.Marry, costMoney = 10, costType = 0, blessing = 5
-            };
-            Dictionary<ShopType, List<int>> byShop = Field<Dictionary<ShopType, List<int>>>(shops, "m_ProductIDs");
-            if (!byShop.ContainsKey(ShopType.Marry))
-            {
-                byShop[ShopType.Marry] = new List<int>();
-            }
-            if (!byShop[ShopType.Marry].Contains(9101))
-            {
-                byShop[ShopType.Marry].Add(9101);
-            }
-            if (!ItemInformationManager.instance.ContainsKey(17001))
-            {
-                ItemInformationManager.ItemInformation rose = new ItemInformationManager.ItemInformation();
-                rose.itemCode = 17001;
-                rose.itemName = "rose";
-                rose.bigType = (byte)ItemInformationManager.BigItemType.E_Express;
-                rose.smallType = 17;
-                ItemInformationManager.instance.AddInformation(17001, rose);
-            }
-        }
-
         [Fact]
         public void AWishIsConfirmedOnceThenBoughtAndItsBlessingCountsForTheRoom()
         {
-            WishRose();
+            // The start's marry shop: its rose (product 302001) is a first-tab wish for 10 gold and 5 blessing.
             WithWedding((stream, view) =>
             {
                 DataShortcut.GetMyDetail().SetGoldCash(120);
@@ -406,25 +378,22 @@ namespace Game.Tests
                     EngineLoop.Step();
                     // The wish panel's first tab; the rose's button.
                     DataShortcut.M_WeddingData.SetCurrnetSelectTabIndex(1);
-                    List<object[]> asked = Listen(GameEvent.WEDDING_SHOW_WISHBUYCONFIRM, () => Trigger(GameEvent.WEDDING_ON_WISHITEM_CLICKED, 17001));
+                    List<object[]> asked = Listen(GameEvent.WEDDING_SHOW_WISHBUYCONFIRM, () => Trigger(GameEvent.WEDDING_ON_WISHITEM_CLICKED, 202001));
                     Assert.Equal("10", asked[0][0]);
 
                     // Told not to ask again, the next wish is bought at once.
                     PlayerPrefs.SetInt("WishConfirm", 1);
-                    Trigger(GameEvent.WEDDING_ON_WISHITEM_CLICKED, 17001);
+                    Trigger(GameEvent.WEDDING_ON_WISHITEM_CLICKED, 202001);
                     int productID = 0;
                     Expect(stream, Marry(MARRY_SYS_BASE.MR_USEITEM_REQ)).Pop(ref productID);
-                    Assert.Equal(9101, productID);
+                    Assert.Equal(302001, productID);
 
                     // who used which item
-                    Reply(MESSAGE_PROTOCOL.MSG_ROOM_MR_USEITEM_NTF, "Me", 17001);
+                    Reply(MESSAGE_PROTOCOL.MSG_ROOM_MR_USEITEM_NTF, "Me", 202001);
                     Assert.Equal("5", Field<UILabel>(view, "m_LabelBlessing").text);
                 }
                 finally
                 {
-                    // The shop table as it was.
-                    Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(ShopInformationManager.instance, "_shopInformations").Remove(9101);
-                    Field<Dictionary<ShopType, List<int>>>(ShopInformationManager.instance, "m_ProductIDs")[ShopType.Marry].Remove(9101);
                     PlayerPrefs.DeleteKey("WishConfirm");
                 }
             });

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
@@ -657,8 +658,10 @@ namespace Game.Tests
                 {
                     Assert.Equal(ShopType.Marry, DataShortcut.M_ShopData.M_ShopType);
                     Assert.Equal("120", Text(view, "m_LabelGold"));
-                    Trigger(GameEvent.WEDDING_SHOPLISTUSE_CLICK, 4001);
-                    Expect(stream, (int)Major.MARRY_SYS_BASE + (int)MARRY_SYS_BASE.MR_USEITEM_REQ);
+                    // The start's marry shop lists its rose and candle; the rose is used through its product.
+                    Assert.Equal(new List<int> { 202001, 202002 }, Field<GameObject>(view, "objShopList").GetComponent<GridIntContents>().intContents);
+                    Trigger(GameEvent.WEDDING_SHOPLISTUSE_CLICK, 202001);
+                    Assert.Equal(302001, Pop<int>(Expect(stream, (int)Major.MARRY_SYS_BASE + (int)MARRY_SYS_BASE.MR_USEITEM_REQ)));
                 }
                 finally
                 {
@@ -674,21 +677,12 @@ namespace Game.Tests
         [Fact]
         public void BabyBagAsksForTheBabysItemsAndKeepsThem()
         {
-            // The item table's row for a baby outfit.
-            if (!ItemInformationManager.instance.ContainsKey(90001))
-            {
-                ItemInformationManager.ItemInformation info = new ItemInformationManager.ItemInformation();
-                info.itemCode = 90001;
-                info.itemName = "bib";
-                info.bigType = (byte)AvatarType.Baby_Avatar;
-                ItemInformationManager.instance.AddInformation(90001, info);
-            }
             WithView<BabyBagView>(null, (stream, view) =>
             {
                 Expect(stream, (int)Major.BABY_BASE + (int)BABY_CLI_SRV_CODE.BABY_PACKAGE_REQ);
-                // count, then item code, times, equipped
-                Reply(MESSAGE_PROTOCOL.MSG_HOI_BABY_PACKAGE_ACK, 1, 90001, 0, (byte)1);
-                Assert.Contains(90001, DataShortcut.M_BagData.GetBabyBagItems());
+                // count, then item code (the start's baby bib), times, equipped
+                Reply(MESSAGE_PROTOCOL.MSG_HOI_BABY_PACKAGE_ACK, 1, 217001, 0, (byte)1);
+                Assert.Contains(217001, DataShortcut.M_BagData.GetBabyBagItems());
             });
         }
 

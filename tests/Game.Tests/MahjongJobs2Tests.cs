@@ -568,10 +568,6 @@ namespace Game.Tests
         {
             InRoom(stream =>
             {
-                MahjongChannelModle channels = Singleton<MahjongChannelModle>.instance;
-                int open3 = channels[3].isOpen, open4 = channels[4].isOpen;
-                channels[3].isOpen = 1;
-                channels[4].isOpen = 1;
                 // My coins, then the lobby's channels (which give the dialog its stake rows).
                 Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_DICEUPDATE_ACK, 0, (byte)1, 50, (uint)7000);
                 Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_LIST_ACK, (byte)2, 3, 40, 4, 10);
@@ -603,8 +599,6 @@ namespace Game.Tests
                 finally
                 {
                     Object.DestroyImmediate(dialog.gameObject);
-                    channels[3].isOpen = open3;
-                    channels[4].isOpen = open4;
                 }
             });
         }

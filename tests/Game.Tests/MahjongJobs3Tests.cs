@@ -68,22 +68,19 @@ namespace Game.Tests
             WithServer(stream =>
             {
                 EnsureGame();
-                // The shop table's product 9101, paid in diamonds.
-                var products = Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(Singleton<ShopInformationManager>.instance, "_shopInformations");
-                products[9101] = new ShopInformationManager.ShopInformation { productID = 9101, itemCode = 520001, costType = 1, costMoney = 30 };
+                // The start's mahjong shop sells its jade hand (product 311001) for 30 diamonds.
                 Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_DICEUPDATE_ACK, 0, (byte)1, 50, (uint)7000);
                 MahJongShopView view = EngineLoop.Place<MahJongShopView>();
                 try
                 {
                     Assert.Equal("7000", Field<UILabel>(view, "m_RCash").text);
                     // result, product, coins held now, no items
-                    Reply(MESSAGE_PROTOCOL.MSG_MJ_ROOM_BUY_ACK, 0, 9101, (uint)6500, (short)0);
+                    Reply(MESSAGE_PROTOCOL.MSG_MJ_ROOM_BUY_ACK, 0, 311001, (uint)6500, (short)0);
                     Assert.Equal("6500", Field<UILabel>(view, "m_RCash").text);
                 }
                 finally
                 {
                     Object.DestroyImmediate(view.gameObject);
-                    products.Remove(9101);
                 }
             });
         }

@@ -29,25 +29,13 @@ namespace Game.Tests
             }
         }
 
-        /// <summary> The coin exchanges as the config table gives them. </summary>
-        static void Exchanges()
-        {
-            MahjongExChangeMode exchanges = Singleton<MahjongExChangeMode>.instance;
-            if (!exchanges.ContainsKey(1))
-            {
-                exchanges.AddInformation((short)1, new MahjongExChangeCfgInfo { id = 1, costCash = 6, getCoin = 60, extCoin = 0, icon = "small" });
-                exchanges.AddInformation((short)2, new MahjongExChangeCfgInfo { id = 2, costCash = 30, getCoin = 300, extCoin = 30, icon = "big" });
-            }
-        }
-
         [Fact]
         public void CoinExchangeListsTheOffersAndSendsTheConfirmedOne()
         {
             WithServer(stream =>
             {
                 EnsureGame();
-                Exchanges();
-                // 50 diamonds: enough for the 30 the second offer costs.
+                // 50 diamonds: enough for the 30 the start's second offer costs.
                 Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_DICEUPDATE_ACK, 0, (byte)1, 50, (uint)7000);
                 Mahjong_biduihuanView view = EngineLoop.Place<Mahjong_biduihuanView>();
                 try
@@ -77,7 +65,6 @@ namespace Game.Tests
             {
                 EnsureGame();
                 EnterRoom();
-                Exchanges();
                 MahjongDefeatView view = EngineLoop.Place<MahjongDefeatView>();
                 try
                 {
@@ -156,6 +143,8 @@ namespace Game.Tests
                     Assert.Equal("50", Field<UILabel>(view, "m_MCash").text);
                     Assert.True(Field<GameObject>(view, "m_HandObj").activeSelf);
                     Assert.False(Field<GameObject>(view, "m_TableObj").activeSelf);
+                    // The hand tab lists the start's two hands.
+                    Assert.Equal(new List<int> { 211001, 211002 }, Field<GridIntContents>(view, "m_GridInContent").intContents);
                 }
                 finally
                 {

@@ -24,30 +24,11 @@ namespace Game.Tests
             {
                 // What login gives (entering a room switches scene, which loads on AssetUpdate).
                 StartSession();
-                // The stake channel as the config table gives it.
-                Channel(3, 100, 5);
-                Channel(4, 400, 8);
                 DataShortcut.M_MahjongLobbyData.SetUid(MyUid);
                 // A fresh game for the protocol filter: empty queues, and its clock restarted as
                 // other tests reset the engine's time.
                 GameEventControl.instance.TriggerEvent(GameEvent.MAHJONG_PROTOCOL_FILTER_RESET);
                 GameEventControl.instance.TriggerEvent(GameEvent.MAHJONG_PROTOCOL_FILTER_RESET_TIME);
-            }
-        }
-
-        internal static void Channel(int channelId, int score, int ticket)
-        {
-            MahjongChannelModle channels = Singleton<MahjongChannelModle>.instance;
-            if (!channels.ContainsKey(channelId))
-            {
-                MahjongChannelInfo info = new MahjongChannelInfo();
-                info.channelId = channelId;
-                info.name = "c" + channelId;
-                info.score = score;
-                info.minCoin = 10;
-                info.maxCoin = -1;
-                info.ticket = ticket;
-                channels.AddInformation(channelId, info);
             }
         }
 
@@ -97,7 +78,7 @@ namespace Game.Tests
                     MahjongChannelCollection channels = DataShortcut.M_MahjongLobbyData.GetChannelData();
                     Assert.Equal(1, channels.count);
                     Assert.Equal(3, channels.GetDataValueAt(0).M_ChannelId);
-                    Assert.Equal("c3", channels.GetDataValueAt(0).M_SpriteName);
+                    Assert.Equal("Novice", channels.GetDataValueAt(0).M_SpriteName);
                     Assert.Same(channels, list.DataCollection);
                 }
                 finally

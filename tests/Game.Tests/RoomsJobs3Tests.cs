@@ -497,15 +497,9 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                // The shop table's interaction product 5301, an action card for one, item 620100.
-                ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
-                Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(shops, "_shopInformations")[5301] =
-                    new ShopInformationManager.ShopInformation { productID = 5301, itemCode = 620100, isSale = 1, title = (int)InterActionCardType.ActionCard, criticalFlag = (byte)CardOperType.Buy, shopType = (byte)ShopType.Interaction };
-                Dictionary<ShopType, List<int>> byShop = Field<Dictionary<ShopType, List<int>>>(shops, "m_ProductIDs");
-                bool hadShop = byShop.ContainsKey(ShopType.Interaction);
-                if (!hadShop) byShop[ShopType.Interaction] = new List<int>();
-                byShop[ShopType.Interaction].Add(5301);
-                Singleton<ActionCardRulesModel>.instance.AddInformation(620100, new ActionCardRule { m_ItemCode = 620100, m_Type = (byte)InteractAction.SingleAction, m_PlayDistance = "1.5" });
+                // The start's interaction shop sells two action cards (products 305001 and 305002); the
+                // first card's rule.
+                Singleton<ActionCardRulesModel>.instance.AddInformation(205001, new ActionCardRule { m_ItemCode = 205001, m_Type = (byte)InteractAction.SingleAction, m_PlayDistance = "1.5" });
                 // The player has ticked "don't remind" on the buy confirmation.
                 DataShortcut.M_PlayerInteractionData.M_ShowTip = false;
                 // The factory walks up to the other player, then plays the card.
@@ -518,8 +512,8 @@ namespace Game.Tests
                     Trigger(GameEvent.PLAYERINTERACTION_ON_PAGE_CLICK, (int)InterActionCardType.ActionCard);
                     InterActionCardDataCollection cards = DataShortcut.M_PlayerInteractionData.GetInterActionCardDataCollection();
                     Assert.Same(cards, view.M_DataView.DataCollection);
-                    Assert.Equal(1, cards.count);
-                    Assert.Equal(5301, cards.GetDataValueAt(0).M_ProductID);
+                    Assert.Equal(2, cards.count);
+                    Assert.Equal(305001, cards.GetDataValueAt(0).M_ProductID);
 
                     Trigger(GameEvent.PLAYERINTERACTION_ON_INTERACTION_CARD_CLICKED, 0);
 
@@ -528,7 +522,7 @@ namespace Game.Tests
                     uint uid = 0, productId = 0, target = 0;
                     byte rule = 0;
                     request.Pop(ref serverId).Pop(ref sceneId).Pop(ref uid).Pop(ref productId).Pop(ref rule).Pop(ref target);
-                    Assert.Equal(5301u, productId);
+                    Assert.Equal(305001u, productId);
                     Assert.Equal((byte)InteractAction.SingleAction, rule);
                     Assert.Equal(88u, target);
                 }
@@ -537,10 +531,7 @@ namespace Game.Tests
                     GameEventControl.instance.RemoveEventHandler(GameEvent.INTERACTIVECREATEFACTORY_PLAY_ACTION_CARD, play);
                     Object.DestroyImmediate(view.gameObject);
                     DataShortcut.M_PlayerInteractionData.M_ShowTip = true;
-                    Singleton<ActionCardRulesModel>.instance.Remove(620100);
-                    byShop[ShopType.Interaction].Remove(5301);
-                    if (!hadShop) byShop.Remove(ShopType.Interaction);
-                    Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(shops, "_shopInformations").Remove(5301);
+                    Singleton<ActionCardRulesModel>.instance.Remove(205001);
                 }
             });
         }
@@ -640,37 +631,29 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                // The shop and title tables: gift product 7701 under the title "Flowers".
-                ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
-                SortedDictionary<int, ShopInformationManager.ShopInformation> products = Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(shops, "_shopInformations");
-                products[7701] = new ShopInformationManager.ShopInformation { productID = 7701, itemCode = 300001, isSale = 1, title = 5, shopType = (byte)ShopType.Gift };
-                Dictionary<ShopType, List<int>> byShop = Field<Dictionary<ShopType, List<int>>>(shops, "m_ProductIDs");
-                List<int> giftsBefore = byShop.ContainsKey(ShopType.Gift) ? byShop[ShopType.Gift] : null;
-                byShop[ShopType.Gift] = new List<int> { 7701 };
-                Singleton<ShopTitleModel>.instance.AddInformation(5, new ShopTitle { id = 5, name = "Flowers" });
+                // The start's gift shop: a flower and a cake (products 100208001 and 100208002) under
+                // its title 1, "Flowers".
                 DataShortcut.M_RoomShopData.Reset();
                 // The player has ticked "don't ask again" on the buy confirmation.
                 DataShortcut.M_GiftData.SetBuyHint(true);
                 RoomShopView view = EngineLoop.Place<RoomShopView>(v => SetField(v, "m_ShopType", ShopType.Gift));
                 try
                 {
-                    Assert.Equal(new List<int> { 7701 }, DataShortcut.M_RoomShopData.GetItemsByType(ShopType.Gift, 205));
+                    Assert.Equal(new List<int> { 100208001, 100208002 }, DataShortcut.M_RoomShopData.GetItemsByType(ShopType.Gift, 201));
 
-                    Trigger(GameEvent.ROOM_SHOP_ITEM_CLICK, 7701, (int)ShopType.Gift);
+                    // The cake, which the player does not hold.
+                    Trigger(GameEvent.ROOM_SHOP_ITEM_CLICK, 100208002, (int)ShopType.Gift);
 
                     Message request = Expect(stream, (int)Major.SH_BASE + (int)SH_BASE.SH_BUYITEM_REQ);
                     int productId = 0;
                     request.Pop(ref productId);
-                    Assert.Equal(7701, productId);
+                    Assert.Equal(100208002, productId);
                 }
                 finally
                 {
                     Object.DestroyImmediate(view.gameObject);
                     DataShortcut.M_GiftData.SetBuyHint(false);
                     DataShortcut.M_RoomShopData.Reset();
-                    Singleton<ShopTitleModel>.instance.Remove(5);
-                    if (giftsBefore != null) byShop[ShopType.Gift] = giftsBefore; else byShop.Remove(ShopType.Gift);
-                    products.Remove(7701);
                 }
             });
         }

@@ -46,15 +46,7 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                // The item table's five flowers, three of the first in the bag.
-                for (int i = 0; i < 5; i++)
-                {
-                    if (!ItemInformationManager.instance.ContainsKey(800001 + i))
-                    {
-                        ItemInformationManager.instance.AddInformation(800001 + i,
-                            new ItemInformationManager.ItemInformation { itemCode = 800001 + i, itemName = "Flower" + i, quality = 2 });
-                    }
-                }
+                // The start's five flowers, three of the first in the bag.
                 int held = DataShortcut.M_BagData.GetItemTimes(800001);
                 DataShortcut.M_BagData.AddItemToBag(800001, 3 - held);
 
@@ -78,7 +70,7 @@ namespace Game.Tests
                 try
                 {
                     Assert.Equal("Ann", Field<UILabel>(view, "m_SendToPersonName").text);
-                    Assert.Equal("Flower0", Field<UILabel[]>(view, "flowerNamesGroup")[0].text);
+                    Assert.Equal("Rose", Field<UILabel[]>(view, "flowerNamesGroup")[0].text);
                     Assert.Equal("1", Field<UILabel>(view, "m_Nums").text);
 
                     // plus once, then send

@@ -301,23 +301,9 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                // The shop, title and item tables' rows for one gift, one of it in the bag.
+                // The start's gift shop (a flower and a cake under its "Flowers" title), a flower in the bag.
                 BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
-                ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
-                ((System.Collections.Generic.SortedDictionary<int, ShopInformationManager.ShopInformation>)typeof(ShopInformationManager)
-                    .GetField("_shopInformations", flags).GetValue(shops))[9101] =
-                    new ShopInformationManager.ShopInformation { productID = 9101, itemCode = 8101, title = 1 };
-                ((System.Collections.Generic.Dictionary<ShopType, System.Collections.Generic.List<int>>)typeof(ShopInformationManager)
-                    .GetField("m_ProductIDs", flags).GetValue(shops))[ShopType.Gift] = new System.Collections.Generic.List<int> { 9101 };
-                if (!ItemInformationManager.instance.ContainsKey(8101))
-                {
-                    ItemInformationManager.instance.AddInformation(8101, new ItemInformationManager.ItemInformation { itemCode = 8101, itemName = "Rose" });
-                }
-                if (!ShopTitleModel.instance.ContainsKey(1))
-                {
-                    ShopTitleModel.instance.AddInformation(1, new ShopTitle { id = 1, name = "Flowers" });
-                }
-                DataShortcut.M_BagData.AddItemToBag(8101, 1);
+                DataShortcut.M_BagData.AddItemToBag(208001, 1);
                 DataShortcut.M_RoomShopData.Reset();
                 DataShortcut.M_RoomData.SetSlotSelected(3);
                 DataShortcut.M_GiftData.SetUseHint(true);
@@ -326,15 +312,15 @@ namespace Game.Tests
                 RoomShopView view = EngineLoop.Place<RoomShopView>(v => typeof(RoomShopView).GetField("m_ShopType", flags).SetValue(v, ShopType.Gift));
                 try
                 {
-                    Assert.Equal(new[] { 9101 }, Field<GridIntContents>(view, "m_GridIntItem").intContents);
+                    Assert.Equal(new[] { 100208001, 100208002 }, Field<GridIntContents>(view, "m_GridIntItem").intContents);
 
-                    Trigger(GameEvent.ROOM_SHOP_ITEM_CLICK, 9101, (int)ShopType.Gift);
+                    Trigger(GameEvent.ROOM_SHOP_ITEM_CLICK, 100208001, (int)ShopType.Gift);
                     Message request = Expect(stream, (int)Major.SEND_PRESENT_BASE + 4);
                     byte slot = 0;
                     int itemCode = 0;
                     request.Pop(ref slot).Pop(ref itemCode);
                     Assert.Equal(3, slot);
-                    Assert.Equal(8101, itemCode);
+                    Assert.Equal(208001, itemCode);
                 }
                 finally
                 {

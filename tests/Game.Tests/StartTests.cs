@@ -130,9 +130,8 @@ namespace Game.Tests
         {
             string log = InTheCommunity("level3.replies", readLog =>
             {
-                // A mahjong room (server 1, room 77, the stake channel 3) seats the player; its ready request
-                // carries the world uid.
-                MahjongTests.Channel(3, 100, 5);
+                // A mahjong room (server 1, room 77, the start's stake channel 3) seats the player; its ready
+                // request carries the world uid.
                 Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_FAST_OPEN_ACK, Concat(new object[] { 0, (short)1, 3, 1, 77, "", (byte)0, (byte)1 },
                     MahjongTests.Seat(0, 0, 1, 0u, "Tester", Gender.Male)));
                 // The scene change that the room's reply goes on with ends (no room scene is placed).
@@ -263,15 +262,14 @@ namespace Game.Tests
             }, Leave, Rule(Major.RM_BASE, (int)RM_BASE.RM_INTO_REQ, (int)RM_BASE.RM_INTO_ACK, room));
         }
 
-        /// <summary>Entered from the community, the ladder room asks for its tasks and the season; the
-        /// team's master starts the matching (the identity check asks nothing) and cancels it.</summary>
+        /// <summary>Entered from the community, the ladder room asks for its tasks and the season and shows
+        /// the player's level from the start's ladder levels; the team's master starts the matching (the
+        /// identity check asks nothing) and cancels it.</summary>
         [Fact]
         public void Ladder_AsksForTheTasks_TheMasterStartsAndCancelsTheMatching()
         {
             Major lm = Major.LM_BASE;
-            // The level pad reads the ladder's level table, which no config table of the game fills
-            // (ConfigTableDataMgr hands none to LadderCSVLevel): the two rows of the ladder tests stand in.
-            DanceJobs9Tests.WithLevels(() => InTheCommunity(log =>
+            InTheCommunity(log =>
             {
                 try
                 {
@@ -281,6 +279,8 @@ namespace Game.Tests
                     StateLadder room = Object.FindObjectOfType<StateLadder>();
                     Assert.Equal(1200, DataShortcut.M_LadderTaskData.GetLadderScore());
                     Assert.Equal("Icon_Qinglvsai", room.m_gameTitleSprite.spriteName);
+                    // The level pad shows the start's first ladder level, which a score of 50 is in.
+                    Assert.Equal("level1", Field<UISprite>(Field<UILadderLevel>(room, "m_LadderLevel"), "m_Icon").spriteName);
                     Assert.True(DataShortcut.M_LadderData.IsSelfMaster());
 
                     room.gameObject.SendMessage("ClickStartMatch");
@@ -307,7 +307,7 @@ namespace Game.Tests
                 // the identity check: result 0, the ladder's, nothing to check
                 Rule(Major.IDENTIFY_CODE_BASE, (int)IDENTIFY_CODE_BASE.IDENTIFY_CODE_LIST_REQ, (int)IDENTIFY_CODE_BASE.IDENTIFY_CODE_LIST_ACK, "int:0 byte:0 byte:0"),
                 Rule(lm, (int)LM_BASE.LM_START_MATCH_REQ, (int)LM_BASE.LM_START_MATC_ACK, "int:0"),
-                Rule(lm, (int)LM_BASE.LM_STOP_MATCH_REQ, (int)LM_BASE.LM_STOP_MATCH_ACK, "int:0")));
+                Rule(lm, (int)LM_BASE.LM_STOP_MATCH_REQ, (int)LM_BASE.LM_STOP_MATCH_ACK, "int:0"));
         }
     }
 }

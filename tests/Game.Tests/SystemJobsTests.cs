@@ -64,20 +64,8 @@ namespace Game.Tests
         [Fact]
         public void BuyPanelSendsTheBuyRequestOfTheItemsProduct()
         {
-            // The shop and item tables' rows for one item sold in the Kitty shop, paid in gold.
-            BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
-            ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
-            ((System.Collections.Generic.SortedDictionary<int, ShopInformationManager.ShopInformation>)typeof(ShopInformationManager)
-                .GetField("_shopInformations", flags).GetValue(shops))[9701] =
-                new ShopInformationManager.ShopInformation { productID = 9701, itemCode = 8701, isSale = 1, costMoney = 50 };
-            ((System.Collections.Generic.Dictionary<ShopType, System.Collections.Generic.List<int>>)typeof(ShopInformationManager)
-                .GetField("m_ProductIDs", flags).GetValue(shops))[ShopType.Kitty] = new System.Collections.Generic.List<int> { 9701 };
-            ((System.Collections.IDictionary)typeof(ShopData).GetField("m_DicProductIDsByItem", flags).GetValue(DataShortcut.M_ShopData)).Remove(ShopType.Kitty);
-            if (!ItemInformationManager.instance.ContainsKey(8701))
-            {
-                ItemInformationManager.instance.AddInformation(8701, new ItemInformationManager.ItemInformation { itemCode = 8701, itemName = "Hat", bigType = 1 });
-            }
-
+            // The start's shop sells its red coat (product 301001) for 50 gold.
+            StartSession();
             Main();
             GameObject popup = new GameObject("popup");
             popup.tag = "PopupNode";
@@ -85,7 +73,7 @@ namespace Game.Tests
             {
                 WithServer(stream =>
                 {
-                    GameMainControl.instance.GetPanelBuySystem().ShowPanelBuy(8701, ShopType.Kitty);
+                    GameMainControl.instance.GetPanelBuySystem().ShowPanelBuy(201001, ShopType.Normal);
                     PanelbuySingleView view = EngineLoop.Place<PanelbuySingleView>(v =>
                     {
                         SetField(v, "btnProductTypes", Widgets<UICheckbox>(4));
@@ -96,7 +84,7 @@ namespace Game.Tests
                     Message msg = Expect(stream, (int)Major.SH_BASE + (int)SH_BASE.SH_BUYITEM_REQ);
                     int productId = 0;
                     msg.Pop(ref productId);
-                    Assert.Equal(9701, productId);
+                    Assert.Equal(301001, productId);
                     Assert.True(view == null);
                 }, session: false);
             }

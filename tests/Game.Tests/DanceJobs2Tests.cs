@@ -191,13 +191,13 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Product(988802, 201001, ShopType.Rift);
+                Product(988802, 204001, ShopType.Rift);
                 DataShortcut.GetMyDetail().SetRCash(120);
                 RiftShopView view = EngineLoop.Place<RiftShopView>(ShopList);
                 try
                 {
                     Assert.Equal("120", Field<UILabel>(view, "m_LabelRiftCoin").text);
-                    Trigger(GameEvent.SHOP_BUYNOW_CLICK, 201001);
+                    Trigger(GameEvent.SHOP_BUYNOW_CLICK, 204001);
                     Assert.Equal(988802, Pop<int>(Expect(stream, (int)Major.TUITU_BASE + 6)));
                     // result; gold, diamonds, count of items
                     Reply(MESSAGE_PROTOCOL.MSG_TT_MAIL_BUY_ACK, 0, 10, 20, (short)0);

@@ -352,7 +352,7 @@ namespace Game.Tests
         [Fact]
         public void RiftShopCellsShowThePriceAndThePickedItemsBuyButton()
         {
-            const int item = 201001;
+            const int item = 204001;
             WithRiftProduct(item, 35, () => WithServer(stream =>
             {
                 RiftShopListCell template = EngineLoop.Prefab<RiftShopListCell>("RiftShopListCell");
@@ -372,7 +372,7 @@ namespace Game.Tests
                     GameObject list = Field<GameObject>(view, "objShopList");
                     int index = list.GetComponent<GridIntContents>().intContents.IndexOf(item);
                     RiftShopListCell cell = list.transform.Find(index.ToString()).GetComponent<RiftShopListCell>();
-                    Assert.Equal("Red Coat", Field<UILabel>(cell, "m_LabelItemName").text);
+                    Assert.Equal("Lucky Charm", Field<UILabel>(cell, "m_LabelItemName").text);
                     Assert.Equal("35", Field<UILabel>(cell, "m_LabelRiftCoin").text);
                     Assert.False(Field<GameObject>(cell, "m_ObjButtonBuy").activeSelf);
 

@@ -57,10 +57,7 @@ namespace Game.Tests
             // A scene switch that an earlier start left half done would hold up this one's.
             typeof(SwitchSceneManager).GetField("m_CurLoadingState", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Singleton<SwitchSceneManager>.instance, SwitchSceneState.IDLE);
             typeof(SwitchSceneManager).GetField("m_NextState", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Singleton<SwitchSceneManager>.instance, State.StateInvalid);
-            // The start reads the shop tables as a process of its own would: its loader adds each shop's
-            // products to the shop's list, and each recipe once.
-            ((Dictionary<ShopType, List<int>>)typeof(ShopInformationManager).GetField("m_ProductIDs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ShopInformationManager.instance)).Clear();
-            ShopInformationManager.instance.GetComposeShopInformation().Clear();
+            ShopTablesAfresh();
             try
             {
                 run();
@@ -83,6 +80,16 @@ namespace Game.Tests
                 }
                 EngineLoop.Reset();
             }
+        }
+
+        /// <summary>
+        /// Lets the game's loader read the shop tables again as a process of its own would: it adds
+        /// each shop's products to the shop's list, and each recipe once.
+        /// </summary>
+        internal static void ShopTablesAfresh()
+        {
+            ((Dictionary<ShopType, List<int>>)typeof(ShopInformationManager).GetField("m_ProductIDs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ShopInformationManager.instance)).Clear();
+            ShopInformationManager.instance.GetComposeShopInformation().Clear();
         }
 
         static IEnumerable<BaseControl> Controls(object main)

@@ -23,11 +23,10 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Item(0, 0, 0).itemName = "";
-                Item(8801, 0, 0).itemName = "Hat";
                 // result; count; per day: index, state, cost, item count, items (code, times, days); bonus flag, item count
+                // (the first day's item: the start's red coat)
                 Reply(MESSAGE_PROTOCOL.MSG_SEVEN_DAY_SIGN_INFO_ACK, 1, 2,
-                    0, 0, 0, 1, 8801, 0, 0,
+                    0, 0, 0, 1, 201001, 0, 0,
                     1, 0, 0, 0,
                     1, 0);
                 DataShortcut.M_SevenGiftRewardData.SetDaySent(0);
@@ -39,7 +38,7 @@ namespace Game.Tests
                     Assert.Equal((short)1, Pop<short>(request));
                     Assert.Equal(1, Pop<int>(request));
                     Assert.True(view.IsTodayTitle());
-                    Assert.Equal("Hat", Field<UILabel[]>(view, "m_LabelItemNames")[0].text);
+                    Assert.Equal("Red Coat", Field<UILabel[]>(view, "m_LabelItemNames")[0].text);
 
                     Trigger(GameEvent.SEVENGIFTREWARD_CONFIRM);
                     Assert.False(view.IsTodayTitle());

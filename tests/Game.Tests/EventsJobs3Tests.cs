@@ -384,14 +384,14 @@ namespace Game.Tests
         {
             StartSession();
             DancerPlaces();
-            Item(8911, 0, 101).itemName = "Hat";
-            Trigger(GameEvent.ACTIVITYROLESHOW_VIEW_CREATE, 8911);
+            // The reward: the start's red coat.
+            Trigger(GameEvent.ACTIVITYROLESHOW_VIEW_CREATE, 201001);
             ActivityRoleShowView view = EngineLoop.Place<ActivityRoleShowView>();
             try
             {
                 RoleGroup role = Field<RoleGroup>(view, "m_RoleGroup");
                 Assert.NotNull(role);
-                Assert.True(role.IsEquip(RoleGroup.PLAYER_TYPE.MAIN_ROLE_1, 8911));
+                Assert.True(role.IsEquip(RoleGroup.PLAYER_TYPE.MAIN_ROLE_1, 201001));
             }
             finally
             {
@@ -409,9 +409,9 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Item(8921, 1, 0).itemName = "Fan";
+                // The season's product: the start's lucky charm.
                 ActiveShopSeasonModel.instance.AddInformation(5, new ActiveShopSeasonModel.SeasonInfo { m_ID = 5, m_SeasonName = "Spring", m_StartDate = "2026-01-01", m_EndDate = "2026-02-01", m_TitleSprite = "s5" });
-                ActiveShopModel.instance.AddInformation(9501, new ActiveShopProductInfo { m_SeasonID = 5, m_ProductIDs = "8921", m_Quantity = 1, m_OriginalPrice = 30, m_CurrentPrice = 20 });
+                ActiveShopModel.instance.AddInformation(9501, new ActiveShopProductInfo { m_SeasonID = 5, m_ProductIDs = "204001", m_Quantity = 1, m_OriginalPrice = 30, m_CurrentPrice = 20 });
                 ActiveRewardData rewards = DataShortcut.M_ActiveRewardData;
                 int season = rewards.M_CurrentSeasonID;
                 rewards.SetActiveSeasonID(6);
@@ -426,10 +426,10 @@ namespace Game.Tests
                     Assert.Equal((byte)0, Pop<byte>(request));
 
                     // result; item, count, days, coins left
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_TASK_EXCHANGE_ACK, 0, 8921, 1, 0, 30);
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_TASK_EXCHANGE_ACK, 0, 204001, 1, 0, 30);
 
                     Assert.Equal(30, rewards.M_ActiveCoin);
-                    Assert.Equal(1, DataShortcut.M_BagData.GetItemTimes(8921));
+                    Assert.Equal(1, DataShortcut.M_BagData.GetItemTimes(204001));
                 }
                 finally
                 {

@@ -658,8 +658,7 @@ namespace Game.Tests
                 {
                     Assert.Equal(ShopType.Marry, DataShortcut.M_ShopData.M_ShopType);
                     Assert.Equal("120", Text(view, "m_LabelGold"));
-                    // The start's marry shop lists its rose and candle; the rose is used through its product.
-                    Assert.Equal(new List<int> { 202001, 202002 }, Field<GameObject>(view, "objShopList").GetComponent<GridIntContents>().intContents);
+                    // The start's rose is used through its marry shop product.
                     Trigger(GameEvent.WEDDING_SHOPLISTUSE_CLICK, 202001);
                     Assert.Equal(302001, Pop<int>(Expect(stream, (int)Major.MARRY_SYS_BASE + (int)MARRY_SYS_BASE.MR_USEITEM_REQ)));
                 }

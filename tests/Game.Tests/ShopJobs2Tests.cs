@@ -40,11 +40,10 @@ namespace Game.Tests
                 DataShortcut.M_ShopData.ClearCartData();
                 CartButtonView view = EngineLoop.Place<CartButtonView>();
                 Assert.Equal("0", Field<UILabel>(view, "m_LabelCartItemCount").text);
-                Action removeProduct = ShopJobs3Tests.Product(987001, 987002);
-                DataShortcut.M_ShopData.AddToCart(987001);
+                // The start's shop product 301001.
+                DataShortcut.M_ShopData.AddToCart(301001);
                 Assert.Equal("1", Field<UILabel>(view, "m_LabelCartItemCount").text);
                 DataShortcut.M_ShopData.ClearCartData();
-                removeProduct();
                 UnityEngine.Object.DestroyImmediate(view.gameObject);
             });
         }

@@ -14,36 +14,6 @@ namespace Game.Tests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-        /// <summary>
-        /// Puts a product on sale in a shop's table, as the config table would, and lets the shop
-        /// data list it afresh; the returned action takes it out again.
-        /// </summary>
-        internal static Action Product(int productID, int itemCode, ShopType shopType = ShopType.Normal, int cost = 0)
-        {
-            var products = Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(ShopInformationManager.instance, "_shopInformations");
-            var byShop = Field<Dictionary<ShopType, List<int>>>(ShopInformationManager.instance, "m_ProductIDs");
-            var listed = Field<System.Collections.IDictionary>(DataShortcut.M_ShopData, "m_DicProductIDsByItem");
-            ShopInformationManager.ShopInformation product = new ShopInformationManager.ShopInformation();
-            product.productID = productID;
-            product.itemCode = itemCode;
-            product.isSale = 1;
-            product.costMoney = cost;
-            product.discount = 100;
-            products[productID] = product;
-            if (!byShop.ContainsKey(shopType))
-            {
-                byShop[shopType] = new List<int>();
-            }
-            byShop[shopType].Add(productID);
-            listed.Remove(shopType);
-            return () =>
-            {
-                products.Remove(productID);
-                byShop[shopType].Remove(productID);
-                listed.Remove(shopType);
-            };
-        }
-
         /// <summary>Sets a row of the settings table, as the config table gives it; the returned action takes it out.</summary>
         internal static Action Global(string key, string value)
         {
@@ -151,15 +121,17 @@ namespace Game.Tests
             {
                 UserDetail me = DataShortcut.GetMyDetail();
                 int coins = me.M_NiudanCash;
-                Item(9930031, (byte)AvatarType.Prop, 0);
                 ShopNiuDanView view = EngineLoop.Place<ShopNiuDanView>(ShopList);
                 try
                 {
                     Assert.Equal((byte)ShopType.NiuDan, Pop<byte>(Expect(stream, (int)Major.SH_BASE + (int)SH_BASE.SH_GET_TIMER_PRODUCT_REQ)));
                     Assert.Equal(coins.ToString(), Field<UILabel>(view, "labelDuiHuanBi").text);
+                    // No timed products: the list shows the start's two lottery items.
+                    Reply(MESSAGE_PROTOCOL.MSG_SH_GET_TIMER_PRODUCT_ACK, (short)0);
+                    Assert.Equal(new List<int> { 206001, 206002 }, Field<GameObject>(view, "objShopList").GetComponent<GridIntContents>().intContents);
 
-                    // result, coins left, the item won and its record
-                    Reply(MESSAGE_PROTOCOL.MSG_LOTTERY_NiuDan_EXCHANGE_EGG_ACK, 0, 55, 9930031, 9930031, 1, (byte)0, "", (byte)0, 1, 0, 0, 0, 0);
+                    // result, coins left, the item won (the start's egg badge) and its record
+                    Reply(MESSAGE_PROTOCOL.MSG_LOTTERY_NiuDan_EXCHANGE_EGG_ACK, 0, 55, 206002, 206002, 1, (byte)0, "", (byte)0, 1, 0, 0, 0, 0);
                     Assert.Equal("55", Field<UILabel>(view, "labelDuiHuanBi").text);
                     Assert.Equal(55, me.M_NiudanCash);
                 }
@@ -180,14 +152,13 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Item(9930032, (byte)AvatarType.Prop, 0);
-                Action removeProduct = Product(9930033, 9930032, ShopType.NiuDan, 5);
+                // The start's lottery product 306001: its egg charm for 5 coins.
                 ShopType shopType = DataShortcut.M_ShopData.M_ShopType;
                 PanelNiuDanBuySingleView view = null;
                 try
                 {
                     DataShortcut.M_ShopData.SetShopType(ShopType.NiuDan);
-                    DataShortcut.M_ShopData.m_ItemCodeSelected = 9930032;
+                    DataShortcut.M_ShopData.m_ItemCodeSelected = 206001;
                     // the item cell as the popup's prefab holds it
                     view = EngineLoop.Place<PanelNiuDanBuySingleView>(v => SetField(v, "itemCell", Placed<ShopListResCell>(v, 1)[0]));
                     Assert.Equal("5", Field<UILabel>(view, "labelTotCost").text);
@@ -197,14 +168,13 @@ namespace Game.Tests
 
                     Field<UIEventListener>(view, "btnDuiHuan").gameObject.SendMessage("OnClick");
                     Message request = Expect(stream, (int)Major.LOTTERY_BASE + (int)LOTTERY_BASE.LOTTERY_EXCHANGE_REQ);
-                    Assert.Equal(9930033, Pop<int>(request));
+                    Assert.Equal(306001, Pop<int>(request));
                     Assert.Equal(2, Pop<int>(request));
                     Assert.True(view == null);
                 }
                 finally
                 {
                     DataShortcut.M_ShopData.SetShopType(shopType);
-                    removeProduct();
                     Close(view);
                 }
             });
@@ -221,10 +191,9 @@ namespace Game.Tests
             {
                 UserDetail me = DataShortcut.GetMyDetail();
                 int gold = me.M_GoldCash, diamond = me.M_DiamondCash;
-                Item(9930051, (byte)AvatarType.Prop, 0);
-                Action removeProduct = Product(9930052, 9930051, ShopType.Normal, 50);
+                // The start's shop product 301001: its red coat for 50 gold.
                 DataShortcut.M_ShopData.ClearCartData();
-                DataShortcut.M_ShopData.AddToCart(9930052);
+                DataShortcut.M_ShopData.AddToCart(301001);
                 ShopCartView view = EngineLoop.Place<ShopCartView>();
                 try
                 {
@@ -234,7 +203,7 @@ namespace Game.Tests
                     Pop<int>(request);
                     Pop<int>(request);
                     Assert.Equal((short)1, Pop<short>(request));
-                    Assert.Equal(9930052, Pop<int>(request));
+                    Assert.Equal(301001, Pop<int>(request));
 
                     // result, gold and diamonds now held, no item records
                     Reply(MESSAGE_PROTOCOL.MSG_SH_BATCH_BUY_ACK, 0, gold + 7, diamond, (short)0);
@@ -245,7 +214,6 @@ namespace Game.Tests
                 {
                     me.SetGoldCash(gold);
                     DataShortcut.M_ShopData.ClearCartData();
-                    removeProduct();
                     Close(view);
                 }
             });
@@ -268,15 +236,14 @@ namespace Game.Tests
                 BagBatchUseView view = null;
                 try
                 {
-                    Item(9930001, (byte)AvatarType.Prop, 0);
-                    Trigger(GameEvent.BAGBATCHUSE_VIEW_CREATE, 9930001);
+                    Trigger(GameEvent.BAGBATCHUSE_VIEW_CREATE, 204001);
                     view = EngineLoop.Place<BagBatchUseView>();
-                    Assert.Equal("item9930001", Field<UILabel>(view, "m_NameLabel").text);
+                    Assert.Equal("Lucky Charm", Field<UILabel>(view, "m_NameLabel").text);
 
                     Field<UIInput>(view, "m_NumInput").text = "3";
                     Field<UIEventListener>(view, "m_BtnOK").gameObject.SendMessage("OnClick");
                     Message request = Expect(stream, (int)Major.HO_BASE + (int)HO_BASE.HO_DBLCLICK_REQ);
-                    Assert.Equal(9930001, Pop<int>(request));
+                    Assert.Equal(204001, Pop<int>(request));
                     Assert.Equal(3, Pop<int>(request));
                     Assert.True(view == null);
                 }
@@ -311,21 +278,22 @@ namespace Game.Tests
                 });
                 try
                 {
-                    OutfitOfQuality(9930011, 2);
-                    OutfitOfQuality(9930012, 3);
-                    // two records: code, times, expired, date, equipped, quality, effect, remind, reserve, use
+                    // two records, the start's plain shirt of quality 2 and red coat++ of quality 3: code,
+                    // times, expired, date, equipped, quality, effect, remind, reserve, use; the bag's
+                    // coat tab
                     Reply(MESSAGE_PROTOCOL.MSG_HOI_WARDROBE_ACK, (short)2,
-                        9930011, -1, (byte)0, "", (byte)0, 2, 0, 0, 0, 0,
-                        9930012, -1, (byte)0, "", (byte)0, 3, 0, 0, 0, 0);
+                        221002, -1, (byte)0, "", (byte)0, 2, 0, 0, 0, 0,
+                        215002, -1, (byte)0, "", (byte)0, 3, 0, 0, 0, 0);
+                    Trigger(GameEvent.BACKPACK_TYPE_SELECT, (int)DisplayType.Coat);
                     EngineLoop.Step();
                     List<int> shown = Field<GridIntContents>(bag, "m_GridIntContents").intContents;
-                    Assert.Contains(9930011, shown);
+                    Assert.Contains(221002, shown);
 
                     Field<UICheckbox>(filter, "m_CheckboxQuality3").gameObject.SendMessage("OnClick");
                     Field<UIEventListener>(filter, "m_BtnFilterConfirm").gameObject.SendMessage("OnClick");
                     shown = Field<GridIntContents>(bag, "m_GridIntContents").intContents;
-                    Assert.Contains(9930012, shown);
-                    Assert.DoesNotContain(9930011, shown);
+                    Assert.Contains(215002, shown);
+                    Assert.DoesNotContain(221002, shown);
                     Assert.Equal(1f, Field<UISprite>(filter, "m_SpriteFilter").alpha);
                 }
                 finally
@@ -334,11 +302,6 @@ namespace Game.Tests
                     Close(bag);
                 }
             });
-        }
-
-        static void OutfitOfQuality(int itemCode, byte quality)
-        {
-            Item(itemCode, (byte)AvatarType.Avatar, 0).quality = quality;
         }
 
         /// <summary>
@@ -413,23 +376,20 @@ namespace Game.Tests
         [Fact]
         public void StarComposeComposesOnceAndShowsWhatIsLeft()
         {
-            // the recipe, its items and the quality limit, as the config tables give them
+            // the recipe (of the start's crystal into its red coat+, the shop's shoes as the extra) and
+            // the quality limit, as the config tables give them
             Action removeGlobal = Global("star_compose_quality_limit", "9");
-            Item(9930061, (byte)AvatarType.Prop, 0).itemName = "xxMaterial";
-            Item(9930062, (byte)AvatarType.Prop, 0).itemName = "xxStar";
-            Item(9930063, (byte)AvatarType.Prop, 0).itemName = "xxExtra";
-            Action removeProduct = Product(9930064, 9930063);
-            StarComposeModel.instance.AddInformation(9930061, new StarComposeInfo
+            StarComposeModel.instance.AddInformation(207003, new StarComposeInfo
             {
-                m_MatItemCode = 9930061, m_MatCount = 2, m_ComposeItemCode = 9930062, m_ComposeCount = 1, m_ComposeQuality = 2,
-                m_SuccessRate = 100, m_CostPrice = 10, m_ExtraProductID = 9930064, m_ExtraCount = 1,
+                m_MatItemCode = 207003, m_MatCount = 2, m_ComposeItemCode = 215001, m_ComposeCount = 1, m_ComposeQuality = 2,
+                m_SuccessRate = 100, m_CostPrice = 10, m_ExtraProductID = 301002, m_ExtraCount = 1,
             });
             StarComposeView view = null;
             try
             {
                 WithServer(stream =>
                 {
-                    DataShortcut.M_BagData.AddItemToBag(9930061, 4);
+                    DataShortcut.M_BagData.AddItemToBag(207003, 4);
                     view = EngineLoop.Place<StarComposeView>(v =>
                     {
                         foreach (string item in new[] { "m_MatItem", "m_ComposeItem", "m_ExtraItem", "m_AllComposePanelItem", "m_AllComposeSuccessItem" })
@@ -442,11 +402,11 @@ namespace Game.Tests
 
                     Trigger(GameEvent.STARCOMPOSE_SINGLE_COMPOSE_CLICK, false);
                     Message request = Expect(stream, (int)Major.HO_BASE + (int)HO_BASE.HO_ITEM_COMPOSTAR_ITEM_REQ);
-                    Assert.Equal(9930062, Pop<int>(request));
+                    Assert.Equal(215001, Pop<int>(request));
                     Assert.Equal((byte)0, Pop<byte>(request));
 
                     // result, state (1: composed), the item; one count record: the material, 2 left
-                    Reply(MESSAGE_PROTOCOL.MSG_HOI_ITEMSCOMPOSITE_ACK, 0, (byte)1, 9930062, (byte)1, 9930061, 2);
+                    Reply(MESSAGE_PROTOCOL.MSG_HOI_ITEMSCOMPOSITE_ACK, 0, (byte)1, 215001, (byte)1, 207003, 2);
                     Assert.False(Field<GameObject>(view, "m_StateAllCompose").activeSelf);
                     Assert.True(Field<GameObject>(view, "m_StateSuccess").activeSelf);
                 });
@@ -454,11 +414,10 @@ namespace Game.Tests
             finally
             {
                 Close(view);
-                DataShortcut.M_BagData.AddItemTimes(9930061, -DataShortcut.M_BagData.GetItemTimes(9930061));
-                DataShortcut.M_StarComposeData.M_StarComposeColletion.Remove(9930061);
-                StarComposeModel.instance.Remove(9930061);
+                DataShortcut.M_BagData.AddItemTimes(207003, -DataShortcut.M_BagData.GetItemTimes(207003));
+                DataShortcut.M_StarComposeData.M_StarComposeColletion.Remove(207003);
+                StarComposeModel.instance.Remove(207003);
                 removeGlobal();
-                removeProduct();
             }
         }
 
@@ -500,9 +459,8 @@ namespace Game.Tests
                 StateRankData.RankListType type = ranks.CurRankType;
                 ranks.CurRankType = StateRankData.RankListType.Star;
                 ranks.ClearData(StateRankData.RankSort.Total, StateRankData.RankListType.Star);
-                // the star table's row for rank 3, as the config table gives it
-                Item(9930071, (byte)AvatarType.Prop, 0);
-                StarLevelManager.instance.AddInformation(3, new StarLevelManager.StarLevelInfo { level = 3, reward1 = 50, itemcode1 = 9930071, num1 = 2 });
+                // the star table's row for rank 3 (two of the start's lucky charms), as the config table gives it
+                StarLevelManager.instance.AddInformation(3, new StarLevelManager.StarLevelInfo { level = 3, reward1 = 50, itemcode1 = 204001, num1 = 2 });
                 me.SetAvatarStarRank(3);
                 StateRankView view = EngineLoop.Place<StateRankView>(v =>
                 {
@@ -517,7 +475,7 @@ namespace Game.Tests
                     Assert.Equal(0, Pop<int>(Expect(stream, 2000 + 26)));
                     Trigger(GameEvent.STARRANK_OPENHELP_CLICK);
                     Assert.True(Field<GameObject>(view, "PanelHelpOnList").activeSelf);
-                    Assert.Equal("item9930071", Field<UILabel[]>(view, "HelpRewardName")[1].text);
+                    Assert.Equal("Lucky Charm", Field<UILabel[]>(view, "HelpRewardName")[1].text);
                     Assert.Equal("x2", Field<UILabel[]>(view, "HelpRewardCount")[1].text);
                     Assert.False(Field<GameObject[]>(view, "HelpReward")[2].activeSelf);
                 }
@@ -542,40 +500,36 @@ namespace Game.Tests
             {
                 UserDetail me = DataShortcut.GetMyDetail();
                 ShopType shopType = DataShortcut.M_ShopData.M_ShopType;
-                // the shop's material and product, as the config tables give them
-                Action removeGlobal = Global("compose_shop_mat_itemcodes", "9930081");
-                Item(9930081, (byte)AvatarType.Prop, 0);
-                Item(9930082, (byte)AvatarType.Prop, 0);
-                Action removeProduct = Product(9930083, 9930082, ShopType.Compose);
-                var recipes = ShopInformationManager.instance.GetComposeShopInformation();
-                recipes[9930083] = new ShopInformationManager.ComposeShopInformation { productID = 9930083, ItemId1 = 9930081, Amount1 = 2 };
-                DataShortcut.M_BagData.AddItemToBag(9930081, 5);
+                // the start's compose shop: its crystal wing (product 307001) of two crystals, the
+                // settings naming the crystal its material
+                Action removeGlobal = Global("compose_shop_mat_itemcodes", "207003");
+                DataShortcut.M_BagData.AddItemToBag(207003, 5);
                 ComposeShopView view = EngineLoop.Place<ComposeShopView>(ShopList);
                 try
                 {
                     Assert.Equal((byte)ShopType.Compose, Pop<byte>(Expect(stream, (int)Major.SH_BASE + (int)SH_BASE.SH_GET_TIMER_PRODUCT_REQ)));
                     Assert.Equal(me.M_GoldCash.ToString(), Field<UILabel>(view, "m_GoldLabel").text);
+                    Reply(MESSAGE_PROTOCOL.MSG_SH_GET_TIMER_PRODUCT_ACK, (short)0);
+                    Assert.Equal(new List<int> { 207001, 207002 }, Field<GameObject>(view, "objShopList").GetComponent<GridIntContents>().intContents);
 
-                    Trigger(GameEvent.SHOP_LISTCELLCONTENT_CLICK, 9930082);
+                    Trigger(GameEvent.SHOP_LISTCELLCONTENT_CLICK, 207001);
                     Trigger(GameEvent.COMPOSESHOP_SEND_MESSAGE);
-                    Assert.Equal(9930083, Pop<int>(Expect(stream, (int)Major.NEW_ITEMS_BASE + (int)NEW_ITEMS_BASE.NEW_ITEMS_COMPOSE_REQ)));
+                    Assert.Equal(307001, Pop<int>(Expect(stream, (int)Major.NEW_ITEMS_BASE + (int)NEW_ITEMS_BASE.NEW_ITEMS_COMPOSE_REQ)));
 
                     // result; one count record: the material, 3 left; the product's record
-                    Reply(MESSAGE_PROTOCOL.MSG_HOI_SHOP_COMPOSE_ACK, 0, (byte)1, 9930081, 3, 9930082, 1, (byte)0, "", (byte)0, 1, 0, 0, 0, 0);
-                    Assert.Equal(3, DataShortcut.M_BagData.GetItemTimes(9930081));
-                    Assert.Equal(1, DataShortcut.M_BagData.GetItemTimes(9930082));
+                    Reply(MESSAGE_PROTOCOL.MSG_HOI_SHOP_COMPOSE_ACK, 0, (byte)1, 207003, 3, 207001, 1, (byte)0, "", (byte)0, 1, 0, 0, 0, 0);
+                    Assert.Equal(3, DataShortcut.M_BagData.GetItemTimes(207003));
+                    Assert.Equal(1, DataShortcut.M_BagData.GetItemTimes(207001));
                 }
                 finally
                 {
                     Close(view);
-                    foreach (int code in new[] { 9930081, 9930082 })
+                    foreach (int code in new[] { 207003, 207001 })
                     {
                         DataShortcut.M_BagData.AddItemTimes(code, -DataShortcut.M_BagData.GetItemTimes(code));
                     }
                     removeGlobal();
-                    recipes.Remove(9930083);
                     DataShortcut.M_ShopData.SetShopType(shopType);
-                    removeProduct();
                 }
             });
         }
@@ -593,7 +547,6 @@ namespace Game.Tests
                 Action removeGlobal = Global("Avatar_location_man", "0,0,0");
                 UserDetail me = DataShortcut.GetMyDetail();
                 int diamond = me.M_DiamondCash;
-                Item(900050, (byte)AvatarType.Prop, 0);
                 DataShortcut.M_BagData.AddItemToBag(900050, 7);
                 FragmentComposeView view = EngineLoop.Place<FragmentComposeView>(v =>
                 {
@@ -676,8 +629,6 @@ namespace Game.Tests
                 Action removeGlobal = Global("Avatar_location_man", "0,0,0");
                 UserDetail me = DataShortcut.GetMyDetail();
                 int diamond = me.M_DiamondCash;
-                Item(9930111, (byte)AvatarType.Prop, 0);
-                Action removeProduct = Product(9930112, 9930111, ShopType.BlackMarket);
                 BlackMarketShopView view = EngineLoop.Place<BlackMarketShopView>();
                 try
                 {
@@ -687,17 +638,18 @@ namespace Game.Tests
                     view.NoticeComfirm();
                     Expect(stream, 24000 + (int)BLACK_MARKET_BASE.BLACK_MARKET_REFRESH_REQ);
 
-                    // result, free refreshes, cost, one product; refresh and close seconds, coupons, diamonds
-                    Reply(MESSAGE_PROTOCOL.MSG_BLACKMARKET_REFRESH_ACK, 0, (byte)0, (byte)20, (byte)1, 9930112, 3600, 7200, 0, 321);
+                    // result, free refreshes, cost, the start's two black market products; refresh and close
+                    // seconds, coupons, diamonds
+                    Reply(MESSAGE_PROTOCOL.MSG_BLACKMARKET_REFRESH_ACK, 0, (byte)0, (byte)20, (byte)2, 304001, 304002, 3600, 7200, 0, 321);
                     Assert.Equal(321, me.M_DiamondCash);
-                    Assert.Equal(9930112, DataShortcut.M_BlackMarketData.GetProductIdByIndex(0));
+                    Assert.Equal(304001, DataShortcut.M_BlackMarketData.GetProductIdByIndex(0));
+                    Assert.Equal(304002, DataShortcut.M_BlackMarketData.GetProductIdByIndex(1));
                 }
                 finally
                 {
                     removeGlobal();
                     Close(view);
                     me.SetDiamondCash(diamond);
-                    removeProduct();
                 }
             });
         }
@@ -714,14 +666,12 @@ namespace Game.Tests
             {
                 // where the settings place a lone role
                 Action removeGlobal = Global("Avatar_location_man", "0,0,0");
-                // the outfit and its material, as the config tables give them
-                Item(9930121, (byte)AvatarType.Avatar, (byte)PlayerPart.Hair);
-                Item(9930123, (byte)AvatarType.Prop, 0);
+                // the outfit (the start's plain hair) for two of its crystals
                 DataShortcut.M_BabyShopData.AddShopInfo(new BabyShopModelInformation
                 {
-                    productID = 9930122, itemCode = 9930121, matItemCodes = new[] { 9930123, 0, 0, 0 }, matCounts = new[] { 2, 0, 0, 0 },
+                    productID = 9930122, itemCode = 221000, matItemCodes = new[] { 207003, 0, 0, 0 }, matCounts = new[] { 2, 0, 0, 0 },
                 });
-                DataShortcut.M_BagData.AddItemToBag(9930123, 3);
+                DataShortcut.M_BagData.AddItemToBag(207003, 3);
                 BabyShopView view = EngineLoop.Place<BabyShopView>(v =>
                 {
                     Field<GridIntContents>(v, "m_IntContents").gameObject.AddComponent<UIPanel>();
@@ -733,16 +683,16 @@ namespace Game.Tests
                 try
                 {
                     Trigger(GameEvent.BABYSHOP_CHECK_BOX_CLICK, PlayerPart.Hair);
-                    Assert.Contains(9930121, Field<GridIntContents>(view, "m_IntContents").intContents);
-                    Trigger(GameEvent.BABYSHOP_ITEM_SELECTED, 9930121);
+                    Assert.Contains(221000, Field<GridIntContents>(view, "m_IntContents").intContents);
+                    Trigger(GameEvent.BABYSHOP_ITEM_SELECTED, 221000);
                     Assert.Equal("3/2", Field<UILabel[]>(view, "m_CailiaoItemCount")[0].text);
                     Assert.True(Field<UIButton>(view, "m_BuyBtn").isEnabled);
 
                     Trigger(GameEvent.BABYSHOP_RECHARGE_CLICK);
                     Assert.Equal(9930122, Pop<int>(Expect(stream, (int)AppNetServerCode.BABY + (int)BABY_CLI_SRV_CODE.BABY_SHOP_BUY_REQ)));
                     // result, the outfit; one material spent: code, times
-                    Reply(MESSAGE_PROTOCOL.Msg_Hoi_baby_shop_buy_ack, 0, 9930121, 1, 9930123, 2);
-                    Assert.Equal(1, DataShortcut.M_BagData.GetItemTimes(9930121));
+                    Reply(MESSAGE_PROTOCOL.Msg_Hoi_baby_shop_buy_ack, 0, 221000, 1, 207003, 2);
+                    Assert.Equal(1, DataShortcut.M_BagData.GetItemTimes(221000));
                     Assert.Equal("1/2", Field<UILabel[]>(view, "m_CailiaoItemCount")[0].text);
                     Assert.False(Field<UIButton>(view, "m_BuyBtn").isEnabled);
                 }
@@ -750,7 +700,7 @@ namespace Game.Tests
                 {
                     removeGlobal();
                     Close(view);
-                    foreach (int code in new[] { 9930121, 9930123 })
+                    foreach (int code in new[] { 221000, 207003 })
                     {
                         DataShortcut.M_BagData.AddItemTimes(code, -DataShortcut.M_BagData.GetItemTimes(code));
                     }
@@ -769,33 +719,26 @@ namespace Game.Tests
             {
                 // where the settings place a lone role
                 Action removeGlobal = Global("Avatar_location_man", "0,0,0");
-                // an outfit and an effect for the same part, as the item table gives them
-                ItemInformationManager.ItemInformation outfit = Item(9930131, (byte)AvatarType.Avatar, 3);
-                ItemInformationManager.ItemInformation effect = Item(9930132, 11, 103);
-                outfit.lt = effect.lt = "1";
-                // the player's default parts, as login gives them, are items of the table too
-                for (int part = 1; part <= 5; part++)
-                {
-                    Item(9930140 + part, (byte)AvatarType.Avatar, (byte)part).lt = "-1";
-                }
-                DataShortcut.GetMyDetail().GetAvatarInfo().SetDefaultParts(9930141, 9930142, 9930143, 9930144, 9930145);
-                DataShortcut.M_BagData.AddItemToBag(9930131, -1);
+                // the start's blue shoes and its effect for shoes; the player's default parts, as login
+                // gives them, are the start's plain parts
+                DataShortcut.GetMyDetail().GetAvatarInfo().SetDefaultParts(221000, 221001, 221002, 221003, 221004);
+                DataShortcut.M_BagData.AddItemToBag(201002, -1);
                 EffectExtractView view = EngineLoop.Place<EffectExtractView>();
                 try
                 {
                     Assert.Equal("0/0", Field<UILabel>(view, "m_CostForExtract").text);
-                    Trigger(GameEvent.EFFECTEXTRACT_SELECT_ITEM, 9930131);
-                    Trigger(GameEvent.EFFECTEXTRACT_SELECT_ITEM, 9930132);
+                    Trigger(GameEvent.EFFECTEXTRACT_SELECT_ITEM, 201002);
+                    Trigger(GameEvent.EFFECTEXTRACT_SELECT_ITEM, 220001);
                     Trigger(GameEvent.EFFECTEXTRACT_INSET_CLICK);
                     Message request = Expect(stream, (int)Major.NEW_ITEMS_BASE + (int)NEW_ITEMS_BASE.NEW_ITEMS_AVTAR_EFFECT_OP_REQ);
-                    Assert.Equal(9930131, Pop<int>(request));
-                    Assert.Equal(9930132, Pop<int>(request));
+                    Assert.Equal(201002, Pop<int>(request));
+                    Assert.Equal(220001, Pop<int>(request));
                 }
                 finally
                 {
                     removeGlobal();
                     Close(view);
-                    DataShortcut.M_BagData.AddItemTimes(9930131, -DataShortcut.M_BagData.GetItemTimes(9930131));
+                    DataShortcut.M_BagData.AddItemTimes(201002, -DataShortcut.M_BagData.GetItemTimes(201002));
                 }
             });
         }
@@ -863,25 +806,23 @@ namespace Game.Tests
             {
                 UserDetail me = DataShortcut.GetMyDetail();
                 int gold = me.M_GoldCash, diamond = me.M_DiamondCash;
-                Item(9930006, (byte)AvatarType.Prop, 0);
-                Action removeProduct = Product(9930007, 9930006);
+                // The start's transfiguration shop: its frog form (product 319001), not held.
                 RoomShopView view = EngineLoop.Place<RoomShopView>(v => SetField(v, "m_ShopType", ShopType.ChangeModel));
                 try
                 {
-                    Trigger(GameEvent.ROOM_SHOP_ITEM_CLICK, 9930007, (int)ShopType.ChangeModel);
+                    Trigger(GameEvent.ROOM_SHOP_ITEM_CLICK, 319001, (int)ShopType.ChangeModel);
                     ConfirmNotice();
-                    Assert.Equal(9930007, Pop<int>(Expect(stream, (int)Major.SH_BASE + (int)SH_BASE.SH_BUYITEM_REQ)));
+                    Assert.Equal(319001, Pop<int>(Expect(stream, (int)Major.SH_BASE + (int)SH_BASE.SH_BUYITEM_REQ)));
 
                     // result, product; gold and diamonds now held, no item records
-                    Reply(MESSAGE_PROTOCOL.MSG_SH_BUYITEM_ACK, 0, 9930007, gold, diamond - 5, (short)0);
+                    Reply(MESSAGE_PROTOCOL.MSG_SH_BUYITEM_ACK, 0, 319001, gold, diamond - 5, (short)0);
                     Message use = Expect(stream, 5000 + 88);
                     Pop<byte>(use);
-                    Assert.Equal(9930006, Pop<int>(use));
+                    Assert.Equal(219001, Pop<int>(use));
                 }
                 finally
                 {
                     me.SetDiamondCash(diamond);
-                    removeProduct();
                     Close(view);
                 }
             });
@@ -925,18 +866,17 @@ namespace Game.Tests
             WithServer(stream =>
             {
                 UserDetail me = DataShortcut.GetMyDetail();
-                ItemInformationManager.ItemInformation frame = Item(9930041, (byte)AvatarType.Prop, (byte)DressUpType.HeadFrame);
-                frame.icon = "frame7";
-                me.AddDressItemCode(9930041);
+                // the start's star frame
+                me.AddDressItemCode(203001);
                 DressUpSpecificView view = EngineLoop.Place<DressUpSpecificView>();
                 try
                 {
                     Trigger(GameEvent.DRESSUPSPECIFIC_HEADFRAME_REFRESH, me.M_NickName);
-                    Assert.Equal("frame7", Field<UISprite>(view, "m_HeadFrame").spriteName);
+                    Assert.Equal("203001", Field<UISprite>(view, "m_HeadFrame").spriteName);
                 }
                 finally
                 {
-                    me.RemoveDressItemCode(9930041, (byte)DressUpType.HeadFrame);
+                    me.RemoveDressItemCode(203001, (byte)DressUpType.HeadFrame);
                     Close(view);
                 }
             });
@@ -999,26 +939,24 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Item(9930004, (byte)AvatarType.Prop, 0);
-                Action removeProduct = Product(9930005, 9930004);
-                DataShortcut.M_BagData.AddItemToBag(9930004, 2);
+                // The start's cat form (product 319002), two held.
+                DataShortcut.M_BagData.AddItemToBag(219002, 2);
                 RoomShopView view = EngineLoop.Place<RoomShopView>(v => SetField(v, "m_ShopType", ShopType.ChangeModel));
                 try
                 {
-                    Trigger(GameEvent.ROOM_SHOP_ITEM_CLICK, 9930005, (int)ShopType.ChangeModel);
+                    Trigger(GameEvent.ROOM_SHOP_ITEM_CLICK, 319002, (int)ShopType.ChangeModel);
                     ConfirmNotice();
                     Message request = Expect(stream, 5000 + 88);
                     Assert.Equal((byte)DataShortcut.M_RoomData.M_SlotSelected, Pop<byte>(request));
-                    Assert.Equal(9930004, Pop<int>(request));
+                    Assert.Equal(219002, Pop<int>(request));
 
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_TRANSFIGURATION_ACK, 0, 9930004);
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_TRANSFIGURATION_ACK, 0, 219002);
                     Assert.False(view.gameObject.activeSelf);
-                    Assert.Equal(1, DataShortcut.M_BagData.GetItemTimes(9930004));
+                    Assert.Equal(1, DataShortcut.M_BagData.GetItemTimes(219002));
                 }
                 finally
                 {
-                    DataShortcut.M_BagData.AddItemTimes(9930004, -DataShortcut.M_BagData.GetItemTimes(9930004));
-                    removeProduct();
+                    DataShortcut.M_BagData.AddItemTimes(219002, -DataShortcut.M_BagData.GetItemTimes(219002));
                     Close(view);
                 }
             });

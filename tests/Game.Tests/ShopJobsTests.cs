@@ -53,8 +53,8 @@ namespace Game.Tests
         // ---------------------------------------------------------------- shop
 
         /// <summary>
-        /// Opening the main shop asks for the products on sale for a time; the reply's list is
-        /// filtered into the grid, here empty, so the no-item label shows.
+        /// Opening the main shop asks for the products on sale for a time; with none, the start's
+        /// shop items are filtered into the grid, so the no-item label hides.
         /// </summary>
         [Fact]
         public void MainShopAsksForTimedProductsAndShowsTheList()
@@ -68,7 +68,8 @@ namespace Game.Tests
                 HideSceneLoad.ShowScene = false;
                 Reply(MESSAGE_PROTOCOL.MSG_SH_GET_TIMER_PRODUCT_ACK, (short)0);
                 Assert.True(HideSceneLoad.ShowScene);
-                Assert.Equal(1f, Field<UILabel>(view, "m_LabelNoItem").alpha);
+                Assert.Equal(new System.Collections.Generic.List<int> { 201001, 201002 }, Field<GameObject>(view, "objShopList").GetComponent<GridIntContents>().intContents);
+                Assert.Equal(0f, Field<UILabel>(view, "m_LabelNoItem").alpha);
                 Trigger(GameEvent.SHOP_MAINVIEW_CLOSE);
                 Close(view);
             });
@@ -216,10 +217,9 @@ namespace Game.Tests
                 Expect(stream, (int)Major.HO_BASE + (int)HO_BASE.HO_WARDROBE_REQ);
                 Expect(stream, (int)Major.HO_BASE + (int)HO_BASE.HO_WARDROBE_ITEM_REQ);
 
-                // one record: code, times, expired, date, equipped, quality, effect, remind, reserve, use
-                Item(9910001, (byte)AvatarType.Avatar, 0, 2);
-                Reply(MESSAGE_PROTOCOL.MSG_HOI_WARDROBE_ACK, (short)1, 9910001, -1, (byte)0, "", (byte)0, 2, 0, 0, 0, 0);
-                Assert.Contains(9910001, Field<GridIntContents>(view, "m_GridIntContents").intContents);
+                // one record (the start's plain hair): code, times, expired, date, equipped, quality, effect, remind, reserve, use
+                Reply(MESSAGE_PROTOCOL.MSG_HOI_WARDROBE_ACK, (short)1, 221000, -1, (byte)0, "", (byte)0, 1, 0, 0, 0, 0);
+                Assert.Contains(221000, Field<GridIntContents>(view, "m_GridIntContents").intContents);
                 Close(view);
             });
         }

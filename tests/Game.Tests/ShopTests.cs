@@ -34,25 +34,6 @@ namespace Game.Tests
             }
         }
 
-        /// <summary> Puts an item into the item table, as the config table would. </summary>
-        internal static ItemInformationManager.ItemInformation Item(int itemCode, byte bigType, byte smallType, byte quality = 0)
-        {
-            ItemInformationManager.ItemInformation info = new ItemInformationManager.ItemInformation();
-            info.itemCode = itemCode;
-            info.itemName = "item" + itemCode;
-            info.bigType = bigType;
-            info.smallType = smallType;
-            info.quality = quality;
-            lock (s_Lock)
-            {
-                if (!ItemInformationManager.instance.ContainsKey(itemCode))
-                {
-                    ItemInformationManager.instance.AddInformation(itemCode, info);
-                }
-            }
-            return ItemInformationManager.instance[itemCode];
-        }
-
         /// <summary> A bag record as BackPackMessage reads it: code, times, expired, date, equipped, quality, effect, remind, reserve, use. </summary>
         static object[] Record(int itemCode, int times, int quality)
         {
@@ -209,42 +190,41 @@ namespace Game.Tests
         public void WardrobeRepliesFillTheBagAndUsingAPropCountsItDown()
         {
             EnsureGame();
-            Item(9900101, (byte)AvatarType.Avatar, (byte)PlayerPart.Coat, 3);
-            Item(9900102, (byte)AvatarType.Prop, 4, 1);
-            Reply(MESSAGE_PROTOCOL.MSG_HOI_WARDROBE_ACK, Concat(new object[] { (short)1 }, Record(9900101, -1, 3)));
-            Reply(MESSAGE_PROTOCOL.MSG_HOI_WARDROBEITEM_ACK, Concat(new object[] { (short)1 }, Record(9900102, 5, 1)));
+            StartSession();
+            // The start's red coat++ and its crystal.
+            Reply(MESSAGE_PROTOCOL.MSG_HOI_WARDROBE_ACK, Concat(new object[] { (short)1 }, Record(215002, -1, 3)));
+            Reply(MESSAGE_PROTOCOL.MSG_HOI_WARDROBEITEM_ACK, Concat(new object[] { (short)1 }, Record(207003, 5, 1)));
 
             BagData bag = DataShortcut.M_BagData;
-            Assert.Equal(3, bag.GetItemQuality(9900101));
-            Assert.Contains(9900101, bag.GetItemcodesByType((int)AvatarType.Avatar, (int)PlayerPart.Coat));
-            Assert.Equal(5, bag.GetItemTimes(9900102));
+            Assert.Equal(3, bag.GetItemQuality(215002));
+            Assert.Contains(215002, bag.GetItemcodesByType((int)AvatarType.Avatar, (int)PlayerPart.Coat));
+            Assert.Equal(5, bag.GetItemTimes(207003));
 
             // result, item, now worn, times left
-            Reply(MESSAGE_PROTOCOL.MSG_HOI_BACKPACK_DBLCLICK_ACK, 0, 9900102, (byte)0, 3);
-            Assert.Equal(3, bag.GetItemTimes(9900102));
-            Reply(MESSAGE_PROTOCOL.MSG_HOI_BACKPACK_DBLCLICK_ACK, 0, 9900102, (byte)0, 0);
-            Assert.Null(bag.GetBagInfoByItemcode(9900102));
+            Reply(MESSAGE_PROTOCOL.MSG_HOI_BACKPACK_DBLCLICK_ACK, 0, 207003, (byte)0, 3);
+            Assert.Equal(3, bag.GetItemTimes(207003));
+            Reply(MESSAGE_PROTOCOL.MSG_HOI_BACKPACK_DBLCLICK_ACK, 0, 207003, (byte)0, 0);
+            Assert.Null(bag.GetBagInfoByItemcode(207003));
         }
 
         [Fact]
         public void ItemFilterKeepsTheChosenPartsAndCurrencies()
         {
-            Item(9900201, (byte)BigType.GOLD, 0, 1);
-            Item(9900202, (byte)BigType.EQUIPPART, (byte)SmallType.COAT, 2);
-            Item(9900203, (byte)BigType.EQUIPPART, (byte)SmallType.SHOES, 4);
+            StartSession();
+            // The start's gold (quality 1), red coat (1), red coat++ (3) and blue shoes (2).
             GameItemFilter filter = new GameItemFilter();
-            filter.SetDataSource(new List<int> { 9900201, 9900202, 9900203 });
-            Assert.Equal(3, filter.GetResult().Count);
+            filter.SetDataSource(new List<int> { 1, 201001, 215002, 201002 });
+            Assert.Equal(4, filter.GetResult().Count);
 
             filter.SetCondition(FilterType.COAT, true);
             filter.SetCondition(FilterType.ITEM_GOLD, true);
-            Assert.Equal(new List<int> { 9900201, 9900202 }, filter.GetResult());
+            Assert.Equal(new List<int> { 1, 201001, 215002 }, filter.GetResult());
 
-            // The shop's quality boxes are the filter's quality bits: only quality 2 and 4 kept.
+            // The shop's quality boxes are the filter's quality bits: only quality 2 and 3 kept.
             filter.ResetCondition();
             filter.SetCondition(FilterType.QUALITY2, true);
-            filter.SetCondition(FilterType.QUALITY4, true);
-            Assert.Equal(new List<int> { 9900202, 9900203 }, filter.GetResult());
+            filter.SetCondition(FilterType.QUALITY3, true);
+            Assert.Equal(new List<int> { 215002, 201002 }, filter.GetResult());
         }
 
         [Fact]

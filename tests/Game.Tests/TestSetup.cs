@@ -83,13 +83,17 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Lets the game's loader read the shop tables again as a process of its own would: it adds
-        /// each shop's products to the shop's list, and each recipe once.
+        /// Lets the game's loader read the shop tables again as a process of its own would (it adds
+        /// each shop's products to the shop's list, and each recipe once), and the shops list what
+        /// they read (their lists, kept from their first opening, go).
         /// </summary>
         internal static void ShopTablesAfresh()
         {
-            ((Dictionary<ShopType, List<int>>)typeof(ShopInformationManager).GetField("m_ProductIDs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ShopInformationManager.instance)).Clear();
+            BindingFlags own = BindingFlags.NonPublic | BindingFlags.Instance;
+            ((Dictionary<ShopType, List<int>>)typeof(ShopInformationManager).GetField("m_ProductIDs", own).GetValue(ShopInformationManager.instance)).Clear();
             ShopInformationManager.instance.GetComposeShopInformation().Clear();
+            foreach (string list in new[] { "m_DicShopItems", "m_DicProductIDsByItem" })
+                ((System.Collections.IDictionary)typeof(ShopData).GetField(list, own).GetValue(DataShortcut.M_ShopData)).Clear();
         }
 
         static IEnumerable<BaseControl> Controls(object main)

@@ -137,12 +137,9 @@ namespace Game.Tests
         [Fact]
         public void OneYearPanelShowsTheClickedTabsPicture()
         {
+            // The start's anniversary table: the home page and two tabs.
             StartSession();
             OneYearActivityPanelModel tabs = OneYearActivityPanelModel.instance;
-            tabs.Clear();
-            tabs.AddInformation(0, new OneYearActivityPanelInfo { ID = 0, bigImage = "home", website = "" });
-            tabs.AddInformation(1, new OneYearActivityPanelInfo { ID = 1, bigImage = "dance", website = "", altasIndex = 0 });
-            tabs.AddInformation(2, new OneYearActivityPanelInfo { ID = 2, bigImage = "party", website = "", altasIndex = 1 });
             UISprite[] pictures = { EngineLoop.Place<UISprite>(), EngineLoop.Place<UISprite>() };
             OneYearActivityPanelView view = EngineLoop.Place<OneYearActivityPanelView>(v => SetField(v, "m_bigGroup", pictures));
             try
@@ -162,7 +159,6 @@ namespace Game.Tests
             {
                 Object.DestroyImmediate(view.gameObject);
                 foreach (UISprite picture in pictures) Object.DestroyImmediate(picture.gameObject);
-                tabs.Clear();
             }
         }
 
@@ -215,29 +211,28 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                // The badge table's row: id, type, order, attribute type, head slot.
-                FillTable(BadgeCSVData.instance.ParseMessage, 71, 1, 1, 1, 2);
+                // The start's badge 2, worn in head slot 2.
                 // The waiting layer that the game keeps across scenes.
                 GameObject waiting = new GameObject("waiting");
                 waiting.tag = "Waiting";
                 new GameObject("panel").transform.SetParent(waiting.transform, false);
                 HideSceneLoad.ShowScene = false;
-                StateBadgeSystem scene = EngineLoop.Place<StateBadgeSystem>(s => s.intbadgeIds.intContents.Add(71));
+                StateBadgeSystem scene = EngineLoop.Place<StateBadgeSystem>(s => s.intbadgeIds.intContents.Add(2));
                 try
                 {
                     EngineLoop.Step();
                     Expect(stream, (int)Major.BADGE_BASE + 10);
                     // result, count, then id, state, worn; five bonus totals
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_BADGE_CHECK_ACK, 0, 1, 71, (byte)2, (byte)1, 0, 0, 0, 0, 0);
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_BADGE_CHECK_ACK, 0, 1, 2, (byte)2, (byte)1, 0, 0, 0, 0, 0);
                     Assert.True(HideSceneLoad.ShowScene);
-                    Assert.Equal(71, Singleton<BadgeSystemManager>.instance.adornBadgeTable[1]);
+                    Assert.Equal(2, Singleton<BadgeSystemManager>.instance.adornBadgeTable[1]);
 
                     scene.badgeEquipRemoveReq();
-                    Assert.Equal(71, Pop<int>(Expect(stream, (int)Major.BADGE_BASE + 8)));
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_BADGE_NOUSE_ACK, 0, 71);
+                    Assert.Equal(2, Pop<int>(Expect(stream, (int)Major.BADGE_BASE + 8)));
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_BADGE_NOUSE_ACK, 0, 2);
 
-                    Assert.Equal(BadgeTickEquip.RemoveShow, BadgeCSVData.instance[71].badgeTickShow);
-                    Assert.Equal(0, Singleton<BadgeSystemManager>.instance[71].isUsedBadge);
+                    Assert.Equal(BadgeTickEquip.RemoveShow, BadgeCSVData.instance[2].badgeTickShow);
+                    Assert.Equal(0, Singleton<BadgeSystemManager>.instance[2].isUsedBadge);
                 }
                 finally
                 {

@@ -418,15 +418,15 @@ namespace Game.Tests
         public void BadgeSummaryListsOwnedBadgesAndFillsTheWornSlots()
         {
             EnsureGame();
-            // id, type, order, attribute type, head slot
-            FillTable(BadgeCSVData.instance.ParseMessage, 41, 1, 1, 1, 2);
+            // The start's badges: 1 (worn in head slot 1) and 2 (slot 2).
+            StartSession();
             object[] args = null;
             EventHandler onAck = a => args = a;
             GameEventControl.instance.AddEventHandler(GameEvent.BADGE_CHECK_ACK, onAck);
             try
             {
                 // result, count, then id, state, worn; five bonus totals
-                Reply(MESSAGE_PROTOCOL.MSG_XG_BADGE_CHECK_ACK, 0, 2, 41, (byte)2, (byte)1, 42, (byte)1, (byte)0, 5, 10, 0, 15, 3);
+                Reply(MESSAGE_PROTOCOL.MSG_XG_BADGE_CHECK_ACK, 0, 2, 2, (byte)2, (byte)1, 1, (byte)1, (byte)0, 5, 10, 0, 15, 3);
             }
             finally
             {
@@ -435,47 +435,43 @@ namespace Game.Tests
 
             BadgeSystemManager badges = Singleton<BadgeSystemManager>.instance;
             Assert.Equal(new object[] { 0 }, args);
-            Assert.Equal(new List<int> { 41 }, badges.badgeAdornOwnList);
-            Assert.Equal(41, badges.adornBadgeTable[1]);
-            Assert.Equal(2, BadgeCSVData.instance[41].badgestate);
+            Assert.Equal(new List<int> { 2 }, badges.badgeAdornOwnList);
+            Assert.Equal(2, badges.adornBadgeTable[1]);
+            Assert.Equal(2, BadgeCSVData.instance[2].badgestate);
             Assert.Equal(15, BadgeCSVData.instance.badgeAllAttributeValue[3]);
         }
 
         [Fact]
         public void TakingOffABadgeFreesOnlyItsOwnSlot()
         {
-            FillTable(BadgeCSVData.instance.ParseMessage, 51, 1, 1, 1, 3);
-            FillTable(BadgeCSVData.instance.ParseMessage, 52, 1, 2, 1, 3);
+            // The start's badges 1 and 2, worn in head slots 1 and 2.
+            StartSession();
             BadgeSystemManager badges = Singleton<BadgeSystemManager>.instance;
-            Assert.Equal(0, badges.badgeUseAck(Frame(0, new object[] { 0, 51 })));
-            Assert.Equal(0, badges.badgeUseAck(Frame(0, new object[] { 0, 52 })));
+            Assert.Equal(0, badges.badgeUseAck(Frame(0, new object[] { 0, 1 })));
+            Assert.Equal(0, badges.badgeUseAck(Frame(0, new object[] { 0, 2 })));
 
-            // 51 was replaced in slot 2; taking it off leaves 52 there.
-            badges.badgeNoUseAck(Frame(0, new object[] { 0, 51 }));
-            Assert.Equal(52, badges.adornBadgeTable[2]);
-            Assert.Equal(0, badges[51].isUsedBadge);
+            // Taking 1 off leaves 2 in its slot.
+            badges.badgeNoUseAck(Frame(0, new object[] { 0, 1 }));
+            Assert.Equal(2, badges.adornBadgeTable[1]);
+            Assert.Equal(0, badges[1].isUsedBadge);
 
             // A failed reply changes nothing.
-            Assert.Equal(7, badges.badgeNoUseAck(Frame(0, new object[] { 7, 52 })));
-            Assert.Equal(52, badges.adornBadgeTable[2]);
+            Assert.Equal(7, badges.badgeNoUseAck(Frame(0, new object[] { 7, 2 })));
+            Assert.Equal(2, badges.adornBadgeTable[1]);
         }
 
         [Fact]
         public void BadgeTabListsItsBadgesByStateThenOrder()
         {
-            // id, type, order, attribute type, head slot
-            FillTable(BadgeCSVData.instance.ParseMessage, 61, 2, 2, 1, 1);
-            FillTable(BadgeCSVData.instance.ParseMessage, 62, 2, 1, 1, 1);
-            FillTable(BadgeCSVData.instance.ParseMessage, 63, 2, 1, 1, 1);
-            FillTable(BadgeCSVData.instance.ParseMessage, 64, 3, 0, 1, 1);
+            // The start's normal badges: 1 (order 1) and 2 (order 2); the state goes first.
+            StartSession();
             BadgeSystemManager badges = Singleton<BadgeSystemManager>.instance;
-            badges[61].badgeState = 0;
-            badges[62].badgeState = 2;
-            badges[63].badgeState = 2;
+            badges[1].badgeState = 2;
+            badges[2].badgeState = 0;
 
-            BadgeCSVData.instance.MakeBadgeOrder(2);
+            BadgeCSVData.instance.MakeBadgeOrder(1);
 
-            Assert.Equal(new List<int> { 61, 62, 63 }, BadgeCSVData.instance.badgeOrderIds);
+            Assert.Equal(new List<int> { 2, 1 }, BadgeCSVData.instance.badgeOrderIds);
         }
 
         [Fact]

@@ -253,8 +253,8 @@ namespace Game.Tests
         // ---------------------------------------------------------------- dress-up
 
         /// <summary>
-        /// The dress-up screen shows the player's money on open; using an item asks the server to
-        /// use one of it.
+        /// The dress-up screen shows the player's money on open; its head frame tab lists the start's
+        /// head frame, and using it asks the server to use one of it.
         /// </summary>
         [Fact]
         public void DressUpShowsTheMoneyAndUsesAnItemThroughTheServer()
@@ -266,9 +266,11 @@ namespace Game.Tests
                 Assert.Equal(me.M_GoldCash.ToString(), Field<UILabel>(view, "m_GCash").text);
                 Assert.Equal(me.M_DiamondCash.ToString(), Field<UILabel>(view, "m_MCash").text);
 
-                Trigger(GameEvent.DRESSUP_USE_CLICK, 9910002);
+                Trigger(GameEvent.DRESSUP_TYPEBTN_CLICK, (int)DressUpType.HeadFrame);
+                Assert.Equal(new System.Collections.Generic.List<int> { 203001 }, Field<GridIntContents>(view, "m_GridInContent").intContents);
+                Trigger(GameEvent.DRESSUP_USE_CLICK, 203001);
                 Message request = Expect(stream, (int)Major.HO_BASE + (int)HO_BASE.HO_DBLCLICK_REQ);
-                Assert.Equal(9910002, Pop<int>(request));
+                Assert.Equal(203001, Pop<int>(request));
                 Assert.Equal(1, Pop<int>(request));
                 Close(view);
             });

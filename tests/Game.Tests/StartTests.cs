@@ -29,6 +29,16 @@ namespace Game.Tests
         // The community's answer to leaving it for another scene: left (0).
         internal static readonly string Leave = Rule(Major.NEW_SCENE_BASE, (int)NEW_SCENE_BASE.NEW_SCENE_LEAVE_REQ, (int)NEW_SCENE_BASE.NEW_SCENE_LEAVE_ACK, "int:0");
 
+        // The ladder room's answers on entering: its tasks (ladder score, refreshes left, no tasks), the season
+        // (5, next 5, the couples' season, started, an hour left, score 50, rank 3) and the team (master slot
+        // 0, one member, the player: server code 0, gender 0, no parts).
+        internal static readonly string[] LadderRoom =
+        {
+            Rule(Major.LM_BASE, (int)LM_BASE.LM_TASK_INTO_SCREEN_REQ, (int)LM_BASE.LM_TASK_INTO_SCREEN_ACK, "int:1200 int:3 byte:0"),
+            Rule(Major.LM_BASE, (int)LM_BASE.LM_STARTVIEW_REQ, (int)LM_BASE.LM_STARTVIEW_ACK, "int:5 int:5 byte:" + (int)SeasonType.ETTKirin_SEASON_COUPLE + " byte:1 int:3600 int:50 int:3"),
+            Rule(Major.LM_BASE, (int)LM_BASE.LM_STARTVIEW_REQ, (int)LM_BASE.LM_TEAM_ENTER_ACK, "byte:0 byte:1 string:Tester int:0 byte:0 byte:0"),
+        };
+
         // A reply file line: the request MAJOR MINOR answered with the reply minor and its fields.
         internal static string Rule(Major major, int request, int reply, string fields)
         {
@@ -297,17 +307,11 @@ namespace Game.Tests
                 {
                     DataShortcut.M_LadderData.Reset();
                 }
-            }, Leave,
-                // ladder score, refreshes left, no tasks
-                Rule(lm, (int)LM_BASE.LM_TASK_INTO_SCREEN_REQ, (int)LM_BASE.LM_TASK_INTO_SCREEN_ACK, "int:1200 int:3 byte:0"),
-                // season 5 (next 5), the couples' season, started, an hour left, score 50, rank 3
-                Rule(lm, (int)LM_BASE.LM_STARTVIEW_REQ, (int)LM_BASE.LM_STARTVIEW_ACK, "int:5 int:5 byte:" + (int)SeasonType.ETTKirin_SEASON_COUPLE + " byte:1 int:3600 int:50 int:3"),
-                // the team: master slot 0, one member, the player (server code 0, gender 0, no parts)
-                Rule(lm, (int)LM_BASE.LM_STARTVIEW_REQ, (int)LM_BASE.LM_TEAM_ENTER_ACK, "byte:0 byte:1 string:Tester int:0 byte:0 byte:0"),
+            }, LadderRoom.Concat(new[] { Leave,
                 // the identity check: result 0, the ladder's, nothing to check
                 Rule(Major.IDENTIFY_CODE_BASE, (int)IDENTIFY_CODE_BASE.IDENTIFY_CODE_LIST_REQ, (int)IDENTIFY_CODE_BASE.IDENTIFY_CODE_LIST_ACK, "int:0 byte:0 byte:0"),
                 Rule(lm, (int)LM_BASE.LM_START_MATCH_REQ, (int)LM_BASE.LM_START_MATC_ACK, "int:0"),
-                Rule(lm, (int)LM_BASE.LM_STOP_MATCH_REQ, (int)LM_BASE.LM_STOP_MATCH_ACK, "int:0"));
+                Rule(lm, (int)LM_BASE.LM_STOP_MATCH_REQ, (int)LM_BASE.LM_STOP_MATCH_ACK, "int:0") }).ToArray());
         }
     }
 }

@@ -92,6 +92,8 @@ namespace Game.Tests
             BindingFlags own = BindingFlags.NonPublic | BindingFlags.Instance;
             ((Dictionary<ShopType, List<int>>)typeof(ShopInformationManager).GetField("m_ProductIDs", own).GetValue(ShopInformationManager.instance)).Clear();
             ShopInformationManager.instance.GetComposeShopInformation().Clear();
+            // A start's game makes its shop data afresh.
+            if (GameMainControl.instance == null) return;
             foreach (string list in new[] { "m_DicShopItems", "m_DicProductIDsByItem" })
                 ((System.Collections.IDictionary)typeof(ShopData).GetField(list, own).GetValue(DataShortcut.M_ShopData)).Clear();
         }

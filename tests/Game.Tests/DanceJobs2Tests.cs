@@ -108,15 +108,15 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The global table's default show motions (walk, display, show) for both genders, and the
-        /// item table's rows for them, each of its motion type.
+        /// The global table's default show motions (walk, display, show) for both genders: the start's
+        /// motion items.
         /// </summary>
         static void DefaultMotions()
         {
             string[] kinds = { "walk", "display", "show" };
             for (int i = 0; i < kinds.Length; i++)
             {
-                int motion = 887111 + i;
+                int motion = 223001 + i;
                 foreach (string gender in new[] { "man", "woman" })
                 {
                     string key = "superteam_default_" + gender + "_" + kinds[i];
@@ -124,10 +124,6 @@ namespace Game.Tests
                     {
                         GlobalManager.instance.AddInformation(key, new GlobalManager.GlobalData { key = key, value = motion.ToString() });
                     }
-                }
-                if (!ItemInformationManager.instance.ContainsKey(motion))
-                {
-                    ItemInformationManager.instance.AddInformation(motion, new ItemInformationManager.ItemInformation { itemCode = motion, itemName = kinds[i], smallType = (byte)(SuperTeamShopType.Walk + i) });
                 }
             }
         }

@@ -308,19 +308,18 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The start into the ladder room from the community with these replies (and the ladder's
-        /// level rows); its start button (the identity check first) goes on as the replies have it.
+        /// The start into the ladder room from the community with these replies; its start button (the identity check first) goes on as the replies have it.
         /// </summary>
         static void FromTheLadderRoom(Action<Func<string>> job, params string[] replies)
         {
-            DanceJobs9Tests.WithLevels(() => FromTheCommunity(log =>
+            FromTheCommunity(log =>
             {
                 Trigger(GameEvent.ROOM_GOTO, State.StateLadder);
                 Assert.True(StartTests.RunUntil("StateLadder", 10f), "did not reach the ladder: " + Application.loadedLevelName);
                 Program.Run(0.2f);
                 Object.FindObjectOfType<StateLadder>().gameObject.SendMessage("ClickStartMatch");
                 job(log);
-            }, StartTests.LadderRoom.Concat(replies).ToArray()));
+            }, StartTests.LadderRoom.Concat(replies).ToArray());
         }
 
         // The identity check of the ladder room's start: result 0, for the ladder (0) or the rift (1), nothing to check.

@@ -57,6 +57,7 @@ namespace Game.Tests
             // A scene switch that an earlier start left half done would hold up this one's.
             typeof(SwitchSceneManager).GetField("m_CurLoadingState", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Singleton<SwitchSceneManager>.instance, SwitchSceneState.IDLE);
             typeof(SwitchSceneManager).GetField("m_NextState", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Singleton<SwitchSceneManager>.instance, State.StateInvalid);
+            ShopTablesAfresh();
             try
             {
                 run();
@@ -81,6 +82,22 @@ namespace Game.Tests
                 DataShortcut.Clear();
                 EngineLoop.Reset();
             }
+        }
+
+        /// <summary>
+        /// Lets the game's loader read the shop tables again as a process of its own would (it adds
+        /// each shop's products to the shop's list, and each recipe once), and the shops list what
+        /// they read (their lists, kept from their first opening, go).
+        /// </summary>
+        internal static void ShopTablesAfresh()
+        {
+            BindingFlags own = BindingFlags.NonPublic | BindingFlags.Instance;
+            ((Dictionary<ShopType, List<int>>)typeof(ShopInformationManager).GetField("m_ProductIDs", own).GetValue(ShopInformationManager.instance)).Clear();
+            ShopInformationManager.instance.GetComposeShopInformation().Clear();
+            // A start's game makes its shop data afresh.
+            if (GameMainControl.instance == null) return;
+            foreach (string list in new[] { "m_DicShopItems", "m_DicProductIDsByItem" })
+                ((System.Collections.IDictionary)typeof(ShopData).GetField(list, own).GetValue(DataShortcut.M_ShopData)).Clear();
         }
 
         static IEnumerable<BaseControl> Controls(object main)

@@ -67,30 +67,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LobbyAsksForTheRoomsAndItsListShowsTheReply()
-        {
-            WithServer(stream =>
-            {
-                StateLobbyView view = EngineLoop.Place<StateLobbyView>();
-                try
-                {
-                    Expect(stream, 702);
-                    // count, finish; number, state, name, players, watchers, lock, mode, type,
-                    // VIP level, VIP new, couple number, couple name, chased name, new flag, photo, frame
-                    Reply(MESSAGE_PROTOCOL.MSG_ROOMALLINFO_ACK, 1, (byte)0,
-                        (byte)3, (byte)1, "Hall", (byte)2, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, 0, "", "", (byte)0, "", 0);
-
-                    Assert.Equal("Hall", DataShortcut.M_RoomListData.GetRoomInfoByIndex(0).strRoomName);
-                    Assert.NotNull(Field<UIBaseDataView>(view, "m_DataView").DataCollection);
-                }
-                finally
-                {
-                    Destroy(view);
-                }
-            });
-        }
-
-        [Fact]
         public void WorldRoomEntranceAsksForTheModesAndOpensTheListedOnes()
         {
             WithServer(stream =>

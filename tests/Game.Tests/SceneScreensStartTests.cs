@@ -37,5 +37,50 @@ namespace Game.Tests
                 Assert.DoesNotContain("Exception", log());
             }, Leave, rooms);
         }
+
+        /// <summary>A player who joins a world room from the community sees the room (its name, himself and
+        /// its master seated, his ready button); his ready goes to the server, and its answer shows his
+        /// cancel button in place of it.</summary>
+        [Fact]
+        public void WorldRoom_APlayerJoinsAndReadies()
+        {
+            // QUICK_ADD_ACK: result, server 1, a general room 3 "Party" in free mode, Ann (slot 1) its master,
+            // map 0, song 0, nine open slots, two users: slot, not ready, nickname, sex, level, server
+            // code, user index, member and vip level, nothing worn
+            string room = "int:0 int:1 byte:0 int:3 string:Party byte:0 byte:1 int:0 byte:0 int:0 byte:0 byte:0 "
+                + string.Concat(Enumerable.Repeat("byte:0 ", 9)) + "byte:2 "
+                + "byte:1 byte:0 string:Ann byte:0 ushort:1 int:0 int:1002 byte:0 byte:0 byte:0 "
+                + "byte:0 byte:0 string:Tester byte:1 ushort:1 int:0 int:1001 byte:0 byte:0 byte:0";
+            Major transfer = Major.NEW_SCENE_BASE_TRANSFER;
+            InTheCommunity(log =>
+            {
+                try
+                {
+                    SceneEnterParams enter = new SceneEnterParams();
+                    enter.FastWorldRoom((byte)DANCE_MODE.DANCEMODE_FREE);
+                    Trigger(GameEvent.ROOM_GOTO, State.StateWorldRoom, enter);
+                    Assert.True(RunUntil("StateWorldRoom", 10f), "did not reach the world room: " + Application.loadedLevelName);
+                    Program.Run(0.5f);
+                    WorldRoomView view = Object.FindObjectOfType<WorldRoomView>();
+                    Assert.Equal("Party", Field<UILabel>(view, "m_RoomName").text);
+                    Assert.Equal("Master", Field<UISprite[]>(view, "m_IconGamePlay")[1].spriteName);
+                    Assert.True(Field<GameObject>(view, "m_BtnReady").activeSelf);
+
+                    view.gameObject.SendMessage("ReadyCancelClick");
+                    Program.Run(0.5f);
+                    Assert.Contains("[server] request 27200 " + (int)NEW_SCENE_BASE_TRANSFER.NEW_SCENE_DANCE_ROOM_READY_REQ + " ", log());
+                    Assert.Equal("Readyhead", Field<UISprite[]>(view, "m_IconGamePlay")[0].spriteName);
+                    Assert.False(Field<GameObject>(view, "m_BtnReady").activeSelf);
+                    Assert.True(Field<GameObject>(view, "m_BtnCancel").activeSelf);
+                    Assert.DoesNotContain("Exception", log());
+                }
+                finally
+                {
+                    DataShortcut.M_RoomData.Reset();
+                }
+            }, Rule(Major.NEW_SCENE_BASE, (int)NEW_SCENE_BASE.NEW_SCENE_DAMCE_QUICK_ADD_REQ, (int)NEW_SCENE_BASE.NEW_SCENE_DAMCE_QUICK_ADD_ACK, room),
+                // the player in slot 0 is ready
+                Rule(transfer, (int)NEW_SCENE_BASE_TRANSFER.NEW_SCENE_DANCE_ROOM_READY_REQ, (int)NEW_SCENE_BASE_TRANSFER.NEW_SCENE_DANCE_ROOM_READY_ACK, "byte:0 byte:1"));
+        }
     }
 }

@@ -30,4 +30,39 @@ public static partial class Program
         Set(room, "m_CloseSlots", Items(room, "close", seats));
         Set(room, "m_IconGamePlay", Parts<UISprite>(room, "state", seats));
     }
+
+    /// <summary>The wheel's scene: its twelve grids (icon, background, count, light, the lights of the
+    /// second and third ranks, the tweens that mark a win), the blink of a first-rank win, which goes on
+    /// to the prize when it ends, and the one-prize and ten-prize dialogs, hidden, the second with its
+    /// ten cards, each revealed as the tween of the card's preview ends.</summary>
+    static void Casino(StateCasino casino)
+    {
+        const int grids = 12;
+        casino.rollTableIcon = Parts<ResourceLoad>(casino, "icon", grids);
+        casino.rollTableGridBg = Parts<UISprite>(casino, "gridBg", grids);
+        casino.rewardsLabelArray = Parts<UILabel>(casino, "count", grids);
+        casino.rewardLightsArray = Items(casino, "light", grids);
+        casino.Rank2LightArray = Items(casino, "rank2Light", grids);
+        casino.Rank3LightArray = Items(casino, "rank3Light", grids);
+        casino.winnerGridTweenArray = Parts<TweenPosition>(casino, "winTween", grids);
+        casino.winnerGridButtonTween = Parts<UIButtonTween>(casino, "winButtonTween", grids);
+        casino.blinkTween.enabled = false;
+        casino.blinkTween.onFinished = tween => casino.OneCartoonBlinkOver();
+        casino.winOneDialog = Dialog(casino.winOneScript);
+        casino.winTenDialog = Dialog(casino.winTenScript);
+        StateCasinoWinTen ten = casino.winTenScript;
+        ten.cardArr = Items(ten, "card", 10);
+        ten.iconArr = Parts<ResourceLoad>(ten, "icon", 10);
+        ten.cardNameArr = Parts<UILabel>(ten, "name", 10);
+        ten.resolveEffect = Items(ten, "resolve", 10);
+        ten.lowItemTweenScale = ten.lowItemCartoon.AddComponent<TweenScale>();
+        ten.lowItemTweenScale.onFinished = tween => ten.PlayAnimitionOver();
+    }
+
+    static GameObject Dialog(MonoBehaviour dialog)
+    {
+        EngineLoop.Fill(dialog);
+        dialog.gameObject.SetActive(false);
+        return dialog.gameObject;
+    }
 }

@@ -252,48 +252,6 @@ namespace Game.Tests
                 }
             });
         }
-            /// <summary> A spin as the wheel's replies carry it: no extra item. </summary>
-        static object[] Spin(byte spends, int grid)
-        {
-            return new object[] { (byte)0, (byte)0, (int)spends, grid, 4001, 1, -1, -1, 0, 0, 0, 0 };
-        }
-
-        [Fact]
-        public void WheelSpinsOnceThenTenTimesAndShowsTheCashLeft()
-        {
-            WithServer(stream =>
-            {
-                StateCasino view = EngineLoop.Place<StateCasino>();
-                try
-                {
-                    Expect(stream, (int)Major.LUCKDIAL_BASE + (int)LUCKDIAL_BASE.LUCKDIAL_LOGIN_REQ);
-                    // result, table type, next table type, spins, seconds to free spin, seconds to the end, tickets
-                    Reply(MESSAGE_PROTOCOL.MSG_LUCKDIAL_LOGIN_ACK, 0, (byte)0, (byte)0, 0, 60, 3600, 0);
-
-                    view.OnClickOnceTable();
-                    Expect(stream, (int)Major.LUCKDIAL_BASE + (int)LUCKDIAL_BASE.LUCKDIAL_TURN_ONE_REQ);
-                    System.Collections.Generic.List<object> one = new System.Collections.Generic.List<object> { 0, 880, 0, 120 };
-                    one.AddRange(Spin(1, 5));
-                    Reply(MESSAGE_PROTOCOL.MSG_LUCKDIAL_TURN_ONE_ACK, one.ToArray());
-                    Assert.Equal("880", view.mCash.text);
-
-                    view.OnClickTenTable();
-                    Expect(stream, (int)Major.LUCKDIAL_BASE + (int)LUCKDIAL_BASE.LUCKDIAL_TURN_TEN_REQ);
-                    System.Collections.Generic.List<object> ten = new System.Collections.Generic.List<object> { 0, 500, 0, (byte)10 };
-                    for (int i = 0; i < 10; i++)
-                    {
-                        ten.AddRange(Spin((byte)(2 + i), i));
-                    }
-                    Reply(MESSAGE_PROTOCOL.MSG_LUCKDIAL_TURN_TEN_ACK, ten.ToArray());
-                    Assert.Equal("500", view.mCash.text);
-                    Assert.Equal(12, DataShortcut.M_CasinoData.turnInfoList.Count);
-                }
-                finally
-                {
-                    Destroy(view);
-                }
-            });
-        }
             [Fact]
         public void RoomPasswordDialogAsksToJoinWithTheTypedPassword()
         {

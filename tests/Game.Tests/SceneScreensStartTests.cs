@@ -82,5 +82,66 @@ namespace Game.Tests
                 // the player in slot 0 is ready
                 Rule(transfer, (int)NEW_SCENE_BASE_TRANSFER.NEW_SCENE_DANCE_ROOM_READY_REQ, (int)NEW_SCENE_BASE_TRANSFER.NEW_SCENE_DANCE_ROOM_READY_ACK, "byte:0 byte:1"));
         }
+
+        // A spin's result as the wheel's replies carry it: the normal table staying normal, one spin so
+        // far, the grid, one of the start's prize item 981201 for ever, nothing to resolve, no extra item.
+        static string Spin(int grid)
+        {
+            return "byte:0 byte:0 int:1 int:" + grid + " int:981201 int:1 int:-1 int:-1 int:0 int:0 int:0 int:0 ";
+        }
+
+        /// <summary>The casino, entered from the community, spins once: the roll ends on the prize's grid
+        /// and its dialog names the prize; closed, the wheel spins ten times, a press on the screen skips
+        /// the lights to the ten prizes' dialog, and a press there shows every card.</summary>
+        [Fact]
+        public void Casino_SpinsOnceThenTenTimes()
+        {
+            Major wheel = Major.LUCKDIAL_BASE;
+            string tenSpins = string.Concat(Enumerable.Range(0, 10).Select(Spin));
+            // The start reads afresh the tables that the wheel reads: a table that other tests filled is not read again.
+            Singleton<ItemInformationManager>.instance.Clear();
+            Singleton<StateCasinoBonusCSVModel>.instance.Clear();
+            InTheCommunity(log =>
+            {
+                try
+                {
+                    // The community's casino entrance asks for the wheel's scene.
+                    CasinoMessage.OnGetMidReq();
+                    Assert.True(RunUntil("StateCasino", 10f), "did not reach the casino: " + Application.loadedLevelName);
+                    Program.Run(0.5f);
+                    StateCasino casino = Object.FindObjectOfType<StateCasino>();
+
+                    casino.gameObject.SendMessage("OnClickOnceTable");
+                    Program.Run(5f);
+                    Assert.Equal("880", casino.mCash.text);
+                    Assert.True(casino.winOneDialog.activeSelf);
+                    Assert.StartsWith("Lucky Star", casino.winOneScript.itemNameLabel.text);
+                    casino.winOneDialog.SendMessage("MyClickHanle");
+                    Assert.False(casino.winOneDialog.activeSelf);
+
+                    casino.gameObject.SendMessage("OnClickTenTable");
+                    Program.Run(4f);
+                    Assert.Equal("500", casino.mCash.text);
+                    Assert.True(casino.tenWordTip.activeSelf);
+                    UICamera.meetScreen();
+                    Assert.True(casino.winTenDialog.activeSelf);
+                    casino.winTenDialog.SendMessage("MyClickHanle");
+                    Program.Run(0.5f);
+                    Assert.All(casino.winTenScript.cardArr, card => Assert.True(card.activeSelf));
+                    Assert.StartsWith("Lucky Star", casino.winTenScript.cardNameArr[9].text);
+                }
+                finally
+                {
+                    DataShortcut.M_CasinoData.Reset();
+                }
+            }, Leave,
+                Rule(wheel, (int)LUCKDIAL_BASE.GET_MID_REQ, (int)LUCKDIAL_BASE.GET_MID_ACK, "int:0"),
+                // the normal table staying normal, no spins yet, a minute to the free spin, an hour to the end, no tickets
+                Rule(wheel, (int)LUCKDIAL_BASE.LUCKDIAL_LOGIN_REQ, (int)LUCKDIAL_BASE.LUCKDIAL_LOGIN_ACK, "int:0 byte:0 byte:0 int:0 int:60 int:3600 int:0"),
+                // 880 diamonds left, no tickets, two minutes to the free spin, the spin on grid 5
+                Rule(wheel, (int)LUCKDIAL_BASE.LUCKDIAL_TURN_ONE_REQ, (int)LUCKDIAL_BASE.LUCKDIAL_TURN_ONE_ACK, "int:0 int:880 int:0 int:120 " + Spin(5)),
+                // 500 diamonds left, no tickets, ten spins on the grids 0 to 9
+                Rule(wheel, (int)LUCKDIAL_BASE.LUCKDIAL_TURN_TEN_REQ, (int)LUCKDIAL_BASE.LUCKDIAL_TURN_TEN_ACK, "int:0 int:500 int:0 byte:10 " + tenSpins));
+        }
     }
 }

@@ -44,11 +44,13 @@ namespace Game.Tests
             };
         }
 
-        /// <summary>Sets a row of the settings table, as the config table gives it; the returned action takes it out.</summary>
+        /// <summary>Sets a row of the settings table, as the config table gives it; the returned action puts
+        /// back the row that it replaced (the start's table's), or takes it out.</summary>
         internal static Action Global(string key, string value)
         {
+            GlobalManager.GlobalData before = GlobalManager.instance[key];
             GlobalManager.instance.AddInformation(key, new GlobalManager.GlobalData { key = key, value = value });
-            return () => GlobalManager.instance.Remove(key);
+            return () => { if (before == null) GlobalManager.instance.Remove(key); else GlobalManager.instance.AddInformation(key, before); };
         }
 
         internal static void Close(Component view)

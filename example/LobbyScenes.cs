@@ -9,6 +9,7 @@ public static partial class Program
     {
         list.gameObject.AddComponent<UIPanel>();
         list.GetComponent<Resource>().resource = EngineLoop.Prefab<Transform>(list.name + "Cell").gameObject;
+        if (list is UIExtendDataView) Set(list, "m_Resources", new Resource[0]);
     }
 
     /// <summary>A dance room's screen, in its panel: its settings panel hidden, the three choices of its

@@ -78,36 +78,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LobbyAsksForChannelsAndListsThem()
-        {
-            WithServer(stream =>
-            {
-                EnsureGame();
-                // The scene gives the lobby an extended data view.
-                UIExtendDataView list = new GameObject("list").AddComponent<UIExtendDataView>();
-                MahjongLobbyView view = EngineLoop.Place<MahjongLobbyView>(v => SetField(v, "m_DataView", list));
-                try
-                {
-
-                    Message request = Message.ReadFrame(stream);
-                    Assert.Equal((int)Major.MJ_BASE + (int)MJ_BASE.MJ_CHANNEL_LIST_REQ, request.protocol);
-
-                    Reply(MESSAGE_PROTOCOL.MSG_MAHJONG_LIST_ACK, (byte)1, 3, 40);
-
-                    MahjongChannelCollection channels = DataShortcut.M_MahjongLobbyData.GetChannelData();
-                    Assert.Equal(1, channels.count);
-                    Assert.Equal(3, channels.GetDataValueAt(0).M_ChannelId);
-                    Assert.Equal("c3", channels.GetDataValueAt(0).M_SpriteName);
-                    Assert.Same(channels, list.DataCollection);
-                }
-                finally
-                {
-                    Object.DestroyImmediate(view.gameObject);
-                }
-            });
-        }
-
-        [Fact]
         public void EnteringARoomSeatsThePlayersAndRoomBroadcastsChangeThem()
         {
             EnsureGame();

@@ -84,10 +84,10 @@ namespace Game.Tests
         }
 
         // A spin's result as the wheel's replies carry it: the normal table staying normal, one spin so
-        // far, the grid, one of the start's prize item 981201 for ever, nothing to resolve, no extra item.
+        // far, the grid, one of the start's prize item 204001 for ever, nothing to resolve, no extra item.
         static string Spin(int grid)
         {
-            return "byte:0 byte:0 int:1 int:" + grid + " int:981201 int:1 int:-1 int:-1 int:0 int:0 int:0 int:0 ";
+            return "byte:0 byte:0 int:1 int:" + grid + " int:204001 int:1 int:-1 int:-1 int:0 int:0 int:0 int:0 ";
         }
 
         /// <summary>The casino, entered from the community, spins once: the roll ends on the prize's grid
@@ -115,7 +115,7 @@ namespace Game.Tests
                     Program.Run(5f);
                     Assert.Equal("880", casino.mCash.text);
                     Assert.True(casino.winOneDialog.activeSelf);
-                    Assert.StartsWith("Lucky Star", casino.winOneScript.itemNameLabel.text);
+                    Assert.StartsWith("Lucky Charm", casino.winOneScript.itemNameLabel.text);
                     casino.winOneDialog.SendMessage("MyClickHanle");
                     Assert.False(casino.winOneDialog.activeSelf);
 
@@ -128,7 +128,7 @@ namespace Game.Tests
                     casino.winTenDialog.SendMessage("MyClickHanle");
                     Program.Run(0.5f);
                     Assert.All(casino.winTenScript.cardArr, card => Assert.True(card.activeSelf));
-                    Assert.StartsWith("Lucky Star", casino.winTenScript.cardNameArr[9].text);
+                    Assert.StartsWith("Lucky Charm", casino.winTenScript.cardNameArr[9].text);
                 }
                 finally
                 {
@@ -142,6 +142,74 @@ namespace Game.Tests
                 Rule(wheel, (int)LUCKDIAL_BASE.LUCKDIAL_TURN_ONE_REQ, (int)LUCKDIAL_BASE.LUCKDIAL_TURN_ONE_ACK, "int:0 int:880 int:0 int:120 " + Spin(5)),
                 // 500 diamonds left, no tickets, ten spins on the grids 0 to 9
                 Rule(wheel, (int)LUCKDIAL_BASE.LUCKDIAL_TURN_TEN_REQ, (int)LUCKDIAL_BASE.LUCKDIAL_TURN_TEN_ACK, "int:0 int:500 int:0 byte:10 " + tenSpins));
+        }
+
+        // A seat of the mahjong room as its replies carry it: slot, ready, master, uid, user index,
+        // nickname, sex, no photo, frame or server code, 1000 coins, status, default parts, nothing worn.
+        static string Seat(int slot, int ready, int master, int uid, string nickname, Gender sex)
+        {
+            return "byte:" + slot + " byte:" + ready + " byte:" + master + " uint:" + uid + " int:" + uid + " string:" + nickname + " byte:" + (int)sex
+                + " string:\"\" int:0 int:0 uint:1000 byte:0 byte:0 int:0 int:0 int:0 int:0 int:0 byte:0 int:0 byte:0 ";
+        }
+
+        /// <summary>The mahjong lobby, opened in the community, lists the server's channels; the player
+        /// picks one and is seated at a table of the mahjong scene with three others who are ready;
+        /// he readies, and the server's deal is played on the table: washed, diced, his fourteen tiles
+        /// dealt into his hand, then the lost suit to choose.</summary>
+        [Fact]
+        public void Mahjong_TheLobbysChannelSeatsThePlayer_HeReadiesAndHisHandIsDealt()
+        {
+            Major mj = Major.MJ_BASE;
+            // the enter reply: result, rule, channel 3, server 1, room 77, no password, the own slot 0,
+            // four seats, the player's (uid 7001, the world uid of level3.replies) its master's
+            string seats = "int:0 short:1 int:3 int:1 int:77 string:\"\" byte:0 byte:4 " + Seat(0, 0, 1, 7001, "Tester", Gender.Male)
+                + Seat(1, 1, 0, 600, "Bob", Gender.Male) + Seat(2, 1, 0, 700, "Cid", Gender.Female) + Seat(3, 1, 0, 800, "Dan", Gender.Female);
+            // the deal: uid, room, no error, fourteen tiles (characters 1-9, bamboos 1-3, dots 1-2),
+            // dice 3 and 4, the player the banker, 15 s, sequence 9
+            string deal = "int:7001 int:77 int:0 byte:14 " + string.Concat(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 0x11, 0x12, 0x13, 0x21, 0x22 }.Select(t => "byte:" + t + " "))
+                + "byte:3 byte:4 byte:0 byte:15 int:9";
+            InTheCommunity("level3.replies", log =>
+            {
+                // The channel table is not in the start's data yet: channel 3 as MahjongTests gives it.
+                MahjongTests.Channel(3, 100, 5);
+                // The community's mahjong entrance opens the lobby, a pop-up (a prefab that the project does
+                // not hold), placed as it shows: its list of channels, in its panel.
+                MahjongLobbyView lobby = EngineLoop.Place<MahjongLobbyView>(view =>
+                {
+                    Object.DestroyImmediate(Field<UIBaseDataView>(view, "m_DataView").gameObject);
+                    SetField(view, "m_DataView", EngineLoop.Place<UIExtendDataView>(list =>
+                    {
+                        list.gameObject.AddComponent<UIPanel>();
+                        list.resource.resource = new GameObject("channel");
+                    }));
+                });
+                Program.Run(0.5f);
+                UIBaseDataView channels = Field<UIBaseDataView>(lobby, "m_DataView");
+                MahjongChannelInfomation channel = (MahjongChannelInfomation)channels.GetViewDataAt(0);
+                Assert.Equal(3, channel.m_ChannelId);
+                Assert.Equal(40, channel.m_Population);
+
+                channels.ItemClicked(0, 0, "EnterChannel");
+                Assert.True(RunUntil("StateMahjong", 10f), "did not reach the table: " + Application.loadedLevelName);
+                Program.Run(0.5f);
+                Assert.Equal(77, DataShortcut.M_MahjongRoomData.M_RoomId);
+                Object.FindObjectOfType<MahjongRoomView>().gameObject.SendMessage("OnReadyClick");
+                Program.Run(12f);
+                Assert.Contains("[server] request 25000 " + (int)MJ_BASE.MJ_ROOM_READY_REQ + " ", log());
+                MahjongView table = Object.FindObjectOfType<MahjongView>();
+                System.Collections.Generic.List<MjPai> hand = DataShortcut.M_MahjongData.GetPlayerMj(0);
+                Assert.Equal(14, hand.Count);
+                Assert.Equal(new byte[] { 1, 2, 3 }, hand.GetRange(0, 3).ConvertAll(tile => tile.M_ServerNum).ToArray());
+                Assert.True(Field<GameObject>(table, "m_SelectLost").activeSelf);
+                Assert.DoesNotContain("Exception", log());
+            },
+                // one channel: 3, 40 players
+                Rule(mj, (int)MJ_BASE.MJ_CHANNEL_LIST_REQ, (int)MJ_BASE.MJ_CHANNEL_LIST_ACK, "byte:1 int:3 int:40"),
+                Rule(mj, (int)MJ_BASE.MJ_FAST_ENTER_ROOM_REQ, (int)MJ_BASE.MJ_FAST_ENTER_ROOM_ACK, seats),
+                // the ready taken, the player ready, and (the others being ready) the deal
+                Rule(mj, (int)MJ_BASE.MJ_ROOM_READY_REQ, (int)MJ_BASE.MJ_ROOM_READY_ACK, "int:0"),
+                Rule(mj, (int)MJ_BASE.MJ_ROOM_READY_REQ, (int)MJ_BASE.MJ_BROAD_ROOM_READY_ACK, "byte:0 byte:1"),
+                Rule(mj, (int)MJ_BASE.MJ_ROOM_READY_REQ, (int)MJ_BASE.PLAY_CARDS_PUSH_CARD_ACK, deal));
         }
     }
 }

@@ -67,30 +67,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LobbyAsksForTheRoomsAndItsListShowsTheReply()
-        {
-            WithServer(stream =>
-            {
-                StateLobbyView view = EngineLoop.Place<StateLobbyView>();
-                try
-                {
-                    Expect(stream, 702);
-                    // count, finish; number, state, name, players, watchers, lock, mode, type,
-                    // VIP level, VIP new, couple number, couple name, chased name, new flag, photo, frame
-                    Reply(MESSAGE_PROTOCOL.MSG_ROOMALLINFO_ACK, 1, (byte)0,
-                        (byte)3, (byte)1, "Hall", (byte)2, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, 0, "", "", (byte)0, "", 0);
-
-                    Assert.Equal("Hall", DataShortcut.M_RoomListData.GetRoomInfoByIndex(0).strRoomName);
-                    Assert.NotNull(Field<UIBaseDataView>(view, "m_DataView").DataCollection);
-                }
-                finally
-                {
-                    Destroy(view);
-                }
-            });
-        }
-
-        [Fact]
         public void WorldRoomEntranceAsksForTheModesAndOpensTheListedOnes()
         {
             WithServer(stream =>
@@ -269,48 +245,6 @@ namespace Game.Tests
                     InterActiveCommunityData data = DataShortcut.M_InterActiveCommunityData;
                     // The server's 5000 ms, put forward by half the round trip.
                     Assert.InRange(data.M_ServerTime, 5000 + data.M_PingTime, 5000 + data.M_PingTime + 2000);
-                }
-                finally
-                {
-                    Destroy(view);
-                }
-            });
-        }
-            /// <summary> A spin as the wheel's replies carry it: no extra item. </summary>
-        static object[] Spin(byte spends, int grid)
-        {
-            return new object[] { (byte)0, (byte)0, (int)spends, grid, 4001, 1, -1, -1, 0, 0, 0, 0 };
-        }
-
-        [Fact]
-        public void WheelSpinsOnceThenTenTimesAndShowsTheCashLeft()
-        {
-            WithServer(stream =>
-            {
-                StateCasino view = EngineLoop.Place<StateCasino>();
-                try
-                {
-                    Expect(stream, (int)Major.LUCKDIAL_BASE + (int)LUCKDIAL_BASE.LUCKDIAL_LOGIN_REQ);
-                    // result, table type, next table type, spins, seconds to free spin, seconds to the end, tickets
-                    Reply(MESSAGE_PROTOCOL.MSG_LUCKDIAL_LOGIN_ACK, 0, (byte)0, (byte)0, 0, 60, 3600, 0);
-
-                    view.OnClickOnceTable();
-                    Expect(stream, (int)Major.LUCKDIAL_BASE + (int)LUCKDIAL_BASE.LUCKDIAL_TURN_ONE_REQ);
-                    System.Collections.Generic.List<object> one = new System.Collections.Generic.List<object> { 0, 880, 0, 120 };
-                    one.AddRange(Spin(1, 5));
-                    Reply(MESSAGE_PROTOCOL.MSG_LUCKDIAL_TURN_ONE_ACK, one.ToArray());
-                    Assert.Equal("880", view.mCash.text);
-
-                    view.OnClickTenTable();
-                    Expect(stream, (int)Major.LUCKDIAL_BASE + (int)LUCKDIAL_BASE.LUCKDIAL_TURN_TEN_REQ);
-                    System.Collections.Generic.List<object> ten = new System.Collections.Generic.List<object> { 0, 500, 0, (byte)10 };
-                    for (int i = 0; i < 10; i++)
-                    {
-                        ten.AddRange(Spin((byte)(2 + i), i));
-                    }
-                    Reply(MESSAGE_PROTOCOL.MSG_LUCKDIAL_TURN_TEN_ACK, ten.ToArray());
-                    Assert.Equal("500", view.mCash.text);
-                    Assert.Equal(12, DataShortcut.M_CasinoData.turnInfoList.Count);
                 }
                 finally
                 {

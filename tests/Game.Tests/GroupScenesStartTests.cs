@@ -167,10 +167,7 @@ namespace Game.Tests
             {
                 try
                 {
-                    SceneEnterParams enter = new SceneEnterParams();
-                    enter.EnterRoom(5, "");
-                    Trigger(GameEvent.ROOM_GOTO, State.StateWedding, enter);
-                    Assert.True(RunUntil("StateWedding", 10f), "did not reach the wedding: " + Application.loadedLevelName);
+                    StartTests.EnterWedding();
                     // The picker, a pop-up's prefab, as it opens.
                     WeddingFriendListView picker = EngineLoop.Place<WeddingFriendListView>();
                     Program.Run(0.5f);

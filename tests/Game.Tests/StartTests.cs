@@ -29,6 +29,15 @@ namespace Game.Tests
         // The community's answer to leaving it for another scene: left (0).
         internal static readonly string Leave = Rule(Major.NEW_SCENE_BASE, (int)NEW_SCENE_BASE.NEW_SCENE_LEAVE_REQ, (int)NEW_SCENE_BASE.NEW_SCENE_LEAVE_ACK, "int:0");
 
+        // Enters the wedding room 5 from the community, as its entrance does, and waits for its scene.
+        internal static void EnterWedding()
+        {
+            SceneEnterParams enter = new SceneEnterParams();
+            enter.EnterRoom(5, "");
+            Trigger(GameEvent.ROOM_GOTO, State.StateWedding, enter);
+            Assert.True(RunUntil("StateWedding", 10f), "did not reach the wedding: " + Application.loadedLevelName);
+        }
+
         // A reply file line: the request MAJOR MINOR answered with the reply minor and its fields.
         internal static string Rule(Major major, int request, int reply, string fields)
         {
@@ -216,10 +225,7 @@ namespace Game.Tests
             {
                 try
                 {
-                    SceneEnterParams enter = new SceneEnterParams();
-                    enter.EnterRoom(5, "");
-                    Trigger(GameEvent.ROOM_GOTO, State.StateWedding, enter);
-                    Assert.True(RunUntil("StateWedding", 10f), "did not reach the wedding: " + Application.loadedLevelName);
+                    EnterWedding();
                     Program.Run(0.5f);
                     StateWedding wedding = Object.FindObjectOfType<StateWedding>();
                     Assert.Same(wedding.transform, Field<Transform[]>(wedding, "m_SlotNodes")[1].parent);

@@ -108,6 +108,10 @@ public class ConfigTableDataMgr : MonoBehaviour
         OneYear_activity,
         Family_box,
         Avatar_evolve,
+        Baby_copy,
+        Family_task,
+        FriendsGift_info,
+        Mahjong_sound,
         Count,
     };
 
@@ -462,6 +466,18 @@ public class ConfigTableDataMgr : MonoBehaviour
                 break;
             case ConfigTableType.Avatar_evolve:
                 AvatarEvolveModel.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.Baby_copy:
+                BabyCopyCsvManager.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.Family_task:
+                FamilyTaskManager.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.FriendsGift_info:
+                FriendsGiftInfoModel.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.Mahjong_sound:
+                MahjongSoundManager.instance.streamReader = bytesContent[index];
                 break;
             default:
                 break;

@@ -66,18 +66,6 @@ namespace Game.Tests
             new GameObject("Avatar2D").AddComponent<ResourceLoad>().transform.SetParent(box.transform, false);
         }
 
-        /// <summary>The song table's rows for two songs, of 60 s and 50 s.</summary>
-        static void Songs()
-        {
-            foreach (int song in new[] { 9101, 9102 })
-            {
-                if (!Singleton<MusicInfoManager>.instance.ContainsSongId(song))
-                {
-                    Singleton<MusicInfoManager>.instance.AddInformation(song, new MusicInfoManager.SongInfo { songId = song, endTime = song == 9101 ? 60 : 50 });
-                }
-            }
-        }
-
         /// <summary>The leader board as its scene holds it: grids, the four song-order marks and the commit tween.</summary>
         static SuperTeamShowLeaderView PlaceLeaderBoard()
         {
@@ -96,27 +84,6 @@ namespace Game.Tests
                     orders.Add(order.AddComponent<UISprite>());
                 }
             });
-        }
-
-        /// <summary>
-        /// The global table's default show motions (walk, display, show) for both genders: the start's
-        /// motion items.
-        /// </summary>
-        static void DefaultMotions()
-        {
-            string[] kinds = { "walk", "display", "show" };
-            for (int i = 0; i < kinds.Length; i++)
-            {
-                int motion = 223001 + i;
-                foreach (string gender in new[] { "man", "woman" })
-                {
-                    string key = "superteam_default_" + gender + "_" + kinds[i];
-                    if (!GlobalManager.instance.ContainsKey(key))
-                    {
-                        GlobalManager.instance.AddInformation(key, new GlobalManager.GlobalData { key = key, value = motion.ToString() });
-                    }
-                }
-            }
         }
 
         // ---------------------------------------------------------------- shops
@@ -290,34 +257,33 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The show's music starts with the song that is playing at the time past: 95 s into songs
-        /// of 60 s and 50 s is the second song.
+        /// The show's music starts with the song that is playing at the time past: 95 s into the
+        /// start's songs 1 (50 s) and 11 (60 s) is the second song.
         /// </summary>
         [Fact]
         public void ShowMusicStartsTheSongPlayingAtTheTimePast()
         {
             WithServer(stream =>
             {
-                Songs();
                 SuperTeamShowMusicView view = EngineLoop.Place<SuperTeamShowMusicView>();
-                GameObject player = null;
+                // The player of this session's show music (a show played before may still load its own).
+                BaseControl music = Field<List<BaseControl>>(GameMainControl.instance, "m_GameControlGroup").Find(c => c is SuperTeamShowMusicControl);
+                AudioSource player = null;
                 try
                 {
-                    Trigger(GameEvent.SUPERTEAMSHOWMUSIC_PLAY_ACK, new List<int> { 9101, 9102 }, 95000);
-                    for (int i = 0; i < 20 && (player == null || player.GetComponent<AudioSource>().clip == null); i++)
+                    Trigger(GameEvent.SUPERTEAMSHOWMUSIC_PLAY_ACK, new List<int> { 1, 11 }, 95000);
+                    for (int i = 0; i < 20 && ((player = Field<AudioSource>(music, "m_audioSource")) == null || player.clip == null); i++)
                     {
                         EngineLoop.Step();
-                        player = GameObject.Find("SuperTeamShowMusic");
                     }
-                    Assert.NotNull(player);
-                    Assert.Equal("9102", player.GetComponent<AudioSource>().clip.name);
+                    Assert.Equal("11", player.clip.name);
                 }
                 finally
                 {
                     Object.DestroyImmediate(view.gameObject);
                     if (player != null)
                     {
-                        Object.DestroyImmediate(player);
+                        Object.DestroyImmediate(player.gameObject);
                     }
                 }
             });
@@ -440,30 +406,30 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Songs();
+                // the start's songs 1 and 11
                 SuperTeamShowLeaderView view = PlaceLeaderBoard();
                 try
                 {
                     // result; committed, scene, curtain call, no demonstrators; one song: id, place
-                    Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_GET_PLAYERINFO_ACK, 0, (byte)0, 0, 0, (byte)0, (byte)1, 9101, 0);
+                    Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_GET_PLAYERINFO_ACK, 0, (byte)0, 0, 0, (byte)0, (byte)1, 1, 0);
                     List<UISprite> orders = Field<List<UISprite>>(view, "m_SelectMusicSpriteList");
                     Assert.True(orders[0].gameObject.activeSelf);
                     Assert.False(orders[1].gameObject.activeSelf);
 
                     SuperTeamMusicDataCollection songs = DataShortcut.M_SuperTeamShowLeaderData.GetMusicDataCollection();
                     int index = 0;
-                    while (index < songs.count && songs.GetDataValueAt(index).songId != 9102)
+                    while (index < songs.count && songs.GetDataValueAt(index).songId != 11)
                     {
                         index++;
                     }
                     Trigger(GameEvent.SUPERTEAMSHOWLEADER_MUSICSELECT_CLICK, index, SelectMode.Add);
                     Message request = Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_SELECT_MUSIC_REQ));
-                    Assert.Equal(9102, Pop<int>(request));
+                    Assert.Equal(11, Pop<int>(request));
                     Assert.Equal((byte)1, Pop<byte>(request));
 
-                    Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_SELECT_MUSIC_ACK, 0, 9102, (byte)1);
+                    Reply(MESSAGE_PROTOCOL.MSG_SUPER_FAMILY_SELECT_MUSIC_ACK, 0, 11, (byte)1);
                     Assert.True(orders[1].gameObject.activeSelf);
-                    Assert.Equal(1, songs.GetOrderBySongid(9102));
+                    Assert.Equal(1, songs.GetOrderBySongid(11));
                 }
                 finally
                 {
@@ -546,9 +512,9 @@ namespace Game.Tests
         [Fact]
         public void DressUpCommitsTheLookOfTheChosenSlot()
         {
+            // The start's global table names the default motions, its items 223001 to 223003.
             WithServer(stream =>
             {
-                DefaultMotions();
                 SuperTeamDressUpEntryView entry = EngineLoop.Place<SuperTeamDressUpEntryView>(v =>
                 {
                     // The entry's stage of dancers, with its show rule.

@@ -60,11 +60,8 @@ namespace Game.Tests
         [Fact]
         public void ScoreModeTicksTheTaskCardAndAddsItsScoreToTheBar()
         {
+            // The start's task cards 1 to 3: grades "01", "22" and "4".
             StartSession();
-            QTELibraryMode library = QTELibraryMode.instance;
-            library.AddInformation(9101, new QTELibrary { id = 9101, arrange = "01" });
-            library.AddInformation(9102, new QTELibrary { id = 9102, arrange = "22" });
-            library.AddInformation(9103, new QTELibrary { id = 9103, arrange = "4" });
             GameObject room = new GameObject("DanceRoom");
             DanceControl dance = room.AddComponent<DanceControl>();
             PlayerPrefs.SetInt("NeedTargetScoreHelp", 1);
@@ -89,8 +86,8 @@ namespace Game.Tests
                 Assert.Equal("/790", Field<UILabel>(bar, "m_targetProgressLabel").text);
 
                 dance.TriggerEvent(DanceEvent.SetScoreStringData,
-                    "{\"step\":2,\"index\":{\"0\":" + Tasks(9102, 9103, 9101) + "}}",
-                    "{\"step\":1,\"index\":" + Tasks(9101, 9102, 9103) + "}");
+                    "{\"step\":2,\"index\":{\"0\":" + Tasks(2, 3, 1) + "}}",
+                    "{\"step\":1,\"index\":" + Tasks(1, 2, 3) + "}");
                 Assert.Equal("P", Field<UISprite[]>(cards[0], "m_target")[0].spriteName);
                 Assert.Equal("+100", Field<UILabel>(cards[0], "m_retLabel").text);
                 Assert.Equal(2, dance.GetDanceData("ScoreTaskCount").ToInt());
@@ -113,7 +110,7 @@ namespace Game.Tests
                 Assert.Equal("jindulan", Field<UISprite>(bar, "m_foreground").spriteName);
 
                 dance.TriggerEvent(DanceEvent.CheckSetScoreString, 2);
-                Assert.Equal(9102, cards[0].GetTaskId());
+                Assert.Equal(2, cards[0].GetTaskId());
             }
             finally
             {

@@ -218,7 +218,8 @@ namespace Game.Tests
         [Fact]
         public void BattleModeProvokesOnTheTablesNoteAndThenPlaysOn()
         {
-            WithBattleRow(new DanceBattleCSVModel { type = 4, pasLv = "1" }, () => WithServer(stream =>
+            // The start's battle table: the round's songs (type 4) provoke on the path's first note.
+            WithServer(stream =>
             {
                 DataShortcut.M_RoomData.ResetToGeneralType();
 
@@ -259,23 +260,7 @@ namespace Game.Tests
                 {
                     Object.DestroyImmediate(room);
                 }
-            }));
-        }
-
-        /// <summary>The battle table's row for the round's songs, given for the test and then put back.</summary>
-        static void WithBattleRow(DanceBattleCSVModel row, System.Action run)
-        {
-            DanceBattleCSVManager table = Singleton<DanceBattleCSVManager>.instance;
-            DanceBattleCSVModel saved = table.ContainsKey(row.type) ? table[row.type] : null;
-            table.AddInformation(row.type, row);
-            try
-            {
-                run();
-            }
-            finally
-            {
-                if (saved != null) table.AddInformation(row.type, saved); else table.Remove(row.type);
-            }
+            });
         }
 
         internal static string Dancer(string name, int sex)
@@ -293,63 +278,61 @@ namespace Game.Tests
         public void BattleRolesStandProvokeAndEndOnTheirSidesPlaces()
         {
             StartSession();
-            WithBattleRow(new DanceBattleCSVModel { type = 4, pasLv = "1", defy_m = "win_m", defy_w = "win_w", defy_a = "win_a", defy_b = "win_b", lose_m = "lose_m", lose_w = "lose_w" }, () =>
+            // The start's battle table: the win and lose motions of the round's songs (type 4).
+            GameObject room = new GameObject("BattleRoom");
+            DanceControl dance = room.AddComponent<DanceControl>();
+            dance.danceData = "{\"songDifficulty\":1,\"roles\":{\"0\":{\"score\":0},\"1\":{\"score\":0},\"2\":{\"score\":0}},\"red_team\":[0,1],\"blue_team\":[2]}";
+            Transform[] danceSlots = null, endSlots = null;
+            BattleRoleControl control = EngineLoop.Place<BattleRoleControl>(v =>
             {
-                GameObject room = new GameObject("BattleRoom");
-                DanceControl dance = room.AddComponent<DanceControl>();
-                dance.danceData = "{\"songDifficulty\":1,\"roles\":{\"0\":{\"score\":0},\"1\":{\"score\":0},\"2\":{\"score\":0}},\"red_team\":[0,1],\"blue_team\":[2]}";
-                Transform[] danceSlots = null, endSlots = null;
-                BattleRoleControl control = EngineLoop.Place<BattleRoleControl>(v =>
+                SetField(v, "m_MaleMotions", new[] { "win", "lose", "end1", "end2" });
+                SetField(v, "m_FemaleMotions", new[] { "win", "lose", "end1", "end2" });
+                SetField(v, "m_WinIcon", "winIcon");
+                SetField(v, "m_LoseIcon", "loseIcon");
+                danceSlots = Parts<Transform>(v, "danceSlot", 6);
+                endSlots = Parts<Transform>(v, "endSlot", 8);
+                for (int i = 0; i < 8; i++)
                 {
-                    SetField(v, "m_MaleMotions", new[] { "win", "lose", "end1", "end2" });
-                    SetField(v, "m_FemaleMotions", new[] { "win", "lose", "end1", "end2" });
-                    SetField(v, "m_WinIcon", "winIcon");
-                    SetField(v, "m_LoseIcon", "loseIcon");
-                    danceSlots = Parts<Transform>(v, "danceSlot", 6);
-                    endSlots = Parts<Transform>(v, "endSlot", 8);
-                    for (int i = 0; i < 8; i++)
-                    {
-                        endSlots[i].position = new Vector3(0, 0, i + 1);
-                        if (i < 6) danceSlots[i].position = new Vector3(i + 1, 0, 0);
-                    }
-                    SetField(v, "m_DanceSlots", danceSlots);
-                    SetField(v, "m_EndSlots", endSlots);
-                });
-                DanceRole[] roles = Dancers(3);
-                try
-                {
-                    // The dancers sign up as they start.
-                    EngineLoop.Step();
-                    dance.TriggerEvent(DanceEvent.InitData, "{\"roles\":{\"0\":" + Dancer("Ann", 0) + ",\"1\":" + Dancer("Bea", 0) + ",\"2\":" + Dancer("Cid", 1) + "}}");
-                    Assert.Equal(danceSlots[2].position, roles[0].transform.position);
-                    Assert.Equal(danceSlots[3].position, roles[1].transform.position);
-                    Assert.Equal(danceSlots[1].position, roles[2].transform.position);
-
-                    dance.danceData = dance.danceData.Replace("\"0\":{\"score\":0}", "\"0\":{\"score\":300}").Replace("\"2\":{\"score\":0}", "\"2\":{\"score\":100}");
-                    List<string> icons = new List<string>();
-                    dance.AddEventHanlder(DanceEvent.DanceGetExpression, args =>
-                    {
-                        MyJSON.JsonData icon = MyJSON.JsonMapper.ToObject((string)args[0]);
-                        icons.Add(icon["slot"].ToInt() + ":" + icon["expression"]);
-                    });
-                    dance.TriggerEvent(System.Enum.Parse(typeof(DanceControl).Assembly.GetType("BattleEvent"), "ProvokeDance"));
-                    Assert.Equal(new[] { "2:loseIcon", "0:winIcon", "1:winIcon" }, icons);
-
-                    dance.TriggerEvent(DanceEvent.EndNotes);
-                    Assert.Equal(endSlots[6].position, roles[0].transform.position);
-                    Assert.Equal(endSlots[4].position, roles[1].transform.position);
-                    Assert.Equal(endSlots[1].position, roles[2].transform.position);
+                    endSlots[i].position = new Vector3(0, 0, i + 1);
+                    if (i < 6) danceSlots[i].position = new Vector3(i + 1, 0, 0);
                 }
-                finally
-                {
-                    foreach (DanceRole role in roles)
-                    {
-                        Object.DestroyImmediate(role.gameObject);
-                    }
-                    Object.DestroyImmediate(control.gameObject);
-                    Object.DestroyImmediate(room);
-                }
+                SetField(v, "m_DanceSlots", danceSlots);
+                SetField(v, "m_EndSlots", endSlots);
             });
+            DanceRole[] roles = Dancers(3);
+            try
+            {
+                // The dancers sign up as they start.
+                EngineLoop.Step();
+                dance.TriggerEvent(DanceEvent.InitData, "{\"roles\":{\"0\":" + Dancer("Ann", 0) + ",\"1\":" + Dancer("Bea", 0) + ",\"2\":" + Dancer("Cid", 1) + "}}");
+                Assert.Equal(danceSlots[2].position, roles[0].transform.position);
+                Assert.Equal(danceSlots[3].position, roles[1].transform.position);
+                Assert.Equal(danceSlots[1].position, roles[2].transform.position);
+
+                dance.danceData = dance.danceData.Replace("\"0\":{\"score\":0}", "\"0\":{\"score\":300}").Replace("\"2\":{\"score\":0}", "\"2\":{\"score\":100}");
+                List<string> icons = new List<string>();
+                dance.AddEventHanlder(DanceEvent.DanceGetExpression, args =>
+                {
+                    MyJSON.JsonData icon = MyJSON.JsonMapper.ToObject((string)args[0]);
+                    icons.Add(icon["slot"].ToInt() + ":" + icon["expression"]);
+                });
+                dance.TriggerEvent(System.Enum.Parse(typeof(DanceControl).Assembly.GetType("BattleEvent"), "ProvokeDance"));
+                Assert.Equal(new[] { "2:loseIcon", "0:winIcon", "1:winIcon" }, icons);
+
+                dance.TriggerEvent(DanceEvent.EndNotes);
+                Assert.Equal(endSlots[6].position, roles[0].transform.position);
+                Assert.Equal(endSlots[4].position, roles[1].transform.position);
+                Assert.Equal(endSlots[1].position, roles[2].transform.position);
+            }
+            finally
+            {
+                foreach (DanceRole role in roles)
+                {
+                    Object.DestroyImmediate(role.gameObject);
+                }
+                Object.DestroyImmediate(control.gameObject);
+                Object.DestroyImmediate(room);
+            }
         }
     }
 }

@@ -13,31 +13,6 @@ namespace Game.Tests
     [Collection("Engine")]
     public class DanceJobs9Tests
     {
-        /// <summary>Runs the job with the language table holding these texts, then puts back what it held.</summary>
-        static void WithTexts(System.Action run, params string[] keysAndTexts)
-        {
-            LanguageReader texts = LanguageReader.instance;
-            var saved = new Dictionary<string, LanguageReader.LanguageInformation>();
-            for (int i = 0; i < keysAndTexts.Length; i += 2)
-            {
-                string key = keysAndTexts[i];
-                saved[key] = texts.ContainsKey(key) ? ((CollectionSingleton<LanguageReader, LanguageReader.LanguageInformation, string>)texts)[key] : null;
-                texts.AddInformation(key, new LanguageReader.LanguageInformation { key = key, text = keysAndTexts[i + 1] });
-            }
-            try
-            {
-                run();
-            }
-            finally
-            {
-                foreach (KeyValuePair<string, LanguageReader.LanguageInformation> row in saved)
-                {
-                    if (row.Value == null) texts.Remove(row.Key);
-                    else texts.AddInformation(row.Key, row.Value);
-                }
-            }
-        }
-
         // ---------------------------------------------------------------- score mode
 
         /// <summary>

@@ -62,7 +62,6 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Singleton<LanguageReader>.instance.AddInformation("Ladder_Season_Time", new LanguageReader.LanguageInformation { key = "Ladder_Season_Time", text = "{0} - {1}" });
                 Reply(MESSAGE_PROTOCOL.MSG_LM_STARTVIEW_ACK, 1, 2, (byte)SeasonType.ETTKirin_SEASON_SINGLE, (byte)0, 0, 0, 0);
 
                 LadderSeasonRewardView view = EngineLoop.Place<LadderSeasonRewardView>(v => v.titleSprite.AddComponent<UISprite>());

@@ -385,11 +385,7 @@ namespace Game.Tests
         {
             InRoom(stream =>
             {
-                MahjongSoundManager delays = Singleton<MahjongSoundManager>.instance;
-                if (!delays.ContainsKey("g_05"))
-                {
-                    delays.AddInformation("g_05", new MahjongSoundEffectInfo { key = "g_05", value = "1" });
-                }
+                // The start's sound table delays a woman's "5 of characters" (g_05) by a second.
                 MahjongSoundView sound = EngineLoop.Place<MahjongSoundView>();
                 try
                 {

@@ -169,8 +169,7 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                CommunityMenu baker = new CommunityMenu { m_Type = (byte)CommunityMenuType.Npc, m_Id = 5, m_Name = "Baker" };
-                Singleton<CommunityMenuModel>.instance.AddInformation(5, baker);
+                // The start's map menu: the baker (NPC 1), then a hint.
                 CommunityMenuView view = null;
                 try
                 {
@@ -180,12 +179,11 @@ namespace Game.Tests
                     Assert.Equal("Baker", menu.GetDataValueAt(0).M_Name);
 
                     List<object[]> moves = Listen(GameEvent.INTERACTIVECREATEFACTORY_MOVE_TO_NPC, () => Click(view, "OnItemClick", 0, 0, ""));
-                    Assert.Equal(5u, (uint)Assert.Single(moves)[0]);
+                    Assert.Equal(1u, (uint)Assert.Single(moves)[0]);
                 }
                 finally
                 {
                     if (view != null) Object.DestroyImmediate(view.gameObject);
-                    Singleton<CommunityMenuModel>.instance.Remove(5);
                 }
             });
         }
@@ -195,8 +193,7 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Singleton<CommunityMenuModel>.instance.AddInformation(5, new CommunityMenu { m_Type = (byte)CommunityMenuType.Npc, m_Id = 5, m_Name = "Baker" });
-                Singleton<CommunityMenuModel>.instance.AddInformation(6, new CommunityMenu { m_Type = (byte)CommunityMenuType.Tips, m_Id = 6, m_Name = "Hint" });
+                // The start's map menu: the baker (an NPC) and a hint.
                 CommunityMenuView menu = null;
                 CommunityMiniMapMenuView view = null;
                 try
@@ -212,8 +209,6 @@ namespace Game.Tests
                 {
                     if (view != null) Object.DestroyImmediate(view.gameObject);
                     if (menu != null) Object.DestroyImmediate(menu.gameObject);
-                    Singleton<CommunityMenuModel>.instance.Remove(5);
-                    Singleton<CommunityMenuModel>.instance.Remove(6);
                 }
             });
         }
@@ -296,8 +291,7 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                // The protocol table lists the task red point among the replies to wait for.
-                Singleton<ProtocolModel>.instance.AddInformation(4014, new ProtocolInfo());
+                // The start's protocol table lists the task red point among the replies to wait for.
                 StateLobby lobby = EngineLoop.Place<StateLobby>();
                 try
                 {
@@ -314,7 +308,6 @@ namespace Game.Tests
                 finally
                 {
                     Object.DestroyImmediate(lobby.gameObject);
-                    Singleton<ProtocolModel>.instance.Remove(4014);
                 }
             });
         }
@@ -461,9 +454,8 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                // The start's interaction shop sells two action cards (products 305001 and 305002); the
-                // first card's rule.
-                Singleton<ActionCardRulesModel>.instance.AddInformation(205001, new ActionCardRule { m_ItemCode = 205001, m_Type = (byte)InteractAction.SingleAction, m_PlayDistance = "1.5" });
+                // The start's interaction shop sells two action cards (products 305001 and 305002), the
+                // first a single action by the start's rules.
                 // The player has ticked "don't remind" on the buy confirmation.
                 DataShortcut.M_PlayerInteractionData.M_ShowTip = false;
                 // The factory walks up to the other player, then plays the card.
@@ -495,7 +487,6 @@ namespace Game.Tests
                     GameEventControl.instance.RemoveEventHandler(GameEvent.INTERACTIVECREATEFACTORY_PLAY_ACTION_CARD, play);
                     Object.DestroyImmediate(view.gameObject);
                     DataShortcut.M_PlayerInteractionData.M_ShowTip = true;
-                    Singleton<ActionCardRulesModel>.instance.Remove(205001);
                 }
             });
         }
@@ -598,8 +589,6 @@ namespace Game.Tests
                 // The start's gift shop: a flower and a cake (products 100208001 and 100208002) under
                 // its title 1, "Flowers".
                 DataShortcut.M_RoomShopData.Reset();
-                // The player has ticked "don't ask again" on the buy confirmation.
-                DataShortcut.M_GiftData.SetBuyHint(true);
                 RoomShopView view = EngineLoop.Place<RoomShopView>(v => SetField(v, "m_ShopType", ShopType.Gift));
                 try
                 {
@@ -607,6 +596,7 @@ namespace Game.Tests
 
                     // The cake, which the player does not hold.
                     Trigger(GameEvent.ROOM_SHOP_ITEM_CLICK, 100208002, (int)ShopType.Gift);
+                    Assert.Equal("Buy Cake for 20 diamonds and give it to ?", ConfirmNotice());
 
                     Message request = Expect(stream, (int)Major.SH_BASE + (int)SH_BASE.SH_BUYITEM_REQ);
                     int productId = 0;
@@ -616,7 +606,6 @@ namespace Game.Tests
                 finally
                 {
                     Object.DestroyImmediate(view.gameObject);
-                    DataShortcut.M_GiftData.SetBuyHint(false);
                     DataShortcut.M_RoomShopData.Reset();
                 }
             });

@@ -20,17 +20,14 @@ namespace Game.Tests
         [Fact]
         public void MusicBarShowsTheListenedSongAndItsButtonsPauseAndResumeIt()
         {
+            // The start's round song 11, "Round" by Ann.
             StartSession();
-            if (!MusicInfoManager.instance.ContainsKey(7702))
-            {
-                MusicInfoManager.instance.AddInformation(7702, new MusicInfoManager.SongInfo { songId = 7702, title = "Bar song", singer = "Sam" });
-            }
             MusicPlayView bar = EngineLoop.Place<MusicPlayView>();
             try
             {
-                Trigger(GameEvent.MUSICPLAY_LISTEN, 7702);
-                Assert.Equal("Bar song-Sam", Field<UILabel>(bar, "m_songName").text);
-                Assert.Equal(7702, DataShortcut.M_MusicPlayData.PlayingMusicId);
+                Trigger(GameEvent.MUSICPLAY_LISTEN, 11);
+                Assert.Equal("Round-Ann", Field<UILabel>(bar, "m_songName").text);
+                Assert.Equal(11, DataShortcut.M_MusicPlayData.PlayingMusicId);
                 // The music source is made when the first clip comes in. A blank clip ends at
                 // once and the player then moves on, so no more frames are run than that needs.
                 for (int i = 0; i < 5 && GameObject.Find("music") == null; i++)
@@ -45,8 +42,8 @@ namespace Game.Tests
                 bar.PlayMusic();
                 Assert.False(Field<GameObject>(bar, "m_PlayBtn").activeSelf);
                 Assert.True(Field<GameObject>(bar, "m_PauseBtn").activeSelf);
-                Assert.Equal(7702, DataShortcut.M_MusicPlayData.PlayingMusicId);
-                Assert.Equal("Bar song-Sam", Field<UILabel>(bar, "m_songName").text);
+                Assert.Equal(11, DataShortcut.M_MusicPlayData.PlayingMusicId);
+                Assert.Equal("Round-Ann", Field<UILabel>(bar, "m_songName").text);
             }
             finally
             {

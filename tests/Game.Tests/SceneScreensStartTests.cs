@@ -28,6 +28,8 @@ namespace Game.Tests
                 Trigger(GameEvent.ROOM_GOTO, State.StateLobby);
                 Assert.True(RunUntil("StateLobby", 10f), "did not reach the lobby: " + Application.loadedLevelName);
                 Program.Run(0.5f);
+                // the task red point that the protocol table has the lobby wait for has come
+                Assert.False(Object.FindObjectOfType<StateLobby>().PanelWaiting.activeSelf);
                 UIBaseDataView list = Field<UIBaseDataView>(Object.FindObjectOfType<StateLobbyView>(), "m_DataView");
                 Assert.Equal("Hall", ((RoomInfo)list.GetViewDataAt(0)).strRoomName);
 

@@ -367,13 +367,7 @@ namespace Game.Tests
         [Fact]
         public void StarComposeComposesOnceAndShowsWhatIsLeft()
         {
-            // the recipe (of the start's crystal into its red coat+, the shop's shoes as the extra), as the
-            // config table gives it (the quality limit is the start's)
-            StarComposeModel.instance.AddInformation(207003, new StarComposeInfo
-            {
-                m_MatItemCode = 207003, m_MatCount = 2, m_ComposeItemCode = 215001, m_ComposeCount = 1, m_ComposeQuality = 2,
-                m_SuccessRate = 100, m_CostPrice = 10, m_ExtraProductID = 301002, m_ExtraCount = 1,
-            });
+            // the start's first recipe: two crystals into the red coat+, the shop's shoes as the extra
             StarComposeView view = null;
             try
             {
@@ -406,7 +400,6 @@ namespace Game.Tests
                 Close(view);
                 DataShortcut.M_BagData.AddItemTimes(207003, -DataShortcut.M_BagData.GetItemTimes(207003));
                 DataShortcut.M_StarComposeData.M_StarComposeColletion.Remove(207003);
-                StarComposeModel.instance.Remove(207003);
             }
         }
 

@@ -102,32 +102,25 @@ namespace Game.Tests
                 InterActiveCreateFactoryView community = Object.FindObjectOfType<InterActiveCreateFactoryView>();
                 Transform role = community.GetPlayerBase(1001u).transform;
                 Transform pivot = Object.FindObjectOfType<CameraSetting>().transform.GetChild(0);
-                // An NPC 4 m from the role (no reply that the start lists places NPCs): its row and its role.
-                Singleton<CommunityNPCModel>.instance.AddInformation(31u, new NPCInfo { NPCID = 31, movePoint = "0" });
+                // The start's baker (NPC 1, standing) 4 m from the role: no reply that the start lists places
+                // NPCs, so its role is placed here.
                 RoleActionBase npc = new GameObject("Npc").AddComponent<RoleActionBase>();
-                SetField(npc, "m_Uid", 31u);
+                SetField(npc, "m_Uid", 1u);
                 npc.transform.position = role.position + new Vector3(4f, 0f, 0f);
-                Field<Dictionary<uint, RoleActionBase>>(community, "m_NPCBases")[31u] = npc;
-                try
+                Field<Dictionary<uint, RoleActionBase>>(community, "m_NPCBases")[1u] = npc;
+                Vector3 camera = pivot.position;
+                List<object[]> shown = Listen(GameEvent.COMMUNITYNPC_ONFINISHCLOSETONPC, () =>
                 {
-                    Vector3 camera = pivot.position;
-                    List<object[]> shown = Listen(GameEvent.COMMUNITYNPC_ONFINISHCLOSETONPC, () =>
-                    {
-                        community.RoleInfoClick(RoleActionInterface.RoleType.Npc, 31u);
-                        Program.Run(0.5f);
-                        List<Vector3> path = role.GetComponent<MasterActionController>().path.vectorPath;
-                        Assert.Equal(npc.transform.position, path[path.Count - 1]);
-                        Assert.True(role.GetComponent<Rigidbody>().velocity.x > 0f);
-                        role.position = path[path.Count - 1];
-                        Program.Run(1f);
-                    });
-                    Assert.InRange(pivot.position.x - camera.x, 3f, 5f);
-                    Assert.Equal(new object[] { EInterActiveShowTaskType.TaskList, 31u }, Assert.Single(shown));
-                }
-                finally
-                {
-                    Singleton<CommunityNPCModel>.instance.Remove(31u);
-                }
+                    community.RoleInfoClick(RoleActionInterface.RoleType.Npc, 1u);
+                    Program.Run(0.5f);
+                    List<Vector3> path = role.GetComponent<MasterActionController>().path.vectorPath;
+                    Assert.Equal(npc.transform.position, path[path.Count - 1]);
+                    Assert.True(role.GetComponent<Rigidbody>().velocity.x > 0f);
+                    role.position = path[path.Count - 1];
+                    Program.Run(1f);
+                });
+                Assert.InRange(pivot.position.x - camera.x, 3f, 5f);
+                Assert.Equal(new object[] { EInterActiveShowTaskType.TaskList, 1u }, Assert.Single(shown));
             });
         }
     }

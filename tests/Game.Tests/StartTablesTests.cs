@@ -38,7 +38,7 @@ namespace Game.Tests
 
                     IdentifyCodeView check = Object.FindObjectOfType<IdentifyCodeView>();
                     Assert.Equal(new[] { "201001", "201002", "202001" }, Array.ConvertAll(Field<ResourceLoad[]>(check, "m_threeIems"), slot => slot.resourceName));
-                    Assert.Equal(string.Format(UserMgr.getInstance.languageReader[LanguageKey.IDENTIFY_CODE_SELECT_TITLE_LM], "coat"), Field<UILabel>(check, "m_labalTitle").text);
+                    Assert.Equal("Pick the coat", Field<UILabel>(check, "m_labalTitle").text);
                 }
                 finally
                 {
@@ -89,7 +89,7 @@ namespace Game.Tests
 
                     // stage 1, its add button
                     Trigger(GameEvent.BABYSTAGE_ITEM_SELECTRD_CLICK, 1, true);
-                    ConfirmNotice();
+                    Assert.Equal("Buy energy for 10 diamonds?", ConfirmNotice());
                     Message request = Expect(stream, (int)Major.BABY_BASE + (int)BABY_CLI_SRV_CODE.BABY_GK_BUY_TIMES_REQ);
                     Assert.Equal(1, Pop<int>(request));
                     Assert.Equal(1, Pop<int>(request));

@@ -108,11 +108,8 @@ namespace Game.Tests
             Assert.NotNull(sound);
             Assert.Equal(0.5f, sound.volume);
 
-            if (!MusicInfoManager.instance.ContainsKey(7701))
-            {
-                MusicInfoManager.instance.AddInformation(7701, new MusicInfoManager.SongInfo { songId = 7701, title = "Lobby", isBgm = 1 });
-            }
-            // The community scene's music bar.
+            // The start's song table: its background song 1. The community scene's music bar.
+            StartSession();
             MusicPlayView bar = EngineLoop.Place<MusicPlayView>();
             try
             {

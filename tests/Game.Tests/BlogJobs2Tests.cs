@@ -452,7 +452,8 @@ namespace Game.Tests
         [Fact]
         public void GiftSentToAPostsWriterIsBoughtWithDiamondsThroughTheBlogServer()
         {
-            // The start's friends gifts: the bouquet (product 309001, 10 diamonds) and the teddy.
+            // The start's friends gifts: the bouquet (product 309001, 10 diamonds, 50 g with its note) and
+            // the teddy.
             WithBlogServer(new Dictionary<string, string>
             {
                 { "client/user?qtype=getBasicInfo&memberId=5001", BlogJobsTests.Hana },
@@ -471,6 +472,8 @@ namespace Game.Tests
                     Assert.Equal("Hana", Field<UILabel>(view, "m_ShowNameBottom").text);
                     Assert.Equal(new List<int> { 209001, 209002 }, Field<GridIntContents>(view, "m_FriendsGridIntItem").intContents);
                     Assert.Equal("10", Field<UILabel>(view, "m_Price").text);
+                    Assert.Equal("50g", Field<UILabel>(view, "m_FeedingWeight").text);
+                    Assert.Equal("For you!", Field<UILabel>(view, "m_Messge").text);
 
                     view.OnSendClick();
                     UILabel diamonds = Field<UILabel>(view, "m_DiamondLabel");

@@ -60,7 +60,7 @@ namespace Game.Tests
         [Fact]
         public void ScoreModeTicksTheTaskCardAndAddsItsScoreToTheBar()
         {
-            // The start's task cards 1 to 3: grades "01", "22" and "4".
+            // The start's task cards 1 to 3 (their arranges "01", "22" and "4").
             StartSession();
             GameObject room = new GameObject("DanceRoom");
             DanceControl dance = room.AddComponent<DanceControl>();

@@ -596,6 +596,7 @@ namespace Game.Tests
 
                     // The cake, which the player does not hold.
                     Trigger(GameEvent.ROOM_SHOP_ITEM_CLICK, 100208002, (int)ShopType.Gift);
+                    // the buy notice, in the start's text: the price and the gift (no seat is picked)
                     Assert.Equal("Buy Cake for 20 diamonds and give it to ?", ConfirmNotice());
 
                     Message request = Expect(stream, (int)Major.SH_BASE + (int)SH_BASE.SH_BUYITEM_REQ);

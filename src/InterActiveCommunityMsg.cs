@@ -108,7 +108,7 @@ public class InterActiveCommunityMsg
     /// <summary>
     /// int result; on 0 the server id, scene id, own uid, own display id, server time (ms),
     /// first-enter flag, start position, then the count of players and each one's uid and flying
-    /// flag. The scene switch goes on with the result.
+    /// flag. The own player's details are the user's own. The scene switch goes on with the result.
     /// </summary>
     public static void OnNewSceneEnterAck(Message msg)
     {
@@ -145,6 +145,7 @@ public class InterActiveCommunityMsg
         data.SetServerTime(serverTime);
         data.IsFirstEnter = firstEnter == 1;
         data.SetEnterInfo(serverId, sceneId, startPos, players);
+        data.AddUserDetail(uid, DataShortcut.GetMyDetail());
     }
 
     /// <summary> The own enter into another scene of the community, read as OnNewSceneEnterAck. </summary>
@@ -371,7 +372,10 @@ public class InterActiveCommunityMsg
     #endregion
 
     #region 物体 宝箱 奇遇
-    /// <summary> count of objects, then each one's kind (1 box, 2 toy), logic id, table id and position. </summary>
+    /// <summary>
+    /// count of objects, then each one's kind (RoleActionInterface.RoleType: Npc 2, Item 3 a box, Toy 4);
+    /// an NPC's id, state, move index and pass time, a box's or toy's logic id, table id and position.
+    /// </summary>
     public static void onObjectAppearNtf(Message msg)
     {
         msg.Clear();
@@ -382,8 +386,18 @@ public class InterActiveCommunityMsg
             byte kind = 0;
             uint logicId = 0, objectId = 0;
             int x = 0, y = 0, z = 0;
-            msg.Pop(ref kind).Pop(ref logicId).Pop(ref objectId).Pop(ref x).Pop(ref y).Pop(ref z);
-            if (kind == 1)
+            msg.Pop(ref kind).Pop(ref logicId);
+            if (kind == (byte)RoleActionInterface.RoleType.Npc)
+            {
+                byte state = 0;
+                int moveIndex = 0;
+                uint passTime = 0;
+                msg.Pop(ref state).Pop(ref moveIndex).Pop(ref passTime);
+                Data.SetNPCCharacterInfo(logicId, state, moveIndex, passTime);
+                continue;
+            }
+            msg.Pop(ref objectId).Pop(ref x).Pop(ref y).Pop(ref z);
+            if (kind == (byte)RoleActionInterface.RoleType.Item)
             {
                 Data.getBoxList().addBox(logicId, objectId, x, y, z);
                 Trigger(GameEvent.INTERACTIVECREATEFACTORY_BOX_APPEAR, logicId);
@@ -404,7 +418,7 @@ public class InterActiveCommunityMsg
         Trigger(GameEvent.INTERACTIVECREATEFACTORY_TOY_APPEAR, logicId);
     }
 
-    /// <summary> count, then each object's kind and logic id. </summary>
+    /// <summary> count, then each object's kind (as on appearing) and logic id (an NPC's id). </summary>
     public static void onObjectDisappearNtf(Message msg)
     {
         msg.Clear();
@@ -415,7 +429,12 @@ public class InterActiveCommunityMsg
             byte kind = 0;
             uint logicId = 0;
             msg.Pop(ref kind).Pop(ref logicId);
-            Trigger(kind == 1 ? GameEvent.INTERACTIVECREATEFACTORY_BOX_DISAPPEAR : GameEvent.INTERACTIVECREATEFACTORY_TOY_DISAPPEAR, logicId);
+            if (kind == (byte)RoleActionInterface.RoleType.Npc)
+            {
+                Data.RemoveNPC(logicId);
+                continue;
+            }
+            Trigger(kind == (byte)RoleActionInterface.RoleType.Item ? GameEvent.INTERACTIVECREATEFACTORY_BOX_DISAPPEAR : GameEvent.INTERACTIVECREATEFACTORY_TOY_DISAPPEAR, logicId);
         }
         Trigger(GameEvent.INTERACTIVECOMMUNITY_OBJECT_DISAPPEAR_ACK);
     }

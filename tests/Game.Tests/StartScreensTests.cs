@@ -102,12 +102,11 @@ namespace Game.Tests
                 InterActiveCreateFactoryView community = Object.FindObjectOfType<InterActiveCreateFactoryView>();
                 Transform role = community.GetPlayerBase(1001u).transform;
                 Transform pivot = Object.FindObjectOfType<CameraSetting>().transform.GetChild(0);
-                // The start's baker (NPC 1, standing) 4 m from the role: no reply that the start lists places
-                // NPCs, so its role is placed here.
-                RoleActionBase npc = new GameObject("Npc").AddComponent<RoleActionBase>();
-                SetField(npc, "m_Uid", 1u);
-                npc.transform.position = role.position + new Vector3(4f, 0f, 0f);
-                Field<Dictionary<uint, RoleActionBase>>(community, "m_NPCBases")[1u] = npc;
+                // The start's baker (NPC 1, standing where the role starts), the role 4 m from him, the camera
+                // following.
+                RoleActionBase npc = community.GetNpcRole(1u);
+                role.position = npc.transform.position - new Vector3(4f, 0f, 0f);
+                Program.Run(1f);
                 Vector3 camera = pivot.position;
                 List<object[]> shown = Listen(GameEvent.COMMUNITYNPC_ONFINISHCLOSETONPC, () =>
                 {

@@ -102,11 +102,9 @@ namespace Game.Tests
                 InterActiveCreateFactoryView community = Object.FindObjectOfType<InterActiveCreateFactoryView>();
                 Transform role = community.GetPlayerBase(1001u).transform;
                 Transform pivot = Object.FindObjectOfType<CameraSetting>().transform.GetChild(0);
-                // The start's baker (NPC 1, standing where the role starts), the role 4 m from him, the camera
-                // following.
+                // The start's baker (NPC 1, standing where the role starts), set 4 m from the role.
                 RoleActionBase npc = community.GetNpcRole(1u);
-                role.position = npc.transform.position - new Vector3(4f, 0f, 0f);
-                Program.Run(1f);
+                npc.transform.position = role.position + new Vector3(4f, 0f, 0f);
                 Vector3 camera = pivot.position;
                 List<object[]> shown = Listen(GameEvent.COMMUNITYNPC_ONFINISHCLOSETONPC, () =>
                 {

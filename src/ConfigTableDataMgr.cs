@@ -112,6 +112,8 @@ public class ConfigTableDataMgr : MonoBehaviour
         Family_task,
         FriendsGift_info,
         Mahjong_sound,
+        Rift_shop,
+        Baby_shop,
         Count,
     };
 
@@ -225,6 +227,8 @@ public class ConfigTableDataMgr : MonoBehaviour
                     ShopInformationManager.instance.DisneyStreamReader = bytesContent[(int)ConfigTableType.Disney_shop];
                     configType = ConfigTableType.ChangeModel_shop;
                     ShopInformationManager.instance.BianShenStreamReader = bytesContent[(int)ConfigTableType.ChangeModel_shop];
+                    configType = ConfigTableType.Rift_shop;
+                    ShopInformationManager.instance.RiftStreamReader = bytesContent[(int)ConfigTableType.Rift_shop];
 				}
                 catch
                 {
@@ -478,6 +482,9 @@ public class ConfigTableDataMgr : MonoBehaviour
                 break;
             case ConfigTableType.Mahjong_sound:
                 MahjongSoundManager.instance.streamReader = bytesContent[index];
+                break;
+            case ConfigTableType.Baby_shop:
+                BabyShopModel.instance.streamReader = bytesContent[index];
                 break;
             default:
                 break;

@@ -670,6 +670,19 @@ public class ShopInformationManager : Singleton<ShopInformationManager>
     }
 
     /// <summary>
+    /// The rift shop, whose products cost rift coins.
+    /// </summary>
+    public byte[] RiftStreamReader
+    {
+        set
+        {
+            m_ShopType = ShopType.Rift;
+
+            m_infomationStreamReader = value;
+        }
+    }
+
+    /// <summary>
     /// 龙血副本礼包
     /// </summary>
     public byte[] SuperTeamStreamReader

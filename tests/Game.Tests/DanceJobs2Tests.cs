@@ -17,23 +17,6 @@ namespace Game.Tests
             return (int)Major.SUPER_GROUP_BASE + (int)minor;
         }
 
-        /// <summary>A product of a shop that no config table holds (the rift shop), for an item of the start's item table.</summary>
-        internal static void Product(int productId, int itemCode, ShopType shop)
-        {
-            ShopInformationManager shops = Singleton<ShopInformationManager>.instance;
-            Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(shops, "_shopInformations")[productId] =
-                new ShopInformationManager.ShopInformation { productID = productId, itemCode = itemCode, isSale = 1, shopType = (byte)shop };
-            Dictionary<ShopType, List<int>> byShop = Field<Dictionary<ShopType, List<int>>>(shops, "m_ProductIDs");
-            if (!byShop.ContainsKey(shop))
-            {
-                byShop[shop] = new List<int>();
-            }
-            if (!byShop[shop].Contains(productId))
-            {
-                byShop[shop].Add(productId);
-            }
-        }
-
         /// <summary>What the shop scene's list holds besides blank objects: its panel and grid.</summary>
         static void ShopList(ShopBaseView view)
         {
@@ -145,14 +128,14 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                Product(988802, 204001, ShopType.Rift);
                 DataShortcut.GetMyDetail().SetRCash(120);
                 RiftShopView view = EngineLoop.Place<RiftShopView>(ShopList);
                 try
                 {
                     Assert.Equal("120", Field<UILabel>(view, "m_LabelRiftCoin").text);
-                    Trigger(GameEvent.SHOP_BUYNOW_CLICK, 204001);
-                    Assert.Equal(988802, Pop<int>(Expect(stream, (int)Major.TUITU_BASE + 6)));
+                    // the start's rift charm, its rift product 325001
+                    Trigger(GameEvent.SHOP_BUYNOW_CLICK, 225001);
+                    Assert.Equal(325001, Pop<int>(Expect(stream, (int)Major.TUITU_BASE + 6)));
                     // result; gold, diamonds, count of items
                     Reply(MESSAGE_PROTOCOL.MSG_TT_MAIL_BUY_ACK, 0, 10, 20, (short)0);
                     Assert.Equal(20, DataShortcut.GetMyDetail().M_DiamondCash);

@@ -290,35 +290,6 @@ namespace Game.Tests
         // ---------------------------------------------------------------- shops
 
         /// <summary>
-        /// Runs the job with the rift shop (which no config table holds) selling the start's item
-        /// at the cost, and the shop's lists read afresh as at its first opening; then takes it away.
-        /// </summary>
-        static void WithRiftProduct(int itemCode, int cost, System.Action run)
-        {
-            StartSession();
-            ShopData shop = DataShortcut.M_ShopData;
-            System.Action readAfresh = () =>
-            {
-                Field<Dictionary<ShopType, List<int>>>(shop, "m_DicShopItems").Remove(ShopType.Rift);
-                Field<Dictionary<ShopType, Dictionary<int, List<int>>>>(shop, "m_DicProductIDsByItem").Remove(ShopType.Rift);
-            };
-            DanceJobs2Tests.Product(itemCode + 101000, itemCode, ShopType.Rift);
-            Singleton<ShopInformationManager>.instance[itemCode + 101000].costMoney = cost;
-            readAfresh();
-            try
-            {
-                run();
-            }
-            finally
-            {
-                shop.m_ItemCodeSelected = -1;
-                Field<Dictionary<ShopType, List<int>>>(Singleton<ShopInformationManager>.instance, "m_ProductIDs")[ShopType.Rift].Remove(itemCode + 101000);
-                Field<SortedDictionary<int, ShopInformationManager.ShopInformation>>(Singleton<ShopInformationManager>.instance, "_shopInformations").Remove(itemCode + 101000);
-                readAfresh();
-            }
-        }
-
-        /// <summary>
         /// The rift shop's list, once its filter bar shows all items, has a cell for each product:
         /// the item's name and rift price; the item the player picks, not yet owned, shows its buy
         /// button in place of its name.
@@ -326,8 +297,9 @@ namespace Game.Tests
         [Fact]
         public void RiftShopCellsShowThePriceAndThePickedItemsBuyButton()
         {
-            const int item = 204001;
-            WithRiftProduct(item, 35, () => WithServer(stream =>
+            // the start's rift shop: its rift charm for 30 rift coins
+            const int item = 225001;
+            WithServer(stream =>
             {
                 RiftShopListCell template = EngineLoop.Prefab<RiftShopListCell>("RiftShopListCell");
                 RiftShopView view = EngineLoop.Place<RiftShopView>(v =>
@@ -346,8 +318,8 @@ namespace Game.Tests
                     GameObject list = Field<GameObject>(view, "objShopList");
                     int index = list.GetComponent<GridIntContents>().intContents.IndexOf(item);
                     RiftShopListCell cell = list.transform.Find(index.ToString()).GetComponent<RiftShopListCell>();
-                    Assert.Equal("Lucky Charm", Field<UILabel>(cell, "m_LabelItemName").text);
-                    Assert.Equal("35", Field<UILabel>(cell, "m_LabelRiftCoin").text);
+                    Assert.Equal("Rift Charm", Field<UILabel>(cell, "m_LabelItemName").text);
+                    Assert.Equal("30", Field<UILabel>(cell, "m_LabelRiftCoin").text);
                     Assert.False(Field<GameObject>(cell, "m_ObjButtonBuy").activeSelf);
 
                     Trigger(GameEvent.SHOP_LISTCELLCONTENT_CLICK, item);
@@ -356,10 +328,11 @@ namespace Game.Tests
                 }
                 finally
                 {
+                    DataShortcut.M_ShopData.m_ItemCodeSelected = -1;
                     Object.DestroyImmediate(view.gameObject);
                     Object.DestroyImmediate(template.gameObject);
                 }
-            }));
+            });
         }
 
         /// <summary>
@@ -415,25 +388,15 @@ namespace Game.Tests
             return at;
         }
 
-        /// <summary>A row of the guide's step table, in guide 9100.</summary>
-        static StepCsv Step(int id, string instruction, string param1, string param2 = "")
-        {
-            return new StepCsv { id = id, guideId = 9100, stepId = id - 9100, instruction = instruction, param1 = param1, param2 = param2, param3 = "", sceneName = "" };
-        }
-
         /// <summary>
-        /// Runs the job with the step table holding these rows, the player in the tutorial's game
-        /// and the scene's guide manager on, started, and placed at the first row by the server's
-        /// reply; then ends the guide as the return to the login does and puts all back.
+        /// Runs the job with the player in the tutorial's game and the scene's guide manager on,
+        /// started, and placed by the server's reply at the start's guide step with this id; then
+        /// ends the guide as the return to the login does and puts all back.
         /// </summary>
-        static void WithGuide(StepCsv[] steps, System.Action<System.Net.Sockets.NetworkStream, NewPlayerGuideManager, DanceControl> run)
+        static void WithGuide(int firstStep, System.Action<System.Net.Sockets.NetworkStream, NewPlayerGuideManager, DanceControl> run)
         {
             WithServer(stream =>
             {
-                foreach (StepCsv step in steps)
-                {
-                    StepCsvManager.instance.AddInformation(step.id, step);
-                }
                 GameObject room = new GameObject("DanceRoom");
                 DanceControl dance = room.AddComponent<DanceControl>();
                 State scene = SwitchSceneManager.instance.GetCurState();
@@ -447,7 +410,7 @@ namespace Game.Tests
                 {
                     guide.StartGuide();
                     Expect(stream, (int)Major.GUIDE_BASE + (int)GUIDE_BASE.GUIDE_GET_STEP_ID_REQ);
-                    Reply(MESSAGE_PROTOCOL.MSG_GUIDE_GET_STEP_ID_ACK, steps[0].id);
+                    Reply(MESSAGE_PROTOCOL.MSG_GUIDE_GET_STEP_ID_ACK, firstStep);
                     run(stream, guide, dance);
                 }
                 finally
@@ -457,10 +420,6 @@ namespace Game.Tests
                     Object.DestroyImmediate(guide.gameObject);
                     single.SetValue(null, kept);
                     SetField(SwitchSceneManager.instance, "m_CurState", scene);
-                    foreach (StepCsv step in steps)
-                    {
-                        StepCsvManager.instance.Remove(step.id);
-                    }
                     NewGuideData.instance.ReSetData();
                     Object.DestroyImmediate(room);
                 }
@@ -470,23 +429,15 @@ namespace Game.Tests
         const int StoredStep = (int)Major.GUIDE_BASE + (int)GUIDE_BASE.GUIDE_GET_SET_ID_REQ;
 
         /// <summary>
-        /// The tutorial's beat step as the guide's table gives it: the judge starts watching, the
-        /// guide points at each ball of the built notes in turn and, once the player has clicked
-        /// them, the notes pass; a perfect beat makes the judge jump to its step for a perfect.
-        /// Each step reached is stored on the server.
+        /// The tutorial's beat steps as the start's guide gives them (2 to 6): the judge starts
+        /// watching, the guide points at each ball of the built notes in turn and, once the player
+        /// has clicked them, the notes pass; a perfect beat makes the judge jump to its step for a
+        /// perfect (6, past the one for another try). Each step reached is stored on the server.
         /// </summary>
         [Fact]
         public void GuideLeadsTheBeatsBallsAndJumpsOnAPerfect()
         {
-            StepCsv[] steps =
-            {
-                Step(9101, "BeatJudgeStart", "Perfect"),
-                Step(9102, "BeatClick", "2"),
-                Step(9103, "BeatJudgeFinish", "9105", "9104"),
-                Step(9104, "Click", "2", "Again"),
-                Step(9105, "Click", "2", "Next"),
-            };
-            WithGuide(steps, (stream, guide, dance) =>
+            WithGuide(2, (stream, guide, dance) =>
             {
                 // The tutorial game's keyboard, as its scene holds it.
                 GameObject game = new GameObject("StateGame");
@@ -495,7 +446,7 @@ namespace Game.Tests
                 GameObject up = Path(balls, "Pink", "PinkBall");
                 try
                 {
-                    Assert.Equal(9102, Pop<int>(Expect(stream, StoredStep)));
+                    Assert.Equal(3, Pop<int>(Expect(stream, StoredStep)));
                     Assert.Equal("BeatClick", guide.excutingInstruction);
 
                     int passed = 0;
@@ -509,8 +460,8 @@ namespace Game.Tests
                     up.SendMessage("OnClick");
 
                     Assert.Equal(1, passed);
-                    Assert.Equal(9103, Pop<int>(Expect(stream, StoredStep)));
-                    Assert.Equal(9105, Pop<int>(Expect(stream, StoredStep)));
+                    Assert.Equal(4, Pop<int>(Expect(stream, StoredStep)));
+                    Assert.Equal(6, Pop<int>(Expect(stream, StoredStep)));
                     Assert.Equal("Click", guide.excutingInstruction);
                 }
                 finally
@@ -521,25 +472,21 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A guide step on a task's state asks the server for the task list and waits: the guide
-        /// goes on to its next step only once the list has come.
+        /// The start's guide begins on a task's state: it asks the server for the task list and
+        /// waits; only once the list has come does it go on, through the judge's start, to the
+        /// beat.
         /// </summary>
         [Fact]
         public void GuideTaskConditionWaitsForTheTaskList()
         {
-            StepCsv[] steps =
-            {
-                Step(9101, "ConditionJudge", "Task", "77;1"),
-                Step(9102, "Click", "2", "Next"),
-            };
-            WithGuide(steps, (stream, guide, dance) =>
+            WithGuide(1, (stream, guide, dance) =>
             {
                 Expect(stream, (int)Major.TASK_BASE);
                 Assert.Equal("ConditionJudge", guide.excutingInstruction);
 
                 Trigger(GameEvent.NORMALTASK_GETLIST_ACK);
-                Assert.Equal(9102, Pop<int>(Expect(stream, StoredStep)));
-                Assert.Equal("Click", guide.excutingInstruction);
+                Assert.Equal(2, Pop<int>(Expect(stream, StoredStep)));
+                Assert.Equal("BeatClick", guide.excutingInstruction);
             });
         }
 

@@ -199,9 +199,8 @@ namespace Game.Tests
         [Fact]
         public void GuideStartsWhereTheServerSaysAndStepsThroughTheTable()
         {
-            StepCsvManager steps = StepCsvManager.instance;
-            steps.AddInformation(-2, new StepCsv { id = -2, guideId = -1, stepId = 2, instruction = "Click", param1 = "0", sceneName = "StateLobby" });
-            steps.AddInformation(-1, new StepCsv { id = -1, guideId = -1, stepId = 1, instruction = "Talk", param1 = "1", sceneName = "" });
+            // the start's guide
+            StartSession();
             NewGuideData guide = NewGuideData.instance;
             guide.ReSetData();
             int started = 0;
@@ -209,12 +208,12 @@ namespace Game.Tests
 
             Reply(MESSAGE_PROTOCOL.MSG_GUIDE_GET_STEP_ID_ACK, 0);
             Assert.Equal(1, started);
-            Assert.Equal(new[] { "Talk", "1", null, null, "" }, guide.GetCurrentInstruction());
+            Assert.Equal(new[] { "ConditionJudge", "Task", "1;1", "", "" }, guide.GetCurrentInstruction());
 
             Assert.True(guide.StepOn());
-            Assert.Equal("StateLobby", guide.GetCurrentInstruction()[4]);
-            Assert.True(guide.StepOn(-1));
-            Assert.Equal("Talk", guide.GetCurrentInstruction()[0]);
+            Assert.Equal("BeatJudgeStart", guide.GetCurrentInstruction()[0]);
+            Assert.True(guide.StepOn(6));
+            Assert.Equal("DanceGuidekeyboard/key4", guide.GetCurrentInstruction()[2]);
             guide.SkipGuide();
             Assert.Null(guide.GetCurrentInstruction());
             Assert.False(guide.StepOn());

@@ -633,11 +633,7 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                // the outfit (the start's plain hair) for two of its crystals
-                DataShortcut.M_BabyShopData.AddShopInfo(new BabyShopModelInformation
-                {
-                    productID = 9930122, itemCode = 221000, matItemCodes = new[] { 207003, 0, 0, 0 }, matCounts = new[] { 2, 0, 0, 0 },
-                });
+                // the start's baby shop: its baby bow (product 326001) for two of its crystals
                 DataShortcut.M_BagData.AddItemToBag(207003, 3);
                 BabyShopView view = EngineLoop.Place<BabyShopView>(v =>
                 {
@@ -650,23 +646,23 @@ namespace Game.Tests
                 try
                 {
                     Trigger(GameEvent.BABYSHOP_CHECK_BOX_CLICK, PlayerPart.Hair);
-                    Assert.Contains(221000, Field<GridIntContents>(view, "m_IntContents").intContents);
-                    Trigger(GameEvent.BABYSHOP_ITEM_SELECTED, 221000);
+                    Assert.Equal(new List<int> { 226001 }, Field<GridIntContents>(view, "m_IntContents").intContents);
+                    Trigger(GameEvent.BABYSHOP_ITEM_SELECTED, 226001);
                     Assert.Equal("3/2", Field<UILabel[]>(view, "m_CailiaoItemCount")[0].text);
                     Assert.True(Field<UIButton>(view, "m_BuyBtn").isEnabled);
 
                     Trigger(GameEvent.BABYSHOP_RECHARGE_CLICK);
-                    Assert.Equal(9930122, Pop<int>(Expect(stream, (int)AppNetServerCode.BABY + (int)BABY_CLI_SRV_CODE.BABY_SHOP_BUY_REQ)));
+                    Assert.Equal(326001, Pop<int>(Expect(stream, (int)AppNetServerCode.BABY + (int)BABY_CLI_SRV_CODE.BABY_SHOP_BUY_REQ)));
                     // result, the outfit; one material spent: code, times
-                    Reply(MESSAGE_PROTOCOL.Msg_Hoi_baby_shop_buy_ack, 0, 221000, 1, 207003, 2);
-                    Assert.Equal(1, DataShortcut.M_BagData.GetItemTimes(221000));
+                    Reply(MESSAGE_PROTOCOL.Msg_Hoi_baby_shop_buy_ack, 0, 226001, 1, 207003, 2);
+                    Assert.Equal(1, DataShortcut.M_BagData.GetItemTimes(226001));
                     Assert.Equal("1/2", Field<UILabel[]>(view, "m_CailiaoItemCount")[0].text);
                     Assert.False(Field<UIButton>(view, "m_BuyBtn").isEnabled);
                 }
                 finally
                 {
                     Close(view);
-                    foreach (int code in new[] { 221000, 207003 })
+                    foreach (int code in new[] { 226001, 207003 })
                     {
                         DataShortcut.M_BagData.AddItemTimes(code, -DataShortcut.M_BagData.GetItemTimes(code));
                     }

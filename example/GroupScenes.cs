@@ -6,10 +6,11 @@ using UnityEngine;
 public static partial class Program
 {
     /// <summary>The family scene: its screen, whose family list panel holds the list screen
-    /// (FamilyRankView) with a list and an own row list of the total ranking.</summary>
+    /// (FamilyRankView) with a list and an own row list of the total ranking, and whose my-family panel,
+    /// hidden until its tab shows it, holds the own family's screen (MyFamilyView).</summary>
     static void Family()
     {
-        FamilyView family = EngineLoop.Place<FamilyView>();
+        FamilyView family = EngineLoop.Place<FamilyView>(view => InPanel<MyFamilyView>(view, "m_MyFamily"));
         FamilyRankView list = EngineLoop.Place<FamilyRankView>(rank =>
         {
             Get<List<UIBaseDataView>>(rank, "m_DataView").Add(Child<UIDataView>(rank));
@@ -18,10 +19,30 @@ public static partial class Program
         list.transform.SetParent(Get<GameObject>(family, "m_FamilyList").transform, false);
     }
 
-    /// <summary>The baby scene: the hall, its adoption panel hidden until the hall shows it.</summary>
+    /// <summary>The baby scene: the hall, its adoption panel (BabyAdoptView) and bag panel (BabyBagView)
+    /// hidden until the hall shows them.</summary>
     static void BabyHall()
     {
-        EngineLoop.Place<BabyHallView>(hall => Get<GameObject>(hall, "m_PanelBabyAdopt").SetActive(false));
+        EngineLoop.Place<BabyHallView>(hall =>
+        {
+            InPanel<BabyAdoptView>(hall, "m_PanelBabyAdopt");
+            InPanel<BabyBagView>(hall, "m_PanelBabyBag");
+        });
+    }
+
+    /// <summary>The lovers' scene: its screen, whose ring panel, hidden until shown, holds the ring
+    /// screen (WeddingRingView).</summary>
+    static void Marry()
+    {
+        EngineLoop.Place<MarryView>(marry => InPanel<WeddingRingView>(marry, "m_PanelRingUp"));
+    }
+
+    // A screen placed in a panel of another, the panel hidden until its screen shows it.
+    static void InPanel<T>(Component screen, string panel) where T : MonoBehaviour
+    {
+        GameObject holder = Get<GameObject>(screen, panel);
+        holder.SetActive(false);
+        EngineLoop.Place<T>(view => view.transform.SetParent(holder.transform, false));
     }
 
     /// <summary>The super group scene: its screen with a head node, a nickname and a title for each of

@@ -6,22 +6,36 @@ using UnityEngine;
 
 public static partial class Program
 {
-    /// <summary>The mahjong table's scene: the room (its seats), the table (its wall of tiles, dice and
-    /// claim buttons), the hands, the effects, the sound and the ready-hand panel, each of their lists a
-    /// place for each of the four seats.</summary>
+    /// <summary>The mahjong table's scene: the room (its seats, each seat's panel, the last discard of each
+    /// seat a copy of the table's tile), the table (its wall of tiles, dice and claim buttons), the hands,
+    /// the effects, the sound and the ready-hand panel, each of their lists a place for each of the four
+    /// seats.</summary>
     static void MahjongTable()
     {
-        EngineLoop.Place<MahjongRoomView>(Seats);
+        GameObject tile = EngineLoop.Prefab<MjPai>("MjPai", pai =>
+        {
+            pai.gameObject.AddComponent<BoxCollider>();
+            Items(pai, "face", 1)[0].AddComponent<MeshFilter>().sharedMesh = new Mesh { uv = new Vector2[80] };
+            pai.GetComponentInChildren<MeshFilter>().gameObject.AddComponent<MeshRenderer>();
+        }).gameObject;
+        EngineLoop.Place<MahjongRoomView>(room =>
+        {
+            GameObject[] last = Items(room, "m_LastMjPaiPrefab", 4);
+            Set(room, "m_LastMjPaiPrefab", last);
+            Set(room, "m_LastMjPai", Array.ConvertAll(last, holder =>
+            {
+                MjPai pai = ((GameObject)UnityEngine.Object.Instantiate(tile)).GetComponent<MjPai>();
+                pai.transform.SetParent(holder.transform, false);
+                return pai;
+            }));
+            Seats(room);
+            for (int i = 0; i < 4; i++) SeatPanel(room, (byte)i);
+        });
         EngineLoop.Place<MahjongView>(table =>
         {
             Seats(table);
             foreach (SkinnedMeshRenderer die in Get<SkinnedMeshRenderer[]>(table, "m_ShaiZiMesh")) die.sharedMesh = new Mesh { uv = new Vector2[89] };
-            table.m_MjPaiPrefab = EngineLoop.Prefab<MjPai>("MjPai", tile =>
-            {
-                tile.gameObject.AddComponent<BoxCollider>();
-                Items(tile, "face", 1)[0].AddComponent<MeshFilter>().sharedMesh = new Mesh { uv = new Vector2[80] };
-                tile.GetComponentInChildren<MeshFilter>().gameObject.AddComponent<MeshRenderer>();
-            }).gameObject;
+            table.m_MjPaiPrefab = tile;
         });
         EngineLoop.Place<MahjongPlayerView>(Seats);
         EngineLoop.Place<MahjongEffectView>(effects =>
@@ -39,6 +53,17 @@ public static partial class Program
             Seats(ting);
             List(Get<UIExtendDataView>(ting, "m_DataView"));
         });
+    }
+
+    /// <summary>A seat's panel in the room (MahjongRoomPlayerInfo, its seat the room's slot): the parts it
+    /// shows, its chat bubble with its text, anchor and fade.</summary>
+    static void SeatPanel(MahjongRoomView room, byte slot)
+    {
+        MahjongRoomPlayerInfo panel = Child<MahjongRoomPlayerInfo>(room);
+        Set(panel, "m_Slot", slot);
+        MJChatBubble bubble = Get<MJChatBubble>(panel, "m_MJChatBubble");
+        EngineLoop.Fill(bubble);
+        bubble.gameObject.AddComponent<UIPanelAlpha>();
     }
 
     /// <summary>A mahjong hand of the role factory: its animation and the part combiner, its bone root a

@@ -21,6 +21,14 @@ public static partial class Program
         Resources.Bundled["PanelReward"] = prompt;
     }
 
+    /// <summary>The textures that the first scene keeps for the whole game (AssetCache): the default photo
+    /// and the built-in team flags Flag0 to Flag3 (the global table's default count), their art blank.</summary>
+    public static void Assets(AssetCache cache)
+    {
+        cache.m_DefineSuperTeamFlags = new Texture[4];
+        for (int i = 0; i < 4; i++) cache.m_DefineSuperTeamFlags[i] = new Texture2D(1, 1) { name = "Flag" + i };
+    }
+
     static GameObject Tagged(Component owner, string tag)
     {
         GameObject item = Items(owner, tag, 1)[0];
@@ -29,7 +37,8 @@ public static partial class Program
     }
 
     /// <summary>The login's server list panel, hidden until opened: ServerListView and its list, a data
-    /// view of the server collection in a panel, a blank row as its row prefab.</summary>
+    /// view of the server collection in a panel (400 by 300); its row prefab, a data cell, holds the row's two servers'
+    /// buttons, which pick the first (1) and the second (2) server of the row.</summary>
     static void ServerList(LoginView login)
     {
         GameObject panel = Get<GameObject>(login, "m_PanelPatchList");
@@ -37,9 +46,16 @@ public static partial class Program
         ServerListView view = panel.AddComponent<ServerListView>();
         EngineLoop.Fill(view);
         UIDataView list = view.m_ServerListDataView;
-        list.gameObject.AddComponent<UIPanel>();
+        list.gameObject.AddComponent<UIPanel>().clipRange = new Vector4(0f, 0f, 400f, 300f);
         Set(list, "dataCollectionName", "ServerCollection");
-        list.GetComponent<Resource>().resource = EngineLoop.Prefab<Transform>("ServerRow").gameObject;
+        UIDataCell row = EngineLoop.Prefab<UIDataCell>("ServerRow");
+        foreach (string server in new[] { "1", "2" })
+        {
+            Transform button = EngineLoop.Prefab<Transform>("Server" + server);
+            button.SetParent(row.transform, false);
+            Set(button.gameObject.AddComponent<UIDataEvent>(), "message", server);
+        }
+        list.GetComponent<Resource>().resource = row.gameObject;
     }
 
     /// <summary>The community's screen (InterActiveCommunityView) and the NPCs' view.</summary>

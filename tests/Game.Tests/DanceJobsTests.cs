@@ -362,11 +362,11 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
+                // The first scene's textures, as the start keeps them.
                 if (SingletonBehaviour<AssetCache>.instance == null)
                 {
-                    new GameObject("AssetCache").AddComponent<AssetCache>();
+                    EngineLoop.Place<AssetCache>(Program.Assets);
                 }
-                SingletonBehaviour<AssetCache>.instance.m_DefineSuperTeamFlags = new Texture[3];
                 SuperTeamFlagView view = EngineLoop.Place<SuperTeamFlagView>();
                 Trigger(GameEvent.SUPERTEAMFLAG_ITEM_SELECT, 2);
                 Trigger(GameEvent.SUPERTEAMFLAG_UPLOAD_GUIDON_CLICK);

@@ -557,7 +557,7 @@ namespace Game.Tests
                 // The player has no baby yet: the hall offers the adoption.
                 BabyHallView hall = GroupScenesStartTests.Press<BabyHallView>("OnBabyClick", "StateBaby");
                 Assert.True(Field<GameObject>(hall, "m_PanelBabyAdopt").activeSelf);
-                BabyAdoptView adopt = EngineLoop.Place<BabyAdoptView>();
+                BabyAdoptView adopt = Object.FindObjectOfType<BabyAdoptView>();
                 Click(adopt, "OnBabyAdoptMaleClick");
                 ConfirmNotice();
                 // Adopted: the own baby's avatar info is asked for and stored, and the hall asks again.

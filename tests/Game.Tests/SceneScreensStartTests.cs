@@ -155,11 +155,14 @@ namespace Game.Tests
         }
 
         /// <summary>The mahjong lobby, opened in the community, lists the server's channels; the player
-        /// picks one and is seated at a table of the mahjong scene with three others who are ready;
-        /// he readies, and the server's deal is played on the table: washed, diced, his fourteen tiles
-        /// dealt into his hand, then the lost suit to choose.</summary>
+        /// picks one and is seated at a table of the mahjong scene with three others who are ready; a
+        /// seat's head opens that player's detail, which asks for him. He readies, and the server's deal
+        /// is played on the table: washed, diced, his fourteen tiles dealt into his hand, then the lost
+        /// suit to choose. The round goes on: his discard, Bob's draw and discard (Bob's last tile shown
+        /// over his seat), which he pongs; his next discard wins Cid the round, her score rises, and the
+        /// results follow.</summary>
         [Fact]
-        public void Mahjong_TheLobbysChannelSeatsThePlayer_HeReadiesAndHisHandIsDealt()
+        public void Mahjong_TheLobbysChannelSeatsThePlayer_HeReadies_APongAndAWinEndTheRound()
         {
             Major mj = Major.MJ_BASE;
             // the enter reply: result, rule, channel 3, server 1, room 77, no password, the own slot 0,
@@ -193,7 +196,15 @@ namespace Game.Tests
                 Assert.True(RunUntil("StateMahjong", 10f), "did not reach the table: " + Application.loadedLevelName);
                 Program.Run(0.5f);
                 Assert.Equal(77, DataShortcut.M_MahjongRoomData.M_RoomId);
-                Object.FindObjectOfType<MahjongRoomView>().gameObject.SendMessage("OnReadyClick");
+                MahjongRoomView room = Object.FindObjectOfType<MahjongRoomView>();
+                MahjongRoomPlayerInfo bob = System.Array.Find(room.GetComponentsInChildren<MahjongRoomPlayerInfo>(), seat => Field<byte>(seat, "m_Slot") == 1);
+                Assert.Equal("Bob", Field<UILabel>(bob, "m_Nickname").text);
+                bob.SendMessage("OnHeadClick");
+                // The detail, a pop-up's prefab, as it opens: it asks for Bob's (uid 600).
+                EngineLoop.Place<MahjongUserDetailView>();
+                Program.Run(0.5f);
+                Assert.Contains("[server] request 25000 " + (int)MJ_BASE.MJ_USER_INFO_REQ + " (25" + (int)MJ_BASE.MJ_USER_INFO_REQ + ") fields: 58-02-00-00", log());
+                room.gameObject.SendMessage("OnReadyClick");
                 Program.Run(12f);
                 Assert.Contains("[server] request 25000 " + (int)MJ_BASE.MJ_ROOM_READY_REQ + " ", log());
                 MahjongView table = Object.FindObjectOfType<MahjongView>();
@@ -201,6 +212,24 @@ namespace Game.Tests
                 Assert.Equal(14, hand.Count);
                 Assert.Equal(new byte[] { 1, 2, 3 }, hand.GetRange(0, 3).ConvertAll(tile => tile.M_ServerNum).ToArray());
                 Assert.True(Field<GameObject>(table, "m_SelectLost").activeSelf);
+
+                // He loses bamboos and, as banker, plays the one of bamboos (two taps); Bob's discard, the
+                // one of characters, shows as Bob's last tile, and he may pong it.
+                table.gameObject.SendMessage("OnSelectLost3");
+                Program.Run(2f);
+                Discard(0x11);
+                Program.Run(6f);
+                Assert.True(Field<GameObject[]>(room, "m_LastMjPaiPrefab")[1].activeSelf);
+                Assert.Equal(1, Field<MjPai[]>(room, "m_LastMjPai")[1].M_ServerNum);
+                Assert.True(Field<GameObject>(table, "m_PengBtn").activeSelf);
+                table.gameObject.SendMessage("OnPengClick");
+                Program.Run(3f);
+                Assert.Single(DataShortcut.M_MahjongData.GetPengPai(0));
+                // The turn is his again: the two of bamboos wins Cid the round, then the results show.
+                Discard(0x12);
+                System.Collections.Generic.List<object[]> results = Listen(GameEvent.MJGAMEOVERCAL_VIEW_SHOW, () => Program.Run(11f));
+                Assert.Equal("1250", DataShortcut.M_MahjongRoomData.GetRoomUser(2).M_CasualCash);
+                Assert.Equal(new object[] { true }, Assert.Single(results));
                 Assert.DoesNotContain("Exception", log());
             },
                 // one channel: 3, 40 players
@@ -209,7 +238,41 @@ namespace Game.Tests
                 // the ready taken, the player ready, and (the others being ready) the deal
                 Rule(mj, (int)MJ_BASE.MJ_ROOM_READY_REQ, (int)MJ_BASE.MJ_ROOM_READY_ACK, "int:0"),
                 Rule(mj, (int)MJ_BASE.MJ_ROOM_READY_REQ, (int)MJ_BASE.MJ_BROAD_ROOM_READY_ACK, "byte:0 byte:1"),
-                Rule(mj, (int)MJ_BASE.MJ_ROOM_READY_REQ, (int)MJ_BASE.PLAY_CARDS_PUSH_CARD_ACK, deal));
+                Rule(mj, (int)MJ_BASE.MJ_ROOM_READY_REQ, (int)MJ_BASE.PLAY_CARDS_PUSH_CARD_ACK, deal),
+                // the lost suits: his bamboos (1), the others' characters
+                Rule(mj, (int)MJ_BASE.PLAY_CARDS_DING_QUE_REQ, (int)MJ_BASE.PLAY_CARDS_DING_QUE_BRD, "int:7001 int:77 byte:4 byte:1 byte:0 byte:0 byte:0 byte:15 int:10"),
+                // each play taken (uid, room, no error), then the broadcasts: slot, tile, options (to slot 0: 8,
+                // the pong), 15 s, sequence. His one of bamboos; Bob draws and discards the one of characters
+                Play(1, (int)MJ_BASE.MJ_OUTCARD_ACK, "int:0"),
+                Play(1, (int)MJ_BASE.MJ_OUTCARD_BRD_ACK, "byte:0 byte:17 byte:0 byte:15 int:11"),
+                Play(1, (int)MJ_BASE.MJ_BROAD_CATCH_CARD_ACK, "byte:1 byte:9 byte:0 byte:15 int:12"),
+                Play(1, (int)MJ_BASE.MJ_OUTCARD_BRD_ACK, "byte:1 byte:1 byte:1 byte:0 int:8 byte:15 int:13"),
+                // his pong of Bob's tile (combo 2)
+                Play(2, (int)MJ_BASE.MJ_OUTCARD_ACK, "int:0"),
+                Play(2, (int)MJ_BASE.MJ_PENGCARD_BRD_ACK, "byte:0 byte:2 byte:1 int:14"),
+                // his two of bamboos; Cid alone wins on it (a plain win, +250), the money: Cid's 1250, his 750; the
+                // results: no best hand shown (255), four seats: score, wall, hu type, no shown tiles, the flows
+                // (a win's: times, score, the other seat)
+                Play(3, (int)MJ_BASE.MJ_OUTCARD_ACK, "int:0"),
+                Play(3, (int)MJ_BASE.MJ_OUTCARD_BRD_ACK, "byte:0 byte:18 byte:0 byte:15 int:15"),
+                Play(3, (int)MJ_BASE.MJ_BROAD_HU_ACK, "byte:1 byte:2 byte:1 byte:0 byte:0 byte:18 int:250 byte:2 byte:2 int:250 int:1250 byte:0 byte:0 int:-250 int:750 byte:0 int:16"),
+                "25000 108 3 => 25000 124 byte:255 byte:4 int:750 string:\"\" byte:0 byte:0 byte:1 byte:1 byte:0 byte:1 byte:0 byte:0 int:1 int:-250 byte:1 byte:2"
+                    + " int:1000 string:\"\" byte:0 byte:0 byte:0 int:1250 string:\"\" byte:1 byte:0 byte:1 byte:1 byte:0 byte:1 byte:0 byte:0 int:1 int:250 byte:1 byte:0"
+                    + " int:1000 string:\"\" byte:0 byte:0 byte:0");
+        }
+
+        // The player's Nth play (25000 108) answered with a reply of the table (uid 7001, room 77 first).
+        static string Play(int n, int reply, string fields)
+        {
+            return "25000 108 " + n + " => 25000 " + reply + " int:7001 int:77 " + fields;
+        }
+
+        // Two taps on the player's tile play it.
+        static void Discard(byte tile)
+        {
+            MjPai pai = DataShortcut.M_MahjongData.GetPlayerMjByServerNum(0, tile);
+            pai.gameObject.SendMessage("OnClick");
+            pai.gameObject.SendMessage("OnClick");
         }
     }
 }

@@ -32,10 +32,10 @@ namespace Game.Tests
             Assert.DoesNotContain("Exception", log);
         }
 
-        /// <summary>At the login the server list opens with the server collection as its data, and closing
-        /// it connects again.</summary>
+        /// <summary>At the login the server list opens with the server collection as its data, its row
+        /// showing the start's server, which a tap picks; closing it connects again.</summary>
         [Fact]
-        public void Login_ServerListOpenedAndClosed_ConnectsAgain()
+        public void Login_ServerListOpened_ItsServerPicked_AndClosed_ConnectsAgain()
         {
             string log = StartTests.WithLog(_ => TestSetup.WithFreshStart(() =>
             {
@@ -47,6 +47,12 @@ namespace Game.Tests
                     ServerListView list = Object.FindObjectOfType<ServerListView>();
                     Program.Run(0.1f);
                     Assert.Same(Singleton<ServerCollection>.instance, list.m_ServerListDataView.DataCollection);
+                    UIDataCell row = Assert.Single(list.m_ServerListDataView.cellCollection).GetComponent<UIDataCell>();
+                    Assert.Equal(0, row.CellIndex);
+                    // The row's first server (the start's server 1) tapped: the game's server is the one picked.
+                    Msg.serverID = 0;
+                    row.transform.Find("Server1").SendMessage("OnSelect", true);
+                    Assert.Equal(1, Msg.serverID);
                     list.SendMessage("Close");
                     Assert.False(list.gameObject.activeSelf);
                     Program.Run(0.5f);

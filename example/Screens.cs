@@ -22,7 +22,8 @@ public static partial class Program
     }
 
     /// <summary>The textures that the first scene keeps for the whole game (AssetCache): the default photo
-    /// and the built-in team flags Flag0 to Flag3 (the global table's default count), their art blank.</summary>
+    /// (a blank texture) and the built-in team flags Flag0 to Flag3 (the global table's default count),
+    /// their art blank.</summary>
     public static void Assets(AssetCache cache)
     {
         cache.m_DefineSuperTeamFlags = new Texture[4];
@@ -37,8 +38,8 @@ public static partial class Program
     }
 
     /// <summary>The login's server list panel, hidden until opened: ServerListView and its list, a data
-    /// view of the server collection in a panel (400 by 300); its row prefab, a data cell, holds the row's two servers'
-    /// buttons, which pick the first (1) and the second (2) server of the row.</summary>
+    /// view of the server collection in a panel (400 by 300); its row prefab, a data cell, holds the
+    /// buttons of the row's two servers, which pick the first (1) and the second (2).</summary>
     static void ServerList(LoginView login)
     {
         GameObject panel = Get<GameObject>(login, "m_PanelPatchList");

@@ -15,6 +15,12 @@ namespace Game.Tests
     [Collection("Engine")]
     public class ScenePartsStartTests
     {
+        // No reply's handler threw: the game keeps what they threw.
+        static void NoneThrown()
+        {
+            Assert.Empty(Field<System.Collections.Generic.List<string>>(GameMainControl.instance, "m_ExceptionError"));
+        }
+
         /// <summary>A player who joins a family at once sees it in the my-family panel (its name and notice
         /// from the family's info); as its master he changes the notice, and the panel shows the new one.</summary>
         [Fact]
@@ -39,6 +45,7 @@ namespace Game.Tests
                 notice.SendMessage("OnChangeNotice");
                 Program.Run(0.5f);
                 Assert.Equal("Welcome", Field<UILabel>(mine, "m_Notice").text);
+                NoneThrown();
             }, Leave,
                 // joined (not refused) "Roses": family 7, level 2
                 Rule(family, (int)FAMILY_BASE.FAMILY_QUICK_APPLY_REQ, (int)FAMILY_BASE.FAMILY_QUICK_APPLY_ACK, "int:0 byte:0 string:Roses int:7 int:2"),
@@ -63,6 +70,7 @@ namespace Game.Tests
                 Assert.Contains(217001, DataShortcut.M_BagData.GetBabyBagItems());
                 hall.SendMessage("OnPackageBackClick");
                 Assert.Null(Object.FindObjectOfType<BabyBagView>());
+                NoneThrown();
                 Assert.DoesNotContain("Exception", log());
             }, Leave,
                 // who, no baby rows
@@ -86,6 +94,7 @@ namespace Game.Tests
                 ring.SendMessage("OnUpdateRingButtonClicked");
                 Program.Run(0.5f);
                 Assert.Contains("[server] request 3000 " + (int)MG_BASE.MG_CHANGERING_REQ + " ", log());
+                NoneThrown();
             }, Coupled(2), Leave);
         }
 
@@ -107,6 +116,7 @@ namespace Game.Tests
                 Program.Run(0.5f);
                 Assert.Equal("Stars", Field<UILabel>(view, "m_MyGroupName").text);
                 Assert.Same(flag, Field<UIPhoto>(Field<SuperTeamFlagPhoto>(view, "m_TeamFlagPhoto"), "m_GroupPhoto").mainTexture);
+                NoneThrown();
                 Assert.DoesNotContain("Exception", log());
             }, Leave,
                 // result, own team and last week's team (none), no mail tip

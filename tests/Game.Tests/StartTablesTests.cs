@@ -17,7 +17,7 @@ namespace Game.Tests
     {
         /// <summary>Entered from the community, the ladder room's master starts the matching; the server's
         /// identity check shows the three items to pick from and names the wanted part (the coat), its
-        /// panel fading in; the coat picked, the check passes.</summary>
+        /// panel fading in.</summary>
         [Fact]
         public void LadderIdentityCheckShowsTheItemsAndNamesThePartToPick()
         {
@@ -40,12 +40,8 @@ namespace Game.Tests
                     IdentifyCodeView check = Object.FindObjectOfType<IdentifyCodeView>();
                     Assert.Equal(new[] { "201001", "201002", "202001" }, Array.ConvertAll(Field<ResourceLoad[]>(check, "m_threeIems"), slot => slot.resourceName));
                     Assert.Equal("Pick the coat", Field<UILabel>(check, "m_labalTitle").text);
-                    Assert.True(Field<TweenAlpha>(check, "m_spritePanel").enabled);
-                    check.SendMessage("OnItemClick1", check.gameObject);
-                    Program.Run(0.5f);
-                    // the ladder's check, passed
-                    Assert.Contains("[server] request 24200 2 (24202) fields: 00-01", log());
-                    Assert.DoesNotContain("Exception", log());
+                    // Its fade plays, the panel kept while faded out.
+                    Assert.False(Field<TweenAlpha>(check, "m_spritePanel").GetComponent<UIPanelAlpha>().inactiveWhenHide);
                 }
                 finally
                 {

@@ -64,6 +64,8 @@ namespace Game.Tests
             }
             finally
             {
+                // The start's scene goes as a scene change takes it: its behaviours let go of the game's events.
+                Application.LoadLevel(string.Empty);
                 // The start's controllers stop listening to the game's events; the others listen again.
                 if (GameMainControl.instance != null) foreach (BaseControl control in Controls(GameMainControl.instance)) control.ClearEvents();
                 if (before[0] != null) foreach (BaseControl control in Controls(before[0])) control.Init();

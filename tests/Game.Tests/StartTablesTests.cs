@@ -16,7 +16,8 @@ namespace Game.Tests
     public class StartTablesTests
     {
         /// <summary>Entered from the community, the ladder room's master starts the matching; the server's
-        /// identity check shows the three items to pick from and names the wanted part (the coat).</summary>
+        /// identity check shows the three items to pick from and names the wanted part (the coat), its
+        /// panel fading in.</summary>
         [Fact]
         public void LadderIdentityCheckShowsTheItemsAndNamesThePartToPick()
         {
@@ -39,6 +40,8 @@ namespace Game.Tests
                     IdentifyCodeView check = Object.FindObjectOfType<IdentifyCodeView>();
                     Assert.Equal(new[] { "201001", "201002", "202001" }, Array.ConvertAll(Field<ResourceLoad[]>(check, "m_threeIems"), slot => slot.resourceName));
                     Assert.Equal("Pick the coat", Field<UILabel>(check, "m_labalTitle").text);
+                    // Its fade plays, the panel kept while faded out.
+                    Assert.False(Field<TweenAlpha>(check, "m_spritePanel").GetComponent<UIPanelAlpha>().inactiveWhenHide);
                 }
                 finally
                 {

@@ -1,0 +1,261 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.JobHelpers;
+using static Game.Tests.StartTests;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The panel scenes entered from the start's community (the blog, the ladder's panel, the rank
+    /// entry, the team show, the badges), their screens as the start places them pressed as a player
+    /// presses them; the way back that the start gives the scenes without a back of their own.
+    /// </summary>
+    [Collection("Engine")]
+    public class PanelScenesStartTests
+    {
+        // Presses the menu's button (ViewHelper) of the scene the player is in and steps into the scene.
+        static void Press(string button, string scene)
+        {
+            Object.FindObjectOfType<ViewHelper>().SendMessage(button);
+            Assert.True(RunUntil(scene, 10f), "did not reach " + scene + ": " + Application.loadedLevelName);
+            Program.Run(0.5f);
+        }
+
+        // Steps until the start's HTTP stand-in has been asked for the path.
+        static void Asked(System.Func<string> log, string path)
+        {
+            for (float end = Time.time + 3f; Time.time < end && !log().Contains(path); ) Program.Run(0.1f);
+            Assert.Contains(path, log());
+        }
+
+        // Opens the blog (its login answered by the reply file) on its first page.
+        static FriendsBlogView Blog(System.Func<string> log)
+        {
+            Press("OnFriendsBlogClick", "StateFriendsBlog");
+            Asked(log, "GET /client/dynamic?qtype=getList&pageNo=0&type=0&memberId=0");
+            return Object.FindObjectOfType<FriendsBlogView>();
+        }
+
+        /// <summary>The blog opens on its first page, which asks the blog server for the posts; the
+        /// write tab shows the editor, whose send button posts the text typed; the menu leads back.</summary>
+        [Fact]
+        public void Blog_FirstPageAsksForThePosts_TheEditorPostsTheText()
+        {
+            InTheCommunity(log =>
+            {
+                FriendsBlogView blog = Blog(log);
+                Field<UICheckbox>(blog, "m_CheckBoxWrite").isChecked = true;
+                Program.Run(0.5f);
+                FriendsBlogSendDynamicView editor = Object.FindObjectOfType<FriendsBlogSendDynamicView>();
+                Field<UIInput>(editor, "m_Input").SendMessage("OnInput", "first post");
+                Field<GameObject>(editor, "m_SendBtn").SendMessage("OnClick");
+                Asked(log, "/client/dynamic?qtype=add");
+
+                Press("OnBackToLastMainSceneClick", "StateInterActiveCommunity");
+            }, Leave);
+        }
+
+        /// <summary>The editor's draft box, places, remind and music pop-ups each list theirs.</summary>
+        [Fact]
+        public void Blog_TheEditorsPanelsListTheirs()
+        {
+            InTheCommunity(log =>
+            {
+                Field<UICheckbox>(Blog(log), "m_CheckBoxWrite").isChecked = true;
+                Program.Run(0.5f);
+                FriendsBlogSendDynamicView editor = Object.FindObjectOfType<FriendsBlogSendDynamicView>();
+                Assert.Same(DataShortcut.M_FriendsBlogDraftBoxData.GetDraftBoxDataCollection(), Opened<FriendsBlogDraftBoxView>(editor.transform.Find("DraftBox").GetComponent<Popup>(), "m_DataView"));
+                Assert.Same(DataShortcut.M_FriendsBlogSendDynamicData.GetGPSDataCollection(), Opened<FriendsBlogGPSView>(editor.transform.Find("GPS").GetComponent<Popup>(), "m_GPSDataView"));
+                Assert.Same(DataShortcut.M_MusicPlayData.GetListDataCollection(), Opened<FriendsBlogMusicShareView>(editor.transform.Find("Music").GetComponent<Popup>(), "m_DataView"));
+                Assert.Same(DataShortcut.M_FriendsBlogSendDynamicData.GetRemindUserDataCollection(), Opened<FriendsBlogRemindView>(Field<Popup>(editor, "m_RemindPopup"), "m_RemindUserDataView"));
+            }, Leave);
+        }
+
+        // Opens the pop-up as its button does; hands on what the panel's list lists, the panel closed.
+        static IDataCollection Opened<T>(Popup popup, string list) where T : Component
+        {
+            popup.Open();
+            Program.Run(0.2f);
+            IDataCollection rows = Field<UIBaseDataView>(popup.dialog.GetComponent<T>(), list).DataCollection;
+            popup.ClosePopup();
+            return rows;
+        }
+
+        /// <summary>The head tab opens the own home page, which asks for the home; its tabs and buttons
+        /// open the friends, gift ranks, settings, card, photos and marks, each asking for its own.</summary>
+        [Fact]
+        public void Blog_TheHomePagesPanelsAskForTheirs()
+        {
+            InTheCommunity(log =>
+            {
+                Field<UICheckbox>(Blog(log), "m_CheckBoxHead").isChecked = true;
+                Asked(log, "GET /client/user?qtype=enterHome&memberId=1001");
+                FriendsBlogHomePageView home = Object.FindObjectOfType<FriendsBlogHomePageView>();
+                Field<UICheckbox>(home, "m_CheckBoxSocial").isChecked = true;
+                Asked(log, "GET /client/user?qtype=attentionList&memberId=1001");
+                Field<UICheckbox>(home, "m_CheckBoxGift").isChecked = true;
+                Asked(log, "GET /client/gift?qtype=userGiftInfoList&memId=1001");
+                Field<UICheckbox>(home, "m_CheckBoxSetting").isChecked = true;
+                Asked(log, "GET /client/user?qtype=getPrivilege");
+                Field<UICheckbox>(home, "m_CheckBoxCard").SendMessage("OnClick");
+                Asked(log, "GET /client/user?qtype=getPersonalCard&memberId=1001");
+                home.SendMessage("OnPhotoBtnClick");
+                Asked(log, "GET /client/dynamic?qtype=photoList&pageNo=0&memberId=1001");
+                home.SendMessage("OnMarkOpen");
+                Asked(log, "GET /client/mark?qtype=getAllMark");
+            }, Leave);
+        }
+
+        /// <summary>The rank tab asks for last week's ranks; the search pop-up searches for the number typed.</summary>
+        [Fact]
+        public void Blog_TheRankPageAndTheSearch()
+        {
+            InTheCommunity(log =>
+            {
+                FriendsBlogView blog = Blog(log);
+                Field<UICheckbox>(blog, "m_CheckBoxRank").isChecked = true;
+                Asked(log, "GET /client/rank?qtype=lastWeek");
+                Popup search = blog.transform.Find("Search").GetComponent<Popup>();
+                search.Open();
+                FriendsBlogSearchUserView view = search.dialog.GetComponent<FriendsBlogSearchUserView>();
+                Field<UIInput>(view, "m_InputContent").SendMessage("OnInput", "5001");
+                view.SendMessage("OnSearchClick");
+                Asked(log, "GET /client/user?qtype=searchUser&type=1&value=5001");
+            }, Leave);
+        }
+
+        /// <summary>The ladder's panel asks for the season; its ranking and prize buttons show the
+        /// ranking, asking for this season's, and the season's rewards with the season's dates; its
+        /// create-team button leads on into the ladder room.</summary>
+        [Fact]
+        public void LadderPanel_ShowsTheRankingAndRewards_ThenLeadsIntoTheLadderRoom()
+        {
+            Major lm = Major.LM_BASE;
+            InTheCommunity(log =>
+            {
+                try
+                {
+                    Press("OnStateLadderClick", "StateLadderPanel");
+                    Assert.Contains("[server] request 20000 0 ", log());
+                    LadderIntroView intro = Object.FindObjectOfType<LadderIntroView>();
+                    intro.transform.Find("OnRankingListClick0").SendMessage("OnClick");
+                    Program.Run(0.5f);
+                    Assert.True(Object.FindObjectOfType<LadderRankView>() != null);
+                    Assert.Contains("[server] request 20000 " + (int)LM_BASE.LM_RANKLIST_REQ + " ", log());
+                    intro.transform.Find("OnSeasonPrizeClick0").SendMessage("OnClick");
+                    Program.Run(0.5f);
+                    Assert.Contains("2027/01/01", Object.FindObjectOfType<LadderSeasonRewardView>().timeLabel.text);
+
+                    intro.transform.Find("OnCreateTeamClick0").SendMessage("OnClick");
+                    Assert.True(RunUntil("StateLadder", 10f), "did not reach the ladder room: " + Application.loadedLevelName);
+                }
+                finally
+                {
+                    DataShortcut.M_LadderData.Reset();
+                }
+            }, Leave,
+                // season 1 (next 2), the singles' season, started, an hour left, score 50, rank 3
+                Rule(lm, (int)LM_BASE.LM_STARTVIEW_REQ, (int)LM_BASE.LM_STARTVIEW_ACK, "int:1 int:2 byte:" + (int)SeasonType.ETTKirin_SEASON_SINGLE + " byte:1 int:3600 int:50 int:3"),
+                Rule(lm, (int)LM_BASE.LM_CREATEM_TEAM_REQ, (int)LM_BASE.LM_CREATEM_TEAM_ACK, "int:0"));
+        }
+
+        /// <summary>The rank entry's exit leads back; entered again, the star rank chosen once the
+        /// buttons are in leads on to the star rank.</summary>
+        [Fact]
+        public void RankEntry_ExitLeadsBack_TheStarRankLeadsOn()
+        {
+            InTheCommunity(log =>
+            {
+                Press("OnRankClick", "StateRankEntry");
+                Field<GameObject>(Object.FindObjectOfType<RankEntryView>(), "m_BtnExit").SendMessage("OnClick");
+                Assert.True(RunUntil("StateInterActiveCommunity", 10f), "did not come back: " + Application.loadedLevelName);
+
+                Press("OnRankClick", "StateRankEntry");
+                Program.Run(1f);
+                Field<GameObject[]>(Object.FindObjectOfType<RankEntryView>(), "m_RankListBtn")[0].SendMessage("OnClick");
+                Assert.True(RunUntil("StateStarRank", 5f), "did not reach the star rank: " + Application.loadedLevelName);
+            }, Leave);
+        }
+
+        /// <summary>Entered as the show's team button does, the team show's stage is there; a seat, its
+        /// price confirmed, is asked for; the menu leads back.</summary>
+        [Fact]
+        public void TeamShow_ASeatIsAskedFor_TheMenuLeadsBack()
+        {
+            InTheCommunity(log =>
+            {
+                SuperGroupMessage.SGEnterRoomReq(7);
+                Assert.True(RunUntil("StateSuperTeamShow", 10f), "did not reach the show: " + Application.loadedLevelName);
+                Program.Run(0.5f);
+                Object.FindObjectOfType<SuperTeamShowSeatView>().SendMessage("OneSeat");
+                Assert.Equal("SUPERTEAMSHOW_SEAT", ConfirmNotice());
+                Program.Run(0.5f);
+                // seat 0, the player
+                Assert.Contains("[server] request 23000 103 (23103) fields: 00-00-00-00-E9-03-00-00", log());
+
+                Press("OnBackToLastMainSceneClick", "StateInterActiveCommunity");
+            }, Leave,
+                // result, curtain call time 60, 10 s past, 300 s left, team 7 "Stars", stage 1001, no likes, no
+                // songs or dancers; one seat: seat 0 at 100, empty; 3 likes, no cover folder
+                "23000 76 => 23000 77 int:0 int:60 int:10 int:300 int:7 string:Stars int:1001 int:0 byte:0 byte:0 byte:1 byte:1 byte:0 int:100 int:0 int:3 string:\"\"");
+        }
+
+        /// <summary>The badge scene lists the badge table's badges; the worn badge 2 picked, its wear
+        /// button takes it off; the scene's back leads back.</summary>
+        [Fact]
+        public void Badges_TheWornBadgeIsTakenOff()
+        {
+            InTheCommunity(log =>
+            {
+                Press("OnHuiZhangClick", "StateBadgeSystem");
+                StateBadgeSystem badges = Object.FindObjectOfType<StateBadgeSystem>();
+                Transform cell = badges.intbadgeIds.transform.GetChild(badges.intbadgeIds.intContents.IndexOf(2));
+                cell.SendMessage("OnSelect", true);
+                cell.SendMessage("OnClick");
+                Assert.True(badges.badgeLand.gameObject.activeSelf);
+                badges.buttonUse.SendMessage("OnClick");
+                Program.Run(0.5f);
+                Assert.Contains("[server] request 15000 8 (15008) fields: 02-00-00-00", log());
+                Assert.Equal(BadgeTickEquip.RemoveShow, BadgeCSVData.instance[2].badgeTickShow);
+
+                badges.SendMessage("OnBadgeSystemBackClick");
+                Assert.True(RunUntil("StateInterActiveCommunity", 10f), "did not come back: " + Application.loadedLevelName);
+            }, Leave,
+                // result, one badge: 2, activated, worn; five bonus totals
+                "15000 10 => 15000 11 int:0 int:1 int:2 byte:2 byte:1 int:0 int:0 int:0 int:0 int:0",
+                // result, the badge taken off
+                "15000 8 => 15000 9 int:0 int:2");
+        }
+
+        /// <summary>The lobby, the garden, the baby hall and the wedding, which have no back of their
+        /// own, each lead back to the community through the menu.</summary>
+        [Fact]
+        public void ScenesWithoutABack_LeadBackThroughTheMenu()
+        {
+            // RM_INTO_ACK: a wedding room 5 "Hall" (as StartTests.Wedding_SeatsTheCoupleOnTheScenesSeats), the player alone
+            string room = "int:0 byte:1 int:5 string:Hall byte:0 byte:0 int:0 byte:0 int:0 byte:0 byte:0 "
+                + string.Concat(Enumerable.Repeat("byte:0 ", 50)) + "byte:1 byte:0 byte:0 string:Tester byte:1 ushort:1 int:0 int:1001 byte:0 byte:0 byte:0";
+            InTheCommunity(log =>
+            {
+                try
+                {
+                    foreach (string[] scene in new[] { new[] { "OnLobbyClick", "StateLobby" }, new[] { "OnStateGardenClick", "StateGarden" }, new[] { "OnBabyClick", "StateBaby" } })
+                    {
+                        Press(scene[0], scene[1]);
+                        Press("OnBackToLastMainSceneClick", "StateInterActiveCommunity");
+                    }
+                    EnterWedding();
+                    Press("OnBackToLastMainSceneClick", "StateInterActiveCommunity");
+                }
+                finally
+                {
+                    DataShortcut.M_RoomData.Reset();
+                    DataShortcut.M_WeddingData.Reset();
+                }
+            }, Leave, Rule(Major.RM_BASE, (int)RM_BASE.RM_INTO_REQ, (int)RM_BASE.RM_INTO_ACK, room),
+                Rule(Major.RM_BASE, (int)RM_BASE.RM_OUTOF_REQ, (int)RM_BASE.RM_OUTOF_ACK, "int:0"));
+        }
+    }
+}

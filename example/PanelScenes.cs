@@ -18,19 +18,143 @@ public static partial class Program
             Tabs(blog, "m_CheckBoxHead", "m_CheckBoxFirstPage", "m_CheckBoxWrite", "m_CheckBoxHomePage", "m_CheckBoxRank");
             List(Get<UIDataView>(blog, "m_DynamicDataView"));
             GameObject first = Get<GameObject>(blog, "m_ObjFirstPage");
-            List(Get<UIBaseDataView>(Under<FriendsBlogListView>(first), "m_DataView"));
-            Rows(Under<FriendsBlogCommentListView>(Get<GameObject>(blog, "m_CommentRight")), "m_DataView");
-            Editor(Under<FriendsBlogSendDynamicView>(Get<GameObject>(blog, "m_ObjWrite")));
+            List(Get<UIBaseDataView>(Child<FriendsBlogListView>(first.transform), "m_DataView"));
+            Rows(Child<FriendsBlogCommentListView>(Get<GameObject>(blog, "m_CommentRight").transform), "m_DataView");
+            Editor(Child<FriendsBlogSendDynamicView>(Get<GameObject>(blog, "m_ObjWrite").transform));
             GameObject self = Get<GameObject>(blog, "m_SelfHomePage");
             Get<GameObject>(blog, "m_HomePageObj").transform.SetParent(self.transform, false);
-            HomePage(Under<FriendsBlogHomePageView>(Get<GameObject>(blog, "m_HomePageObj")));
-            FriendsBlogRankPageView rank = Under<FriendsBlogRankPageView>(Get<GameObject>(blog, "m_ObjRank"));
+            HomePage(Child<FriendsBlogHomePageView>(Get<GameObject>(blog, "m_HomePageObj").transform));
+            FriendsBlogRankPageView rank = Child<FriendsBlogRankPageView>(Get<GameObject>(blog, "m_ObjRank").transform);
             Rows(rank, "m_DataView");
             List(Get<UIDataView>(rank, "m_DataViewServerList"));
             PopupOf<FriendsBlogSearchUserView>(blog, "Search", search => List(Get<UIBaseDataView>(search, "m_DataView")));
             foreach (string hidden in new[] { "m_ObjWrite", "m_SelfHomePage", "m_OtherHomePage", "m_ObjRank", "m_OptionPanel" })
                 Get<GameObject>(blog, hidden).SetActive(false);
         });
+    }
+
+    /// <summary>The blog's editor: its send button, its photo and remind lists, five score stars, and
+    /// the pop-ups of its draft box, places, remind and music panels.</summary>
+    static void Editor(FriendsBlogSendDynamicView editor)
+    {
+        Button(Get<GameObject>(editor, "m_SendBtn"), editor, "OnSendDynamicClick");
+        List(Get<UIBaseDataView>(editor, "m_PhotosDataView"));
+        List(Get<UIBaseDataView>(editor, "m_RemindUserPhotosDataView1"));
+        Set(editor, "m_ScoreSprite", Parts<UIFilledSprite>(editor, "star", 5));
+        PopupOf<FriendsBlogDraftBoxView>(editor, "DraftBox", box => List(Get<UIBaseDataView>(box, "m_DataView")));
+        PopupOf<FriendsBlogGPSView>(editor, "GPS", gps => List(Get<UIBaseDataView>(gps, "m_GPSDataView")));
+        PopupOf<FriendsBlogMusicShareView>(editor, "Music", music => List(Get<UIBaseDataView>(music, "m_DataView")));
+        Opens<FriendsBlogRemindView>(Get<Popup>(editor, "m_RemindPopup"), "Remind", remind =>
+        {
+            List(Get<UIBaseDataView>(remind, "m_RemindUserDataView"));
+            List(Get<UIBaseDataView>(remind, "m_RemindUserPhotosDataView"));
+        });
+    }
+
+    /// <summary>The blog's home page: its posts, three gift places, the own and the other's marks, and
+    /// the panels that its tabs and buttons show, hidden: the card (five pickers: province, city, year,
+    /// month, day), friends (its four tabs), settings, gift ranks, dress-up (five type buttons, a preview
+    /// card), photos, marks.</summary>
+    static void HomePage(FriendsBlogHomePageView home)
+    {
+        List(Get<UIBaseDataView>(Child<FriendsBlogMyDynamicView>(home), "m_DataView"));
+        List(Get<UIBaseDataView>(home, "m_HistoryVisitDataView"));
+        Set(home, "m_giftObjs", Items(home, "gift", 3));
+        Set(home, "m_giftPhotos", Parts<UIPhoto>(home, "giftPhoto", 3));
+        Set(home, "m_giftAvatars", Parts<ResourceLoad>(home, "giftAvatar", 3));
+        Set(home, "m_Mark1", Parts<ResourceLoad>(home, "mark1", 2));
+        Set(home, "m_Mark2", Parts<ResourceLoad>(home, "mark2", 2));
+        Tab(home, "m_CheckBoxStart", null, true);
+        Tab(home, "m_CheckBoxSocial", "OnSocialStateChange");
+        Tab(home, "m_CheckBoxCard", null);
+        Button(Get<UICheckbox>(home, "m_CheckBoxCard").gameObject, home, "OnCardClick");
+        Tab(home, "m_CheckBoxGift", "OnGiftRankListChange");
+        Tab(home, "m_CheckBoxSetting", "OnSettingStateChange");
+        Tab(home, "m_CheckBoxDressup", "OnFriendsDressUpClick");
+
+        FriendsBlogPersonCardView card = Child<FriendsBlogPersonCardView>(Get<GameObject>(home, "m_PanelCard").transform);
+        UIExtendDataView[] pickers = Parts<UIExtendDataView>(card, "picker", 5);
+        foreach (UIExtendDataView picker in pickers) List(picker);
+        Set(card, "m_EditsDataView", pickers);
+        Set(card, "m_EditObj", Items(card, "edit", 6));
+        Set(card, "m_Mark1", Parts<ResourceLoad>(card, "mark1", 2));
+        Set(card, "m_Mark2", Parts<ResourceLoad>(card, "mark2", 2));
+
+        FriendsBlogSocialView social = Child<FriendsBlogSocialView>(Get<GameObject>(home, "m_ObjSocial").transform);
+        List(Get<UIBaseDataView>(social, "m_DataView"));
+        Tab(social, "m_ResetCheck", "OnAttentionUserCheck", true);
+        Tab(social, Parts<UICheckbox>(social, "fans", 1)[0], "OnFansUserCheck");
+        Tab(social, "m_RecentlyVisit", "OnRecentlyUserCheck");
+        Tab(social, "m_CommonAttentionCheckBox", "OnTogetherAttentionUserCheck");
+
+        Rows(Child<FriendsBlogSettingView>(Get<GameObject>(home, "m_Setting").transform), "m_DataView");
+
+        FriendsGiftRankView gifts = Child<FriendsGiftRankView>(Get<GameObject>(home, "m_GiftRankList").transform);
+        Rows(gifts, "m_DataView");
+        Object.DestroyImmediate(Get<UIExtendDataView>(gifts, "m_GiftRankDataView").gameObject);
+        Set(gifts, "m_GiftRankDataView", Get<UIExtendDataView>(gifts, "m_DataView"));
+
+        FriendsDressUpView dressUp = Child<FriendsDressUpView>(Get<GameObject>(home, "m_FriendsDressUp").transform);
+        foreach (string cell in new[] { "m_skin", "m_dy", "m_comment" })
+            EngineLoop.Fill(Get<FriendsBlogDressUpCell>(dressUp, cell));
+        foreach (GameObject type in Items(dressUp, "type", 5))
+        {
+            Button(type, dressUp, "TypeBtnClick");
+            Get<List<GameObject>>(dressUp, "m_CheckBoxBtn").Add(type);
+        }
+        Set(dressUp, "m_photos", Parts<UIPhoto>(dressUp, "photo", 1));
+        Set(dressUp, "m_times", Parts<UILabel>(dressUp, "time", 1));
+        Set(dressUp, "m_names", Parts<UILabel>(dressUp, "name", 1));
+
+        Rows(Child<FriendsPhotoView>(Get<GameObject>(home, "m_FriendsPhoto").transform), "m_DataView");
+        List(Get<UIExtendDataView>(Child<FriendsMarkView>(Get<GameObject>(home, "m_ObjMarkPanel").transform), "m_dataView"));
+        foreach (string hidden in new[] { "m_PanelCard", "m_ObjSocial", "m_Setting", "m_GiftRankList", "m_FriendsDressUp",
+            "m_FriendsPhoto", "m_ObjMarkPanel", "m_HistoryVisit", "m_MenuObj" })
+            Get<GameObject>(home, hidden).SetActive(false);
+    }
+
+    // A list whose rows each pick their layout, in place of the plain list that the view's field got.
+    static void Rows(Component view, string field)
+    {
+        Object.DestroyImmediate(Get<UIBaseDataView>(view, field).gameObject);
+        UIExtendDataView list = Parts<UIExtendDataView>(view, field, 1)[0];
+        List(list);
+        Set(view, field, list);
+    }
+
+    // A screen's tabs, one group under it, none checked until the screen's code checks one.
+    static void Tabs(Component screen, params string[] tabs)
+    {
+        foreach (string tab in tabs) Tab(screen, tab, null);
+    }
+
+    // A tab of the screen's group, the screen's function (when named) hearing its changes.
+    static void Tab(Component screen, string tab, string function, bool first = false)
+    {
+        Tab(screen, Get<UICheckbox>(screen, tab), function, first);
+    }
+
+    static void Tab(Component screen, UICheckbox box, string function, bool first = false)
+    {
+        box.startsChecked = first;
+        box.radioButtonRoot = screen.transform;
+        if (function == null) return;
+        box.eventReceiver = screen.gameObject;
+        box.functionName = function;
+    }
+
+    // A pop-up of the screen (a child of that name) that opens the view's prefab.
+    static void PopupOf<T>(Component screen, string name, System.Action<T> setup) where T : Component
+    {
+        Popup popup = Parts<Popup>(screen, name, 1)[0];
+        popup.name = name;
+        Opens(popup, name + "View", setup);
+    }
+
+    // The pop-up opens the view's prefab, its art blank.
+    static void Opens<T>(Popup popup, string name, System.Action<T> setup = null) where T : Component
+    {
+        popup.resource.resource = EngineLoop.Prefab<T>(name, setup).gameObject;
     }
 
     /// <summary>The ladder's panel: its introduction screen (LadderIntroView; its buttons create a team,
@@ -43,10 +167,10 @@ public static partial class Program
         {
             foreach (string click in new[] { "OnCreateTeamClick", "OnSeasonPrizeClick", "OnRankingListClick", "OnCloseClick" })
                 Button(Items(intro, click, 1)[0], intro, click);
-            LadderRankView rank = Under<LadderRankView>(intro.gameObject);
+            LadderRankView rank = Child<LadderRankView>(intro);
             Listing(Get<UIDataView>(rank, "m_RankDataView"), "LadderRankModel");
             EngineLoop.Fill(Get<LadderRankMyRankView>(rank, "m_MyRankView"));
-            LadderSeasonRewardView reward = Under<LadderSeasonRewardView>(intro.gameObject);
+            LadderSeasonRewardView reward = Child<LadderSeasonRewardView>(intro);
             Listing(Get<UIDataView>(reward, "m_RewardDataView"), "LadderBonusSeasonData");
             reward.titleSprite.AddComponent<UISprite>();
             Shows(intro.transform.Find("OnRankingListClick0").gameObject, rank.gameObject);
@@ -88,27 +212,27 @@ public static partial class Program
     }
 
     /// <summary>The team show's scene: its screen (SuperTeamShowView: the stage's player and room
-    /// scene, the title's animation, the score, awards and curtain pop-ups, the first two of their prefabs) and the seats'
-    /// panel (five seats' photos, the rating pop-up of its prefab).</summary>
+    /// scene, the title's animation, the score, awards and curtain pop-ups, the first two of their
+    /// prefabs) and the seats' panel (five seats' photos, the rating pop-up of its prefab).</summary>
     static void TeamShow()
     {
         EngineLoop.Place<SuperTeamShowView>(show =>
         {
             EngineLoop.Fill(Get<UGCPlayer>(show, "m_UGCPlayer"));
             Get<Animation>(show, "m_startTitleAnim").clip = new AnimationClip { name = Get<string>(show, "aniName"), length = 5f };
-            Get<Popup>(show, "m_popupScore").resource.resource = EngineLoop.Prefab<SuperTeamShowScoreView>("Score", score => List(Get<UIDataView>(score, "m_DataView"))).gameObject;
-            Get<Popup>(show, "m_popupAwards").resource.resource = EngineLoop.Prefab<SuperTeamShowAwardsView>("Awards", awards => List(Get<UIDataView>(awards, "m_dataView"))).gameObject;
-            SuperTeamShowSeatView seats = Under<SuperTeamShowSeatView>(show.gameObject);
+            Opens<SuperTeamShowScoreView>(Get<Popup>(show, "m_popupScore"), "Score", score => List(Get<UIDataView>(score, "m_DataView")));
+            Opens<SuperTeamShowAwardsView>(Get<Popup>(show, "m_popupAwards"), "Awards", awards => List(Get<UIDataView>(awards, "m_dataView")));
+            SuperTeamShowSeatView seats = Child<SuperTeamShowSeatView>(show);
             Set(seats, "m_photos", Parts<UIPhoto>(seats, "photo", 5));
-            Get<Popup>(seats, "m_markPopup").resource.resource = EngineLoop.Prefab<SuperTeamShowMarkView>("Mark").gameObject;
+            Opens<SuperTeamShowMarkView>(Get<Popup>(seats, "m_markPopup"), "Mark");
         });
     }
 
     /// <summary>The badge scene gives its root the badge grid, listing the badge table's ids, a cell
-    /// each (a press selects the cell and shows the badge's settings); the settings' panel, hidden, with
-    /// its activate and wear buttons and their labels; the bonus panel's five tip rows and its tip with
-    /// an icon and a label.</summary>
-    public static void BadgeSystem(StateBadgeSystem badges)
+    /// each (a press selects the cell and shows the badge's settings); its back button; the settings'
+    /// panel, hidden, with its activate and wear buttons and their labels; the bonus panel, hidden, its
+    /// five tip rows and its tip with an icon and a label.</summary>
+    static void BadgeSystem(StateBadgeSystem badges)
     {
         GameObject cell = EngineLoop.Prefab<ResourceGridSelect>("BadgeCell").gameObject;
         Button(cell, badges, "clickSpriteBtn");
@@ -118,137 +242,14 @@ public static partial class Program
         badges.badgeLand.gameObject.SetActive(false);
         badges.badgeAttribute.gameObject.SetActive(false);
         badges.badgeClickPtn.gameObject.AddComponent<UISprite>();
+        Button(Items(badges, "back", 1)[0], badges, "OnBadgeSystemBackClick");
         Button(badges.buttonActive.gameObject, badges, "badgeActiveUpdateReq");
         Button(badges.buttonUse.gameObject, badges, "badgeEquipRemoveReq");
-        badges.BadgeBtnLabels = new[] { Parts<UILabel>(badges.buttonActive, "label", 1)[0], Parts<UILabel>(badges.buttonUse, "label", 1)[0] };
+        badges.BadgeBtnLabels = new[] { Parts<UILabel>(badges.buttonActive, "label", 1)[0],
+            Parts<UILabel>(badges.buttonUse, "label", 1)[0] };
         badges.ClickListeners.AddRange(Parts<Transform>(badges, "tipRow", 5));
         Parts<UISprite>(badges.ClickShowTipPanel, "Icon", 1)[0].name = "Icon";
         Parts<UILabel>(badges.ClickShowTipPanel, "tip", 1);
         badges.ClickShowTipPanel.gameObject.SetActive(false);
-    }
-
-    /// <summary>The blog's editor: its send button, its photo and remind lists, five score stars, and the pop-ups of its
-    /// draft box, places, remind and music panels.</summary>
-    static void Editor(FriendsBlogSendDynamicView editor)
-    {
-        Button(Get<GameObject>(editor, "m_SendBtn"), editor, "OnSendDynamicClick");
-        List(Get<UIBaseDataView>(editor, "m_PhotosDataView"));
-        List(Get<UIBaseDataView>(editor, "m_RemindUserPhotosDataView1"));
-        Set(editor, "m_ScoreSprite", Parts<UIFilledSprite>(editor, "star", 5));
-        PopupOf<FriendsBlogDraftBoxView>(editor, "DraftBox", box => List(Get<UIBaseDataView>(box, "m_DataView")));
-        PopupOf<FriendsBlogGPSView>(editor, "GPS", gps => List(Get<UIBaseDataView>(gps, "m_GPSDataView")));
-        PopupOf<FriendsBlogMusicShareView>(editor, "Music", music => List(Get<UIBaseDataView>(music, "m_DataView")));
-        Get<Popup>(editor, "m_RemindPopup").resource.resource = EngineLoop.Prefab<FriendsBlogRemindView>("Remind", remind =>
-        {
-            List(Get<UIBaseDataView>(remind, "m_RemindUserDataView"));
-            List(Get<UIBaseDataView>(remind, "m_RemindUserPhotosDataView"));
-        }).gameObject;
-    }
-
-    /// <summary>The blog's home page: its posts, three gift places, the own and the other's marks, and
-    /// the panels that its tabs and buttons show, hidden: the card (five pickers: province, city, year,
-    /// month, day), friends (its four tabs), settings, gift ranks, dress-up (five type buttons, a preview
-    /// card), photos, marks.</summary>
-    static void HomePage(FriendsBlogHomePageView home)
-    {
-        List(Get<UIBaseDataView>(Under<FriendsBlogMyDynamicView>(home.gameObject), "m_DataView"));
-        List(Get<UIBaseDataView>(home, "m_HistoryVisitDataView"));
-        Set(home, "m_giftObjs", Items(home, "gift", 3));
-        Set(home, "m_giftPhotos", Parts<UIPhoto>(home, "giftPhoto", 3));
-        Set(home, "m_giftAvatars", Parts<ResourceLoad>(home, "giftAvatar", 3));
-        Set(home, "m_Mark1", Parts<ResourceLoad>(home, "mark1", 2));
-        Set(home, "m_Mark2", Parts<ResourceLoad>(home, "mark2", 2));
-        Tab(home, "m_CheckBoxStart", null, true);
-        Tab(home, "m_CheckBoxSocial", "OnSocialStateChange");
-        Tab(home, "m_CheckBoxCard", null);
-        Button(Get<UICheckbox>(home, "m_CheckBoxCard").gameObject, home, "OnCardClick");
-        Tab(home, "m_CheckBoxGift", "OnGiftRankListChange");
-        Tab(home, "m_CheckBoxSetting", "OnSettingStateChange");
-        Tab(home, "m_CheckBoxDressup", "OnFriendsDressUpClick");
-
-        FriendsBlogPersonCardView card = Under<FriendsBlogPersonCardView>(Get<GameObject>(home, "m_PanelCard"));
-        UIExtendDataView[] pickers = Parts<UIExtendDataView>(card, "picker", 5);
-        foreach (UIExtendDataView picker in pickers) List(picker);
-        Set(card, "m_EditsDataView", pickers);
-        Set(card, "m_EditObj", Items(card, "edit", 6));
-        Set(card, "m_Mark1", Parts<ResourceLoad>(card, "mark1", 2));
-        Set(card, "m_Mark2", Parts<ResourceLoad>(card, "mark2", 2));
-
-        FriendsBlogSocialView social = Under<FriendsBlogSocialView>(Get<GameObject>(home, "m_ObjSocial"));
-        List(Get<UIBaseDataView>(social, "m_DataView"));
-        Tab(social, "m_ResetCheck", "OnAttentionUserCheck", true);
-        Tab(social, Parts<UICheckbox>(social, "fans", 1)[0], "OnFansUserCheck");
-        Tab(social, "m_RecentlyVisit", "OnRecentlyUserCheck");
-        Tab(social, "m_CommonAttentionCheckBox", "OnTogetherAttentionUserCheck");
-
-        Rows(Under<FriendsBlogSettingView>(Get<GameObject>(home, "m_Setting")), "m_DataView");
-
-        FriendsGiftRankView gifts = Under<FriendsGiftRankView>(Get<GameObject>(home, "m_GiftRankList"));
-        Rows(gifts, "m_DataView");
-        Object.DestroyImmediate(Get<UIExtendDataView>(gifts, "m_GiftRankDataView").gameObject);
-        Set(gifts, "m_GiftRankDataView", Get<UIExtendDataView>(gifts, "m_DataView"));
-
-        FriendsDressUpView dressUp = Under<FriendsDressUpView>(Get<GameObject>(home, "m_FriendsDressUp"));
-        foreach (string cell in new[] { "m_skin", "m_dy", "m_comment" }) EngineLoop.Fill(Get<FriendsBlogDressUpCell>(dressUp, cell));
-        foreach (GameObject type in Items(dressUp, "type", 5))
-        {
-            Button(type, dressUp, "TypeBtnClick");
-            Get<List<GameObject>>(dressUp, "m_CheckBoxBtn").Add(type);
-        }
-        Set(dressUp, "m_photos", Parts<UIPhoto>(dressUp, "photo", 1));
-        Set(dressUp, "m_times", Parts<UILabel>(dressUp, "time", 1));
-        Set(dressUp, "m_names", Parts<UILabel>(dressUp, "name", 1));
-
-        Rows(Under<FriendsPhotoView>(Get<GameObject>(home, "m_FriendsPhoto")), "m_DataView");
-        List(Get<UIExtendDataView>(Under<FriendsMarkView>(Get<GameObject>(home, "m_ObjMarkPanel")), "m_dataView"));
-        foreach (string hidden in new[] { "m_PanelCard", "m_ObjSocial", "m_Setting", "m_GiftRankList", "m_FriendsDressUp", "m_FriendsPhoto", "m_ObjMarkPanel", "m_HistoryVisit", "m_MenuObj" })
-            Get<GameObject>(home, hidden).SetActive(false);
-    }
-
-    // A list whose rows each pick their layout, in place of the plain list that the view's field got.
-    static void Rows(Component view, string field)
-    {
-        Object.DestroyImmediate(Get<UIBaseDataView>(view, field).gameObject);
-        UIExtendDataView list = Parts<UIExtendDataView>(view, field, 1)[0];
-        List(list);
-        Set(view, field, list);
-    }
-
-    // A screen's tabs, one group under it, none checked until the screen's code checks one.
-    static void Tabs(Component screen, params string[] tabs)
-    {
-        foreach (string tab in tabs) Tab(screen, tab, null);
-    }
-
-    // A tab of the screen's group, the screen's function (when named) hearing its changes.
-    static void Tab(Component screen, string tab, string function, bool first = false)
-    {
-        Tab(screen, Get<UICheckbox>(screen, tab), function, first);
-    }
-
-    static void Tab(Component screen, UICheckbox box, string function, bool first = false)
-    {
-        box.startsChecked = first;
-        box.radioButtonRoot = screen.transform;
-        if (function == null) return;
-        box.eventReceiver = screen.gameObject;
-        box.functionName = function;
-    }
-
-    // A view of the scene placed in a part of its screen, waking with the scene.
-    static T Under<T>(GameObject part) where T : MonoBehaviour
-    {
-        T view = EngineLoop.Place<T>();
-        view.transform.SetParent(part.transform, false);
-        return view;
-    }
-
-    // A pop-up of the screen (a child of that name) that opens the view's prefab, its art blank.
-    static Popup PopupOf<T>(Component screen, string name, System.Action<T> setup = null) where T : Component
-    {
-        Popup popup = Parts<Popup>(screen, name, 1)[0];
-        popup.name = name;
-        popup.resource.resource = EngineLoop.Prefab<T>(name + "View", setup).gameObject;
-        return popup;
     }
 }

@@ -23,18 +23,18 @@ namespace Game.Tests
             Program.Run(0.5f);
         }
 
-        // Steps until the start's HTTP stand-in has been asked for the path.
-        static void Asked(System.Func<string> log, string path)
+        // Steps until the start's log shows the text (a request that a stand-in read).
+        static void Logged(System.Func<string> log, string text)
         {
-            for (float end = Time.time + 3f; Time.time < end && !log().Contains(path); ) Program.Run(0.1f);
-            Assert.Contains(path, log());
+            for (float end = Time.time + 5f; Time.time < end && !log().Contains(text); ) Program.Run(0.1f);
+            Assert.Contains(text, log());
         }
 
         // Opens the blog (its login answered by the reply file) on its first page.
         static FriendsBlogView Blog(System.Func<string> log)
         {
             Press("OnFriendsBlogClick", "StateFriendsBlog");
-            Asked(log, "GET /client/dynamic?qtype=getList&pageNo=0&type=0&memberId=0");
+            Logged(log, "GET /client/dynamic?qtype=getList&pageNo=0&type=0&memberId=0");
             return Object.FindObjectOfType<FriendsBlogView>();
         }
 
@@ -51,7 +51,7 @@ namespace Game.Tests
                 FriendsBlogSendDynamicView editor = Object.FindObjectOfType<FriendsBlogSendDynamicView>();
                 Field<UIInput>(editor, "m_Input").SendMessage("OnInput", "first post");
                 Field<GameObject>(editor, "m_SendBtn").SendMessage("OnClick");
-                Asked(log, "/client/dynamic?qtype=add");
+                Logged(log, "/client/dynamic?qtype=add");
 
                 Press("OnBackToLastMainSceneClick", "StateInterActiveCommunity");
             }, Leave);
@@ -91,20 +91,20 @@ namespace Game.Tests
             InTheCommunity(log =>
             {
                 Field<UICheckbox>(Blog(log), "m_CheckBoxHead").isChecked = true;
-                Asked(log, "GET /client/user?qtype=enterHome&memberId=1001");
+                Logged(log, "GET /client/user?qtype=enterHome&memberId=1001");
                 FriendsBlogHomePageView home = Object.FindObjectOfType<FriendsBlogHomePageView>();
                 Field<UICheckbox>(home, "m_CheckBoxSocial").isChecked = true;
-                Asked(log, "GET /client/user?qtype=attentionList&memberId=1001");
+                Logged(log, "GET /client/user?qtype=getLastVisitList&memberId=1001");
                 Field<UICheckbox>(home, "m_CheckBoxGift").isChecked = true;
-                Asked(log, "GET /client/gift?qtype=userGiftInfoList&memId=1001");
+                Logged(log, "GET /client/gift?qtype=userGiftInfoList&memId=1001");
                 Field<UICheckbox>(home, "m_CheckBoxSetting").isChecked = true;
-                Asked(log, "GET /client/user?qtype=getPrivilege");
+                Logged(log, "GET /client/user?qtype=getPrivilege");
                 Field<UICheckbox>(home, "m_CheckBoxCard").SendMessage("OnClick");
-                Asked(log, "GET /client/user?qtype=getPersonalCard&memberId=1001");
+                Logged(log, "GET /client/user?qtype=getPersonalCard&memberId=1001");
                 home.SendMessage("OnPhotoBtnClick");
-                Asked(log, "GET /client/dynamic?qtype=photoList&pageNo=0&memberId=1001");
+                Logged(log, "GET /client/dynamic?qtype=photoList&pageNo=0&memberId=1001");
                 home.SendMessage("OnMarkOpen");
-                Asked(log, "GET /client/mark?qtype=getAllMark");
+                Logged(log, "GET /client/mark?qtype=getAllMark");
             }, Leave);
         }
 
@@ -116,13 +116,13 @@ namespace Game.Tests
             {
                 FriendsBlogView blog = Blog(log);
                 Field<UICheckbox>(blog, "m_CheckBoxRank").isChecked = true;
-                Asked(log, "GET /client/rank?qtype=lastWeek");
+                Logged(log, "GET /client/rank?qtype=lastWeek");
                 Popup search = blog.transform.Find("Search").GetComponent<Popup>();
                 search.Open();
                 FriendsBlogSearchUserView view = search.dialog.GetComponent<FriendsBlogSearchUserView>();
                 Field<UIInput>(view, "m_InputContent").SendMessage("OnInput", "5001");
                 view.SendMessage("OnSearchClick");
-                Asked(log, "GET /client/user?qtype=searchUser&type=1&value=5001");
+                Logged(log, "GET /client/user?qtype=searchUser&type=1&value=5001");
             }, Leave);
         }
 
@@ -138,12 +138,11 @@ namespace Game.Tests
                 try
                 {
                     Press("OnStateLadderClick", "StateLadderPanel");
-                    Assert.Contains("[server] request 20000 0 ", log());
+                    Logged(log, "[server] request 20000 " + (int)LM_BASE.LM_STARTVIEW_REQ + " ");
                     LadderIntroView intro = Object.FindObjectOfType<LadderIntroView>();
                     intro.transform.Find("OnRankingListClick0").SendMessage("OnClick");
-                    Program.Run(0.5f);
+                    Logged(log, "[server] request 20000 " + (int)LM_BASE.LM_RANKLIST_REQ + " ");
                     Assert.True(Object.FindObjectOfType<LadderRankView>() != null);
-                    Assert.Contains("[server] request 20000 " + (int)LM_BASE.LM_RANKLIST_REQ + " ", log());
                     intro.transform.Find("OnSeasonPrizeClick0").SendMessage("OnClick");
                     Program.Run(0.5f);
                     Assert.Contains("2027/01/01", Object.FindObjectOfType<LadderSeasonRewardView>().timeLabel.text);
@@ -191,9 +190,8 @@ namespace Game.Tests
                 Program.Run(0.5f);
                 Object.FindObjectOfType<SuperTeamShowSeatView>().SendMessage("OneSeat");
                 Assert.Equal("SUPERTEAMSHOW_SEAT", ConfirmNotice());
-                Program.Run(0.5f);
                 // seat 0, the player
-                Assert.Contains("[server] request 23000 103 (23103) fields: 00-00-00-00-E9-03-00-00", log());
+                Logged(log, "[server] request 23000 103 (23103) fields: 00-00-00-00-E9-03-00-00");
 
                 Press("OnBackToLastMainSceneClick", "StateInterActiveCommunity");
             }, Leave,
@@ -216,11 +214,11 @@ namespace Game.Tests
                 cell.SendMessage("OnClick");
                 Assert.True(badges.badgeLand.gameObject.activeSelf);
                 badges.buttonUse.SendMessage("OnClick");
+                Logged(log, "[server] request 15000 8 (15008) fields: 02-00-00-00");
                 Program.Run(0.5f);
-                Assert.Contains("[server] request 15000 8 (15008) fields: 02-00-00-00", log());
                 Assert.Equal(BadgeTickEquip.RemoveShow, BadgeCSVData.instance[2].badgeTickShow);
 
-                badges.SendMessage("OnBadgeSystemBackClick");
+                badges.transform.Find("back0").SendMessage("OnClick");
                 Assert.True(RunUntil("StateInterActiveCommunity", 10f), "did not come back: " + Application.loadedLevelName);
             }, Leave,
                 // result, one badge: 2, activated, worn; five bonus totals

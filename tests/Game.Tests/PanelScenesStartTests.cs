@@ -232,16 +232,18 @@ namespace Game.Tests
         [Fact]
         public void ScenesWithoutABack_LeadBackThroughTheMenu()
         {
-            // RM_INTO_ACK: a wedding room 5 "Hall" (as StartTests.Wedding_SeatsTheCoupleOnTheScenesSeats), the player alone
+            // RM_INTO_ACK: the wedding room 5 "Hall" (fields as in StartTests' wedding), the player alone
             string room = "int:0 byte:1 int:5 string:Hall byte:0 byte:0 int:0 byte:0 int:0 byte:0 byte:0 "
                 + string.Concat(Enumerable.Repeat("byte:0 ", 50)) + "byte:1 byte:0 byte:0 string:Tester byte:1 ushort:1 int:0 int:1001 byte:0 byte:0 byte:0";
             InTheCommunity(log =>
             {
                 try
                 {
-                    foreach (string[] scene in new[] { new[] { "OnLobbyClick", "StateLobby" }, new[] { "OnStateGardenClick", "StateGarden" }, new[] { "OnBabyClick", "StateBaby" } })
+                    string[] buttons = { "OnLobbyClick", "OnStateGardenClick", "OnBabyClick" };
+                    string[] scenes = { "StateLobby", "StateGarden", "StateBaby" };
+                    for (int i = 0; i < scenes.Length; i++)
                     {
-                        Press(scene[0], scene[1]);
+                        Press(buttons[i], scenes[i]);
                         Press("OnBackToLastMainSceneClick", "StateInterActiveCommunity");
                     }
                     EnterWedding();

@@ -450,10 +450,12 @@ namespace UnityEngine
 			else obj.m_Destroyed = true;
 		}
 
+		// As in Unity, the whole hierarchy is disabled first, then each object is destroyed before its children.
 		static void DestroyGameObject(GameObject go)
 		{
-			foreach (Transform child in go.transform.m_Children.ToArray()) DestroyGameObject(child.gameObject);
+			foreach (Component mb in go.GetComponentsInChildren(typeof(MonoBehaviour), true)) Disable((MonoBehaviour)mb);
 			foreach (Component c in go.m_Components.ToArray()) if (!(c is Transform)) DestroyComponent(c);
+			foreach (Transform child in go.transform.m_Children.ToArray()) DestroyGameObject(child.gameObject);
 			Transform parent = go.transform.parent;
 			if (parent != null) parent.m_Children.Remove(go.transform);
 			go.transform.m_Destroyed = true;

@@ -1,0 +1,207 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.JobHelpers;
+using static Game.Tests.StartTests;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The shop scenes entered from the start's community (the menu's buttons or the events they
+    /// raise), each screen as the start places it, pressed as a player presses it.
+    /// </summary>
+    [Collection("Engine")]
+    public class ShopScenesStartTests
+    {
+        // The main shop's answer to its timed products: none.
+        static readonly string s_NoTimedProducts = Rule(Major.SH_BASE, (int)SH_BASE.SH_GET_TIMER_PRODUCT_REQ, (int)SH_BASE.SH_GET_TIMER_PRODUCT_ACK, "short:0");
+
+        // Steps into the scene and hands on its screen.
+        static T Reach<T>(string scene) where T : Component
+        {
+            Assert.True(RunUntil(scene, 10f), "did not reach " + scene + ": " + Application.loadedLevelName);
+            Program.Run(0.5f);
+            return Object.FindObjectOfType<T>();
+        }
+
+        // From the community's menu into the shop entrance, whose button of the event is pressed.
+        static void FromTheEntrance(GameEvent button)
+        {
+            Object.FindObjectOfType<ViewHelper>().SendMessage("OnShopClick");
+            Reach<Transform>("StateShopEntry");
+            InterActiveButtonMessage pressed = Object.FindObjectsOfType<InterActiveButtonMessage>().First(b => Field<string>(b, "GameEventName") == button.ToString());
+            pressed.SendMessage("OnFingerClick", pressed.gameObject);
+        }
+
+        /// <summary>The shop entrance's way out leads to the lobby.</summary>
+        [Fact]
+        public void ShopEntrance_ItsExitLeadsToTheLobby()
+        {
+            InTheCommunity(log =>
+            {
+                FromTheEntrance(GameEvent.SHOPENTRY_EXITCLICK);
+                Assert.NotNull(Reach<StateLobbyView>("StateLobby"));
+            }, Leave);
+        }
+
+        /// <summary>The entrance's shop button opens the shop: its list shows the start's shop items once the
+        /// timed products are answered; the coat tab keeps the coat. The coat
+        /// picked is tried on and put in the cart, which the cart button counts; the cart, opened there,
+        /// buys it, and, made a gift, opens its friend picker.</summary>
+        [Fact]
+        public void Shop_ListsTheItems_APickedItemGoesToTheCartWhichBuysIt()
+        {
+            InTheCommunity(log =>
+            {
+                FromTheEntrance(GameEvent.SHOPENTRY_NORMALSHOPCLICK);
+                ShopMainView shop = Reach<ShopMainView>("StateShop");
+                GameObject list = Field<GameObject>(shop, "objShopList");
+                Assert.Equal(new List<int> { 201001, 201002 }, list.GetComponent<GridIntContents>().intContents);
+                Assert.Equal(2, list.transform.childCount);
+                Field<UIEventListener>(Object.FindObjectOfType<ShopFilterSingleSelectionView>(), "m_BtnCoat").SendMessage("OnClick");
+                Assert.Equal(new List<int> { 201001 }, list.GetComponent<GridIntContents>().intContents);
+
+                Trigger(GameEvent.SHOP_LISTCELLCONTENT_CLICK, 201001);
+                Assert.True(DataShortcut.M_ShopData.M_AvatarInfoRole.IsEquip(201001));
+                Trigger(GameEvent.SHOP_ADDTOCART_CLICK, 201001, list.transform.GetChild(0));
+                CartButtonView button = Object.FindObjectOfType<CartButtonView>();
+                Assert.Equal("1", Field<UILabel>(button, "m_LabelCartItemCount").text);
+
+                Popup popup = button.GetComponent<Popup>();
+                popup.Open();
+                Program.Run(0.2f);
+                ShopCartView cart = popup.dialog.GetComponent<ShopCartView>();
+                Assert.Equal("1000", Field<UILabel>(cart, "labelGoldCount").text);
+                Trigger(GameEvent.SHOP_CART_CONFIRM_CLICK);
+                Program.Run(0.5f);
+                Assert.Contains("[server] request 1500 " + (int)SH_BASE.SH_BATCHBUY_REQ + " ", log());
+                Field<UICheckbox>(cart, "btnGift").isChecked = true;
+                Trigger(GameEvent.SHOP_CART_CONFIRM_CLICK);
+                Assert.True(Object.FindObjectOfType<ShopFriendListView>() != null);
+                Assert.DoesNotContain("Exception", log());
+            }, Leave, s_NoTimedProducts);
+        }
+
+        /// <summary>The entrance's Disney button opens the Disney shop: it shows the player's money and its
+        /// product types; the first type picked lists the start's Disney items.</summary>
+        [Fact]
+        public void DisneyShop_ShowsTheMoney_ItsTypeListsItsItems()
+        {
+            InTheCommunity(log =>
+            {
+                FromTheEntrance(GameEvent.SHOPENTRY_DISNEYSHOPCLICK);
+                DisneyShopView shop = Reach<DisneyShopView>("StateDisneyShop");
+                Assert.Equal("1000", Field<UILabel>(shop, "m_LabelGlodCount").text);
+                UIDataView types = Field<UIDataView>(shop, "m_DataViewProductType");
+                types.ItemClicked(0, 0, "ProductType");
+                Assert.Equal(new List<int> { 218001, 218002 }, Field<GameObject>(shop, "objShopList").GetComponent<GridIntContents>().intContents);
+                Assert.DoesNotContain("Exception", log());
+            }, Leave);
+        }
+
+        /// <summary>The ladder panel's shop button opens the ladder shop: once the timed products and the
+        /// unlocked slots are answered it lists the first season's items; a locked item picked and its
+        /// unlock pressed show the unlock panel, whose confirm asks the server to unlock its slot.</summary>
+        [Fact]
+        public void LadderShop_ListsTheSeasonsItems_APickedItemIsUnlocked()
+        {
+            InTheCommunity(log =>
+            {
+                Trigger(GameEvent.ROOM_GOTO, State.StateLadderShop);
+                LadderShopView shop = Reach<LadderShopView>("StateLadderShop");
+                Assert.Equal(new List<int> { 212001, 212002 }, Field<GameObject>(shop, "objShopList").GetComponent<GridIntContents>().intContents);
+
+                // the start's second ladder item, locked in slot 2 of season 1
+                Trigger(GameEvent.SHOP_LISTCELLCONTENT_CLICK, 212002);
+                Trigger(GameEvent.SHOP_LADDERUNLOCK_CLICK, 212002);
+                Assert.True(Field<GameObject>(shop, "m_ObjPanelUnlock").activeSelf);
+                Field<UIEventListener>(shop, "m_ButtonUnlockConfirm").SendMessage("OnClick");
+                Program.Run(0.5f);
+                Assert.Contains("[server] request 20000 " + (int)LM_BASE.LM_SHOP_UNLOCK_SLOT_REQ + " (20033) fields: 01-00-00-00-02", log());
+                Assert.DoesNotContain("Exception", log());
+            }, Leave, s_NoTimedProducts,
+                // no slot unlocked yet
+                Rule(Major.LM_BASE, (int)LM_BASE.LM_SHOP_UNLOCK_LIST_REQ, (int)LM_BASE.LM_SHOP_UNLOCK_LIST_ACK, "int:0 byte:0"));
+        }
+
+        /// <summary>The magic room's dress maker opens compose: it asks for its tasks, and the reply's task
+        /// fills its grid; the task picked shows its conditions and asks for its reward; its back button
+        /// leads back to the community.</summary>
+        [Fact]
+        public void Compose_ListsTheTasks_APickedTaskAsksForItsReward_ItsBackLeadsHome()
+        {
+            Major other = Major.OTHER_BASE;
+            InTheCommunity(log =>
+            {
+                Trigger(GameEvent.ROOM_GOTO, State.StateCompose);
+                ComposeView compose = Reach<ComposeView>("StateCompose");
+                Assert.Equal("01:00", Field<UILabel>(compose, "m_RefreshTime").param);
+                UIResourceGrid grid = Field<GridIntContents>(compose, "m_intContent").resourceGrid;
+                // a cell for each of its three task slots
+                Assert.Equal(3, grid.resourceCount);
+
+                // the first cell pressed: it selects itself and hands its press to the grid
+                Transform cell = grid.transform.GetChild(0);
+                grid.selection = cell;
+                grid.OnItemSelect(null, cell);
+                Program.Run(0.5f);
+                Assert.StartsWith(UserMgr.getInstance.languageReader[Singleton<ComposeInformationModel>.instance[1001].GetConditionLanguage(0)], Field<UILabel[]>(compose, "m_conditions")[0].text);
+                Assert.Contains("[server] request 5000 " + (int)OTHER_BASE.COMPOSE_GET_REWARD_REQ + " ", log());
+
+                compose.SendMessage("OnComposeBackClick");
+                Assert.True(RunUntil("StateInterActiveCommunity", 10f), "did not go back: " + Application.loadedLevelName);
+                Assert.DoesNotContain("Exception", log());
+            }, Leave,
+                // result, refresh cost, seconds and text; one task: the start's compose product 1001, reward,
+                // count, weight, condition type and count, state, level
+                Rule(other, (int)OTHER_BASE.COMPOSE_REWARD_GET_INFO_REQ, (int)OTHER_BASE.COMPOSE_REWARD_GET_INFO_ACK, "int:0 int:10 int:3600 string:01:00 int:1 int:1001 int:0 int:0 int:1 int:1 int:3 int:0 int:1"));
+        }
+
+        /// <summary>The menu's baby shop button opens the baby shop on its hair tab, which lists the baby
+        /// shop's hair outfits; the outfit picked shows the materials it takes.</summary>
+        [Fact]
+        public void BabyShop_ListsTheHairOutfits_APickedOneShowsItsMaterials()
+        {
+            InTheCommunity(log =>
+            {
+                Object.FindObjectOfType<ViewHelper>().SendMessage("OnBabyShopClick");
+                BabyShopView shop = Reach<BabyShopView>("StateBabyShop");
+                GridIntContents list = Field<GridIntContents>(shop, "m_IntContents");
+                List<int> hair = DataShortcut.M_BabyShopData.GetItemCodes(PlayerPart.Hair);
+                Assert.NotEmpty(hair);
+                Assert.Equal(hair, list.intContents);
+
+                list.resourceGrid.OnItemSelect(hair[0], list.transform.GetChild(0));
+                Assert.Equal(DataShortcut.M_BabyShopData.GetShopInfo(hair[0]).NeedGoodCount(0), Field<UILabel[]>(shop, "m_CailiaoItemCount")[0].text);
+                Assert.DoesNotContain("Exception", log());
+            }, Leave);
+        }
+
+        /// <summary>The menu's rift button opens the rift's shop: it shows the player's rift coins and lists
+        /// the rift shop's items; the item bought goes to the server; the menu's back button leads back
+        /// to the community.</summary>
+        [Fact]
+        public void Rift_ItsShopListsAndBuys_TheMenuLeadsBack()
+        {
+            InTheCommunity(log =>
+            {
+                Object.FindObjectOfType<ViewHelper>().SendMessage("OnRiftClick");
+                RiftShopView shop = Reach<RiftShopView>("StateRift");
+                Assert.Equal("0", Field<UILabel>(shop, "m_LabelRiftCoin").text);
+                List<int> items = Field<GameObject>(shop, "objShopList").GetComponent<GridIntContents>().intContents;
+                Assert.Equal(DataShortcut.M_ShopData.GetItemCodesByShop(ShopType.Rift), items);
+                Assert.NotEmpty(items);
+
+                Trigger(GameEvent.SHOP_BUYNOW_CLICK, items[0]);
+                Program.Run(0.5f);
+                Assert.Contains("[server] request 12000 6 ", log());
+
+                Object.FindObjectOfType<ViewHelper>().SendMessage("OnBackToLastSceneClick");
+                Assert.True(RunUntil("StateInterActiveCommunity", 10f), "did not go back: " + Application.loadedLevelName);
+                Assert.DoesNotContain("Exception", log());
+            }, Leave);
+        }
+    }
+}

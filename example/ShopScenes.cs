@@ -36,12 +36,12 @@ public static partial class Program
             List(Get<UIDataView>(view, "dataViewCartList"));
             GameObject friends = Get<UIPanel>(view, "panelFriendList").gameObject;
             friends.SetActive(false);
-            ShopFriendListView picker = friends.AddComponent<ShopFriendListView>();
-            EngineLoop.Fill(picker);
             UIDataView list = Get<UIDataView>(view, "dataViewFriendList");
             List(list);
             list.transform.SetParent(friends.transform, false);
+            ShopFriendListView picker = friends.AddComponent<ShopFriendListView>();
             Set(picker, "dataViewFriendList", list);
+            EngineLoop.Fill(picker);
         }).gameObject;
     }
 
@@ -65,8 +65,7 @@ public static partial class Program
         });
     }
 
-    /// <summary>The baby shop: its list and four material slots (icon, count, background); the menu for
-    /// the way back.</summary>
+    /// <summary>The baby shop: its list and four material slots (icon, count, background).</summary>
     static void BabyShop()
     {
         EngineLoop.Place<BabyShopView>(shop =>

@@ -28,26 +28,6 @@ namespace Game.Tests
                 UnityEngine.Object.DestroyImmediate(view.gameObject);
             });
         }
-        /// <summary>
-        /// The cart button shows the cart's count when it opens and again when the shop says the
-        /// cart changed.
-        /// </summary>
-        [Fact]
-        public void CartButtonShowsTheCartCount()
-        {
-            WithServer(stream =>
-            {
-                DataShortcut.M_ShopData.ClearCartData();
-                CartButtonView view = EngineLoop.Place<CartButtonView>();
-                Assert.Equal("0", Field<UILabel>(view, "m_LabelCartItemCount").text);
-                // The start's shop product 301001.
-                DataShortcut.M_ShopData.AddToCart(301001);
-                Assert.Equal("1", Field<UILabel>(view, "m_LabelCartItemCount").text);
-                DataShortcut.M_ShopData.ClearCartData();
-                UnityEngine.Object.DestroyImmediate(view.gameObject);
-            });
-        }
-
         /// <summary>A filter reset puts the open single-selection bar back to "All".</summary>
         [Fact]
         public void SingleFilterBarResetsToAll()

@@ -46,63 +46,6 @@ namespace Game.Tests
 
         // ---------------------------------------------------------------- shop entry, shops
 
-        /// <summary>The shop entrance's buttons go to the shop mall, the Disney shop and back to the lobby.</summary>
-        [Fact]
-        public void ShopEntryButtonsGoToTheirScenes()
-        {
-            WithServer(stream =>
-            {
-                // the scene controller stops listening, so that no scene is loaded
-                List<BaseControl> group = Field<List<BaseControl>>(GameMainControl.instance, "m_PreGameControlGroup");
-                BaseControl scenes = group.Find(c => c is SceneEnterControl);
-                scenes.ClearEvents();
-                List<object[]> gone;
-                try
-                {
-                    gone = Listen(GameEvent.ROOM_GOTO, () =>
-                    {
-                        Trigger(GameEvent.SHOPENTRY_NORMALSHOPCLICK);
-                        Trigger(GameEvent.SHOPENTRY_DISNEYSHOPCLICK);
-                        Trigger(GameEvent.SHOPENTRY_EXITCLICK);
-                    });
-                }
-                finally
-                {
-                    scenes.Init();
-                }
-                Assert.Equal(new object[] { State.StateShop, State.StateDisneyShop, State.StateLobby }, gone.ConvertAll(a => a[0]).ToArray());
-            });
-        }
-
-        /// <summary>The Disney shop shows the player's money and vouchers when it opens.</summary>
-        [Fact]
-        public void DisneyShopShowsTheMoneyOnOpen()
-        {
-            WithServer(stream =>
-            {
-                UserDetail me = DataShortcut.GetMyDetail();
-                DisneyShopView view = EngineLoop.Place<DisneyShopView>(ShopList);
-                Assert.Equal(me.M_GoldCash.ToString(), Field<UILabel>(view, "m_LabelGlodCount").text);
-                Assert.Equal(me.M_DiamondCash.ToString(), Field<UILabel>(view, "m_LabelDiamondCount").text);
-                Assert.Equal("x" + DataShortcut.M_BagData.GetSmallDeductionCount(), Field<UILabel>(view, "m_LabelDeductionTenCount").text);
-                Assert.Equal(ShopType.Disney, DataShortcut.M_ShopData.M_ShopType);
-                Close(view);
-            });
-        }
-
-        /// <summary>The shop's friend picker shows the friend list and asks the server for it afresh.</summary>
-        [Fact]
-        public void ShopFriendListShowsTheFriendsAndAsksForThem()
-        {
-            WithServer(stream =>
-            {
-                ShopFriendListView view = EngineLoop.Place<ShopFriendListView>();
-                Expect(stream, (int)MESSAGE_PROTOCOL.MSG_XG_FRIEND_BOTH_ACK - 1);
-                Assert.Same(DataShortcut.M_SocialData.GetAttentionFriendsDataCollection(), Field<UIDataView>(view, "dataViewFriendList").DataCollection);
-                Close(view);
-            });
-        }
-
         /// <summary>
         /// The lottery shop asks for its timed products and shows the lottery coins; an exchange
         /// reply shows the coins left.
@@ -547,43 +490,6 @@ namespace Game.Tests
                     Close(view);
                     me.SetDiamondCash(diamond);
                     DataShortcut.M_BagData.AddItemTimes(900050, -DataShortcut.M_BagData.GetItemTimes(900050));
-                }
-            });
-        }
-
-        /// <summary>
-        /// The dress maker asks for its tasks and shows the money; the reply's refresh time shows
-        /// and the scene is let through.
-        /// </summary>
-        [Fact]
-        public void ComposeAsksForTheTasksAndShowsTheRefreshTime()
-        {
-            WithServer(stream =>
-            {
-                UserDetail me = DataShortcut.GetMyDetail();
-                GameObject popupParent = Popup.popupParent;
-                ComposeView view = EngineLoop.Place<ComposeView>(v =>
-                {
-                    GameObject grid = Field<GridIntContents>(v, "m_intContent").gameObject;
-                    grid.AddComponent<UIPanel>();
-                    grid.AddComponent<UIResourceGrid>();
-                    SetField(v, "m_Conditions", Placed<UISprite>(v, 6).ConvertAll(c => c.gameObject));
-                });
-                try
-                {
-                    Expect(stream, 5000 + (int)OTHER_BASE.COMPOSE_REWARD_GET_INFO_REQ);
-                    Assert.Equal(me.M_GoldCash.ToString(), Field<UILabel>(view, "m_GoldLabel").text);
-
-                    HideSceneLoad.ShowScene = false;
-                    // result, refresh cost, seconds and text; one task: product, reward, count, weight, condition type and count, state, level
-                    Reply(MESSAGE_PROTOCOL.MSG_COMPOSE_ALL_INFO_ACK, 0, 10, 3600, "01:00", 1, 9930101, 0, 0, 1, 1, 3, 0, 1);
-                    Assert.Equal("01:00", Field<UILabel>(view, "m_RefreshTime").param);
-                    Assert.True(HideSceneLoad.ShowScene);
-                }
-                finally
-                {
-                    Close(view);
-                    Popup.popupParent = popupParent;
                 }
             });
         }

@@ -52,29 +52,6 @@ namespace Game.Tests
 
         // ---------------------------------------------------------------- shop
 
-        /// <summary>
-        /// Opening the main shop asks for the products on sale for a time; with none, the start's
-        /// shop items are filtered into the grid, so the no-item label hides.
-        /// </summary>
-        [Fact]
-        public void MainShopAsksForTimedProductsAndShowsTheList()
-        {
-            WithServer(stream =>
-            {
-                ShopMainView view = EngineLoop.Place<ShopMainView>(ShopList);
-                Trigger(GameEvent.SHOP_MAINVIEW_OPEN, view);
-                Assert.Equal((byte)ShopType.Normal, Pop<byte>(Expect(stream, (int)Major.SH_BASE + (int)SH_BASE.SH_GET_TIMER_PRODUCT_REQ)));
-
-                HideSceneLoad.ShowScene = false;
-                Reply(MESSAGE_PROTOCOL.MSG_SH_GET_TIMER_PRODUCT_ACK, (short)0);
-                Assert.True(HideSceneLoad.ShowScene);
-                Assert.Equal(new System.Collections.Generic.List<int> { 201001, 201002 }, Field<GameObject>(view, "objShopList").GetComponent<GridIntContents>().intContents);
-                Assert.Equal(0f, Field<UILabel>(view, "m_LabelNoItem").alpha);
-                Trigger(GameEvent.SHOP_MAINVIEW_CLOSE);
-                Close(view);
-            });
-        }
-
         // ---------------------------------------------------------------- lottery
 
         /// <summary>

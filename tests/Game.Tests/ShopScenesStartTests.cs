@@ -47,9 +47,9 @@ namespace Game.Tests
         }
 
         /// <summary>The entrance's shop button opens the shop: its list shows the start's shop items once the
-        /// timed products are answered; the coat tab keeps the coat. The coat
-        /// picked is tried on and put in the cart, which the cart button counts; the cart, opened there,
-        /// buys it, and, made a gift, opens its friend picker.</summary>
+        /// timed products are answered; the filter bar's coat tab keeps the coat. The coat picked is tried
+        /// on and put in the cart, which the cart button counts; the cart, opened there, buys it, and, made
+        /// a gift, opens its friend picker, which shows the friends and asks for them afresh.</summary>
         [Fact]
         public void Shop_ListsTheItems_APickedItemGoesToTheCartWhichBuysIt()
         {
@@ -79,7 +79,10 @@ namespace Game.Tests
                 Assert.Contains("[server] request 1500 " + (int)SH_BASE.SH_BATCHBUY_REQ + " ", log());
                 Field<UICheckbox>(cart, "btnGift").isChecked = true;
                 Trigger(GameEvent.SHOP_CART_CONFIRM_CLICK);
-                Assert.True(Object.FindObjectOfType<ShopFriendListView>() != null);
+                ShopFriendListView picker = Object.FindObjectOfType<ShopFriendListView>();
+                Assert.Same(DataShortcut.M_SocialData.GetAttentionFriendsDataCollection(), Field<UIDataView>(picker, "dataViewFriendList").DataCollection);
+                Program.Run(0.2f);
+                Assert.Contains("(" + ((int)MESSAGE_PROTOCOL.MSG_XG_FRIEND_BOTH_ACK - 1), log());
                 Assert.DoesNotContain("Exception", log());
             }, Leave, s_NoTimedProducts);
         }
@@ -103,7 +106,7 @@ namespace Game.Tests
 
         /// <summary>The ladder panel's shop button opens the ladder shop: once the timed products and the
         /// unlocked slots are answered it lists the first season's items; a locked item picked and its
-        /// unlock pressed show the unlock panel, whose confirm asks the server to unlock its slot.</summary>
+        /// unlock pressed show the unlock panel with its credits, whose confirm unlocks its slot.</summary>
         [Fact]
         public void LadderShop_ListsTheSeasonsItems_APickedItemIsUnlocked()
         {
@@ -117,13 +120,16 @@ namespace Game.Tests
                 Trigger(GameEvent.SHOP_LISTCELLCONTENT_CLICK, 212002);
                 Trigger(GameEvent.SHOP_LADDERUNLOCK_CLICK, 212002);
                 Assert.True(Field<GameObject>(shop, "m_ObjPanelUnlock").activeSelf);
+                Assert.Equal("40", Field<UILabel>(shop, "m_LabelUnlockCredits").text);
                 Field<UIEventListener>(shop, "m_ButtonUnlockConfirm").SendMessage("OnClick");
                 Program.Run(0.5f);
                 Assert.Contains("[server] request 20000 " + (int)LM_BASE.LM_SHOP_UNLOCK_SLOT_REQ + " (20033) fields: 01-00-00-00-02", log());
+                Assert.True(DataShortcut.M_ShopData.IsLadderSlotUnlock(1, 2));
                 Assert.DoesNotContain("Exception", log());
             }, Leave, s_NoTimedProducts,
-                // no slot unlocked yet
-                Rule(Major.LM_BASE, (int)LM_BASE.LM_SHOP_UNLOCK_LIST_REQ, (int)LM_BASE.LM_SHOP_UNLOCK_LIST_ACK, "int:0 byte:0"));
+                // season 1, no slot unlocked yet; then its slot 2 unlocked
+                Rule(Major.LM_BASE, (int)LM_BASE.LM_SHOP_UNLOCK_LIST_REQ, (int)LM_BASE.LM_SHOP_UNLOCK_LIST_ACK, "int:0 byte:1 int:1 int:0"),
+                Rule(Major.LM_BASE, (int)LM_BASE.LM_SHOP_UNLOCK_SLOT_REQ, (int)LM_BASE.LM_SHOP_UNLOCK_SLOT_ACK, "int:0 int:1 byte:2"));
         }
 
         /// <summary>The magic room's dress maker opens compose: it asks for its tasks, and the reply's task
@@ -180,8 +186,8 @@ namespace Game.Tests
         }
 
         /// <summary>The menu's rift button opens the rift's shop: it shows the player's rift coins and lists
-        /// the rift shop's items; the item bought goes to the server; the menu's back button leads back
-        /// to the community.</summary>
+        /// the rift shop's items; the item bought goes to the server as its rift product, whose reply
+        /// leaves the money the server says; the menu's back button leads back to the community.</summary>
         [Fact]
         public void Rift_ItsShopListsAndBuys_TheMenuLeadsBack()
         {
@@ -194,14 +200,18 @@ namespace Game.Tests
                 Assert.Equal(DataShortcut.M_ShopData.GetItemCodesByShop(ShopType.Rift), items);
                 Assert.NotEmpty(items);
 
-                Trigger(GameEvent.SHOP_BUYNOW_CLICK, items[0]);
+                // the start's rift charm, its rift product 325001; the reply's gold and diamonds
+                Trigger(GameEvent.SHOP_BUYNOW_CLICK, 225001);
                 Program.Run(0.5f);
-                Assert.Contains("[server] request 12000 6 ", log());
+                Assert.Contains("[server] request 12000 6 (12006) fields: 89-F5-04-00", log());
+                Assert.Equal(20, DataShortcut.GetMyDetail().M_DiamondCash);
 
                 Object.FindObjectOfType<ViewHelper>().SendMessage("OnBackToLastSceneClick");
                 Assert.True(RunUntil("StateInterActiveCommunity", 10f), "did not go back: " + Application.loadedLevelName);
                 Assert.DoesNotContain("Exception", log());
-            }, Leave);
+            }, Leave,
+                // bought: gold and diamonds now held, no item records
+                Rule(Major.TUITU_BASE, 6, 7, "int:0 int:10 int:20 short:0"));
         }
     }
 }

@@ -23,10 +23,12 @@ namespace Game.Tests
             Program.Run(0.5f);
         }
 
-        // Steps until the start's log shows the text (a request that a stand-in read).
+        // Steps until the start's log shows the text (a request that a stand-in read), a few frames at
+        // least: what the request's screen shows starts before a player taps it.
         static void Logged(System.Func<string> log, string text)
         {
-            for (float end = Time.time + 5f; Time.time < end && !log().Contains(text); ) Program.Run(0.1f);
+            float end = Time.time + 5f;
+            do Program.Run(0.1f); while (Time.time < end && !log().Contains(text));
             Assert.Contains(text, log());
         }
 

@@ -73,10 +73,7 @@ public static partial class Program
             }
             foreach (UICheckbox tab in Parts<UICheckbox>(view, "tab", 4))
             {
-                tab.startsChecked = false;
-                tab.radioButtonRoot = view.transform;
-                tab.eventReceiver = view.gameObject;
-                tab.functionName = "OnRankListClick";
+                Tab(view, tab, "OnRankListClick");
                 Get<List<UICheckbox>>(view, "m_CheckBoxs").Add(tab);
             }
             Get<List<GameObject>>(view, "m_RankTypeObj").AddRange(Items(view, "type", 2));

@@ -28,11 +28,7 @@ public static partial class Program
         cart.gameObject.AddComponent<Popup>().resource.resource = EngineLoop.Prefab<ShopCartView>("ShopCart", view =>
         {
             foreach (string kind in new[] { "btnBuy", "btnGift", "btnAgencyPay" })
-            {
-                UICheckbox box = Get<UICheckbox>(view, kind);
-                box.radioButtonRoot = view.transform;
-                box.startsChecked = kind == "btnBuy";
-            }
+                Tab(view, kind, null, kind == "btnBuy");
             List(Get<UIDataView>(view, "dataViewCartList"));
             GameObject friends = Get<UIPanel>(view, "panelFriendList").gameObject;
             friends.SetActive(false);

@@ -52,7 +52,7 @@ namespace Game.Tests
                 Assert.True(list.gameObject.activeSelf);
                 Assert.Same(DataShortcut.M_StateRankData.GetStateRankDataCollection(StateRankData.RankSort.Total, StateRankData.RankListType.Family), list.DataCollection);
                 Assert.Equal("Bob", DataShortcut.M_StateRankData.GetRankInfoByIndex(StateRankData.RankSort.Total, 0).M_PlayerName);
-            }, Leave,
+            },
                 // result, page 0 of 1, no refresh, no own row, one row: id, name, master, level, members, limit, apply state, insignia
                 Rule(Major.FAMILY_BASE, (int)FAMILY_BASE.FAMILY_GET_FAMILY_LIST_REQ, (int)FAMILY_BASE.FAMILY_GET_FAMILY_LIST_ACK,
                     "int:0 int:0 int:1 int:0 int:-1 int:1 int:12 string:Lilies string:Bob int:3 int:5 int:30 byte:0 byte:2"));
@@ -68,7 +68,7 @@ namespace Game.Tests
                 MarryView marry = Press<MarryView>("OnMarryClick", "StateMarry");
                 Assert.True(Field<GameObject>(marry, "m_StartButton").activeSelf);
                 Assert.False(Field<GameObject>(marry, "m_JoinButton").activeSelf);
-            }, Coupled(1), Leave,
+            }, Coupled(1),
                 // result 0: max free level, no room made, level
                 Rule(Major.MG_BASE, (int)MG_BASE.MG_CHECK_ROOM_REQ, (int)MG_BASE.MG_CHECK_ROOM_ACK, "int:0 byte:3 byte:0 byte:0"));
         }
@@ -81,7 +81,7 @@ namespace Game.Tests
             {
                 BabyHallView hall = Press<BabyHallView>("OnBabyClick", "StateBaby");
                 Assert.True(Field<GameObject>(hall, "m_PanelBabyAdopt").activeSelf);
-            }, Leave,
+            },
                 // who, no baby rows
                 Answer(MESSAGE_PROTOCOL.MSG_XG_BABY_INFO_ACK, "byte:0 int:0"));
         }
@@ -95,7 +95,7 @@ namespace Game.Tests
                 GardenView garden = Press<GardenView>("OnStateGardenClick", "StateGarden");
                 Assert.Equal("6", Field<UILabel>(garden, "m_SlotCount").text);
                 Assert.Equal("0", Field<UILabel>(garden, "m_FlowerCount").text);
-            }, Leave,
+            },
                 // result, slot count; then no flowers, the last part
                 Rule(Major.XG_BASE, 43, 44, "int:0 ushort:6"),
                 Rule(Major.XG_BASE, 47, 48, "int:0 byte:0"));
@@ -115,7 +115,7 @@ namespace Game.Tests
                 Program.Run(0.5f);
                 Assert.Equal("Stars", Field<UILabel>(view, "m_MyGroupName").text);
                 Assert.DoesNotContain("Exception", log());
-            }, Leave,
+            },
                 // result, own team and last week's team (none), no mail tip
                 Rule(group, (int)SUPER_GROUP_BASE.SUPER_GROUP_INIT_REQ, (int)SUPER_GROUP_BASE.SUPER_GROUP_INIT_ACK, "int:0 int:-1 int:-1 byte:0"),
                 // result, team 3 "Stars", master, one member (slot 1 "Ann": position, praise, richman, points),
@@ -147,7 +147,7 @@ namespace Game.Tests
                 Program.Run(0.5f);
                 Assert.True(boards[3].gameObject.activeSelf);
                 Assert.Equal(3, log().Split("[server] request 2000 40 ").Length - 1);
-            }, Leave,
+            },
                 // the host board (11), page 0 of 1, refresh time, no own rank, one row: name, vip,
                 // member, level, head time, head frame, server
                 Rule(Major.RK_BASE, 38, 39, "byte:11 int:0 int:1 int:0 int:-1 int:1 string:Ann byte:0 byte:0 ushort:3 string:\"\" int:0 int:1"));
@@ -184,7 +184,7 @@ namespace Game.Tests
                     DataShortcut.M_RoomData.Reset();
                     DataShortcut.M_WeddingData.Reset();
                 }
-            }, Leave, Rule(Major.RM_BASE, (int)RM_BASE.RM_INTO_REQ, (int)RM_BASE.RM_INTO_ACK, room),
+            }, Rule(Major.RM_BASE, (int)RM_BASE.RM_INTO_REQ, (int)RM_BASE.RM_INTO_ACK, room),
                 // count, then user index, nickname, head, head frame, sex, couple, vip, state (Bob offline)
                 Answer(MESSAGE_PROTOCOL.MSG_XG_FRIEND_BOTH_ACK, "int:2 int:42 string:Ann string:ann.png int:3 byte:0 byte:0 byte:2 byte:1 "
                     + "int:43 string:Bob string:bob.png int:3 byte:1 byte:0 byte:0 byte:0"));

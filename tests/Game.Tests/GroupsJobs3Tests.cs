@@ -37,7 +37,7 @@ namespace Game.Tests
                 // The reply (mode 1): no longer married, and the screen goes to the community.
                 Assert.Equal(0, DataShortcut.GetMyDetail().GetCoupleState());
                 Assert.True(StartTests.RunUntil("StateInterActiveCommunity", 10f), "did not go back: " + Application.loadedLevelName);
-            }, GroupScenesStartTests.Coupled(2), StartTests.Leave,
+            }, GroupScenesStartTests.Coupled(2),
                 // the second divorce request (MG_MRGDIV): result 0, mode 1
                 "3000 2 2 => 3000 3 int:0 byte:1");
         }

@@ -78,7 +78,7 @@ namespace Game.Tests
                 Assert.Equal(7, DataShortcut.GetMyDetail().GetFamilyID());
                 Assert.True(Field<GameObject>(view, "m_MyFamilyBtn").activeSelf);
                 Assert.True(Field<UICheckbox>(view, "m_CheckBoxMyFamily").isChecked);
-            }, StartTests.Leave,
+            },
                 // result, family 7 "Roses", level 1, cost 500
                 StartTests.Rule(Major.FAMILY_BASE, (int)FAMILY_BASE.FAMILY_CREATE_REQ, (int)FAMILY_BASE.FAMILY_CREATE_ACK, "int:0 int:7 string:Roses int:1 int:500"));
         }
@@ -570,7 +570,7 @@ namespace Game.Tests
                 Program.Run(0.5f);
                 Assert.Equal("Bo", DataShortcut.M_UserData.GetMyBabyDetail().M_NickName);
                 Assert.Equal("Bo", Field<UILabel>(hall, "m_BabyName").text);
-            }, StartTests.Leave,
+            },
                 // the baby info: who, no rows; then one row: state, gender, food, play, sleep, status, online end
                 baby + " 0 1 => " + baby + " 1 byte:0 int:0",
                 baby + " 0 2 => " + baby + " 1 byte:0 int:1 int:1 int:1 int:50 int:50 int:50 int:0 int:0",

@@ -56,7 +56,7 @@ namespace Game.Tests
                 Logged(log, "/client/dynamic?qtype=add");
 
                 Press("OnBackToLastMainSceneClick", "StateInterActiveCommunity");
-            }, Leave);
+            });
         }
 
         /// <summary>The editor's draft box, places, remind and music pop-ups each list theirs.</summary>
@@ -72,7 +72,7 @@ namespace Game.Tests
                 Assert.Same(DataShortcut.M_FriendsBlogSendDynamicData.GetGPSDataCollection(), Opened<FriendsBlogGPSView>(editor.transform.Find("GPS").GetComponent<Popup>(), "m_GPSDataView"));
                 Assert.Same(DataShortcut.M_MusicPlayData.GetListDataCollection(), Opened<FriendsBlogMusicShareView>(editor.transform.Find("Music").GetComponent<Popup>(), "m_DataView"));
                 Assert.Same(DataShortcut.M_FriendsBlogSendDynamicData.GetRemindUserDataCollection(), Opened<FriendsBlogRemindView>(Field<Popup>(editor, "m_RemindPopup"), "m_RemindUserDataView"));
-            }, Leave);
+            });
         }
 
         // Opens the pop-up as its button does; hands on what the panel's list lists, the panel closed.
@@ -107,7 +107,7 @@ namespace Game.Tests
                 Logged(log, "GET /client/dynamic?qtype=photoList&pageNo=0&memberId=1001");
                 home.SendMessage("OnMarkOpen");
                 Logged(log, "GET /client/mark?qtype=getAllMark");
-            }, Leave);
+            });
         }
 
         /// <summary>The rank tab asks for last week's ranks; the search pop-up searches for the number typed.</summary>
@@ -125,7 +125,7 @@ namespace Game.Tests
                 Field<UIInput>(view, "m_InputContent").SendMessage("OnInput", "5001");
                 view.SendMessage("OnSearchClick");
                 Logged(log, "GET /client/user?qtype=searchUser&type=1&value=5001");
-            }, Leave);
+            });
         }
 
         /// <summary>The ladder's panel asks for the season; its ranking and prize buttons show the
@@ -156,7 +156,7 @@ namespace Game.Tests
                 {
                     DataShortcut.M_LadderData.Reset();
                 }
-            }, Leave,
+            },
                 // season 1 (next 2), the singles' season, started, an hour left, score 50, rank 3
                 Rule(lm, (int)LM_BASE.LM_STARTVIEW_REQ, (int)LM_BASE.LM_STARTVIEW_ACK, "int:1 int:2 byte:" + (int)SeasonType.ETTKirin_SEASON_SINGLE + " byte:1 int:3600 int:50 int:3"),
                 Rule(lm, (int)LM_BASE.LM_CREATEM_TEAM_REQ, (int)LM_BASE.LM_CREATEM_TEAM_ACK, "int:0"));
@@ -177,7 +177,7 @@ namespace Game.Tests
                 Program.Run(1f);
                 Field<GameObject[]>(Object.FindObjectOfType<RankEntryView>(), "m_RankListBtn")[0].SendMessage("OnClick");
                 Assert.True(RunUntil("StateStarRank", 5f), "did not reach the star rank: " + Application.loadedLevelName);
-            }, Leave);
+            });
         }
 
         /// <summary>Entered as the show's team button does, the team show's stage is there; a seat, its
@@ -196,7 +196,7 @@ namespace Game.Tests
                 Logged(log, "[server] request 23000 103 (23103) fields: 00-00-00-00-E9-03-00-00");
 
                 Press("OnBackToLastMainSceneClick", "StateInterActiveCommunity");
-            }, Leave,
+            },
                 // result, curtain call time 60, 10 s past, 300 s left, team 7 "Stars", stage 1001, no likes, no
                 // songs or dancers; one seat: seat 0 at 100, empty; 3 likes, no cover folder
                 "23000 76 => 23000 77 int:0 int:60 int:10 int:300 int:7 string:Stars int:1001 int:0 byte:0 byte:0 byte:1 byte:1 byte:0 int:100 int:0 int:3 string:\"\"");
@@ -222,7 +222,7 @@ namespace Game.Tests
 
                 badges.transform.Find("back0").SendMessage("OnClick");
                 Assert.True(RunUntil("StateInterActiveCommunity", 10f), "did not come back: " + Application.loadedLevelName);
-            }, Leave,
+            },
                 // result, one badge: 2, activated, worn; five bonus totals
                 "15000 10 => 15000 11 int:0 int:1 int:2 byte:2 byte:1 int:0 int:0 int:0 int:0 int:0",
                 // result, the badge taken off
@@ -256,7 +256,7 @@ namespace Game.Tests
                     DataShortcut.M_RoomData.Reset();
                     DataShortcut.M_WeddingData.Reset();
                 }
-            }, Leave, Rule(Major.RM_BASE, (int)RM_BASE.RM_INTO_REQ, (int)RM_BASE.RM_INTO_ACK, room),
+            }, Rule(Major.RM_BASE, (int)RM_BASE.RM_INTO_REQ, (int)RM_BASE.RM_INTO_ACK, room),
                 Rule(Major.RM_BASE, (int)RM_BASE.RM_OUTOF_REQ, (int)RM_BASE.RM_OUTOF_ACK, "int:0"));
         }
     }

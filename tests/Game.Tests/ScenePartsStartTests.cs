@@ -46,7 +46,7 @@ namespace Game.Tests
                 Program.Run(0.5f);
                 Assert.Equal("Welcome", Field<UILabel>(mine, "m_Notice").text);
                 NoneThrown();
-            }, Leave,
+            },
                 // joined (not refused) "Roses": family 7, level 2
                 Rule(family, (int)FAMILY_BASE.FAMILY_QUICK_APPLY_REQ, (int)FAMILY_BASE.FAMILY_QUICK_APPLY_ACK, "int:0 byte:0 string:Roses int:7 int:2"),
                 // family 7 "Roses", notice, rank, master (the player), exp, members, limit, no transfer, insignia, apply state, level, max exp
@@ -72,7 +72,7 @@ namespace Game.Tests
                 Assert.Null(Object.FindObjectOfType<BabyBagView>());
                 NoneThrown();
                 Assert.DoesNotContain("Exception", log());
-            }, Leave,
+            },
                 // who, no baby rows
                 baby + " 0 => " + baby + " 1 byte:0 int:0",
                 // count, then item code (the start's baby bib), times, equipped
@@ -95,7 +95,7 @@ namespace Game.Tests
                 Program.Run(0.5f);
                 Assert.Contains("[server] request 3000 " + (int)MG_BASE.MG_CHANGERING_REQ + " ", log());
                 NoneThrown();
-            }, Coupled(2), Leave);
+            }, Coupled(2));
         }
 
         /// <summary>The super group's menu reply (no team of last week) shows the first built-in flag that
@@ -118,7 +118,7 @@ namespace Game.Tests
                 Assert.Same(flag, Field<UIPhoto>(Field<SuperTeamFlagPhoto>(view, "m_TeamFlagPhoto"), "m_GroupPhoto").mainTexture);
                 NoneThrown();
                 Assert.DoesNotContain("Exception", log());
-            }, Leave,
+            },
                 // result, own team and last week's team (none), no mail tip
                 Rule(group, (int)SUPER_GROUP_BASE.SUPER_GROUP_INIT_REQ, (int)SUPER_GROUP_BASE.SUPER_GROUP_INIT_ACK, "int:0 int:-1 int:-1 byte:0"),
                 // result, "Stars", team 3, slot 0, edit flag, match time, team and match state, the times and tips

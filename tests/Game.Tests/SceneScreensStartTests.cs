@@ -37,7 +37,7 @@ namespace Game.Tests
                 Program.Run(0.5f);
                 Assert.Contains("[server] request 1000 " + (int)RM_BASE.RM_INTO_REQ + " (" + (1000 + (int)RM_BASE.RM_INTO_REQ) + ") fields: 03-00-00-00", log());
                 Assert.DoesNotContain("Exception", log());
-            }, Leave, rooms);
+            }, rooms);
         }
 
         /// <summary>A player who joins a world room from the community sees the room (its name, himself and
@@ -136,7 +136,7 @@ namespace Game.Tests
                 {
                     DataShortcut.M_CasinoData.Reset();
                 }
-            }, Leave,
+            },
                 Rule(wheel, (int)LUCKDIAL_BASE.GET_MID_REQ, (int)LUCKDIAL_BASE.GET_MID_ACK, "int:0"),
                 // the normal table staying normal, no spins yet, a minute to the free spin, an hour to the end, no tickets
                 Rule(wheel, (int)LUCKDIAL_BASE.LUCKDIAL_LOGIN_REQ, (int)LUCKDIAL_BASE.LUCKDIAL_LOGIN_ACK, "int:0 byte:0 byte:0 int:0 int:60 int:3600 int:0"),

@@ -43,7 +43,7 @@ namespace Game.Tests
             {
                 FromTheEntrance(GameEvent.SHOPENTRY_EXITCLICK);
                 Assert.NotNull(Reach<StateLobbyView>("StateLobby"));
-            }, Leave);
+            });
         }
 
         /// <summary>The entrance's shop button opens the shop: its list shows the start's shop items once the
@@ -84,7 +84,7 @@ namespace Game.Tests
                 Program.Run(0.2f);
                 Assert.Contains("(" + ((int)MESSAGE_PROTOCOL.MSG_XG_FRIEND_BOTH_ACK - 1), log());
                 Assert.DoesNotContain("Exception", log());
-            }, Leave, s_NoTimedProducts);
+            }, s_NoTimedProducts);
         }
 
         /// <summary>The entrance's Disney button opens the Disney shop: it shows the player's money and its
@@ -101,7 +101,7 @@ namespace Game.Tests
                 types.ItemClicked(0, 0, "ProductType");
                 Assert.Equal(new List<int> { 218001, 218002 }, Field<GameObject>(shop, "objShopList").GetComponent<GridIntContents>().intContents);
                 Assert.DoesNotContain("Exception", log());
-            }, Leave);
+            });
         }
 
         /// <summary>The ladder panel's shop button opens the ladder shop: once the timed products and the
@@ -126,7 +126,7 @@ namespace Game.Tests
                 Assert.Contains("[server] request 20000 " + (int)LM_BASE.LM_SHOP_UNLOCK_SLOT_REQ + " (20033) fields: 01-00-00-00-02", log());
                 Assert.True(DataShortcut.M_ShopData.IsLadderSlotUnlock(1, 2));
                 Assert.DoesNotContain("Exception", log());
-            }, Leave, s_NoTimedProducts,
+            }, s_NoTimedProducts,
                 // season 1, no slot unlocked yet; then its slot 2 unlocked
                 Rule(Major.LM_BASE, (int)LM_BASE.LM_SHOP_UNLOCK_LIST_REQ, (int)LM_BASE.LM_SHOP_UNLOCK_LIST_ACK, "int:0 byte:1 int:1 int:0"),
                 Rule(Major.LM_BASE, (int)LM_BASE.LM_SHOP_UNLOCK_SLOT_REQ, (int)LM_BASE.LM_SHOP_UNLOCK_SLOT_ACK, "int:0 int:1 byte:2"));
@@ -159,7 +159,7 @@ namespace Game.Tests
                 compose.SendMessage("OnComposeBackClick");
                 Assert.True(RunUntil("StateInterActiveCommunity", 10f), "did not go back: " + Application.loadedLevelName);
                 Assert.DoesNotContain("Exception", log());
-            }, Leave,
+            },
                 // result, refresh cost, seconds and text; one task: the start's compose product 1001, reward,
                 // count, weight, condition type and count, state, level
                 Rule(other, (int)OTHER_BASE.COMPOSE_REWARD_GET_INFO_REQ, (int)OTHER_BASE.COMPOSE_REWARD_GET_INFO_ACK, "int:0 int:10 int:3600 string:01:00 int:1 int:1001 int:0 int:0 int:1 int:1 int:3 int:0 int:1"));
@@ -182,7 +182,7 @@ namespace Game.Tests
                 list.resourceGrid.OnItemSelect(hair[0], list.transform.GetChild(0));
                 Assert.Equal(DataShortcut.M_BabyShopData.GetShopInfo(hair[0]).NeedGoodCount(0), Field<UILabel[]>(shop, "m_CailiaoItemCount")[0].text);
                 Assert.DoesNotContain("Exception", log());
-            }, Leave);
+            });
         }
 
         /// <summary>The menu's rift button opens the rift's shop: it shows the player's rift coins and lists
@@ -209,7 +209,7 @@ namespace Game.Tests
                 Object.FindObjectOfType<ViewHelper>().SendMessage("OnBackToLastSceneClick");
                 Assert.True(RunUntil("StateInterActiveCommunity", 10f), "did not go back: " + Application.loadedLevelName);
                 Assert.DoesNotContain("Exception", log());
-            }, Leave,
+            },
                 // bought: gold and diamonds now held, no item records
                 Rule(Major.TUITU_BASE, 6, 7, "int:0 int:10 int:20 short:0"));
         }

@@ -131,7 +131,7 @@ namespace Game.Tests
                 GardenView garden = GroupScenesStartTests.Press<GardenView>("OnStateGardenClick", "StateGarden");
                 Assert.Equal("1", Field<UILabel>(garden, "m_FlowerCount").text);
                 Assert.Equal("Rose", DataShortcut.M_GardenData.GetGarderDataInfo(2).M_FlowerName);
-            }, Leave,
+            },
                 // result, slot count; then one flower: slot 2, the rose, 600 s to grow; the last part
                 Rule(Major.XG_BASE, 43, 44, "int:0 ushort:6"),
                 Rule(Major.XG_BASE, 47, 48, "int:1 ushort:2 int:800001 int:600 byte:0"));

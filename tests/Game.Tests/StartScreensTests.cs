@@ -88,7 +88,7 @@ namespace Game.Tests
                     else Assert.Null(popup.dialog);
                 }
                 Assert.DoesNotContain("Exception", log());
-            }, StartTests.Leave,
+            },
                 // year, month, day, flag, signs today, signs allowed
                 StartTests.Rule(Major.OTHER_BASE, 28, 29, "int:2026 int:12 int:13 byte:0 byte:1 byte:1"),
                 // count; activity id, task count

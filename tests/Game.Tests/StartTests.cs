@@ -26,9 +26,6 @@ namespace Game.Tests
             return there();
         }
 
-        // The community's answer to leaving it for another scene: left (0).
-        internal static readonly string Leave = Rule(Major.NEW_SCENE_BASE, (int)NEW_SCENE_BASE.NEW_SCENE_LEAVE_REQ, (int)NEW_SCENE_BASE.NEW_SCENE_LEAVE_ACK, "int:0");
-
         // Enters the wedding room 5 from the community, as its entrance does, and waits for its scene.
         internal static void EnterWedding()
         {
@@ -206,7 +203,7 @@ namespace Game.Tests
                 Program.Run(0.5f);
                 Assert.Contains("[server] request 700 94 ", log());
                 Assert.DoesNotContain("Exception", log());
-            }, Leave);
+            });
         }
 
         /// <summary>Entered from the community, the wedding room 5 seats the couple (the player hosting in
@@ -237,7 +234,7 @@ namespace Game.Tests
                     DataShortcut.M_RoomData.Reset();
                     DataShortcut.M_WeddingData.Reset();
                 }
-            }, Leave, Rule(Major.RM_BASE, (int)RM_BASE.RM_INTO_REQ, (int)RM_BASE.RM_INTO_ACK, room));
+            }, Rule(Major.RM_BASE, (int)RM_BASE.RM_INTO_REQ, (int)RM_BASE.RM_INTO_ACK, room));
         }
 
         /// <summary>Entered from the community, the ladder room asks for its tasks and the season and shows
@@ -285,7 +282,6 @@ namespace Game.Tests
         // The ladder room's replies, left from the community: the tasks, the season and the team.
         internal static readonly string[] LadderRoom =
         {
-            Leave,
             // ladder score, refreshes left, no tasks
             Rule(Major.LM_BASE, (int)LM_BASE.LM_TASK_INTO_SCREEN_REQ, (int)LM_BASE.LM_TASK_INTO_SCREEN_ACK, "int:1200 int:3 byte:0"),
             // season 5 (next 5), the couples' season, started, an hour left, score 50, rank 3

@@ -603,7 +603,7 @@ namespace Game.Tests
                 try
                 {
                     Assert.All(Field<RoleGroup[]>(room, "m_RoleGroups"), seat => Assert.NotNull(seat));
-                    Assert.Equal("MJ_ROOM_READY_BTN", Field<UILabel>(room, "m_ReadyBtnText").text);
+                    Assert.Equal("Ready", Field<UILabel>(room, "m_ReadyBtnText").text);
 
                     room.gameObject.SendMessage("OnReadyClick");
                     Message ready = Expect(stream, 25000 + (int)MJ_BASE.MJ_ROOM_READY_REQ);
@@ -614,7 +614,7 @@ namespace Game.Tests
                     Assert.Equal(77, roomId);
                     Assert.Equal(1, state);
                     Reply(MESSAGE_PROTOCOL.MSG_MJ_ROOM_READY_BRD, (byte)0, (byte)1);
-                    Assert.Equal("MJ_ROOM_CANCEL_READY_BTN", Field<UILabel>(room, "m_ReadyBtnText").text);
+                    Assert.Equal("Cancel ready", Field<UILabel>(room, "m_ReadyBtnText").text);
                 }
                 finally
                 {

@@ -11,7 +11,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// Jobs that the start's data reaches since it holds their rows: the forge's materials, the current
-    /// season's shop, the team show's default motions, the error codes' texts and the garden's flowers.
+    /// season's shop, the team show's default motions, the error codes' texts, the garden's flowers and the
+    /// mahjong exchange's text.
     /// </summary>
     [Collection("Engine")]
     public class StartData2Tests
@@ -51,15 +52,7 @@ namespace Game.Tests
                 ActiveRewardData rewards = DataShortcut.M_ActiveRewardData;
                 int coins = rewards.M_ActiveCoin;
                 rewards.SetActiveCoin(50);
-                // The pop-up's five reward slots, as its prefab holds them.
-                ActiveCurrentSeasonView view = EngineLoop.Place<ActiveCurrentSeasonView>(v =>
-                {
-                    SetField(v, "m_CkbRewards", Placed<UICheckbox>(v, 5).ToArray());
-                    SetField(v, "m_IconRewards", Placed<ResourceLoad>(v, 5).ToArray());
-                    SetField(v, "m_SpriteOwns", Placed<UISprite>(v, 5).ToArray());
-                    foreach (string labels in new[] { "m_LabelActiveCoin", "m_LabelActiveTime", "m_LabelItemName" })
-                        SetField(v, labels, Placed<UILabel>(v, 5).ToArray());
-                });
+                ActiveCurrentSeasonView view = SeasonShop();
                 try
                 {
                     Assert.Equal(0, rewards.M_CurrentSeasonID);
@@ -78,6 +71,61 @@ namespace Game.Tests
                     Object.DestroyImmediate(view.gameObject);
                     rewards.SetActiveCoin(coins);
                 }
+            });
+        }
+
+        // The current season's shop pop-up with its five reward slots, as its prefab holds them.
+        static ActiveCurrentSeasonView SeasonShop()
+        {
+            return EngineLoop.Place<ActiveCurrentSeasonView>(v =>
+            {
+                SetField(v, "m_CkbRewards", Placed<UICheckbox>(v, 5).ToArray());
+                SetField(v, "m_IconRewards", Placed<ResourceLoad>(v, 5).ToArray());
+                SetField(v, "m_SpriteOwns", Placed<UISprite>(v, 5).ToArray());
+                foreach (string labels in new[] { "m_LabelActiveCoin", "m_LabelActiveTime", "m_LabelItemName" })
+                    SetField(v, labels, Placed<UILabel>(v, 5).ToArray());
+            });
+        }
+
+        /// <summary>When the daily task list names season 2 (the season whose dates hold today), its shop
+        /// pop-up fills its slots with the start's season 2 products (1001 for 40 coins, 1002 for 60); the second
+        /// one picked and exchanged asks for more coins than the player's 50.</summary>
+        [Fact]
+        public void TheSeasonTheDailyTasksNameFillsItsShop()
+        {
+            WithServer(stream =>
+            {
+                int coins = DataShortcut.M_ActiveRewardData.M_ActiveCoin;
+                // the daily task list: result 0, activity 0, 50 coins, season 2, no tasks, no milestones
+                Reply(MESSAGE_PROTOCOL.MSG_XG_DAILY_TASK_LIST_ACK, 0, 0, 50, 2, (byte)0, (byte)0);
+                ActiveCurrentSeasonView view = SeasonShop();
+                try
+                {
+                    Assert.Equal(new[] { "40", "60" }, Field<UILabel[]>(view, "m_LabelActiveCoin").Take(2).Select(l => l.text));
+                    Assert.Equal("1002", Field<ResourceLoad[]>(view, "m_IconRewards")[1].resourceName);
+                    Trigger(GameEvent.ACTIVECURRENTSEASON_REWARD_CHECK, 1, true);
+                    Trigger(GameEvent.ACTIVECURRENTSEASON_EXCHANGE_CLICK);
+                    Assert.True(Field<GameObject>(view, "m_PanelActiveCoinNotEnough").activeSelf);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                    DataShortcut.M_ActiveRewardData.SetActiveSeasonID(0);
+                    DataShortcut.M_ActiveRewardData.SetActiveCoin(coins);
+                }
+            });
+        }
+
+        /// <summary>The mahjong coin exchange pop-up, its second offer pressed, asks in the language table's
+        /// words, the offer's figures in their places.</summary>
+        [Fact]
+        public void TheMahjongExchangeAsksInTheTablesWords()
+        {
+            InTheCommunity(log =>
+            {
+                Mahjong_biduihuanView view = EngineLoop.Place<Mahjong_biduihuanView>();
+                Trigger(GameEvent.MAHJONG_BIDUIHUAN_VIEW_CLICK_CELL, 1);
+                Assert.Equal("Exchange 30 diamonds for 330 coins?", ConfirmNotice());
             });
         }
 

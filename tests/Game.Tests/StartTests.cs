@@ -150,8 +150,10 @@ namespace Game.Tests
             Assert.Contains("fields: 01-00-00-00-4D-00-00-00-59-1B-00-00-01", log);
         }
 
+        /// <summary>The new player, given a name from the start's name table at each press of the random-name
+        /// button, types his own, creates the role and enters the community.</summary>
         [Fact]
-        public void NewPlayer_CreatesTheRole_ThenEntersTheCommunity()
+        public void NewPlayer_GetsRandomNames_CreatesTheRole_ThenEntersTheCommunity()
         {
             TestSetup.WithFreshStart(() =>
             {
@@ -163,6 +165,14 @@ namespace Game.Tests
                     Program.Run(0.5f);
                     NewPlayerNewView view = Object.FindObjectOfType<NewPlayerNewView>();
                     Assert.Equal(Gender.Female, Field<RoleGroup>(view, "m_RoleGroupFemale").GetMainGender());
+                    UIInput name = Field<UIInput>(view, "m_InputName");
+                    // The draws of the two presses fixed (a name's part drawn as row 0 is empty): "MaxSunny", then "Sunny".
+                    UnityEngine.Random.seed = 4;
+                    foreach (string given in new[] { "MaxSunny", "Sunny" })
+                    {
+                        Field<UIEventListener>(view, "m_ButtonRandomName").SendMessage("OnClick");
+                        Assert.Equal(given, name.text);
+                    }
 
                     Field<UIInput>(view, "m_InputName").SendMessage("OnInput", "Tester\n");
                     Field<UIEventListener>(view, "m_ButtonFemale").SendMessage("OnClick");

@@ -90,12 +90,12 @@ public class NewPlayerNewData : BaseData
         int count = Singleton<RandomNameModel>.instance.count;
 
         int num = UnityEngine.Random.Range(0, arr.Length);
-        // Each field draws its own row from RandomNameModel, so one name mixes up to four rows. If
-        // count is 0, Range returns 0 for all four.
-        int num2 = UnityEngine.Random.Range(0, count);
-        int num3 = UnityEngine.Random.Range(0, count);
-        int num4 = UnityEngine.Random.Range(0, count);
-        int num5 = UnityEngine.Random.Range(0, count);
+        // Each field draws its own row from RandomNameModel (keyed 1 to count, in table order), so
+        // one name mixes up to four rows.
+        int num2 = UnityEngine.Random.Range(1, count + 1);
+        int num3 = UnityEngine.Random.Range(1, count + 1);
+        int num4 = UnityEngine.Random.Range(1, count + 1);
+        int num5 = UnityEngine.Random.Range(1, count + 1);
         string str = GetNameByIndex(num2, arr[num][0]);
         string str2 = GetNameByIndex(num3, arr[num][1]);
         string str3 = GetNameByIndex(num4, arr[num][2]);

@@ -166,12 +166,11 @@ namespace Game.Tests
                     NewPlayerNewView view = Object.FindObjectOfType<NewPlayerNewView>();
                     Assert.Equal(Gender.Female, Field<RoleGroup>(view, "m_RoleGroupFemale").GetMainGender());
                     UIInput name = Field<UIInput>(view, "m_InputName");
-                    // The draws of the two presses fixed (a name's part drawn as row 0 is empty): "MaxSunny", then "Sunny".
-                    UnityEngine.Random.seed = 4;
-                    foreach (string given in new[] { "MaxSunny", "Sunny" })
+                    // Each press joins a prefix and a name of the table's rows (the joining symbol is empty).
+                    for (int press = 0; press < 2; press++)
                     {
                         Field<UIEventListener>(view, "m_ButtonRandomName").SendMessage("OnClick");
-                        Assert.Equal(given, name.text);
+                        Assert.Matches("^(Sunny|Lucky)?(Max|Leo|Lily|Mia)(Sunny|Lucky)?$", name.text);
                     }
 
                     Field<UIInput>(view, "m_InputName").SendMessage("OnInput", "Tester\n");

@@ -8,7 +8,8 @@ public static partial class Program
     /// <summary>The friends blog's scene: its screen (FriendsBlogView) with the five tabs in one group and,
     /// under them, the first page (the list and the comments at its right), the editor, the home page
     /// (moved between the own and the other's tab) and the rank page; the filter list. The editor's draft
-    /// box, places, remind and music panels and the screen's search are pop-ups of their prefabs.</summary>
+    /// box, places, remind and music panels and the screen's search (its three search types, each named by
+    /// its index, a label) are pop-ups of their prefabs.</summary>
     static void FriendsBlog()
     {
         EngineLoop.Place<FriendsBlogView>(blog =>
@@ -19,15 +20,21 @@ public static partial class Program
             List(Get<UIDataView>(blog, "m_DynamicDataView"));
             GameObject first = Get<GameObject>(blog, "m_ObjFirstPage");
             List(Get<UIBaseDataView>(Child<FriendsBlogListView>(first.transform), "m_DataView"));
-            Rows(Child<FriendsBlogCommentListView>(Get<GameObject>(blog, "m_CommentRight").transform), "m_DataView");
+            Rows(Child<FriendsBlogCommentListView>(Get<GameObject>(blog, "m_CommentRight").transform), "m_DataView", 6);
             Editor(Child<FriendsBlogSendDynamicView>(Get<GameObject>(blog, "m_ObjWrite").transform));
             GameObject self = Get<GameObject>(blog, "m_SelfHomePage");
             Get<GameObject>(blog, "m_HomePageObj").transform.SetParent(self.transform, false);
             HomePage(Child<FriendsBlogHomePageView>(Get<GameObject>(blog, "m_HomePageObj").transform));
             FriendsBlogRankPageView rank = Child<FriendsBlogRankPageView>(Get<GameObject>(blog, "m_ObjRank").transform);
-            Rows(rank, "m_DataView");
+            Rows(rank, "m_DataView", 4);
             List(Get<UIDataView>(rank, "m_DataViewServerList"));
-            PopupOf<FriendsBlogSearchUserView>(blog, "Search", search => List(Get<UIBaseDataView>(search, "m_DataView")));
+            PopupOf<FriendsBlogSearchUserView>(blog, "Search", search =>
+            {
+                List(Get<UIBaseDataView>(search, "m_DataView"));
+                GameObject[] types = Items(Get<UIPopupGrid>(search, "m_PopupGrid"), "", 3);
+                foreach (GameObject type in types) type.AddComponent<BoxCollider>();
+                Set(search, "m_Labels", System.Array.ConvertAll(types, type => type.AddComponent<UILabel>()));
+            });
             foreach (string hidden in new[] { "m_ObjWrite", "m_SelfHomePage", "m_OtherHomePage", "m_ObjRank", "m_OptionPanel" })
                 Get<GameObject>(blog, hidden).SetActive(false);
         });
@@ -53,8 +60,8 @@ public static partial class Program
 
     /// <summary>The blog's home page: its posts, three gift places, the own and the other's marks, and
     /// the panels that its tabs and buttons show, hidden: the card (five pickers: province, city, year,
-    /// month, day), friends (its four tabs), settings, gift ranks, dress-up (five type buttons, a preview
-    /// card), photos, marks.</summary>
+    /// month, day), friends (its four tabs), settings, gift ranks (three tabs; the ice box, its cells in the ranks' list,
+    /// and the one gift's list), dress-up (five type buttons, a preview card), photos, marks.</summary>
     static void HomePage(FriendsBlogHomePageView home)
     {
         List(Get<UIBaseDataView>(Child<FriendsBlogMyDynamicView>(home), "m_DataView"));
@@ -87,12 +94,20 @@ public static partial class Program
         Tab(social, "m_RecentlyVisit", "OnRecentlyUserCheck");
         Tab(social, "m_CommonAttentionCheckBox", "OnTogetherAttentionUserCheck");
 
-        Rows(Child<FriendsBlogSettingView>(Get<GameObject>(home, "m_Setting").transform), "m_DataView");
+        Rows(Child<FriendsBlogSettingView>(Get<GameObject>(home, "m_Setting").transform), "m_DataView", 2);
 
         FriendsGiftRankView gifts = Child<FriendsGiftRankView>(Get<GameObject>(home, "m_GiftRankList").transform);
-        Rows(gifts, "m_DataView");
+        Tabs(gifts, "m_SendBox", "m_ReceiveBox", "m_IceBox");
+        UIExtendDataView ranks = Rows(gifts, "m_DataView", 6);
         Object.DestroyImmediate(Get<UIExtendDataView>(gifts, "m_GiftRankDataView").gameObject);
-        Set(gifts, "m_GiftRankDataView", Get<UIExtendDataView>(gifts, "m_DataView"));
+        Set(gifts, "m_GiftRankDataView", ranks);
+        IceBoxView iceBox = Child<IceBoxView>(gifts);
+        Object.DestroyImmediate(Get<UIExtendDataView>(iceBox, "m_IceBoxDataView").gameObject);
+        Set(iceBox, "m_IceBoxDataView", ranks);
+        Object.DestroyImmediate(Get<GameObject>(gifts, "m_IceBoxSingle"));
+        IceBoxSingleView single = Child<IceBoxSingleView>(gifts);
+        List(Get<UIBaseDataView>(single, "m_DataView"));
+        Set(gifts, "m_IceBoxSingle", single.gameObject);
 
         FriendsDressUpView dressUp = Child<FriendsDressUpView>(Get<GameObject>(home, "m_FriendsDressUp").transform);
         foreach (string cell in new[] { "m_skin", "m_dy", "m_comment" })
@@ -106,20 +121,24 @@ public static partial class Program
         Set(dressUp, "m_times", Parts<UILabel>(dressUp, "time", 1));
         Set(dressUp, "m_names", Parts<UILabel>(dressUp, "name", 1));
 
-        Rows(Child<FriendsPhotoView>(Get<GameObject>(home, "m_FriendsPhoto").transform), "m_DataView");
+        Rows(Child<FriendsPhotoView>(Get<GameObject>(home, "m_FriendsPhoto").transform), "m_DataView", 2);
         List(Get<UIExtendDataView>(Child<FriendsMarkView>(Get<GameObject>(home, "m_ObjMarkPanel").transform), "m_dataView"));
         foreach (string hidden in new[] { "m_PanelCard", "m_ObjSocial", "m_Setting", "m_GiftRankList", "m_FriendsDressUp",
             "m_FriendsPhoto", "m_ObjMarkPanel", "m_HistoryVisit", "m_MenuObj" })
             Get<GameObject>(home, hidden).SetActive(false);
     }
 
-    // A list whose rows each pick their layout, in place of the plain list that the view's field got.
-    static void Rows(Component view, string field)
+    // A list whose rows each pick one of its layouts (blank), in place of the plain list that the view's field got.
+    static UIExtendDataView Rows(Component view, string field, int layouts)
     {
         Object.DestroyImmediate(Get<UIBaseDataView>(view, field).gameObject);
         UIExtendDataView list = Parts<UIExtendDataView>(view, field, 1)[0];
         List(list);
+        Resource[] rows = Parts<Resource>(list, "layout", layouts);
+        foreach (Resource row in rows) row.resource = EngineLoop.Prefab<Transform>(list.name + "Cell" + row.name).gameObject;
+        Set(list, "m_Resources", rows);
         Set(view, field, list);
+        return list;
     }
 
     // A screen's tabs, one group under it, none checked until the screen's code checks one.

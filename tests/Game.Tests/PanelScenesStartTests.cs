@@ -128,6 +128,52 @@ namespace Game.Tests
             }, Leave);
         }
 
+        // The blog's lists and ice box (issue 40): the lists' rows pick their layouts, the gift ranks hold
+        // the ice box, the search pop-up its types.
+
+        /// <summary>The first page's post lists its comment once the comment's likes are fetched.</summary>
+        [Fact]
+        public void Blog_ListsThePostsComments()
+        {
+            InTheCommunity(log =>
+            {
+                Blog(log);
+                Logged(log, "GET /client/dyRelation?qtype=isCommentPraised&commentId=71");
+                Program.Run(0.5f);
+                Assert.Equal(2, Field<UIBaseDataView>(Object.FindObjectOfType<FriendsBlogCommentListView>(), "m_DataView").cellCollection.Count);
+            }, Leave);
+        }
+
+        /// <summary>The gift ranks' ice box tab asks for the ice box; the search's type list, a type
+        /// picked, closes and the search goes by that type.</summary>
+        [Fact]
+        public void Blog_TheIceBoxAsksForItsGifts_TheSearchGoesByTheTypePicked()
+        {
+            InTheCommunity(log =>
+            {
+                FriendsBlogView blog = Blog(log);
+                Field<UICheckbox>(blog, "m_CheckBoxHead").isChecked = true;
+                Logged(log, "GET /client/user?qtype=enterHome&memberId=1001");
+                FriendsBlogHomePageView home = Object.FindObjectOfType<FriendsBlogHomePageView>();
+                Field<UICheckbox>(home, "m_CheckBoxGift").isChecked = true;
+                Logged(log, "GET /client/gift?qtype=userGiftInfoList&memId=1001&type=0");
+                Field<UICheckbox>(Object.FindObjectOfType<FriendsGiftRankView>(), "m_IceBox").SendMessage("OnClick");
+                Logged(log, "GET /client/gift?qtype=userGiftBoxList&memId=1001");
+
+                Popup search = blog.transform.Find("Search").GetComponent<Popup>();
+                search.Open();
+                FriendsBlogSearchUserView view = search.dialog.GetComponent<FriendsBlogSearchUserView>();
+                view.SendMessage("OnSwitchPopupGrid");
+                UIPopupGrid types = Field<UIPopupGrid>(view, "m_PopupGrid");
+                UICamera.currentTouch = new UICamera.MouseOrTouch { pressed = types.transform.Find("1").gameObject };
+                try { types.SendMessage("OnClick"); } finally { UICamera.currentTouch = null; }
+                Assert.False(types.enabled);
+                Field<UIInput>(view, "m_InputContent").SendMessage("OnInput", "Hana");
+                view.SendMessage("OnSearchClick");
+                Logged(log, "GET /client/user?qtype=searchUser&type=2&value=Hana");
+            }, Leave);
+        }
+
         /// <summary>The ladder's panel asks for the season; its ranking and prize buttons show the
         /// ranking, asking for this season's, and the season's rewards with the season's dates; its
         /// create-team button leads on into the ladder room.</summary>

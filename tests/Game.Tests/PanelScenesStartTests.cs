@@ -141,7 +141,7 @@ namespace Game.Tests
                 Logged(log, "GET /client/dyRelation?qtype=isCommentPraised&commentId=71");
                 Program.Run(0.5f);
                 Assert.Equal(2, Field<UIBaseDataView>(Object.FindObjectOfType<FriendsBlogCommentListView>(), "m_DataView").cellCollection.Count);
-            }, Leave);
+            });
         }
 
         /// <summary>The gift ranks' ice box tab asks for the ice box; the search's type list, a type
@@ -171,7 +171,7 @@ namespace Game.Tests
                 Field<UIInput>(view, "m_InputContent").SendMessage("OnInput", "Hana");
                 view.SendMessage("OnSearchClick");
                 Logged(log, "GET /client/user?qtype=searchUser&type=2&value=Hana");
-            }, Leave);
+            });
         }
 
         /// <summary>The ladder's panel asks for the season; its ranking and prize buttons show the

@@ -63,6 +63,8 @@ public class SocialMessage
     {
         msg.Clear();
         ReadPlayers(msg, DataShortcut.M_SocialData, SocialType.FriendAndAttention, MyGSCode);
+        // The friend pickers (the shop's, the wedding's) list the mutual friends of the reply.
+        DataShortcut.M_SocialData.AttentionFriendsAcceptChanges(SocialType.FriendAndAttention);
         Trigger(GameEvent.SOCIAL_ALL_ACK);
     }
 

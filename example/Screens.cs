@@ -8,7 +8,7 @@ public static partial class Program
     /// <summary>What the first scene keeps under GameMainControl's object: the objects that the game finds
     /// by tag (the prompts' parent, the prompt sound, the pop-ups' parent, the waiting panel's holder with
     /// the panel as its one child) and the share SDK's object with the game's helper beside it; the prompt's
-    /// prefab (PanelReward, with its label) is in the bundles.</summary>
+    /// prefab (PanelReward, with its label and its tween, at whose end the prompt goes) is in the bundles.</summary>
     static void KeptObjects(GameMainControl main)
     {
         Tagged(main, "Prompt");
@@ -18,7 +18,19 @@ public static partial class Program
         Parts<ShareSDK>(main, "ShareSDK", 1)[0].gameObject.AddComponent<ShareSDKUtil>();
         GameObject prompt = EngineLoop.Prefab<Transform>("PanelReward").gameObject;
         EngineLoop.Prefab<UILabel>("Label").transform.SetParent(prompt.transform, false);
+        TweenPosition tween = prompt.AddComponent<TweenPosition>();
+        tween.from = tween.to = new Vector3(0f, 90f, -250f);
+        prompt.AddComponent<PromptEnd>();
         Resources.Bundled["PanelReward"] = prompt;
+    }
+
+    /// <summary>The prompt prefab's part that ends it: the prompt goes when its tween ends.</summary>
+    class PromptEnd : MonoBehaviour
+    {
+        void Start()
+        {
+            GetComponent<TweenPosition>().onFinished += tween => Destroy(gameObject);
+        }
     }
 
     /// <summary>The textures that the first scene keeps for the whole game (AssetCache): the default photo

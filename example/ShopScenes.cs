@@ -76,7 +76,8 @@ public static partial class Program
     }
 
     /// <summary>The ladder shop: its list, the list of its seasons, and its unlock and filter panels,
-    /// hidden, the first holding the cell of the item to unlock.</summary>
+    /// hidden, the first holding the cell of the item to unlock, the second the multi-selection filter
+    /// (six quality, three membership and two recommendation boxes, none checked, and its confirm).</summary>
     static void LadderShop()
     {
         EngineLoop.Place<LadderShopView>(shop =>
@@ -88,7 +89,20 @@ public static partial class Program
             EngineLoop.Fill(cell);
             cell.transform.SetParent(unlock.transform, false);
             unlock.SetActive(false);
-            Get<GameObject>(shop, "m_ObjPanelMultiSelection").SetActive(false);
+            GameObject filter = Get<GameObject>(shop, "m_ObjPanelMultiSelection");
+            ShopFilterMultiSelectionView selection = filter.AddComponent<ShopFilterMultiSelectionView>();
+            EngineLoop.Fill(selection);
+            // no box checked: nothing filtered out (a checked box keeps only its kind)
+            UICheckbox[] Boxes(string name, int count)
+            {
+                UICheckbox[] boxes = Parts<UICheckbox>(selection, name, count);
+                foreach (UICheckbox box in boxes) box.startsChecked = false;
+                return boxes;
+            }
+            Set(selection, "m_QualityBoxes", Boxes("quality", 6));
+            Set(selection, "m_MemberBoxes", Boxes("member", 3));
+            Set(selection, "m_RecommondBoxes", Boxes("recommend", 2));
+            filter.SetActive(false);
         });
     }
 

@@ -83,6 +83,37 @@ namespace Game.Tests
                 Assert.Same(DataShortcut.M_SocialData.GetAttentionFriendsDataCollection(), Field<UIDataView>(picker, "dataViewFriendList").DataCollection);
                 Program.Run(0.2f);
                 Assert.Contains("(" + ((int)MESSAGE_PROTOCOL.MSG_XG_FRIEND_BOTH_ACK - 1), log());
+                Assert.Equal(2, Field<UIDataView>(picker, "dataViewFriendList").DataCollection.count);
+                Assert.DoesNotContain("Exception", log());
+            }, Leave, s_NoTimedProducts,
+                // two friends: user index, nickname, head, head frame, sex, couple, vip, state
+                Rule((Major)((int)MESSAGE_PROTOCOL.MSG_XG_FRIEND_BOTH_ACK - 1), 0, 1, "int:2 int:42 string:Ann string:ann.png int:3 byte:0 byte:0 byte:2 byte:1 "
+                    + "int:43 string:Bob string:bob.png int:3 byte:1 byte:0 byte:0 byte:0"));
+        }
+
+        /// <summary>The cart opened empty: its confirm prompts that nothing is picked, the prompt listed over
+        /// the pop-up; the prompt goes when its tween ends, and the same confirm prompts again.</summary>
+        [Fact]
+        public void Shop_AnEmptyCartsConfirmPrompts_AgainOnceThePromptHasGone()
+        {
+            InTheCommunity(log =>
+            {
+                FromTheEntrance(GameEvent.SHOPENTRY_NORMALSHOPCLICK);
+                Reach<ShopMainView>("StateShop");
+                Object.FindObjectOfType<CartButtonView>().GetComponent<Popup>().Open();
+                Program.Run(0.2f);
+                string text = UserMgr.getInstance.languageReader["PANEL_PURCHASE_NOITEM"];
+                System.Func<GameObject> prompt = () => PromptDlg.getInstance.gameObjects.SingleOrDefault(o => o != null && o.transform.Find("Label").GetComponent<UILabel>().text == text);
+
+                Trigger(GameEvent.SHOP_CART_CONFIRM_CLICK);
+                Program.Run(0.2f);
+                GameObject first = prompt();
+                Assert.NotNull(first);
+                Program.Run(1f);
+                Assert.True(first == null, "the prompt stayed");
+                Trigger(GameEvent.SHOP_CART_CONFIRM_CLICK);
+                Program.Run(0.2f);
+                Assert.NotNull(prompt());
                 Assert.DoesNotContain("Exception", log());
             }, Leave, s_NoTimedProducts);
         }
@@ -106,9 +137,10 @@ namespace Game.Tests
 
         /// <summary>The ladder panel's shop button opens the ladder shop: once the timed products and the
         /// unlocked slots are answered it lists the first season's items; a locked item picked and its
-        /// unlock pressed show the unlock panel with its credits, whose confirm unlocks its slot.</summary>
+        /// unlock pressed show the unlock panel with its credits, whose confirm unlocks its slot; the filter
+        /// opens with its multi-selection, whose quality picked filters the list.</summary>
         [Fact]
-        public void LadderShop_ListsTheSeasonsItems_APickedItemIsUnlocked()
+        public void LadderShop_ListsTheSeasonsItems_APickedItemIsUnlocked_ItsFilterPicksAQuality()
         {
             InTheCommunity(log =>
             {
@@ -125,6 +157,13 @@ namespace Game.Tests
                 Program.Run(0.5f);
                 Assert.Contains("[server] request 20000 " + (int)LM_BASE.LM_SHOP_UNLOCK_SLOT_REQ + " (20033) fields: 01-00-00-00-02", log());
                 Assert.True(DataShortcut.M_ShopData.IsLadderSlotUnlock(1, 2));
+
+                // the filter opened: its multi-selection's blue quality picked leaves none of the season's white items
+                Field<UIEventListener>(shop, "m_ButtonMultiSelection").SendMessage("OnClick");
+                Program.Run(0.1f);
+                Field<UICheckbox[]>(Object.FindObjectOfType<ShopFilterMultiSelectionView>(), "m_QualityBoxes")[1].isChecked = true;
+                Field<UIEventListener>(shop, "m_ButtonFilterConfirm").SendMessage("OnClick");
+                Assert.Empty(Field<GameObject>(shop, "objShopList").GetComponent<GridIntContents>().intContents);
                 Assert.DoesNotContain("Exception", log());
             }, Leave, s_NoTimedProducts,
                 // season 1, no slot unlocked yet; then its slot 2 unlocked

@@ -20,6 +20,7 @@ public static partial class Program
         EngineLoop.Prefab<UILabel>("Label").transform.SetParent(prompt.transform, false);
         TweenPosition tween = prompt.AddComponent<TweenPosition>();
         tween.from = tween.to = new Vector3(0f, 90f, -250f);
+        tween.duration = 2f;
         prompt.AddComponent<PromptEnd>();
         Resources.Bundled["PanelReward"] = prompt;
     }

@@ -109,7 +109,7 @@ namespace Game.Tests
                 Program.Run(0.2f);
                 GameObject first = prompt();
                 Assert.NotNull(first);
-                Program.Run(1f);
+                Program.Run(2f);
                 Assert.True(first == null, "the prompt stayed");
                 Trigger(GameEvent.SHOP_CART_CONFIRM_CLICK);
                 Program.Run(0.2f);

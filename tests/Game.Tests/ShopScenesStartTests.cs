@@ -85,7 +85,7 @@ namespace Game.Tests
                 Assert.Contains("(" + ((int)MESSAGE_PROTOCOL.MSG_XG_FRIEND_BOTH_ACK - 1), log());
                 Assert.Equal(2, Field<UIDataView>(picker, "dataViewFriendList").DataCollection.count);
                 Assert.DoesNotContain("Exception", log());
-            }, Leave, s_NoTimedProducts,
+            }, s_NoTimedProducts,
                 // two friends: user index, nickname, head, head frame, sex, couple, vip, state
                 Rule((Major)((int)MESSAGE_PROTOCOL.MSG_XG_FRIEND_BOTH_ACK - 1), 0, 1, "int:2 int:42 string:Ann string:ann.png int:3 byte:0 byte:0 byte:2 byte:1 "
                     + "int:43 string:Bob string:bob.png int:3 byte:1 byte:0 byte:0 byte:0"));

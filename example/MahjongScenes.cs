@@ -30,6 +30,7 @@ public static partial class Program
             }));
             Seats(room);
             for (int i = 0; i < 4; i++) SeatPanel(room, (byte)i);
+            Bag(room, "m_BagPanel");
         });
         EngineLoop.Place<MahjongView>(table =>
         {

@@ -59,10 +59,10 @@ public static partial class Program
         list.GetComponent<Resource>().resource = row.gameObject;
     }
 
-    /// <summary>The community's screen (InterActiveCommunityView) and the NPCs' view.</summary>
+    /// <summary>The community's screen (InterActiveCommunityView, its bag panel holding the bag) and the NPCs' view.</summary>
     static void CommunityScreen()
     {
-        EngineLoop.Place<InterActiveCommunityView>();
+        EngineLoop.Place<InterActiveCommunityView>(view => Bag(view, "m_PanelBag"));
         EngineLoop.Place<CommunityNPCView>();
     }
 

@@ -302,10 +302,10 @@ public class BagControl : BaseViewControl<BagView>
 
             RefreshItemList();
         }
-        else if (m_CurDisplayType == DisplayType.Consume || m_CurDisplayType == DisplayType.Effect)
+        else if (m_CurDisplayType == DisplayType.Prop || m_CurDisplayType == DisplayType.Effect)
         {
             BagInformation itemInfo = DataShortcut.M_BagData.GetBagInfoByItemcode(itemCode);
-            // Consumables and effects show a tips panel whose use action calls UseItem.
+            // Props and effects show a tips panel whose use action calls UseItem.
             SingletonBehaviour<GameMainControl>.instance.GetTipsSystem().ShowPackageTips(itemCode, itemInfo.GetEquiped(), UseItem, "Notice", 0f);
         }
         else

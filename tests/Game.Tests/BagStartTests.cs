@@ -50,7 +50,7 @@ namespace Game.Tests
                 bag.transform.Find("Coat0").SendMessage("OnClick");
                 Assert.Equal(new List<int> { 201001 }, list.intContents);
 
-                bag.SendMessage("OnPropClick");
+                bag.transform.Find("Prop0").SendMessage("OnClick");
                 Assert.Equal(new List<int> { 224001, 900301 }, list.intContents);
                 Use(list, 224001);
                 BagBatchUseView batch = Object.FindObjectOfType<BagBatchUseView>();

@@ -53,5 +53,30 @@ namespace Game.Tests
             // The other players' roles are built whole, their head UI's chat bubble too.
             Assert.DoesNotContain("Exception", log);
         }
+
+        [Fact]
+        public void Community_AClickOnAnotherPlayersRole_OpensTheMenuBesideIt()
+        {
+            string log = InTheCommunity(_ =>
+            {
+                Program.Run(1f);
+                InterActiveCreateFactoryView community = Object.FindObjectOfType<InterActiveCreateFactoryView>();
+                InterActiveCommunityView screen = Object.FindObjectOfType<InterActiveCommunityView>();
+                // Player 91 stands a step from the own role.
+                Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_SYNC_PLAYER_ACK, (short)1, 91u, 0u, (byte)0, 100, 0, 0, 0, 90, 0);
+                Reply(MESSAGE_PROTOCOL.MSG_NEW_SCENE_USER_DETAIL_ACK, (short)1,
+                    91u, (byte)0, (byte)0, (byte)0, "Ann", (byte)0, (ushort)5, 1, 191, (byte)0, (byte)0, (byte)0);
+                for (float end = Time.time + 3f; Time.time < end && community.GetPlayerBase(91u) == null; ) Program.Run(0.1f);
+
+                // The menu, as its prefab holds it; the click opens it where the main camera sees the role.
+                Popup menu = Field<Popup>(screen, "m_PopupMenu");
+                menu.resource.resource = EngineLoop.Prefab<InterActiveMenuView>("Menu").gameObject;
+                RoleActionBase ann = community.GetPlayerBase(91u);
+                ann.SendMessage("OnFingerClick", ann.gameObject);
+                Program.Run(0.2f);
+                Assert.NotNull(menu.dialog.GetComponent<InterActiveMenuView>());
+            });
+            Assert.DoesNotContain("Exception", log);
+        }
     }
 }

@@ -7,7 +7,8 @@ public static partial class Program
 {
     /// <summary>The family scene: its screen, whose family list panel holds the list screen
     /// (FamilyRankView) with a list and an own row list of the total ranking, and whose my-family panel,
-    /// hidden until its tab shows it, holds the own family's screen (MyFamilyView).</summary>
+    /// hidden until its tab shows it, holds the own family's screen (MyFamilyView); its two tabs, the
+    /// list's first, in one group.</summary>
     static void Family()
     {
         FamilyView family = EngineLoop.Place<FamilyView>(view => InPanel<MyFamilyView>(view, "m_MyFamily"));
@@ -17,6 +18,8 @@ public static partial class Program
             Get<List<UIDataView>>(rank, "m_SelfDataView").Add(Child<UIDataView>(rank));
         });
         list.transform.SetParent(Get<GameObject>(family, "m_FamilyList").transform, false);
+        Tab(family, "m_CheckBoxFamilyList", "OnFamilyListClick", true);
+        Tab(family, "m_CheckBoxMyFamily", "OnMyFamilyClick");
     }
 
     /// <summary>The baby scene: the hall, its adoption panel (BabyAdoptView) and bag panel (BabyBagView)
@@ -54,6 +57,9 @@ public static partial class Program
             Set(view, "m_HeadNodes", Parts<Transform>(view, "head", 8));
             Set(view, "m_NickNames", Parts<UILabel>(view, "nickname", 8));
             Set(view, "m_Appellation", Parts<UILabel>(view, "title", 8));
+            Set(view, "m_BoxCollider", Parts<BoxCollider>(view, "seat", 8));
+            Opens<CurtainAnimView>(Get<Popup>(view, "m_CurtainAnimPopup"), "CurtainAnim",
+                curtain => Set(curtain, "m_TweenerEnd", Parts<TweenPosition>(curtain, "curtain", 1)[0]));
             EngineLoop.Fill(Get<SuperTeamFlagPhoto>(view, "m_TeamFlagPhoto"));
             EngineLoop.Fill(Get<SuperTeamFlagPhoto>(view, "m_LastWeekFlagPhoto"));
         });

@@ -58,6 +58,24 @@ namespace Game.Tests
                     "int:0 int:0 int:1 int:0 int:-1 int:1 int:12 string:Lilies string:Bob int:3 int:5 int:30 byte:0 byte:2"));
         }
 
+        /// <summary>The family screen opens on its list tab; the my-family tab shows the own family's
+        /// screen in place of the list, which asks for the family's details.</summary>
+        [Fact]
+        public void Family_TheMyFamilyTabShowsTheOwnFamily_AndAsksForIt()
+        {
+            InTheCommunity(log =>
+            {
+                FamilyView family = Press<FamilyView>("OnFamilyClick", "StateFamily");
+                Assert.True(Field<GameObject>(family, "m_FamilyList").activeSelf);
+                Field<UICheckbox>(family, "m_CheckBoxMyFamily").isChecked = true;
+                Program.Run(0.2f);
+                Assert.True(Field<GameObject>(family, "m_MyFamily").activeSelf);
+                Assert.False(Field<GameObject>(family, "m_FamilyList").activeSelf);
+                Assert.False(Field<UICheckbox>(family, "m_CheckBoxFamilyList").isChecked);
+                Assert.Contains("[server] request " + (int)Major.FAMILY_BASE + " " + (int)FAMILY_BASE.FAMILY_BASE_INFO_REQ + " (", log());
+            }, Leave);
+        }
+
         /// <summary>An engaged player's lovers screen asks whether the wedding room is made; with none
         /// it offers to start the wedding.</summary>
         [Fact]
@@ -122,6 +140,42 @@ namespace Game.Tests
                 // the show state (flag "abc"), the times and the mail tip flag
                 Rule(group, (int)SUPER_GROUP_BASE.SUPER_GROUP_SELF_INIT_REQ, (int)SUPER_GROUP_BASE.SUPER_GROUP_SELF_INIT_ACK,
                     "int:0 int:3 string:Stars int:0 int:0 int:1 byte:1 int:0 string:Ann byte:1 byte:0 string:\"\" int:0 int:10 "
+                    + "byte:0 string:abc byte:0 int:0 int:0 byte:0 string:\"\" int:0 int:0 string:\"\" byte:0"));
+        }
+
+        /// <summary>The own team's member takes her seat when her details come; once the curtain has
+        /// opened, a click on her opens her detail pop-up, which asks for her team details.</summary>
+        [Fact]
+        public void SuperGroup_AClickOnASeatedRole_AsksForHerDetails()
+        {
+            Major group = Major.SUPER_GROUP_BASE;
+            InTheCommunity(log =>
+            {
+                SuperGroupView view = Press<SuperGroupView>("OnSuperGroupClick", "StateSuperGroup");
+                view.SendMessage("OnMyGroupClick");
+                Program.Run(0.5f);
+                // Ann's details; the first reply also ends the community's wait for the player's own.
+                Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK, Detail("Ann"));
+                Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK, Detail("Ann"));
+                Program.Run(1.5f);
+                // The detail pop-up, as its prefab holds it.
+                Resources.Bundled["GroupDetail"] = EngineLoop.Prefab<SuperGroupDetailView>("GroupDetail").gameObject;
+                try
+                {
+                    Field<RoleGroup[]>(view, "m_RoleGroups")[1].GetMainRole1().SendMessage("OnClick");
+                    Program.Run(0.5f);
+                }
+                finally
+                {
+                    Resources.Bundled.Remove("GroupDetail");
+                }
+                Assert.Contains("[server] request 23000 20 (23020) fields: 05-00-00-00", log());
+                Assert.DoesNotContain("Exception", log());
+            }, Leave,
+                Rule(group, (int)SUPER_GROUP_BASE.SUPER_GROUP_INIT_REQ, (int)SUPER_GROUP_BASE.SUPER_GROUP_INIT_ACK, "int:0 int:-1 int:-1 byte:0"),
+                // team 3 "Stars" with Ann (user 5) in seat 1, as above
+                Rule(group, (int)SUPER_GROUP_BASE.SUPER_GROUP_SELF_INIT_REQ, (int)SUPER_GROUP_BASE.SUPER_GROUP_SELF_INIT_ACK,
+                    "int:0 int:3 string:Stars int:0 int:0 int:1 byte:1 int:5 string:Ann byte:1 byte:0 string:\"\" int:0 int:10 "
                     + "byte:0 string:abc byte:0 int:0 int:0 byte:0 string:\"\" int:0 int:0 string:\"\" byte:0"));
         }
 

@@ -48,8 +48,9 @@ public static partial class Program
         EngineLoop.Place<T>(view => view.transform.SetParent(holder.transform, false));
     }
 
-    /// <summary>The super group scene: its screen with a head node, a nickname and a title for each of
-    /// the eight places and its two flag photos.</summary>
+    /// <summary>The super group scene: its screen with a head node, a nickname, a title and a collider for
+    /// each of the eight places, its curtain pop-up (CurtainAnimView, whose ending tween makes the seats
+    /// clickable) and its two flag photos.</summary>
     static void SuperGroup()
     {
         EngineLoop.Place<SuperGroupView>(view =>

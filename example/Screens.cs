@@ -72,10 +72,16 @@ public static partial class Program
         list.GetComponent<Resource>().resource = row.gameObject;
     }
 
-    /// <summary>The community's screen (InterActiveCommunityView, its bag panel holding the bag) and the NPCs' view.</summary>
+    /// <summary>The community's screen (InterActiveCommunityView, its bag panel holding the bag; its dialog camera
+    /// the UI camera of the 2D layer, which the mini map's camera leaves out) and the NPCs' view.</summary>
     static void CommunityScreen()
     {
-        EngineLoop.Place<InterActiveCommunityView>(view => Bag(view, "m_PanelBag"));
+        EngineLoop.Place<InterActiveCommunityView>(view =>
+        {
+            Bag(view, "m_PanelBag");
+            Get<Camera>(view, "m_DialogCamera").gameObject.AddComponent<UICamera>();
+            view.m_MiniMapCamera.cullingMask = ~(1 << LayerMask.NameToLayer("2D"));
+        });
         EngineLoop.Place<CommunityNPCView>();
     }
 

@@ -43,6 +43,7 @@ namespace Game.Tests
                 Object.FindObjectOfType<InterActiveCommunityView>().SendMessage("OpenBagView");
                 Program.Run(0.5f);
                 BagView bag = Object.FindObjectOfType<BagView>();
+                Assert.DoesNotContain("Exception", log());
                 GridIntContents list = Field<GridIntContents>(bag, "m_GridIntContents");
                 Assert.Equal(new List<int> { 221000 }, list.intContents);
                 Assert.Equal(1, list.transform.childCount);

@@ -73,7 +73,7 @@ namespace Game.Tests
                 Assert.False(Field<GameObject>(family, "m_FamilyList").activeSelf);
                 Assert.False(Field<UICheckbox>(family, "m_CheckBoxFamilyList").isChecked);
                 Assert.Contains("[server] request " + (int)Major.FAMILY_BASE + " " + (int)FAMILY_BASE.FAMILY_BASE_INFO_REQ + " (", log());
-            }, Leave);
+            });
         }
 
         /// <summary>An engaged player's lovers screen asks whether the wedding room is made; with none
@@ -171,7 +171,7 @@ namespace Game.Tests
                 }
                 Assert.Contains("[server] request 23000 20 (23020) fields: 05-00-00-00", log());
                 Assert.DoesNotContain("Exception", log());
-            }, Leave,
+            },
                 Rule(group, (int)SUPER_GROUP_BASE.SUPER_GROUP_INIT_REQ, (int)SUPER_GROUP_BASE.SUPER_GROUP_INIT_ACK, "int:0 int:-1 int:-1 byte:0"),
                 // team 3 "Stars" with Ann (user 5) in seat 1, as above
                 Rule(group, (int)SUPER_GROUP_BASE.SUPER_GROUP_SELF_INIT_REQ, (int)SUPER_GROUP_BASE.SUPER_GROUP_SELF_INIT_ACK,

@@ -211,11 +211,44 @@ public static partial class Program
         });
     }
 
-    /// <summary>The team show's scene: its screen (SuperTeamShowView: the stage's player and room
-    /// scene, the title's animation, the score, awards and curtain pop-ups, the first two of their
-    /// prefabs) and the seats' panel (five seats' photos, the rating pop-up of its prefab).</summary>
+    /// <summary>The team show's scene: the node tagged Player where the dancers stand, the main camera
+    /// with the curtain call's camera clip, the gift screen (SuperTeamGiftView: its shop, hidden, whose
+    /// list lists the gift view's gifts in rows showing their names, the send notice, hidden, and the gift feed's row), its screen
+    /// (SuperTeamShowView: the stage's player and room scene, the title's animation, the score, awards
+    /// and curtain pop-ups, the first two of their prefabs) and the seats' panel (five seats' photos,
+    /// the rating pop-up of its prefab).</summary>
     static void TeamShow()
     {
+        new GameObject("Roles").tag = "Player";
+        GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        camera.AddComponent<Camera>();
+        camera.AddComponent<Animation>().AddClip(new AnimationClip { name = "011_AllCamera", length = 60f }, "011_AllCamera");
+        EngineLoop.Place<SuperTeamGiftView>(gift =>
+        {
+            UIExtendDataView list = Get<UIExtendDataView>(gift, "giftDataView");
+            List(list);
+            UIDataCell cell = EngineLoop.Prefab<UIDataCell>("GiftRow");
+            EngineLoop.Prefab<UIDataElement>("Name", element =>
+            {
+                Set(element, "dataCell", null);
+                Set(element, "target", element.gameObject.AddComponent<UILabel>());
+                Set(element, "targetField", "text");
+                Set(element, "elementName", "itemName");
+            }).transform.SetParent(cell.transform, false);
+            list.GetComponent<Resource>().resource = cell.gameObject;
+            Set(list, "dataCollectionMono", gift);
+            Get<GameObject>(gift, "giftShop").SetActive(false);
+            Get<GameObject>(gift, "sendNoticeDlg").SetActive(false);
+            Set(gift, "animationClips", new[] { "Enter", "Show", "Increase" });
+            GameObject row = Get<GameObject>(gift, "giftSendTemplate");
+            row.AddComponent<Animation>();
+            Transform box = Items(row.transform, "Box", 1)[0].transform;
+            new GameObject("Head", typeof(UIPhoto)).transform.SetParent(box, false);
+            new GameObject("HeadFrame", typeof(UISprite)).transform.SetParent(box, false);
+            new GameObject("GiftContent", typeof(UILabel)).transform.SetParent(box, false);
+            new GameObject("GiftCount", typeof(UILabel)).transform.SetParent(box, false);
+            new GameObject("Avatar2D", typeof(ResourceLoad)).transform.SetParent(box, false);
+        });
         EngineLoop.Place<SuperTeamShowView>(show =>
         {
             EngineLoop.Fill(Get<UGCPlayer>(show, "m_UGCPlayer"));

@@ -52,7 +52,13 @@ namespace UnityEngine
         float m_Stamp;
         bool m_Playing;
 
-        public AudioClip clip { get; set; }
+        AudioClip m_Clip;
+
+        public AudioClip clip
+        {
+            get { return m_Clip; }
+            set { if (value != m_Clip) { m_Time = 0f; m_Stamp = Time.time; } m_Clip = value; }
+        }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
@@ -83,9 +89,10 @@ namespace UnityEngine
             }
         }
 
+        // Plays from the time set (as the engine does): from 0 after Stop, a new clip or the clip's end.
         public void Play()
         {
-            m_Time = 0f;
+            if (m_Playing && !isPlaying) m_Time = 0f;
             m_Stamp = Time.time;
             m_Playing = true;
         }

@@ -202,6 +202,75 @@ namespace Game.Tests
                 "23000 76 => 23000 77 int:0 int:60 int:10 int:300 int:7 string:Stars int:1001 int:0 byte:0 byte:0 byte:1 byte:1 byte:0 int:100 int:0 int:3 string:\"\"");
         }
 
+        /// <summary>Entered as the curtain call plays (30 s left of a show whose last 60 s are the
+        /// curtain call), the show shows its likes; as the curtain call ends the score pop-up opens.</summary>
+        [Fact]
+        public void TeamShow_TheCurtainCallShowsTheLikes_TheScoreOpens()
+        {
+            InTheCommunity(log =>
+            {
+                SuperGroupMessage.SGEnterRoomReq(7);
+                Assert.True(RunUntil("StateSuperTeamShow", 10f), "did not reach the show: " + Application.loadedLevelName);
+                Assert.Equal("3", Field<UILabel>(Object.FindObjectOfType<SuperTeamShowView>(), "m_AgreeNum").text);
+                Program.Run(0.5f);
+                Assert.NotNull(Object.FindObjectOfType<SuperTeamShowScoreView>());
+            }, Leave,
+                // as in the seat's test, 250 s past and 30 s left; the curtain call 223004 (the start's
+                // bow), song 1; Ann (5) dancing the default walk 223001
+                "23000 76 => 23000 77 int:0 int:60 int:250 int:30 int:7 string:Stars int:1001 int:223004 byte:1 int:1 byte:0 "
+                + "byte:1 int:5 string:Ann byte:0 byte:0 byte:0 byte:1 int:223001 byte:1 byte:1 byte:0 int:100 int:0 int:3 string:\"\"");
+        }
+
+        /// <summary>Entered 10 s into the show, the song starts where the show's routine is. The gift button opens the gift shop; a gift held, picked,
+        /// is sent to the dancer on stage, and the reply takes one from the bag.</summary>
+        [Fact]
+        public void TeamShow_TheSongStartsAtTheShowsTime_AGiftIsSent()
+        {
+            // The song's clip as its bundle holds it (the table's 50 s song 1); the start's are blank.
+            Resources.Bundled["1"] = AudioClip.Create("1", 50000, 1, 1000, false, false);
+            try
+            {
+                InTheCommunity(log =>
+                {
+                    // a show played before may hold the blank one
+                    Singleton<AssetManager<AudioClip>>.instance["1"]?.UnloadImmediately();
+                    SuperGroupMessage.SGEnterRoomReq(7);
+                    Assert.True(RunUntil("StateSuperTeamShow", 10f), "did not reach the show: " + Application.loadedLevelName);
+                    AudioSource song = null;
+                    for (int i = 0; i < 10 && (song = GameObject.Find("SuperTeamShowMusic")?.GetComponent<AudioSource>()) == null; i++) Program.Run(0.1f);
+                    Assert.Equal("1", song.clip.name);
+                    // where the show's routine is, 10 s past, in whole seconds as the show locates it
+                    int at = 10000 % DataShortcut.M_SuperTeamShowData.M_UGCShowInfo.M_Duration / 1000;
+                    Assert.InRange(song.time, at, at + 0.5f);
+
+                    Object.FindObjectOfType<SuperTeamShowView>().SendMessage("OpenGiftView");
+                    SuperTeamGiftView gifts = Object.FindObjectOfType<SuperTeamGiftView>();
+                    Assert.True(Field<GameObject>(gifts, "giftShop").activeSelf);
+                    Program.Run(0.2f);
+                    Transform cell = Field<UIExtendDataView>(gifts, "giftDataView").cellCollection.First();
+                    cell.SendMessage("OnSelect", true);
+                    cell.SendMessage("OnClick");
+                    // the light stick 314001 to Ann (5), as a player of the live show (1), team 7
+                    int send = (int)SUPER_GROUP_BASE.SG_ROOM_SEND_GIFT_REQ;
+                    Logged(log, "[server] request 23000 " + send + " (" + (23000 + send) + ") fields: 91-CA-04-00-05-00-00-00-01-07-00-00-00");
+                    Program.Run(0.2f);
+                    Assert.Equal(2, DataShortcut.M_BagData.GetBagInfoByItemcode(214001).GetTimes());
+                }, Leave,
+                    // result, 10 s past, 300 s left, the rest as above
+                    "23000 76 => 23000 77 int:0 int:60 int:10 int:300 int:7 string:Stars int:1001 int:223004 byte:1 int:1 byte:0 "
+                    + "byte:1 int:5 string:Ann byte:0 byte:0 byte:0 byte:1 int:223001 byte:1 byte:1 byte:0 int:100 int:0 int:3 string:\"\"",
+                    // the bag's items of the type the show asks for: three of the light stick 214001
+                    Rule(Major.HO_BASE, (int)HO_BASE.HO_ITEM_BIG_TYPE_REQ, (int)HO_BASE.HO_ITEM_BIG_TYPE_ACK,
+                        "byte:18 short:1 int:214001 int:3 byte:0 string:\"\" byte:0 int:0 int:0 int:0 int:0 int:0"),
+                    // sent: result, diamonds left, the gift
+                    Rule(Major.SUPER_GROUP_BASE, (int)SUPER_GROUP_BASE.SG_ROOM_SEND_GIFT_REQ, (int)SUPER_GROUP_BASE.SG_ROOM_SEND_GIFT_ACK, "int:0 int:90 int:314001"));
+            }
+            finally
+            {
+                Resources.Bundled.Remove("1");
+            }
+        }
+
         /// <summary>The badge scene lists the badge table's badges; the worn badge 2 picked, its wear
         /// button takes it off; the scene's back leads back.</summary>
         [Fact]

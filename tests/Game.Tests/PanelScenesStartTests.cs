@@ -260,7 +260,7 @@ namespace Game.Tests
                 Assert.Equal("3", Field<UILabel>(Object.FindObjectOfType<SuperTeamShowView>(), "m_AgreeNum").text);
                 Program.Run(0.5f);
                 Assert.NotNull(Object.FindObjectOfType<SuperTeamShowScoreView>());
-            }, Leave,
+            },
                 // as in the seat's test, 250 s past and 30 s left; the curtain call 223004 (the start's
                 // bow), song 1; Ann (5) dancing the default walk 223001
                 "23000 76 => 23000 77 int:0 int:60 int:250 int:30 int:7 string:Stars int:1001 int:223004 byte:1 int:1 byte:0 "
@@ -301,7 +301,7 @@ namespace Game.Tests
                     Logged(log, "[server] request 23000 " + send + " (" + (23000 + send) + ") fields: 91-CA-04-00-05-00-00-00-01-07-00-00-00");
                     Program.Run(0.2f);
                     Assert.Equal(2, DataShortcut.M_BagData.GetBagInfoByItemcode(214001).GetTimes());
-                }, Leave,
+                },
                     // result, 10 s past, 300 s left, the rest as above
                     "23000 76 => 23000 77 int:0 int:60 int:10 int:300 int:7 string:Stars int:1001 int:223004 byte:1 int:1 byte:0 "
                     + "byte:1 int:5 string:Ann byte:0 byte:0 byte:0 byte:1 int:223001 byte:1 byte:1 byte:0 int:100 int:0 int:3 string:\"\"",

@@ -153,11 +153,14 @@ namespace Game.Tests
             {
                 SuperGroupView view = Press<SuperGroupView>("OnSuperGroupClick", "StateSuperGroup");
                 view.SendMessage("OnMyGroupClick");
-                Program.Run(0.5f);
+                // the team's seats ask for Ann's details (user name "Ann")
+                for (float end = Time.time + 5f; Time.time < end && !log().Contains("[server] request 700 182 (882) fields: 03-00-00-00-41-6E-6E"); ) Program.Run(0.1f);
                 // Ann's details; the first reply also ends the community's wait for the player's own.
                 Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK, Detail("Ann"));
                 Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK, Detail("Ann"));
-                Program.Run(1.5f);
+                // the seats take clicks once the curtain has opened
+                for (float end = Time.time + 5f; Time.time < end && !Field<BoxCollider[]>(view, "m_BoxCollider")[0].enabled; ) Program.Run(0.1f);
+                Program.Run(0.2f);
                 // The detail pop-up, as its prefab holds it.
                 Resources.Bundled["GroupDetail"] = EngineLoop.Prefab<SuperGroupDetailView>("GroupDetail").gameObject;
                 try

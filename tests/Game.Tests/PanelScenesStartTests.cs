@@ -283,7 +283,9 @@ namespace Game.Tests
                     SuperGroupMessage.SGEnterRoomReq(7);
                     Assert.True(RunUntil("StateSuperTeamShow", 10f), "did not reach the show: " + Application.loadedLevelName);
                     AudioSource song = null;
-                    for (int i = 0; i < 10 && (song = GameObject.Find("SuperTeamShowMusic")?.GetComponent<AudioSource>()) == null; i++) Program.Run(0.1f);
+                    // the show music's own player (other tests' players may still stand)
+                    BaseControl music = Field<System.Collections.Generic.List<BaseControl>>(GameMainControl.instance, "m_GameControlGroup").Find(c => c is SuperTeamShowMusicControl);
+                    for (int i = 0; i < 10 && ((song = Field<AudioSource>(music, "m_audioSource")) == null || song.clip == null); i++) Program.Run(0.1f);
                     Assert.Equal("1", song.clip.name);
                     // where the show's routine is, 10 s past, in whole seconds as the show locates it
                     int at = 10000 % DataShortcut.M_SuperTeamShowData.M_UGCShowInfo.M_Duration / 1000;

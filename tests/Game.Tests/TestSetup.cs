@@ -58,6 +58,7 @@ namespace Game.Tests
             typeof(SwitchSceneManager).GetField("m_CurLoadingState", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Singleton<SwitchSceneManager>.instance, SwitchSceneState.IDLE);
             typeof(SwitchSceneManager).GetField("m_NextState", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Singleton<SwitchSceneManager>.instance, State.StateInvalid);
             ShopTablesAfresh();
+            DropUnfinishedLoads();
             try
             {
                 run();
@@ -100,6 +101,25 @@ namespace Game.Tests
             if (GameMainControl.instance == null) return;
             foreach (string list in new[] { "m_DicShopItems", "m_DicProductIDsByItem" })
                 ((System.Collections.IDictionary)typeof(ShopData).GetField(list, own).GetValue(DataShortcut.M_ShopData)).Clear();
+        }
+
+        /// <summary>
+        /// A load that an earlier test's AssetUpdate ran dies with it and its entry stays unfinished, which
+        /// would hold up every later load of the same asset (in the game the one AssetUpdate lives on): drop them.
+        /// </summary>
+        static void DropUnfinishedLoads()
+        {
+            foreach (Type asset in new[] { typeof(AnimationClip), typeof(AudioClip), typeof(GameObject), typeof(Material), typeof(TextAsset), typeof(Texture), typeof(UIAtlas), typeof(UIFont) })
+            {
+                Type manager = typeof(AssetManager<>).MakeGenericType(asset);
+                System.Collections.IDictionary loads = (System.Collections.IDictionary)manager.GetField("_assets", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .GetValue(manager.GetProperty("instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null));
+                foreach (object name in new List<object>((IEnumerable<object>)loads.Keys))
+                {
+                    object entry = loads[name];
+                    if (!(bool)entry.GetType().GetField("isDone").GetValue(entry)) loads.Remove(name);
+                }
+            }
         }
 
         static IEnumerable<BaseControl> Controls(object main)

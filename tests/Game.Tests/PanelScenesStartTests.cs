@@ -110,7 +110,8 @@ namespace Game.Tests
             });
         }
 
-        /// <summary>The rank tab asks for last week's ranks; the search pop-up searches for the number typed.</summary>
+        /// <summary>The rank tab asks for last week's ranks; the search pop-up's type list, a type picked,
+        /// closes, and the search goes for the text typed by that type.</summary>
         [Fact]
         public void Blog_TheRankPageAndTheSearch()
         {
@@ -122,14 +123,19 @@ namespace Game.Tests
                 Popup search = blog.transform.Find("Search").GetComponent<Popup>();
                 search.Open();
                 FriendsBlogSearchUserView view = search.dialog.GetComponent<FriendsBlogSearchUserView>();
-                Field<UIInput>(view, "m_InputContent").SendMessage("OnInput", "5001");
+                view.SendMessage("OnSwitchPopupGrid");
+                UIPopupGrid types = Field<UIPopupGrid>(view, "m_PopupGrid");
+                UICamera.currentTouch = new UICamera.MouseOrTouch { pressed = types.transform.Find("1").gameObject };
+                try { types.SendMessage("OnClick"); } finally { UICamera.currentTouch = null; }
+                Assert.False(types.enabled);
+                Field<UIInput>(view, "m_InputContent").SendMessage("OnInput", "Hana");
                 view.SendMessage("OnSearchClick");
-                Logged(log, "GET /client/user?qtype=searchUser&type=1&value=5001");
+                Logged(log, "GET /client/user?qtype=searchUser&type=2&value=Hana");
             });
         }
 
         // The blog's lists and ice box (issue 40): the lists' rows pick their layouts, the gift ranks hold
-        // the ice box, the search pop-up its types.
+        // the ice box.
 
         /// <summary>The first page's post lists its comment once the comment's likes are fetched.</summary>
         [Fact]
@@ -144,10 +150,9 @@ namespace Game.Tests
             });
         }
 
-        /// <summary>The gift ranks' ice box tab asks for the ice box; the search's type list, a type
-        /// picked, closes and the search goes by that type.</summary>
+        /// <summary>The gift ranks' ice box tab asks for the ice box.</summary>
         [Fact]
-        public void Blog_TheIceBoxAsksForItsGifts_TheSearchGoesByTheTypePicked()
+        public void Blog_TheIceBoxAsksForItsGifts()
         {
             InTheCommunity(log =>
             {
@@ -159,18 +164,6 @@ namespace Game.Tests
                 Logged(log, "GET /client/gift?qtype=userGiftInfoList&memId=1001&type=0");
                 Field<UICheckbox>(Object.FindObjectOfType<FriendsGiftRankView>(), "m_IceBox").SendMessage("OnClick");
                 Logged(log, "GET /client/gift?qtype=userGiftBoxList&memId=1001");
-
-                Popup search = blog.transform.Find("Search").GetComponent<Popup>();
-                search.Open();
-                FriendsBlogSearchUserView view = search.dialog.GetComponent<FriendsBlogSearchUserView>();
-                view.SendMessage("OnSwitchPopupGrid");
-                UIPopupGrid types = Field<UIPopupGrid>(view, "m_PopupGrid");
-                UICamera.currentTouch = new UICamera.MouseOrTouch { pressed = types.transform.Find("1").gameObject };
-                try { types.SendMessage("OnClick"); } finally { UICamera.currentTouch = null; }
-                Assert.False(types.enabled);
-                Field<UIInput>(view, "m_InputContent").SendMessage("OnInput", "Hana");
-                view.SendMessage("OnSearchClick");
-                Logged(log, "GET /client/user?qtype=searchUser&type=2&value=Hana");
             });
         }
 

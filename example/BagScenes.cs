@@ -9,7 +9,9 @@ public static partial class Program
     /// item and renewal lists, each a clipped grid of item codes with a blank cell template; its two
     /// opening tweens; its tabs in one group (hair, coat, pants, shoes, effects, renewal, and the blank
     /// one that the decoration and prop buttons check); the decoration and prop buttons, each opening its
-    /// row of tabs (hidden until then, a group of its own); its filter (BagFilterView, its panel hidden).
+    /// row of tabs (hidden until then, a group of its own); its filter (BagFilterView, its panel hidden); its
+    /// own UI camera (NGUI's orthographic 2D camera), which hands on the presses while the bag, which turns the
+    /// screen's 2D camera off, is open.
     /// The bundles hold the pop-ups that the bag loads: the item tip, the batch use and the rename card.</summary>
     static void Bag(Component screen, string field)
     {
@@ -17,6 +19,11 @@ public static partial class Program
         panel.SetActive(false);
         BagView bag = panel.AddComponent<BagView>();
         EngineLoop.Fill(bag);
+        Camera camera = Items(bag, "Camera", 1)[0].AddComponent<Camera>();
+        camera.orthographic = true;
+        camera.orthographicSize = 1f;
+        camera.cullingMask = 1 << panel.layer;
+        camera.gameObject.AddComponent<UICamera>();
         foreach (string grid in new[] { "m_GridIntContents", "m_RenewalGridIntContents" })
         {
             GameObject list = Get<GridIntContents>(bag, grid).gameObject;

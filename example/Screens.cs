@@ -73,13 +73,19 @@ public static partial class Program
     }
 
     /// <summary>The community's screen (InterActiveCommunityView, its bag panel holding the bag; its dialog camera
-    /// the UI camera of the 2D layer, which the mini map's camera leaves out) and the NPCs' view.</summary>
+    /// the UI camera of the 2D layer, orthographic as NGUI's 2D camera is, which the mini map's camera leaves
+    /// out; the player menu's pop-up under the menu's parent, which is placed beside the clicked role) and the
+    /// NPCs' view.</summary>
     static void CommunityScreen()
     {
         EngineLoop.Place<InterActiveCommunityView>(view =>
         {
             Bag(view, "m_PanelBag");
-            Get<Camera>(view, "m_DialogCamera").gameObject.AddComponent<UICamera>();
+            Camera dialog = Get<Camera>(view, "m_DialogCamera");
+            dialog.orthographic = true;
+            dialog.orthographicSize = 1f;
+            dialog.gameObject.AddComponent<UICamera>();
+            Get<Popup>(view, "m_PopupMenu").transform.SetParent(Get<Transform>(view, "m_MenuPopupParent"), false);
             view.m_MiniMapCamera.cullingMask = ~(1 << LayerMask.NameToLayer("2D"));
         });
         EngineLoop.Place<CommunityNPCView>();

@@ -65,6 +65,8 @@ namespace Game.Tests
 
                 Use(list, 900301);
                 Assert.NotNull(Object.FindObjectOfType<RenameCardView>());
+                // the tips were placed at the pointer through the bag's UI camera
+                Assert.DoesNotContain("Exception", log());
             }, s_Used, s_NoBookedName);
         }
     }

@@ -72,9 +72,15 @@ namespace Game.Tests
                 Popup menu = Field<Popup>(screen, "m_PopupMenu");
                 menu.resource.resource = EngineLoop.Prefab<InterActiveMenuView>("Menu").gameObject;
                 RoleActionBase ann = community.GetPlayerBase(91u);
+                Vector3 role = Camera.main.WorldToScreenPoint(ann.transform.position + ann.GetCapsuleCollider().center);
                 ann.SendMessage("OnFingerClick", ann.gameObject);
                 Program.Run(0.2f);
                 Assert.NotNull(menu.dialog.GetComponent<InterActiveMenuView>());
+                // beside the role: where the dialog camera shows the menu, the main camera shows the role
+                Vector3 shown = Field<Camera>(screen, "m_DialogCamera").WorldToScreenPoint(menu.dialog.transform.position);
+                Assert.NotEqual(Vector3.zero, menu.dialog.transform.position);
+                Assert.Equal(role.x, shown.x, 2);
+                Assert.Equal(role.y, shown.y, 2);
             });
             Assert.DoesNotContain("Exception", log);
         }

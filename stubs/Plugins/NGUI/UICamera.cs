@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The NGUI event camera. There is no input device in the stand-in: no touch is current, nothing
-/// is hovered and a raycast hits nothing; the hooks the game sets are kept.
+/// is hovered and a raycast hits nothing; the hooks the game sets are kept. The presses that reach the
+/// UI come through the enabled UI camera, so it is the current camera while it is enabled.
 /// </summary>
 public class UICamera : MonoBehaviour
 {
@@ -31,6 +32,10 @@ public class UICamera : MonoBehaviour
 
 	/// <summary>Called when the screen is touched anywhere.</summary>
 	public static MeetScreen meetScreen;
+
+	void OnEnable() { currentCamera = GetComponent<Camera>(); }
+
+	void OnDisable() { if (currentCamera == GetComponent<Camera>()) currentCamera = null; }
 
 	public static bool IsHighlighted(GameObject go) { return false; }
 

@@ -19,11 +19,7 @@ public static partial class Program
         panel.SetActive(false);
         BagView bag = panel.AddComponent<BagView>();
         EngineLoop.Fill(bag);
-        Camera camera = Items(bag, "Camera", 1)[0].AddComponent<Camera>();
-        camera.orthographic = true;
-        camera.orthographicSize = 1f;
-        camera.cullingMask = 1 << panel.layer;
-        camera.gameObject.AddComponent<UICamera>();
+        UiCamera(bag);
         foreach (string grid in new[] { "m_GridIntContents", "m_RenewalGridIntContents" })
         {
             GameObject list = Get<GridIntContents>(bag, grid).gameObject;

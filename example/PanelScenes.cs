@@ -176,7 +176,7 @@ public static partial class Program
         popup.resource.resource = EngineLoop.Prefab<T>(name, setup).gameObject;
     }
 
-    /// <summary>The ladder's panel: its introduction screen (LadderIntroView; its buttons create a team,
+    /// <summary>The ladder's panel: its introduction screen (LadderIntroView, with its UI camera; its buttons create a team,
     /// claim the season's prize, ask for the ranking and close it) and, hidden until the intro's ranking and
     /// prize buttons show them, the ranking (its list of the ranking's rows, the own rank) and the season's
     /// rewards (its list of the season's reward rows).</summary>
@@ -184,6 +184,7 @@ public static partial class Program
     {
         EngineLoop.Place<LadderIntroView>(intro =>
         {
+            UiCamera(intro);
             foreach (string click in new[] { "OnCreateTeamClick", "OnSeasonPrizeClick", "OnRankingListClick", "OnCloseClick" })
                 Button(Items(intro, click, 1)[0], intro, click);
             LadderRankView rank = Child<LadderRankView>(intro);

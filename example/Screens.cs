@@ -91,9 +91,22 @@ public static partial class Program
         EngineLoop.Place<CommunityNPCView>();
     }
 
-    /// <summary>The hall's screen; its new-activity pop-up makes NewActivityView with one poster.</summary>
+    /// <summary>A screen's own UI camera (NGUI's orthographic 2D camera, for the screen's layer), which hands
+    /// on the presses on the screen.</summary>
+    static void UiCamera(Component screen)
+    {
+        Camera camera = Items(screen, "Camera", 1)[0].AddComponent<Camera>();
+        camera.orthographic = true;
+        camera.orthographicSize = 1f;
+        camera.cullingMask = 1 << screen.gameObject.layer;
+        camera.gameObject.AddComponent<UICamera>();
+    }
+
+    /// <summary>The hall's screen with its UI camera; its new-activity pop-up makes NewActivityView with one
+    /// poster.</summary>
     static void Hall(CommunityHallView hall)
     {
+        UiCamera(hall);
         NewActivityView activity = EngineLoop.Prefab<NewActivityView>("NewActivity");
         UISprite poster = EngineLoop.Prefab<UISprite>("BigImage0");
         poster.transform.SetParent(activity.transform, false);

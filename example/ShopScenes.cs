@@ -13,13 +13,14 @@ public static partial class Program
             EngineLoop.Place<InterActiveButtonMessage>(button => { button.name = click; Set(button, "GameEventName", click); });
     }
 
-    /// <summary>The shop: its screen with its list and the normal shop's filter bar (its category pop-out
+    /// <summary>The shop: its screen with its UI camera, its list and the normal shop's filter bar (its category pop-out
     /// hidden), and the cart button, which opens the cart (a pop-up: buy, gift or pay for another in one
     /// group, buy checked; its friend picker hidden, with the friends' list).</summary>
     static void Shop()
     {
         EngineLoop.Place<ShopMainView>(shop =>
         {
+            UiCamera(shop);
             ShopList(shop);
             ShopFilterSingleSelectionView bar = Child<ShopFilterSingleSelectionView>(Get<GameObject>(shop, "m_ObjNormalFilter").transform);
             Get<GameObject>(bar, "m_ObjPanelFilter").SetActive(false);

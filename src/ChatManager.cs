@@ -470,6 +470,7 @@ public partial class ChatManager : Singleton<ChatManager>
         if (sender == DataShortcut.GetMyDetail().M_NickName)
         {
             chatInfo.chatDirection = ChatDirection.Send;
+            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.GIVEFLOWER_VIEW_UPDATEFLOWERCOUNTS, itemCode, -count);
         }
         Singleton<ChatInfoManager>.instance.Enqueue(chatInfo);
         GetItem(true);

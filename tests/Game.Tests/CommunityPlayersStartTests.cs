@@ -78,5 +78,56 @@ namespace Game.Tests
             });
             Assert.DoesNotContain("Exception", log);
         }
+
+        // The send of flowers (XG_SEND_FLOWER_REQ), answered: the bag's use notice (HO_ITEM_CHANGE_USE_NTF: one item,
+        // the rose, none left), then the send's answer: accepted, Tester to Ann, three roses.
+        static readonly string s_RosesUsed = (int)Major.XG_BASE + " " + (int)XG_BASE.XG_SEND_FLOWER_REQ + " => "
+            + (int)Major.HO_BASE + " " + (int)HO_BASE.HO_ITEM_CHANGE_USE_NTF + " byte:1 int:800001 int:0";
+        static readonly string s_RosesSent = Rule(Major.XG_BASE, (int)XG_BASE.XG_SEND_FLOWER_REQ, (int)XG_BASE.XG_SEND_FLOWER_REQ + 1,
+            "int:0 string:Tester string:Ann int:800001 int:3");
+
+        [Fact]
+        public void Community_FlowersSentToAPlayer_TheirSlotShowsTheFlowersLeft()
+        {
+            string log = InTheCommunity(_ =>
+            {
+                DataShortcut.M_BagData.AddItemToBag(800001, 3);
+                // The community's flower dialog as its prefab holds it: the five flowers' slots, each icon with its
+                // picture and frame.
+                Popup dialog = Field<Popup>(Object.FindObjectOfType<InterActiveCommunityView>(), "m_SendFlowerDlg");
+                dialog.resource.resource = EngineLoop.Prefab<GiveFlowerView>("GiveFlower", v =>
+                {
+                    foreach (string slots in new[] { "flowerCountsGroup", "flowerNamesGroup", "flowerVIPGroup", "flowerIconGroup", "flowerSelectedGroup" })
+                    {
+                        System.Type type = Field<System.Array>(v, slots).GetType().GetElementType();
+                        System.Array group = System.Array.CreateInstance(type, 5);
+                        for (int i = 0; i < 5; i++)
+                        {
+                            GameObject slot = new GameObject(slots + i);
+                            slot.transform.SetParent(v.transform);
+                            new GameObject("load").AddComponent<ResourceLoad>().transform.SetParent(slot.transform);
+                            new GameObject("frame").AddComponent<UISprite>().transform.SetParent(slot.transform);
+                            group.SetValue(type == typeof(GameObject) ? slot : (object)slot.AddComponent(type), i);
+                        }
+                        SetField(v, slots, group);
+                    }
+                }).gameObject;
+
+                // The menu's send flower for Ann; plus twice, send.
+                Trigger(GameEvent.GIVEFLOWER_VIEW_CREATE, "Ann");
+                Trigger(GameEvent.PLAYERINFO_ONCLICK_SENDFLOWER);
+                GiveFlowerView view = dialog.dialog.GetComponent<GiveFlowerView>();
+                UILabel rose = Field<UILabel[]>(view, "flowerCountsGroup")[0];
+                string x = UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_X];
+                Assert.Equal(x + "3", rose.text);
+                view.SendMessage("OnClickJiaHao");
+                view.SendMessage("OnClickJiaHao");
+                view.SendMessage("OnClickSendFlower");
+                Program.Run(0.5f);
+                Assert.Equal(0, DataShortcut.M_BagData.GetItemTimes(800001));
+                Assert.Equal(x + "0", rose.text);
+            }, s_RosesUsed, s_RosesSent);
+            Assert.DoesNotContain("Exception", log);
+        }
     }
 }

@@ -146,7 +146,23 @@ namespace Game.Tests
                 Blog(log);
                 Logged(log, "GET /client/dyRelation?qtype=isCommentPraised&commentId=71");
                 Program.Run(0.5f);
+                Assert.DoesNotContain("commentId=71 -> 404", log());
                 Assert.Equal(2, Field<UIBaseDataView>(Object.FindObjectOfType<FriendsBlogCommentListView>(), "m_DataView").cellCollection.Count);
+            });
+        }
+
+        /// <summary>The head tab opens the own home page, whose post tab lists the own post 301.</summary>
+        [Fact]
+        public void Blog_TheOwnHomePageListsTheOwnPost()
+        {
+            InTheCommunity(log =>
+            {
+                Field<UICheckbox>(Blog(log), "m_CheckBoxHead").isChecked = true;
+                Logged(log, "GET /client/dynamic?qtype=getList&pageNo=0&type=3&memberId=1001");
+                IDataCollection posts = Field<UIBaseDataView>(Object.FindObjectOfType<FriendsBlogMyDynamicView>(), "m_DataView").DataCollection;
+                for (float end = Time.time + 5f; Time.time < end && posts.count == 0; ) Program.Run(0.1f);
+                Assert.Equal(1, posts.count);
+                Assert.Equal(301, DataShortcut.M_FriendsBlogListData.GetMyFriendBlogByIndex(0).M_Id);
             });
         }
 

@@ -97,7 +97,8 @@ namespace Game.Tests
         {
             string log = InTheCommunity(_ =>
             {
-                DataShortcut.M_BagData.AddItemToBag(800001, 3);
+                // the server's notice that the player holds three roses
+                Reply(MESSAGE_PROTOCOL.MSG_HOI_ITEMUSE_NTF, (byte)1, 800001, 3);
                 // The community's flower dialog as its prefab holds it: the five flowers' slots, each icon with its
                 // picture and frame.
                 Popup dialog = Field<Popup>(Object.FindObjectOfType<InterActiveCommunityView>(), "m_SendFlowerDlg");

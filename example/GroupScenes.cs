@@ -33,11 +33,11 @@ public static partial class Program
         });
     }
 
-    /// <summary>The lovers' scene: its screen, whose ring panel, hidden until shown, holds the ring
+    /// <summary>The lovers' scene: its screen with its UI camera, whose ring panel, hidden until shown, holds the ring
     /// screen (WeddingRingView).</summary>
     static void Marry()
     {
-        EngineLoop.Place<MarryView>(marry => InPanel<WeddingRingView>(marry, "m_PanelRingUp"));
+        EngineLoop.Place<MarryView>(marry => { UiCamera(marry); InPanel<WeddingRingView>(marry, "m_PanelRingUp"); });
     }
 
     // A screen placed in a panel of another, the panel hidden until its screen shows it.
@@ -48,13 +48,14 @@ public static partial class Program
         EngineLoop.Place<T>(view => view.transform.SetParent(holder.transform, false));
     }
 
-    /// <summary>The super group scene: its screen with a head node, a nickname, a title and a collider for
+    /// <summary>The super group scene: its screen with its UI camera, a head node, a nickname, a title and a collider for
     /// each of the eight places, its curtain pop-up (CurtainAnimView, whose ending tween makes the seats
     /// clickable) and its two flag photos.</summary>
     static void SuperGroup()
     {
         EngineLoop.Place<SuperGroupView>(view =>
         {
+            UiCamera(view);
             Set(view, "m_HeadNodes", Parts<Transform>(view, "head", 8));
             Set(view, "m_NickNames", Parts<UILabel>(view, "nickname", 8));
             Set(view, "m_Appellation", Parts<UILabel>(view, "title", 8));

@@ -18,7 +18,7 @@ namespace Game.Tests
         static GameMainControl Main()
         {
             if (GameMainControl.instance == null) new GameObject("GameMainControl").AddComponent<GameMainControl>();
-            if (SingletonBehaviour<AssetUpdate>.instance == null) new GameObject("AssetUpdate").AddComponent<AssetUpdate>();
+            if (SingletonBehaviour<AssetUpdate>.instance == null) EngineLoop.Fill(new GameObject("AssetUpdate").AddComponent<AssetUpdate>());
             return GameMainControl.instance;
         }
 

@@ -81,10 +81,7 @@ public static partial class Program
         EngineLoop.Place<InterActiveCommunityView>(view =>
         {
             Bag(view, "m_PanelBag");
-            Camera dialog = Get<Camera>(view, "m_DialogCamera");
-            dialog.orthographic = true;
-            dialog.orthographicSize = 1f;
-            dialog.gameObject.AddComponent<UICamera>();
+            UiCamera(Get<Camera>(view, "m_DialogCamera"));
             Get<Popup>(view, "m_PopupMenu").transform.SetParent(Get<Transform>(view, "m_MenuPopupParent"), false);
             view.m_MiniMapCamera.cullingMask = ~(1 << LayerMask.NameToLayer("2D"));
         });
@@ -96,9 +93,15 @@ public static partial class Program
     static void UiCamera(Component screen)
     {
         Camera camera = Items(screen, "Camera", 1)[0].AddComponent<Camera>();
+        camera.cullingMask = 1 << screen.gameObject.layer;
+        UiCamera(camera);
+    }
+
+    // A camera made NGUI's 2D camera (orthographic, its UICamera beside it).
+    static void UiCamera(Camera camera)
+    {
         camera.orthographic = true;
         camera.orthographicSize = 1f;
-        camera.cullingMask = 1 << screen.gameObject.layer;
         camera.gameObject.AddComponent<UICamera>();
     }
 

@@ -40,6 +40,16 @@ public static partial class Program
         ten.lowItemTweenScale.onFinished = tween => ten.PlayAnimitionOver();
     }
 
+    /// <summary>The lobby's screen: its room list, its bag panel holding the bag, and its UI camera, the 2D
+    /// layer's (the screen on that layer), which the open bag turns off.</summary>
+    static void Lobby(StateLobbyView lobby)
+    {
+        List(Get<UIBaseDataView>(lobby, "m_DataView"));
+        Bag(lobby, "m_BagPanel");
+        lobby.gameObject.layer = LayerMask.NameToLayer("2D");
+        UiCamera(lobby);
+    }
+
     static GameObject Dialog(MonoBehaviour dialog)
     {
         EngineLoop.Fill(dialog);

@@ -40,6 +40,37 @@ namespace Game.Tests
             }, rooms);
         }
 
+        /// <summary>The lobby's bag, opened, places its item's tip; once it is shut, the VIP new item's tip is
+        /// placed (through the lobby's UI camera, which the open bag turned off).</summary>
+        [Fact]
+        public void Lobby_ItsBagOpenedAndShut_TheVipNewItemsTipIsPlaced()
+        {
+            InTheCommunity(log =>
+            {
+                Trigger(GameEvent.ROOM_GOTO, State.StateLobby);
+                Assert.True(RunUntil("StateLobby", 10f), "did not reach the lobby: " + Application.loadedLevelName);
+                Object.FindObjectOfType<StateLobbyView>().SendMessage("OnOpenBagView");
+                Program.Run(0.5f);
+                BagView bag = Object.FindObjectOfType<BagView>();
+                bag.transform.Find("Prop0").SendMessage("OnClick");
+                GridIntContents list = Field<GridIntContents>(bag, "m_GridIntContents");
+                list.resourceGrid.OnItemSelect(224001, list.transform.GetChild(0));
+                Program.Run(0.2f);
+                Object.Destroy(Object.FindObjectOfType<TipsView>().gameObject);
+                bag.OnBackBtnClick();
+                Program.Run(1f);
+                Assert.False(bag.gameObject.activeSelf);
+
+                // the VIP new item pressed: its icon holds the candy box
+                GameObject icon = new GameObject("VIPNEWItem");
+                icon.AddComponent<PropsBorder>().nItemCode = 224001;
+                Object.FindObjectOfType<StateLobby>().SendMessage("OnVIPNEWItemClick", icon);
+                Program.Run(0.2f);
+                Assert.NotNull(Object.FindObjectOfType<TipsView>());
+                Assert.DoesNotContain("Exception", log());
+            });
+        }
+
         /// <summary>A player who joins a world room from the community sees the room (its name, himself and
         /// its master seated, his ready button); his ready goes to the server, and its answer shows his
         /// cancel button in place of it.</summary>

@@ -22,12 +22,13 @@ public static partial class Program
         Tab(family, "m_CheckBoxMyFamily", "OnMyFamilyClick");
     }
 
-    /// <summary>The baby scene: the hall, its adoption panel (BabyAdoptView) and bag panel (BabyBagView)
-    /// hidden until the hall shows them.</summary>
+    /// <summary>The baby scene: the hall with its UI camera, its adoption panel (BabyAdoptView) and bag panel
+    /// (BabyBagView) hidden until the hall shows them.</summary>
     static void BabyHall()
     {
         EngineLoop.Place<BabyHallView>(hall =>
         {
+            UiCamera(hall);
             InPanel<BabyAdoptView>(hall, "m_PanelBabyAdopt");
             InPanel<BabyBagView>(hall, "m_PanelBabyBag");
         });

@@ -52,21 +52,23 @@ public static partial class Program
         list.AddComponent<Resource>().resource = EngineLoop.Prefab<Transform>("ShopCell").gameObject;
     }
 
-    /// <summary>The Disney shop: its screen with its list and the list of its product types.</summary>
+    /// <summary>The Disney shop: its screen with its UI camera, its list and the list of its product types.</summary>
     static void DisneyShop()
     {
         EngineLoop.Place<DisneyShopView>(shop =>
         {
+            UiCamera(shop);
             ShopList(shop);
             List(Get<UIDataView>(shop, "m_DataViewProductType"));
         });
     }
 
-    /// <summary>The baby shop: its list and four material slots (icon, count, background).</summary>
+    /// <summary>The baby shop: its UI camera, its list and four material slots (icon, count, background).</summary>
     static void BabyShop()
     {
         EngineLoop.Place<BabyShopView>(shop =>
         {
+            UiCamera(shop);
             GameObject list = Get<GridIntContents>(shop, "m_IntContents").gameObject;
             list.AddComponent<UIPanel>();
             list.AddComponent<Resource>().resource = EngineLoop.Prefab<Transform>("BabyShopCell").gameObject;
@@ -76,13 +78,14 @@ public static partial class Program
         });
     }
 
-    /// <summary>The ladder shop: its list, the list of its seasons, and its unlock and filter panels,
+    /// <summary>The ladder shop: its UI camera, its list, the list of its seasons, and its unlock and filter panels,
     /// hidden, the first holding the cell of the item to unlock, the second the multi-selection filter
     /// (six quality, three membership and two recommendation boxes, none checked, and its confirm).</summary>
     static void LadderShop()
     {
         EngineLoop.Place<LadderShopView>(shop =>
         {
+            UiCamera(shop);
             ShopList(shop);
             List(Get<UIDataView>(shop, "m_DataViewSeasonCells"));
             GameObject unlock = Get<GameObject>(shop, "m_ObjPanelUnlock");
@@ -120,10 +123,10 @@ public static partial class Program
         });
     }
 
-    /// <summary>The rift: its shop, with its list; the menu for the way back.</summary>
+    /// <summary>The rift: its shop, with its UI camera and its list; the menu for the way back.</summary>
     static void RiftShop()
     {
-        EngineLoop.Place<RiftShopView>(ShopList);
+        EngineLoop.Place<RiftShopView>(shop => { UiCamera(shop); ShopList(shop); });
         EngineLoop.Place<ViewHelper>();
     }
 }

@@ -119,9 +119,10 @@ namespace Game.Tests
         }
 
         /// <summary>The entrance's Disney button opens the Disney shop: it shows the player's money and its
-        /// product types; the first type picked lists the start's Disney items.</summary>
+        /// product types; the first type picked lists the start's Disney items; an item's detail button
+        /// places its tip.</summary>
         [Fact]
-        public void DisneyShop_ShowsTheMoney_ItsTypeListsItsItems()
+        public void DisneyShop_ShowsTheMoney_ItsTypeListsItsItems_AnItemsDetailShowsItsTip()
         {
             InTheCommunity(log =>
             {
@@ -131,6 +132,9 @@ namespace Game.Tests
                 UIDataView types = Field<UIDataView>(shop, "m_DataViewProductType");
                 types.ItemClicked(0, 0, "ProductType");
                 Assert.Equal(new List<int> { 218001, 218002 }, Field<GameObject>(shop, "objShopList").GetComponent<GridIntContents>().intContents);
+                Trigger(GameEvent.SHOP_ITEMDETAIL_CLICK, 218001);
+                Program.Run(0.2f);
+                Assert.NotNull(Object.FindObjectOfType<TipsView>());
                 Assert.DoesNotContain("Exception", log());
             });
         }

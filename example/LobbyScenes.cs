@@ -40,14 +40,22 @@ public static partial class Program
         ten.lowItemTweenScale.onFinished = tween => ten.PlayAnimitionOver();
     }
 
-    /// <summary>The lobby's screen: its room list, its bag panel holding the bag, and its UI camera, the 2D
-    /// layer's (the screen on that layer), which the open bag turns off.</summary>
+    /// <summary>The lobby's screen: its room list, its bag panel holding the bag, its UI camera, the 2D
+    /// layer's (the screen on that layer), which the open bag turns off, and the VIP new items' icons (the
+    /// candy box's and 900301's), each with its item's border, whose press the lobby's root hears.</summary>
     static void Lobby(StateLobbyView lobby)
     {
         List(Get<UIBaseDataView>(lobby, "m_DataView"));
         Bag(lobby, "m_BagPanel");
         lobby.gameObject.layer = LayerMask.NameToLayer("2D");
         UiCamera(lobby);
+        GameObject[] icons = Items(lobby, "VIPNEWItem", 2);
+        int[] items = { 224001, 900301 };
+        for (int i = 0; i < icons.Length; i++)
+        {
+            Button(icons[i], UnityEngine.Object.FindObjectOfType<StateLobby>(), "OnVIPNEWItemClick");
+            Parts<PropsBorder>(icons[i].transform, "Border", 1)[0].nItemCode = items[i];
+        }
     }
 
     static GameObject Dialog(MonoBehaviour dialog)

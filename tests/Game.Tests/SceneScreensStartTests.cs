@@ -62,9 +62,7 @@ namespace Game.Tests
                 Assert.False(bag.gameObject.activeSelf);
 
                 // the VIP new item pressed: its icon holds the candy box
-                GameObject icon = new GameObject("VIPNEWItem");
-                icon.AddComponent<PropsBorder>().nItemCode = 224001;
-                Object.FindObjectOfType<StateLobby>().SendMessage("OnVIPNEWItemClick", icon);
+                Object.FindObjectOfType<StateLobbyView>().transform.Find("VIPNEWItem0").SendMessage("OnClick");
                 Program.Run(0.2f);
                 Assert.NotNull(Object.FindObjectOfType<TipsView>());
                 Assert.DoesNotContain("Exception", log());

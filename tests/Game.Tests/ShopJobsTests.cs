@@ -56,7 +56,7 @@ namespace Game.Tests
 
         /// <summary>
         /// The lottery asks for its prices and coupons on open; the coupon reply shows the coin
-        /// coupons on the coin lottery.
+        /// coupons on the coin lottery. Its tip button shows the tip of item 17, the lottery coin.
         /// </summary>
         [Fact]
         public void LotteryAsksForPricesAndShowsTheCoupons()
@@ -80,7 +80,22 @@ namespace Game.Tests
                 // the coupon count and icon are the view's label 15 and sprite 13
                 Assert.Equal("6", Field<UILabel[]>(view, "m_UILabel")[15].text);
                 Assert.Equal("iconJinBiiNiuDanJuan", Field<UISprite[]>(view, "m_UISprite")[13].spriteName);
-                Close(view);
+
+                // the tip, as its prefab is placed when it loads, names the start's item 17
+                GameObject prompt = new GameObject("prompt");
+                prompt.tag = "Prompt";
+                try
+                {
+                    view.SendMessage("OnTipsClick");
+                    TipsView tip = EngineLoop.Place<TipsView>();
+                    Assert.Equal("Lottery Coin", Field<UILabel>(tip, "m_TipsName").text);
+                }
+                finally
+                {
+                    Trigger(GameEvent.TIPS_CLICK);
+                    UnityEngine.Object.DestroyImmediate(prompt);
+                    Close(view);
+                }
             });
         }
 

@@ -54,10 +54,12 @@ namespace Game.Tests
             Assert.DoesNotContain("Exception", log);
         }
 
+        /// <summary>The menu for another player opens beside his role and, with his details, names him: the start's
+        /// replies have answered the own details that entering the community asked for first.</summary>
         [Fact]
         public void Community_AClickOnAnotherPlayersRole_OpensTheMenuBesideIt()
         {
-            string log = InTheCommunity(_ =>
+            string all = InTheCommunity(log =>
             {
                 Program.Run(1f);
                 InterActiveCreateFactoryView community = Object.FindObjectOfType<InterActiveCreateFactoryView>();
@@ -81,8 +83,13 @@ namespace Game.Tests
                 Assert.NotEqual(Vector3.zero, menu.dialog.transform.position);
                 Assert.Equal(role.x, shown.x, 2);
                 Assert.Equal(role.y, shown.y, 2);
+
+                // the menu asks for Ann's details (user name "Ann"); her details name her in the menu
+                for (float end = Time.time + 3f; Time.time < end && !log().Contains("[server] request 700 182 (882) fields: 03-00-00-00-41-6E-6E"); ) Program.Run(0.1f);
+                Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK, Detail("Ann"));
+                Assert.Equal("Ann", Field<string>(menu.dialog.GetComponent<InterActiveMenuView>(), "m_Nickname"));
             });
-            Assert.DoesNotContain("Exception", log);
+            Assert.DoesNotContain("Exception", all);
         }
 
         // The send of flowers (XG_SEND_FLOWER_REQ), answered: the bag's use notice (HO_ITEM_CHANGE_USE_NTF: one item,

@@ -30,11 +30,14 @@ namespace Game.Tests
             return Rule((Major)((int)reply - 1), 0, 1, fields);
         }
 
-        // The lobby's character info, first sent, with the player in the couple state (1 engaged, 2 married) with Bob.
+        // The lobby's character info, first sent, with the player in the couple state (1 engaged, 2 married) with Bob;
+        // on a second line the own details that entering the community asks for, the same, sent after the lobby's.
         internal static string Coupled(int state)
         {
-            return System.IO.File.ReadAllLines(TestSetup.Example("lobby.replies")).First(line => line.StartsWith("700 0 =>")).Replace("700 0 =>", "700 0 1 =>")
-                .Replace("int:0 byte:0 byte:0 byte:0 byte:0 int:0", "int:0 byte:0 byte:" + state + " string:Bob int:0 byte:0 ushort:0 byte:0 byte:0 byte:0 byte:0 int:0");
+            string[] lobby = System.IO.File.ReadAllLines(TestSetup.Example("lobby.replies"));
+            return lobby.First(line => line.StartsWith("700 0 =>")).Replace("700 0 =>", "700 0 1 =>")
+                .Replace("int:0 byte:0 byte:0 byte:0 byte:0 int:0", "int:0 byte:0 byte:" + state + " string:Bob int:0 byte:0 ushort:0 byte:0 byte:0 byte:0 byte:0 int:0")
+                + "\n" + lobby.First(line => line.StartsWith("700 182 1 =>")).Replace("byte:0 string:\"\" ushort:0 short:0", "byte:" + state + " string:Bob ushort:0 short:0");
         }
 
         /// <summary>The family screen shows the player's money; its list tab asks for the families'
@@ -155,8 +158,7 @@ namespace Game.Tests
                 view.SendMessage("OnMyGroupClick");
                 // the team's seats ask for Ann's details (user name "Ann")
                 for (float end = Time.time + 5f; Time.time < end && !log().Contains("[server] request 700 182 (882) fields: 03-00-00-00-41-6E-6E"); ) Program.Run(0.1f);
-                // Ann's details; the first reply also ends the community's wait for the player's own.
-                Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK, Detail("Ann"));
+                // Ann's details (the start's replies have answered the player's own)
                 Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK, Detail("Ann"));
                 // the seats take clicks once the curtain has opened
                 for (float end = Time.time + 5f; Time.time < end && !Field<BoxCollider[]>(view, "m_BoxCollider")[0].enabled; ) Program.Run(0.1f);

@@ -15,8 +15,8 @@ namespace Game.Tests
     [Collection("Engine")]
     public class RoundSceneTests
     {
-        // This player's world name (server name, '-', nickname: the start's login leaves the server's name empty).
-        const string Me = "-Tester";
+        // This player's world name (server name, '-', nickname: the start's server list names his server 1 "Local").
+        const string Me = "Local-Tester";
         const Major RM = Major.RM_BASE, GX = Major.GX_BASE;
 
         static string Rule(Major major, int request, int reply, string fields = "")
@@ -31,14 +31,14 @@ namespace Game.Tests
         }
 
         /// <summary>The room as the server sends it, in the mode, the master in slot 0 and the others
-        /// after it, ready but for this player: slot, ready flag, nickname, sex, level, server, user
-        /// index, no member or VIP level, nothing worn.</summary>
+        /// after it, ready but for this player: slot, ready flag, nickname, sex, level, server (this
+        /// player's 1, the others' 0), user index, no member or VIP level, nothing worn.</summary>
         static string Room(DANCE_MODE mode, params string[] users)
         {
             string room = "byte:0 int:12 string:Battle byte:" + (int)mode + " byte:0 int:1 byte:0 int:11 byte:0 byte:2 "
                 + string.Concat(Enumerable.Repeat("byte:0 ", 9)) + "byte:" + users.Length;
             for (int i = 0; i < users.Length; i++)
-                room += " byte:" + i + " byte:" + (i == 0 || users[i] == "Tester" ? 0 : 1) + " string:" + users[i] + " byte:" + (i + 1) % 2 + " ushort:5 int:0 int:" + (1001 + i) + " byte:0 byte:0 byte:0";
+                room += " byte:" + i + " byte:" + (i == 0 || users[i] == "Tester" ? 0 : 1) + " string:" + users[i] + " byte:" + (i + 1) % 2 + " ushort:5 int:" + (users[i] == "Tester" ? 1 : 0) + " int:" + (1001 + i) + " byte:0 byte:0 byte:0";
             return room;
         }
 
@@ -295,7 +295,7 @@ namespace Game.Tests
 
                 Press("m_BtnStart", "StateGuideGame");
                 Until(() => DanceControl.instance.startDance);
-                Assert.Equal("[\"-Partner0\"]", DanceControl.instance.GetDanceData("npc").ToJson());
+                Assert.Equal("[\"Local-Partner0\"]", DanceControl.instance.GetDanceData("npc").ToJson());
                 Assert.All(Object.FindObjectsOfType<DanceRole>(), role => Assert.NotNull(Field<RoleGroup>(role, "roleGroup")));
                 Keys();
                 Until(() => Application.loadedLevelName != "StateGuideGame");

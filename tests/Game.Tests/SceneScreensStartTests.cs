@@ -48,11 +48,11 @@ namespace Game.Tests
         {
             // QUICK_ADD_ACK: result, server 1, a general room 3 "Party" in free mode, Ann (slot 1) its master,
             // map 0, song 0, nine open slots, two users: slot, not ready, nickname, sex, level, server
-            // code, user index, member and vip level, nothing worn
+            // code (the player's 1), user index, member and vip level, nothing worn
             string room = "int:0 int:1 byte:0 int:3 string:Party byte:0 byte:1 int:0 byte:0 int:0 byte:0 byte:0 "
                 + string.Concat(Enumerable.Repeat("byte:0 ", 9)) + "byte:2 "
                 + "byte:1 byte:0 string:Ann byte:0 ushort:1 int:0 int:1002 byte:0 byte:0 byte:0 "
-                + "byte:0 byte:0 string:Tester byte:1 ushort:1 int:0 int:1001 byte:0 byte:0 byte:0";
+                + "byte:0 byte:0 string:Tester byte:1 ushort:1 int:1 int:1001 byte:0 byte:0 byte:0";
             Major transfer = Major.NEW_SCENE_BASE_TRANSFER;
             InTheCommunity(log =>
             {

@@ -31,13 +31,20 @@ namespace Game.Tests
         }
 
         // The lobby's character info, first sent, with the player in the couple state (1 engaged, 2 married) with Bob;
-        // on a second line the own details that entering the community asks for, the same, sent after the lobby's.
+        // on a second line the own details that entering the community asks for, the same, sent after the lobby's
+        // (UntilCoupled waits for them).
         internal static string Coupled(int state)
         {
             string[] lobby = System.IO.File.ReadAllLines(TestSetup.Example("lobby.replies"));
             return lobby.First(line => line.StartsWith("700 0 =>")).Replace("700 0 =>", "700 0 1 =>")
                 .Replace("int:0 byte:0 byte:0 byte:0 byte:0 int:0", "int:0 byte:0 byte:" + state + " string:Bob int:0 byte:0 ushort:0 byte:0 byte:0 byte:0 byte:0 int:0")
                 + "\n" + lobby.First(line => line.StartsWith("700 182 1 =>")).Replace("byte:0 string:\"\" ushort:0 short:0", "byte:" + state + " string:Bob ushort:0 short:0");
+        }
+
+        // Steps until Coupled's own details have come after the lobby's (they alone name the partner).
+        internal static void UntilCoupled()
+        {
+            for (float end = Time.time + 5f; Time.time < end && DataShortcut.GetMyDetail().coupleName != "Bob"; ) Program.Run(0.1f);
         }
 
         /// <summary>The family screen shows the player's money; its list tab asks for the families'
@@ -86,6 +93,7 @@ namespace Game.Tests
         {
             InTheCommunity(log =>
             {
+                UntilCoupled();
                 MarryView marry = Press<MarryView>("OnMarryClick", "StateMarry");
                 Assert.True(Field<GameObject>(marry, "m_StartButton").activeSelf);
                 Assert.False(Field<GameObject>(marry, "m_JoinButton").activeSelf);

@@ -24,6 +24,7 @@ namespace Game.Tests
             // The player is married.
             StartTests.InTheCommunity(log =>
             {
+                GroupScenesStartTests.UntilCoupled();
                 MarryView view = GroupScenesStartTests.Press<MarryView>("OnMarryClick", "StateMarry");
                 // The request for a divorce goes out only once the notice is confirmed; the
                 // immediate divorce's confirm sends mode 1.

@@ -86,6 +86,7 @@ namespace Game.Tests
         {
             InTheCommunity(log =>
             {
+                UntilCoupled();
                 MarryView marry = Press<MarryView>("OnMarryClick", "StateMarry");
                 marry.SendMessage("ShowUpdateRingButtonClicked");
                 Program.Run(0.5f);

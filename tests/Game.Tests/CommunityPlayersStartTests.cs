@@ -85,7 +85,7 @@ namespace Game.Tests
                 Assert.Equal(role.y, shown.y, 2);
 
                 // the menu asks for Ann's details (user name "Ann"); her details name her in the menu
-                for (float end = Time.time + 3f; Time.time < end && !log().Contains("[server] request 700 182 (882) fields: 03-00-00-00-41-6E-6E"); ) Program.Run(0.1f);
+                PanelScenesStartTests.Logged(log, "[server] request 700 182 (882) fields: 03-00-00-00-41-6E-6E");
                 Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK, Detail("Ann"));
                 Assert.Equal("Ann", Field<string>(menu.dialog.GetComponent<InterActiveMenuView>(), "m_Nickname"));
             });

@@ -25,7 +25,7 @@ namespace Game.Tests
 
         // Steps until the start's log shows the text (a request that a stand-in read), a few frames at
         // least: what the request's screen shows starts before a player taps it.
-        static void Logged(System.Func<string> log, string text)
+        internal static void Logged(System.Func<string> log, string text)
         {
             float end = Time.time + 5f;
             do Program.Run(0.1f); while (Time.time < end && !log().Contains(text));

@@ -25,6 +25,23 @@ public static partial class Program
         Resources.Bundled["PanelReward"] = prompt;
     }
 
+    /// <summary>The banner (BannerView), kept under GameMainControl's object with the first scene's kept objects so
+    /// that it shows in every scene; placed once, when the community is first entered, as its control (made at the
+    /// login's end) hears it only from then. Its sprite is hidden until a banner shows; its label's TweenPosition,
+    /// off until the view plays it, ends the banner.</summary>
+    static void KeptBanner()
+    {
+        if (Object.FindObjectOfType<BannerView>() != null) return;
+        EngineLoop.Place<BannerView>(banner =>
+        {
+            banner.transform.SetParent(GameMainControl.instance.transform, false);
+            banner.m_BannerSprite.gameObject.SetActive(false);
+            TweenPosition scroll = banner.m_BannerLabel.gameObject.AddComponent<TweenPosition>();
+            scroll.enabled = false;
+            scroll.onFinished = tween => banner.SendMessage("OnBannerPlayFinished");
+        });
+    }
+
     /// <summary>The prompt prefab's part that ends it: the prompt goes when its tween ends.</summary>
     class PromptEnd : MonoBehaviour
     {

@@ -276,27 +276,28 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>The start's kept banner shows the game's banner over the sprite of its type; a system
+        /// broadcast that comes while it scrolls waits, and shows when the scroll ends.</summary>
         [Fact]
-        public void BannerReplyScrollsItsTextOverTheSpriteOfItsType()
+        public void BannerReplyScrollsItsTextOverTheSpriteOfItsType_ABroadcastFollows()
         {
-            EnsureGame();
-            BannerView view = EngineLoop.Place<BannerView>();
-            try
+            StartTests.InTheCommunity(_ =>
             {
-                view.m_BannerLabel.gameObject.AddComponent<TweenPosition>().enabled = false;
+                BannerView view = Object.FindObjectOfType<BannerView>();
+                Assert.Same(GameMainControl.instance.transform, view.transform.parent);
 
                 // result, type, id, text, begin, end
                 Reply(MESSAGE_PROTOCOL.MSG_XG_AD_BANNER_ACK, 0, (byte)2, "b1", "Gift sale", "2026-12-01", "2026-12-31");
+                Reply(MESSAGE_PROTOCOL.MSG_XG_NOTICE_MSG_ACK, "Server restarts at noon");
 
                 Assert.Equal("Gift sale", view.m_BannerLabel.text);
                 Assert.Equal("libao", view.m_BannerSprite.spriteName);
-                Assert.True(view.m_BannerLabel.GetComponent<TweenPosition>().enabled);
-            }
-            finally
-            {
-                Object.DestroyImmediate(view.gameObject);
-                DataShortcut.M_BannerData.ClearCurBanner();
-            }
+                TweenPosition scroll = view.m_BannerLabel.GetComponent<TweenPosition>();
+                Assert.True(scroll.enabled);
+                for (float end = Time.time + scroll.duration + 1f; Time.time < end && view.m_BannerLabel.text == "Gift sale"; ) Program.Run(0.1f);
+                Assert.Equal("Server restarts at noon", view.m_BannerLabel.text);
+                Assert.Equal("hengfu", view.m_BannerSprite.spriteName);
+            });
         }
 
         [Fact]

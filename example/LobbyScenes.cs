@@ -40,12 +40,13 @@ public static partial class Program
         ten.lowItemTweenScale.onFinished = tween => ten.PlayAnimitionOver();
     }
 
-    /// <summary>The lobby's screen: its room list, its bag panel holding the bag, its UI camera, the 2D
+    /// <summary>The lobby's screen: its room list, its info bar, its bag panel holding the bag, its UI camera, the 2D
     /// layer's (the screen on that layer), which the open bag turns off, and the VIP new items' icons (the
     /// candy box's and 900301's), each with its item's border, whose press the lobby's root hears.</summary>
     static void Lobby(StateLobbyView lobby)
     {
         List(Get<UIBaseDataView>(lobby, "m_DataView"));
+        InfoBar(lobby);
         Bag(lobby, "m_BagPanel");
         lobby.gameObject.layer = LayerMask.NameToLayer("2D");
         UiCamera(lobby);

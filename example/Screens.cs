@@ -72,7 +72,7 @@ public static partial class Program
         list.GetComponent<Resource>().resource = row.gameObject;
     }
 
-    /// <summary>The community's screen (InterActiveCommunityView, its bag panel holding the bag; its dialog camera
+    /// <summary>The community's screen (InterActiveCommunityView, its info bar with the relaxation coin, its bag panel holding the bag; its dialog camera
     /// the UI camera of the 2D layer, orthographic as NGUI's 2D camera is, which the mini map's camera leaves
     /// out; the player menu's pop-up under the menu's parent, which is placed beside the clicked role) and the
     /// NPCs' view.</summary>
@@ -80,6 +80,7 @@ public static partial class Program
     {
         EngineLoop.Place<InterActiveCommunityView>(view =>
         {
+            InfoBar(view, true);
             Bag(view, "m_PanelBag");
             UiCamera(Get<Camera>(view, "m_DialogCamera"));
             Get<Popup>(view, "m_PopupMenu").transform.SetParent(Get<Transform>(view, "m_MenuPopupParent"), false);
@@ -105,11 +106,33 @@ public static partial class Program
         camera.gameObject.AddComponent<UICamera>();
     }
 
-    /// <summary>The hall's screen with its UI camera; its new-activity pop-up makes NewActivityView with one
+    /// <summary>The player's info bar in a screen (PlayerInfoMainView, of the energy type, its parts blank): the
+    /// photo's press opens the own card, the VIP's and the membership's their recharge entries; the relaxation
+    /// coin's collider, where the screen has the coin, opens the coin's pop-up; elsewhere the bar has none.</summary>
+    static void InfoBar(Component screen, bool relaxation = false)
+    {
+        EngineLoop.Place<PlayerInfoMainView>(bar =>
+        {
+            bar.transform.SetParent(screen.transform, false);
+            Button(Get<BoxCollider>(bar, "m_BoxPhoto").gameObject, bar, "OnClickPlayer");
+            Button(Get<BoxCollider>(bar, "m_BoxVip").gameObject, bar, "SetStartCheckOfVip");
+            Button(Get<BoxCollider>(bar, "m_BoxMemVip").gameObject, bar, "SetStartCheckOfMember");
+            GameObject coin = Get<BoxCollider>(bar, "m_BoxRelaxation").gameObject;
+            if (relaxation) Button(coin, bar, "OnRelaxationCoinClick");
+            else
+            {
+                Object.DestroyImmediate(coin);
+                Set(bar, "m_BoxRelaxation", null);
+            }
+        });
+    }
+
+    /// <summary>The hall's screen with its UI camera and info bar; its new-activity pop-up makes NewActivityView with one
     /// poster.</summary>
     static void Hall(CommunityHallView hall)
     {
         UiCamera(hall);
+        InfoBar(hall);
         NewActivityView activity = EngineLoop.Prefab<NewActivityView>("NewActivity");
         UISprite poster = EngineLoop.Prefab<UISprite>("BigImage0");
         poster.transform.SetParent(activity.transform, false);

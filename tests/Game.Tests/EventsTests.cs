@@ -348,26 +348,21 @@ namespace Game.Tests
             });
         }
 
+        /// <summary>The info bar that the start places in the community's screen shows the own name and level;
+        /// its photo pressed opens the own card.</summary>
         [Fact]
-        public void PlayerInfoBarShowsTheLevelAndFollowsARefresh()
+        public void CommunityInfoBar_ShowsTheOwnNameAndLevel_ThePhotoOpensTheOwnCard()
         {
-            EnsureGame();
-            UserDetail me = new UserDetail();
-            DataShortcut.M_UserData.InitMyDetail(me);
-            me.SetLevel(12);
-            PlayerInfoMainView view = EngineLoop.Place<PlayerInfoMainView>();
-            try
+            StartTests.InTheCommunity(log =>
             {
-                Assert.Equal("V12", view.M_UserLevel.text);
+                PlayerInfoMainView bar = Object.FindObjectOfType<InterActiveCommunityView>().GetComponentInChildren<PlayerInfoMainView>();
+                Assert.Equal("Tester", bar.M_UserName.text);
+                Assert.Equal("V1", bar.M_UserLevel.text);
 
-                me.SetLevel(13);
-                Trigger(GameEvent.PLAYERINFOMAIN_REFRESH);
-                Assert.Equal("V13", view.M_UserLevel.text);
-            }
-            finally
-            {
-                Object.DestroyImmediate(view.gameObject);
-            }
+                List<object[]> cards = Listen(GameEvent.PLAYERINFO_VIEW_CREATE, () => Field<BoxCollider>(bar, "m_BoxPhoto").SendMessage("OnClick"));
+                Assert.Equal("Tester", Assert.Single(cards)[0]);
+                Assert.DoesNotContain("Exception", log());
+            });
         }
 
         [Fact]

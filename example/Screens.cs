@@ -101,8 +101,56 @@ public static partial class Program
             UiCamera(Get<Camera>(view, "m_DialogCamera"));
             Get<Popup>(view, "m_PopupMenu").transform.SetParent(Get<Transform>(view, "m_MenuPopupParent"), false);
             view.m_MiniMapCamera.cullingMask = ~(1 << LayerMask.NameToLayer("2D"));
+            CommunityMenu(view);
+            RedDots(view);
         });
         EngineLoop.Place<CommunityNPCView>();
+    }
+
+    /// <summary>The community's menu list (CommunityMenuView), which its control fills with the menu table's first
+    /// page: its list in its panel with its row template, its arrow button (its listener, whose press flips the
+    /// arrows), the left arrow shown and the right one hidden.</summary>
+    static void CommunityMenu(InterActiveCommunityView screen)
+    {
+        EngineLoop.Place<CommunityMenuView>(menu =>
+        {
+            List(Get<UIExtendDataView>(menu, "m_DataView"));
+            Get<UIButtonTween>(menu, "m_BtnTween").gameObject.AddComponent<UIEventListener>();
+            Get<GameObject>(menu, "m_ArrowsRight").SetActive(false);
+        }).transform.SetParent(screen.transform, false);
+    }
+
+    /// <summary>The community's red-dot menu (MenuView): for each menu type a red point, hidden, with its count label,
+    /// and its button's glow, off; the send flag of each type whose state it asks for (all but the total, slot 0) and
+    /// the total flag of each type counted in the total (all but the total and the daily sign, which leaves the total
+    /// as it is); the activities' new mark, hidden; the screen's top-left mail dot, hidden; the screen's bag panel,
+    /// which the menu's bag button shows.</summary>
+    static void RedDots(InterActiveCommunityView screen)
+    {
+        EngineLoop.Place<MenuView>(menu =>
+        {
+            foreach (MenuType type in System.Enum.GetValues(typeof(MenuType)))
+            {
+                int slot = (int)type;
+                menu.m_RedPoints[slot] = Items(menu, type + "Point", 1)[0];
+                menu.m_RedPoints[slot].SetActive(false);
+                menu.m_RedCounts[slot] = Parts<UILabel>(menu.m_RedPoints[slot].transform, "count", 1)[0];
+                ButtonEftRound round = Parts<ButtonEftRound>(menu, type + "Button", 1)[0];
+                GameObject glow = Items(round, "glow", 1)[0];
+                glow.SetActive(false);
+                Set(round, "m_Effect", glow);
+                round.enabled = false;
+                menu.m_EftRound[slot] = round;
+                menu.m_IsSendReq[slot] = type != MenuType.Total;
+                menu.m_AddToTotal[slot] = type != MenuType.Total && type != MenuType.DailySign;
+            }
+            menu.m_ActivityNew.SetActive(false);
+            menu.m_InterActiveCommunityMailRemind.transform.SetParent(screen.transform, false);
+            menu.m_InterActiveCommunityMailRemind.SetActive(false);
+            Object.DestroyImmediate(menu.m_BagPanel);
+            menu.m_BagPanel = Get<GameObject>(screen, "m_PanelBag");
+            Button(Items(menu, "OnOpenBagView", 1)[0], menu, "OnOpenBagView");
+        }).transform.SetParent(screen.transform, false);
     }
 
     /// <summary>A screen's own UI camera (NGUI's orthographic 2D camera, for the screen's layer), which hands

@@ -80,44 +80,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The menu's mail state reply lights the mail point with the unread mails, the gift
-        /// point with the gifts and the achievement point with what can be taken.
-        /// </summary>
-        [Fact]
-        public void MenuMailStateLightsTheMailGiftAndAchievementPoints()
-        {
-            WithServer(stream =>
-            {
-                int[] slots = { (int)MenuType.Mail, (int)MenuType.Gift, (int)MenuType.Achievement };
-                MenuView view = EngineLoop.Place<MenuView>(v =>
-                {
-                    foreach (int slot in slots)
-                    {
-                        v.m_IsSendReq[slot] = true;
-                        v.m_RedPoints[slot] = new GameObject("point" + slot);
-                        v.m_RedCounts[slot] = v.m_RedPoints[slot].AddComponent<UILabel>();
-                    }
-                });
-                try
-                {
-                    Expect(stream, (int)Major.ML_BASE + (int)ML_BASE.ML_MAILSTATE_REQ);
-                    // mails, read mails, gifts, tasks done, to take, activity flag, have flag,
-                    // server mails, system mails
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_NTF_MAIL_STATE_ACK, 10, 4, 2, (byte)1, 3, (byte)0, (byte)1, 7, 8);
-
-                    Assert.Equal("6", view.m_RedCounts[(int)MenuType.Mail].text);
-                    Assert.Equal("2", view.m_RedCounts[(int)MenuType.Gift].text);
-                    Assert.Equal("3", view.m_RedCounts[(int)MenuType.Achievement].text);
-                }
-                finally
-                {
-                    foreach (int slot in slots) Object.DestroyImmediate(view.m_RedPoints[slot]);
-                    Object.DestroyImmediate(view.gameObject);
-                }
-            });
-        }
-
-        /// <summary>
         /// The anniversary panel opens on the home picture and tab 1; a click on the second tab
         /// shows that tab's picture in its holder and hides the first.
         /// </summary>

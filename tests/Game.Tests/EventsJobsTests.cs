@@ -289,34 +289,34 @@ namespace Game.Tests
         // ---------------------------------------------------------------- menu
 
         /// <summary>
-        /// The menu asks for the activity list and its reward state, and the reply lights the
-        /// activity button's red point with the count.
+        /// The community's red-dot menu asks, as it opens, for the mail state, the activity list and
+        /// its reward state and the task red points; each reply lights its type's red point with its
+        /// count (the mail's unread mails, the gifts, what the achievements have to take, the
+        /// activities' rewards, the task with its button's glow) and the total.
         /// </summary>
         [Fact]
-        public void MenuAsksForTheActivityRewardStateAndLightsItsRedPoint()
+        public void CommunityMenuAsksForItsRedDotsAndTheRepliesLightThem()
         {
-            WithServer(stream =>
+            StartTests.InTheCommunity(log =>
             {
-                int activity = (int)MenuType.Activity;
-                MenuView view = EngineLoop.Place<MenuView>(v =>
-                {
-                    v.m_IsSendReq[activity] = true;
-                    v.m_RedPoints[activity] = new GameObject("activityPoint");
-                    v.m_RedCounts[activity] = v.m_RedPoints[activity].AddComponent<UILabel>();
-                });
-                try
-                {
-                    Expect(stream, 4500 + 0);
-                    Expect(stream, 4500 + 4);
-                    Reply(MESSAGE_PROTOCOL.MSG_XG_HAVA_ACTIVITY_REWARD_ACK, (byte)2);
+                foreach (string request in new[] { "1800 12", "4500 0", "4500 4", "4000 14" })
+                    PanelScenesStartTests.Logged(log, "request " + request + " ");
+                // The start's own answer to the task request (nothing to hand in) is handled first.
+                PanelScenesStartTests.Logged(log, "reply 4000 15");
+                Program.Run(0.5f);
+                MenuView view = UnityEngine.Object.FindObjectOfType<MenuView>();
 
-                    Assert.True(view.m_RedPoints[activity].activeSelf);
-                    Assert.Equal("2", view.m_RedCounts[activity].text);
-                }
-                finally
-                {
-                    Close(view);
-                }
+                // mails, read mails, gifts, tasks done, to take, activity flag, have flag, server
+                // mails, system mails
+                Reply(MESSAGE_PROTOCOL.MSG_XG_NTF_MAIL_STATE_ACK, 10, 4, 2, (byte)1, 3, (byte)0, (byte)1, 7, 8);
+                Reply(MESSAGE_PROTOCOL.MSG_XG_HAVA_ACTIVITY_REWARD_ACK, (byte)2);
+                // a task to hand in, no active task
+                Reply(MESSAGE_PROTOCOL.MSG_XG_USER_GET_REDPOINT_ACK, (byte)1, (byte)0);
+
+                MenuType[] types = { MenuType.Mail, MenuType.Gift, MenuType.Achievement, MenuType.Activity, MenuType.Task, MenuType.Total };
+                Assert.Equal(new[] { "6", "2", "3", "2", "1", "14" }, Array.ConvertAll(types, type => view.m_RedCounts[(int)type].text));
+                Assert.All(types, type => Assert.True(view.m_RedPoints[(int)type].activeSelf));
+                Assert.True(Field<GameObject>(view.m_EftRound[(int)MenuType.Task], "m_Effect").activeSelf);
             });
         }
 

@@ -244,38 +244,6 @@ namespace Game.Tests
             });
         }
 
-        [Fact]
-        public void TaskRedPointReplyLightsTheMenusTaskButtonAndItsGlow()
-        {
-            EnsureGame();
-            MenuView view = EngineLoop.Place<MenuView>();
-            try
-            {
-                int task = (int)MenuType.Task;
-                view.m_RedPoints[task] = new GameObject("taskPoint");
-                view.m_RedPoints[task].SetActive(false);
-                view.m_RedCounts[task] = view.m_RedPoints[task].AddComponent<UILabel>();
-                GameObject glow = new GameObject("glow");
-                ButtonEftRound round = new GameObject("taskButton").AddComponent<ButtonEftRound>();
-                view.m_EftRound[task] = round;
-                SetField(round, "m_Effect", glow);
-                round.enabled = false;
-                Assert.False(glow.activeSelf);
-
-                // a task to hand in, no active task
-                Reply(MESSAGE_PROTOCOL.MSG_XG_USER_GET_REDPOINT_ACK, (byte)1, (byte)0);
-
-                Assert.True(view.m_RedPoints[task].activeSelf);
-                Assert.Equal("1", view.m_RedCounts[task].text);
-                Assert.True(round.enabled);
-                Assert.True(glow.activeSelf);
-            }
-            finally
-            {
-                Object.DestroyImmediate(view.gameObject);
-            }
-        }
-
         /// <summary>The start's kept banner shows the game's banner over the sprite of its type; a system
         /// broadcast that comes while it scrolls waits, and shows when the scroll ends.</summary>
         [Fact]

@@ -150,66 +150,30 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The menu's prefab holds a UIEventListener on its arrow button, which the view's Awake
-        /// reads; a blank button has none, and Awake stops there.
+        /// The community's menu lists the menu table's first page; an NPC entry's click walks to that
+        /// NPC and flips the arrows. The mini map's menu, in the map's pop-up, shows the entries that
+        /// are not tips.
         /// </summary>
-        static CommunityMenuView PlaceMenu()
-        {
-            return EngineLoop.Place<CommunityMenuView>(AddArrowListener);
-        }
-
-        static void AddArrowListener(CommunityMenuView view)
-        {
-            UIButtonTween arrow = Field<UIButtonTween>(view, "m_BtnTween");
-            arrow.gameObject.AddComponent<UIEventListener>();
-        }
-
         [Fact]
-        public void CommunityMenuListsTheTableAndAnNpcEntryWalksToThatNpc()
+        public void CommunityMenuListsTheTableAndAnNpcEntryWalksToThatNpc_TheMiniMapsMenuLeavesOutTheTips()
         {
-            WithServer(stream =>
+            StartTests.InTheCommunity(log =>
             {
                 // The start's map menu: the baker (NPC 1), then a hint.
-                CommunityMenuView view = null;
-                try
-                {
-                    view = PlaceMenu();
-                    CommunityMenuDataCollection menu = DataShortcut.M_CommunityMenuData.GetCommunityMenuDataCollection(0);
-                    Assert.Same(menu, Field<UIExtendDataView>(view, "m_DataView").DataCollection);
-                    Assert.Equal("Baker", menu.GetDataValueAt(0).M_Name);
+                CommunityMenuView view = Object.FindObjectOfType<CommunityMenuView>();
+                CommunityMenuDataCollection menu = DataShortcut.M_CommunityMenuData.GetCommunityMenuDataCollection(0);
+                Assert.Same(menu, Field<UIExtendDataView>(view, "m_DataView").DataCollection);
+                Assert.Equal("Baker", menu.GetDataValueAt(0).M_Name);
 
-                    List<object[]> moves = Listen(GameEvent.INTERACTIVECREATEFACTORY_MOVE_TO_NPC, () => Click(view, "OnItemClick", 0, 0, ""));
-                    Assert.Equal(1u, (uint)Assert.Single(moves)[0]);
-                }
-                finally
-                {
-                    if (view != null) Object.DestroyImmediate(view.gameObject);
-                }
-            });
-        }
+                List<object[]> moves = Listen(GameEvent.INTERACTIVECREATEFACTORY_MOVE_TO_NPC, () => Click(view, "OnItemClick", 0, 0, ""));
+                Assert.Equal(1u, (uint)Assert.Single(moves)[0]);
+                Assert.True(Field<GameObject>(view, "m_ArrowsRight").activeSelf);
 
-        [Fact]
-        public void MiniMapMenuShowsTheEntriesThatAreNotTips()
-        {
-            WithServer(stream =>
-            {
-                // The start's map menu: the baker (an NPC) and a hint.
-                CommunityMenuView menu = null;
-                CommunityMiniMapMenuView view = null;
-                try
-                {
-                    menu = PlaceMenu();
-                    view = EngineLoop.Place<CommunityMiniMapMenuView>(AddArrowListener);
-                    CommunityMenuDataCollection shown = (CommunityMenuDataCollection)Field<UIExtendDataView>(view, "m_DataView").DataCollection;
-                    Assert.Equal(2, DataShortcut.M_CommunityMenuData.GetCommunityMenuDataCollection(0).count);
-                    Assert.Equal(1, shown.count);
-                    Assert.Equal("Baker", shown.GetDataValueAt(0).M_Name);
-                }
-                finally
-                {
-                    if (view != null) Object.DestroyImmediate(view.gameObject);
-                    if (menu != null) Object.DestroyImmediate(menu.gameObject);
-                }
+                CommunityMiniMapMenuView map = EngineLoop.Place<CommunityMiniMapMenuView>();
+                CommunityMenuDataCollection shown = (CommunityMenuDataCollection)Field<UIExtendDataView>(map, "m_DataView").DataCollection;
+                Assert.Equal(2, menu.count);
+                Assert.Equal(1, shown.count);
+                Assert.Equal("Baker", shown.GetDataValueAt(0).M_Name);
             });
         }
 

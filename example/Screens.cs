@@ -150,7 +150,7 @@ public static partial class Program
             menu.m_InterActiveCommunityMailRemind.SetActive(false);
             Object.DestroyImmediate(menu.m_BagPanel);
             menu.m_BagPanel = Get<GameObject>(screen, "m_PanelBag");
-            Button(Items(menu, "OnOpenBagView", 1)[0], menu, "OnOpenBagView");
+            Button(Items(menu, "BagButton", 1)[0], menu, "OnOpenBagView");
         }).transform.SetParent(screen.transform, false);
     }
 

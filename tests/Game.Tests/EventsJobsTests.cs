@@ -292,7 +292,8 @@ namespace Game.Tests
         /// The community's red-dot menu asks, as it opens, for the mail state, the activity list and
         /// its reward state and the task red points; each reply lights its type's red point with its
         /// count (the mail's unread mails, the gifts, what the achievements have to take, the
-        /// activities' rewards, the task with its button's glow) and the total.
+        /// activities' rewards, the task with its button's glow) and the total; the mails light the
+        /// community's top-left dot too. Its bag button shows the community's bag.
         /// </summary>
         [Fact]
         public void CommunityMenuAsksForItsRedDotsAndTheRepliesLightThem()
@@ -314,9 +315,19 @@ namespace Game.Tests
                 Reply(MESSAGE_PROTOCOL.MSG_XG_USER_GET_REDPOINT_ACK, (byte)1, (byte)0);
 
                 MenuType[] types = { MenuType.Mail, MenuType.Gift, MenuType.Achievement, MenuType.Activity, MenuType.Task, MenuType.Total };
-                Assert.Equal(new[] { "6", "2", "3", "2", "1", "14" }, Array.ConvertAll(types, type => view.m_RedCounts[(int)type].text));
+                // The total adds the other counted types' counts too (the friends' unread chats, which the chat
+                // manager keeps for the whole process, so other tests' chats may be there).
+                int rest = 0;
+                foreach (MenuType type in new[] { MenuType.VIP, MenuType.Friend })
+                    rest += int.TryParse(view.m_RedCounts[(int)type].text, out int count) ? count : 0;
+                Assert.Equal(new[] { "6", "2", "3", "2", "1", (14 + rest).ToString() }, Array.ConvertAll(types, type => view.m_RedCounts[(int)type].text));
                 Assert.All(types, type => Assert.True(view.m_RedPoints[(int)type].activeSelf));
                 Assert.True(Field<GameObject>(view.m_EftRound[(int)MenuType.Task], "m_Effect").activeSelf);
+                Assert.True(view.m_InterActiveCommunityMailRemind.activeSelf);
+
+                // The menu's bag button shows the community's bag.
+                view.transform.Find("BagButton0").SendMessage("OnClick");
+                Assert.True(Field<GameObject>(UnityEngine.Object.FindObjectOfType<InterActiveCommunityView>(), "m_PanelBag").activeSelf);
             });
         }
 

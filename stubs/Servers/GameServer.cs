@@ -17,6 +17,8 @@ namespace Servers
     ///   MAJOR MINOR => MAJOR MINOR FIELD...    sent when a request MAJOR MINOR arrives
     ///   MAJOR MINOR N => MAJOR MINOR FIELD...  sent instead when it arrives the Nth time (1, 2, ...)
     ///                                          on a connection
+    ///   MAJOR MINOR FIELD... => MAJOR MINOR FIELD...  sent instead, whenever it arrives with exactly
+    ///                                          those fields (before the Nth-time rule)
     /// Several lines for one request are sent in their order. A field is TYPE:VALUE, TYPE one of
     /// byte sbyte bool short ushort int uint long ulong float double string; a string value may be
     /// quoted ("two words").
@@ -35,7 +37,10 @@ namespace Servers
                 if (line.Length == 0) continue;
                 int arrow = line.IndexOf("=>", StringComparison.Ordinal);
                 if (arrow < 0) throw new FormatException("No '=>' in reply line: " + raw);
-                string key = string.Join(" ", Words(line.Substring(0, arrow)));
+                List<string> words = Words(line.Substring(0, arrow));
+                string key = words.Count > 2 && words[2].Contains(":")
+                    ? words[0] + " " + words[1] + " " + BitConverter.ToString(Frame(words), Message.HeadSize)
+                    : string.Join(" ", words);
                 if (!_rules.ContainsKey(key)) _rules[key] = new List<byte[]>();
                 _rules[key].Add(Frame(Words(line.Substring(arrow + 2))));
             }
@@ -74,14 +79,15 @@ namespace Servers
                     {
                         byte[] frame = request.message;
                         string name = Enum.GetName(typeof(MESSAGE_PROTOCOL), request.protocol);
+                        string fields = frame.Length > Message.HeadSize ? BitConverter.ToString(frame, Message.HeadSize) : "none";
                         Console.WriteLine("[server] request " + request.major + " " + request.minor
-                            + " (" + request.protocol + (name != null ? " " + name : "") + ") fields: "
-                            + (frame.Length > Message.HeadSize ? BitConverter.ToString(frame, Message.HeadSize) : "none"));
+                            + " (" + request.protocol + (name != null ? " " + name : "") + ") fields: " + fields);
                         string key = request.major + " " + request.minor;
                         int n;
                         arrivals.TryGetValue(key, out n);
                         arrivals[key] = ++n;
-                        Send(stream, _rules.ContainsKey(key + " " + n) ? key + " " + n : key);
+                        Send(stream, _rules.ContainsKey(key + " " + fields) ? key + " " + fields
+                            : _rules.ContainsKey(key + " " + n) ? key + " " + n : key);
                     }
                 }
                 catch (IOException) { }

@@ -318,7 +318,8 @@ namespace Game.Tests
         }
 
         /// <summary>The info bar that the start places in the community's screen shows the own name and level;
-        /// its photo pressed opens the own card.</summary>
+        /// its photo pressed after the bag has cleared the cached details opens the own card, which the start's
+        /// answer to the details request fills.</summary>
         [Fact]
         public void CommunityInfoBar_ShowsTheOwnNameAndLevel_ThePhotoOpensTheOwnCard()
         {
@@ -327,9 +328,16 @@ namespace Game.Tests
                 PlayerInfoMainView bar = Object.FindObjectOfType<InterActiveCommunityView>().GetComponentInChildren<PlayerInfoMainView>();
                 Assert.Equal("Tester", bar.M_UserName.text);
                 Assert.Equal("V1", bar.M_UserLevel.text);
+                PanelScenesStartTests.Logged(log, "[server] reply 60233");
+                Object.FindObjectOfType<InterActiveCommunityView>().SendMessage("OpenBagView");
+                Program.Run(0.5f);
 
                 List<object[]> cards = Listen(GameEvent.PLAYERINFO_VIEW_CREATE, () => Field<BoxCollider>(bar, "m_BoxPhoto").SendMessage("OnClick"));
                 Assert.Equal("Tester", Assert.Single(cards)[0]);
+                // the card, a pop-up's prefab, as it opens
+                PlayerInfoView card = EngineLoop.Place<PlayerInfoView>();
+                Program.Run(0.5f);
+                Assert.Equal("Tester", Field<UILabel>(card, "m_nickName").text);
                 Assert.DoesNotContain("Exception", log());
             });
         }

@@ -38,7 +38,7 @@ namespace Game.Tests
             string[] lobby = System.IO.File.ReadAllLines(TestSetup.Example("lobby.replies"));
             return lobby.First(line => line.StartsWith("700 0 =>")).Replace("700 0 =>", "700 0 1 =>")
                 .Replace("int:0 byte:0 byte:0 byte:0 byte:0 int:0", "int:0 byte:0 byte:" + state + " string:Bob int:0 byte:0 ushort:0 byte:0 byte:0 byte:0 byte:0 int:0")
-                + "\n" + lobby.First(line => line.StartsWith("700 182 1 =>")).Replace("byte:0 string:\"\" ushort:0 short:0", "byte:" + state + " string:Bob ushort:0 short:0");
+                + "\n" + lobby.First(line => line.StartsWith("700 182 string:Tester =>")).Replace("byte:0 string:\"\" ushort:0 short:0", "byte:" + state + " string:Bob ushort:0 short:0");
         }
 
         // Steps until Coupled's own details have come after the lobby's (they alone name the partner).

@@ -257,11 +257,11 @@ public partial class ChatManager : Singleton<ChatManager>
         chatInfo.gsCode = gsCode;
         chatInfo.chatDirection = ChatDirection.Send;
         Singleton<ChatInfoManager>.instance.Enqueue(chatInfo);
-        StorePrivate(chatInfo);
+        DataShortcut.M_MsgSocialData.WriteText(chatInfo, PrivatePartner(chatInfo));
     }
 
-    /// <summary> Private lines go to the partner's history file and the message list. </summary>
-    private void StorePrivate(ChatInfo chatInfo)
+    /// <summary> A private line's partner goes to the message list; gives the partner's information. </summary>
+    private SocialInformation PrivatePartner(ChatInfo chatInfo)
     {
         MsgSocialData msgData = DataShortcut.M_MsgSocialData;
         if (msgData.GetMsgDataCollection().GetDataValueByUserIndex(chatInfo.userIndex) == null)
@@ -270,7 +270,7 @@ public partial class ChatManager : Singleton<ChatManager>
         }
         bool myGS = chatInfo.gsCode == Singleton<ServerManager>.instance.M_MyGSCode;
         SocialData data = myGS ? DataShortcut.M_SocialData : DataShortcut.M_GSSocialData;
-        msgData.WriteText(chatInfo, data.GetInfomationByUserIndex(chatInfo.userIndex));
+        return data.GetInfomationByUserIndex(chatInfo.userIndex);
     }
 
     /// <summary> Lines with the player's spouse are on the couple channel. </summary>
@@ -293,18 +293,14 @@ public partial class ChatManager : Singleton<ChatManager>
         ChatInfo chatInfo = NewChatInfo(chatInfoType, userIndex, nickname, content);
         chatInfo.gsCode = gsCode;
         Singleton<ChatInfoManager>.instance.Enqueue(chatInfo);
-        StorePrivate(chatInfo);
+        SocialInformation info = PrivatePartner(chatInfo);
 
         MsgSocialData msgData = DataShortcut.M_MsgSocialData;
         if (!(msgData.M_SelectUserIndex == userIndex && msgData.M_SelectGSCode == gsCode))
         {
-            bool myGS = gsCode == Singleton<ServerManager>.instance.M_MyGSCode;
-            SocialData data = myGS ? DataShortcut.M_SocialData : DataShortcut.M_GSSocialData;
-            SocialInformation info = data.GetInfomationByUserIndex(userIndex);
             if (info != null)
             {
                 info.M_UnreadCount++;
-                data.UpdateAllFriendUnread();
             }
             Singleton<ChatUserListManager>.instance.AddUnread(chatInfoType, nickname);
             m_UnreadMessage++;
@@ -312,6 +308,11 @@ public partial class ChatManager : Singleton<ChatManager>
             {
                 UnreadMessageChanged(m_UnreadMessage);
             }
+        }
+        // Writes the line, recounts the friends' unread lines and raises the red dot's events.
+        if (info != null)
+        {
+            msgData.AddMsgInfo(chatInfo, info);
         }
     }
 

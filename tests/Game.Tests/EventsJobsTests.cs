@@ -331,6 +331,28 @@ namespace Game.Tests
             });
         }
 
+        /// <summary>
+        /// A friend's private line lights the red-dot menu's friend point and raises its count and the
+        /// total (the chat manager's unread chats stay for the whole process: counts are read before).
+        /// </summary>
+        [Fact]
+        public void FriendsPrivateLineLightsTheRedDotMenusFriendPoint()
+        {
+            StartTests.InTheCommunity(log =>
+            {
+                Program.Run(0.5f);
+                MenuView view = UnityEngine.Object.FindObjectOfType<MenuView>();
+                int Count(MenuType type) => int.TryParse(view.m_RedCounts[(int)type].text, out int count) ? count : 0;
+                int[] before = { Count(MenuType.Friend), Count(MenuType.Total) };
+
+                // user index, nickname, line
+                Reply(MESSAGE_PROTOCOL.MSG_XG_PRIVATE_TALK_NTF, 57, "Gwen", "hi");
+
+                Assert.True(view.m_RedPoints[(int)MenuType.Friend].activeSelf);
+                Assert.Equal(new[] { before[0] + 1, before[1] + 1 }, new[] { Count(MenuType.Friend), Count(MenuType.Total) });
+            });
+        }
+
         // ---------------------------------------------------------------- tips
 
         /// <summary>A plain tip shows its text without a button; its click closes it.</summary>

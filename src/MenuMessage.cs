@@ -27,9 +27,7 @@ public class MenuMessage
         msg.Pop(ref mailCount).Pop(ref mailReadCount).Pop(ref giftCount).Pop(ref missionOverCount).Pop(ref getCount)
             .Pop(ref activityFlag).Pop(ref haveFlag).Pop(ref serverCount).Pop(ref systemMailCount);
         
-        // The unread count passed is the total minus the read count, e.g. 10 total with 4 read
-        // passes 6 and 4.
-        DataShortcut.M_MailData.SetMailReadState(mailCount-mailReadCount, mailReadCount);
+        DataShortcut.M_MailData.SetMailReadState(mailReadCount, mailCount - mailReadCount);
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.MAIL_UPDATE_STATE_ACK);
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.MENU_STATU_REFRESH, mailCount - mailReadCount, mailReadCount, giftCount, (int)missionOverCount, getCount);
     }

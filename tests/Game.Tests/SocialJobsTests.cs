@@ -66,6 +66,23 @@ namespace Game.Tests
             });
         }
 
+        /// <summary>A mail state of 3 mails with 1 read, which the server sends as the mail view asks for its
+        /// first page, shows in the view as 1 read and 2 unread.</summary>
+        [Fact]
+        public void MailStateShowsItsReadAndUnreadCountsInTheMailView()
+        {
+            StartTests.InTheCommunity(log =>
+            {
+                // The mail view, a pop-up, as its prefab holds it.
+                MailView view = EngineLoop.Place<MailView>();
+                PanelScenesStartTests.Logged(log, "reply 1800 13");
+                Program.Run(0.5f);
+                Assert.Equal("1", Field<UILabel>(view, "m_LblHasRead").text);
+                Assert.Equal("2", Field<UILabel>(view, "m_LblNoRead").text);
+            }, StartTests.Rule(Major.ML_BASE, (int)ML_BASE.ML_MAILLIST_REQ, (int)ML_BASE.ML_MAILSTATE_ACK,
+                "int:3 int:1 int:0 byte:0 int:0 byte:0 byte:0 int:0 int:0"));
+        }
+
         [Fact]
         public void PlayerGiftSendTabAsksForTheCountsAndShowsThemByTier()
         {

@@ -165,7 +165,7 @@ namespace Game.Tests
                 SuperGroupView view = Press<SuperGroupView>("OnSuperGroupClick", "StateSuperGroup");
                 view.SendMessage("OnMyGroupClick");
                 // the team's seats ask for Ann's details (user name "Ann")
-                for (float end = Time.time + 5f; Time.time < end && !log().Contains("[server] request 700 182 (882) fields: 03-00-00-00-41-6E-6E"); ) Program.Run(0.1f);
+                PanelScenesStartTests.Logged(log, "[server] request 700 182 (882) fields: 03-00-00-00-41-6E-6E");
                 // Ann's details (the start's replies have answered the player's own)
                 Reply(MESSAGE_PROTOCOL.MSG_XG_USERDETAIL_ACK, Detail("Ann"));
                 // the seats take clicks once the curtain has opened

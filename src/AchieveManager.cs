@@ -166,7 +166,7 @@ public class AchieveManager : CollectionSingleton<AchieveManager, AchieveManager
 			// Pads the list to six with 0 for fixed slots. It throws when collections is null, and
 			// a set of more than six items is returned as is.
 			List<int> collections = new List<int>(this.collections);
-			for(int i = collections.Count; i != 6; ++i) {
+			for(int i = collections.Count; i < 6; ++i) {
 				collections.Add(0);
 			}
 			return collections;
@@ -191,17 +191,19 @@ public class AchieveManager : CollectionSingleton<AchieveManager, AchieveManager
 					// Only the first item per part slot is kept; later items with the same slot
 					// are skipped.
 					int accessCode = itemInformation.smallType % 100;
-					if (!accessCodes.Contains(accessCode))
+					if (accessCode < information.parts.Length && !accessCodes.Contains(accessCode))
 					{
 						information.parts[accessCode] = itemCode;
 						accessCodes.Add(accessCode);
 					}
 				}
-				// This writes past six entries and throws if a set has more than six items.
-				information.collections[i] = itemCode;
+				// Only the first six items of a set are stored in collections.
+				if (i < information.collections.Length) {
+					information.collections[i] = itemCode;
+				}
 			}
 
-			for(int i = itemCodes.Count; i != information.collections.Length; ++i) {
+			for(int i = itemCodes.Count; i < information.collections.Length; ++i) {
 				information.collections[i] = 0;
 			}
 

@@ -207,6 +207,11 @@ public class ActiveCurrentSeasonControl : BaseViewControl<ActiveCurrentSeasonVie
 
     private void SetRewardAniState()
     {
+        if (m_ShopSeasonInfo == null)
+        {
+            return;
+        }
+
         for (int i = 0; i < m_ShopSeasonInfo.M_ShopProductInfo.Count; i++)
         {
             ActiveShopProductInfo shopProductInfo = m_ShopSeasonInfo.M_ShopProductInfo[i];

@@ -62,6 +62,11 @@ public class ActiveCurrentSeasonView : BaseView
         m_CkbRewards[2].onStateChange += OnCkbReward2Click;
         m_CkbRewards[3].onStateChange += OnCkbReward3Click;
         m_CkbRewards[4].onStateChange += OnCkbReward4Click;
+        if (m_RenderShow.gameObject.activeSelf)
+        {
+            PopupMask.MaskSelected -= OnAvatarMaskClick;
+            PopupMask.MaskSelected += OnAvatarMaskClick;
+        }
 
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ACTIVECURRENTSEASON_VIEW_OPEN, new object[] { this });
     }
@@ -81,6 +86,7 @@ public class ActiveCurrentSeasonView : BaseView
         m_CkbRewards[2].onStateChange -= OnCkbReward2Click;
         m_CkbRewards[3].onStateChange -= OnCkbReward3Click;
         m_CkbRewards[4].onStateChange -= OnCkbReward4Click;
+        PopupMask.MaskSelected -= OnAvatarMaskClick;
 
         // The preview role is created lazily in ShowAvatar and released here on disable.
         if (m_RoleGroup != null)
@@ -149,8 +155,8 @@ public class ActiveCurrentSeasonView : BaseView
     public void ShowAvatar(RoleInfo roleInfo)
     {
         SetGameObjectActive(m_RenderShow.gameObject, true, string.Empty);
-        // Subscribes each call, while OnAvatarMaskClick removes one subscription, so repeated
-        // previews before a mask click add duplicates.
+        // Keeps a single subscription, which OnAvatarMaskClick removes.
+        PopupMask.MaskSelected -= OnAvatarMaskClick;
         PopupMask.MaskSelected += OnAvatarMaskClick;
         if (m_RoleGroup == null)
         {

@@ -607,6 +607,8 @@ public class ActiveRewardData : BaseData
     public void SetActiveSeasonID(int seasonID)
     {
         m_CurrentSeasonID = seasonID;
+        m_MaxCurrentSeasonCoinCost = -1;
+        m_MaxRank = -1;
         InitData();
     }
 

@@ -48,6 +48,11 @@ public class ActiveTaskView : BaseView
         m_ButtonShowDetail.onClick += OnButtonDetailClick;
         m_DataviewTaskList.ItemClicked += OnTaskListClick;
         m_ButtonLogo.onClick += OnButtonLogoClick;
+        if (m_ObjActiveTip.activeSelf)
+        {
+            PopupMask.MaskSelected -= MaskSelected;
+            PopupMask.MaskSelected += MaskSelected;
+        }
 
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ACTIVETASK_VIEW_OPEN, this);
     }
@@ -61,6 +66,7 @@ public class ActiveTaskView : BaseView
         m_ButtonShowDetail.onClick -= OnButtonDetailClick;
         m_DataviewTaskList.ItemClicked -= OnTaskListClick;
         m_ButtonLogo.onClick -= OnButtonLogoClick;
+        PopupMask.MaskSelected -= MaskSelected;
     }
 
     public void ClosePanel()
@@ -130,9 +136,10 @@ public class ActiveTaskView : BaseView
     #region call back
     void OnButtonDetailClick(GameObject obj)
     {
-        // The mask handler is added on each detail click and removed only when the mask closes a
-        // visible tip, so it should not pile up across clicks.
+        // The mask handler is detached before being added on each detail click, and removed when
+        // the mask closes a visible tip or the panel is disabled, so it does not pile up across clicks.
         SetGameObjectActive(m_ObjActiveTip, true, "Notice");
+        PopupMask.MaskSelected -= MaskSelected;
         PopupMask.MaskSelected += MaskSelected;
     }
 

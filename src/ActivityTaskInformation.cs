@@ -188,9 +188,25 @@ public class ActivityTaskInformation
         {
             if (ItemHelper.IsDALABA(m_ItemCodes[i]))
             {
-                DataShortcut.M_BagData.AddItemTimes(m_ItemCodes[i], int.Parse(m_ItemCodeCounts[i]));
+                DataShortcut.M_BagData.AddItemTimes(m_ItemCodes[i], ParseItemTimes(m_ItemCodeCounts[i]));
             }
         }
+    }
+
+    private int ParseItemTimes(string strCount)
+    {
+        // Only the prefixed count form carries a number; the other forms stand for one item.
+        string prefix = UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_X];
+        if (!string.IsNullOrEmpty(strCount) && !string.IsNullOrEmpty(prefix) && strCount.StartsWith(prefix))
+        {
+            int times;
+            if (int.TryParse(strCount.Substring(prefix.Length), out times))
+            {
+                return times;
+            }
+        }
+
+        return 1;
     }
 
     public int GetRewardItemCode(int index)

@@ -144,14 +144,17 @@ public class AnnounceManager : StateManager<AnnounceManager>, ICollectionSinglet
             // the random sort.
             nodeList.Sort((s1, s2) => { return s1.Value.order.CompareTo(s2.Value.order); });
             _AnnounceInfo.Clear();
+            _curLoadPicIndex = 0;
             foreach (KeyValuePair<int, AnnounceDetail> node in nodeList)
             {
                 _AnnounceInfo.Add(node.Key, node.Value);
             }
 
-            // Starts the chain even when no entry is shown; the lookup by _curLoadPicIndex then
-            // throws inside the coroutine.
-            StateUpdate.instance.StartCoroutine(loadBundleAnnouncePic());
+            // Starts the chain only when at least one entry is shown.
+            if (_AnnounceInfo.Count > 0)
+            {
+                StateUpdate.instance.StartCoroutine(loadBundleAnnouncePic());
+            }
         }
     }
 
@@ -193,9 +196,11 @@ public class AnnounceManager : StateManager<AnnounceManager>, ICollectionSinglet
                 }
 
                 // The asset inside each bundle must be a UIAtlas named after the picture.
-                AssetBundleRequest request = www.assetBundle.LoadAssetAsync(_AnnounceInfo[_curLoadPicIndex].picName, typeof(UIAtlas));
+                AssetBundle bundle = www.assetBundle;
+                AssetBundleRequest request = bundle.LoadAssetAsync(_AnnounceInfo[_curLoadPicIndex].picName, typeof(UIAtlas));
 
                 _AnnounceInfo[_curLoadPicIndex].atlas = request.asset as UIAtlas;
+                bundle.Unload(false);
 
             }
             else

@@ -123,9 +123,9 @@ public class AssetManager<T> : Singleton<AssetManager<T>> where T : UnityEngine.
                 yield return 1;
 
             // The entry may already have been removed, for example by UnloadAll, while this
-            // coroutine waited.
-            if (instance._assets.ContainsKey(name))
-                instance._assets[name].Unload();
+            // coroutine waited; its bundle is still released in that case.
+            if (!instance._assets.ContainsKey(name) || instance._assets[name] == this)
+                Unload();
         }
         private IEnumerator UnloadUnusedAssets()
         {
@@ -263,6 +263,7 @@ public class AssetManager<T> : Singleton<AssetManager<T>> where T : UnityEngine.
     IEnumerator LoadAsync(string bundleName, string assetName)
     {
         string name = bundleName + "+" + assetName;
+        Asset entry = _assets[name];
 
         string relativePath = bundleName + ".unity3d";
         if (folder != string.Empty)
@@ -323,7 +324,7 @@ public class AssetManager<T> : Singleton<AssetManager<T>> where T : UnityEngine.
 
                         yield return request;
 
-                        _assets[name].asset = (request.asset as GameObject).GetComponent<T>();
+                        entry.asset = (request.asset as GameObject).GetComponent<T>();
                     }
                     else
                     {
@@ -331,15 +332,15 @@ public class AssetManager<T> : Singleton<AssetManager<T>> where T : UnityEngine.
 
                         yield return request;
 
-                        _assets[name].asset = request.asset as T;
+                        entry.asset = request.asset as T;
                     }
-                    _assets[name].assetBundle = www.assetBundle;
+                    entry.assetBundle = www.assetBundle;
                 }
             }
         }
         else
         {
-            byte[] buf = AssetUpdate.instance.M_BigDataReader.GetBuffer(relativePath);
+            byte[] buf = AssetUpdate.instance != null ? AssetUpdate.instance.M_BigDataReader.GetBuffer(relativePath) : null;
 
             AssetBundle bundle = null;
 
@@ -376,13 +377,13 @@ public class AssetManager<T> : Singleton<AssetManager<T>> where T : UnityEngine.
                 if (typeof(T).IsSubclassOf(typeof(MonoBehaviour)))
                 {
 
-                    _assets[name].asset = (bundle.LoadAsset<GameObject>(assetName)).GetComponent<T>();
+                    entry.asset = (bundle.LoadAsset<GameObject>(assetName)).GetComponent<T>();
                 }
                 else
                 {
-                    _assets[name].asset = bundle.LoadAsset(assetName, typeof(T)) as T;
+                    entry.asset = bundle.LoadAsset(assetName, typeof(T)) as T;
                 }
-                _assets[name].assetBundle = bundle;
+                entry.assetBundle = bundle;
 
                 yield return 1;
             }
@@ -390,7 +391,7 @@ public class AssetManager<T> : Singleton<AssetManager<T>> where T : UnityEngine.
 
         // Set even when the bundle failed to load, so waiting callbacks still fire, with a null
         // asset.
-        _assets[name].isDone = true;
+        entry.isDone = true;
 
         if (AssetUpdate.instance != null)
         {

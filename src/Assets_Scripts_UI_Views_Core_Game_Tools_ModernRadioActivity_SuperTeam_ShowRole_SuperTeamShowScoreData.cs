@@ -52,11 +52,11 @@ public class SuperTeamShowScoreData : BaseData {
 	
 	public void Reset () {
 		m_DataCollection.Clear();
+		m_ranks.Clear ();
 	}
 
 	/// <summary>
-	/// Each call appends a team; the list is never cleared here, so repeated replies add
-	/// duplicates.
+	/// Each call appends a team; the list is cleared by Reset.
 	/// </summary>
 	public void AddTeamInfo (int sceneid, int finishid, string teamName, List<SuperTeamAwardsRankInfo> infos)
 	{

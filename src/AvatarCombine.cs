@@ -1176,6 +1176,10 @@ public class AvatarCombine : MonoBehaviour {
                         // 2 bones that means a list of 3.
                         shouldCreateMainTrans = list.Count - 1 == dependedBoneNames.Length;
                     }
+                    else
+                    {
+                        shouldCreateMainTrans = list.Count == 2;
+                    }
                 }
                 else
                 {

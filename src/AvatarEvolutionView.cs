@@ -85,10 +85,9 @@ public class AvatarEvolutionView : BaseView
     private BoxCollider m_AvatarBoxCollider;
 
     /// <summary>
-    /// Set at construction, so RefreshRole only ever takes its else branch unless this is set to
-    /// null.
+    /// Created by the factory on the first RefreshRole call; later calls only change the avatar.
     /// </summary>
-    private RoleGroup m_RoleGroup = new RoleGroup();
+    private RoleGroup m_RoleGroup = null;
 
     private void Awake()
     {
@@ -101,7 +100,10 @@ public class AvatarEvolutionView : BaseView
     private void OnDestroy()
     {
         m_BtnPlayerAvatarRotate.onDrag -= OnPlayerAvatarDrag;
-        SingletonBehaviour<RoleFactory>.instance.DeleteRole(m_RoleGroup);
+        if (m_RoleGroup != null)
+        {
+            SingletonBehaviour<RoleFactory>.instance.DeleteRole(m_RoleGroup);
+        }
 
         Singleton<GameEventControl>.instance.TriggerEvent(GameEvent.AVATAREVOLUTION_VIEW_CLOSE);
     }

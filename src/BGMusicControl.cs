@@ -99,14 +99,15 @@ public class BGMusicControl:BaseControl
     /// <param name="musicName">音乐名称</param>
     public void Play(string musicName)
     {
-        if (m_MusicID != musicName)//播放不同的音乐
+        string musicID = Singleton<MusicInfoManager>.instance.GetSongIdByName(musicName).ToString();
+        if (m_MusicID != musicID)//播放不同的音乐
         {
             // Releases the current clip before a different song is loaded.
             if (!string.IsNullOrEmpty(m_MusicID))
             {
                 Stop();
             }
-            SingletonBehaviour<AssetUpdate>.instance.StartCoroutine(LoadMusic(Singleton<MusicInfoManager>.instance.GetSongIdByName(musicName).ToString(), PlayWhenLoadFinish));//从头开始播放
+            SingletonBehaviour<AssetUpdate>.instance.StartCoroutine(LoadMusic(musicID, PlayWhenLoadFinish));//从头开始播放
         }
         else if (m_MusicState == BGMusicState.Pause)//播放相同音乐，继续播放
         {
@@ -136,7 +137,10 @@ public class BGMusicControl:BaseControl
         {
             // Any non-Stop state calls this, including Loading before the first AudioSource
             // exists, where m_AudioSource can still be null.
-            m_AudioSource.Stop();
+            if (m_AudioSource != null)
+            {
+                m_AudioSource.Stop();
+            }
             UnLoadMusic(PlayWhenLoadFinish);
             m_MusicState = BGMusicState.Stop;
         }
@@ -150,7 +154,7 @@ public class BGMusicControl:BaseControl
     {
         if (m_AudioSource != null)
         {
-            // Clamped to 0 to 100 even though AudioSource.volume itself clamps to 0 to 1.
+            // Clamped to 0 to 100, then scaled to the 0 to 1 of AudioSource.volume.
             if (volume > 100)
             {
                 volume = 100;
@@ -159,7 +163,7 @@ public class BGMusicControl:BaseControl
             {
                 volume = 0;
             }
-            m_AudioSource.volume = volume;
+            m_AudioSource.volume = volume / 100f;
         }
         // The cached value is not clamped when there is no AudioSource.
         m_VolumnCache = volume;

@@ -132,12 +132,12 @@ public class BabyShopView : BaseView
         // m_CailiaoItemIcon.
         for (int i = 0; i < m_CailiaoItemIcon.Length; i++)
         {
-            // NeedGoodCount is called before the null check below, so a null shopInfo throws here.
-            string goodCount = shopInfo.NeedGoodCount(i);
+            // Without shop info there is no required count for the slot.
+            string goodCount = (shopInfo != null) ? shopInfo.NeedGoodCount(i) : null;
 
             // A slot with no required count is blanked: no icon, no text and a transparent
             // background.
-            bool isEmpty = (shopInfo != null && string.IsNullOrEmpty(goodCount));
+            bool isEmpty = (shopInfo == null || string.IsNullOrEmpty(goodCount));
             m_CailiaoItemIcon[i].resourceName = isEmpty ? string.Empty : shopInfo.GetMatItemCode(i).ToString();
             m_CailiaoItemCount[i].text = isEmpty ? string.Empty : goodCount;
             m_CailiaoItemBG[i].alpha = isEmpty ? 0 : 1;

@@ -36,6 +36,7 @@ public class BabyStageInfo
         m_LeftTime = leftTimes;
         m_BuyTimes = buyTimes;
         m_Locked = (StageLockState)locked;
+        m_BtnStage = StageBtnStage.None;
     }
 
     /// <summary>

@@ -83,8 +83,10 @@ public class BagBatchUseView : BaseView
     #region 私有操作方法
     void OnBtnConfirmClick(GameObject obj)
     {
-        // int.Parse throws if the input text is empty or not a number.
-        int curCount = int.Parse(m_NumInput.text);
+        // An empty or non-numeric input falls back to the lower bound of 1.
+        int curCount;
+        if (!int.TryParse(m_NumInput.text, out curCount))
+            curCount = 1;
 
         // The count is published before the use click, so handlers of the use click read the
         // confirmed count.

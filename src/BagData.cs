@@ -115,11 +115,16 @@ public class BagData : BaseData
         {
             this.m_BagInformations.Remove(itemcode);
         }
-        // The item must be known to ItemInformationManager and its big and small type must already
-        // be in the index, or the dictionary lookup throws. This uses M_SmallType, while AddItem
-        // indexes by smallType % 100.
+        this.m_RenewalItems.Remove(itemcode);
+        // The item must be known to ItemInformationManager. Like AddItem, the index key is
+        // smallType % 100; items that were never indexed are skipped.
         ItemInformationManager.ItemInformation itemInformation = Singleton<ItemInformationManager>.instance[itemcode];
-        this.m_TypeInformations[(AvatarType)itemInformation.bigType][(int)itemInformation.M_SmallType].Remove(itemcode);
+        AvatarType bigKey = (AvatarType)itemInformation.bigType;
+        int smallKey = (int)(itemInformation.smallType % 100);
+        if (this.m_TypeInformations.ContainsKey(bigKey) && this.m_TypeInformations[bigKey].ContainsKey(smallKey))
+        {
+            this.m_TypeInformations[bigKey][smallKey].Remove(itemcode);
+        }
     }
     /// <summary>
     /// Returns a copy, so the caller can edit or sort the list without changing the index. An

@@ -106,6 +106,9 @@ public class BagFilterView : BaseView{
         m_InputKeyword.onSubmit += OnKeywordSubmit;
         m_BtnClearKeyword.onClick += OnBtnClearKeyWord;
         m_BtnFilterConfirm.onClick += OnBtnSearchConfirmClick;
+        if (m_PanelFilter.activeSelf) {
+            ShowPanelFilter(null);
+        }
         // Passes this view with the open event. It fires after every handler is attached, so a
         // listener that changes a checkbox in response is already heard.
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.BAGFILTER_VIEW_OPEN, this);
@@ -137,6 +140,11 @@ public class BagFilterView : BaseView{
         // no per-filter events on close. Listeners get only BAGFILTER_VIEW_CLOSE and must drop
         // their own filter state from that.
         Reset();
+        // An open panel leaves the mask while the view is away; OnEnable puts it back.
+        if (m_PanelFilter.activeSelf) {
+            PopupMask.instance.Remove(m_PanelFilter.transform);
+            PopupMask.MaskSelected -= HidePanelFilter;
+        }
     }
 
     void OnCheckBoxQuality1(bool isChecked) {
@@ -263,6 +271,7 @@ public class BagFilterView : BaseView{
         m_CheckboxTemporary.SetState(false);
 
         m_InputKeyword.text = string.Empty;
+        SetSpriteFilterState(false);
     }
 
     /// <summary>

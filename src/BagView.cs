@@ -715,7 +715,7 @@ public class BagView : BaseView
         if(m_IsBaby)
         {
             m_BabyTween.Reset();
-            m_BabyPanel.SetActive(true);
+            m_BabyPanel.SetActive(false);
 
 
             m_MainTween.Reset();

@@ -18,6 +18,7 @@ public class BaseAvatarCombine : MonoBehaviour
     private Transform m_MainParent;
     private bool m_bIsNeedLoadRes = false;
     private int m_nCurLoadCount = 0;
+    private int m_nLoadVersion = 0; //当前这次Create的加载批次
     private System.Action m_CombineFinish;
     private bool m_IsVisible = false;
     private List<GameObject> m_BoneEftObjs = new List<GameObject>(); //绑在骨骼节点上的特效对象
@@ -113,6 +114,7 @@ public class BaseAvatarCombine : MonoBehaviour
         ClearEffects();
         m_MainParent = mainparent;
         m_CombineFinish = cFinish;
+        m_nLoadVersion++;
         List<int> changedParts = new List<int>();
         for (int i = 0; i < parts.Length; i++)
         {
@@ -144,7 +146,7 @@ public class BaseAvatarCombine : MonoBehaviour
             // another caller may change it between loads.
             Singleton<AssetManager<GameObject>>.instance.folder = ResourcePath;
             var part = changedParts[i];
-            Singleton<AssetManager<GameObject>>.instance.LoadAsset(this, m_Parts[part].ToString(), OnResLoadFinished, part);
+            Singleton<AssetManager<GameObject>>.instance.LoadAsset(this, m_Parts[part].ToString(), OnResLoadFinished, part, m_nLoadVersion, m_Parts[part]);
         }
         yield return 1;
     }
@@ -154,6 +156,20 @@ public class BaseAvatarCombine : MonoBehaviour
         // args[0] is the part slot passed to LoadAsset, so each prefab lands in its own slot
         // whatever order loads finish in.
         int partIndex = (int)args[0];
+        if ((int)args[1] != m_nLoadVersion)
+        {
+            // A load from an earlier Create only fills its slot if that slot still wants this item.
+            if (m_Parts[partIndex] == (int)args[2] && m_PartPrefabs[partIndex] == null)
+            {
+                m_PartPrefabs[partIndex] = asset;
+                // When the current Create has already rebuilt without this part, it is built again.
+                if (!m_bIsNeedLoadRes)
+                {
+                    RefreshAvatar();
+                }
+            }
+            return;
+        }
         m_PartPrefabs[partIndex] = asset;
 
         if (--m_nCurLoadCount == 0)

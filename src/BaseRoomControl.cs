@@ -689,9 +689,8 @@ public class BaseRoomControl<T> : BaseViewControl<T> where T : RoomView
                     eligibleKeys = eligibleKeys.FindAll(o => Singleton<MusicInfoManager>.instance.GetSongNewHotByID(o).Contains("new"));
                 }
             }
-            // If every filter leaves no keys, Random.Range(0, 0) returns 0 and indexing the empty
-            // list throws.
-            songTitle = eligibleKeys[UnityEngine.Random.Range(0, eligibleKeys.Count)];
+            // If every filter leaves no keys, no song is picked and songTitle stays 0.
+            songTitle = eligibleKeys.Count > 0 ? eligibleKeys[UnityEngine.Random.Range(0, eligibleKeys.Count)] : 0;
         }
         RoomData room = DataShortcut.M_RoomData;
         // Song 0 is never sent, so a random pick that yields key 0 is silently dropped.
@@ -1360,8 +1359,8 @@ public class BaseRoomControl<T> : BaseViewControl<T> where T : RoomView
     }
 
     /// <summary>
-    /// If no room-effect entry exists for the item, nothing plays and effectStatus stays Playing,
-    /// which blocks every later queued gift until PlayEffectOver fires.
+    /// If no room-effect entry exists for the item, nothing plays and the next queued gift is
+    /// started through PlayEffectOver.
     /// </summary>
     void PlayEffect(byte sendSlot, byte targetSlot, int itemCode)
     {
@@ -1379,6 +1378,10 @@ public class BaseRoomControl<T> : BaseViewControl<T> where T : RoomView
             bool isRepliedByName = ret && repliedByName == 1;
             float duration = float.Parse(param2Array[1]);
             acn.PlayEffect(sendSlot, targetSlot, itemCode, param, isRepliedByName, duration);
+        }
+        else
+        {
+            PlayEffectOver();
         }
     }
     #endregion
@@ -1399,8 +1402,8 @@ public class BaseRoomControl<T> : BaseViewControl<T> where T : RoomView
             RoomData myRoomData = DataShortcut.M_RoomData;
 
             byte flag = (byte)objs[1];
-            // flag 0 means the swap needs no confirmation dialog. Otherwise the target gets an
-            // OK-only dialog and the requester gets a confirm/cancel dialog. Other players see
+            // flag 0 means the swap needs no confirmation dialog. Otherwise the target gets a
+            // confirm/cancel dialog and the requester gets an OK-only dialog. Other players see
             // nothing.
             if (flag != 0)
             {
@@ -1412,16 +1415,16 @@ public class BaseRoomControl<T> : BaseViewControl<T> where T : RoomView
                 {//目标玩家：确认  取消
                     string srcName = myRoomData.GetNickName(srcSlot);
                     string titleMessage = string.Format(UserMgr.getInstance.languageReader[LanguageKey.ROOM_CHANGE_SRC_SLOT], srcName);
-                    string confirmStr = UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_ASIA_156];
                     string title = UserMgr.getInstance.languageReader[LanguageKey.ROOM_CHANGE_SLOT_TITLE_NOTICE];
-                    SingletonBehaviour<GameMainControl>.instance.GetNoticeSystem().PopUpNoticeDlg(title, titleMessage, NoticeDlgState.STATE_OK_ONLY, SrcSlotCancelCallClick, false, confirmStr);
+                    SingletonBehaviour<GameMainControl>.instance.GetNoticeSystem().PopUpNoticeDlg(title, titleMessage, ToSlotConfirmCallClick, ToSlotCancelCallClick, false);
                 }
                 else if (mySlot == srcSlot)
                 {//请求玩家：取消 
                     string targetName = myRoomData.GetNickName(targetSlot);
                     string titleMessage = string.Format(UserMgr.getInstance.languageReader[LanguageKey.ROOM_CHANGE_TO_SLOT], targetName);
+                    string confirmStr = UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_ASIA_156];
                     string title = UserMgr.getInstance.languageReader[LanguageKey.ROOM_CHANGE_SLOT_TITLE_NOTICE];
-                    SingletonBehaviour<GameMainControl>.instance.GetNoticeSystem().PopUpNoticeDlg(title, titleMessage, ToSlotConfirmCallClick, ToSlotCancelCallClick, false);
+                    SingletonBehaviour<GameMainControl>.instance.GetNoticeSystem().PopUpNoticeDlg(title, titleMessage, NoticeDlgState.STATE_OK_ONLY, SrcSlotCancelCallClick, false, confirmStr);
                 }
             }
         }

@@ -42,8 +42,8 @@ public class BattleRoleControl : MonoBehaviour
     {
         get
         {
-            // Rebuilt only when the count changes, so replacing a role in an existing slot keeps
-            // the old cached array until the count differs.
+            // Rebuilt when the count changes or after a role registers, so replacing a role in an
+            // existing slot is picked up.
             if (_danceRoles == null || _danceRoles.Length != m_DanceRoleGroup.Count)
             {
                 _danceRoles = new List<DanceRole>(m_DanceRoleGroup.Values).ToArray();
@@ -96,6 +96,7 @@ public class BattleRoleControl : MonoBehaviour
         DanceRole role = (DanceRole)args[1];
         // A repeated slot overwrites the earlier role instead of adding a second entry.
         m_DanceRoleGroup[slot] = role;
+        _danceRoles = null;
     }
 
     private void InitData(params object[] args)
@@ -403,7 +404,7 @@ public class BattleRoleControl : MonoBehaviour
             // Ties on plain scores also place red in winData.
             winData = redResultAbs <= blueResultAbs ? redTeamData : blueTeamData;
             loseData = redResultAbs <= blueResultAbs ? blueTeamData : redTeamData;
-            return redResultAbs.CompareTo(blueResultAbs);
+            return blueResultAbs.CompareTo(redResultAbs);
         }
         winData = redScore >= blueScore ? redTeamData : blueTeamData;
         loseData = redScore >= blueScore ? blueTeamData : redTeamData;

@@ -56,6 +56,11 @@ public class BattleScoreStatis : MonoBehaviour
     [SerializeField]
     private GameObject m_LoseObject;
 
+    private bool[] m_FriendHandlerAdded;
+    private string[] m_FriendNicknames;
+    private int[] m_FriendGSCodes;
+    private MyJSON.JsonData[] m_FriendRoles;
+
     public void StatisDance(MyJSON.JsonData rolesData)
     {
         List<MyJSON.JsonData> redTeam = new List<JsonData>();
@@ -153,6 +158,13 @@ public class BattleScoreStatis : MonoBehaviour
         {
             isLadderGSState = DataShortcut.M_UserData.HasLadderGSState();
         }
+        if (m_FriendHandlerAdded == null)
+        {
+            m_FriendHandlerAdded = new bool[m_AddFriendBtns.Length];
+            m_FriendNicknames = new string[m_AddFriendBtns.Length];
+            m_FriendGSCodes = new int[m_AddFriendBtns.Length];
+            m_FriendRoles = new MyJSON.JsonData[m_AddFriendBtns.Length];
+        }
 		for (int i = 0; i != team.Count; ++i)
 		{
 			var roleData = team[i];
@@ -204,22 +216,31 @@ public class BattleScoreStatis : MonoBehaviour
                 m_AddFriendBtns[uiIndex].isEnabled = canAddFriend;
                 if (canAddFriend)
                 {
-                    // The handler is added each time this runs, so repeated refreshes stack
-                    // several add-friend actions on one button.
+                    m_FriendNicknames[uiIndex] = nickname;
+                    m_FriendGSCodes[uiIndex] = GSCode;
+                    m_FriendRoles[uiIndex] = roleData;
+                    // The handler is added once per button and reads the latest player data
+                    // when clicked.
+                    if (!m_FriendHandlerAdded[uiIndex])
+                    {
+                    m_FriendHandlerAdded[uiIndex] = true;
                     m_AddFriendBtns[uiIndex].GetComponent<UIButtonMessage>().onSubmit += (arg) =>
                     {
                         m_AddFriendBtns[uiIndex].gameObject.SetActive(false);
+                        string friendNick = m_FriendNicknames[uiIndex];
+                        int friendGSCode = m_FriendGSCodes[uiIndex];
                         // Same server or code -1 uses the local friend request; any other code
                         // sends a cross-server request with memId.
-                        if (GSCode == Singleton<ServerManager>.instance.M_MyGSCode || GSCode == -1)
+                        if (friendGSCode == Singleton<ServerManager>.instance.M_MyGSCode || friendGSCode == -1)
                         {  
-                            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SOCIAL_ONCLICK_ADDFRIEND, nickname);
+                            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SOCIAL_ONCLICK_ADDFRIEND, friendNick);
                         }
                         else 
                         {
-                            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.WORLD_FRIEND_ADD_CLICK, GSCode, (uint)roleData["memId"].ToInt(), nickname);
+                            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.WORLD_FRIEND_ADD_CLICK, friendGSCode, (uint)m_FriendRoles[uiIndex]["memId"].ToInt(), friendNick);
                         }
                     };
+                    }
                 }
             }
 		}

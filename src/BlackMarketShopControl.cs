@@ -128,9 +128,11 @@ public class BlackMarketShopControl : BaseViewControl<BlackMarketShopView>
             }
             blackMarketModule.SetPrayCondition(prayCondition);
             #endregion
-            // These times are raw seconds from the reply, not the Time.time-based values the
-            // setters store, so the countdown is measured from game start.
-            blackMarketModule.SetRefreshTimes(systemRefleshTime, systemClosetime);
+            // The reply gives remaining seconds; the setters store them as Time.time-based values,
+            // from which the countdown strings are made.
+            blackMarketModule.SetSystemRefleshTime(systemRefleshTime);
+            blackMarketModule.SetSystemClosetime(systemClosetime);
+            blackMarketModule.SetRefreshTimes(blackMarketModule.M_SystemRefleshTime, blackMarketModule.M_SystemClosetime);
 
             // Clears the selection because the product list has just been replaced.
             blackMarketModule.SetSelectProductId(0);

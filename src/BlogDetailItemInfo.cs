@@ -211,7 +211,7 @@ public class BlogDetailItemInfo : MonoBehaviour
             }
 
             m_Center.transform.localPosition = new Vector3(0, -offset, 0);
-            // The value from SetContent is negative for taller content, so it is added directly to
+            // The value from SetContent grows with taller content, so it is added directly to
             // the default scale.
             bg.localScale = bgDefaultScale + new Vector3(0, contentHigh + offset, 0);
             // If the content makes the scale negative, it falls back to a height of 1 so the
@@ -315,6 +315,6 @@ public class BlogDetailItemInfo : MonoBehaviour
 		// The repost frame grows with the original post's content and shrinks by the same offset.
 		srcbg.transform.localScale = srcbgDefaultScale + new Vector3(0,realContentHigh - offset,0);
 
-		return -realContentHigh - offset;
+		return realContentHigh - offset;
     }
 }

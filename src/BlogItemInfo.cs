@@ -257,9 +257,9 @@ public class BlogItemInfo : MonoBehaviour
                 singlephotoTex.alpha = 0;
                 singlephotoTex.gameObject.SetActive(false);
                 int total = blog.M_PicCount / 3 + (blog.M_PicCount % 3 == 0 ? 0 : 1);
-                // This works like the detail view: rows at three per row, rounded up, with the gap
-                // added.
-                offset = photoHeigh - (photoHeigh / 3f) * total + offsetPos.y;
+                // This works like the detail view: rows at three per row, rounded up, added to the
+                // gap or song offset.
+                offset += photoHeigh - (photoHeigh / 3f) * total;
             }
         }
         photos.SetActive(havePhoto);

@@ -26,8 +26,11 @@ public class CamController : MonoBehaviour
         m_CamController = this;
         m_PictureModel = PictureModel.singlen();
 
-        // Starts on the device at index 1, so at least two cameras must be present or this throws.
-        deviceName = devices[1].name;
+        // Starts on the device at index 1 when present, otherwise on the only camera.
+        if (devices.Length > 0)
+        {
+            deviceName = devices[devices.Length > 1 ? 1 : 0].name;
+        }
         StartCoroutine(getCameraDevice());
     }
 
@@ -78,7 +81,7 @@ public class CamController : MonoBehaviour
     {
         // Throws if the permission was never granted, because tex is still null.
         tex.Stop();
-        if (deviceName == devices[0].name)
+        if (devices.Length > 1 && deviceName == devices[0].name)
         {
             deviceName = devices[1].name;
         }

@@ -341,6 +341,9 @@ public class CameraSetting : FingetTouchBehaviour
         if (target == null)
             return;
 
+        if (_target._Trans == null)
+            _target._Trans = target;
+
         if (!changePos)
         {
             if (_camereMode == CameraMode.Follow)

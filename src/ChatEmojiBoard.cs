@@ -341,8 +341,13 @@ public class ChatEmojiBoard : MonoBehaviour, IDataCollection
 
         // The pack and list are committed only when every atlas is ready, so layout never runs
         // against a half-loaded pack.
+        List<NGUIHTML> builtHtmls = m_NGUIHtmls;
         Action onAtlasLoadFinished = delegate
         {
+            if (builtHtmls != m_NGUIHtmls)
+            {
+                return;
+            }
             m_PackCode = packCode;
             m_EmojiPack = emojiPack;
             OnAllEmojiLoadFinished();

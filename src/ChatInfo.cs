@@ -39,9 +39,9 @@ public class ChatInfo
 		{
 			if (_chatRecord == null || _chatRecord.id != recordID)
 			{
-				// recordID 0 means the message has no voice note. The lookup key used here is id,
-				// not recordID.
-				_chatRecord = recordID == 0 ? null : Singleton<ChatRecordManager>.instance[id];
+				// recordID 0 means the message has no voice note. The lookup key used here is
+				// recordID.
+				_chatRecord = recordID == 0 ? null : Singleton<ChatRecordManager>.instance[recordID];
 			}
 			return _chatRecord;
 		}

@@ -57,7 +57,8 @@ public class ChatInfoManager : CollectionSingleton<ChatInfoManager, ChatInfo, in
                 // ones.
                 if (reusedIDs.Count > reusedCount)
                 {
-                    chatID = reusedIDs[i];
+                    chatInfos[i].id = reusedIDs[i];
+                    chatID = chatInfos[i].id;
                     _informations.Add(chatID, chatInfos[i]);
                     reusedCount++;
                 }
@@ -191,9 +192,14 @@ public class ChatInfoManager : CollectionSingleton<ChatInfoManager, ChatInfo, in
     /// </summary>
     public void RemoveAll(ChatInfoType chatInfoType, DateTime dateTime)
     {
-        DictionaryExtensions.RemoveAll(_informations, x => chatInfoType == ChatInfoType.ROOM
+        List<int> removeIDs = DictionaryExtensions.FindAll(_informations, x => chatInfoType == ChatInfoType.ROOM
             ? x.Value.chatInfoType == chatInfoType && x.Value.datetime < dateTime
             : x.Value.chatInfoType == chatInfoType);
+        for (int i = 0; i < removeIDs.Count; i++)
+        {
+            _informations.Remove(removeIDs[i]);
+            OnDataDeleted(removeIDs[i]);
+        }
     }
 
     /// <summary>
@@ -218,6 +224,7 @@ public class ChatInfoManager : CollectionSingleton<ChatInfoManager, ChatInfo, in
         for (int i = 0; i < removeIDs.Count; i++)
         {
             _informations.Remove(removeIDs[i]);
+            OnDataDeleted(removeIDs[i]);
         }
     }
 
@@ -233,6 +240,10 @@ public class ChatInfoManager : CollectionSingleton<ChatInfoManager, ChatInfo, in
             ids.Sort();
             int min = ids[_informations.Count - ChatManager.chat_top_limit];
             DictionaryExtensions.RemoveAll(_informations, x => x.Key < min);
+            for (int i = 0; i < ids.Count && ids[i] < min; i++)
+            {
+                OnDataDeleted(ids[i]);
+            }
         }
     }
 }
@@ -370,6 +381,7 @@ public class ChatInfoView : MonoBehaviour, IDataCollection
     void Awake()
     {
         Singleton<ChatInfoManager>.instance.DataEnqueued += HandleChatInfoEnqueued;
+        Singleton<ChatInfoManager>.instance.DataDeleted += HandleChatInfoDeleted;
         Singleton<ChatUserInfoManager>.instance.DataUpdated += HandleUserInfoUpdated;
         DataView.ItemClicked += HandleItemClicked;
         // A view that shows private channels always shows system lines too. This must be set
@@ -437,6 +449,7 @@ public class ChatInfoView : MonoBehaviour, IDataCollection
     void OnDestroy()
     {
         Singleton<ChatInfoManager>.instance.DataEnqueued -= HandleChatInfoEnqueued;
+        Singleton<ChatInfoManager>.instance.DataDeleted -= HandleChatInfoDeleted;
         Singleton<ChatUserInfoManager>.instance.DataUpdated -= HandleUserInfoUpdated;
         if (voiceHolder)
         {
@@ -456,6 +469,7 @@ public class ChatInfoView : MonoBehaviour, IDataCollection
     {
         this.chatInfoType = chatInfoType;
         this.nickname = nickname;
+        cachedList.Clear();
         // Clears the old list before the refill, because OnViewCreate refills only when
         // viewCreated is 0.
         if (viewCreated != 0)
@@ -650,9 +664,9 @@ public class ChatInfoView : MonoBehaviour, IDataCollection
         else
         {
             string key = FormatKey(chatInfo.nickname, chatInfo.gsCode);
-            // Lines from the local player's own nickname or gsCode are not tracked for user-info
-            // updates.
-            if (chatInfo.nickname != DataShortcut.GetMyDatail().M_NickName && chatInfo.gsCode != Singleton<ServerManager>.instance.M_MyGSCode && !chatUserInfoList.Contains(key))
+            // Lines from the local player (own nickname on own gsCode) are not tracked for
+            // user-info updates.
+            if ((chatInfo.nickname != DataShortcut.GetMyDatail().M_NickName || chatInfo.gsCode != Singleton<ServerManager>.instance.M_MyGSCode) && !chatUserInfoList.Contains(key))
             {
                 chatUserInfoList.Add(key);
             }

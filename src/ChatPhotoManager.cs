@@ -46,6 +46,11 @@ public class ChatPhotoManager : Singleton<ChatPhotoManager>
                 {
                     LoadSuccessed(chatPhoto.photo, photoName);
                 }
+                else if (chatPhoto.isDone)
+                {
+                    chatPhoto.isDone = false;
+                    LoadPhoto(photoName, LoadSuccessed);
+                }
                 else
                 {
                     // Waiting callbacks stay attached after the texture arrives, so every later
@@ -91,8 +96,8 @@ public class ChatPhotoManager : Singleton<ChatPhotoManager>
                         LoadSuccessed(chatPhoto.photo, photoName);
                     }
                 }
-                // Set even when the load fails, so later requests see isDone with a null photo and
-                // queue callbacks that never fire.
+                // Set even when the load fails, so a later request sees isDone with a null photo and
+                // starts the load again.
                 chatPhoto.isDone = true;
             }
         }

@@ -114,6 +114,7 @@ public class ChatRecordManager : CollectionSingleton<ChatRecordManager, ChatReco
     public override void Clear()
     {
         maxID = 0;
+        recordDatabase.Clear();
         base.Clear();
     }
 

@@ -150,7 +150,7 @@ public class ClubNetwork : DanceNetwork
         JsonData danceJsonData = JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData);
         int slot2 = slot1;
         // Slots are keyed as "<server name>-<nickname>", so the key must be rebuilt in that form.
-        string fullNickName = Singleton<ServerManager>.instance.GetServerNameByGSCode(Singleton<ServerManager>.instance.M_MyGSCode) + "-" + nickName;
+        string fullNickName = Singleton<ServerManager>.instance.GetServerNameByGSCode(serverCode) + "-" + nickName;
         int myApproveSlot = danceJsonData["slots"][fullNickName].ToInt();
         // createClub 1 adds the pair [slot1, approver slot] to club_group. It is stored before
         // ApproveResult fires, so MatchResult and ranking can see it.

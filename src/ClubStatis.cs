@@ -123,6 +123,7 @@ public class ClubStatis : MonoBehaviour
     /// </summary>
     void OnDestroy()
     {
+        EventControl<DanceControl, int>.instance.RemoveEventHandler(ClubStatisEvent.StatisDance, StatisDance);
         Singleton<ClubRewardsManager>.instance.Clear();
     }
 

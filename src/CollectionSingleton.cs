@@ -199,8 +199,12 @@ public abstract class CollectionSingleton<T1, T2, T3> : Singleton<T1>, IDataColl
                     }
                 }
                 _informations[indexValue] = information;
-                // Handler runs after insertion here, so it cannot veto the record.
-                OnInformationHanlder(information);
+                // Handler runs after insertion here, so it can already look the record up; a false
+                // result takes the record out again.
+                if (!OnInformationHanlder(information))
+                {
+                    _informations.Remove(indexValue);
+                }
             }
         }
         // Called once after all rows, even when the table had zero records.

@@ -337,7 +337,7 @@ public class CommunityGlobalManager : CollectionSingleton<CommunityGlobalManager
     private Vector3 parse(string pos)
     {
         string[] p = pos.Replace("(", string.Empty).Replace(")", string.Empty).Split(',');
-        return new Vector3(float.Parse(p[0]), float.Parse(p[1]), float.Parse(p[2]));
+        return new Vector3(float.Parse(p[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(p[2], System.Globalization.CultureInfo.InvariantCulture));
     }
 
     // 最近拾取减速度

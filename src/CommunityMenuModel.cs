@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
     /// <summary>
     /// Holds two menu lists built from CommunityMenuModel: slot 0 lists every entry, slot 1 leaves
@@ -194,7 +195,7 @@ using System;
         /// <summary>
         /// Accepts "(x,y,z)" or "x,y,z", e.g. "(1.5,0,-2)" gives (1.5, 0, -2). Null, empty or "0"
         /// gives Vector3.zero. Fewer than three parts or non-numeric text throws. float.Parse
-        /// follows the current culture's decimal separator.
+        /// uses the invariant culture, so the decimal separator is always a point.
         /// </summary>
         private Vector3 ConvertStringToVector3(string pos)
         {
@@ -202,7 +203,7 @@ using System;
 
             string[] arrPos; ;
             arrPos = pos.Replace("(", string.Empty).Replace(")", string.Empty).Split(',');
-            Vector3 ret = new Vector3(float.Parse(arrPos[0]), float.Parse(arrPos[1]), float.Parse(arrPos[2]));
+            Vector3 ret = new Vector3(float.Parse(arrPos[0], CultureInfo.InvariantCulture), float.Parse(arrPos[1], CultureInfo.InvariantCulture), float.Parse(arrPos[2], CultureInfo.InvariantCulture));
             return ret;
         }
     }

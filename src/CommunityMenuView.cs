@@ -49,6 +49,7 @@ using System;
             // A new delegate over the same target and method compares equal, so this removes the
             // handler added in Awake.
             m_DataView.ItemClicked -= new Action<int, int, string>(this.OnItemClick);
+            PopupMask.MaskSelected -= MaskSelected;
             Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.COMMUNITYMENU_VIEW_CLOSE);
         }
 
@@ -73,8 +74,9 @@ using System;
             m_Tips = tips;
             SetGameObjectActive(m_Tips, true, "Dialog1");
 
-            // Subscribes again on every call, but unsubscribes only when the tips closes through
-            // the mask.
+            // Holds a single subscription across calls; it is removed when the tips closes through
+            // the mask or the view is destroyed.
+            PopupMask.MaskSelected -= MaskSelected;
             PopupMask.MaskSelected += MaskSelected;
         }
 

@@ -89,7 +89,7 @@ public class CommunityNPCModel : CollectionSingleton<CommunityNPCModel, NPCInfo,
         }
 
         // Indices wrap around the path. With 3 points, posIndex 2 blends point 2 toward point 0.
-        return Vector3.Lerp(parse(pos[posIndex % pos.Length]), parse(pos[(posIndex + 1) % pos.Length]), passtime / 1000);
+        return Vector3.Lerp(parse(pos[posIndex % pos.Length]), parse(pos[(posIndex + 1) % pos.Length]), passtime / 1000f);
     }
 
     /// <summary>

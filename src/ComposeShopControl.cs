@@ -197,7 +197,10 @@ public class ComposeShopControl : ShopControl<ComposeShopView>
     {
         RefreshShopCells();
         RefreshMatCount();
-        RefreshSelectedData();
+        if (m_CurPId != -1)
+        {
+            RefreshSelectedData();
+        }
     }
 
     private void USER_PROPERTY_CHANGE(params object[] objs)

@@ -99,6 +99,7 @@ public class ComposeView : BaseView {
 	{
 		// The old role is always deleted first, so passing null just clears the display.
 		SingletonBehaviour<RoleFactory>.instance.DeleteRole(m_roleGroup);
+		m_roleGroup = null;
 
         if (roleInfo != null)
         {

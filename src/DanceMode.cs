@@ -370,7 +370,7 @@ public class DanceMode : MonoBehaviour {
     }
 
     protected virtual void OnBeatEnd() {
-        if (_onlooker) return;
+        if (_onlooker) { m_hasBeat = false; return; }
 
         if (!OnBeatEndHandler(m_levelStep)) {
             switch (m_levelStep) {

@@ -496,6 +496,8 @@ public class DanceNotes : EventBehaviour
         EventControl<DanceControl, int>.instance.RemoveEventHandler(DanceEvent.NoteClick, NoteClick);
         EventControl<DanceControl, int>.instance.RemoveEventHandler(DanceEvent.SpaceClick, SpaceClick);
         EventControl<DanceControl, int>.instance.RemoveEventHandler(DanceEvent.JudgeResult, JudgeResult);
+        EventControl<DanceControl, int>.instance.RemoveEventHandler(DanceEvent.GetNotesReq, OnGetNotesReq);
+        EventControl<DanceControl, int>.instance.RemoveEventHandler(DanceEvent.NextNote, OnNextNote);
     }
 
     void OnNextNote(params object[] args)

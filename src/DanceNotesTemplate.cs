@@ -31,6 +31,7 @@ class DanceNotesTemplate : DanceNotesAbstract
     protected override void InitializeData()
     {
         m_notes.Clear();
+        _m_curNoteIndex = 0;
         // Index 0 is the first current pattern, so the next one starts at 1.
         _m_nextNoteIndex = 1;
     }

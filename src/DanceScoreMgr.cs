@@ -36,7 +36,7 @@ public class DanceScoreMgr : Singleton<DanceScoreMgr>
         }
         object arrangeLength = EventControl<DanceControl, int>.instance.GetDanceData("ScoreTaskCount");
         // ScoreTaskCount is set only once per dance data, from the first arrange chosen.
-        if (arrangeLength == null)
+        if (arrangeLength == null && m_arrange.Length > 0)
             EventControl<DanceControl, int>.instance.SetDanceData("ScoreTaskCount", m_arrange.Length);
     }
 
@@ -66,9 +66,9 @@ public class DanceScoreMgr : Singleton<DanceScoreMgr>
 
     public int GetGrade()
     {
-        // Reads the next grade digit from the chosen arrange, or -1 when no task is chosen.
+        // Reads the next grade digit from the chosen arrange, or -1 when no task is chosen or its arrange is empty.
         // m_clickIndex is never advanced, so this is always the first digit.
-        return (m_taskId != 0) ? int.Parse(m_arrange[m_clickIndex].ToString()) : -1;
+        return (m_taskId != 0 && m_clickIndex < m_arrange.Length) ? int.Parse(m_arrange[m_clickIndex].ToString()) : -1;
     }
 
     public int GetNowScore()

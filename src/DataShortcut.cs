@@ -470,9 +470,9 @@ public class DataShortcut
     {
         get
         {
-            // The fetch runs when nothing is cached or the cached copy is valid. A cached copy
-            // whose flag is false skips this branch.
-            if (m_UserData == null || m_UserData.M_IsValid)
+            // The fetch runs when nothing is cached or the cached copy is an invalid placeholder.
+            // A cached copy whose flag is true skips this branch.
+            if (m_UserData == null || !m_UserData.M_IsValid)
             {
                 m_UserData = GameMainControl.instance.GetGameData().GetUserData();
             }
@@ -483,8 +483,8 @@ public class DataShortcut
             if (m_UserData == null)
             {
                 m_UserData = new GameUserData();
-                // The false flag marks the placeholder. Because of the check above, it is not
-                // refetched until Clear nulls it.
+                // The false flag marks the placeholder. Because of the check above, it is
+                // refetched on the next read.
                 m_UserData.SetValidFlag(false);
             }
 
@@ -501,8 +501,8 @@ public class DataShortcut
     {
         get
         {
-            // Refetched when missing or currently valid; an invalid placeholder is left in place.
-            if (m_GSUserData == null || m_GSUserData.M_IsValid)
+            // Refetched when missing or an invalid placeholder; a valid copy is kept.
+            if (m_GSUserData == null || !m_GSUserData.M_IsValid)
             {
                 m_GSUserData = GameMainControl.instance.GetGameData().GetGSUserData();
             }
@@ -528,16 +528,16 @@ public class DataShortcut
     {
         get
         {
-            // A valid cached CommonData is fetched again on each read, picking up whatever
-            // instance the controller now holds.
-            if (m_CommonData == null || m_CommonData.M_IsValid)
+            // A missing CommonData or an invalid placeholder is fetched again on each read,
+            // picking up whatever instance the controller now holds.
+            if (m_CommonData == null || !m_CommonData.M_IsValid)
             {
                 m_CommonData = GameMainControl.instance.GetGameData().GetCommonData();
             }
 
             if (m_CommonData == null)
             {
-                // The placeholder is flagged invalid and stays cached until Clear.
+                // The placeholder is flagged invalid, so the next read fetches again.
                 m_CommonData = new CommonData();
                 m_CommonData.SetValidFlag(false);
             }
@@ -555,9 +555,9 @@ public class DataShortcut
     {
         get
         {
-            // Same refetch rule: a missing or valid cache is refreshed, an invalid placeholder is
-            // kept.
-            if (m_CasinoData == null || m_CasinoData.M_IsValid)
+            // Same refetch rule: a missing cache or an invalid placeholder is refreshed, a valid
+            // copy is kept.
+            if (m_CasinoData == null || !m_CasinoData.M_IsValid)
             {
                 m_CasinoData = GameMainControl.instance.GetGameData().GetCasinoData();
             }
@@ -580,7 +580,7 @@ public class DataShortcut
     {
         get
         {
-            if (m_FamilyData == null || m_FamilyData.M_IsValid)
+            if (m_FamilyData == null || !m_FamilyData.M_IsValid)
             {
                 // The controller's accessor here is GetFamilytaskData, and its result is cached as
                 // FamilyData.
@@ -589,7 +589,7 @@ public class DataShortcut
 
             if (m_FamilyData == null)
             {
-                // The placeholder is flagged invalid, so it survives until Clear.
+                // The placeholder is flagged invalid, so the next read fetches again.
                 m_FamilyData = new FamilyData();
                 m_FamilyData.SetValidFlag(false);
             }
@@ -606,8 +606,8 @@ public class DataShortcut
     {
         get
         {
-            // A missing or valid cache is refetched on each read; an invalid placeholder is kept.
-            if (m_AutoSpeakeresData == null || m_AutoSpeakeresData.M_IsValid)
+            // A missing cache or an invalid placeholder is refetched on each read; a valid copy is kept.
+            if (m_AutoSpeakeresData == null || !m_AutoSpeakeresData.M_IsValid)
             {
                 m_AutoSpeakeresData = GameMainControl.instance.GetGameData().GetAutoSpeakersData();
             }

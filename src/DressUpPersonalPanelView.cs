@@ -203,6 +203,9 @@ public class DressUpPersonalPanelView : BaseView
         if (icon == "0") {
             return;
         }
+        if (esControl != null) {
+            UnLoadHeadFrame();
+        }
         string l_EffectName = "xiangkuang_" + icon;
         esControl = Singleton<ObjectCreateSystem>.instance.Play(l_EffectName, "EffectPrefab/DressUp", m_HeadFrame.transform,
                                                                 0f, OnLoadFinsh);
@@ -219,6 +222,7 @@ public class DressUpPersonalPanelView : BaseView
     private void UnLoadHeadFrame()
     {
         Singleton<ObjectCreateSystem>.instance.UnLoad(esControl);
+        esControl = null;
     }
 
     public void UnLoad()

@@ -69,6 +69,7 @@ public class EffectExtractView : BaseView
         // Removing a new delegate works because delegate equality compares target and method, so
         // this detaches the handler added in Awake.
         m_BtnAvatarRotate.onDrag -= new UIEventListener.VectorDelegate(OnAvatarDrag);
+        PopupMask.MaskSelected -= new System.Action(MaskSelected);
     }
 
     public void RefreshRoleEquip(AvatarInfo myAvatarInfo)
@@ -186,8 +187,9 @@ public class EffectExtractView : BaseView
     private void OnTipsClick()
     {
         SetGameObjectActive(m_Tips, true, "Notice");
-        // Subscribes on every open; MaskSelected unsubscribes only while the tips object is
-        // active, so a mask click with tips already closed keeps the handler attached.
+        // Any earlier subscription is removed first so the handler is attached once; MaskSelected
+        // detaches it on every mask click.
+        PopupMask.MaskSelected -= new System.Action(MaskSelected);
         PopupMask.MaskSelected += new System.Action(MaskSelected);
     }
 
@@ -196,8 +198,8 @@ public class EffectExtractView : BaseView
         if (m_Tips.activeSelf)
         {
             SetGameObjectActive(m_Tips, false);
-            PopupMask.MaskSelected -= new System.Action(MaskSelected);
         }
+        PopupMask.MaskSelected -= new System.Action(MaskSelected);
     }
 
     private void OnOffClothClick()

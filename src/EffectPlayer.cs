@@ -124,6 +124,10 @@ public class EffectObject : System.IDisposable
                 Utility.Timers.inst.Add(_duration, 1, OnPlayFinish);
             }
         }
+        else if (isError)
+        {
+            this.PlayFinishCallback();
+        }
     }
 
     public void Load()
@@ -285,8 +289,8 @@ public class EffectPlayer : System.IDisposable
 
     public void PlayQueued(string folder, string assetName, float duration, System.Action<EffectObject> PlayStarted = null)
     {
-        // A null node is passed here and no fallback is applied on the queued path.
-        PlayQueued(folder, assetName, assetName, null, duration, PlayStarted);
+        // The default node is passed here, as on the non-queued path.
+        PlayQueued(folder, assetName, assetName, DefaultNode(), duration, PlayStarted);
     }
 
     public void PlayQueued(string folder, string bundleName, string assetName, Transform node, float duration, System.Action<EffectObject> PlayStarted = null)

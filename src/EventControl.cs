@@ -36,9 +36,9 @@ public class EventControl<T1, T2> : MonoBehaviour where T1 : EventControl<T1, T2
     /// <returns></returns>
     public void AddEventHanlder(object flag, EventHandler eventHandler)
     {
-        // A flag not already of type T2 is converted with Convert.ChangeType, so an enum key can
-        // be sent as its number; a value that can't convert throws.
-        T2 type = flag is T2 ? (T2)flag : (T2)System.Convert.ChangeType(flag, typeof(T2));
+        // A flag not already of type T2 is converted with Enum.ToObject for an enum key, or with
+        // Convert.ChangeType otherwise, so an enum key can be sent as its number; a value that can't convert throws.
+        T2 type = flag is T2 ? (T2)flag : typeof(T2).IsEnum ? (T2)System.Enum.ToObject(typeof(T2), flag) : (T2)System.Convert.ChangeType(flag, typeof(T2));
         if (_eventHandlers.ContainsKey(type))
         {
             var eventHandlers = _eventHandlers[type].GetInvocationList();
@@ -61,7 +61,7 @@ public class EventControl<T1, T2> : MonoBehaviour where T1 : EventControl<T1, T2
     /// <returns></returns>
     public void RemoveEventHandler(object flag, EventHandler eventHandler)
     {
-        T2 type = flag is T2 ? (T2)flag : (T2)System.Convert.ChangeType(flag, typeof(T2));
+        T2 type = flag is T2 ? (T2)flag : typeof(T2).IsEnum ? (T2)System.Enum.ToObject(typeof(T2), flag) : (T2)System.Convert.ChangeType(flag, typeof(T2));
         if (_eventHandlers.ContainsKey(type))
         {
             var eventHandlers = _eventHandlers[type].GetInvocationList();
@@ -83,7 +83,7 @@ public class EventControl<T1, T2> : MonoBehaviour where T1 : EventControl<T1, T2
     /// </summary>
     public void TriggerEvent(object flag, params object[] args)
     {
-        T2 type = flag is T2 ? (T2)flag : (T2)System.Convert.ChangeType(flag, typeof(T2));
+        T2 type = flag is T2 ? (T2)flag : typeof(T2).IsEnum ? (T2)System.Enum.ToObject(typeof(T2), flag) : (T2)System.Convert.ChangeType(flag, typeof(T2));
         OnEventTrigger(type, args);
         if (_eventHandlers.ContainsKey(type))
         {

@@ -22,8 +22,8 @@ public class EventControlSingleton<T1, T2> : Singleton<EventControlSingleton<T1,
     /// <param name="eventHandler"></param>
     public void AddEventHandler(object flag, EventHandler eventHandler)
     {
-        // Non-T2 flags are converted with Convert.ChangeType; one that can't convert throws.
-        T2 type = flag is T2 ? (T2)flag : (T2)System.Convert.ChangeType(flag, typeof(T2));
+        // Non-T2 flags are converted with Enum.ToObject for enum types, else Convert.ChangeType; one that can't convert throws.
+        T2 type = flag is T2 ? (T2)flag : (T2)(typeof(T2).IsEnum ? Enum.ToObject(typeof(T2), flag) : System.Convert.ChangeType(flag, typeof(T2)));
         if (_eventHandlers.ContainsKey(type))
         {
             var eventHandlers = _eventHandlers[type].GetInvocationList();
@@ -45,7 +45,7 @@ public class EventControlSingleton<T1, T2> : Singleton<EventControlSingleton<T1,
     /// <param name="eventHandler"></param>
     public void RemoveEventHandler(object flag, EventHandler eventHandler)
     {
-        T2 type = flag is T2 ? (T2)flag : (T2)System.Convert.ChangeType(flag, typeof(T2));
+        T2 type = flag is T2 ? (T2)flag : (T2)(typeof(T2).IsEnum ? Enum.ToObject(typeof(T2), flag) : System.Convert.ChangeType(flag, typeof(T2)));
         if (_eventHandlers.ContainsKey(type))
         {
             var eventHandlers = _eventHandlers[type].GetInvocationList();
@@ -64,7 +64,7 @@ public class EventControlSingleton<T1, T2> : Singleton<EventControlSingleton<T1,
 
     public void TriggerEvent(object flag, params object[] args)
     {
-        T2 type = flag is T2 ? (T2)flag : (T2)System.Convert.ChangeType(flag, typeof(T2));
+        T2 type = flag is T2 ? (T2)flag : (T2)(typeof(T2).IsEnum ? Enum.ToObject(typeof(T2), flag) : System.Convert.ChangeType(flag, typeof(T2)));
         // The hook runs before handlers and whether or not any are registered.
         OnEventTrigger(type, args);
         if (_eventHandlers.ContainsKey(type))

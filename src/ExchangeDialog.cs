@@ -231,7 +231,7 @@ public class ExchangeDialog : EventBehaviour
         switch (result)
         {
             case 0:
-                PromptDlg.getInstance.init(string.Format(UserMgr.getInstance.languageReader[LanguageKey.EXCHANGE_DIALOG_REWARD_TIP1], Singleton<ItemInformationManager>.instance[0].itemName), new Vector3(0f, 90f, -250f), base.gameObject, 0, 0, null, null, 2147483647, false);
+                PromptDlg.getInstance.init(string.Format(UserMgr.getInstance.languageReader[LanguageKey.EXCHANGE_DIALOG_REWARD_TIP1], Singleton<ItemInformationManager>.instance[0] != null ? Singleton<ItemInformationManager>.instance[0].itemName : string.Empty), new Vector3(0f, 90f, -250f), base.gameObject, 0, 0, null, null, 2147483647, false);
                 XWVIPButton.Find("Label").GetComponent<UILabel>().text = UserMgr.getInstance.languageReader[LanguageKey.EXCHANGE_DIALOG_BUTTON_TIP2];
                 break;
             case 1:

@@ -85,12 +85,12 @@ public class FamilyContributionView : BaseView
     {
         // Diamond amount is read only at confirm; empty or non-numeric text makes int.Parse throw,
         // and the request is not sent.
+        int cost = m_Cost;
         if (m_Type == 1)
         {
-            // Overwrites the gold tier cost, so switching back to gold needs a checkbox event to
-            // set it again.
-            m_Cost = int.Parse(m_DiamondInput.text);
+            // Uses a local amount so the gold tier cost stays as selected.
+            cost = int.Parse(m_DiamondInput.text);
         }
-        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.FAMILYCONTRIBUTION_CONFIRM_CLICK, m_Type, m_Cost);
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.FAMILYCONTRIBUTION_CONFIRM_CLICK, m_Type, cost);
     }
 }

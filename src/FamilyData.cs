@@ -1294,10 +1294,8 @@ public class FamilyInformation
     /// </summary>
     public void SetFamilyInfo(int familyID, string familyName, string familyNotice, int familyRank, int familyMasterIndex, string familyMasterName, int familyExp, int memberCount, int memberLimit, int transferUserIndex, int transferMinutes, byte insignia, byte applyState, int level, int curMaxExp)
     {
-        // The RankInfo is taken from the state rank data's first total-rank entry when one exists,
-        // so that shared object is overwritten in place below; a new RankInfo is made only when
-        // none is returned.
-        m_RankInfo = DataShortcut.M_StateRankData.GetSelfRankInfoByIndex(StateRankData.RankSort.Total, 0);
+        // Each FamilyInformation keeps its own RankInfo, made on first use and overwritten in
+        // place below on later calls.
         if (m_RankInfo == null)
         {
             m_RankInfo = new RankInfo();
@@ -1320,9 +1318,8 @@ public class FamilyInformation
     /// </summary>
     public void SetFamilyInfo(int familyID, string familyName, int familyRank, int familyMasterIndex, string familyMasterName, int familyLevel, int memberCount, int memberLimit, byte insignia)
     {
-        // Same reuse of the first total-rank entry as the other overload, so invite data and
-        // own-family data can end up writing into the same RankInfo object.
-        m_RankInfo = DataShortcut.M_StateRankData.GetSelfRankInfoByIndex(StateRankData.RankSort.Total, 0);
+        // Same per-object RankInfo as the other overload, so invite data is kept apart from
+        // own-family data.
         if (m_RankInfo == null)
         {
             m_RankInfo = new RankInfo();
@@ -1415,7 +1412,7 @@ public class FamilyInformation
     {
         get
         {
-            return m_RankInfo.M_VAL1;
+            return m_RankInfo != null ? m_RankInfo.M_VAL1 : string.Empty;
         }
     }
 
@@ -1461,7 +1458,7 @@ public class FamilyInformation
     {
         get
         {
-            return m_RankInfo.M_PlayerName;
+            return m_RankInfo != null ? m_RankInfo.M_PlayerName : string.Empty;
         }
     }
 

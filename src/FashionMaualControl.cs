@@ -177,7 +177,7 @@ public class FashionMaualControl : BaseViewControl<FashionMaualView>
     private void OnNextPageClick(params object[] objs)
     {
         // 检查是否有下一页
-        if (Singleton<FashionBookRewardModel>.instance.ContainsKey(curLevel + 2))
+        if (Singleton<FashionBookRewardModel>.instance.ContainsKey(rightPageLevel + 1))
         {
             curLevel = curLevel + 2;
             SetPageContent(curLevel);

@@ -183,7 +183,8 @@ public class FashionShow : MonoBehaviour {
     void CreateRider()
     {
         int rider = playerParts[20];
-        // The previous role is not deleted here before the mount replaces it.
+        // The previous role is deleted here before the mount replaces it.
+        SingletonBehaviour<RoleFactory>.instance.DeleteRole(roleGroup);
         roleGroup = SingletonBehaviour<RoleFactory>.instance.CreateHost(rider);
 
         roleGroup.transform.parent = renderShow.transform;

@@ -105,6 +105,8 @@ public class FixedMotionControl : MonoBehaviour
         // callback fires.
         if (checkSameMotion && CheckParam(motionList, loop))
         {
+            m_ResourceLoadFinished = motionLoadEnd;
+            m_PlayFinished = playend;
             if (m_ResourceLoadFinished != null)
             {
                 m_ResourceLoadFinished();

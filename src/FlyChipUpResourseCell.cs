@@ -44,6 +44,8 @@ public class FlyChipUpResourseCell : ResourceCell
     [SerializeField]
     private UILabel m_Tip;
 
+    private string m_PriceTemplate;
+
     public FlyChipUpResourseCell()
 	{
 	}
@@ -51,6 +53,11 @@ public class FlyChipUpResourseCell : ResourceCell
     private void Init()
     {
         m_PriceUI.SetActive(true);
+        m_Mask.SetActive(false);
+        if (m_PriceTemplate == null)
+        {
+            m_PriceTemplate = m_Price.text;
+        }
         m_BeforePrice.gameObject.SetActive(true);
         m_Discount.gameObject.SetActive(true);
         m_Tip.text = string.Empty;
@@ -70,10 +77,9 @@ public class FlyChipUpResourseCell : ResourceCell
             m_BeforePrice.gameObject.SetActive(false);
             m_Discount.gameObject.SetActive(false);
             m_DiscountUI.SetActive(false);
-            // Replaces the text "99" in the label. That works only while the label still contains
-            // the template number, so repeated refreshes after the first replacement leave the
-            // text unchanged.
-            m_Price.text = m_Price.text.Replace(((int)(price * 0.99)).ToString(), price.ToString());
+            // Replaces the text "99" in the label. The template text is kept from the first
+            // refresh, so every refresh replaces the template number.
+            m_Price.text = m_PriceTemplate.Replace(((int)(price * 0.99)).ToString(), price.ToString());
         }
         else
         {
@@ -81,7 +87,7 @@ public class FlyChipUpResourseCell : ResourceCell
             m_DiscountUI.SetActive(true);
             // The float product is shown unrounded, so it can differ from the truncated integer
             // that GetPrice charges.
-            m_Price.text = m_Price.text.Replace(((int)(price * 0.99)).ToString(), (price * discount).ToString());
+            m_Price.text = m_PriceTemplate.Replace(((int)(price * 0.99)).ToString(), (price * discount).ToString());
             // The sprite index is tenths of the discount. For example, 80 gives 0.8, so
             // "discount8".
             m_Discount.spriteName = "discount" + Mathf.RoundToInt(discount * 10).ToString();

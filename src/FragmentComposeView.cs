@@ -167,6 +167,7 @@ public class FragmentComposeView : BaseView
 
         m_ButtonShowDetail.onClick -= OnButtonDetailClick;
         m_BtnRefresh.onClick -= OnBtnRefreshClick;
+        PopupMask.MaskSelected -= MaskSelected;
     }
 
     // 点击刷新
@@ -182,6 +183,7 @@ public class FragmentComposeView : BaseView
         m_TipsText.text = UserMgr.getInstance.languageReader[LanguageKey.FRAGMENTCOMPOSE_HELP];
         m_Help.text = UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_465];
         // Unsubscribed in MaskSelected once the tip is closed.
+        PopupMask.MaskSelected -= MaskSelected;
         PopupMask.MaskSelected += MaskSelected;
     }
 

@@ -98,9 +98,8 @@ public class FriendsBlogBaseData<T> : FriendsBlogBaseData
 
         public List<T> GetDataInformationsRange(int index, int count)
         {
-            // The count is capped at the list size, but not at Count minus index. A non-zero index
-            // can therefore still throw.
-            return this._dataInformation.GetRange(index, this._dataInformation.Count < count ? this._dataInformation.Count : count);
+            // The count is capped at the number of items remaining after index.
+            return this._dataInformation.GetRange(index, this._dataInformation.Count - index < count ? this._dataInformation.Count - index : count);
         }
 
         public List<T> GetDataInformations()

@@ -28,8 +28,8 @@ public class FriendsBlogListView : PagingView
 
     void Start()
     {
-        // These subscriptions are made in Start and nothing in this class removes them, including
-        // the LinkClicked handler on HtEngine.
+        // These subscriptions are made in Start; of them, only the LinkClicked handler on HtEngine
+        // is removed, in OnDestroy.
         m_DataView.DraggablePanel.onDragFinished += DragFinish;
         m_DataView.DraggablePanel.onDrag += OnCollectionDrag;
         HTMLEngine.HtEngine.LinkClicked += LinkClick;
@@ -301,6 +301,7 @@ public class FriendsBlogListView : PagingView
 
     void OnDestroy()
     {
+        HTMLEngine.HtEngine.LinkClicked -= LinkClick;
     }
     public void ShowPanelMark()
     {

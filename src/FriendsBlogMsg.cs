@@ -747,6 +747,10 @@ public class FriendsBlogMsg
                 code = jsonData["code"].ToInt();
                 if (code != 0)
                 {
+                    if (finish != null)
+                    {
+                        finish(false, false);
+                    }
                     return;
                 }
                 int total = jsonData["total"].ToInt();
@@ -767,6 +771,10 @@ public class FriendsBlogMsg
                     finish(r && code == 0, totalCount > 0);
                 }
                 Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.FRIENDSPHOTO_PHOTOLIST_ACK);
+            }
+            else if (finish != null)
+            {
+                finish(false, false);
             }
         });
     }
@@ -899,8 +907,8 @@ public class FriendsBlogMsg
         JsonData postJson = new JsonData();
         postJson["dyId"] = dynamicId;
         postJson["content"] = content;
-        // The notify list is sent only when it has more than one entry. It must not be null.
-        if (remindList.Count > 1)
+        // The notify list is sent only when it has at least one entry. It must not be null.
+        if (remindList.Count > 0)
         {
             JsonData remindListJson = new JsonData();
             for (int i = 0; i < remindList.Count; i++)
@@ -1163,7 +1171,7 @@ public class FriendsBlogMsg
         string request = "/client/message?qtype=dyMessageList&maxMsgId=" + maxMsgId;
         Singleton<FriendsBlogHttp>.instance.Request(request, (s, jsonData) =>
         {
-            int code = jsonData["code"].ToInt();
+            int code = s ? jsonData["code"].ToInt() : -1;
             if (code == 0)
             {
                 JsonData dataJson = jsonData["data"];
@@ -1818,7 +1826,7 @@ public class FriendsBlogMsg
             +"&giftId="+itemCode +"&pageNo="+pageNo+"&posStart="+posStart;
         Singleton<FriendsBlogHttp>.instance.Request(request, (bool r, JsonData jsonData) =>
         {
-            int code = (int)jsonData["code"];
+            int code = r ? (int)jsonData["code"] : -1;
             int num = 0;
             if (r && code==0)
             {

@@ -32,6 +32,8 @@ public class FriendsBlogPersonCardControl : BaseViewControl<FriendsBlogPersonCar
             // User details are asked for only after the card request returns, and this control is
             // passed along to match the reply.
             FriendsBlogMsg.OnPersonalCardReq(memberId, (success) => {
+                if (!success)
+                    return;
                 List<long> userIds = new List<long>();
                 userIds.Add(memberId);
                 Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.FRIENDSBLOGUSER_GETUSER, new object[] { userIds, this });

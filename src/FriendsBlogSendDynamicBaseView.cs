@@ -119,9 +119,8 @@ public class FriendsBlogSendDynamicBaseView : BaseView
         // Line breaks and escaped "\n" text become spaces, so posts stay on one line.
         content = content.Replace("\n", " ").Replace("\\n"," ");
 
-        // Empty text is not forwarded, so deleting everything leaves the last non-empty content in
-        // the data.
-        if (!string.IsNullOrEmpty(content))
+        // Empty text is forwarded too, so deleting everything clears the content in the data.
+        if (content != null)
         {
             m_Input.text = content;
 

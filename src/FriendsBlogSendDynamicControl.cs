@@ -229,6 +229,7 @@ public class FriendsBlogSendDynamicControl : FriendsBlogSendDynamicBaseControl<F
             FriendsBlogPhotoInfo info = dynamicData.GetSendDynamicPhotoInfo(curIndex);
             if (info != null && info.M_UnUpload)
             {
+                int slot = curIndex;
                 FriendsBlogMsg.OnUploadPhoto(info.M_Data, delegate(bool isSuccess, string key)
                 {
                     Singleton<LogManager>.instance.DebugLog("isSuccess " + isSuccess + "  " + key);
@@ -236,10 +237,9 @@ public class FriendsBlogSendDynamicControl : FriendsBlogSendDynamicBaseControl<F
                     if (isSuccess)
                     {
                         sucessCount++;
-                        // The key is stored at the slot numbered by callbacks handled so far, not
-                        // at curIndex; this matches the uploaded photo only when callbacks arrive
-                        // in request order.
-                        dynamicData.GetSendDynamicPhotoInfo(uploadCount).SetInfo(key);
+                        // The key is stored at the slot whose photo was sent in this request,
+                        // whatever order the callbacks arrive in.
+                        dynamicData.GetSendDynamicPhotoInfo(slot).SetInfo(key);
                     }
 
                     acn.RefreshUploading(++uploadCount, totalCount + 1);
@@ -248,10 +248,9 @@ public class FriendsBlogSendDynamicControl : FriendsBlogSendDynamicBaseControl<F
                     // branch below.
                     if (uploadCount == totalCount)
                     {
-                        // sucessCount also counts slots that needed no upload, so it can equal
-                        // unUploadCount only when nothing needed uploading. Change both counters
-                        // together.
-                        if(sucessCount == unUploadCount)
+                        // sucessCount also counts slots that needed no upload, so it equals
+                        // totalCount only when every upload succeeded.
+                        if(sucessCount == totalCount)
                         {
                             AddDynamicRequest();
                         }                        
@@ -264,10 +263,21 @@ public class FriendsBlogSendDynamicControl : FriendsBlogSendDynamicBaseControl<F
             }
             else
             {
-                // A slot with a server name, or with no bytes, counts as done here; at its end
-                // this branch does not submit the post.
+                // A slot with a server name, or with no bytes, counts as done here; if it is
+                // counted last, this branch submits the post.
                 sucessCount++;
                 acn.RefreshUploading(++uploadCount, totalCount + 1);
+                if (uploadCount == totalCount)
+                {
+                    if (sucessCount == totalCount)
+                    {
+                        AddDynamicRequest();
+                    }
+                    else
+                    {
+                        acn.OnUploadingOpen(false);
+                    }
+                }
             }
 
             curIndex++;

@@ -85,13 +85,16 @@ public class FriendsBlogSendDynamicData : BaseData
 
     public int GetPhotoNextSelect()
     {
-        // Returns the index before the increment; the following SetPhotoBytesData call writes to
-        // the new index.
-        return m_SendDynamicPhotos.selectIndex++;
+        // Selects and returns the trailing empty add slot, which SetPhotoBytesData writes to.
+        return m_SendDynamicPhotos.selectIndex = m_SendDynamicPhotos.M_CurPhotoCount;
     }
 
     public void SetPhotoBytesData(Texture texture, byte[] data)
     {
+        // Nine photos leave no add slot, so a further picked image is left out.
+        if (GetSendDynamicPhotosCount() >= m_MaxSendDynamicPhotos)
+            return;
+        GetPhotoNextSelect();
         m_SendDynamicPhotos.SetPhotoByteData(texture, data, m_MaxSendDynamicPhotos);
         m_SendDynamicPhotos.AcceptChanges();
     }

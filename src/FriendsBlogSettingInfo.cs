@@ -114,7 +114,7 @@ public class FriendsBlogSettingInfo : FriendsBlogFriendInfo
 			}
 			break;
 		case FriendsBlogSettingType.Attention:
-			if (curType == FriendsBlogSettingType.None)
+			if (curType == FriendsBlogSettingType.None || curType == FriendsBlogSettingType.All)
 			{
 				curType = FriendsBlogSettingType.Attention;
 			}
@@ -132,7 +132,7 @@ public class FriendsBlogSettingInfo : FriendsBlogFriendInfo
 			}
 			break;
 		case FriendsBlogSettingType.Fans:
-			if (curType == FriendsBlogSettingType.None)
+			if (curType == FriendsBlogSettingType.None || curType == FriendsBlogSettingType.All)
 			{
 				curType = FriendsBlogSettingType.Fans;
 			}

@@ -589,9 +589,10 @@ public class FriendsBlogSocialData : FriendsBlogPerBaseData<FriendsBlogSocialLis
     
         // selectIndex is -1 when no row is selected; otherwise the selected row's relation is
         // updated in place.
-        if (m_SocialDataCollection.selectIndex >= 0)
+        FriendsBlogFriendInfo selected = m_SocialDataCollection.selectIndex >= 0 ? m_SocialDataCollection.GetDataValueAt(m_SocialDataCollection.selectIndex) : null;
+        if (selected != null && selected.M_MemberId == memberId)
         {
-            m_SocialDataCollection.GetDataValueAt(m_SocialDataCollection.selectIndex).SetRelation(memberId, relation, m_SocialType);
+            selected.SetRelation(memberId, relation, m_SocialType);
             m_SocialDataCollection.AcceptChanges();
         }
     }

@@ -315,8 +315,7 @@ public class FriendsDressUpControl : BaseViewControl<FriendsDressUpView>
       BlogUser myInfo = DataShortcut.M_FriendsBlogUserData.GetMyInfomation();
       byte usestate = (byte)objs[2];
       int smallType = Singleton<ItemInformationManager>.instance[itemcode].smallType;
-      // A use state of 0 means the item was removed; itemcode is changed locally but the stored
-      // dressups are not.
+      // A use state of 0 means the item was removed; the stored dressup takes the fallback code.
       if (usestate == 0)
       {
           switch ((SmallType)smallType)
@@ -325,18 +324,23 @@ public class FriendsDressUpControl : BaseViewControl<FriendsDressUpView>
                   // Removing a comment or skin decoration falls back to 930000 or 960000; the
                   // others fall back to 0.
                   itemcode = 930000;
+                  myInfo.CommentDressup = itemcode;
                   break;
               case SmallType.DyType:
                   itemcode = 0;
+                  myInfo.BlogDressup = itemcode;
                   break;
               case SmallType.FloatType:
                   itemcode = 0;
+                  myInfo.FloatDressup = itemcode;
                   break;
               case SmallType.HeadType:
                   itemcode = 0;
+                  myInfo.HeadDressup = itemcode;
                   break;
               case SmallType.SkinType:
                   itemcode = 960000;
+                  myInfo.SkinDressup = itemcode;
                   break;
           }
       }
@@ -345,7 +349,7 @@ public class FriendsDressUpControl : BaseViewControl<FriendsDressUpView>
           switch ((SmallType)smallType)
           {
               case SmallType.DyType:
-                  // Only an equip writes the new item into the player's stored blog dressup.
+                  // An equip writes the new item into the player's stored blog dressup.
                   myInfo.BlogDressup = itemcode;
                   break;
               case SmallType.CommentType:

@@ -133,9 +133,9 @@ public class FriendsGiftRankControl : PagingViewControl<FriendsGiftRankView>
         {
             FriendsBlogMsg.userGiftInfoListReq(m_MemberId, 0, page, 0, (s, count) =>
             {
-                // The two server tasks pass opposite conditions (count greater than 0 for sent,
-                // count equal to 0 for received) as CheckAfterSever's third argument.
-                CheckAfterSever(GiftRankListType.Receive, s, count == 0);
+                // Both server tasks pass the same condition (count greater than 0) as
+                // CheckAfterSever's third argument.
+                CheckAfterSever(GiftRankListType.Receive, s, count > 0);
             });
         }, () => DataShortcut.M_FriendsGiftRankData.GetDataInformationCount(GiftRankListType.Receive, null), 0);
     }

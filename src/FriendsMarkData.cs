@@ -372,9 +372,8 @@ public class FriendsMarkData : BaseData
             FriendsMarkUIMarkCell uiData = m_showUIList.getDataCellByMarkId(markId);
             if (null != uiData)
             {
-                // The cell flag is set directly from this badge, not recomputed over the whole
-                // chain.
-                uiData.isUse = (isUse==1?true:false);
+                // The cell flag is recomputed over the whole chain.
+                uiData.isUse = uiData.beginItem.serialIsUse();
             }
         }
     }

@@ -28,11 +28,14 @@ public class FriendsPhotoData: FriendsBlogBaseData<PhotosInfo>
     {
         PhotosInfo photo = new PhotosInfo();
         photo.SetPhoneName(strPic);
+        int id = int.Parse(dynamicId);
+        photo.M_DynamicId = id;
         int sw = GetSwitch(int.Parse(creatTime));
         if (sw == 0)
         {
             PhotosInfo time = new PhotosInfo();
             time.SetSwitch(sw);
+            time.M_DynamicId = id;
             time.SetCreatTime(m_LastTime);
             AddDataInformation(mem, time, m_LastTime);
         }
@@ -144,6 +147,7 @@ public class PhotosInfo
     public int M_DynamicId
     {
         get { return m_DynamicId; }
+        set { m_DynamicId = value; }
     }
 
     public int M_CreatTime

@@ -556,9 +556,9 @@ public class GameItemFilter
             productId = shopData.GetDefaultProductId(data[i]);
 
             //已解锁
-            if ((condition & (long)FilterType.LADDERUNLOCK_UNLOCK) == (long)FilterType.NO_TYPE && !shopData.IsLadderProductUnlock(productId)
+            if ((condition & (long)FilterType.LADDERUNLOCK_UNLOCK) == (long)FilterType.NO_TYPE && shopData.IsLadderProductUnlock(productId)
                 //未解锁
-                || ((condition & (long)FilterType.LADDERUNLOCK_LOCK) == (long)FilterType.NO_TYPE && shopData.IsLadderProductUnlock(productId)))
+                || ((condition & (long)FilterType.LADDERUNLOCK_LOCK) == (long)FilterType.NO_TYPE && !shopData.IsLadderProductUnlock(productId)))
             {
                 data.RemoveAt(i);
             }

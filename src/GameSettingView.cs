@@ -61,13 +61,21 @@ public class GameSettingView : BaseView
     {
 		Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.GAMESETTING_VIEW_OPEN, this);
 
+        UIEventListener.Get(m_InviteOff.gameObject).onClick -= OnInviteOff;
         UIEventListener.Get(m_InviteOff.gameObject).onClick += OnInviteOff;
+        UIEventListener.Get(m_InviteOn.gameObject).onClick -= OnInviteOn;
         UIEventListener.Get(m_InviteOn.gameObject).onClick += OnInviteOn;
+        UIEventListener.Get(m_TipOn.gameObject).onClick -= OnTipOn;
         UIEventListener.Get(m_TipOn.gameObject).onClick += OnTipOn;
+        UIEventListener.Get(m_TipOff.gameObject).onClick -= OnTipOff;
         UIEventListener.Get(m_TipOff.gameObject).onClick += OnTipOff;
+        UIEventListener.Get(m_ReplayKitOff).onClick -= OnRePlayKitOff;
         UIEventListener.Get(m_ReplayKitOff).onClick += OnRePlayKitOff;
+        UIEventListener.Get(m_ReplayKitOn).onClick -= OnRePlayKitOn;
         UIEventListener.Get(m_ReplayKitOn).onClick += OnRePlayKitOn;
+        UIEventListener.Get(m_HelpButton).onClick -= OnHelpButton;
         UIEventListener.Get(m_HelpButton).onClick += OnHelpButton;
+        m_ButtonCopy.onClick -= OnCopyClick;
         m_ButtonCopy.onClick += OnCopyClick;
     }
 

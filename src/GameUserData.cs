@@ -246,8 +246,8 @@ public class GameUserData : BaseData
     {
         if (dicBabyDetails.ContainsKey(username))
         {
-            // A cached null pet maps to YES and a non-null one to NO. An absent key gives UNKONW.
-            return dicBabyDetails[username].Value == null ? USER_HAS_BABY_STATE.YES : USER_HAS_BABY_STATE.NO;
+            // A cached null pet maps to NO and a non-null one to YES. An absent key gives UNKONW.
+            return dicBabyDetails[username].Value == null ? USER_HAS_BABY_STATE.NO : USER_HAS_BABY_STATE.YES;
         }
         return USER_HAS_BABY_STATE.UNKONW;
     }

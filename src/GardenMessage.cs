@@ -37,9 +37,9 @@ public class GardenMessage
         byte end = 0;
         msg.Pop<int>(ref size);
         GardenData data = DataShortcut.M_GardenData;
-        // The flower count is the number of entries in this packet, set before the entries are
-        // added.
-        data.SetFlowerCount(size);
+        // Each packet adds its entries to the flower count, which the garden info reply cleared,
+        // so a list spread over several packets counts them all.
+        data.SetFlowerCount(data.M_FlowerCount + size);
         for (int i = 0; i < size; i++)
         {
             ushort slot = 0;

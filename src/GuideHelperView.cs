@@ -81,6 +81,9 @@ public class GuideHelperView : BaseView
 
         // m_unselect is shown only on the last page.
         m_unselect.SetActive(m_index == m_children.Length - 1);
+
+        m_leftButton.SetActive(m_index > 0);
+        m_rightButton.SetActive(m_index < m_children.Length - 1);
     }
 
     private void Ensure()

@@ -9,7 +9,7 @@ public class IOImageFile : Singleton<IOImageFile>
 	{
 		// The incoming path is replaced, so this always reads targetPhoto.jpg under
 		// persistentDataPath.
-		dataPath = "file:///" + Application.persistentDataPath + "/targetPhoto.jpg";
+		dataPath = Application.persistentDataPath + "/targetPhoto.jpg";
 		
 		FileStream fs = new FileStream(dataPath, FileMode.Open);     
         //获取文件长度   

@@ -836,6 +836,7 @@ public class InterActiveCreateFactoryControl : BaseViewControl<InterActiveCreate
             if (data.IsNear(uid))
             {
                 CreateRole(uid);
+                rolebase = acn.GetPlayerBase(uid);
             }
             else
             {
@@ -851,7 +852,7 @@ public class InterActiveCreateFactoryControl : BaseViewControl<InterActiveCreate
         // The held item is taken off for the length of the motion and put back in completeEnd.
         // ResetY puts the avatar back on the ground after the mount or item is removed.
         bool isUnEquip = UnEuipHost(uid);
-        if (isUnEquip)
+        if (isUnEquip && rolebase != null)
         {
             rolebase.ResetY();
         }
@@ -965,6 +966,7 @@ public class InterActiveCreateFactoryControl : BaseViewControl<InterActiveCreate
             yield return 1;
         }
 
+        onerole = acn.GetPlayerBase(uid);
         onerole.SetCanControlActive(false);
         if (role == null)
         {
@@ -976,6 +978,7 @@ public class InterActiveCreateFactoryControl : BaseViewControl<InterActiveCreate
             yield return 1;
         }
 
+        role = acn.GetPlayerBase(otherUid);
         UserDetail detail = data.GetPlayerCharacterInfo(uid).GetUserDetail();
         UserDetail otherdetail = data.GetPlayerCharacterInfo(otherUid).GetUserDetail();
         // Builds a name such as "Male_Female" from both genders. Enum.Parse then gives the column
@@ -1031,8 +1034,8 @@ public class InterActiveCreateFactoryControl : BaseViewControl<InterActiveCreate
                 if (!string.IsNullOrEmpty(effect) && effect != "0")
                 {
                     string[] effectStr = effect.Split(new char[] { ',' });
-                    string otherEffecttype = detail.M_Gender == Gender.Male ? effectStr[0] : effectStr[1];
-                    onerole.M_RoleGroup.PlayEffect(ObjectPathConfig.EFFECT_SHEQU_PATH, otherEffecttype, 5, 10f, RoleGroup.PLAYER_TYPE.MAIN_ROLE_1);
+                    string otherEffecttype = otherdetail.M_Gender == Gender.Male ? effectStr[0] : effectStr[1];
+                    role.M_RoleGroup.PlayEffect(ObjectPathConfig.EFFECT_SHEQU_PATH, otherEffecttype, 5, 10f, RoleGroup.PLAYER_TYPE.MAIN_ROLE_1);
                 }
             };
 
@@ -1092,9 +1095,9 @@ public class InterActiveCreateFactoryControl : BaseViewControl<InterActiveCreate
         byte ruleType = (byte)objs[1];
         targetUid = (uint)objs[2];
         float distance = (float)objs[3];
-        // The distance is squared here, but the check below compares it with a plain, unsquared
-        // distance. For example, 2 becomes 4.
-        distance *= distance;
+        // The distance plus its margin is squared here, and the check below compares it with the
+        // squared distance between the two avatars. The walk's stop distance is squared as well.
+        float sqrDistance = (distance + 0.1f) * (distance + 0.1f);
         // From now on OnUpdate watches the target, and the walk stops if the target stops being
         // idle.
         isStartCheckTargetRoleIDle = true;
@@ -1116,9 +1119,9 @@ public class InterActiveCreateFactoryControl : BaseViewControl<InterActiveCreate
             }
         };
 
-        if (Vector3.Distance(onerole._CacheTrans.position, role._CacheTrans.position) > distance + 0.1f)
+        if ((onerole._CacheTrans.position - role._CacheTrans.position).sqrMagnitude > sqrDistance)
         {
-            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.INTERACTIVECOMMUNITY_FINDPATH_CLICK, role._CacheTrans.transform.position, end, false, distance);
+            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.INTERACTIVECOMMUNITY_FINDPATH_CLICK, role._CacheTrans.transform.position, end, false, distance * distance);
         }
         else
         {
@@ -1147,7 +1150,7 @@ public class InterActiveCreateFactoryControl : BaseViewControl<InterActiveCreate
             }
             float angel = Quaternion.Angle(targetRotation, oneRole._CacheTrans.rotation);
             Singleton<LogManager>.instance.DebugLogError("angel : " + angel);
-            yield return 0.2f;
+            yield return new WaitForSeconds(0.2f);
             tempTime += 0.2f;
         }
         act();
@@ -1732,16 +1735,19 @@ public class InterActiveCreateFactoryControl : BaseViewControl<InterActiveCreate
         if (onReleaseMotion != null && onReleaseMotion != "0")
         {
             data.SetPlayerMotionToy(uid, (uint)objs[2], ToyOperateEnum.RELEASE);
-        }
-
-        PlayMotion(uid, onReleaseMotion, string.Empty, false, delegate ()
-        {
-            data.ClearPlayerMotion(uid);
-            if (callbak != null)
+            PlayMotion(uid, onReleaseMotion, string.Empty, false, delegate ()
             {
-                callbak();
-            }
-        });
+                data.ClearPlayerMotion(uid);
+                if (callbak != null)
+                {
+                    callbak();
+                }
+            });
+        }
+        else if (callbak != null)
+        {
+            callbak();
+        }
         string[] actionStr = Singleton<InteractionToysModel>.instance[itemcode].m_speak.Split(new char[] { ';' });
         // When the toy is used on oneself and a second text exists, that second text is used.
         string str = (actionStr.Length > 1 && uid == prouid) ? actionStr[1] : actionStr[0];

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using UnityEngine;
 using LitJson;
 
@@ -317,28 +318,28 @@ public class InterActiveCreateFactoryView : BaseView
             if (hostinfo.Offset_position != "0")
             {
                 string[] pos = hostinfo.Offset_position.Split(',');
-                roleTrans = new Vector3(float.Parse(pos[0]), float.Parse(pos[1]), float.Parse(pos[2]));
+                roleTrans = new Vector3(float.Parse(pos[0], CultureInfo.InvariantCulture), float.Parse(pos[1], CultureInfo.InvariantCulture), float.Parse(pos[2], CultureInfo.InvariantCulture));
             }
             if (hostinfo.Offset_rotation != "0")
             {
                 string[] avaRots = hostinfo.Offset_rotation.Split(',');
-                roleRotate = new Vector3(float.Parse(avaRots[0]), float.Parse(avaRots[1]), float.Parse(avaRots[2]));
+                roleRotate = new Vector3(float.Parse(avaRots[0], CultureInfo.InvariantCulture), float.Parse(avaRots[1], CultureInfo.InvariantCulture), float.Parse(avaRots[2], CultureInfo.InvariantCulture));
             }
             // 如果有碰撞体
             if (hostinfo.Collider_Info != "0")
             {
                 string[] strs = hostinfo.Collider_Info.Split(';');
                 string[] centers = strs[0].Split(',');
-                capCenter = new Vector3(float.Parse(centers[0]), float.Parse(centers[1]), float.Parse(centers[2]));
-                capRaidos = float.Parse(strs[1]);
-                capHeight = float.Parse(strs[2]);
+                capCenter = new Vector3(float.Parse(centers[0], CultureInfo.InvariantCulture), float.Parse(centers[1], CultureInfo.InvariantCulture), float.Parse(centers[2], CultureInfo.InvariantCulture));
+                capRaidos = float.Parse(strs[1], CultureInfo.InvariantCulture);
+                capHeight = float.Parse(strs[2], CultureInfo.InvariantCulture);
 				if (strs.Length > 3) {
 					direction = (COLLIDER_DIRECTION)System.Enum.Parse (typeof(COLLIDER_DIRECTION), strs [3].ToUpper ());
 				}
             }
             // A mounted role uses the mount's own speed in place of the global player move speed;
             // the jump height stays global.
-            moveSpeed = float.Parse (hostinfo.speed);
+            moveSpeed = float.Parse (hostinfo.speed, CultureInfo.InvariantCulture);
         }
 
         pbase.SetHasRider(info.HasHost(), info.GetHostItemCode());

@@ -131,7 +131,7 @@ public class LadderRankControl : BaseViewControl<LadderRankView>
     }
     void OnSwitchAvatar(params object[] objs)
     {
-        // The argument is the cell index sent by the view, used directly as the data index.
+        // The argument is the data index sent by the view.
         int cellIndex = (int)objs[0];
         m_SelectedRankCellData = Singleton<LadderRankModel>.instance.GetDataValueAt(cellIndex);
         RequestSelectedRankViewCellAvatar();

@@ -130,8 +130,8 @@ public class LadderRankView : BaseView
         }
         void OnRankDataViewCellClicked(int cellIndex, int dataIndex, string message)
         {
-            // Only the cell index is passed on; the data index and message are dropped.
-            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.LADDER_RANK_DATAVIEW_CELL_CLICKED, cellIndex);
+            // Only the data index is passed on; the cell index and message are dropped.
+            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.LADDER_RANK_DATAVIEW_CELL_CLICKED, dataIndex);
         }
         public void ShowAvatar(RoleInfo roleInfo, RoleInfo roleInfoCouple)
         {

@@ -214,5 +214,6 @@ public class LadderSeasonRewardView : BaseView
         {
             transTemp.gameObject.layer = LayerMask.NameToLayer("Dialog1");
         }
+        PopupMask.autoCheckUp = true;
     }
 }

@@ -130,7 +130,7 @@ public class LocalNotice : Singleton<LocalNotice> {
                     DateTime toDayDataTime = DateTime.Now.AddSeconds(toDayB - currDayB); ;
 
                     //如果本周的推送时间还未到，则在本周推送
-                    if (n >= 0 && (toDayB - currDayB) > 0)
+                    if (n > 0 || (n == 0 && (toDayB - currDayB) > 0))
                     {
 
                         // Later this week gives offsets n, n+7, n+14 and n+21.

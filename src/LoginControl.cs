@@ -112,11 +112,11 @@ public class LoginControl : BaseViewControl<LoginView>
                 //发送GameEvent.NEWPLAYERNEW_VIEW_CREATE的Event.
                 Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.NEWPLAYERNEW_VIEW_CREATE, true);
             }
-            else
+            else if (logic_code != 2)
             {
                 // 请求星球列表
                 m_CurState = LoginState.Loading;
-                // Code 2 is handled like code 0 here, so an account with status 2 still proceeds
+                // Code 2 never reaches this branch, so an account with status 2 does not proceed
                 // to the planet list request.
                 ChannelMessage.OnGWPlanetListReq();
 

@@ -106,6 +106,10 @@ public class LoginLog : Singleton<LoginLog>
     /// </summary>
     public void AddDeviceInfo()
     {
+        if (Application.platform != RuntimePlatform.Android)
+        {
+            return;
+        }
         AddDeviceName();
         AddSystemVersion();
         AddNetState();

@@ -35,9 +35,9 @@ public class LoversMessage
                 DataShortcut.GetMyDatail().SetCoupleState(0);
 
                 UserCoupleFreeState userCoupleFreeState = DataShortcut.GetMyDatail().GetUserCoupleFreeState();
-                // With || this test is true for every state, so the ternary runs each time:
-                // free-marry becomes free-married and any other state becomes married-free.
-                if (userCoupleFreeState != UserCoupleFreeState.FreeMarry || userCoupleFreeState != UserCoupleFreeState.NotFree)
+                // The not-free state is left as it is; otherwise free-marry becomes free-married
+                // and any other state becomes married-free.
+                if (userCoupleFreeState != UserCoupleFreeState.NotFree)
                 {
                     DataShortcut.GetMyDatail().SetUserCoupleFreeState(userCoupleFreeState == UserCoupleFreeState.FreeMarry ? UserCoupleFreeState.FreeMarried : UserCoupleFreeState.MarriedFree);
                 }

@@ -1,7 +1,7 @@
 /// <summary>
 /// Whether the couple may hold their wedding for free, as the server sends it in the user's own
 /// details (a byte). A free wedding once held turns FreeMarry into FreeMarried, any other state
-/// into MarriedFree.
+/// but NotFree into MarriedFree.
 /// </summary>
 public enum UserCoupleFreeState
 {

@@ -165,6 +165,7 @@ public class MJChatBubble : MonoBehaviour
                     html = html.Replace(hKey + animatedStickersPack.size, hKey + animatedStickersPack.airSize);
                 }
 
+                chatID = chatInfo.id;
                 BubbleAppear(html);
             }
 
@@ -194,7 +195,11 @@ public class MJChatBubble : MonoBehaviour
         if (chatInfo != null && chatInfo.chatRecord != null)
         {
             // The collider is added only after repositioning, so it fits the new bubble size.
-            NGUITools.AddWidgetCollider(gameObject);
+            Collider widgetCollider = NGUITools.AddWidgetCollider(gameObject);
+            if (widgetCollider != null)
+            {
+                widgetCollider.enabled = true;
+            }
         }
         else if (GetComponent<Collider>() != null)
         {

@@ -197,9 +197,9 @@ public class MahJongShopControl : BaseViewControl<MahJongShopView> {
             MahjongLobbyData lobbyData = DataShortcut.M_MahjongLobbyData;
             //buy item
             State curState = Singleton<SwitchSceneManager>.instance.GetCurState();
-            // Outside the mahjong scene the coin cost is added locally to the player's coin count.
+            // Outside the mahjong scene the coin cost is deducted locally from the player's coin count.
             if (Singleton<ShopInformationManager>.instance[shopId].costType == (int)CostType.MAHJONG_COIN && curState != State.StateMahjong){
-                DataShortcut.GetMyDetail().AddRelaxationCoin(cost);
+                DataShortcut.GetMyDetail().AddRelaxationCoin(-cost);
             }
             OnRefreshMoney();
             Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.MAHJONGLOBBY_REFRESH_RELAXATIONCOIN);

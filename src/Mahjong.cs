@@ -310,8 +310,8 @@ public class MahjongRoomSettingControl : BaseViewControl<MahjongRoomSettingView>
         MahjongRoomSettingData M_RoomSettingData = DataShortcut.M_MahjongRoomSettingData;
         MahjongRoomData M_roomdata = DataShortcut.M_MahjongRoomData;
 
-        // Returns -1 when no stake row is marked, so the settings branch needs a selected stake
-        // row to read ChannelId.
+        // Returns -1 when no stake row is marked; the settings branch then keeps the stored
+        // channel id.
         int index = M_RoomSettingData.GetCreateRoomData().GetSelectScoreIndex();
         
         // Create mode: enters the mahjong state with a new-room request for the selected channel
@@ -325,7 +325,7 @@ public class MahjongRoomSettingControl : BaseViewControl<MahjongRoomSettingView>
         else
         {
             string PWD = M_RoomSettingData.GetCreateRoomInfoByIndex(M_RoomSettingData.GetCreateRoomData().count-1).M_Password;
-            int ChannelId = M_RoomSettingData.GetCreateRoomData().GetDataValueAt(index).M_Id;
+            int ChannelId = index < 0 ? M_RoomSettingData.M_Id : M_RoomSettingData.GetCreateRoomData().GetDataValueAt(index).M_Id;
             // If neither the channel nor the password changed, the dialog just closes and no set
             // request goes to the server.
             if(M_RoomSettingData.M_Id == ChannelId && PWD == M_RoomSettingData.M_Pwd)
@@ -510,6 +510,7 @@ public class MahjongRoomSettingControl : BaseViewControl<MahjongRoomSettingView>
                  {
                      m_Infomations[i].m_ScoreDibanColor = new Color(0.4f, 0.4f, 0.4f, 1);
                      m_Infomations[i].m_IsUnselected = true;
+                     m_Infomations[i].m_ScoreSprite = 0;
                  }
                  else
                  {

@@ -2176,8 +2176,8 @@ public class MahjongControl : BaseViewControl<MahjongView>
 
 
         // pickPos 0 draws from the front of the wall. Any other value draws from index
-        // GetMjCount()-1, which is the whole tile count, not the current wall length.
-        MjPai mj = PickPai(playerIndex, pickPos == 0 ? 0 : (_data.GetMjCount() - 1));
+        // GetMJList().Count-1, the last tile of the current wall.
+        MjPai mj = PickPai(playerIndex, pickPos == 0 ? 0 : (_data.GetMJList().Count - 1));
 
 
 

@@ -155,11 +155,12 @@ public class MahjongData : BaseData {
     }
 
     /// <summary>
-    /// Only the first die is stored, so GetDice2 returns whatever m_dice2 already held.
+    /// Stores both dice for GetDice1 and GetDice2.
     /// </summary>
     public void SetDice(byte dice1, byte dice2)
     {
         m_dice1 = dice1;
+        m_dice2 = dice2;
     }
 
     public byte GetDice1()
@@ -483,7 +484,7 @@ public class MahjongData : BaseData {
     }
 
     /// <summary>
-    /// _playerIndex is created only once and kept across rounds, while every other per-player array
+    /// _playerIndex is kept across rounds unless the player count changes, while every other per-player array
     /// is rebuilt on each call.
     /// </summary>
     public void InitData()
@@ -491,7 +492,7 @@ public class MahjongData : BaseData {
         mvp = 255;//初始化MVP为无人数
         _MjList.Clear();
         _LastMj = null;
-        if (_playerIndex == null)
+        if (_playerIndex == null || _playerIndex.Length != _mjInfo.m_playersNum)
             _playerIndex = new int[_mjInfo.m_playersNum];
         _PaiOnTheDesk = new List<MjPai>[_mjInfo.m_playersNum];
         _playerList = new List<MjPai>[_mjInfo.m_playersNum];

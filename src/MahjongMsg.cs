@@ -116,7 +116,7 @@ public class MahjongMsg
         LogManager.Instance.DebugLog("selectLost:" + (PaiType)((byte)paiType + 1));
         MahjongRoomData roomData = DataShortcut.M_MahjongRoomData;
         // Payload order: server id, room id, own uid, suit byte.
-        ClientSocket.Instance.SendMessage(25000, 105, roomData.M_ServerId, roomData.M_RoomId, roomData.M_MyUid, (byte)paiType - 1);
+        ClientSocket.Instance.SendMessage(25000, 105, roomData.M_ServerId, roomData.M_RoomId, roomData.M_MyUid, (byte)((byte)paiType - 1));
     }
 
     public static void OnSelectLostAck(Message msg)
@@ -489,6 +489,7 @@ public class MahjongMsg
     {
         GetPID(msg);
         byte userIndexCnt = 0;
+        msg.Pop(ref userIndexCnt);
         for (int i = 0; i < userIndexCnt; i++)
         {
             byte userIndex = 0;

@@ -6,6 +6,8 @@ using UnityEngine;
 /// </summary>
 public class MahjongPlayerControl : BaseViewControl<MahjongPlayerView>
 {
+    // Number of hands created at the last deal.
+    private int handCount = 0;
     MahjongPlayerView view { get { return acn; } }
     protected override void OnInit()
     {
@@ -49,6 +51,7 @@ public class MahjongPlayerControl : BaseViewControl<MahjongPlayerView>
     private void OnInitHand(params object[] objs)
     {
         int p = (int)objs[0];
+        handCount = p;
         for (int i = 0; i < p; i++)
         {
             // Local index i is turned into a server slot to find the room user and its hand
@@ -104,8 +107,8 @@ public class MahjongPlayerControl : BaseViewControl<MahjongPlayerView>
 
     private void OnMahjongOver(params object[] objs)
     {
-        // A fixed four seats are pushed down, whatever the player count.
-        for (int i = 0; i < 4; i++)
+        // Each seat that was dealt a hand is pushed down.
+        for (int i = 0; i < handCount; i++)
         {
             view.TuiPai(i, GetGenderByIndex(i));
         }

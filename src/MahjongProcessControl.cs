@@ -210,6 +210,7 @@ public class MahjongProcessControl : BaseControl
     void OnReConnect(params object[] objs)
     {
         _status = MJPlayingStatus.RECONNECT;
+        load = 0;
         mj = DataShortcut.M_MahjongData.GetMj();
         TriggerEvent(GameEvent.MAHJONG_PROCESS_INITDATA, mj.m_playersNum);
     }

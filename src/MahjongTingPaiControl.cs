@@ -266,16 +266,15 @@ public class MJTingPaiInfo
 	public byte M_PaiType
 	{
 		get{
-			// The result is a byte, so the top bits are dropped: a left shift of 8 gives 0 and a
-			// right shift of 8 gives 0 for any byte value.
-			return (byte)(m_ServerBum << 8) ;
+			// The type sits in the high four bits of the byte.
+			return (byte)((m_ServerBum & 0xF0) >> 4) ;
 		}
 	}
 
 	public byte M_PaiVal
 	{
 		get{
-			return (byte)(m_ServerBum >>8) ;
+			return (byte)(m_ServerBum & 0x0F) ;
 		}
 	}
 }

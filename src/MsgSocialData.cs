@@ -291,7 +291,7 @@ public class MsgSocialData : BaseData
     }
     public void RemoveLocalChat(SocialInformation info)
     {
-        Singleton<ChatInfoManager>.instance.RemoveChat(m_SelectUserIndex, info.M_GSCode);
+        Singleton<ChatInfoManager>.instance.RemoveChat(info.userIndex, info.M_GSCode);
         DeleteText(info);
     }
     public void RemoveLocalChatUser(SocialInformation info)

@@ -157,10 +157,12 @@ public class MusicPlayControl : BaseViewControl<MusicPlayView>
         using (WWW www = new WWW(url))
         {
             yield return www;
-            if (www.isDone)
+            if (www.isDone && string.IsNullOrEmpty(www.error))
             {
-                AudioClip audioClip = www.GetAudioClip(false, true);
-                PlayMusic(audioClip);
+                AssetBundleRequest asc = www.assetBundle.LoadAssetAsync(musicId.ToString(), typeof(AudioClip));
+                yield return asc;
+                m_assetBundle = www.assetBundle;
+                PlayMusic(asc.asset as AudioClip);
                 SaveMusicData(www.bytes,musicId);
             }
 
@@ -381,12 +383,11 @@ public class MusicPlayControl : BaseViewControl<MusicPlayView>
             // The audio object outlives scene changes, so music keeps playing between scenes.
             GameObject.DontDestroyOnLoad(go);
             _audioSource = go.AddComponent<AudioSource>();
-            // Loop is set only when the source is first made, so it follows the id playing at that
-            // moment.
-            _audioSource.loop = _musicId == 5000;
             _audioSource.volume = _volume;
             _audioSource.playOnAwake = false;
         }
+        // Loop is set for each clip, so it follows the id playing at that moment.
+        _audioSource.loop = _musicId == 5000;
 
         // The clip is only assigned here; OnUpdate starts it once status is Loading and the clip
         // has loaded.

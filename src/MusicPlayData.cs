@@ -164,9 +164,15 @@ public class MusicPlayData : BaseData
     /// </summary>
     public void RandomSort()
     {
-        // Random.Range with int bounds excludes the upper bound, so the comparer returns only -1
-        // or 0 at random.
-        _MusicList.Sort((x, y) => (Random.Range(-1, 1)));
+        // Random.Range with int bounds excludes the upper bound, so each swap picks an index
+        // from 0 to i.
+        for (int i = _MusicList.Count - 1; i > 0; i--)
+        {
+            int j = Random.Range(0, i + 1);
+            int tmp = _MusicList[i];
+            _MusicList[i] = _MusicList[j];
+            _MusicList[j] = tmp;
+        }
     }
 
 

@@ -10,11 +10,13 @@ public class MyFamilyManagerControl : BaseViewControl<MyFamilyManagerView>
     MyFamilyManagerView m_View { get { return acn; } }
     #region Info
     /// <summary>
-    /// Index of the row last acted on. The kick and transfer replies look the member up again
-    /// through this index, so a later click on another row before a reply arrives retargets the
-    /// update.
+    /// Index of the row last acted on.
     /// </summary>
     private int m_DataIndex;
+    /// <summary>
+    /// Member ID of the last confirmed kick or transfer request, used when its reply arrives.
+    /// </summary>
+    private int m_ReqMemberID;
     #endregion
 
     #region Method
@@ -106,6 +108,7 @@ public class MyFamilyManagerControl : BaseViewControl<MyFamilyManagerView>
     {
         // int.Parse throws if the dialog returns anything that is not the ID string set above.
         int memberID = int.Parse(what);
+        m_ReqMemberID = memberID;
         FamilyMessage.OnFamilyKickMemberReq(memberID);
     }
     private void OnTransferClick(params object[] objs)
@@ -121,6 +124,7 @@ public class MyFamilyManagerControl : BaseViewControl<MyFamilyManagerView>
     public void OnTransferCallOk(string what)
     {
         int memberID = int.Parse(what);
+        m_ReqMemberID = memberID;
         FamilyMessage.OnFamilTransferMasterReq(memberID);
     }
     private void OnTransferCancelClick(params object[] objs)
@@ -141,11 +145,8 @@ public class MyFamilyManagerControl : BaseViewControl<MyFamilyManagerView>
         int result = (int)objs[0];
         if (result == 0)
         {
-            int memberID;
-            string memberName;
-            DataShortcut.M_FamilyData.GetManagerUserInfo(m_DataIndex, out memberID, out memberName);
             // The member ID is passed to a method named for a user index.
-            DataShortcut.M_FamilyData.RemoveColletionByUserIndex(memberID);
+            DataShortcut.M_FamilyData.RemoveColletionByUserIndex(m_ReqMemberID);
         }
     }
     private void OnTransferMasterAck(params object[] objs)
@@ -153,10 +154,7 @@ public class MyFamilyManagerControl : BaseViewControl<MyFamilyManagerView>
         int result = (int)objs[0];
         if (result == 0)
         {
-            int memberID;
-            string memberName;
-            DataShortcut.M_FamilyData.GetManagerUserInfo(m_DataIndex, out memberID, out memberName);
-            DataShortcut.M_FamilyData.ChangeTransferUserIndex(memberID);
+            DataShortcut.M_FamilyData.ChangeTransferUserIndex(m_ReqMemberID);
             
         }
     }

@@ -111,6 +111,10 @@ public class NewGuideBeatClick : InstructionHandller
             case "3":
                 instructionClick.HandleInstruction(ClickNext, new string[] { isForceGuide ? "1" : "2", rightBeatBallPath, "OnClick", sceneName });
                 break;
+            default:
+                index++;
+                ClickNext();
+                return;
         }
         // Incremented after HandleInstruction; this relies on the click finishing later, since a
         // synchronous ClickNext callback would run with the old index.

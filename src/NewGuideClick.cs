@@ -133,6 +133,8 @@ public class NewGuideClick : InstructionHandller
         Singleton<EventControlSingleton<GlobleEventController, int>>.instance.RemoveEventHandler(GlobleEvent.LeaveScene, OnSceneChange);
         Singleton<EventControlSingleton<GlobleEventController, int>>.instance.RemoveEventHandler(GlobleEvent.UIWidgetEnable, OnUIWidgetEnable);
         Singleton<EventControlSingleton<GlobleEventController, int>>.instance.RemoveEventHandler(GlobleEvent.UIWidgetStart, OnUIWidgetEnable);
+        UICamera.rayCastIgnoreCallBack -= UIRayCastFilter;
+        FingerTouch.rayCastIgnoreCallBack -= UIRayCastFilter;
         if (onClickObj != null)
         {
             onClickObj.Stop();
@@ -153,7 +155,10 @@ public class NewGuideClick : InstructionHandller
         {
             targetObj = ColliderObj(obj);
             // ColliderObj may return null when no ancestor has a collider.
-            AttachFocus(targetObj, isForceGuide, guideDir, StepOverCallBack);
+            if (targetObj != null)
+            {
+                AttachFocus(targetObj, isForceGuide, guideDir, StepOverCallBack);
+            }
         }
     }
 
@@ -172,6 +177,8 @@ public class NewGuideClick : InstructionHandller
         //这里可能存在一个问题，切换场景，相同类型的组件还没有销毁，可能会引发更换后不再监听问题
         else if (isWaitClick && Singleton<SwitchSceneManager>.instance.GetCurState().ToString().Equals(sceneName))
         {
+            UICamera.rayCastIgnoreCallBack -= UIRayCastFilter;
+            FingerTouch.rayCastIgnoreCallBack -= UIRayCastFilter;
             UICamera.rayCastIgnoreCallBack += UIRayCastFilter;
             FingerTouch.rayCastIgnoreCallBack += UIRayCastFilter;
         }

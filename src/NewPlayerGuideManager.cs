@@ -157,6 +157,7 @@ public class NewPlayerGuideManager : SingletonBehaviour<NewPlayerGuideManager> {
                 while (string.IsNullOrEmpty(NewGuideData.instance.GetCurrentInstruction()[4])
                     || NewGuideData.instance.GetCurrentInstruction()[4].Equals(sceneName)) {
                     res = NewGuideData.instance.StepOn();
+                    if (!res || NewGuideData.instance.GetCurrentInstruction() == null) break;
                 }
 
                 if (res) {

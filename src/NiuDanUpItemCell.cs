@@ -17,8 +17,8 @@ public class NiuDanUpItemCell : ItemResourceCell
         BagData _BagData = DataShortcut.M_BagData;
         BagInformation _BagInfomation = _BagData.GetBagInfoByItemcode(itemId);
 
-        // The sign is left untouched when the bag has no entry for this item or no sprite is
-        // assigned, so a reused cell keeps its previous sign state.
+        // The sign is left untouched when no sprite is assigned, and hidden when the bag
+        // has no entry for this item.
         if (this.m_Sign != null && _BagInfomation != null)
         {
             string signName = _BagInfomation.GetSignName();
@@ -32,6 +32,10 @@ public class NiuDanUpItemCell : ItemResourceCell
                 this.m_Sign.spriteName = signName;
                 this.m_Sign.alpha = 1;
             }
+        }
+        else if (this.m_Sign != null)
+        {
+            this.m_Sign.alpha = 0;
         }
 
 

@@ -781,11 +781,12 @@ public class NiuDanView : BaseView
     {
         PopupMask.MaskSelected -= OnAvatarMaskClick;
         SetGameObjectActive(m_RenderShow.gameObject, false, string.Empty);
-        // The role is deleted here but m_RoleGroup keeps its reference. The next ShowAvatar will
-        // therefore call Equip on it instead of creating a new role.
+        // The role is deleted here and m_RoleGroup is cleared, so the next ShowAvatar creates a
+        // new role.
         if (m_RoleGroup != null)
         {
             SingletonBehaviour<RoleFactory>.instance.DeleteRole(m_RoleGroup);
+            m_RoleGroup = null;
         }
     }
 

@@ -95,6 +95,11 @@ public class NormalTaskControl : BaseViewControl<NormalTaskView>
         m_CellSelectedIndex = (int)objs[1];
 
         NormalTaskData.TaskData taskData = DataShortcut.M_NormalTaskData.GetTaskInfoByIndex(m_TaskIndexSel);
+        if (taskData == null || taskData.M_TaskDetail == null)
+        {
+            SetTaskViewNoReward();
+            return;
+        }
 
         // The task's description text is used as a format string with progress as argument {0}.
         acn.SetTaskDesc(string.Format(taskData.M_TaskDetail.desc, taskData.progress));
@@ -138,12 +143,12 @@ public class NormalTaskControl : BaseViewControl<NormalTaskView>
         if (err == 0)
         {
             int taskID = (int)objs[1];
-            // Rewards come from the locally selected task; the taskID sent back in the reply is
-            // read but not used for the lookup.
-            NormalTaskData.TaskData taskData = DataShortcut.M_NormalTaskData.GetTaskInfoByIndex(m_TaskIndexSel);
+            // Rewards come from the task whose ID is sent back in the reply.
+            NormalTaskData.TaskData taskData = DataShortcut.M_NormalTaskData.GetTaskInfoByID(taskID);
 
             // The previous reward popup data is cleared first so only this claim is shown.
             DataShortcut.M_BagData.ClearRewards();
+            if (taskData != null)
             foreach (NormalTaskData.TaskData.Reward reward in taskData.listRewards)
             {
                 int itemCode = reward.nItemcode;

@@ -16,7 +16,8 @@ public class NoticeDlgControl : BaseViewControl<NoticeDlgView>
     private string m_ConfirmContent = string.Empty;
     private string m_CancelContent = string.Empty;
     /// <summary>
-    /// STATE_CHOOSE shows only the OK button, centred; STATE_NO_BTN hides both buttons.
+    /// STATE_CHOOSE shows OK and cancel, STATE_OK_ONLY only the OK button, centred; STATE_NO_BTN
+    /// hides both buttons.
     /// </summary>
     private NoticeDlgState m_NoticeState = NoticeDlgState.STATE_CHOOSE;
 
@@ -279,18 +280,24 @@ public class NoticeDlgControl : BaseViewControl<NoticeDlgView>
         // dialog.
         UnloadPanelRes();
 
-        if (m_ConfirmClick != null)
+        NoticeBtnClick confirmClick = m_ConfirmClick;
+        NoticeBtnClickWithParam confirmClickWithParam = m_ConfirmClickWithParam;
+        string callBackParam = m_CallBackParam;
+        // Each callback is cleared before it runs so that a repeated event cannot call it
+        // twice.
+        m_ConfirmClick = null;
+        if (confirmClickWithParam != null)
         {
-            m_ConfirmClick();
-            // Each callback is cleared after it runs so that a repeated event cannot call it
-            // twice.
-            m_ConfirmClick = null;
-        }
-        if (m_ConfirmClickWithParam != null)
-        {
-            m_ConfirmClickWithParam(m_CallBackParam);
             m_ConfirmClickWithParam = null;
             m_CallBackParam = string.Empty;
+        }
+        if (confirmClick != null)
+        {
+            confirmClick();
+        }
+        if (confirmClickWithParam != null)
+        {
+            confirmClickWithParam(callBackParam);
         }
     }
 
@@ -298,17 +305,24 @@ public class NoticeDlgControl : BaseViewControl<NoticeDlgView>
     {
         UnloadPanelRes();
 
-        if (m_CancleClick != null)
+        NoticeBtnClick cancleClick = m_CancleClick;
+        NoticeBtnClickWithParam cancelClickWithParam = m_CancelClickWithParam;
+        string callBackParam = m_CallBackParam;
+        m_CancleClick = null;
+        if (cancelClickWithParam != null)
         {
-            m_CancleClick();
-            m_CancleClick = null;
-        }
-
-        if (m_CancelClickWithParam != null)
-        {
-            m_CancelClickWithParam(m_CallBackParam);
             m_CancelClickWithParam = null;
             m_CallBackParam = string.Empty;
+        }
+
+        if (cancleClick != null)
+        {
+            cancleClick();
+        }
+
+        if (cancelClickWithParam != null)
+        {
+            cancelClickWithParam(callBackParam);
         }
     }
 

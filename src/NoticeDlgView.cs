@@ -101,16 +101,21 @@ public class NoticeDlgView : BaseView
     {
         if (dlgState == NoticeDlgState.STATE_CHOOSE)
         {
-            m_BtnCancle.gameObject.SetActive(false);
+            m_BtnCancle.gameObject.SetActive(true);
             m_BtnOK.gameObject.SetActive(true);
-
-            // With a single button it is moved to x = 2 so that it sits roughly centred.
-            m_BtnOK.transform.localPosition = new Vector3(2, m_BtnOK.transform.localPosition.y, -1);
         }
         else if (dlgState == NoticeDlgState.STATE_NO_BTN)
         {
             m_BtnCancle.gameObject.SetActive(false);
             m_BtnOK.gameObject.SetActive(false);
+        }
+        else
+        {
+            m_BtnCancle.gameObject.SetActive(false);
+            m_BtnOK.gameObject.SetActive(true);
+
+            // With a single button it is moved to x = 2 so that it sits roughly centred.
+            m_BtnOK.transform.localPosition = new Vector3(2, m_BtnOK.transform.localPosition.y, -1);
         }
     }
 

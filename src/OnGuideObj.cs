@@ -199,7 +199,7 @@ public class OnGuideObj : MonoBehaviour {
     public void Stop() {
         DestroyGuideIcon();
         // Only this component is destroyed. The target control itself stays.
-        Destroy(this);
+        DestroyImmediate(this);
     }
 
     void OnDestroy() {

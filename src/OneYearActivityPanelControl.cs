@@ -38,10 +38,10 @@ public class OneYearActivityPanelControl : BaseViewControl<OneYearActivityPanelV
     protected void OnrTabClicked(params object[] objs)
     {
         int index = ((int)objs[0]);
-        m_currenttabIndex = index;
         // The data index is a position in keys, which has already skipped row 0, so it maps to a
         // row ID here.
         int id = OneYearActivityPanelModel.instance.keys[index];
+        m_currenttabIndex = id;
 
 
         OneYearActivityPanelInfo info = OneYearActivityPanelModel.instance[id];
@@ -54,9 +54,9 @@ public class OneYearActivityPanelControl : BaseViewControl<OneYearActivityPanelV
     }
     protected void OnBigImageClicked(params object[] objs)
     {
-        // m_currenttabIndex comes from a tab click or the reset value of 1, but here it is used as
-        // a position in the full data, not in keys.
-        OneYearActivityPanelInfo info = OneYearActivityPanelModel.instance.GetDataValueAt(m_currenttabIndex);
+        // m_currenttabIndex is the row ID of the tab clicked last, or the reset value of 1, the
+        // row the view shows first.
+        OneYearActivityPanelInfo info = OneYearActivityPanelModel.instance[m_currenttabIndex];
         ImportExternalDll.PopupBox0(info.website);
 
     }

@@ -37,9 +37,8 @@ public class PagingView : BaseView
 
     protected virtual void OnItemTouch(int cellindex, int index, string msg)
     {
-        // Sends the cell index, not the data index; the paging tasks compare it against row
-        // counts.
-        Util.SendMessage(GameEvent.FRIENDSBLOG_ITEMTOUCH, cellindex, this, m_Obj);
+        // Sends the data index; the paging tasks compare it against row counts.
+        Util.SendMessage(GameEvent.FRIENDSBLOG_ITEMTOUCH, index, this, m_Obj);
     }
 
 

@@ -303,7 +303,7 @@ public class PanelBuySingleControl : BaseViewControl<PanelbuySingleView>
 			else
 			{
 				// deductionType must parse as an integer here, or int.Parse throws.
-				ShopMessage.SHBuyItemReq(shopItemInfo.productId, int.Parse(shopItemInfo.deductionType), m_DeductionCount, m_buyAddr);
+				ShopMessage.SHBuyItemReq(shopItemInfo.productId, int.Parse(shopItemInfo.deductionType), ((m_Option & 2) != 0) ? 0 : m_DeductionCount, m_buyAddr);
 			}
 			DestroyView();
 		}

@@ -638,6 +638,9 @@ public partial class PatchDownloadCtrl : MonoBehaviour
     void OnDownloadOBBFailure(params object[] objs)
     {
         Singleton<LogManager>.instance.DebugLog("OnDownloadOBBFailure");
+
+        string error = (string)objs[1];
+        StateUpdate.instance.CheckException(error);
     }
 
     void EmptyDirectory(string source,string fileNotDel)

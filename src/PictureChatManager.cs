@@ -140,6 +140,7 @@ public class PictureChatManager : Singleton<PictureChatManager>, ICollectionSing
 		                           (HTTPTaskBase task) =>
 		                           {
 										byte[] fileBytes = task.Data;
+										PictureDownloadTask doneTask;
 										Singleton<LogManager>.instance.DebugLog("req curUrl:"+curUrl);
 											//下载成功
 										if (fileBytes != null)
@@ -149,25 +150,29 @@ public class PictureChatManager : Singleton<PictureChatManager>, ICollectionSing
 												// Callbacks get 0 on success and 1 on failure; all
 												// combined callbacks fire before the dictionary
 												// entry is removed.
-												if (m_DicPictureDownloadTasks[filename].m_LoadResult != null )
+												if (m_DicPictureDownloadTasks.TryGetValue(filename, out doneTask) && doneTask.m_LoadResult != null )
 												{
-													m_DicPictureDownloadTasks[filename].m_LoadResult(0);
-													m_DicPictureDownloadTasks[filename].m_LoadResult -= LoadResult;
+													doneTask.m_LoadResult(0);
+													doneTask.m_LoadResult -= LoadResult;
 												}
 										}
 										else
 										{
 											//下载失败
-											if (m_DicPictureDownloadTasks[filename].m_LoadResult != null)
+											if (m_DicPictureDownloadTasks.TryGetValue(filename, out doneTask) && doneTask.m_LoadResult != null)
 											{
-												m_DicPictureDownloadTasks[filename].m_LoadResult(1);
-												m_DicPictureDownloadTasks[filename].m_LoadResult -= LoadResult;
+												doneTask.m_LoadResult(1);
+												doneTask.m_LoadResult -= LoadResult;
 											}
 										}
 										// The buffer is freed before TaskEnd so the next task can
 										// reuse it.
 										bufferInfo.SetActive(false);
-										TaskEnd(filename);
+										// A task dropped by ClearTasks is no longer counted.
+										if (doneTask != null)
+										{
+											TaskEnd(filename);
+										}
 		                           },
 
 		                           3

@@ -134,6 +134,10 @@ public class PlayerInfoMainView : BaseView
     {
         // Clearing the texture first keeps a stale avatar from showing before the first refresh.
         M_UserPhoto.textureName = string.Empty;
+    }
+
+    private void OnEnable()
+    {
         GameEventControl.instance.TriggerEvent(GameEvent.PLAYERINFOMAIN_VIEW_OPEN, this);
     }
 

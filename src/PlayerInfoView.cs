@@ -1016,8 +1016,8 @@ public class PlayerInfoView : BaseView
 
         //配偶
         m_Couple_Couple_NickName.text = userDetail.coupleName;
-        m_Couple_Couple_Photo.textureName = coupleDetail.strHeadTime;
-        m_Couple_Couple_HeadFrame.spriteName = coupleDetail.GetDressItemCodeByType(DressUpType.HeadFrame).ToString();
+        m_Couple_Couple_Photo.textureName = coupleDetail == null ? string.Empty : coupleDetail.strHeadTime;
+        m_Couple_Couple_HeadFrame.spriteName = coupleDetail == null ? string.Empty : coupleDetail.GetDressItemCodeByType(DressUpType.HeadFrame).ToString();
 
         //情侣属性信息
         m_Couple_LV_Level.text = CONST_LV + userDetail.GetCoupleLevel().ToString();

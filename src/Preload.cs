@@ -254,6 +254,7 @@ public class Preload : MonoBehaviour
                 Singleton<LogManager>.instance.DebugLog("scene bundle error");
             else
             {
+                bundle = ar.assetBundle;
                 yield return 1;
             }
         }

@@ -351,6 +351,12 @@ public class RankManager : Singleton<RankManager> ,ICollectionSingleton
                 co_tmp = rankInformation.couplename;
                 rankInformation.couplename = rankInformation.nickname;
                 rankInformation.nickname = co_tmp;
+                byte vip_tmp = rankInformation.byCoupleVIP;
+                rankInformation.byCoupleVIP = rankInformation.byVIP;
+                rankInformation.byVIP = vip_tmp;
+                vip_tmp = rankInformation.byCoupleVIPNew;
+                rankInformation.byCoupleVIPNew = rankInformation.byVIPNew;
+                rankInformation.byVIPNew = vip_tmp;
             }
             _rankInformations[rankInformation.nickname] = rankInformation;
         }

@@ -1,4 +1,5 @@
 public class RankMessage {
+	private static int weddingPageSize = 0;
 	/// <summary>
 	/// index selects the page to request.
 	/// </summary>
@@ -22,15 +23,17 @@ public class RankMessage {
 		
 		message.Clear();
 		message.Pop (ref curPage).Pop (ref maxPage).Pop (ref count);
+		if (count > weddingPageSize)
+			weddingPageSize = count;
 		// Page 0 starts a fresh list; later pages append.
 		if (curPage == 0)
 			DataShortcut.M_RankData.ClearWeddingRank();
 		
 		for (int i = 0; i < count; i++) {
 			message.Pop (ref nickname).Pop (ref couplename).Pop (ref blessing).Pop (ref weddingTime);
-			// Global index assumes every page has this page's count, e.g. page 2 with 50 rows
+			// Global index uses the full page size seen so far, e.g. page 2 with 50-row pages
 			// starts at 100.
-			DataShortcut.M_RankData.AddWeddingRankInfo (nickname, couplename, blessing,weddingTime, i + curPage * count);
+			DataShortcut.M_RankData.AddWeddingRankInfo (nickname, couplename, blessing,weddingTime, i + curPage * weddingPageSize);
 		}
 
 		Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.RK_MERRY_BLESS_ACK, curPage, maxPage);

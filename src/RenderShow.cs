@@ -43,7 +43,7 @@ public class RenderShow : MonoBehaviour
                 else
                 {
                     // No camera yet means Render never ran with an avatar, so size and build it
-                    // now; otherwise the existing camera only needs re-enabling.
+                    // now; otherwise the existing camera and texture are re-enabled on the current layer.
                     if (_renderCamera == null)
                     {
                         MakePixelPerfect();
@@ -51,6 +51,8 @@ public class RenderShow : MonoBehaviour
                     }
                     else
                     {
+                        _uiTexture.enabled = true;
+                        _renderCamera.cullingMask = (int)Mathf.Pow(2, currentLayer);
                         _renderCamera.enabled = true;
                     }
                 }
@@ -264,6 +266,7 @@ public class RenderShow : MonoBehaviour
     {
         avatar = null;
         RenderData.layers.Remove(currentLayer);
+        _renderData.currentLayer = -1;
     }
 
     void OnDestroy()

@@ -67,10 +67,14 @@ public class ReplayKitControl : BaseViewControl<ReplayKitView>
         // objs[0] must be a string; any value other than "start" or "stop" leaves the button icon
         // unchanged.
         string state = (string)objs[0];
+        if (acn == null)
+        {
+            return;
+        }
         if (state.Equals("start"))
         {
-            // Unlike the other handlers this is a customer event, so acn is dereferenced without a
-            // check and the view must already be open.
+            // Unlike the other handlers this is a customer event, so it may arrive while the view
+            // is not open; acn is checked above.
             acn.UpdateUI(true);
         } else if(state.Equals("stop"))
         {

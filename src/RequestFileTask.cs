@@ -80,6 +80,7 @@ public class RequestFileTask : HTTPTaskDownloadBase
         var count = 0;
         while (count < RetryTimes)
         {
+            this.TaskState = TaskStateType.RUNNING;
             using (_www = new UnityWebRequest())
             {
                 try
@@ -234,6 +235,10 @@ public class RequestFileTask : HTTPTaskDownloadBase
                         trace += data[i] + ";";
                     }
                     Singleton<LogManager>.instance.DebugLogError(trace);
+                }
+                if (_buffer == null || (_currentReceivedLength + dataLength > _buffer.Length && (_taskObj == null || _buffer != _taskObj.M_Buffer)))
+                {
+                    System.Array.Resize(ref _buffer, _currentReceivedLength + dataLength);
                 }
                 // The target must hold the whole body; a caller buffer smaller than the content
                 // throws here.

@@ -61,6 +61,7 @@ public class RequestTask : HTTPTaskDownloadBase
                 }
 
                 _lastActiveTime = Time.time;
+                this.TaskState = TaskStateType.RUNNING;
                 while (!_www.isDone && !HasError)
                 {
                     _CheckTransportTimeout();

@@ -159,7 +159,7 @@ public class ResourceLoad : MonoBehaviour {
 			if(basePath == "Avatar2D/" || dynamic)
 			{
 				//修改放大问题
-				if(basePath == "Avatar2D/" && !refreshName.EndsWith("_s"))
+				if(basePath == "Avatar2D/" && !_resourceName.EndsWith("_s"))
 				{
 					Vector3 localScale = transform.localScale;
 					localScale *= 1.2075472f;

@@ -18,12 +18,13 @@ public class RewardClientModel : CollectionSingleton<RewardClientModel, RewardCl
     protected override int indexerFieldID { get { return 0; } }
 
     /// <summary>
-    /// The first call for a key builds the list and caches it; later calls return that cached list
-    /// even if gender differs.
+    /// The first call for a key and gender builds the list and caches it; later calls with the same
+    /// key and gender return that cached list.
     /// </summary>
     public List<int> GetRewardItems(string rewardKey, Gender gender)
     {
-        if (!m_DicRewardItems.ContainsKey(rewardKey))
+        string cacheKey = rewardKey + "|" + gender;
+        if (!m_DicRewardItems.ContainsKey(cacheKey))
         {
             List<int> rewardKeys = new List<int>(_informations.Keys);
             List<int> itemCodes = new List<int>();
@@ -51,9 +52,9 @@ public class RewardClientModel : CollectionSingleton<RewardClientModel, RewardCl
                 }
             }
 
-            m_DicRewardItems.Add(rewardKey, itemCodes);
+            m_DicRewardItems.Add(cacheKey, itemCodes);
         }
 
-        return m_DicRewardItems[rewardKey];
+        return m_DicRewardItems[cacheKey];
     }
 }

@@ -154,6 +154,9 @@ public class RewardDistributionControl : BaseViewControl<RewardDistributionView>
 
 		List<int> memberIndexList = DataShortcut.M_SuperGroupData.GetSelectUserIndexs ();
 
+		foreach (int memberIndex in memberIndexList)
+			DataShortcut.M_RewardDistributionData.SetMemberRewards (memberIndex, 0);
+
 		for (int i = 0; i < memberIndexList.Count; i++) {
 			// Each call is clamped by what remains unassigned at that moment.
 			DataShortcut.M_RewardDistributionData.SetMemberRewards (memberIndexList [i], i < memberIncreased ? rewardAverage + 1 : rewardAverage);
@@ -186,9 +189,9 @@ public class RewardDistributionControl : BaseViewControl<RewardDistributionView>
 		int maxDiamond = diamondLeft + DataShortcut.M_RewardDistributionData.GetMemberReward (m_MemberIndexSel);
 
 		acn.SetRewardTotal(maxDiamond);
-		// maxDiamond is 0 when nothing is assigned and nothing is left, and the float division
-		// then gives NaN.
-		acn.SetSliderValue((float)DataShortcut.M_RewardDistributionData.GetMemberReward (m_MemberIndexSel) / maxDiamond);
+		// maxDiamond is 0 when nothing is assigned and nothing is left, and the slider is then
+		// set to 0.
+		acn.SetSliderValue(maxDiamond > 0 ? (float)DataShortcut.M_RewardDistributionData.GetMemberReward (m_MemberIndexSel) / maxDiamond : 0f);
 		acn.SetRewardNotDis(DataShortcut.M_RewardDistributionData.M_CurrentDiamondLeft);
 		acn.SetRewardDis(DataShortcut.M_RewardDistributionData.GetMemberReward (m_MemberIndexSel));
 	}

@@ -132,10 +132,10 @@ public class RoleActionBase : RoleActionInterface
 
         move *= m_MoveSpeed;
 
-        // The limits are compared with the squared length: with max 2 a move of length 1.5 (sqr
-        // 2.25) is rescaled to length 2, and anything under sqr 0.01 is treated as stopping.
+        // The squared length is compared with the squared limits: with max 2 only a move longer
+        // than 2 is rescaled to length 2, and anything under sqr 0.01 is treated as stopping.
         sqrMagnitude = move.sqrMagnitude;
-        if (sqrMagnitude > m_MaxSpeed)
+        if (sqrMagnitude > m_MaxSpeed * m_MaxSpeed)
         {
             move = move.normalized * m_MaxSpeed;
         }
@@ -143,7 +143,7 @@ public class RoleActionBase : RoleActionInterface
         {
             move = Vector3.zero;
         }
-        else if (sqrMagnitude < m_MinSpeed)
+        else if (sqrMagnitude < m_MinSpeed * m_MinSpeed)
         {
             move = move.normalized * m_MinSpeed;
         }

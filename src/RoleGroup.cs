@@ -1219,6 +1219,8 @@ public class RoleGroup : MonoBehaviour
                     M_Character2.transform.localPosition = Vector3.zero;
                     M_Character2.transform.localEulerAngles = Vector3.zero;
                 }
+
+                RefreshPos();
             }
             
             ResetHost();
@@ -1402,7 +1404,7 @@ public class RoleGroup : MonoBehaviour
         {
             // A loop value of 1 loops, and 254 plays the motion once. PlayMotionListLoop and
             // PlayMotionList use the same two values.
-            M_Character1.PlayFixedMotion(path, motion, loop ? (byte)1 : (byte)254, null, null, animNormalizedTime, animFrameZoom);
+            M_Character1.PlayFixedMotion(path, motion, loop ? (byte)1 : (byte)254, func, func2, animNormalizedTime, animFrameZoom);
         }
     }
 

@@ -999,7 +999,7 @@ public class RoomData : BaseData
         if (m_iMySlot == oldSlot || m_iMySlot == newSlot)
         {
             byte otherSlot = GetTogetherRideOtherSlot((byte)m_iMySlot);
-            if (otherSlot != RoomData.RIDE_INVITE_INIT_SLOT && otherSlot == m_iMySlot)
+            if (otherSlot != RoomData.RIDE_INVITE_INIT_SLOT)
             {
                 Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ROOM_TOGETHER_RIDE_OTHER_CANCEL);
             }

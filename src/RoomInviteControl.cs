@@ -254,7 +254,7 @@ public class RoomInviteControl : BaseViewControl<RoomInviteView>
         State curState = Singleton<SwitchSceneManager>.instance.GetCurState();
         State lastState = Singleton<SwitchSceneManager>.instance.GetLastState();
         if ((lastState == State.StateLadder || lastState == State.StateRift)
-            && !(curState == State.StateLadderGame && curState == State.StateRiftGame))
+            && (curState == State.StateLadderGame || curState == State.StateRiftGame))
         {
             return true;
         }

@@ -60,6 +60,8 @@ public class RoomSettingView : BaseView
     /// no star check.
     /// </summary>
     private readonly int[] RewardStarNum = new int[]{20, 40, 60 };
+
+    private string[] m_rewardBtnDefaultText;
 	
     /// <summary>
     /// 唱歌界面初始化
@@ -67,6 +69,12 @@ public class RoomSettingView : BaseView
     private void Awake()
     {
         m_roomData = DataShortcut.M_RoomData;
+
+        m_rewardBtnDefaultText = new string[m_rewardGetBtnGroup.Length];
+        for (int i = 0; i != m_rewardGetBtnGroup.Length; ++i)
+        {
+            m_rewardBtnDefaultText[i] = m_rewardGetBtnGroup[i].transform.GetComponentInChildren<UILabel>().text;
+        }
 
         OnInitTab();
         OnInitScene();
@@ -245,6 +253,11 @@ public class RoomSettingView : BaseView
             {
                 label.text = UserMgr.getInstance.languageReader[LanguageKey.STATE_ROOM_PARSE_GET_BUTTON_TIP1];
                 button.isEnabled = false;
+            }
+            else
+            {
+                label.text = m_rewardBtnDefaultText[i];
+                button.isEnabled = true;
             }
         }
     }

@@ -97,8 +97,11 @@ public class RoomShopData:BaseData
             // The new key is added before the old one is removed. If the shifted key already
             // exists (for example, title 1 becoming 201 while a raw title 201 is present), Add
             // throws.
-            m_DicItemsByType[shopType].Add(sortTags[i], m_DicItemsByType[shopType][tag]);
-            m_DicItemsByType[shopType].Remove(tag);
+            if (type != 0)
+            {
+                m_DicItemsByType[shopType].Add(sortTags[i], m_DicItemsByType[shopType][tag]);
+                m_DicItemsByType[shopType].Remove(tag);
+            }
         }
     }
 

@@ -19,9 +19,12 @@ public class Server : MonoBehaviour
         // Accept
         SocketAsyncEventArgs arg = new SocketAsyncEventArgs();
         // Completed fires only when AcceptAsync finishes asynchronously; if it returns false
-        // synchronously this handler is not invoked for that accept.
+        // synchronously the handler is called directly.
         arg.Completed += Accept;
-        _server.AcceptAsync(arg);
+        if(!_server.AcceptAsync(arg))
+        {
+            Accept(_server,arg);
+        }
     }
 
     void OnDestroy()
@@ -32,6 +35,11 @@ public class Server : MonoBehaviour
     Socket _acceptSocket;
     void Accept(object sender,SocketAsyncEventArgs e)
     {
+        if(e.SocketError != SocketError.Success || e.AcceptSocket == null)
+        {
+            return;
+        }
+
         // 保存当前连接
         _acceptSocket = e.AcceptSocket;
 
@@ -39,12 +47,16 @@ public class Server : MonoBehaviour
         SocketAsyncEventArgs arg = new SocketAsyncEventArgs();
         byte[] buffer = new byte[2048];
         arg.SetBuffer(buffer,0,buffer.Length);
+        arg.UserToken = e.AcceptSocket;
         arg.Completed += Recieve;
         e.AcceptSocket.ReceiveAsync(arg);
 
         // 继续接收请求
         e.AcceptSocket = null;
-        _server.AcceptAsync(e);
+        if(!_server.AcceptAsync(e))
+        {
+            Accept(sender,e);
+        }
     }
 
     void Recieve(object sender,SocketAsyncEventArgs e)
@@ -62,8 +74,9 @@ public class Server : MonoBehaviour
         arg.SetBuffer(msg.message,0,msg.message.Length);
         arg.Completed += Send;
         // 发送两份数据，模拟自动分配
-        _acceptSocket.SendAsync(SendAsyncEventArgs(45554));
-        _acceptSocket.SendAsync(SendAsyncEventArgs(4555434));
+        Socket client = (Socket)e.UserToken;
+        client.SendAsync(SendAsyncEventArgs(45554));
+        client.SendAsync(SendAsyncEventArgs(4555434));
     }
 
     void Send(object sender,SocketAsyncEventArgs e)

@@ -81,8 +81,8 @@ public class ServerListView : BaseView
 			ServerInfoEx ex;
 			if(m_preSelect >=0)
 			{
-				// The old highlight is found by the stored dataIndex, but the new one is set
-				// through cellIndex.
+				// The old highlight is found by the stored cellIndex, like the new one;
+				// GetViewDataAt maps a cell index to its data.
 				ex = (ServerInfoEx)m_ServerListDataView.GetViewDataAt(m_preSelect);
 				ex.alphaValue = 0;
 				ex.alphaValue2 = 0;
@@ -96,7 +96,7 @@ public class ServerListView : BaseView
 					{
 						ex.alphaValue = 1;
 					}
-					m_preSelect = dataIndex;
+					m_preSelect = cellIndex;
 			        m_preIsServer2 = isServer2;
 			        Singleton<ServerManager>.instance.SetMyServerID(isServer2 ? ex.serverID2 : ex.serverID);
 			        Singleton<ServerCollection>.instance.AcceptChanges();

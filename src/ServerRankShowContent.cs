@@ -33,12 +33,18 @@ public class ServerRankShowContent : MonoBehaviour
 
     WaitForSeconds m_ShowTime;
     WaitForSeconds m_EffectTime;
+    Coroutine m_ShowRoutine;
     public void StartShow(Dictionary<ServerRankShowData.RankListType, List<ServerRankShowData.ShowRankInfo>> topDic)
     {
         // WaitForSeconds objects are built once per StartShow and reused on every loop.
         m_ShowTime = new WaitForSeconds(Singleton<GlobalManager>.instance.M_ServerRankShowTime);
         m_EffectTime = new WaitForSeconds(Singleton<GlobalManager>.instance.M_ServerRankEffectTime);
-        StartCoroutine(Show(topDic));
+        if (m_ShowRoutine != null)
+        {
+            StopCoroutine(m_ShowRoutine);
+            m_Effect.SetActive(false);
+        }
+        m_ShowRoutine = StartCoroutine(Show(topDic));
     }
 
     IEnumerator Show(Dictionary<ServerRankShowData.RankListType, List<ServerRankShowData.ShowRankInfo>> topDic)

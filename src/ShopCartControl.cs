@@ -78,6 +78,7 @@ public class ShopCartControl : BaseViewControl<ShopCartView>
     /// </summary>
     private void Init()
     {
+        buyType = BuyType.Buy;
         SetTicketMax();
         acn.SetDeductionState(ticketTenMax != 0 || ticketHundredMax != 0);
         ticketTenUse = ticketTenMax;
@@ -136,6 +137,13 @@ public class ShopCartControl : BaseViewControl<ShopCartView>
         int bigTicketCount = DataShortcut.M_BagData.GetBigDeductionCount();
         if (ticketHundredMax > bigTicketCount) // 大折扣券的使用量高于已有大折扣券数量，则将大折扣券的使用量设置为已有大折扣券数量
             ticketHundredMax = bigTicketCount;
+
+        // Vouchers apply only in buy mode and never in the Marry shop.
+        if (buyType != BuyType.Buy || DataShortcut.M_ShopData.M_ShopType == ShopType.Marry)
+        {
+            ticketTenMax = 0;
+            ticketHundredMax = 0;
+        }
     }
 
     /// <summary>
@@ -324,6 +332,7 @@ public class ShopCartControl : BaseViewControl<ShopCartView>
         bool isChecked = (bool)objs[0];
         if (isChecked)
         {
+            buyType = BuyType.Buy;
             SetTicketMax();
             ticketTenUse = ticketTenMax;
             ticketHundredUse = ticketHundredMax;

@@ -662,6 +662,8 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 		// Cleared before the chosen flag is set, so passing one of these same flags still leaves
 		// it on.
 		FilterType filter = (FilterType)(long)objs[0];
+		itemFilter.SetCondition(FilterType.ITEM, false);
+		itemFilter.SetCondition(FilterType.BACK, false);
 		itemFilter.SetCondition(FilterType.HAIR, false);
 		itemFilter.SetCondition(FilterType.FACE, false);
 		itemFilter.SetCondition(FilterType.COAT, false);
@@ -701,6 +703,8 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 
 	protected virtual void OnItemTypeClothClick(params object[] objs)
 	{
+		itemFilter.SetCondition(FilterType.ITEM, false);
+		itemFilter.SetCondition(FilterType.BACK, false);
 		itemFilter.SetCondition(FilterType.HAIR, true);
 		itemFilter.SetCondition(FilterType.FACE, false);
 		itemFilter.SetCondition(FilterType.COAT, true);

@@ -381,6 +381,10 @@ public class ShopData : BaseData
             {
                 ItemInformationManager.ItemInformation item = ItemInformationManager.instance[itemCode];
                 LadderUnlockInfo shopInfo = LadderUnlockModel.instance[GetDefaultProductId(itemCode, ShopType.Ladder)];
+                if (shopInfo == null)
+                {
+                    continue;
+                }
                 if (!m_LadderSeasonCollection.ContainsKey(shopInfo.m_Season))
                 {
                     LadderSeasonCell season = new LadderSeasonCell();

@@ -174,8 +174,7 @@ public class ShopFilterSingleSelectionView :BaseView
         m_ButtonAccessory.onClick += OnCheckBoxAccessory;
         m_ButtonFace.onClick += OnCheckBoxFace;
         m_ButtonProp.onClick += OnCheckBoxProp;
-        // The effect button is optional, and unlike the others its handler is never removed in
-        // OnDisable.
+        // The effect button is optional, so its handler is added and removed only when assigned.
         if (m_ButtonEffect != null)
         {
             m_ButtonEffect.onClick += OnCheckBoxEffect;
@@ -255,6 +254,10 @@ public class ShopFilterSingleSelectionView :BaseView
         m_ButtonAccessory.onClick -= OnCheckBoxAccessory;
         m_ButtonFace.onClick -= OnCheckBoxFace;
         m_ButtonProp.onClick -= OnCheckBoxProp;
+        if (m_ButtonEffect != null)
+        {
+            m_ButtonEffect.onClick -= OnCheckBoxEffect;
+        }
     }
 
     /// <summary>
@@ -264,6 +267,11 @@ public class ShopFilterSingleSelectionView :BaseView
     public void ResetView()
     {
         OnCheckBoxAll();
+        if (m_BtnAll != null)
+        {
+            TabSwitch(TabType.All);
+            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.FILTER_CONFIRM);
+        }
     }
 
     void OnCheckBoxSelectionClick(GameObject obj)

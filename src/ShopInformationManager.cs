@@ -792,9 +792,9 @@ public class ShopInformationManager : Singleton<ShopInformationManager>
                     ShopInformation.isSale = 1;
                     this._shopInformations[ShopInformation.productID] = ShopInformation;
 
-                    // Dictionary.Add throws if a product ID repeats, either within the table or
+                    // A repeated product ID replaces the earlier row, either within the table or
                     // when the table is loaded a second time.
-                    this.m_ComposeShopInformation.Add(information.productID, information);
+                    this.m_ComposeShopInformation[information.productID] = information;
                     m_ProductIDs[m_ShopType].Add(ShopInformation.productID);
                 }
             }

@@ -123,6 +123,10 @@ public class ShopListResCell : ResourceCell
                     {
                         spriteRelexation.alpha = 0f;
                     }
+                    if (spriteNiuDanBi != null)
+                    {
+                        spriteNiuDanBi.alpha = 0f;
+                    }
                 }
                 else if (shopInformation.costType == 1)
                 {
@@ -131,6 +135,10 @@ public class ShopListResCell : ResourceCell
                     if (spriteRelexation != null)
                     {
                         spriteRelexation.alpha = 0f;
+                    }
+                    if (spriteNiuDanBi != null)
+                    {
+                        spriteNiuDanBi.alpha = 0f;
                     }
                 }
                 else if (shopInformation.costType == 7)
@@ -141,11 +149,19 @@ public class ShopListResCell : ResourceCell
                     {
                         spriteRelexation.alpha = 1f;
                     }
+                    if (spriteNiuDanBi != null)
+                    {
+                        spriteNiuDanBi.alpha = 0f;
+                    }
                 }
                 else if (shopInformation.costType == 8)
                 {
                     spriteGold.alpha = 0f;
                     spriteDiamond.alpha = 0f;
+                    if (spriteRelexation != null)
+                    {
+                        spriteRelexation.alpha = 0f;
+                    }
                     if (spriteNiuDanBi != null)
                     {
                         spriteNiuDanBi.alpha = 1f;

@@ -21,30 +21,34 @@ public class ShownoticeDlgBack : MonoBehaviour {
     void Update()
     {
         // Any missing atlas or font returns early and the resize waits for a later frame.
-        foreach (UISprite i in this.transform)
+        foreach (Transform c in this.transform)
         {
-            if (i.atlas == null)
+            UISprite i = c.GetComponent<UISprite>();
+            if (i != null && i.atlas == null)
             {
                 return;
             }
         }
-        foreach (UISprite i in Tmp)
+        foreach (Transform c in Tmp)
         {
-            if (i.atlas == null)
+            UISprite i = c.GetComponent<UISprite>();
+            if (i != null && i.atlas == null)
             {
                 return;
             }
         }
-        foreach (UILabel i in this.transform)
+        foreach (Transform c in this.transform)
         {
-            if (i.font == null)
+            UILabel i = c.GetComponent<UILabel>();
+            if (i != null && i.font == null)
             {
                 return;
             }
         }
-        foreach (UILabel i in Tmp)
+        foreach (Transform c in Tmp)
         {
-            if (i.font == null)
+            UILabel i = c.GetComponent<UILabel>();
+            if (i != null && i.font == null)
             {
                 return;
             }

@@ -191,7 +191,7 @@ public class FriendsBlogRankPageView:PagingView
 		}
 		else if(DataShortcut.M_FriendsBlogRankPageData.M_selectRankTypeIndex == EFrisBlogRankType.EFrisBlogRankType_Total)
 		{
-			Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.FRIENDSBLOG_ITEMTOUCH, cellindex, this, m_Obj);
+			Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.FRIENDSBLOG_ITEMTOUCH, index, this, m_Obj);
 		}
 	}
 

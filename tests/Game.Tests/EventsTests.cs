@@ -171,6 +171,11 @@ namespace Game.Tests
                     Assert.Equal("1001", Field<ResourceLoad[]>(view, "m_ResLoadRewards")[1].resourceName);
                     Assert.False(slots[2].activeSelf);
                     Assert.True(Field<GameObject>(view, "m_SpriteAccept").activeSelf);
+
+                    // An empty list shows its placeholder row as no task.
+                    Reply(MESSAGE_PROTOCOL.MSG_XG_TASK_LIST_ACK, (byte)0);
+                    Assert.Equal(UserMgr.getInstance.languageReader["ACTIVETASK_NOTASKDESC"], Field<UILabel>(view, "m_LabelTaskDesc").text);
+                    Assert.False(Field<GameObject>(view, "m_SpriteAccept").activeSelf);
                 }
                 finally
                 {

@@ -84,6 +84,7 @@ public class PostDataTask : HTTPTaskUploadBase
                 }
 
                 _lastActiveTime = Time.time;
+                this.TaskState = TaskStateType.RUNNING;
                 // Timeout counts from the send, so a large upload must finish within Timeout
                 // seconds.
                 while (!_www.isDone && !HasError)

@@ -102,6 +102,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnInviteAfterLeavingTheLadderStillShows()
+        {
+            SwitchSceneManager scenes = SwitchSceneManager.instance;
+            State last = scenes.GetLastState(), cur = scenes.GetCurState();
+            SetField(scenes, "m_LastState", State.StateLadder);
+            SetField(scenes, "m_CurState", State.StateLobby);
+            try
+            {
+                WithInvite((stream, view, prompt) => Assert.Equal("Ann", Field<UILabel>(view, "m_InvitedName").text));
+            }
+            finally
+            {
+                SetField(scenes, "m_LastState", last);
+                SetField(scenes, "m_CurState", cur);
+            }
+        }
+
+        [Fact]
         public void MagicRoomAsksForTheBlackMarketAndGreysItWhileClosed()
         {
             WithServer(stream =>

@@ -90,9 +90,8 @@ public class BlackMarketShopMessage
             }
             blackMarketModel.SetPrayCondition(prayCondition);
             #endregion
-            // Given the raw relative values, so the strings reflect the time since game start and
-            // not the stored absolute times.
-            blackMarketModel.SetRefreshTimes(refreshTime, closeTime);
+            // Given the stored absolute times, so the strings show the remaining time.
+            blackMarketModel.SetRefreshTimes(blackMarketModel.M_SystemRefleshTime, blackMarketModel.M_SystemClosetime);
             blackMarketModel.SetSelectProductId(0);
         }else if (resultCode == ERR_BLACKMARKET_CLOSE)
         {

@@ -102,7 +102,7 @@ public class CommunityNPCModel : CollectionSingleton<CommunityNPCModel, NPCInfo,
         // Example: "(1.5,0,-2)" becomes Vector3(1.5, 0, -2). There must be at least three
         // comma-separated numbers.
         string[] data = pos.Replace("(", string.Empty).Replace(")", string.Empty).Split(',');
-        return new Vector3(float.Parse(data[0]), float.Parse(data[1]), float.Parse(data[2]));
+        return new Vector3(float.Parse(data[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(data[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(data[2], System.Globalization.CultureInfo.InvariantCulture));
     }
 
     /// <summary>

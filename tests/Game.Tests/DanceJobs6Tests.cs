@@ -272,7 +272,8 @@ namespace Game.Tests
         /// <summary>
         /// A two-against-one round: the dancers stand on their team's places, the provoke gives the
         /// team ahead (red, 300 to 100) the winner's icon and the other the loser's, and at the
-        /// notes' end the winning pair moves to the front places, in turned order, the loser behind.
+        /// notes' end the winning pair moves to the front places, in turned order, the loser behind;
+        /// in the ladder's score mode the team nearer the target score wins.
         /// </summary>
         [Fact]
         public void BattleRolesStandProvokeAndEndOnTheirSidesPlaces()
@@ -323,9 +324,17 @@ namespace Game.Tests
                 Assert.Equal(endSlots[6].position, roles[0].transform.position);
                 Assert.Equal(endSlots[4].position, roles[1].transform.position);
                 Assert.Equal(endSlots[1].position, roles[2].transform.position);
+
+                // In the ladder's score mode the team nearer the target wins: blue, 100 against 120.
+                DataShortcut.M_LadderData.SetLadderScoreMode(true);
+                dance.danceData = dance.danceData.Replace("\"songDifficulty\":1", "\"songDifficulty\":1,\"TargetScore\":120");
+                dance.TriggerEvent(DanceEvent.EndNotes);
+                Assert.Equal(endSlots[2].position, roles[0].transform.position);
+                Assert.Equal(endSlots[0].position, roles[1].transform.position);
             }
             finally
             {
+                DataShortcut.M_LadderData.SetLadderScoreMode(false);
                 foreach (DanceRole role in roles)
                 {
                     Object.DestroyImmediate(role.gameObject);

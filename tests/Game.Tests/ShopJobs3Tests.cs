@@ -433,6 +433,8 @@ namespace Game.Tests
                     Assert.Equal(me.M_GoldCash.ToString(), Field<UILabel>(view, "m_GoldLabel").text);
                     Reply(MESSAGE_PROTOCOL.MSG_SH_GET_TIMER_PRODUCT_ACK, (short)0);
                     Assert.Equal(new List<int> { 207001, 207002 }, Field<GameObject>(view, "objShopList").GetComponent<GridIntContents>().intContents);
+                    // the bag's item records arriving while no product is chosen
+                    Reply(MESSAGE_PROTOCOL.MSG_HOI_HEADFRAME_LIST_ACK, (short)0);
 
                     Trigger(GameEvent.SHOP_LISTCELLCONTENT_CLICK, 207001);
                     Trigger(GameEvent.COMPOSESHOP_SEND_MESSAGE);

@@ -203,6 +203,7 @@ public class FragmentComposeView : BaseView
         // The old model is deleted first so only one preview exists. A null roleInfo just deletes
         // the current model.
         SingletonBehaviour<RoleFactory>.instance.DeleteRole(m_RoleGroup);
+        m_RoleGroup = null;
         if (roleInfo != null)
         {
             m_RoleGroup = SingletonBehaviour<RoleFactory>.instance.CreateRole(roleInfo, true, m_showRule);

@@ -324,6 +324,11 @@ namespace Game.Tests
                 FamilyContributionView view = EngineLoop.Place<FamilyContributionView>();
                 try
                 {
+                    // The gold tab's 1000 tier is checked before the player turns to diamonds.
+                    UICheckbox tier = new GameObject("Gold1").AddComponent<UICheckbox>();
+                    tier.SetState(true);
+                    SetField(view, "m_GoldCheckBox", new[] { tier });
+                    Click(view, "OnCheckBox", true);
                     Click(view, "OnDiamondTweenFinish");
                     Field<UIInput>(view, "m_DiamondInput").text = "30";
                     Click(view, "OnConfirmClick");
@@ -336,6 +341,13 @@ namespace Game.Tests
                     // result, type, num, contribution, exp, max exp, level
                     Reply(MESSAGE_PROTOCOL.MSG_FAMILY_FAMILY_DONATE_ACK, 0, (byte)1, 30, 30, 80, 100, 2);
                     Assert.Equal("80/100", DataShortcut.M_FamilyData.GetFamilyExp(7));
+
+                    // Back on the gold tab, the checked tier is sent, not the diamonds typed.
+                    Click(view, "OnGoldTweenFinish");
+                    Click(view, "OnConfirmClick");
+                    Expect(stream, Family(FAMILY_BASE.FAMILY_DONATE_REQ)).Pop(ref type).Pop(ref num);
+                    Assert.Equal(0, type);
+                    Assert.Equal(1000, num);
                 }
                 finally
                 {

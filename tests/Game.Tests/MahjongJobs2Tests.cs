@@ -241,11 +241,12 @@ namespace Game.Tests
                 // I choose to lose the bamboo suit; the server tells every seat's choice.
                 table.gameObject.SendMessage("OnSelectLost3");
                 Message choice = Expect(stream, 25000 + (int)MJ_BASE.PLAY_CARDS_DING_QUE_REQ);
-                int serverId = 0, roomId = 0, suit = 0;
+                int serverId = 0, roomId = 0;
                 uint uid = 0;
+                byte suit = 0;
                 choice.Pop(ref serverId).Pop(ref roomId).Pop(ref uid).Pop(ref suit);
                 Assert.Equal(77, roomId);
-                Assert.Equal(1, suit);
+                Assert.Equal((byte)1, suit);
                 Reply(MESSAGE_PROTOCOL.MSG_MJ_MASTER_SELECT_BRD, (int)MyUid, 77, (byte)4, (byte)1, (byte)0, (byte)0, (byte)2, (byte)15, 10);
                 Frames(1f);
                 Assert.False(Field<GameObject>(table, "m_SelectLost").activeSelf);

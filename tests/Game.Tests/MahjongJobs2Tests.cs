@@ -296,6 +296,14 @@ namespace Game.Tests
                 Assert.Equal(MahjongComboEnum.PENG_CARD_1, taken.M_ComboEnum);
                 Assert.Equal(3, taken.M_MjPai.Count);
                 Assert.Empty(data.GetDeskPai(1));
+
+                // Cid's replacement draw comes from the back of the wall.
+                wall = data.GetMJList().Count;
+                MjPai back = data.GetMJList(wall - 1);
+                Reply(MESSAGE_PROTOCOL.MSG_MJ_ROUND_SWITCH_BRD, (int)MyUid, 77, (byte)2, (byte)0x09, (byte)1, (byte)15, 15);
+                Frames(2f);
+                Assert.Contains(back, data.GetPlayerMj(2));
+                Assert.Equal(wall - 1, data.GetMJList().Count);
             });
         }
 

@@ -121,8 +121,8 @@ public class ActivityControl : BaseViewControl<ActivityView>
             taskInfo.GetRewardInfo(i, out itemCode, out strCount, out quaily, out starFashion);
 
             // strCount takes one of the forms AddReward builds: the permanent text, a number
-            // followed by the per-day suffix, or a plain number. A value of -1 means not
-            // applicable, for both count and dayCount.
+            // followed by the per-day suffix, or a use count (the count prefix and a number, empty
+            // for one). A value of -1 means not applicable, for both count and dayCount.
             int count = -1;
             int dayCount = -1;
             if (strCount == UserMgr.getInstance.languageReader[LanguageKey.ACTIVITY_TASK_INFO_REWRD_TIP2])
@@ -138,7 +138,8 @@ public class ActivityControl : BaseViewControl<ActivityView>
             }
             else
             {
-                count = int.Parse(strCount);
+                string prefix = UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_X];
+                count = strCount == string.Empty ? 1 : int.Parse(strCount.Substring(strCount.StartsWith(prefix) ? prefix.Length : 0));
                 dayCount = -1;
             }
             ResolveItemInfo resolveInfo = null;

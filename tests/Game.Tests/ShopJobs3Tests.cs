@@ -182,6 +182,16 @@ namespace Game.Tests
                     Assert.Equal(204001, Pop<int>(request));
                     Assert.Equal(3, Pop<int>(request));
                     Assert.True(view == null);
+
+                    // A cleared count confirms the lowest count, 1.
+                    Trigger(GameEvent.BAGBATCHUSE_VIEW_CREATE, 204001);
+                    view = EngineLoop.Place<BagBatchUseView>();
+                    Field<UIInput>(view, "m_NumInput").text = string.Empty;
+                    Field<UIEventListener>(view, "m_BtnOK").gameObject.SendMessage("OnClick");
+                    request = Expect(stream, (int)Major.HO_BASE + (int)HO_BASE.HO_DBLCLICK_REQ);
+                    Assert.Equal(204001, Pop<int>(request));
+                    Assert.Equal(1, Pop<int>(request));
+                    Assert.True(view == null);
                 }
                 finally
                 {

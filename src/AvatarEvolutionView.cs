@@ -100,6 +100,7 @@ public class AvatarEvolutionView : BaseView
     private void OnDestroy()
     {
         m_BtnPlayerAvatarRotate.onDrag -= OnPlayerAvatarDrag;
+        PopupMask.MaskSelected -= MaskSelected;
         if (m_RoleGroup != null)
         {
             SingletonBehaviour<RoleFactory>.instance.DeleteRole(m_RoleGroup);
@@ -307,7 +308,8 @@ public class AvatarEvolutionView : BaseView
     private void OnHelpClick()
     {
         SetGameObjectActive(m_ObjTips, true); 
-        // This handler removes itself after one close, but each help click adds it again.
+        // Removed first so repeated help clicks keep one handler; it goes on close or destroy.
+        PopupMask.MaskSelected -= MaskSelected;
         PopupMask.MaskSelected += MaskSelected;
     }
 

@@ -196,6 +196,11 @@ public class BagView : BaseView
             m_BtnAvatarRotate = m_RenderShowRole.GetComponent<UIEventListener>();
         }
         m_BtnAvatarRotate.onDrag += OnAvatarDrag;
+        if (m_Tips.activeSelf)
+        {
+            PopupMask.MaskSelected -= MaskSelected;
+            PopupMask.MaskSelected += MaskSelected;
+        }
     }
 
     /// <summary>
@@ -211,6 +216,7 @@ public class BagView : BaseView
         m_RenewalGridIntContents.resourceGrid.ItemSelected -= OnRenewalSelectItem;
         m_ShopBuyAllEvent.onClick -= OnBtnBuyAllClick;
         m_BtnAvatarRotate.onDrag -= OnAvatarDrag;
+        PopupMask.MaskSelected -= MaskSelected;
     }
 
     /// <summary>
@@ -816,13 +822,14 @@ public class BagView : BaseView
     }
 
     /// <summary>
-    /// Hooks the mask click. MaskSelected unhooks itself after hiding the tips, so the handler runs
-    /// once per opening.
+    /// Hooks the mask click once, removing any earlier hook. MaskSelected unhooks itself after hiding
+    /// the tips, and OnDisable unhooks it while the bag is closed.
     /// </summary>
     void OnTipsClick()
     {
         SetGameObjectActive(m_Tips, true, "Notice");
 
+        PopupMask.MaskSelected -= MaskSelected;
         PopupMask.MaskSelected += MaskSelected;
     }
 

@@ -235,9 +235,9 @@ public class BagFilterView : BaseView{
         // The panel sits under the shared popup mask, and a click on the mask closes it through
         // MaskSelected.
         PopupMask.instance.Add(m_PanelFilter.transform, "Dialog1");
-        // Each show adds one MaskSelected handler and HidePanelFilter removes one, so show and
-        // hide must stay paired. Two shows without a hide leave a handler that still fires after
-        // the next hide.
+        // Removed first so two shows without a hide still leave one handler, which HidePanelFilter
+        // removes.
+        PopupMask.MaskSelected -= HidePanelFilter;
         PopupMask.MaskSelected += HidePanelFilter;
     }
 

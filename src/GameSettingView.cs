@@ -91,6 +91,7 @@ public class GameSettingView : BaseView
         UIEventListener.Get(m_ReplayKitOn).onClick -= OnRePlayKitOn;
         UIEventListener.Get(m_HelpButton).onClick -= OnHelpButton;
         m_ButtonCopy.onClick -= OnCopyClick;
+        PopupMask.MaskSelected -= HideHelpPanel;
     }
 
     void Start()
@@ -127,8 +128,9 @@ public class GameSettingView : BaseView
     {
         m_HelpPanel.SetActive(true);
         PopupMask.instance.Add(m_HelpPanel.transform,string.Empty);
-        // The mask click closes the panel; HideHelpPanel unsubscribes itself so repeated opens
-        // don't stack handlers.
+        // The mask click closes the panel; removing first and HideHelpPanel unsubscribing itself
+        // keep repeated opens from stacking handlers.
+        PopupMask.MaskSelected -= HideHelpPanel;
         PopupMask.MaskSelected += HideHelpPanel;
     }
 

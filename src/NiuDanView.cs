@@ -549,6 +549,11 @@ public class NiuDanView : BaseView
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.NIUDAN_VIEW_CLOSE, new object[1] { this });
     }
 
+    private void OnDestroy()
+    {
+        PopupMask.MaskSelected -= OnAvatarMaskClick;
+    }
+
     private System.Collections.IEnumerator Start()
     {
         // Waits one frame before starting the countdown and creating the shop. Listeners of
@@ -760,8 +765,9 @@ public class NiuDanView : BaseView
     public void ShowAvatar(RoleInfo roleInfo)
     {
         SetGameObjectActive(m_RenderShow.gameObject, true, string.Empty);
-        // The handler removes itself on the first mask click, so each ShowAvatar adds exactly one
-        // subscription. Calling ShowAvatar twice without a mask click in between subscribes twice.
+        // Removed first so repeated previews keep one subscription; the handler removes itself on
+        // the first mask click, and OnDestroy releases it.
+        PopupMask.MaskSelected -= OnAvatarMaskClick;
         PopupMask.MaskSelected += OnAvatarMaskClick;
         // The role is created once and reused; later calls only re-equip the main role with the
         // new parts.

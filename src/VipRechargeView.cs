@@ -82,6 +82,7 @@ public class VipRechargeView : BaseView
     void OnDestroy()
     {
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.VIPRECHARGE_VIEW_CLOSE);
+        PopupMask.MaskSelected -= OnAvatarMaskClick;
     }
 
     public void InitView(int curVip, int maxLevel, int rechargeCurExp, int rechargeCurMaxExp, int nextRechargeExp, int nextVip, bool showStarVip)
@@ -165,8 +166,9 @@ public class VipRechargeView : BaseView
     public void ShowAvatar(RoleInfo roleInfo)
     {
         SetGameObjectActive(m_RenderShow.gameObject, true, string.Empty);
-        // This is subscribed on every call and removed once on the first mask click, so repeated
-        // previews without a close add extra handlers.
+        // Removed first so repeated previews keep one handler; it goes on the first mask click or
+        // on destroy.
+        PopupMask.MaskSelected -= OnAvatarMaskClick;
         PopupMask.MaskSelected += OnAvatarMaskClick;
         // The previous preview model is deleted before a new one is created, so only one stays
         // alive.

@@ -270,8 +270,9 @@ public class StateRankBaseView : BaseView
             m_TipsLabel.text = UserMgr.getInstance.languageReader[DataShortcut.M_StateRankData.CurRanakSort.ToString().ToUpper() + "_RANK_RULE_TIP"];
         }
         SetGameObjectActive(m_Tips, true, "Notice");
-        // The handler is added on every open and removed only while the tip is visible, so opening
-        // again before closing adds it a second time.
+        // Removed first so opening again before closing keeps one handler, which MaskSelected
+        // removes when it hides the tip.
+        PopupMask.MaskSelected -= MaskSelected;
         PopupMask.MaskSelected += MaskSelected;
     }
 

@@ -662,6 +662,7 @@ public class SuperTeamGiftView : BaseView, IDataCollection
         m_PopupMaskColorCache = PopupMask.colorTint;
         PopupMask.colorTint = giftShopMaskColor;
         SetGameObjectActive(giftShop, true);
+        PopupMask.MaskSelected -= OnPopupMaskSelected;
         PopupMask.MaskSelected += OnPopupMaskSelected;
     }
 

@@ -182,6 +182,16 @@ namespace Game.Tests
                     Assert.Equal(204001, Pop<int>(request));
                     Assert.Equal(3, Pop<int>(request));
                     Assert.True(view == null);
+
+                    // A cleared count confirms the lowest count, 1.
+                    Trigger(GameEvent.BAGBATCHUSE_VIEW_CREATE, 204001);
+                    view = EngineLoop.Place<BagBatchUseView>();
+                    Field<UIInput>(view, "m_NumInput").text = string.Empty;
+                    Field<UIEventListener>(view, "m_BtnOK").gameObject.SendMessage("OnClick");
+                    request = Expect(stream, (int)Major.HO_BASE + (int)HO_BASE.HO_DBLCLICK_REQ);
+                    Assert.Equal(204001, Pop<int>(request));
+                    Assert.Equal(1, Pop<int>(request));
+                    Assert.True(view == null);
                 }
                 finally
                 {
@@ -433,6 +443,8 @@ namespace Game.Tests
                     Assert.Equal(me.M_GoldCash.ToString(), Field<UILabel>(view, "m_GoldLabel").text);
                     Reply(MESSAGE_PROTOCOL.MSG_SH_GET_TIMER_PRODUCT_ACK, (short)0);
                     Assert.Equal(new List<int> { 207001, 207002 }, Field<GameObject>(view, "objShopList").GetComponent<GridIntContents>().intContents);
+                    // the bag's item records arriving while no product is chosen
+                    Reply(MESSAGE_PROTOCOL.MSG_HOI_HEADFRAME_LIST_ACK, (short)0);
 
                     Trigger(GameEvent.SHOP_LISTCELLCONTENT_CLICK, 207001);
                     Trigger(GameEvent.COMPOSESHOP_SEND_MESSAGE);

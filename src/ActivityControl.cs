@@ -138,8 +138,7 @@ public class ActivityControl : BaseViewControl<ActivityView>
             }
             else
             {
-                string prefix = UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_X];
-                count = strCount == string.Empty ? 1 : int.Parse(strCount.Substring(strCount.StartsWith(prefix) ? prefix.Length : 0));
+                count = taskInfo.ParseItemTimes(strCount);
                 dayCount = -1;
             }
             ResolveItemInfo resolveInfo = null;

@@ -193,7 +193,7 @@ public class ActivityTaskInformation
         }
     }
 
-    private int ParseItemTimes(string strCount)
+    public int ParseItemTimes(string strCount)
     {
         // Only the prefixed count form carries a number; the other forms stand for one item.
         string prefix = UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_X];

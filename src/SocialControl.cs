@@ -304,13 +304,13 @@ public class SocialControl : BaseViewControl<SocialView>
         switch (chatType)
         {
             case SocialChatType.Friends:
-                isResult = socialData.HasSearchResult();
                 socialData.SearchInfos(!string.IsNullOrEmpty(searchText), searchText);
+                isResult = socialData.HasSearchResult();
                 break;
             case SocialChatType.GS:
                 GSSocialData gsSocialData = DataShortcut.M_GSSocialData;
-                isResult = gsSocialData.HasSearchResult();
                 gsSocialData.SearchInfos(!string.IsNullOrEmpty(searchText), searchText);
+                isResult = gsSocialData.HasSearchResult();
                 break;
         }
         m_View.RefreshDataView(chatType);
@@ -553,15 +553,15 @@ public class SocialControl : BaseViewControl<SocialView>
         // The input is cleared before the request is made, so it is cleared even when sending then
         // fails.
         m_View.ClearInputContent();
-        SocialInformation socialInfo = GetSocialInfoByUserIndex(userIndex, gsCode);
+        SocialInformation socialInfo = GetSocialInfoByUserIndex(userIndex, gsCode) ?? msgData.GetInfomationByIndex(msgData.GetMsgSelectIndex());
         bool sendResult = false;
         if (HasGS(userIndex, gsCode))
         {
-            sendResult = Singleton<ChatManager>.instance.OnWorldPrivateChatReq(socialInfo.M_GSCode, socialInfo.userIndex, sendMessage);
+            sendResult = Singleton<ChatManager>.instance.OnWorldPrivateChatReq(socialInfo.M_GSCode, socialInfo.userIndex, sendText);
         }
         else
         {
-            sendResult = Singleton<ChatManager>.instance.OnXGPrivateChatReq(userIndex, socialInfo.nickName, sendMessage);
+            sendResult = Singleton<ChatManager>.instance.OnXGPrivateChatReq(userIndex, socialInfo.nickName, sendText);
         }
         // A false result is reported as the private-chat level limit, using
         // ChatManager.private_chat_limit_level.

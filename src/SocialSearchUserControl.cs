@@ -136,9 +136,9 @@ public class SocialSearchUserControl : BaseViewControl<SocialSearchUserView>
         int result = (int)objs[0];
         int memberId = (int)objs[1];
         byte isFriend = (byte)objs[2];
-        // The arguments are passed in the order (result, memberId, isFriend), but the method takes
-        // (memberId, gsCode, attention).
-        DataShortcut.M_SocialSearchUserData. UpdateInformation(result, memberId, isFriend);
+        // The method takes (memberId, gsCode, attention). Players added through this event are on the
+        // player's own server.
+        DataShortcut.M_SocialSearchUserData. UpdateInformation(memberId, Singleton<ServerManager>.instance.M_MyGSCode, isFriend);
         DataShortcut.M_SocialSearchUserData.AcceptChanges();
     }
 

@@ -109,9 +109,9 @@ public class SoundEffectControl:BaseControl
         }
 
         // The Unity null check skips sources that StopAllSound has already destroyed.
+        m_AudioSources.Remove(audio);
         if (audio)
         {
-            m_AudioSources.Remove(audio);
            GameObject.DestroyImmediate(audio.gameObject);
         }
     }
@@ -123,6 +123,8 @@ public class SoundEffectControl:BaseControl
     {
         for (int i = m_AudioSources.Count - 1; i >= 0; i--)
         {
+            if (!m_AudioSources[i])
+                continue;
             m_AudioSources[i].Stop();
             // DestroyImmediate is used so the list and the scene agree before Clear.
             GameObject.DestroyImmediate(m_AudioSources[i].gameObject);

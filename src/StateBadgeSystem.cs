@@ -127,6 +127,7 @@ public class StateBadgeSystem : EventBehaviour
     }
     bool isActiveLight = false;
     bool isTakeLight = false;
+    int removeBadgeId = 0;
 
     public void showPanelBadgeSetting(int id)
     {
@@ -264,12 +265,14 @@ public class StateBadgeSystem : EventBehaviour
             if (badgeSystem.adornBadgeTable.ContainsKey(indexHeadPos))
             {
                 int badgeidNoUse = badgeSystem.adornBadgeTable[indexHeadPos];
+                removeBadgeId = badgeidNoUse;
                 BadgeOperatorReq(8, badgeidNoUse);
             }
             BadgeOperatorReq(6, badgeinfoId);
         }
         else
         {
+            removeBadgeId = badgeinfoId;
             BadgeOperatorReq(8, badgeinfoId);
         }
     }
@@ -480,7 +483,7 @@ public class StateBadgeSystem : EventBehaviour
         int state = badgeSystem.badgeNoUseAck(message);
         if (state == 0)
         {
-            badgecsv[badgeinfoId].badgeTickShow = BadgeTickEquip.RemoveShow;
+            badgecsv[removeBadgeId].badgeTickShow = BadgeTickEquip.RemoveShow;
         }
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.BADGE_REMOVEUSE_ACK, state);
 

@@ -200,7 +200,7 @@ public class StateRankBaseView : BaseView
         {
             if (m_DataView[i])
             {
-                m_DataView[i].ItemClicked -= SelectItem;
+                m_DataView[i].ItemSelected -= SelectItem;
                 if (haveTouchItem)
                 {
                     m_DataView[i].ItemTouched -= TouchItem;

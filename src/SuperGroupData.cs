@@ -433,7 +433,7 @@ public class SuperGroupData : BaseData
         {
             return UserMgr.getInstance.languageReader[LanguageKey.SCENE_BABYTREE_OTHERDAYSOUT];
         }
-        else if (span.Days >= 1 && span.Hours > 0)
+        else if (span.Days >= 1)
         {
             return UserMgr.getInstance.languageReader[LanguageKey.SCENE_BABYTREE_ONEDAYSOUT];
         }

@@ -181,8 +181,8 @@ public class SuperGroupInfo
     public void AddUserInfo(byte slot, string nickName, int userIndex, string position, string appellation, int praiseCount, string strTime, string photo = "", int photoRect = 0, byte gender = 0)
     {
         GroupUserInfo userInfo = null;
-        // A user already cached keeps its existing object, even if the slot argument differs;
-        // UpdateUserInfo is then given the new slot.
+        // A user already cached keeps its existing object; if the slot argument differs, that
+        // object swaps places in the slot array with the one in the new slot.
         if (!m_DicUserInfo.ContainsKey(userIndex))
         {
             // Requires AddCurUserCount to have built the slot array first, and slot must be below
@@ -193,6 +193,13 @@ public class SuperGroupInfo
         else
         {
             userInfo = m_DicUserInfo[userIndex];
+            byte oldSlot = userInfo.GetSlot();
+            if (oldSlot != slot && oldSlot < m_ArrUserInfo.Length && m_ArrUserInfo[oldSlot] == userInfo)
+            {
+                m_ArrUserInfo[oldSlot] = m_ArrUserInfo[slot];
+                m_ArrUserInfo[oldSlot].SetSlot(oldSlot);
+                m_ArrUserInfo[slot] = userInfo;
+            }
         }
         userInfo.UpdateUserInfo(slot, nickName, userIndex, position, appellation, praiseCount, strTime, photo, photoRect, gender);
         //刷新界面
@@ -496,7 +503,7 @@ public class SuperGroupInfo
     {
         // Same conversion as above; Time.time is truncated to whole seconds.
         m_MatchFiltrateTime = filtrateTime + (int)Time.time;
-        m_MatchNextSignUpTime = nextSignUpTime + (int)Time.time;
+        m_MatchNextSignUpTime = nextSignUpTime > 0 ? nextSignUpTime + (int)Time.time : 0;
         m_StrMatchNextSignUpTime = strNextSignUpTime;
     }
     public void SetTeamState(byte teamStatus)
@@ -577,8 +584,8 @@ public class SuperGroupInfo
     }
     public string GetStrNextSignUpTime()
     {
-        // Holds the received offset plus Time.time, so it is positive whenever any time has
-        // passed; empty text needs both to be zero.
+        // Holds the received offset plus Time.time, or zero when no next sign-up offset was
+        // received; zero gives empty text.
         if (m_MatchNextSignUpTime > 0)
         {
             string strFormat = UserMgr.getInstance.languageReader[LanguageKey.SUPERTEAM_MATCH_NEXT_APPLY_TIME];

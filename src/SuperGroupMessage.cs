@@ -1212,9 +1212,9 @@ public class SuperGroupMessage
     msg.Pop<int>(ref pageCount);
     msg.Pop<int>(ref rankFlag);
     DataShortcut.M_StateRankData.CurRankType = StateRankData.RankListType.SuperTeamShow;
-    // The refresh check and the continue request reuse the team rank request, not
-    // OnSGMatchTotalRankReq, so later pages are fetched with message 16.
-    if (DataShortcut.M_StateRankData.CheckLstNeedRefresh(StateRankData.RankSort.Total, rankFlag, page, new System.Action<int>(SuperGroupMessage.OnSuperGroupRankListReq)))
+    // The refresh check and the continue request use OnSGMatchTotalRankReq, so later pages are
+    // fetched with message 118.
+    if (DataShortcut.M_StateRankData.CheckLstNeedRefresh(StateRankData.RankSort.Total, rankFlag, page, new System.Action<int>(SuperGroupMessage.OnSGMatchTotalRankReq)))
       return;
     DataShortcut.M_StateRankData.SetPage(page, pageCount, StateRankData.RankSort.Total);
     int selfRank = -1;
@@ -1249,7 +1249,7 @@ public class SuperGroupMessage
       msg.Pop<int>(ref groupIndex2).Pop<string>(ref groupName2).Pop<int>(ref firstWeekWinStreak).Pop<string>(ref clothInfo2).Pop<string>(ref masterName).Pop<int>(ref winStreak).Pop<int>(ref nationalFlag);
       DataShortcut.M_StateRankData.AddRankData(StateRankData.RankSort.Total, (byte) 0, (byte) 0, masterName, Singleton<ServerManager>.instance.M_MyGSCode, (object) winStreak, (object) groupName2, (object) nationalFlag, (object) replay, (object) firstWeekWinStreak, (object) clothInfo2);
     }
-    StateRankMessage.CheckIsContinueReq(new System.Action<int>(SuperGroupMessage.OnSuperGroupRankListReq), StateRankData.RankSort.Total);
+    StateRankMessage.CheckIsContinueReq(new System.Action<int>(SuperGroupMessage.OnSGMatchTotalRankReq), StateRankData.RankSort.Total);
     Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.STATERANK_REFRESH_ACK, (object) page);
   }
 

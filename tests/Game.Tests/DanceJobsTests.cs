@@ -352,6 +352,11 @@ namespace Game.Tests
                 Assert.Equal(1, DataShortcut.M_StateRankData.GetStateRankDataCollection(StateRankData.RankSort.Total, StateRankData.RankListType.SuperTeamShow).count);
                 // No team of this player's own: the no-team marker shows.
                 Assert.Equal(1f, Field<UISprite>(view, "m_NoRank").alpha);
+                // The server's list renewed (refresh time 7, then 8): its first page is asked for
+                // again from the match totals.
+                Answer(request, 0, 1, 7, -1, 0);
+                Answer(request, 0, 1, 8, -1, 0);
+                Assert.Equal(0, Pop<int>(Expect(stream, (int)Major.SUPER_GROUP_BASE + (int)SUPER_GROUP_BASE.SG_MATCH_TOTAL_RANK_REQ)));
                 Close(view);
             });
         }

@@ -290,9 +290,9 @@ public class SuperTeamDressUpData : BaseData
             int smallType = ItemInformationManager.instance[equipItems[i]].M_SmallType;
             BagData data = DataShortcut.M_BagData;
             BagInformation bagInfo = data.GetBagInfoByItemcode(equipItems[i]);
-            // The bag info is read before the hide check short-circuits, so any equipped item
-            // missing from the bag throws here.
-            if (IsHideSmallType(smallType) || !bagInfo.M_IsForever)
+            // The bag info is read before the hide check short-circuits; an equipped item
+            // missing from the bag is unequipped like a non-forever one.
+            if (IsHideSmallType(smallType) || bagInfo == null || !bagInfo.M_IsForever)
             {
                 m_RoleInfo.M_MainAvatar.UnEquipItem(equipItems[i]);
             }

@@ -430,9 +430,13 @@ namespace Game.Tests
                 SuperTeamDressUpView view = null;
                 try
                 {
+                    // This player wears the start's red coat, which the bag does not hold.
+                    DataShortcut.GetMyDatail().GetAvatarInfo().EquipItem(201001, 1);
                     Trigger(GameEvent.SUPERTEAMDRESSUP_VIEW_CREATE, (byte)1);
                     view = EngineLoop.Place<SuperTeamDressUpView>(v =>
                         Field<GridIntContents>(v, "m_GridIntContents").gameObject.AddComponent<UIResourceGrid>());
+                    // The dancer is built without it.
+                    Assert.DoesNotContain(201001, DataShortcut.M_SuperTeamDressUpData.M_RoleAvatarInfo.GetEquipItems());
                     Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_GET_ACTION_REQ));
                     Trigger(GameEvent.SUPERTEAMDRESSUP_COMMIT_CLICK);
                     Assert.Equal((byte)1, Pop<byte>(Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_MEMBER_SAVE_AVATAR_ACTION_REQ))));

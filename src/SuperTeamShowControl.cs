@@ -310,6 +310,7 @@ public class SuperTeamShowControl : BaseViewControl<SuperTeamShowView>
     {
         acn.OnEventExcute -= OnEventExcute;
         acn.OnPlayFinish -= PlayCurtainCall;
+        acn.OnPlayFinish -= PlayLoopShow;
         acn.OnPlayFinish -= PlayAwardFinish;
         acn.OnPlayFinish -= OnCurtainOver;
         // Playback sessions are closed locally and switched back to normal play; only a live show

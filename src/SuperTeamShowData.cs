@@ -660,8 +660,9 @@ public class SuperTeamShowData : BaseData
     }
 
     /// <summary>
-    /// The first motion of a walk item is the walk; the rest become WalkPlay motions. Two items of
-    /// the same type make Add throw on the duplicate key.
+    /// The first motion of a walk item is the walk; the rest become WalkPlay motions. WalkPlay
+    /// motions from several items are merged; two items of any other same type make Add throw on
+    /// the duplicate key.
     /// </summary>
     public Dictionary<SuperTeamMotionType, List<SuperTeamMotionInfo>> GetSuperTeamMotionInfos(List<int> itemCodes, Gender gender)
     {
@@ -678,11 +679,19 @@ public class SuperTeamShowData : BaseData
                 motionInfos.Add(sType, walkInfos);
                 mInfo.Remove(mInfo[0]);
                 if (mInfo.Count > 0)
-                    motionInfos.Add(SuperTeamMotionType.WalkPlay, mInfo);
+                {
+                    if (motionInfos.ContainsKey(SuperTeamMotionType.WalkPlay))
+                        motionInfos[SuperTeamMotionType.WalkPlay].AddRange(mInfo);
+                    else
+                        motionInfos.Add(SuperTeamMotionType.WalkPlay, mInfo);
+                }
             }
             else
             {
-                motionInfos.Add(sType, mInfo);
+                if (sType == SuperTeamMotionType.WalkPlay && motionInfos.ContainsKey(sType))
+                    motionInfos[sType].AddRange(mInfo);
+                else
+                    motionInfos.Add(sType, mInfo);
             }
         }
         int length = Enum.GetValues(typeof(SuperTeamMotionType)).Length;

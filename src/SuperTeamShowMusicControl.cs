@@ -124,6 +124,9 @@ public class SuperTeamShowMusicControl : BaseViewControl<SuperTeamShowMusicView>
         }
         m_status = MusicPlayControl.MusicPlayStatus.Loading;
         Play(m_musicIds[m_index]);
+        if (m_musicIds[m_index] == m_musicId && m_status == MusicPlayControl.MusicPlayStatus.Loading) {
+            OnLoadMusicFinish(m_audioSource.clip);
+        }
     }
 
     private void Play(int musicId) {
@@ -172,9 +175,9 @@ public class SuperTeamShowMusicControl : BaseViewControl<SuperTeamShowMusicView>
         }
         m_audioSource.clip = audioClip;
         m_audioSource.loop = m_isLoop;
-        // begin is never reset after the first start, so each later song also starts at that
-        // offset.
+        // begin applies only to the first start and is then cleared, so later songs start at 0.
         m_audioSource.time = begin;
+        begin = 0;
         m_audioSource.Play();
     }
 
@@ -194,6 +197,8 @@ public class SuperTeamShowMusicControl : BaseViewControl<SuperTeamShowMusicView>
         m_musicIds.Clear();
         m_index = 0;
         m_musicId = 0;
+        m_isLoop = false;
+        m_status = MusicPlayControl.MusicPlayStatus.Loading;
     }
 
 }

@@ -163,7 +163,8 @@ namespace Game.Tests
 
         /// <summary>
         /// The show's music starts with the song that is playing at the time past: 95 s into the
-        /// start's songs 1 (50 s) and 11 (60 s) is the second song.
+        /// start's songs 1 (50 s) and 11 (60 s) is the second song. A reset then leaves it with no
+        /// song to go on with.
         /// </summary>
         [Fact]
         public void ShowMusicStartsTheSongPlayingAtTheTimePast()
@@ -182,6 +183,13 @@ namespace Game.Tests
                         EngineLoop.Step();
                     }
                     Assert.Equal("11", player.clip.name);
+
+                    // Reset while that last song plays, the music has no song to go on with when
+                    // it ends: the next frame plays nothing.
+                    music.Reset();
+                    player.Stop();
+                    music.Update();
+                    Assert.False(player.isPlaying);
                 }
                 finally
                 {

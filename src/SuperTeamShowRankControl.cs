@@ -114,7 +114,7 @@ public class SuperTeamShowRankControl : StateRankBaseControl<SuperTeamShowRankVi
     private void OnItemSelect(params object[] objs)
     {
         int index = (int)objs[0];
-        RankInfo info = DataShortcut.M_StateRankData.GetRankInfoByIndex(StateRankData.RankSort.Week, index);
+        RankInfo info = DataShortcut.M_StateRankData.GetRankInfoByIndex(GetCurSort(), index);
         // The chosen row's M_VAL3 is appended as the file value of the playback download path.
         SuperGroupMessage.SGPlaybackReq("download/sgrecord?file=" + info.M_VAL3);
     }

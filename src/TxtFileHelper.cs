@@ -75,7 +75,7 @@ public class TxtFileHelper
 			string content;
 			while ((content = reader.ReadLine()) != null)
 			{
-				string[] datas = content.Split(splitSymble);
+				string[] datas = content.Split(new char[] { splitSymble }, System.StringSplitOptions.RemoveEmptyEntries);
 				foreach( string item in datas)
 				{
 					// The single-path overload removes a folder tree or a file at that path,

@@ -436,7 +436,9 @@ public class UGCPlayer : MonoBehaviour
     {
         if (m_UGCInfo == null)
             return;
-        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SUPERTEAMSHOWMUSIC_PLAY_ACK, new object[] { m_UGCInfo.M_BGMusics, 0 });
+        if (m_State == State.Stop)
+            Stop();
+        Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SUPERTEAMSHOWMUSIC_PLAY_ACK, new object[] { m_UGCInfo.M_BGMusics, m_PlayingTime });
         m_State = State.Playing;
     }
 
@@ -453,7 +455,7 @@ public class UGCPlayer : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the cursor to the last event that began before time. Every event then gets Locate, so
+    /// Sets the cursor past the events that began before time. Every event then gets Locate, so
     /// events already in progress resume mid-way.
     /// </summary>
     public void Locate(float time)
@@ -462,10 +464,11 @@ public class UGCPlayer : MonoBehaviour
             return;
         m_PlayingTime = time;
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SUPERTEAMSHOWMUSIC_PLAY_ACK, new object[] { m_UGCInfo.M_BGMusics, m_PlayingTime });
+        m_EventCursor = 0;
         for (int i = 0; i < m_UGCInfo.M_UGCEvents.Count; i++)
         {
             if (m_UGCInfo.M_UGCEvents[i].M_BeginTime < m_PlayingTime)
-                m_EventCursor = i;
+                m_EventCursor = i + 1;
         }
         foreach (var evt in m_UGCInfo.M_UGCEvents)
         {

@@ -60,25 +60,13 @@ namespace Game.Tests
         [Fact]
         public void ShowScriptBuildsItsDancerForItsMotionAndRemovesItAtTheEnd()
         {
-            StartSession();
-            GameObject stage = new GameObject("stage");
-            stage.tag = "Player";
-            UGCPlayer player = EngineLoop.Place<UGCPlayer>();
-            try
+            WithOneMotionShow(100, (player, stage) =>
             {
-                UGCRoleInfo role = new UGCRoleInfo();
-                role.SetData(0, Gender.Female, "Ann", 41, new List<TeamShowAvatarInfo>(), new List<int>(), new List<int>());
-                MotionInfo motion = new MotionInfo { M_BeginTime = 0, M_EndTime = 100, M_MotionName = "wave" };
-                motion.SetRoleInfo(role);
-                UGCInfo show = new UGCInfo();
-                show.AddEvents(motion);
-                show.M_UGCRoles.Add(role);
                 List<string> done = new List<string>();
                 bool finished = false;
                 player.OnEventExcute = index => done.Add(index);
                 player.M_OnPlayFinish = () => finished = true;
 
-                player.Reload(show);
                 player.Play();
                 for (int i = 0; i < 10 && done.Count == 0; i++)
                 {
@@ -97,6 +85,49 @@ namespace Game.Tests
                 }
                 Assert.True(finished);
                 Assert.Null(stage.GetComponentInChildren<RoleGroup>());
+            });
+        }
+
+        /// <summary>
+        /// A show located half-way through its motion goes on from there: the motion is not
+        /// started again from its beginning.
+        /// </summary>
+        [Fact]
+        public void ShowScriptLocatedInsideAMotionDoesNotStartItAgain()
+        {
+            WithOneMotionShow(1000, (player, stage) =>
+            {
+                List<string> done = new List<string>();
+                player.OnEventExcute = index => done.Add(index);
+
+                player.Locate(500);
+                EngineLoop.Step();
+                Assert.Empty(done);
+            });
+        }
+
+        /// <summary>
+        /// Runs body with a player that holds a show of one motion (Ann waves from 0 to endTime),
+        /// on a stage tagged as the scene's player node; the dancers, player and stage are taken
+        /// away after.
+        /// </summary>
+        private void WithOneMotionShow(int endTime, System.Action<UGCPlayer, GameObject> body)
+        {
+            StartSession();
+            GameObject stage = new GameObject("stage");
+            stage.tag = "Player";
+            UGCPlayer player = EngineLoop.Place<UGCPlayer>();
+            try
+            {
+                UGCRoleInfo role = new UGCRoleInfo();
+                role.SetData(0, Gender.Female, "Ann", 41, new List<TeamShowAvatarInfo>(), new List<int>(), new List<int>());
+                MotionInfo motion = new MotionInfo { M_BeginTime = 0, M_EndTime = endTime, M_MotionName = "wave" };
+                motion.SetRoleInfo(role);
+                UGCInfo show = new UGCInfo();
+                show.AddEvents(motion);
+                show.M_UGCRoles.Add(role);
+                player.Reload(show);
+                body(player, stage);
             }
             finally
             {

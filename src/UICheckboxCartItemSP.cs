@@ -78,11 +78,12 @@ public class UICheckboxCartItemSP : UICheckbox
 				// hidden. With 3 strings and 5 boxes, boxes 0 to 2 get labels, 3 and 4 are hidden,
 				// and box 2 is checked.
 				var listCheck = radioButtonRoot.GetComponentsInChildren<UICheckboxCartItemSP>(true);
-				int real_number = mTextValue.Count;
+				int real_number = Math.Min(mTextValue.Count, listCheck.Length);
 				for (var i = 0; i < listCheck.Length; ++i)
 				{
 					if (i < mTextValue.Count)
 					{
+						listCheck[i].gameObject.SetActive(true);
 						listCheck[i].textLabel.text = mTextValue[i];
 						listCheck[i].startsChecked = false;
 					}
@@ -152,8 +153,8 @@ public class UICheckboxCartItemSP : UICheckbox
 			}
 			Set(startsChecked);
 		}
-		// Until isSelectItemInit is set, this runs every frame and reapplies selectIndex. The
-		// index counts inactive boxes too.
+		// Runs once, on the first frame with a group root, and applies selectIndex. The index
+		// counts inactive boxes too.
 		if (isSelectItemInit == false)
 		{
 			mStarted = true;
@@ -161,6 +162,7 @@ public class UICheckboxCartItemSP : UICheckbox
             {
                 return;
             }
+			isSelectItemInit = true;
 			var check = radioButtonRoot.GetComponentsInChildren<UICheckboxCartItemSP>(true);
 			
 			for (int i = 0, f = check.Length; i < f; ++i)

@@ -93,7 +93,7 @@ public class UIDataSwitch : MonoBehaviour
                 // objects.
                 if (this.element == null || !this.element.Equals(element))
                 {
-                    int v = (int)element;
+                    int v = needConvert ? 0 : (int)element;
                     if (needConvert)
                     {
                         v = (int)Convert.ChangeType(element, targetType);

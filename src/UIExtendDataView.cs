@@ -582,6 +582,10 @@ public class UIExtendDataView : UIBaseDataView
 					m_CellInfos.Clear();
 					m_CellInfos.Add(0, first);
 					m_MaxLineIndex = 0;
+					m_MinLineIndex = 0;
+					m_LineInfos.RemoveRange(1, m_LineInfos.Count - 1);
+					m_LineInfos[0].m_MaxIndex = 0;
+					m_LineInfos[0].m_MinY = (m_LayoutType == LayoutType.Vertical) ? first.m_RelativeBounds.min.y : first.m_RelativeBounds.max.x;
 				}
 				
 				ResetPoolCells();
@@ -610,6 +614,7 @@ public class UIExtendDataView : UIBaseDataView
 				{
 					CellInfo lastCellInfo = m_CellInfos[lastIndex];
 					m_MaxLineIndex = Math.Min(lastCellInfo.m_LineIndex, m_MaxLineIndex);
+					m_MinLineIndex = Math.Min(m_MinLineIndex, m_MaxLineIndex);
 					m_LineInfos[lastCellInfo.m_LineIndex].m_MaxIndex = lastIndex;
 					if (m_LineInfos.Count > lastCellInfo.m_LineIndex + 1)
 					{

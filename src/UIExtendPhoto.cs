@@ -40,8 +40,15 @@ public class UIExtendPhoto : UIDynamicTexture
                 else
                 {
                     //下载图片
+                    string reqFileName = mFileName;
+                    string reqSavePath = mSavePath;
                     WebRequestUtil.RequestFile(mUrl, (task) =>
                     {
+                        if (reqFileName != mFileName || reqSavePath != mSavePath)
+                        {
+                            // The widget was given another item while downloading.
+                            return;
+                        }
                         byte[] pic = task.Data;
                         if (pic != null)
                         {

@@ -63,6 +63,11 @@ public class UIGridAdjust : MonoBehaviour
             return;
         }
 
+        if (children.Count == 0)
+        {
+            return;
+        }
+
         // Sorting by offset size puts the child closest to fitting first; e.g. offsets of 5 and 40
         // choose the 5.
         children.Sort((x, y) => {

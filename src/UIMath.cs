@@ -63,10 +63,10 @@ public static class UIMath
         containerTransform.localScale = scale;
         //4.换算偏移量
         Bounds containerBounds = NGUIMath.CalculateRelativeWidgetBounds(parent, containerTransform, true);
-        float deltaX = containerBounds.center.x - rightBottom.x - leftTop.x - childBounds.center.x;
+        float deltaX = containerBounds.center.x - (rightBottom.x + leftTop.x) * 0.5f - childBounds.center.x;
         // offectBounds.y is subtracted from the vertical offset, so the child shifts down by that
         // extra height.
-        float deltaY = containerBounds.center.y - leftTop.y - rightBottom.y - offectBounds.y - childBounds.center.y;
+        float deltaY = containerBounds.center.y - (leftTop.y + rightBottom.y) * 0.5f - offectBounds.y - childBounds.center.y;
 
         child.localPosition += new Vector3(deltaX, deltaY, 0);
     }

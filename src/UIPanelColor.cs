@@ -103,8 +103,8 @@ public class UIPanelColor : MonoBehaviour
         }
         set
         {
-            // Assigning the same mode does nothing. Only Middle turns colliders off here, and this
-            // needs mColliders to be filled first by UpdateColorDirectly.
+            // Assigning the same mode does nothing. Only Middle turns colliders off here, gathering
+            // them first if UpdateColorDirectly has not run yet.
             if (colorMode != value)
             {
                 colorMode = value;
@@ -113,6 +113,7 @@ public class UIPanelColor : MonoBehaviour
                     color = Color.grey;
                     if (isGreyCollider)
                     {
+                        if (mColliders == null) mColliders = transform.GetComponentsInChildren<Collider>(true);
                         for (int i = 0, imax = mColliders.Length; i < imax; i++)
                         {
                             mColliders[i].enabled = false;
@@ -158,6 +159,13 @@ public class UIPanelColor : MonoBehaviour
     {
         // Widget colours are saved once here as the base for MultColor and ClampColor; later tints
         // are worked out from these values, not from the tinted ones.
+        if (mWidgets != null && mColors != null)
+        {
+            for (int i = 0, imax = Mathf.Min(mWidgets.Length, mColors.Length); i < imax; i++)
+            {
+                if (mWidgets[i] != null) mWidgets[i].color = mColors[i];
+            }
+        }
         mColliders = transform.GetComponentsInChildren<Collider>(true);
         mWidgets = transform.GetComponentsInChildren<UIWidget>(true);
 

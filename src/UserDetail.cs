@@ -1146,9 +1146,8 @@ public class UserDetail : BaseData
         json["appid"] = Platform.instance.platform.appId; 							//渠道APPID
 
         // Takes the prefix of strUserId before the first underscore as the channel id; with no
-        // underscore IndexOf returns -1 and Substring throws ArgumentOutOfRangeException, so the
-        // SDK calls below never run.
-        string channelId = strUserId.Substring(0, strUserId.IndexOf('_'));
+        // underscore the whole strUserId is used.
+        string channelId = strUserId.Split('_')[0];
 
         json["channelId"] = channelId; 							//接入渠道ID 套餐三使用
         Singleton<LogManager>.instance.DebugLogWarning("GameUserData " + json.ToJson());

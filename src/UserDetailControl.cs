@@ -28,9 +28,8 @@ public class UserDetailControl : BaseControl
 			foreach (var gsnick in m_TaskData.M_Nicks)
 			{
 				// Cross-server nicknames have the form "zone_nick", for example "12_Bob" gives
-				// zone 12 and nick "Bob"; a nickname that itself contains '_' keeps only the part
-				// before the second '_'.
-				string[] str = gsnick.Split('_');
+				// zone 12 and nick "Bob"; a nickname that itself contains '_' is kept whole.
+				string[] str = gsnick.Split(new char[] { '_' }, 2);
 				int mZoneid = int.Parse(str[0]);
 				string nick = str[1];
 				SocialMessage.OnWorldFriendUserDetailReq(mZoneid, nick);
@@ -80,11 +79,15 @@ public class UserDetailControl : BaseControl
 
 		public bool IsGSDone()
 		{
+			if (m_TaskData.M_GSCode == Singleton<ServerManager>.instance.M_MyGSCode)
+			{
+				return false;
+			}
 			List<string> nicksOfCouples = new List<string>();
 			bool isDone = true;
 			foreach (var gsnick in m_TaskData.M_Nicks)
 			{
-				string[] str = gsnick.Split('_');
+				string[] str = gsnick.Split(new char[] { '_' }, 2);
 				// Entries without '_' are skipped here, so they never hold back completion.
 				if(str.Length > 1)
 				{

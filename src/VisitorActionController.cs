@@ -83,16 +83,20 @@ public class VisitorActionController : MonoBehaviour
 
     /// <summary>
     /// Extrapolates along the last observed velocity. The first WALK message, with no history,
-    /// targets the local origin.
+    /// targets the reported position.
     /// </summary>
     protected virtual Vector3 GetTargetPos(PlayerPosInfo info)
     {
         if (_lastInfo == null)
         {
-            return Vector3.zero;
+            return info.M_Pos;
         }
         float interval = 0f;
         interval = (info.M_Timestamp - _lastInfo.M_Timestamp);
+        if (interval == 0f)
+        {
+            return info.M_Pos;
+        }
         var diff = (info.M_Pos - _lastInfo.M_Pos) / interval;
         // Projects ahead by the time since the sample plus ten sync intervals.
         var intervalTime = (float)(DataShortcut.M_InterActiveCommunityData.M_ShortServerTime - info.M_Timestamp) + Singleton<CommunityGlobalManager>.instance.M_InterActiveSyncPosTime * 10;

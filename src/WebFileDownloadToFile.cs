@@ -142,7 +142,7 @@ public class WebFileDownloadToFile
 		/// </summary>
 		public void Cancel()
 		{
-			if (this._taskObj != null)
+			if (this._taskObj != null && !this.IsDone)
 			{
 				this._taskObj.Cancel();
 				this._taskObj = null;
@@ -367,10 +367,16 @@ public class WebFileDownloadToFile
 			if (Time.time - this._lastUpdateConfigTime > this._timeout)
 			{
 				Singleton<LogManager>.instance.DebugLogError("timeout timeout timeout timeout");
+				this._lastUpdateConfigTime = -1f;
 				for (int j = 0; j < this._tasks.Count; j++)
 				{
 					this._tasks[j].Cancel();
 					this._OnDownloadTaskFinished(this._tasks[j]);
+				}
+				// Retries that were started get a new stall window; a finished download stays idle.
+				if (!this.IsDone)
+				{
+					this._lastUpdateConfigTime = Time.time;
 				}
 			}
 		}
@@ -407,7 +413,11 @@ public class WebFileDownloadToFile
 				// The range download requires a positive length, and _CreateDownloadConfigData
 				// fails on zero.
 				this._totalFileLength = task.RequestContentLength;
-				this._BeginDownload(this._url);
+				if (!this._BeginDownload(this._url))
+				{
+					this.ErrorCode = WebFileDownloadToFile.ERROR_CODE.FAIL;
+					this.IsDone = true;
+				}
 			}
 			else if (string.IsNullOrEmpty(this._backupUrl))
 			{
@@ -422,7 +432,11 @@ public class WebFileDownloadToFile
 					if (responseCode2 == 200L || responseCode2 == 206L)
 					{
 						this._totalFileLength = taskBackup.RequestContentLength;
-						this._BeginDownload(this._backupUrl);
+						if (!this._BeginDownload(this._backupUrl))
+						{
+							this.ErrorCode = WebFileDownloadToFile.ERROR_CODE.FAIL;
+							this.IsDone = true;
+						}
 					}
 					else
 					{
@@ -588,7 +602,15 @@ public class WebFileDownloadToFile
 					{
 						string text = System.IO.File.ReadAllText(this._configFilePath);
 						Singleton<LogManager>.instance.DebugLogError(text);
-						this._confData = JsonMapper.ToObject(text);
+						try
+						{
+							this._confData = JsonMapper.ToObject(text);
+						}
+						catch (Exception)
+						{
+							fileStream.Close();
+							return this._CreateNewDownloadPart();
+						}
 						if (!this._confData.IsArray || this._confData.Count != this._checkCode.Length)
 						{
 							Singleton<LogManager>.instance.DebugLogError("json type: " + this._confData.GetJsonType());
@@ -953,7 +975,10 @@ public class WebFileDownloadToFile
 				Singleton<LogManager>.instance.DebugLogError(string.Format("FinishState: {0}, ErrorMsg: {1}", this._tasks[i].FinishState, this._tasks[i].ErrorMsg));
 				Singleton<LogManager>.instance.DebugLogError("验证码验证失败，下载文件出错！");
 				this.ErrorCode = WebFileDownloadToFile.ERROR_CODE.FAIL_CHECKCODE;
-				this._RestartTask(i);
+				if (this._RestartTask(i))
+				{
+					flag = false;
+				}
 			}
 		}
 		if (flag)

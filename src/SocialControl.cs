@@ -604,7 +604,8 @@ public class SocialControl : BaseViewControl<SocialView>
             }
             else
             {
-                SocialInformation socialInfo = DataShortcut.M_MsgSocialData.GetSelectInfomation();
+                MsgSocialData msgData = DataShortcut.M_MsgSocialData;
+                SocialInformation socialInfo = msgData.GetSelectInfomation() ?? (msgData.HaveSelectUser ? msgData.GetInfomationByIndex(msgData.GetMsgSelectIndex()) : null);
                 int userIndex = socialInfo.userIndex;
                 string nickname = socialInfo.nickName;
                 bool sendResult = false;

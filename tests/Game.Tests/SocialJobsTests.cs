@@ -39,6 +39,43 @@ namespace Game.Tests
             });
         }
 
+        /// <summary>
+        /// A line typed to the selected partner of the message list, who is not in the friend
+        /// data, goes out to that partner, trimmed as the chat manager processes it.
+        /// </summary>
+        [Fact]
+        public void ChatSendGoesToAMessageListPartnerOutsideTheFriendDataTrimmed()
+        {
+            WithServer(stream =>
+            {
+                SocialView view = EngineLoop.Place<SocialView>();
+                MsgSocialData msgData = DataShortcut.M_MsgSocialData;
+                SocialInformation bea = new SocialInformation();
+                try
+                {
+                    int gsCode = Singleton<ServerManager>.instance.M_MyGSCode;
+                    bea.userIndex = 51;
+                    bea.nickName = "Bea";
+                    bea.UpdateGSCode(gsCode);
+                    msgData.SetChatType(SocialChatType.Message);
+                    msgData.AddPrivateUser(bea);
+                    msgData.SetSelectInfo(51, gsCode);
+                    SetField(Singleton<ChatManager>.instance, "m_LastSendTime", -1000f);
+
+                    Trigger(GameEvent.SOCIAL_CHAT_SEND_CLICK, "hi ");
+                    Message request = Expect(stream, Protocol.XY_GAMECOMMON + (int)XG_BASE.XG_PRIVATE_CHAT_REQ);
+                    Assert.Equal(51, Pop<int>(request));
+                    Assert.Equal("Bea", Pop<string>(request));
+                    Assert.Equal("hi", Pop<string>(request));
+                }
+                finally
+                {
+                    msgData.RemoveLocalChatUser(bea);
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
         [Fact]
         public void MailScreenAsksForTheFirstPageAndShowsTheUnreadCount()
         {

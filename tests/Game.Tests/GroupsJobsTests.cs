@@ -465,6 +465,24 @@ namespace Game.Tests
             });
         }
 
+        /// <summary>A member of a browsed team offline for two whole days reads as out for days.</summary>
+        [Fact]
+        public void TeamMemberOfflineForTwoWholeDaysReadsAsOutForDays()
+        {
+            SuperGroupData data = DataShortcut.M_SuperGroupData;
+            try
+            {
+                data.InitSelectGroupInfo(5, "Moon", 0, 11);
+                data.AddSelectUserInfo(0, "Ann", 11, 0, "", 0, 2 * 24 * 3600);
+                Assert.Equal(UserMgr.getInstance.languageReader[LanguageKey.SCENE_BABYTREE_ONEDAYSOUT],
+                    data.GetSelectGroup().GetUserInfoByUserIndex(11).M_Time);
+            }
+            finally
+            {
+                data.Reset();
+            }
+        }
+
         #endregion
 
         #region Marriage and wedding

@@ -200,9 +200,9 @@ public abstract class StateRankBaseControl<T> : BaseViewControl<T> where T : Sta
 		RoleInfo roleInfoPartner = null;
 		if (roleNames.Count > 1)
 		{
-			// Partner names from another server are split on '_' and the second part is used; a
+			// Partner names from another server are split at the first '_' and the rest is used; a
 			// name without '_' would throw here.
-			string partnerName = isSameGS ? roleNames[1] : roleNames[1].Split('_')[1];
+			string partnerName = isSameGS ? roleNames[1] : roleNames[1].Split(new char[] { '_' }, 2)[1];
 			roleInfoPartner = isSameGS ? DataShortcut.M_UserData.GetRoleInfoByNickName(partnerName) : DataShortcut.M_GSUserData.GetRoleInfo(gsCode, partnerName);
 		}
 

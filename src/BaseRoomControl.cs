@@ -995,7 +995,7 @@ public class BaseRoomControl<T> : BaseViewControl<T> where T : RoomView
         string nickName = string.Empty;
         if (!isUserSelectedData)
         {
-            string[] keys = nickNames[0].Split('_');
+            string[] keys = nickNames[0].Split(new char[] { '_' }, 2);
             selfGSCode = int.Parse(keys[0]);
             nickName = keys[1];
         }

@@ -222,6 +222,30 @@ namespace Game.Tests
             });
         }
 
+        /// <summary>
+        /// A player of another server whose nickname holds '_' is asked for and found by the whole
+        /// nickname.
+        /// </summary>
+        [Fact]
+        public void AnotherServersPlayerWithAnUnderscoreInTheNicknameIsAskedForByTheWholeName()
+        {
+            WithServer(stream =>
+            {
+                int other = Singleton<ServerManager>.instance.M_MyGSCode + 7;
+                object asker = new object();
+                UserDetailTaskData task = new UserDetailTaskData();
+                task.SetInfo(other, "Zed_Two", asker);
+                Trigger(GameEvent.GET_USER_DETAIL, task);
+                Message request = Expect(stream, (int)MESSAGE_PROTOCOL.MSG_WORLD_FRIEND_USERDETAIL_ACK - 1);
+                Assert.Equal(other, Pop<int>(request));
+                Assert.Equal("Zed_Two", Pop<string>(request));
+
+                object[] ack = Assert.Single(Listen(GameEvent.GET_USER_DETAIL_ACK,
+                    () => Reply(MESSAGE_PROTOCOL.MSG_WORLD_FRIEND_USERDETAIL_ACK, Concat(Detail("Zed_Two"), new object[] { other }))));
+                Assert.Equal(new List<string> { other + "_Zed_Two" }, (List<string>)ack[0]);
+            });
+        }
+
         // ---------------------------------------------------------------- activity
 
         /// <summary>

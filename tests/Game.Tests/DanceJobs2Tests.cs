@@ -163,7 +163,8 @@ namespace Game.Tests
 
         /// <summary>
         /// The show's music starts with the song that is playing at the time past: 95 s into the
-        /// start's songs 1 (50 s) and 11 (60 s) is the second song.
+        /// start's songs 1 (50 s) and 11 (60 s) is the second song. A reset then leaves it with no
+        /// song to go on with.
         /// </summary>
         [Fact]
         public void ShowMusicStartsTheSongPlayingAtTheTimePast()
@@ -182,6 +183,13 @@ namespace Game.Tests
                         EngineLoop.Step();
                     }
                     Assert.Equal("11", player.clip.name);
+
+                    // Reset while that last song plays, the music has no song to go on with when
+                    // it ends: the next frame plays nothing.
+                    music.Reset();
+                    player.Stop();
+                    music.Update();
+                    Assert.False(player.isPlaying);
                 }
                 finally
                 {
@@ -430,9 +438,13 @@ namespace Game.Tests
                 SuperTeamDressUpView view = null;
                 try
                 {
+                    // This player wears the start's red coat, which the bag does not hold.
+                    DataShortcut.GetMyDatail().GetAvatarInfo().EquipItem(201001, 1);
                     Trigger(GameEvent.SUPERTEAMDRESSUP_VIEW_CREATE, (byte)1);
                     view = EngineLoop.Place<SuperTeamDressUpView>(v =>
                         Field<GridIntContents>(v, "m_GridIntContents").gameObject.AddComponent<UIResourceGrid>());
+                    // The dancer is built without it.
+                    Assert.DoesNotContain(201001, DataShortcut.M_SuperTeamDressUpData.M_RoleAvatarInfo.GetEquipItems());
                     Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_GET_ACTION_REQ));
                     Trigger(GameEvent.SUPERTEAMDRESSUP_COMMIT_CLICK);
                     Assert.Equal((byte)1, Pop<byte>(Expect(stream, SuperGroup(SUPER_GROUP_BASE.SG_MEMBER_SAVE_AVATAR_ACTION_REQ))));

@@ -195,39 +195,11 @@ namespace Game.Tests
 
         /// <summary>
         /// The same for a player of another server: the world server answers, and the detail is
-        /// kept with that server's players, where the asking screens read it.
+        /// kept with that server's players, where the asking screens read it. A nickname holding
+        /// '_' is asked for and kept whole.
         /// </summary>
         [Fact]
         public void AnotherServersPlayerDetailIsKeptWithItsServerAndAnswersTheAsker()
-        {
-            WithServer(stream =>
-            {
-                int other = Singleton<ServerManager>.instance.M_MyGSCode + 7;
-                object asker = new object();
-                UserDetailTaskData task = new UserDetailTaskData();
-                task.SetInfo(other, "Zed", asker);
-                Trigger(GameEvent.GET_USER_DETAIL, task);
-                Message request = Expect(stream, (int)MESSAGE_PROTOCOL.MSG_WORLD_FRIEND_USERDETAIL_ACK - 1);
-                Assert.Equal(other, Pop<int>(request));
-                Assert.Equal("Zed", Pop<string>(request));
-
-                // the detail in the own server's layout, then the player's server
-                object[] ack = Assert.Single(Listen(GameEvent.GET_USER_DETAIL_ACK,
-                    () => Reply(MESSAGE_PROTOCOL.MSG_WORLD_FRIEND_USERDETAIL_ACK, Concat(Detail("Zed"), new object[] { other }))));
-
-                Assert.Equal(new List<string> { other + "_Zed" }, (List<string>)ack[0]);
-                Assert.Same(asker, ack[1]);
-                Assert.Equal(3, DataShortcut.M_GSUserData.GetUserDetail(other, "Zed").M_Level);
-                Assert.Null(DataShortcut.M_UserData.GetUserDetail("Zed"));
-            });
-        }
-
-        /// <summary>
-        /// A player of another server whose nickname holds '_' is asked for and found by the whole
-        /// nickname.
-        /// </summary>
-        [Fact]
-        public void AnotherServersPlayerWithAnUnderscoreInTheNicknameIsAskedForByTheWholeName()
         {
             WithServer(stream =>
             {
@@ -240,9 +212,14 @@ namespace Game.Tests
                 Assert.Equal(other, Pop<int>(request));
                 Assert.Equal("Zed_Two", Pop<string>(request));
 
+                // the detail in the own server's layout, then the player's server
                 object[] ack = Assert.Single(Listen(GameEvent.GET_USER_DETAIL_ACK,
                     () => Reply(MESSAGE_PROTOCOL.MSG_WORLD_FRIEND_USERDETAIL_ACK, Concat(Detail("Zed_Two"), new object[] { other }))));
+
                 Assert.Equal(new List<string> { other + "_Zed_Two" }, (List<string>)ack[0]);
+                Assert.Same(asker, ack[1]);
+                Assert.Equal(3, DataShortcut.M_GSUserData.GetUserDetail(other, "Zed_Two").M_Level);
+                Assert.Null(DataShortcut.M_UserData.GetUserDetail("Zed_Two"));
             });
         }
 

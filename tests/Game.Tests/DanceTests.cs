@@ -157,7 +157,7 @@ namespace Game.Tests
         [Fact]
         public void ClubPlayingReplyReachesTheClubNetworkAndScoresThePair()
         {
-            DanceControl dance = DanceJobs8Tests.ClubRoom("{\"roles\":{\"0\":{\"worldName\":\"S-Ann\",\"score\":0},\"1\":{\"worldName\":\"S-Bob\",\"score\":0}},\"club_group\":[[0,1]]}");
+            DanceControl dance = DanceClubNetworkJobsTests.ClubRoom("{\"roles\":{\"0\":{\"worldName\":\"S-Ann\",\"score\":0},\"1\":{\"worldName\":\"S-Bob\",\"score\":0}},\"club_group\":[[0,1]]}");
             string state = null;
             dance.AddEventHanlder(DanceEvent.RoleState, args => state = (string)args[0]);
 

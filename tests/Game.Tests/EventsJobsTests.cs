@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
 using static Game.Tests.EventsTests;
-using static Game.Tests.ShopJobs3Tests;
+using static Game.Tests.ShopComposeBagAndDressUpJobsTests;
 
 namespace Game.Tests
 {

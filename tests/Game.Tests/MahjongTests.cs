@@ -127,7 +127,7 @@ namespace Game.Tests
             List<object[]> discards = Listen(GameEvent.MAHJONG_OUTCARD_BROAD, () =>
             {
                 Reply(MESSAGE_PROTOCOL.MSG_MJ_CAN_ACT_BRD, (int)MyUid, 77, (byte)1, (byte)15, (byte)0, (byte)15, 10);
-                MahjongJobs2Tests.Frames(2f);
+                MahjongTableJobsTests.Frames(2f);
             });
             Assert.Equal((byte)1, (byte)discards[0][0]);
             Assert.Equal((byte)15, (byte)discards[0][1]);
@@ -138,7 +138,7 @@ namespace Game.Tests
             Reply(MESSAGE_PROTOCOL.MSG_MJ_SETTLE_GAME_BRD, Concat(new object[] { (byte)0, (byte)1 },
                 new object[] { 0, "", (byte)1, (byte)0, (byte)2 },
                 Flow(ECAL_COINTYPE.ECAL_COINTYPE_HU, 2, 200, 1), Flow(ECAL_COINTYPE.ECAL_COINTYPE_GANG, 1, 50, 1)));
-            MahjongJobs2Tests.Frames(2f);
+            MahjongTableJobsTests.Frames(2f);
 
             MJGameOverCalData over = DataShortcut.M_MJGameOverCalData;
             Assert.Equal(250, over.getPlayers()[0].getTotalChangeScore());

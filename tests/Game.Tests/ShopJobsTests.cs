@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
-using static Game.Tests.ShopJobs3Tests;
+using static Game.Tests.ShopComposeBagAndDressUpJobsTests;
 using static Game.Tests.ShopTests;
 
 namespace Game.Tests

@@ -89,9 +89,9 @@ namespace Game.Tests
         [Fact]
         public void TheOwnBlogUserStaysCachedWhileThePostEditorOpens()
         {
-            BlogJobsTests.WithBlogServer(new Dictionary<string, string> { { BlogJobs2Tests.MyInfo, BlogJobsTests.Hana.Replace("5001", "1001") } }, () =>
+            BlogJobsTests.WithBlogServer(new Dictionary<string, string> { { BlogWritingAndHomeJobsTests.MyInfo, BlogJobsTests.Hana.Replace("5001", "1001") } }, () =>
             {
-                BlogJobs2Tests.FetchMyInfo();
+                BlogWritingAndHomeJobsTests.FetchMyInfo();
                 EngineLoop.Step(1f);
                 Trigger(GameEvent.FRIENDSBLOGUSER_GETUSER, new List<long> { 1001 }, new object());
                 Assert.NotNull(DataShortcut.M_FriendsBlogUserData.GetMyInfomation());

@@ -207,7 +207,7 @@ namespace Game.Tests
         {
             WithServer(stream =>
             {
-                DisneyShopView view = EngineLoop.Place<DisneyShopView>(ShopJobs3Tests.ShopList);
+                DisneyShopView view = EngineLoop.Place<DisneyShopView>(ShopComposeBagAndDressUpJobsTests.ShopList);
                 try
                 {
                     DisneyProductTitleDataCollection tabs = DataShortcut.M_ShopData.GetDisneyProductTitle();

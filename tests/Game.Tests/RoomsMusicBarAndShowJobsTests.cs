@@ -10,7 +10,7 @@ namespace Game.Tests
     /// which GameMainControl registers among its system controls.
     /// </summary>
     [Collection("Engine")]
-    public class RoomsJobs4Tests
+    public class RoomsMusicBarAndShowJobsTests
     {
         /// <summary>
         /// A song listened to (as a blog's listen button asks) shows its title and singer on the

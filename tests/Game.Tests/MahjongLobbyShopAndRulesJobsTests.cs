@@ -13,7 +13,7 @@ namespace Game.Tests
     /// handed to GameMessageControl; and the winning-hand rules the table's scoring rests on.
     /// </summary>
     [Collection("Engine")]
-    public class MahjongJobs3Tests
+    public class MahjongLobbyShopAndRulesJobsTests
     {
         [Fact]
         public void PickingAChannelEntersItFastOrOffersWelfareToAPlayerShortOfTheMinimum()
@@ -89,7 +89,7 @@ namespace Game.Tests
         /// <summary> A tile made from the table's prefab, set from the server's byte. </summary>
         static MjPai Tile(byte server, List<GameObject> made)
         {
-            MjPai pai = Object.Instantiate(MahjongJobs2Tests.TilePrefab()).GetComponent<MjPai>();
+            MjPai pai = Object.Instantiate(MahjongTableJobsTests.TilePrefab()).GetComponent<MjPai>();
             made.Add(pai.gameObject);
             pai.SetData(server);
             return pai;

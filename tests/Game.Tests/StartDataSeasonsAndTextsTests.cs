@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
-using static Game.Tests.ShopJobs3Tests;
+using static Game.Tests.ShopComposeBagAndDressUpJobsTests;
 using static Game.Tests.StartTests;
 using Object = UnityEngine.Object;
 
@@ -15,7 +15,7 @@ namespace Game.Tests
     /// mahjong exchange's text.
     /// </summary>
     [Collection("Engine")]
-    public class StartData2Tests
+    public class StartDataSeasonsAndTextsTests
     {
         /// <summary>The forge, on the start's red coat (quality 1), names its material: the coats' stone of
         /// quality 1 (900101).</summary>

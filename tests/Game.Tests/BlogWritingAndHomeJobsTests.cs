@@ -12,7 +12,7 @@ namespace Game.Tests
     /// blog server stand-in's answers.
     /// </summary>
     [Collection("Engine")]
-    public class BlogJobs2Tests
+    public class BlogWritingAndHomeJobsTests
     {
         internal const string MyInfo = "client/user?qtype=getBasicInfo&memberId=1001";
 
@@ -631,7 +631,7 @@ namespace Game.Tests
                 try
                 {
                     Field<UIInput>(view, "m_Input").text = new string('a', 130);
-                    string sent = SocialJobs2Tests.TakeOnePost(url =>
+                    string sent = SocialFlowersPhotoAndReportsJobsTests.TakeOnePost(url =>
                     {
                         Singleton<FriendsBlogHttp>.instance.SetUrl(url, url, url);
                         view.gameObject.SendMessage("OnSendDynamicClick");

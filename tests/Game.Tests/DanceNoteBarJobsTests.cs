@@ -11,7 +11,7 @@ namespace Game.Tests
     /// the hit judged by the dance mode, the reversed notes and their chooser.
     /// </summary>
     [Collection("Engine")]
-    public class DanceJobs7Tests
+    public class DanceNoteBarJobsTests
     {
         const string NoteAsset = "Tradition (Dark_Ball)";
         const string NoteKey = NoteAsset + "+" + NoteAsset;
@@ -275,11 +275,11 @@ namespace Game.Tests
                 DanceControl dance = room.AddComponent<DanceControl>();
                 PanelRevertMode panel = EngineLoop.Place<PanelRevertMode>(p =>
                 {
-                    p.revertGameObject = DanceJobs6Tests.Objects(p, "mode", 3);
+                    p.revertGameObject = DanceBattleJobsTests.Objects(p, "mode", 3);
                     p.revertGameObject[0].AddComponent<UIButtonTween>();
-                    p.pngList = DanceJobs6Tests.Parts<UISprite>(p, "word", 3);
-                    p.iconList = DanceJobs6Tests.Parts<UISprite>(p, "icon", 3);
-                    p.bg = DanceJobs6Tests.Parts<UISprite>(p, "bg", 3);
+                    p.pngList = DanceBattleJobsTests.Parts<UISprite>(p, "word", 3);
+                    p.iconList = DanceBattleJobsTests.Parts<UISprite>(p, "icon", 3);
+                    p.bg = DanceBattleJobsTests.Parts<UISprite>(p, "bg", 3);
                 });
                 DanceRevertDiff view = EngineLoop.Place<DanceRevertDiff>(v => v.panelChoose = panel);
                 try

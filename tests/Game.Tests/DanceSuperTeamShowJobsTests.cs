@@ -10,7 +10,7 @@ namespace Game.Tests
     /// super-team show's seats, music, gifts and leader board.
     /// </summary>
     [Collection("Engine")]
-    public class DanceJobs2Tests
+    public class DanceSuperTeamShowJobsTests
     {
         static int SuperGroup(SUPER_GROUP_BASE minor)
         {

@@ -10,7 +10,7 @@ namespace Game.Tests
     /// baby's stages (`baby_copy`) and the family's tasks (`family_task`).
     /// </summary>
     [Collection("Engine")]
-    public class StartTables2Tests
+    public class StartTablesBabyAndFamilyTests
     {
         /// <summary>The baby's stage screen lists the stage table's stages; exploring the first one starts
         /// its timer at the table's explore time (600 s) and shows its energy against the table's.</summary>

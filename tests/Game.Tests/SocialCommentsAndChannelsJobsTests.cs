@@ -10,7 +10,7 @@ namespace Game.Tests
     /// and like states, and choosing the chat channels shown, through the controllers GameMainControl makes and the views placed as their scenes place them.
     /// </summary>
     [Collection("Engine")]
-    public class SocialJobs3Tests
+    public class SocialCommentsAndChannelsJobsTests
     {
         [Fact]
         public void CommentOnAPostGoesToTheBlogServerAndReloadsThePostsComments()
@@ -25,7 +25,7 @@ namespace Game.Tests
                 try
                 {
                     Field<UIInput>(view, "m_Input").text = "nice post";
-                    object[] reload = BlogJobs2Tests.Raised(GameEvent.FRIENDSBLOGCOMMENTLIST_REFRESHAFTERSEND,
+                    object[] reload = BlogWritingAndHomeJobsTests.Raised(GameEvent.FRIENDSBLOGCOMMENTLIST_REFRESHAFTERSEND,
                         () => view.gameObject.SendMessage("OnSendDynamicClick"));
                     Assert.Equal(new object[] { 301, CommentType.Comment }, reload);
                 }

@@ -10,7 +10,7 @@ namespace Game.Tests
     /// and the stage scene switch.
     /// </summary>
     [Collection("Engine")]
-    public class DanceJobs3Tests
+    public class DanceRoundWidgetsJobsTests
     {
         /// <summary>
         /// A note key pressed tells the round which key it was and the anti-cheat channel too; the
@@ -21,7 +21,7 @@ namespace Game.Tests
         {
             GameObject room = new GameObject("DanceRoom");
             DanceControl dance = room.AddComponent<DanceControl>();
-            DanceKeyboard keyboard = DanceJobs7Tests.Keyboard<DanceKeyboard>();
+            DanceKeyboard keyboard = DanceNoteBarJobsTests.Keyboard<DanceKeyboard>();
             try
             {
                 string pressed = null;
@@ -42,7 +42,7 @@ namespace Game.Tests
             }
             finally
             {
-                DanceJobs7Tests.Remove(keyboard);
+                DanceNoteBarJobsTests.Remove(keyboard);
                 Object.DestroyImmediate(room);
             }
         }
@@ -244,12 +244,12 @@ namespace Game.Tests
             DanceBattleScore bars = EngineLoop.Place<DanceBattleScore>(v =>
             {
                 SetField(v, "m_targetTip", new GameObject("targetTip").AddComponent<TweenPosition>());
-                SetField(v, "m_nowProgressLabel", DanceJobs6Tests.Parts<UILabel>(v, "now", 2));
-                SetField(v, "m_targetProgressLabel", DanceJobs6Tests.Parts<UILabel>(v, "target", 2));
-                SetField(v, "m_scoreSlider", DanceJobs6Tests.Parts<UISlider>(v, "slider", 2));
-                SetField(v, "m_foreground", DanceJobs6Tests.Parts<UISprite>(v, "foreground", 2));
-                SetField(v, "m_particles", DanceJobs6Tests.Parts<ParticleSystem>(v, "particle", 2));
-                SetField(v, "m_masterZone", DanceJobs6Tests.Objects(v, "zone", 2));
+                SetField(v, "m_nowProgressLabel", DanceBattleJobsTests.Parts<UILabel>(v, "now", 2));
+                SetField(v, "m_targetProgressLabel", DanceBattleJobsTests.Parts<UILabel>(v, "target", 2));
+                SetField(v, "m_scoreSlider", DanceBattleJobsTests.Parts<UISlider>(v, "slider", 2));
+                SetField(v, "m_foreground", DanceBattleJobsTests.Parts<UISprite>(v, "foreground", 2));
+                SetField(v, "m_particles", DanceBattleJobsTests.Parts<ParticleSystem>(v, "particle", 2));
+                SetField(v, "m_masterZone", DanceBattleJobsTests.Objects(v, "zone", 2));
             });
             try
             {

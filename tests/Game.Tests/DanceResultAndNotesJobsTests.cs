@@ -9,7 +9,7 @@ namespace Game.Tests
     /// The dance round's result screen and note bar.
     /// </summary>
     [Collection("Engine")]
-    public class DanceJobs5Tests
+    public class DanceResultAndNotesJobsTests
     {
         /// <summary>
         /// The round's statistics open the result panel, light as many stars as were earned, rank

@@ -14,7 +14,7 @@ namespace Game.Tests
     /// the server's replies, and the rules that the table rests on.
     /// </summary>
     [Collection("Engine")]
-    public class MahjongJobs2Tests
+    public class MahjongTableJobsTests
     {
         /// <summary>
         /// Runs the job with four players in room 77 on channel 3 (me in slot 0 as host), the room's

@@ -10,7 +10,7 @@ namespace Game.Tests
 {
     /// <summary>The rest of the shop part's screens as the game joins them (harness: JobHelpers).</summary>
     [Collection("Engine")]
-    public class ShopJobs3Tests
+    public class ShopComposeBagAndDressUpJobsTests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 

@@ -9,7 +9,7 @@ namespace Game.Tests
     /// The team battle round: its start panel, the provoke beats of its mode and its result panels.
     /// </summary>
     [Collection("Engine")]
-    public class DanceJobs6Tests
+    public class DanceBattleJobsTests
     {
         /// <summary>Widgets of a placed view, as children of it, so that they go with it.</summary>
         internal static T[] Parts<T>(Component view, string name, int count) where T : Component

@@ -10,7 +10,7 @@ namespace Game.Tests
     /// club round's choose and approve buttons.
     /// </summary>
     [Collection("Engine")]
-    public class DanceJobs4Tests
+    public class DanceRoundModesJobsTests
     {
         /// <summary>
         /// A ladder round started in score mode shows the score widgets and hides the normal ones.
@@ -56,7 +56,7 @@ namespace Game.Tests
         {
             GameObject room = new GameObject("DanceRoom");
             DanceControl dance = room.AddComponent<DanceControl>();
-            DanceGuidekeyboard keyboard = DanceJobs7Tests.Keyboard<DanceGuidekeyboard>();
+            DanceGuidekeyboard keyboard = DanceNoteBarJobsTests.Keyboard<DanceGuidekeyboard>();
             try
             {
                 List<string> raised = new List<string>();
@@ -69,7 +69,7 @@ namespace Game.Tests
             }
             finally
             {
-                DanceJobs7Tests.Remove(keyboard);
+                DanceNoteBarJobsTests.Remove(keyboard);
                 Object.DestroyImmediate(room);
             }
         }
@@ -85,8 +85,8 @@ namespace Game.Tests
         {
             return EngineLoop.Place<ClubStatis>(v =>
             {
-                DanceJobs6Tests.Objects(v, "panel", 1)[0].SetActive(false);
-                foreach (UIButtonTween card in DanceJobs6Tests.Parts<UIButtonTween>(v, "card", cards))
+                DanceBattleJobsTests.Objects(v, "panel", 1)[0].SetActive(false);
+                foreach (UIButtonTween card in DanceBattleJobsTests.Parts<UIButtonTween>(v, "card", cards))
                 {
                     card.gameObject.AddComponent<BoxCollider>();
                     v.rewardItems.Add(card.gameObject);
@@ -294,7 +294,7 @@ namespace Game.Tests
             try
             {
                 List<object[]> scenes = null;
-                GroupsJobs2Tests.WithoutSceneChange(() => scenes = Listen(GameEvent.ROOM_GOTO, () =>
+                GroupsFamilyTasksAndWeddingJobsTests.WithoutSceneChange(() => scenes = Listen(GameEvent.ROOM_GOTO, () =>
                 {
                     // The round has run a while when its result comes.
                     EngineLoop.Step(1f);

@@ -13,7 +13,7 @@ namespace Game.Tests
     /// the program joins them, and the rules they rest on.
     /// </summary>
     [Collection("Engine")]
-    public class GroupsJobs2Tests
+    public class GroupsFamilyTasksAndWeddingJobsTests
     {
         /// <summary>
         /// Runs the action with the scene changer deaf: a scene the job asks for is seen through its

@@ -10,7 +10,7 @@ namespace Game.Tests
     /// and the requests it sends on the round's events.
     /// </summary>
     [Collection("Engine")]
-    public class DanceJobs8Tests
+    public class DanceClubNetworkJobsTests
     {
         // ClubEvent is internal to the game: ChooseRequest 306, ApproveRequest 309.
         const int ChooseRequest = 306, ApproveRequest = 309;

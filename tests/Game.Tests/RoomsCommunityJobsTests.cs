@@ -14,7 +14,7 @@ namespace Game.Tests
     /// reply handed to GameMessageControl.
     /// </summary>
     [Collection("Engine")]
-    public class RoomsJobs3Tests
+    public class RoomsCommunityJobsTests
     {
         const int WorldRoomAdd = (int)Major.NEW_SCENE_BASE + (int)NEW_SCENE_BASE.NEW_SCENE_DANCE_ROOM_ADD_REQ;
 
@@ -327,7 +327,7 @@ namespace Game.Tests
             {
                 v.gameObject.AddComponent<UIPanel>();
                 // The scene's nine seats: a stand point, a turn and each seat's widgets.
-                MahjongJobs2Tests.Fill(v, 9);
+                MahjongTableJobsTests.Fill(v, 9);
             });
             EngineLoop.Step();
             return view;

@@ -10,7 +10,7 @@ namespace Game.Tests
     /// a purchase the test itself sets reaches the game server as a receipt.
     /// </summary>
     [Collection("Engine")]
-    public class ShopJobs4Tests
+    public class ShopAppStoreJobsTests
     {
         static readonly string[] s_ProductFields = { "m_Prefix", "m_IDs1", "m_ProductCosts", "m_IDs2", "m_RequsetStr" };
 

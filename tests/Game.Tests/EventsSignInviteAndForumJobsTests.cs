@@ -12,7 +12,7 @@ namespace Game.Tests
     /// handed to GameMessageControl.
     /// </summary>
     [Collection("Engine")]
-    public class EventsJobs2Tests
+    public class EventsSignInviteAndForumJobsTests
     {
         /// <summary>
         /// The reward popup opened after today's sign asks for the backpack's item 1 and shows the

@@ -10,7 +10,7 @@ namespace Game.Tests
     /// GameMessageControl.
     /// </summary>
     [Collection("Engine")]
-    public class EventsJobs4Tests
+    public class EventsSettingsJobsTests
     {
         /// <summary>
         /// The settings screen shows the stored tip state; its tip-off widget asks the server to

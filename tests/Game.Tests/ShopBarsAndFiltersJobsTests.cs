@@ -7,7 +7,7 @@ namespace Game.Tests
 {
     /// <summary>More of the shop part's screens as the game joins them (harness: JobHelpers).</summary>
     [Collection("Engine")]
-    public class ShopJobs2Tests
+    public class ShopBarsAndFiltersJobsTests
     {
         /// <summary>
         /// A placed property bar registers itself on open; the server's balance reply updates the

@@ -13,7 +13,7 @@ namespace Game.Tests
     /// GameMessageControl.
     /// </summary>
     [Collection("Engine")]
-    public class RoomsJobs2Tests
+    public class RoomsMusicRankInviteAndTaskJobsTests
     {
         [Fact]
         public void MusicListRankTabAsksForTheRankAndListsTheKnownSongs()

@@ -10,7 +10,7 @@ namespace Game.Tests
     /// confirm, the request on the wire and the reply handed to GameMessageControl.
     /// </summary>
     [Collection("Engine")]
-    public class GroupsJobs3Tests
+    public class GroupsMarriageJobsTests
     {
         static int Lovers(MG_BASE minor)
         {
@@ -63,7 +63,7 @@ namespace Game.Tests
         [Fact]
         public void MoreGuestPlacesAreBoughtOnlyWithEnoughDiamondsAndTheReplyShowsTheNewLimit()
         {
-            GroupsJobs2Tests.WithWedding((stream, view) =>
+            GroupsFamilyTasksAndWeddingJobsTests.WithWedding((stream, view) =>
             {
                 RoomData room = DataShortcut.M_RoomData;
                 int price = Singleton<GlobalManager>.instance.Marry_buy_mcash;

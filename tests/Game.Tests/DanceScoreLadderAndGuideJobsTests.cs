@@ -11,7 +11,7 @@ namespace Game.Tests
     /// the rift and team shops' lists, and the tutorial's guide steps and round.
     /// </summary>
     [Collection("Engine")]
-    public class DanceJobs9Tests
+    public class DanceScoreLadderAndGuideJobsTests
     {
         // ---------------------------------------------------------------- score mode
 
@@ -73,8 +73,8 @@ namespace Game.Tests
             DanceControl dance = room.AddComponent<DanceControl>();
             DanceScoreStatic view = EngineLoop.Place<DanceScoreStatic>(v =>
             {
-                SetField(v, "m_nowScore", DanceJobs6Tests.Parts<UILabel>(v, "now", 2));
-                SetField(v, "m_leftScore", DanceJobs6Tests.Parts<UILabel>(v, "left", 2));
+                SetField(v, "m_nowScore", DanceBattleJobsTests.Parts<UILabel>(v, "now", 2));
+                SetField(v, "m_leftScore", DanceBattleJobsTests.Parts<UILabel>(v, "left", 2));
             });
             try
             {
@@ -137,7 +137,7 @@ namespace Game.Tests
             DataShortcut.M_RoomData.ResetToGeneralType();
             GameObject room = new GameObject("DanceRoom");
             DanceControl dance = room.AddComponent<DanceControl>();
-            GameObject[] roles = System.Array.ConvertAll(DanceJobs6Tests.Dancers(4), r => r.gameObject);
+            GameObject[] roles = System.Array.ConvertAll(DanceBattleJobsTests.Dancers(4), r => r.gameObject);
             for (int i = 0; i < roles.Length; i++)
             {
                 roles[i].transform.localPosition = new Vector3(i, 0, 0);
@@ -148,7 +148,7 @@ namespace Game.Tests
                 string me = DataShortcut.GetMyDatail().M_WorldNickName;
                 dance.danceData = "{\"danceType\":0,\"slots\":{\"" + me + "\":0,\"S-Bob\":1},\"roles\":{\"0\":{\"score\":0},\"1\":{\"score\":0}}}";
                 EngineLoop.Step();
-                dance.TriggerEvent(DanceEvent.InitData, "{\"roles\":{\"0\":{\"name\":\"Me\",\"worldName\":\"" + me + "\",\"curState\":{}},\"1\":" + DanceJobs6Tests.Dancer("Bob", 1) + "}}");
+                dance.TriggerEvent(DanceEvent.InitData, "{\"roles\":{\"0\":{\"name\":\"Me\",\"worldName\":\"" + me + "\",\"curState\":{}},\"1\":" + DanceBattleJobsTests.Dancer("Bob", 1) + "}}");
 
                 dance.danceData = "{\"danceType\":0,\"slots\":{\"" + me + "\":0,\"S-Bob\":1},\"roles\":{\"0\":{\"score\":100},\"1\":{\"score\":300}}}";
                 dance.TriggerEvent(DanceEvent.RoleState, "{\"UserName\":\"S-Bob\",\"grade\":0,\"combo\":1,\"notesLevel\":1,\"PasName\":\"p\"}");
@@ -190,8 +190,8 @@ namespace Game.Tests
             {
                 panels[i] = EngineLoop.Place<LadderLevelStatis>(v =>
                 {
-                    SetField(v, "m_CurStars", DanceJobs6Tests.Objects(v, "star", 5));
-                    SetField(v, "m_CurMaxStars", DanceJobs6Tests.Objects(v, "outline", 5));
+                    SetField(v, "m_CurStars", DanceBattleJobsTests.Objects(v, "star", 5));
+                    SetField(v, "m_CurMaxStars", DanceBattleJobsTests.Objects(v, "outline", 5));
                     foreach (GameObject outline in Field<GameObject[]>(v, "m_CurMaxStars"))
                     {
                         outline.AddComponent<UISprite>();
@@ -264,8 +264,8 @@ namespace Game.Tests
                         pad.transform.SetParent(v.transform, false);
                     }
                     SetField(v, "m_LadderLevel", pads);
-                    SetField(v, "m_LadderGS", DanceJobs6Tests.Objects(v, "server", 2));
-                    SetField(v, "m_LadderServerName", DanceJobs6Tests.Parts<UILabel>(v, "serverName", 2));
+                    SetField(v, "m_LadderGS", DanceBattleJobsTests.Objects(v, "server", 2));
+                    SetField(v, "m_LadderServerName", DanceBattleJobsTests.Parts<UILabel>(v, "serverName", 2));
                 });
 
                 UILadderLevel[] levels = Field<UILadderLevel[]>(view, "m_LadderLevel");

@@ -12,7 +12,7 @@ namespace Game.Tests
     /// server and the reply handed to GameMessageControl.
     /// </summary>
     [Collection("Engine")]
-    public class EventsJobs3Tests
+    public class EventsActivitiesRanksAndCardsJobsTests
     {
         /// <summary>Widgets that sit in a holder each, as the prefab's slots do.</summary>
         static T[] Slots<T>(Transform holder, int count) where T : MonoBehaviour

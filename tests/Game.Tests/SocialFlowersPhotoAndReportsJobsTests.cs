@@ -13,7 +13,7 @@ namespace Game.Tests
     /// scenes place them.
     /// </summary>
     [Collection("Engine")]
-    public class SocialJobs2Tests
+    public class SocialFlowersPhotoAndReportsJobsTests
     {
         /// <summary>
         /// Answers the one HTTP request that the run makes at url with 200 and returns its body.

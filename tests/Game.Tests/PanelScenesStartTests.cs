@@ -134,7 +134,7 @@ namespace Game.Tests
             });
         }
 
-        // The blog's lists and ice box (issue 40): the lists' rows pick their layouts, the gift ranks hold
+        // The blog's lists and ice box: the lists' rows pick their layouts, the gift ranks hold
         // the ice box.
 
         /// <summary>The first page's post lists its comment once the comment's likes are fetched.</summary>

@@ -445,9 +445,9 @@ public class RoomData : BaseData
     }
 
     /// <summary>
-    /// Despite its name, this returns true when the seat is occupied.
+    /// Returns true when the seat is occupied.
     /// </summary>
-    public bool SlotIsEmpty(int slot)
+    public bool SlotIsTaken(int slot)
     {
         return GetRoomSlotState(slot) == SLOT_STATE.SLOT_USER;
     }

@@ -243,8 +243,8 @@ public class WeddingControl : BaseViewControl<StateWedding>
 		{
 			// Slots 2 and 3 are the two side invite slots. The button state is the opposite of
 			// whether the slot is empty.
-			acn.RefreshIRghtSlotInviteButton(!roomData.SlotIsEmpty(2));
-			acn.RefreshLeftSlotInviteButton(!roomData.SlotIsEmpty(3));
+			acn.RefreshIRghtSlotInviteButton(!roomData.SlotIsTaken(2));
+			acn.RefreshLeftSlotInviteButton(!roomData.SlotIsTaken(3));
 		}
 		else
 		{

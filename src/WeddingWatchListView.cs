@@ -48,11 +48,11 @@ public class WeddingWatchListView : BaseView {
             if (wdata.GetCurrentJoinSlot() == -1)
             {
                 int tmpslotid = 0;
-                if (!rdata.SlotIsEmpty(GlobalData.RoomSlotID.SlotID2))
+                if (!rdata.SlotIsTaken(GlobalData.RoomSlotID.SlotID2))
                 {
                     tmpslotid = (int)GlobalData.RoomSlotID.SlotID2;
                 }
-                else if (!rdata.SlotIsEmpty(GlobalData.RoomSlotID.SlotID3))
+                else if (!rdata.SlotIsTaken(GlobalData.RoomSlotID.SlotID3))
                 {
                     tmpslotid = (int)GlobalData.RoomSlotID.SlotID3;
                 }

@@ -116,8 +116,8 @@ public class ActivityView : BaseView
         m_TaskIntGontents.resourceGrid.resourceCount = taskList.Count;
         m_TaskIntGontents.intContents = taskList;
 
-        // Despite the name, this is true when there are tasks.
-        bool isTaskEmpty = taskList.Count > 0;
+        // True when there are tasks.
+        bool hasTasks = taskList.Count > 0;
         m_ActivityDes.SetActive(true);
         m_ActivityDesLabel.text = des;
 
@@ -131,7 +131,7 @@ public class ActivityView : BaseView
         tansPos = new Vector3(tansPos.x, timesPos.y - 75f, tansPos.z);
         // With 2 tasks and title present: title 76, time -44, tasks -119, description -119 - 240 -
         // 90 = -449. With no tasks it sits 180 below the time label.
-        float desY = isTaskEmpty ? tansPos.y - (taskList.Count * 120f) : timesPos.y - 90f;
+        float desY = hasTasks ? tansPos.y - (taskList.Count * 120f) : timesPos.y - 90f;
         desPos = new Vector3(desPos.x, desY - 90f, desPos.z);
 
         m_TaskTitle.transform.localPosition = titlePos;

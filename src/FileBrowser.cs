@@ -32,10 +32,10 @@ public class FileBrowser : MonoBehaviour
     protected string[]		m_directories;
     protected string[]		m_nonMatchingDirectories;
     protected string[]		m_files;
-    protected string[]		m_nonMatchingFiles;
+    protected string[]		m_matchingFiles;
 
     protected GUIContent[]	m_filesWithImages;
-    protected GUIContent[]	m_nonMatchingFilesWithImages;
+    protected GUIContent[]	m_matchingFilesWithImages;
     protected GUIContent[]	m_directoriesWithImages;
     protected GUIContent[]	m_nonMatchingDirectoriesWithImages;
 
@@ -196,7 +196,7 @@ public class FileBrowser : MonoBehaviour
         {
             m_files = Directory.GetFiles(m_currentDirectory);
 
-            m_nonMatchingFiles = new string[0];
+            m_matchingFiles = new string[0];
         }
         else
         {
@@ -204,28 +204,28 @@ public class FileBrowser : MonoBehaviour
 
             string[] allFiles = Directory.GetFiles(m_currentDirectory);
 
-            System.Collections.Generic.List<string> nonMatchingFilesList = new System.Collections.Generic.List<string>();
+            System.Collections.Generic.List<string> matchingFilesList = new System.Collections.Generic.List<string>();
 
             foreach (string file in allFiles)
             {
-                // The list ends up holding the files that do match the pattern, despite its name;
+                // The list ends up holding the files that do match the pattern;
                 // the grid draws its images from this list.
                 if (System.Array.IndexOf(m_files, file) >= 0)
 				{	
-                    nonMatchingFilesList.Add(file);
+                    matchingFilesList.Add(file);
 				}
 
             }
 
-            m_nonMatchingFiles = nonMatchingFilesList.ToArray();
+            m_matchingFiles = matchingFilesList.ToArray();
 
             // Get rid of paths
-            for (int i = 0; i < m_nonMatchingFiles.Length; i++)
-                m_nonMatchingFiles[i] = Path.GetFileName(m_nonMatchingFiles[i]);
+            for (int i = 0; i < m_matchingFiles.Length; i++)
+                m_matchingFiles[i] = Path.GetFileName(m_matchingFiles[i]);
 
 
             // Sorted by name so that a grid index maps to the same file every time.
-            System.Array.Sort(m_nonMatchingFiles);
+            System.Array.Sort(m_matchingFiles);
         }
 
         // Get rid of paths
@@ -258,7 +258,7 @@ public class FileBrowser : MonoBehaviour
             m_filesWithImages[i] = new GUIContent(m_files[i], m_fileImage);
 
         // Left full of nulls here; only loadBundleSongList fills entries in.
-        m_nonMatchingFilesWithImages = new GUIContent[m_nonMatchingFiles.Length];
+        m_matchingFilesWithImages = new GUIContent[m_matchingFiles.Length];
 
 		//新建grid item
 		creatItem();
@@ -297,7 +297,7 @@ public class FileBrowser : MonoBehaviour
 			addItem(ngui_grid.gameObject, i);
 		}
 
-        for (int i = 0; i < m_nonMatchingFilesWithImages.Length; i++)
+        for (int i = 0; i < m_matchingFilesWithImages.Length; i++)
         {
 			_showLabelWithString("add image");
 			addImage(ngui_grid.gameObject,i);
@@ -338,15 +338,15 @@ public class FileBrowser : MonoBehaviour
 	{
 		GameObject _item = NGUITools.AddChild(_grid, imagePrefab);
 		// The name carries the file name plus the index, so a click can be mapped back into
-		// m_nonMatchingFiles.
-		_item.name = m_nonMatchingFiles[index]+"|"+index;		
+		// m_matchingFiles.
+		_item.name = m_matchingFiles[index]+"|"+index;		
 			
 		foreach(Transform _child in _item.gameObject.transform)
 		{
 			if(_child.gameObject.name=="GridItemName")
 			{
 				UILabel _lable=_child.gameObject.GetComponent<UILabel>();
-				_lable.text=m_nonMatchingFiles[index];
+				_lable.text=m_matchingFiles[index];
 			}
 		}
 	}
@@ -373,7 +373,7 @@ public class FileBrowser : MonoBehaviour
                 Texture2D tex = new Texture2D(4, 4);
                 tex.LoadImage(www.bytes);
 
-                m_nonMatchingFilesWithImages[i] = new GUIContent(m_nonMatchingFiles[i], tex);
+                m_matchingFilesWithImages[i] = new GUIContent(m_matchingFiles[i], tex);
 
           
                 item.mainTexture = tex;
@@ -447,7 +447,7 @@ public class FileBrowser : MonoBehaviour
     public Texture2D CurrentImageDirectoryWith(int i)
     {
         m_PictureModel = PictureModel.singlen();
-        IOImageFile.getImage2BtyeWithPath(m_currentDirectory + "/" + m_nonMatchingFiles[i]);
+        IOImageFile.getImage2BtyeWithPath(m_currentDirectory + "/" + m_matchingFiles[i]);
         return imageDirectory;
     }
 
@@ -547,7 +547,7 @@ public class FileBrowser : MonoBehaviour
     /// </summary>
     public string GetSelectSocialPhotoPath(int i)
     {
-        return m_currentDirectory + "/" + m_nonMatchingFiles[i];
+        return m_currentDirectory + "/" + m_matchingFiles[i];
     }
 
 	

@@ -373,10 +373,10 @@ public class MsgSocialData : BaseData
                     chatUserInfo.gsCode = gsCode;
                     Singleton<ChatUserInfoManager>.instance.Update(chatUserInfo);
 
-                    // True means the partner is on another GS, despite the name, and leads to the
+                    // True means the partner is on another GS, and leads to the
                     // GS social data and the world-friend request.
-                    bool isMyGS = gsCode != myGSCode;
-                    SocialData inst = isMyGS ? DataShortcut.M_GSSocialData : DataShortcut.M_SocialData;
+                    bool isOtherGS = gsCode != myGSCode;
+                    SocialData inst = isOtherGS ? DataShortcut.M_GSSocialData : DataShortcut.M_SocialData;
                     inst.AddInfo(chatUserInfo.userIndex, type);
                     SocialInformation info = inst.GetInfomationByUserIndex(chatUserInfo.userIndex);
                     info.UpdateInfo(chatUserInfo.userIndex, chatUserInfo.nickname, chatUserInfo.photo, chatUserInfo.headframe, chatUserInfo.sex, chatUserInfo.couple, chatUserInfo.svip, isPin, gsCode);
@@ -397,7 +397,7 @@ public class MsgSocialData : BaseData
                     }
                     else
                     {
-                        if (isMyGS)
+                        if (isOtherGS)
                         {
                             SocialMessage.OnWorldFriendBasicInfoReq(gsCode, chatUserInfo.userIndex);
                         }

@@ -242,7 +242,7 @@ public class WeddingControl : BaseViewControl<StateWedding>
 		if (roomData.SelfIsRoomMaster())
 		{
 			// Slots 2 and 3 are the two side invite slots. The button state is the opposite of
-			// whether the slot is empty.
+			// whether the slot is taken.
 			acn.RefreshIRghtSlotInviteButton(!roomData.SlotIsTaken(2));
 			acn.RefreshLeftSlotInviteButton(!roomData.SlotIsTaken(3));
 		}

@@ -72,12 +72,12 @@ public class UIDataActive : MonoBehaviour
 	{
 		if (this.OnElementInited(data))
 		{
-			object obj = (this.elementFieldInfo != null) ? this.elementFieldInfo.GetValue(data) : this.elementPropertyInfo.GetValue(data, null);
+			object value = (this.elementFieldInfo != null) ? this.elementFieldInfo.GetValue(data) : this.elementPropertyInfo.GetValue(data, null);
 			// Null values are ignored, and the state is only reapplied when the value changes.
-			if (obj != null && (this.element == null || !this.element.Equals(obj)))
+			if (value != null && (this.element == null || !this.element.Equals(value)))
 			{
-				this.SetState(Convert.ToBoolean(obj));
-				this.element = obj;
+				this.SetState(Convert.ToBoolean(value));
+				this.element = value;
 			}
 		}
 	}
@@ -92,25 +92,22 @@ public class UIDataActive : MonoBehaviour
 		{
 			this.widgets = base.GetComponentsInChildren<UIWidget>();
 		}
-		UIWidget[] array = this.widgets;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < this.widgets.Length; i++)
 		{
-			UIWidget uIWidget = array[i];
+			UIWidget widget = this.widgets[i];
 			// Widgets are hidden through alpha and the colliders are disabled, so no objects are
 			// deactivated.
-			uIWidget.alpha = ((!state) ? 0 : 1);
+			widget.alpha = ((!state) ? 0 : 1);
 		}
-		Collider[] array2 = this.colliders;
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < this.colliders.Length; i++)
 		{
-			Collider collider = array2[i];
+			Collider collider = this.colliders[i];
 			collider.enabled = state;
 		}
-		UIDataElement[] array3 = this.dataElements;
-		for (int i = 0; i < array3.Length; i++)
+		for (int i = 0; i < this.dataElements.Length; i++)
 		{
-			UIDataElement uIDataElement = array3[i];
-			uIDataElement.enabled = state;
+			UIDataElement dataElement = this.dataElements[i];
+			dataElement.enabled = state;
 		}
 		this.isEnbled = state;
 	}

@@ -114,14 +114,14 @@ public class MahjongView : BaseView
     /// <summary>
     /// 设置骰子
     /// </summary>
-    /// <param name="num1"></param>
-    /// <param name="num2"></param>
-    public void SetShuaiZi(int num1, int num2)
+    /// <param name="firstRoll"></param>
+    /// <param name="secondRoll"></param>
+    public void SetShuaiZi(int firstRoll, int secondRoll)
     {
         // Both dice faces are set on the shared meshes before the roll animation starts, so the
         // animation shows the final values.
-        OnCheckShaizi(m_ShaiZiMesh[0].sharedMesh, num1);
-        OnCheckShaizi(m_ShaiZiMesh[1].sharedMesh, num2);
+        OnCheckShaizi(m_ShaiZiMesh[0].sharedMesh, firstRoll);
+        OnCheckShaizi(m_ShaiZiMesh[1].sharedMesh, secondRoll);
         StartCoroutine(PlayShaiZi());
     }
     /// <summary>
@@ -186,11 +186,11 @@ public class MahjongView : BaseView
     /// 对骰子的贴图uv进行偏移
     /// </summary>
     /// <param name="uvs"></param>
-    /// <param name="num"></param>
-    void SetShaiZUV(Vector2[] uvs, int num, int begin, int end)
+    /// <param name="faceValue"></param>
+    void SetShaiZUV(Vector2[] uvs, int faceValue, int begin, int end)
     {
         //根据骰子的首个面获取uv的参考点
-        Vector2 top = MahjongConfig.UV_SHAIZI[num - 1];
+        Vector2 top = MahjongConfig.UV_SHAIZI[faceValue - 1];
         // The offset is measured from the last UV in the range to the reference point for the
         // value, then applied to every UV in the face.
         float v = uvs[end].x - top.x;

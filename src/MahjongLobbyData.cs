@@ -264,40 +264,40 @@ public class MahjongChannelInfomation{
 		get{ return this.m_Population;}
 	}
 
-	public void SetPopulation(int nums){
-		this.m_Population = nums;
+	public void SetPopulation(int population){
+		this.m_Population = population;
 	}
 
 	public int M_MaxCoin{
 		get{return this.m_MaxCoin;}
 	}
 
-	public void SetMaxCoin(int nums){
-		this.m_MaxCoin = nums;
+	public void SetMaxCoin(int maxCoin){
+		this.m_MaxCoin = maxCoin;
 	}
 
 	public int M_MinCoin{
 		get{return this.m_MinCoin;}
 	}
 
-	public void SetMinCoin(int nums){
-		this.m_MinCoin = nums;
+	public void SetMinCoin(int minCoin){
+		this.m_MinCoin = minCoin;
 	}
 
     #endregion
 
     #region static method
-	public static string ForMatLimitStr(int num1, int num2){
-        string tempLimitStr = CommonUtil.ForMatCoinNumber(num1);
+	public static string ForMatLimitStr(int minCoin, int maxCoin){
+        string tempLimitStr = CommonUtil.ForMatCoinNumber(minCoin);
 
 		// A maximum of -1 means there is no upper limit, so the minimum is shown with a suffix
 		// instead of a range.
-		if (num2 == -1)
+		if (maxCoin == -1)
         {
             return tempLimitStr + UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_470];
 		}
 
-        string limit = CommonUtil.ForMatCoinNumber(num2);
+        string limit = CommonUtil.ForMatCoinNumber(maxCoin);
 
 		return tempLimitStr + "-" + limit;
 	}

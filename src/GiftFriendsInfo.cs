@@ -15,9 +15,9 @@ public class GiftFriendsInfo : RankInfo
             int superValue = Int32.Parse(base.M_VAL2);
             if (superValue >= 10000)
             {
-                int num1 = superValue / 10000;
-                int num2 = (superValue - num1 * 10000) / 1000;
-                return num1 + "." + num2 + "w";
+                int tenThousands = superValue / 10000;
+                int thousands = (superValue - tenThousands * 10000) / 1000;
+                return tenThousands + "." + thousands + "w";
             }
             return superValue.ToString();
         }

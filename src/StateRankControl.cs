@@ -82,9 +82,9 @@ public class StateRankControl : StateRankBaseControl<StateRankView>
 		if(sli!=null)
 		{
 			// The first reward always uses item code 2 with reward1 as its count.
-			SetRewardData(0,2,Singleton<StarLevelManager>.instance[avatarstarranklv].reward1); 	
-			SetRewardData(1,(int)Singleton<StarLevelManager>.instance[avatarstarranklv].itemcode1,(int)Singleton<StarLevelManager>.instance[avatarstarranklv].num1);
-			SetRewardData(2,(int)Singleton<StarLevelManager>.instance[avatarstarranklv].itemcode2,(int)Singleton<StarLevelManager>.instance[avatarstarranklv].num2);
+			SetRewardData(0,ItemHelper.ITEMCODE_DIAMOND,Singleton<StarLevelManager>.instance[avatarstarranklv].reward1); 	
+			SetRewardData(1,Singleton<StarLevelManager>.instance[avatarstarranklv].itemcode1,Singleton<StarLevelManager>.instance[avatarstarranklv].num1);
+			SetRewardData(2,Singleton<StarLevelManager>.instance[avatarstarranklv].itemcode2,Singleton<StarLevelManager>.instance[avatarstarranklv].num2);
 			acn.SetHelpListNo( string.Format(UserMgr.getInstance.languageReader[LanguageKey.STAR_RANK_HELP_RANK_ONLIST],avatarstarranklv));
 		}
 	}

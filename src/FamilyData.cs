@@ -814,9 +814,9 @@ public class FamilyData : BaseData
         #endregion
 
 
-        public void SetFamilyNum(int num)
+        public void SetFamilyNum(int familyNum)
         {
-            m_FamilyNum = num;
+            m_FamilyNum = familyNum;
         }
 
         public int GetFamilyNum()

@@ -60,11 +60,10 @@ public class InterActiveTaskData : BaseData
     /// </summary>
     public bool IsActivityTask(int taskId, TaskState taskState)
     {
-        TaskState state = TaskState.OnGoing;
-        bool flag = Singleton<InterActiveTaskModel>.instance[taskId].m_Type == 3 && taskState == state;
-        bool flag1 = !m_TaskInfos.ContainsKey(taskId);
-        bool flag2 = m_TaskInfos.ContainsKey(taskId) && (m_TaskInfos[taskId].M_TaskState == TaskState.Accomplish || m_TaskInfos[taskId].M_TaskState == TaskState.RewardAccepted);
-        return flag && (flag1 || flag2);
+        bool isOngoingActivity = Singleton<InterActiveTaskModel>.instance[taskId].m_Type == (int)InterActiveTaskType.Activity && taskState == TaskState.OnGoing;
+        bool isUnknownLocally = !m_TaskInfos.ContainsKey(taskId);
+        bool isFinishedLocally = m_TaskInfos.ContainsKey(taskId) && (m_TaskInfos[taskId].M_TaskState == TaskState.Accomplish || m_TaskInfos[taskId].M_TaskState == TaskState.RewardAccepted);
+        return isOngoingActivity && (isUnknownLocally || isFinishedLocally);
     } 
 
     public void GetTaskInfosByNpcID(uint npcId)

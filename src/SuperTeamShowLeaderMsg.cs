@@ -183,46 +183,46 @@ public class SuperTeamShowLeaderMsg
 		msg.Clear();
 		int res = 0;
 		byte reqType = 0;
-		byte num = 0;
+		byte count = 0;
 		int itemCode = 0;
 		msg.Pop(ref res);
 		if (res == 0)
 		{
-			msg.Pop(ref reqType).Pop(ref num);
+			msg.Pop(ref reqType).Pop(ref count);
 			if (reqType == 1)
 			{
 				DataShortcut.M_SuperTeamShowLeaderData.ClearSceneInfo();
 				// The current stage choice is read before the list is cleared and refilled, so its
 				// position can be found again in the new list.
-				int itemCode2 = DataShortcut.M_SuperTeamShowLeaderData.GetSelectScene();
-				SceneInfo item = new SceneInfo
+				int selectedSceneCode = DataShortcut.M_SuperTeamShowLeaderData.GetSelectScene();
+				SceneInfo defaultScene = new SceneInfo
 				{
 					itemCode = Singleton<GlobalManager>.instance.superTeamDefaultScene,
 					sceneName = Singleton<ItemInformationManager>.instance[Singleton<GlobalManager>.instance.superTeamDefaultScene].itemName,
 					icon = Singleton<ItemInformationManager>.instance[Singleton<GlobalManager>.instance.superTeamDefaultScene].icon
 				};
-				DataShortcut.M_SuperTeamShowLeaderData.AddSceneInformation(item);
-				for (int i = 0; i < num; i++)
+				DataShortcut.M_SuperTeamShowLeaderData.AddSceneInformation(defaultScene);
+				for (int i = 0; i < count; i++)
 				{
 					msg.Pop(ref itemCode);
-					SceneInfo item2 = new SceneInfo
+					SceneInfo scene = new SceneInfo
 					{
 						itemCode = itemCode,
 						sceneName = Singleton<ItemInformationManager>.instance[itemCode].itemName,
 						icon = Singleton<ItemInformationManager>.instance[itemCode].icon
 					};
-					DataShortcut.M_SuperTeamShowLeaderData.AddSceneInformation(item2);
+					DataShortcut.M_SuperTeamShowLeaderData.AddSceneInformation(scene);
 				}
 				// If the chosen stage is missing from the new list, SetSelect gets whatever
 				// FindIndex returns for a missing code.
-				DataShortcut.M_SuperTeamShowLeaderData.SetSelect(DataShortcut.M_SuperTeamShowLeaderData.GetSceneDataCollection().FindIndex(itemCode2));
+				DataShortcut.M_SuperTeamShowLeaderData.SetSelect(DataShortcut.M_SuperTeamShowLeaderData.GetSceneDataCollection().FindIndex(selectedSceneCode));
 				DataShortcut.M_SuperTeamShowLeaderData.GetSceneDataCollection().AcceptChanges();
 			}
 			else
 			{
 				DataShortcut.M_SuperTeamShowLeaderData.ClearCurtainList();
 				DataShortcut.M_SuperTeamShowLeaderData.AddCurtainCall(Singleton<GlobalManager>.instance.superTeamDefaultCourtainCall);
-				for (int j = 0; j < num; j++)
+				for (int j = 0; j < count; j++)
 				{
 					msg.Pop(ref itemCode);
 					DataShortcut.M_SuperTeamShowLeaderData.AddCurtainCall(itemCode);

@@ -254,8 +254,8 @@ public class GiveFlowerControl : BaseViewControl<GiveFlowerView>
         }
 
         // The amount is kept at least 1 while any flower is held.
-        int num1 = countOfSelectedFlower == 0 ? 0 : Mathf.Max(1, int.Parse(input));
-        acn.SetSendFlowerNums(num1.ToString(), (charmLv * num1).ToString());
+        int sendCount = countOfSelectedFlower == 0 ? 0 : Mathf.Max(1, int.Parse(input));
+        acn.SetSendFlowerNums(sendCount.ToString(), (charmLv * sendCount).ToString());
     }
 
     private void OnDeleteNumber(params object[] objs)
@@ -272,8 +272,8 @@ public class GiveFlowerControl : BaseViewControl<GiveFlowerView>
             str = str.Substring(0, str.Length - 1);
         }
 
-        int n = str == string.Empty ? 0 : int.Parse(str);
-        acn.SetSendFlowerNums(n.ToString(),(charmLv * n).ToString());
+        int sendCount = str == string.Empty ? 0 : int.Parse(str);
+        acn.SetSendFlowerNums(sendCount.ToString(),(charmLv * sendCount).ToString());
     }
 
     private void OnOkClick(params object[] objs)
@@ -288,7 +288,7 @@ public class GiveFlowerControl : BaseViewControl<GiveFlowerView>
         {
             iputString = countOfSelectedFlower == 0 ? "0" : "1";
         }
-        int num = int.Parse(iputString);
-        acn.SetSendFlowerNums(num.ToString(), (charmLv * num).ToString());
+        int sendCount = int.Parse(iputString);
+        acn.SetSendFlowerNums(sendCount.ToString(), (charmLv * sendCount).ToString());
     }
 }

@@ -53,18 +53,18 @@ public class BaseDataGetControl : BaseControl
     protected void OnGetInfor(params object[] objs)
     {
         List<long> ids = (List<long>)objs[0];
-        object objs1 = objs.Length > 1 ? objs[1] : null;
-        object objs2 = objs.Length > 2 ? objs[2] : null;
-        object objs3 = objs.Length > 3 ? objs[3] : null;
+        object extraArg1 = objs.Length > 1 ? objs[1] : null;
+        object extraArg2 = objs.Length > 2 ? objs[2] : null;
+        object extraArg3 = objs.Length > 3 ? objs[3] : null;
         // An empty batch would never get a message ack, so it is acked at once with the same
         // arguments.
         if (ids.Count == 0)
         {
-            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEventAck(), ids, objs1, objs2, objs3);
+            Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEventAck(), ids, extraArg1, extraArg2, extraArg3);
             return;
         }
         Task task = new Task();
-        task.Init(ids, objs1,objs2,objs3);
+        task.Init(ids, extraArg1,extraArg2,extraArg3);
         task.gameEventAck = GameEventAck();
         task.ReqInformation = GetReqInformationAction;
         // The task is listed before Start so an ack raised while requesting still finds it.
@@ -95,20 +95,20 @@ public class BaseDataGetControl : BaseControl
     public class Task
     {
         private List<long> m_ids;
-        private object m_objs;
-        private object m_objs1;
-        private object m_objs2;
+        private object m_extraArg1;
+        private object m_extraArg2;
+        private object m_extraArg3;
         public Action<long> ReqInformation;
         public GetInforDel GetInformation;
         public GameEvent gameEventAck;
         public Task(){}
 
-        public void Init(List<long> ids, object objs,object objs1,object obj2)
+        public void Init(List<long> ids, object extraArg1,object extraArg2,object extraArg3)
         {
             m_ids = ids;
-            m_objs = objs;
-            m_objs1 = objs1;
-            m_objs2 = obj2;
+            m_extraArg1 = extraArg1;
+            m_extraArg2 = extraArg2;
+            m_extraArg3 = extraArg3;
         }
 
         public void Start()
@@ -143,7 +143,7 @@ public class BaseDataGetControl : BaseControl
                 }
                 // The ids list is the same instance the requester sent, and callers match on that
                 // reference and on the second argument.
-                Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(gameEventAck, m_ids, m_objs, m_objs1, m_objs2); 
+                Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(gameEventAck, m_ids, m_extraArg1, m_extraArg2, m_extraArg3); 
             }
             return isAllRecived;
         }

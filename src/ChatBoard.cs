@@ -127,15 +127,15 @@ public class ChatBoard : MonoBehaviour
 
 	private void OnInitComponent()
 	{
-		this.input = this.itemGroup[0].GetComponent<UIInput>();
-		this.submitSwitch = this.itemGroup[1].GetComponent<UICheckbox>();
-		this.speakersLabel = this.itemGroup[2].GetComponent<UILabel>();
-		this.hint = this.itemGroup[3].GetComponent<UISprite>();
-		this.popupExpression = this.popupDialogGroup[0];
-		this.popupSpeakerDialog = this.popupDialogGroup[1];
-		this.popupPlayerInfo = this.popupDialogGroup[3];
-		this.popupChatDialog = this.popupDialogGroup[4];
-		this.PopupDressUp = this.popupDialogGroup[5];
+		this.input = this.itemGroup[(int)ChatBoard.ItemFlag.Input].GetComponent<UIInput>();
+		this.submitSwitch = this.itemGroup[(int)ChatBoard.ItemFlag.Submit].GetComponent<UICheckbox>();
+		this.speakersLabel = this.itemGroup[(int)ChatBoard.ItemFlag.Speakers].GetComponent<UILabel>();
+		this.hint = this.itemGroup[(int)ChatBoard.ItemFlag.Hint].GetComponent<UISprite>();
+		this.popupExpression = this.popupDialogGroup[(int)ChatBoard.PopupFlag.Expression];
+		this.popupSpeakerDialog = this.popupDialogGroup[(int)ChatBoard.PopupFlag.SpeakerDialog];
+		this.popupPlayerInfo = this.popupDialogGroup[(int)ChatBoard.PopupFlag.PlayerInfo];
+		this.popupChatDialog = this.popupDialogGroup[(int)ChatBoard.PopupFlag.ChatDialog];
+		this.PopupDressUp = this.popupDialogGroup[(int)ChatBoard.PopupFlag.DressUp];
 		this.input.onInputChanged += new Action<string>(this.OnInputChanged);
 		if (this.commonLanguageGrid != null)
 		{
@@ -228,8 +228,8 @@ public class ChatBoard : MonoBehaviour
 
 	private void OnInputChanged(string inputString)
 	{
-		bool flag = string.IsNullOrEmpty(inputString);
-		this.submitSwitch.isChecked = !flag;
+		bool isEmpty = string.IsNullOrEmpty(inputString);
+		this.submitSwitch.isChecked = !isEmpty;
 	}
 
 	private void OnInputSubmit(GameObject submit)
@@ -244,8 +244,8 @@ public class ChatBoard : MonoBehaviour
 			PromptDlg.getInstance.initSimple(LanguageKey.LANGUUAGE_KEY_311, -250f);
 			return;
 		}
-		string text = Singleton<ChatManager>.instance.ProcessInputText(this.input.text);
-		this.SendChatContent(text);
+		string content = Singleton<ChatManager>.instance.ProcessInputText(this.input.text);
+		this.SendChatContent(content);
 	}
 
 	private void InputHasChange(string inputString)
@@ -266,10 +266,10 @@ public class ChatBoard : MonoBehaviour
 
 	private void OnExpressionPopupFinished(GameObject popup)
 	{
-		UIPopupGrid component = popup.GetComponent<UIPopupGrid>();
+		UIPopupGrid popupGrid = popup.GetComponent<UIPopupGrid>();
 		// Group slot 1 of the expression grid is only shown when membership is above zero.
-		component.group[1].SetActive(DataShortcut.GetMyDetail().M_Membership > 0);
-		component.ItemSelected += new Action<GameObject>(this.OnExpressionSelected);
+		popupGrid.group[1].SetActive(DataShortcut.GetMyDetail().M_Membership > 0);
+		popupGrid.ItemSelected += new Action<GameObject>(this.OnExpressionSelected);
 		// Canned phrases are blocked while the expression popup is open in Room mode;
 		// OnExpressionSelected enables them again.
 		if (this.commonLanguageTrigger != null && this.chatState == ChatBoard.ChatState.Room)
@@ -283,11 +283,11 @@ public class ChatBoard : MonoBehaviour
 		// A null selection still reaches the code that enables the trigger again.
 		if (selection != null)
 		{
-			string text = "/" + selection.name;
+			string shortcut = "/" + selection.name;
 			// The shortcut is appended only if the whole text fits in maxChars; otherwise it is
 			// dropped without notice. For example, 28 chars plus "/ab" (3) fits a limit of 32
 			// (31), but not 30 (31).
-			if (this.input.text.Length + text.Length <= this.input.maxChars)
+			if (this.input.text.Length + shortcut.Length <= this.input.maxChars)
 			{
 				this.InputHasChange(this.input.text + "/" + selection.name);
 			}
@@ -306,23 +306,23 @@ public class ChatBoard : MonoBehaviour
 		{
 			return;
 		}
-		int num = (int)args[0];
-		ChatEmojiInfo chatEmojiInfo = Singleton<ChatEmojiModel>.instance[num];
+		int emojiId = (int)args[0];
+		ChatEmojiInfo chatEmojiInfo = Singleton<ChatEmojiModel>.instance[emojiId];
 		if (chatEmojiInfo != null)
 		{
-			string text = "/" + chatEmojiInfo.shortcut;
+			string shortcut = "/" + chatEmojiInfo.shortcut;
 			// Mixed emoji go into the text. Picture-only emoji are sent right away as "/shortcut"
 			// through the current mode, even if the input holds other text, which is then cleared.
 			if (chatEmojiInfo.pictureTextMixed)
 			{
-				if (this.input.text.Length + text.Length <= this.input.maxChars)
+				if (this.input.text.Length + shortcut.Length <= this.input.maxChars)
 				{
 					this.InputHasChange(this.input.text + "/" + chatEmojiInfo.shortcut);
 				}
 			}
 			else
 			{
-				this.SendChatContent(text);
+				this.SendChatContent(shortcut);
 				this.InputHasChange(string.Empty);
 			}
 		}
@@ -346,9 +346,9 @@ public class ChatBoard : MonoBehaviour
 	{
 		if (selection != null)
 		{
-			UILabel component = selection.GetComponent<UILabel>();
+			UILabel phraseLabel = selection.GetComponent<UILabel>();
 			// Replaces, rather than appends to, any text already typed.
-			this.InputHasChange(component.processedText);
+			this.InputHasChange(phraseLabel.processedText);
 		}
 		this.SwitchCommonLanguage(false);
 	}
@@ -372,8 +372,7 @@ public class ChatBoard : MonoBehaviour
 
 	private void OnSpeakerZoomHasChange()
 	{
-		ChatBoard.ChatState chatState = this.changeState;
-		if (chatState == ChatBoard.ChatState.Speaker)
+		if (this.changeState == ChatBoard.ChatState.Speaker)
 		{
 			this.OnSpeakerZoomChanging(ChatBoard.ChatState.SpeakerPlus);
 		}
@@ -426,8 +425,7 @@ public class ChatBoard : MonoBehaviour
 
 	private void OnChatStateHasChange()
 	{
-		ChatBoard.ChatState chatState = this.changeState;
-		if (chatState == ChatBoard.ChatState.Speaker)
+		if (this.changeState == ChatBoard.ChatState.Speaker)
 		{
 			this.OnChatStateChanging(ChatBoard.ChatState.Room);
 		}
@@ -462,7 +460,7 @@ public class ChatBoard : MonoBehaviour
 	/// <summary>
 	/// Phase one of a mode switch. Speaker and Room play the switchChatState tween and wait for
 	/// OnChatStateChangeFinish. Voice, or Room coming back from Voice, skips the tween and finishes
-	/// at once through flag.
+	/// at once through finishAtOnce.
 	/// </summary>
 	private void OnChatStateChanging(ChatBoard.ChatState state)
 	{
@@ -471,7 +469,7 @@ public class ChatBoard : MonoBehaviour
 			return;
 		}
 		this.changeState = state;
-		bool flag = false;
+		bool finishAtOnce = false;
 		switch (state)
 		{
 		case ChatBoard.ChatState.Speaker:
@@ -500,16 +498,16 @@ public class ChatBoard : MonoBehaviour
 			}
 			else
 			{
-				flag = true;
+				finishAtOnce = true;
 			}
 			this.buttonCDSend.enabled = false;
 			break;
 		case ChatBoard.ChatState.Voice:
-			flag = true;
+			finishAtOnce = true;
 			break;
 		}
 		this.InputHasChange(string.Empty);
-		if (flag)
+		if (finishAtOnce)
 		{
 			this.OnChatStateChanged(this.changeState);
 		}
@@ -591,28 +589,28 @@ public class ChatBoard : MonoBehaviour
 	/// </summary>
 	private void OnChatChanging(params object[] objs)
 	{
-		bool flag = (bool)objs[0];
+		bool otherViewTakesOver = (bool)objs[0];
 		if (this.m_ZoomTriggerCheckBox != null)
 		{
-			bool flag2 = !this.m_ZoomTriggerCheckBox.isChecked;
+			bool zoomUnchecked = !this.m_ZoomTriggerCheckBox.isChecked;
 			if (Singleton<SwitchSceneManager>.instance.GetCurState() != State.StateInterActiveCommunity)
 			{
-				this.speakerViewSmall.enabled = (!flag && flag2);
+				this.speakerViewSmall.enabled = (!otherViewTakesOver && zoomUnchecked);
 			}
 			if (this.roomView != null)
 			{
-				this.roomView.enabled = (!flag && flag2);
+				this.roomView.enabled = (!otherViewTakesOver && zoomUnchecked);
 			}
 		}
 		else
 		{
 			if (Singleton<SwitchSceneManager>.instance.GetCurState() != State.StateInterActiveCommunity)
 			{
-				this.speakerViewSmall.enabled = !flag;
+				this.speakerViewSmall.enabled = !otherViewTakesOver;
 			}
 			if (this.roomView != null)
 			{
-				this.roomView.enabled = !flag;
+				this.roomView.enabled = !otherViewTakesOver;
 			}
 		}
 	}

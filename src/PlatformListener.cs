@@ -36,9 +36,9 @@ public class PlatformListener : SingletonBehaviour<PlatformListener>
 
     public void OnUpdateEntrance(string json)
     {
-        bool flag = false;
-        bool flag2 = false;
-        bool flag3 = false;
+        bool isSpreadOpen = false;
+        bool isPrayOpen = false;
+        bool isClubOpen = false;
         if (!string.IsNullOrEmpty(json))
         {
             JsonData jsonData = JsonMapper.ToObject(json);
@@ -46,24 +46,24 @@ public class PlatformListener : SingletonBehaviour<PlatformListener>
             {
                 // An entrance is open only when both the platform reports it and the game's own
                 // switch allows it; keys absent from the JSON leave it closed.
-                flag = (jsonData["spread"].ToBoolean() && Singleton<GlobalManager>.instance.M_ForumIsSpreadOpen);
+                isSpreadOpen = (jsonData["spread"].ToBoolean() && Singleton<GlobalManager>.instance.M_ForumIsSpreadOpen);
                 Singleton<LogManager>.instance.DebugLogWarning(" StateCommunityHall - isSpreadOpen:" + jsonData["spread"].ToBoolean());
             }
             if (jsonData.ContainsKey("club"))
             {
-                flag3 = (jsonData["club"].ToBoolean() && Singleton<GlobalManager>.instance.M_ForumIsClubOpen);
+                isClubOpen = (jsonData["club"].ToBoolean() && Singleton<GlobalManager>.instance.M_ForumIsClubOpen);
                 Singleton<LogManager>.instance.DebugLogWarning(" StateCommunityHall - isClubOpen:" + jsonData["club"].ToBoolean());
             }
             if (jsonData.ContainsKey("pray"))
             {
-                flag2 = (jsonData["pray"].ToBoolean() && Singleton<GlobalManager>.instance.M_ForumIsPrayOpen);
+                isPrayOpen = (jsonData["pray"].ToBoolean() && Singleton<GlobalManager>.instance.M_ForumIsPrayOpen);
                 Singleton<LogManager>.instance.DebugLogWarning(" StateCommunityHall - isPrayOpen:" + jsonData["pray"].ToBoolean());
             }
         }
         // These are written even for empty JSON, which closes all three entrances.
-        DataShortcut.M_BlocActivityData.M_IsClubOpen = flag3;
-        DataShortcut.M_BlocActivityData.M_IsPrayOpen = flag2;
-        DataShortcut.M_BlocActivityData.M_IsSpreadOpen = flag;
+        DataShortcut.M_BlocActivityData.M_IsClubOpen = isClubOpen;
+        DataShortcut.M_BlocActivityData.M_IsPrayOpen = isPrayOpen;
+        DataShortcut.M_BlocActivityData.M_IsSpreadOpen = isSpreadOpen;
         Singleton<LogManager>.instance.DebugLogWarning("Bloc_Unity_PlatformListener_OnUpdateEntrance" + json);
         OnHandler(OnUpdateEntranceHandler, json);
     }
@@ -175,21 +175,21 @@ public class PlatformListener : SingletonBehaviour<PlatformListener>
             }
             else
             {
-                bool flag = false;
-                bool flag2 = false;
+                bool isSwitchAccount = false;
+                bool isLogout = false;
                 if (!string.IsNullOrEmpty(json))
                 {
                     JsonData jsonData = JsonMapper.ToObject(json);
-                    flag = (jsonData.ContainsKey("isSwitchAccount") && jsonData["isSwitchAccount"].ToBoolean());
-                    flag2 = (jsonData.ContainsKey("isLogout") && jsonData["isLogout"].ToBoolean());
+                    isSwitchAccount = (jsonData.ContainsKey("isSwitchAccount") && jsonData["isSwitchAccount"].ToBoolean());
+                    isLogout = (jsonData.ContainsKey("isLogout") && jsonData["isLogout"].ToBoolean());
                 }
                 // isSwitchAccount takes precedence over isLogout; with neither flag the state is
                 // left unchanged.
-                if (flag)
+                if (isSwitchAccount)
                 {
                     Singleton<Platform>.instance.state = Platform.State.SwitchAccount;
                 }
-                else if (flag2)
+                else if (isLogout)
                 {
                     Singleton<Platform>.instance.state = Platform.State.Inited;
                 }
@@ -219,19 +219,19 @@ public class PlatformListener : SingletonBehaviour<PlatformListener>
             }
             else
             {
-                bool flag = false;
-                bool flag2 = false;
+                bool isSwitchAccount = false;
+                bool isLogout = false;
                 if (!string.IsNullOrEmpty(json))
                 {
                     JsonData jsonData = JsonMapper.ToObject(json);
-                    flag = (jsonData.ContainsKey("isSwitchAccount") && jsonData["isSwitchAccount"].ToBoolean());
-                    flag2 = (jsonData.ContainsKey("isLogout") && jsonData["isLogout"].ToBoolean());
+                    isSwitchAccount = (jsonData.ContainsKey("isSwitchAccount") && jsonData["isSwitchAccount"].ToBoolean());
+                    isLogout = (jsonData.ContainsKey("isLogout") && jsonData["isLogout"].ToBoolean());
                 }
-                if (flag)
+                if (isSwitchAccount)
                 {
                     Singleton<Platform>.instance.state = Platform.State.SwitchAccount;
                 }
-                else if (flag2)
+                else if (isLogout)
                 {
                     Singleton<Platform>.instance.state = Platform.State.Inited;
                 }

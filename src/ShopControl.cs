@@ -172,8 +172,7 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 	/// </summary>
 	private void OnCheckBoxPriceCheap(params object[] objs)
 	{
-		bool flag = (bool)objs[0];
-		priceCheap = flag;
+		priceCheap = (bool)objs[0];
 		if (priceCheap && !priceExpensive)
 		{
 			sortPrice = SortPrice.CheapFirst;
@@ -193,8 +192,7 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 	/// </summary>
 	private void OnCheckBoxPriceExpensive(params object[] objs)
 	{
-		bool flag = (bool)objs[0];
-		priceExpensive = flag;
+		priceExpensive = (bool)objs[0];
 		if (priceCheap && !priceExpensive)
 		{
 			sortPrice = SortPrice.CheapFirst;
@@ -232,18 +230,18 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 		{
 			data.Sort(delegate(int a, int b)
 			{
-				ShopInformationManager.ShopInformation shopInformation = Singleton<ShopInformationManager>.instance[DataShortcut.M_ShopData.GetDefaultProductId(a)];
-				ShopInformationManager.ShopInformation shopInformation2 = Singleton<ShopInformationManager>.instance[DataShortcut.M_ShopData.GetDefaultProductId(b)];
-				return (shopInformation.costType != shopInformation2.costType) ? (-shopInformation.costType.CompareTo(shopInformation2.costType)) : shopInformation.cost.CompareTo(shopInformation2.cost);
+				ShopInformationManager.ShopInformation infoA = Singleton<ShopInformationManager>.instance[DataShortcut.M_ShopData.GetDefaultProductId(a)];
+				ShopInformationManager.ShopInformation infoB = Singleton<ShopInformationManager>.instance[DataShortcut.M_ShopData.GetDefaultProductId(b)];
+				return (infoA.costType != infoB.costType) ? (-infoA.costType.CompareTo(infoB.costType)) : infoA.cost.CompareTo(infoB.cost);
 			});
 		}
 		else if (sortPrice == SortPrice.ExpensiveFirst)
 		{
 			data.Sort(delegate(int a, int b)
 			{
-				ShopInformationManager.ShopInformation shopInformation = Singleton<ShopInformationManager>.instance[DataShortcut.M_ShopData.GetDefaultProductId(a)];
-				ShopInformationManager.ShopInformation shopInformation2 = Singleton<ShopInformationManager>.instance[DataShortcut.M_ShopData.GetDefaultProductId(b)];
-				return (shopInformation.costType != shopInformation2.costType) ? (-shopInformation.costType.CompareTo(shopInformation2.costType)) : (-shopInformation.cost.CompareTo(shopInformation2.cost));
+				ShopInformationManager.ShopInformation infoA = Singleton<ShopInformationManager>.instance[DataShortcut.M_ShopData.GetDefaultProductId(a)];
+				ShopInformationManager.ShopInformation infoB = Singleton<ShopInformationManager>.instance[DataShortcut.M_ShopData.GetDefaultProductId(b)];
+				return (infoA.costType != infoB.costType) ? (-infoA.costType.CompareTo(infoB.costType)) : (-infoA.cost.CompareTo(infoB.cost));
 			});
 		}
 	}
@@ -266,26 +264,26 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 			return myRoleInfo;
 		}
 		DataShortcut.M_ShopData.M_AvatarInfoRole = GetDefaultAvatarInfo(gender);
-		string[] array;
+		string[] defaultParts;
 		if (gender == Gender.Male)
 		{
-			array = Singleton<GlobalManager>.instance.defaultMaleAvatatParts.Split(';');
+			defaultParts = Singleton<GlobalManager>.instance.defaultMaleAvatatParts.Split(';');
 		}
 		else
 		{
-			array = Singleton<GlobalManager>.instance.defaultFemaleAvatarParts.Split(';');
+			defaultParts = Singleton<GlobalManager>.instance.defaultFemaleAvatarParts.Split(';');
 		}
 		// Only the first five semicolon-separated entries are used, and each must parse as an int.
 		// Fewer than five entries throws IndexOutOfRangeException, and a non-numeric entry throws
 		// FormatException.
-		int[] array2 = new int[5];
+		int[] partIds = new int[5];
 		for (int i = 0; i < 5; i++)
 		{
-			array2[i] = int.Parse(array[i]);
+			partIds[i] = int.Parse(defaultParts[i]);
 		}
 		RoleInfo roleInfo = new RoleInfo();
 		roleInfo.InitMainRoleInfo((int)gender, string.Empty);
-		roleInfo.EquipMainRoleDefaultParts(array2[0], array2[1], array2[2], array2[3], array2[4]);
+		roleInfo.EquipMainRoleDefaultParts(partIds[0], partIds[1], partIds[2], partIds[3], partIds[4]);
 		return roleInfo;
 	}
 
@@ -302,10 +300,10 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 	/// </summary>
 	protected bool CheckBoolArray(bool[] array, bool checkFlag)
 	{
-		int num = 0;
-		for (num = 0; num < array.Length; num++)
+		int index = 0;
+		for (index = 0; index < array.Length; index++)
 		{
-			if (array[num] != checkFlag)
+			if (array[index] != checkFlag)
 			{
 				return false;
 			}
@@ -324,17 +322,17 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 	protected AvatarInfo GetDefaultAvatarInfo(Gender gender)
 	{
 		AvatarInfo avatarInfo = new AvatarInfo();
-		int[] array;
+		int[] defaultParts;
 		if (gender == Gender.Male)
 		{
-			array = CommonUtil.GetArrayByString(Singleton<GlobalManager>.instance.defaultMaleAvatatParts);
+			defaultParts = CommonUtil.GetArrayByString(Singleton<GlobalManager>.instance.defaultMaleAvatatParts);
 		}
 		else
 		{
-			array = CommonUtil.GetArrayByString(Singleton<GlobalManager>.instance.defaultFemaleAvatarParts);
+			defaultParts = CommonUtil.GetArrayByString(Singleton<GlobalManager>.instance.defaultFemaleAvatarParts);
 		}
 		avatarInfo.Init(gender, "Default");
-		avatarInfo.SetDefaultParts(array);
+		avatarInfo.SetDefaultParts(defaultParts);
 		return avatarInfo;
 	}
 
@@ -345,8 +343,8 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 	/// </summary>
 	private void OnBtnGenderClick(params object[] objs)
 	{
-		bool flag = (bool)objs[0];
-		if (flag)
+		bool isMale = (bool)objs[0];
+		if (isMale)
 		{
 			DataShortcut.M_ShopData.M_GenderShow = Gender.Male;
 		}
@@ -362,7 +360,7 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 		{
 			DataShortcut.M_ShopData.M_AvatarInfoRole = GetDefaultAvatarInfo(DataShortcut.M_ShopData.M_GenderShow);
 		}
-		Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SHOPFILTERGENDER_CLICK, flag);
+		Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SHOPFILTERGENDER_CLICK, isMale);
 		OnFilterFinish(itemFilter.GetResult());
 		CreatRole(GetDefaultRoleInfo(DataShortcut.M_ShopData.M_GenderShow));
 	}
@@ -373,38 +371,38 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 	/// </summary>
 	protected virtual void OnListCellClick(params object[] objs)
 	{
-		int num = (int)objs[0];
-		ItemInformationManager.ItemInformation itemInformation = Singleton<ItemInformationManager>.instance[num];
-		ShopInformationManager.ShopInformation shopInformation = Singleton<ShopInformationManager>.instance[DataShortcut.M_ShopData.GetDefaultProductId(num)];
-		if (m_ShopData.m_ItemCodeSelected == num)
+		int itemCode = (int)objs[0];
+		ItemInformationManager.ItemInformation itemInformation = Singleton<ItemInformationManager>.instance[itemCode];
+		ShopInformationManager.ShopInformation shopInformation = Singleton<ShopInformationManager>.instance[DataShortcut.M_ShopData.GetDefaultProductId(itemCode)];
+		if (m_ShopData.m_ItemCodeSelected == itemCode)
 		{
 			m_ShopData.m_ItemCodeSelected = -1;
 		}
 		else
 		{
-			m_ShopData.m_ItemCodeSelected = num;
+			m_ShopData.m_ItemCodeSelected = itemCode;
 		}
 		// Products with criticalFlag 2 also pop up the item tips on each click, whether the click
 		// selects or deselects.
 		if (shopInformation.criticalFlag == 2)
 		{
-			SingletonBehaviour<GameMainControl>.instance.GetTipsSystem().ShowItemTips(num, "Notice");
+			SingletonBehaviour<GameMainControl>.instance.GetTipsSystem().ShowItemTips(itemCode, "Notice");
 		}
 		// Only bigType 0 items are tried on. Clicking one the preview already wears takes it off,
 		// otherwise it is put on at its own quality.
 		if (itemInformation.bigType == 0)
 		{
-			if (DataShortcut.M_ShopData.M_AvatarInfoRole.IsEquip(num))
+			if (DataShortcut.M_ShopData.M_AvatarInfoRole.IsEquip(itemCode))
 			{
 				AvatarInfo avatarInfo = DataShortcut.GetMyDatail().GetAvatarInfo();
 				// The player's own equipped items are passed only when the preview has the
 				// player's gender. For the other gender null is passed, since the player's outfit
 				// can't apply there.
-				DataShortcut.M_ShopData.M_AvatarInfoRole.UnEquipItem(num, (avatarInfo.M_Gender != DataShortcut.M_ShopData.M_AvatarInfoRole.M_Gender) ? null : avatarInfo.GetEquipItemsDic());
+				DataShortcut.M_ShopData.M_AvatarInfoRole.UnEquipItem(itemCode, (avatarInfo.M_Gender != DataShortcut.M_ShopData.M_AvatarInfoRole.M_Gender) ? null : avatarInfo.GetEquipItemsDic());
 			}
 			else
 			{
-				DataShortcut.M_ShopData.M_AvatarInfoRole.EquipItem(num, itemInformation.quality);
+				DataShortcut.M_ShopData.M_AvatarInfoRole.EquipItem(itemCode, itemInformation.quality);
 			}
 			RefreshRoleAvatar(DataShortcut.M_ShopData.M_AvatarInfoRole);
 		}
@@ -430,8 +428,8 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 
 	private void OnCellItemDetailClick(params object[] objs)
 	{
-		int num = (int)objs[0];
-		SingletonBehaviour<GameMainControl>.instance.GetTipsSystem().ShowItemTips(num, "Notice");
+		int itemCode = (int)objs[0];
+		SingletonBehaviour<GameMainControl>.instance.GetTipsSystem().ShowItemTips(itemCode, "Notice");
 	}
 
 	protected virtual void ResetMoneyLabel()
@@ -546,26 +544,26 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 	/// </summary>
 	private void OnCheckBoxMember(params object[] objs)
 	{
-		int num = (int)objs[0];
-		bool flag = (bool)objs[1];
-		switch (num)
+		int memberLevel = (int)objs[0];
+		bool isChecked = (bool)objs[1];
+		switch (memberLevel)
 		{
 		case 1:
-			itemFilter.SetCondition(FilterType.MEMBERLEVEL1, flag);
+			itemFilter.SetCondition(FilterType.MEMBERLEVEL1, isChecked);
 			break;
 		case 2:
-			itemFilter.SetCondition(FilterType.MEMBERLEVEL2, flag);
+			itemFilter.SetCondition(FilterType.MEMBERLEVEL2, isChecked);
 			break;
 		case 3:
-			itemFilter.SetCondition(FilterType.MEMBERLEVEL3, flag);
+			itemFilter.SetCondition(FilterType.MEMBERLEVEL3, isChecked);
 			break;
 		}
 	}
 
 	private void OnKeywordInput(params object[] objs)
 	{
-		string text = objs[0].ToString();
-		itemFilter.SetKeyword(text);
+		string searchWord = objs[0].ToString();
+		itemFilter.SetKeyword(searchWord);
 	}
 
 	/// <summary>
@@ -584,14 +582,14 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 
 	private void OnCheckboxPurchasedClick(params object[] objs)
 	{
-		bool flag = (bool)objs[0];
-		itemFilter.SetCondition(FilterType.PURCHASED, flag);
+		bool isChecked = (bool)objs[0];
+		itemFilter.SetCondition(FilterType.PURCHASED, isChecked);
 	}
 
 	private void OnCheckboxNotPurchasedClick(params object[] objs)
 	{
-		bool flag = (bool)objs[0];
-		itemFilter.SetCondition(FilterType.NOTPURCHASED, flag);
+		bool isChecked = (bool)objs[0];
+		itemFilter.SetCondition(FilterType.NOTPURCHASED, isChecked);
 	}
 
 	/// <summary>
@@ -599,15 +597,15 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 	/// </summary>
 	private void OnCheckBoxRecommond(params object[] objs)
 	{
-		int num = (int)objs[0];
-		bool flag = (bool)objs[1];
-		if (num == 1)
+		int recommendIndex = (int)objs[0];
+		bool isChecked = (bool)objs[1];
+		if (recommendIndex == 1)
 		{
-			itemFilter.SetCondition(FilterType.GIRDLE, flag);
+			itemFilter.SetCondition(FilterType.GIRDLE, isChecked);
 		}
 		else
 		{
-			itemFilter.SetCondition(FilterType.HOT, flag);
+			itemFilter.SetCondition(FilterType.HOT, isChecked);
 		}
 	}
 
@@ -616,9 +614,9 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 	/// </summary>
 	private void OnCheckBoxGender(params object[] objs)
 	{
-		bool flag = (bool)objs[0];
-		itemFilter.SetCondition(FilterType.MALE, flag);
-		itemFilter.SetCondition(FilterType.FEMALE, !flag);
+		bool isMale = (bool)objs[0];
+		itemFilter.SetCondition(FilterType.MALE, isMale);
+		itemFilter.SetCondition(FilterType.FEMALE, !isMale);
 	}
 
 	/// <summary>
@@ -627,27 +625,27 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 	/// </summary>
 	private void OnCheckBoxQuality(params object[] objs)
 	{
-		int num = (int)objs[0];
-		bool flag = (bool)objs[1];
-		switch (num)
+		int qualityIndex = (int)objs[0];
+		bool isChecked = (bool)objs[1];
+		switch (qualityIndex)
 		{
 		case 0:
-			itemFilter.SetCondition(FilterType.QUALITY1, flag);
+			itemFilter.SetCondition(FilterType.QUALITY1, isChecked);
 			break;
 		case 1:
-			itemFilter.SetCondition(FilterType.QUALITY2, flag);
+			itemFilter.SetCondition(FilterType.QUALITY2, isChecked);
 			break;
 		case 2:
-			itemFilter.SetCondition(FilterType.QUALITY3, flag);
+			itemFilter.SetCondition(FilterType.QUALITY3, isChecked);
 			break;
 		case 3:
-			itemFilter.SetCondition(FilterType.QUALITY4, flag);
+			itemFilter.SetCondition(FilterType.QUALITY4, isChecked);
 			break;
 		case 4:
-			itemFilter.SetCondition(FilterType.QUALITY5, flag);
+			itemFilter.SetCondition(FilterType.QUALITY5, isChecked);
 			break;
 		case 5:
-			itemFilter.SetCondition(FilterType.QUALITY6, flag);
+			itemFilter.SetCondition(FilterType.QUALITY6, isChecked);
 			break;
 		}
 	}

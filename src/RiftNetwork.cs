@@ -49,61 +49,61 @@ public class RiftNetwork : EventBehaviour
 	private void JudgeResult(object[] args)
 	{
 		string data = (string)args[0];
-		JsonData jsonData = JsonMapper.ToObject(data);
-		int num = jsonData["grade"].ToInt();
-		int num2 = jsonData["combo"].ToInt();
-		int num3 = jsonData["notesLevel"].ToInt();
-		int num4 = jsonData["baseScore"].ToInt();
-		int num5 = jsonData["unitScore"].ToInt();
-		string text = jsonData["PasName"].ToString();
-		JsonData jsonData2 = new JsonData();
-		jsonData2["grade"] = num;
-		jsonData2["combo"] = num2;
-		jsonData2["notesLevel"] = num3;
-		jsonData2["baseScore"] = num4;
-		jsonData2["unitScore"] = num5;
-		jsonData2["PasName"] = text;
-		jsonData2["UserName"] = DataShortcut.GetMyDatail().M_WorldNickName;
-		JsonData jsonData3 = JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData);
+		JsonData judgeJson = JsonMapper.ToObject(data);
+		int grade = judgeJson["grade"].ToInt();
+		int combo = judgeJson["combo"].ToInt();
+		int notesLevel = judgeJson["notesLevel"].ToInt();
+		int baseScore = judgeJson["baseScore"].ToInt();
+		int unitScore = judgeJson["unitScore"].ToInt();
+		string pasName = judgeJson["PasName"].ToString();
+		JsonData roleStateJson = new JsonData();
+		roleStateJson["grade"] = grade;
+		roleStateJson["combo"] = combo;
+		roleStateJson["notesLevel"] = notesLevel;
+		roleStateJson["baseScore"] = baseScore;
+		roleStateJson["unitScore"] = unitScore;
+		roleStateJson["PasName"] = pasName;
+		roleStateJson["UserName"] = DataShortcut.GetMyDatail().M_WorldNickName;
+		JsonData danceJson = JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData);
 		// The player's slot is looked up by world nickname; if the name is missing, or the slot is
 		// past the roles list, the score is left unchanged but the role state is still sent.
-		if (jsonData3["slots"].ContainsKey(DataShortcut.GetMyDatail().M_WorldNickName))
+		if (danceJson["slots"].ContainsKey(DataShortcut.GetMyDatail().M_WorldNickName))
 		{
-			int num6 = jsonData3["slots"][DataShortcut.GetMyDatail().M_WorldNickName].ToInt();
-			if (num6 < jsonData3["roles"].Count)
+			int slot = danceJson["slots"][DataShortcut.GetMyDatail().M_WorldNickName].ToInt();
+			if (slot < danceJson["roles"].Count)
 			{
-				int num7 = jsonData3["roles"][num6]["score"].ToInt();
+				int score = danceJson["roles"][slot]["score"].ToInt();
 				// Example: a stored score of 1200 and a unitScore of 50 write back 1250.
-				num7 += num5;
-				jsonData3["roles"][num6]["score"] = num7;
-				EventControl<DanceControl, int>.instance.danceData = jsonData3.ToJson();
+				score += unitScore;
+				danceJson["roles"][slot]["score"] = score;
+				EventControl<DanceControl, int>.instance.danceData = danceJson.ToJson();
 			}
 		}
 		EventControl<DanceControl, int>.instance.TriggerEvent(DanceEvent.RoleState, new object[]
 		{
-			jsonData2.ToJson()
+			roleStateJson.ToJson()
 		});
 	}
 	private void EndDance(object[] args)
 	{
 		// Role 0 is the only role written into danceData, so its score is the player's total.
-		JsonData jsonData = JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData);
+		JsonData danceJson = JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData);
 		// The bonus and the starting score are subtracted so only the points from this dance are
 		// reported; e.g. 5000 - 300 - 1000 sends 3700.
-		int num = jsonData["roles"][0]["score"].ToInt() - Singleton<RiftManager>.instance.bonus - Singleton<RiftManager>.instance.score;
-		Singleton<RiftManager>.instance.OnTuiTuEndReq(num);
+		int danceScore = danceJson["roles"][0]["score"].ToInt() - Singleton<RiftManager>.instance.bonus - Singleton<RiftManager>.instance.score;
+		Singleton<RiftManager>.instance.OnTuiTuEndReq(danceScore);
 	}
 	private void OnTuiTuFinishLoadingAck(Message message)
 	{
-		byte b;
+		byte rivalVipLevel;
 		int[] defaultParts;
 		int[] parts;
 		int[] partsEft;
 		int[] effectItems;
 		// A non-zero result means loading failed, and the player is sent back to the rift room
 		// instead of into the dance.
-		int num = Singleton<RiftManager>.instance.OnTuiTuFinishLoadingAck(message, out b, out parts, out partsEft, out defaultParts, out effectItems);
-		if (num != 0)
+		int result = Singleton<RiftManager>.instance.OnTuiTuFinishLoadingAck(message, out rivalVipLevel, out parts, out partsEft, out defaultParts, out effectItems);
+		if (result != 0)
 		{
 			Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ROOM_GOTO, new object[]
 			{
@@ -112,106 +112,106 @@ public class RiftNetwork : EventBehaviour
 		}
 		else
 		{
-			JsonData jsonData = new JsonData();
-			JsonData jsonData2 = new JsonData();
+			JsonData initJson = new JsonData();
+			JsonData rolesJson = new JsonData();
 			// The note sequence seed is random for every attempt, in the range 0 to 2147483646.
-			jsonData["sequenceSeed"] = UnityEngine.Random.RandomRange(0, 2147483647);
+			initJson["sequenceSeed"] = UnityEngine.Random.RandomRange(0, int.MaxValue);
 			UserDetail myDatail = DataShortcut.GetMyDatail();
-			JsonData jsonData3 = new JsonData();
-			jsonData3["name"] = myDatail.M_NickName;
-			jsonData3["gsCode"] = myDatail.M_GSCode;
-			jsonData3["worldName"] = myDatail.M_WorldNickName;
-			jsonData3["diamondvip"] = (int)myDatail.M_Membership;
-			jsonData3["vip_level"] = (int)myDatail.M_VIPLevel;
-			jsonData3["sex"] = (int)myDatail.M_Gender;
-			JsonData jsonData4 = new JsonData();
-			JsonData jsonData5 = new JsonData();
-			JsonData jsonData6 = new JsonData();
+			JsonData playerJson = new JsonData();
+			playerJson["name"] = myDatail.M_NickName;
+			playerJson["gsCode"] = myDatail.M_GSCode;
+			playerJson["worldName"] = myDatail.M_WorldNickName;
+			playerJson["diamondvip"] = myDatail.M_Membership;
+			playerJson["vip_level"] = myDatail.M_VIPLevel;
+			playerJson["sex"] = (int)myDatail.M_Gender;
+			JsonData playerPartsJson = new JsonData();
+			JsonData playerPartsEftJson = new JsonData();
+			JsonData playerEffectItemsJson = new JsonData();
 			// The player's own parts, part effects and effect items are sent as 30 zeros each, one
 			// zero per slot.
 			for (int i = 0; i != 30; i++)
 			{
-				jsonData4.Add(0);
+				playerPartsJson.Add(0);
 			}
 			for (int i = 0; i != 30; i++)
 			{
-				jsonData5.Add(0);
+				playerPartsEftJson.Add(0);
 			}
 			for (int i = 0; i != 30; i++)
 			{
-				jsonData6.Add(0);
+				playerEffectItemsJson.Add(0);
 			}
-			jsonData3["parts"] = jsonData4;
-			jsonData3["partsEft"] = jsonData5;
-			jsonData3["effectItems"] = jsonData6;
+			playerJson["parts"] = playerPartsJson;
+			playerJson["partsEft"] = playerPartsEftJson;
+			playerJson["effectItems"] = playerEffectItemsJson;
 			// The player leads the rift alone; the rival stands ready beside.
-			jsonData3["curState"] = (int)RoomUserState.IsMaster;
+			playerJson["curState"] = (int)RoomUserState.IsMaster;
 			// Role "0" is the player and role "1" is the computer rival; the order matters because
 			// EndDance reads roles[0].
-			jsonData2["0"] = jsonData3;
+			rolesJson["0"] = playerJson;
 			// The rival's world name is the server name, a hyphen, then the mission nickname; the
 			// same string is used as the npc entry below.
-			string str = Singleton<ServerManager>.instance.GetServerNameByGSCode(myDatail.M_GSCode) + "-" + Singleton<RiftManager>.instance.misson.nickname;
-			JsonData jsonData7 = new JsonData();
-			jsonData7["name"] = Singleton<RiftManager>.instance.misson.nickname;
-			jsonData7["gsCode"] = myDatail.M_GSCode;
-			jsonData7["worldName"] = str;
-			jsonData7["diamondvip"] = 0;
+			string rivalWorldName = Singleton<ServerManager>.instance.GetServerNameByGSCode(myDatail.M_GSCode) + "-" + Singleton<RiftManager>.instance.misson.nickname;
+			JsonData rivalJson = new JsonData();
+			rivalJson["name"] = Singleton<RiftManager>.instance.misson.nickname;
+			rivalJson["gsCode"] = myDatail.M_GSCode;
+			rivalJson["worldName"] = rivalWorldName;
+			rivalJson["diamondvip"] = 0;
 			// The rival's VIP level comes from the byte returned by the loading reply.
-			jsonData7["vip_level"] = (int)b;
-			jsonData7["sex"] = (int)Singleton<RiftManager>.instance.misson.sex;
-			JsonData jsonData8 = new JsonData();
-			JsonData jsonData9 = new JsonData();
-			JsonData jsonData10 = new JsonData();
-			JsonData jsonData11 = new JsonData();
-			foreach (int value in parts)
+			rivalJson["vip_level"] = (int)rivalVipLevel;
+			rivalJson["sex"] = (int)Singleton<RiftManager>.instance.misson.sex;
+			JsonData rivalPartsJson = new JsonData();
+			JsonData rivalPartsEftJson = new JsonData();
+			JsonData rivalEffectItemsJson = new JsonData();
+			JsonData rivalDefaultPartsJson = new JsonData();
+			foreach (int part in parts)
 			{
-				jsonData8.Add(value);
+				rivalPartsJson.Add(part);
 			}
-			foreach (int value2 in partsEft)
+			foreach (int partEft in partsEft)
 			{
-				jsonData9.Add(value2);
+				rivalPartsEftJson.Add(partEft);
 			}
-			foreach (int value3 in effectItems)
+			foreach (int effectItem in effectItems)
 			{
-				jsonData10.Add(value3);
+				rivalEffectItemsJson.Add(effectItem);
 			}
-			foreach (int value4 in defaultParts)
+			foreach (int defaultPart in defaultParts)
 			{
-				jsonData11.Add(value4);
+				rivalDefaultPartsJson.Add(defaultPart);
 			}
-			jsonData7["parts"] = jsonData8;
-			jsonData7["partsEft"] = jsonData9;
-			jsonData7["effectItems"] = jsonData10;
-			jsonData7["defaultParts"] = jsonData11;
-			jsonData7["curState"] = (int)RoomUserState.IsReady;
-			jsonData2["1"] = jsonData7;
-			jsonData["roles"] = jsonData2;
-			JsonData jsonData12 = JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData);
-			JsonData jsonData13 = new JsonData();
-			JsonData jsonData14 = new JsonData();
-			JsonData jsonData15 = new JsonData();
-			JsonData jsonData16 = new JsonData();
-			JsonData jsonData17 = new JsonData();
-			jsonData17["name"] = DataShortcut.GetMyDatail().M_NickName;
-			jsonData17["worldName"] = DataShortcut.GetMyDatail().M_WorldNickName;
-			jsonData17["score"] = Singleton<RiftManager>.instance.score;
+			rivalJson["parts"] = rivalPartsJson;
+			rivalJson["partsEft"] = rivalPartsEftJson;
+			rivalJson["effectItems"] = rivalEffectItemsJson;
+			rivalJson["defaultParts"] = rivalDefaultPartsJson;
+			rivalJson["curState"] = (int)RoomUserState.IsReady;
+			rolesJson["1"] = rivalJson;
+			initJson["roles"] = rolesJson;
+			JsonData danceJson = JsonMapper.ToObject(EventControl<DanceControl, int>.instance.danceData);
+			JsonData slotsJson = new JsonData();
+			JsonData danceRolesJson = new JsonData();
+			JsonData npcJson = new JsonData();
+			JsonData npcScoresJson = new JsonData();
+			JsonData playerDanceRoleJson = new JsonData();
+			playerDanceRoleJson["name"] = DataShortcut.GetMyDatail().M_NickName;
+			playerDanceRoleJson["worldName"] = DataShortcut.GetMyDatail().M_WorldNickName;
+			playerDanceRoleJson["score"] = Singleton<RiftManager>.instance.score;
 			// The player always takes slot 0, which matches roles["0"] that JudgeResult updates.
-			jsonData13[DataShortcut.GetMyDatail().M_WorldNickName] = 0;
-			jsonData14["0"] = jsonData17;
-			jsonData15.Add(str);
+			slotsJson[DataShortcut.GetMyDatail().M_WorldNickName] = 0;
+			danceRolesJson["0"] = playerDanceRoleJson;
+			npcJson.Add(rivalWorldName);
 			// The passing score is stored as the npc score, so the player has to beat it to pass.
-			jsonData16.Add(Singleton<RiftManager>.instance.passingScore);
-			jsonData12["slots"] = jsonData13;
-			jsonData12["roles"] = jsonData14;
-			jsonData12["npc"] = jsonData15;
-			jsonData12["npc_scores"] = jsonData16;
+			npcScoresJson.Add(Singleton<RiftManager>.instance.passingScore);
+			danceJson["slots"] = slotsJson;
+			danceJson["roles"] = danceRolesJson;
+			danceJson["npc"] = npcJson;
+			danceJson["npc_scores"] = npcScoresJson;
 			// danceData must be written before InitData fires, so handlers of that event read the
 			// new roles.
-			EventControl<DanceControl, int>.instance.danceData = jsonData12.ToJson();
+			EventControl<DanceControl, int>.instance.danceData = danceJson.ToJson();
 			EventControl<DanceControl, int>.instance.TriggerEvent(DanceEvent.InitData, new object[]
 			{
-				jsonData.ToJson()
+				initJson.ToJson()
 			});
 			HideSceneLoad.ShowScene = true;
 		}
@@ -220,24 +220,24 @@ public class RiftNetwork : EventBehaviour
 	{
 		int gold;
 		int exp;
-		int num = Singleton<RiftManager>.instance.OnTuiTuEndAck(message, out gold, out exp);
-		JsonData jsonData = new JsonData();
-		jsonData["result"] = num;
+		int result = Singleton<RiftManager>.instance.OnTuiTuEndAck(message, out gold, out exp);
+		JsonData statisJson = new JsonData();
+		statisJson["result"] = result;
 		// Gold and EXP are only sent on success; RiftStatis reads them only when result is 0.
-		if (num == 0)
+		if (result == 0)
 		{
-			jsonData["gold"] = gold;
-			jsonData["EXP"] = exp;
+			statisJson["gold"] = gold;
+			statisJson["EXP"] = exp;
 		}
 		EventControl<DanceControl, int>.instance.TriggerEvent(DanceEvent.StatisDance, new object[]
 		{
-			jsonData.ToJson()
+			statisJson.ToJson()
 		});
 	}
 	private void OnTuiTuStartAck(Message message)
 	{
-		int num = Singleton<RiftManager>.instance.OnTuiTuStartAck(message);
-		if (num == 0)
+		int result = Singleton<RiftManager>.instance.OnTuiTuStartAck(message);
+		if (result == 0)
 		{
 			Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.ROOM_GOTO, new object[]
 			{

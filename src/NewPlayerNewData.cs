@@ -89,20 +89,20 @@ public class NewPlayerNewData : BaseData
 
         int count = Singleton<RandomNameModel>.instance.count;
 
-        int num = UnityEngine.Random.Range(0, arr.Length);
+        int patternIndex = UnityEngine.Random.Range(0, arr.Length);
         // Each field draws its own row from RandomNameModel (keyed 1 to count, in table order), so
         // one name mixes up to four rows.
-        int num2 = UnityEngine.Random.Range(1, count + 1);
-        int num3 = UnityEngine.Random.Range(1, count + 1);
-        int num4 = UnityEngine.Random.Range(1, count + 1);
-        int num5 = UnityEngine.Random.Range(1, count + 1);
-        string str = GetNameByIndex(num2, arr[num][0]);
-        string str2 = GetNameByIndex(num3, arr[num][1]);
-        string str3 = GetNameByIndex(num4, arr[num][2]);
-        string str4 = GetNameByIndex(num5, arr[num][3]);
-        string str5 = str + str2 + str3 + str4;
+        int firstRow = UnityEngine.Random.Range(1, count + 1);
+        int secondRow = UnityEngine.Random.Range(1, count + 1);
+        int thirdRow = UnityEngine.Random.Range(1, count + 1);
+        int fourthRow = UnityEngine.Random.Range(1, count + 1);
+        string firstField = GetNameByIndex(firstRow, arr[patternIndex][0]);
+        string secondField = GetNameByIndex(secondRow, arr[patternIndex][1]);
+        string thirdField = GetNameByIndex(thirdRow, arr[patternIndex][2]);
+        string fourthField = GetNameByIndex(fourthRow, arr[patternIndex][3]);
+        string name = firstField + secondField + thirdField + fourthField;
         // Every '0' character is removed from the joined name.
-        return str5.Replace("0", string.Empty);
+        return name.Replace("0", string.Empty);
     }
 
     public int[] GetCreatPlayerAvatars(Gender gender, PlayerPart playerPart)

@@ -97,13 +97,13 @@ public class BagData : BaseData
     {
         if (this.m_TypeInformations.ContainsKey(bigType))
         {
-            Dictionary<int, List<int>> dictionary = this.m_TypeInformations[bigType];
-            foreach (KeyValuePair<int, List<int>> current in dictionary)
+            Dictionary<int, List<int>> itemcodesBySmallType = this.m_TypeInformations[bigType];
+            foreach (KeyValuePair<int, List<int>> current in itemcodesBySmallType)
             {
-                List<int> value = current.Value;
-                for (int i = 0; i < value.Count; i++)
+                List<int> itemcodes = current.Value;
+                for (int i = 0; i < itemcodes.Count; i++)
                 {
-                    this.m_BagInformations.Remove(value[i]);
+                    this.m_BagInformations.Remove(itemcodes[i]);
                 }
             }
             this.m_TypeInformations.Remove(bigType);
@@ -120,7 +120,7 @@ public class BagData : BaseData
         // smallType % 100; items that were never indexed are skipped.
         ItemInformationManager.ItemInformation itemInformation = Singleton<ItemInformationManager>.instance[itemcode];
         AvatarType bigKey = (AvatarType)itemInformation.bigType;
-        int smallKey = (int)(itemInformation.smallType % 100);
+        int smallKey = itemInformation.smallType % 100;
         if (this.m_TypeInformations.ContainsKey(bigKey) && this.m_TypeInformations[bigKey].ContainsKey(smallKey))
         {
             this.m_TypeInformations[bigKey][smallKey].Remove(itemcode);
@@ -164,15 +164,15 @@ public class BagData : BaseData
             ItemInformationManager.ItemInformation itemInformation = Singleton<ItemInformationManager>.instance[current.Key];
             if (itemInformation.smallType % 100 == (int)playerPart)
             {
-                int num = 0;
+                int maxEvolveItemCode = 0;
                 for (int i = 0; i < current.Value.Count; i++)
                 {
                     int evolveItemCode = current.Value[i];
-                    num = mAvatarEvolveData.GetCompareMaxEvolveItem(evolveItemCode, num);
+                    maxEvolveItemCode = mAvatarEvolveData.GetCompareMaxEvolveItem(evolveItemCode, maxEvolveItemCode);
                 }
-                if (!list.Contains(num))
+                if (!list.Contains(maxEvolveItemCode))
                 {
-                    list.Add(num);
+                    list.Add(maxEvolveItemCode);
                 }
             }
         }
@@ -189,35 +189,35 @@ public class BagData : BaseData
         AvatarEvolveData mAvatarEvolveData = DataShortcut.M_AvatarEvolveData;
         foreach (KeyValuePair<int, List<int>> current in this.m_EvolveItems)
         {
-            int num = 0;
+            int keptItemCode = 0;
             for (int i = 0; i < current.Value.Count; i++)
             {
-                int num2 = current.Value[i];
-                if (this.IsAvatarEquip(num2))
+                int evolveItemCode = current.Value[i];
+                if (this.IsAvatarEquip(evolveItemCode))
                 {
-                    if (num != 0)
+                    if (keptItemCode != 0)
                     {
-                        items.Remove(num);
+                        items.Remove(keptItemCode);
                     }
-                    num = num2;
+                    keptItemCode = evolveItemCode;
                 }
                 else
                 {
-                    int nextEvolveItemCode = mAvatarEvolveData.GetNextEvolveItemCode(num2);
+                    int nextEvolveItemCode = mAvatarEvolveData.GetNextEvolveItemCode(evolveItemCode);
                     BagInformation bagInfoByItemcode = this.GetBagInfoByItemcode(nextEvolveItemCode);
-                    if (num != 0)
+                    if (keptItemCode != 0)
                     {
-                        items.Remove(num2);
+                        items.Remove(evolveItemCode);
                     }
                     else
                     {
                         if (bagInfoByItemcode != null)
                         {
-                            items.Remove(num2);
+                            items.Remove(evolveItemCode);
                         }
                         else
                         {
-                            num = num2;
+                            keptItemCode = evolveItemCode;
                         }
                     }
                 }
@@ -317,12 +317,12 @@ public class BagData : BaseData
         List<int> itemcodesByBigType = this.GetItemcodesByBigType(aType);
         List<int> list = new List<int>();
         // Items count as dated when their date string equals this localized text.
-        string b = UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_17];
+        string datedText = UserMgr.getInstance.languageReader[LanguageKey.LANGUUAGE_KEY_17];
         for (int i = 0; i < itemcodesByBigType.Count; i++)
         {
             // Indexes m_BagInformations directly. Every indexed code has a record unless
             // RemoveItem or a clear has already run.
-            if (this.m_BagInformations[itemcodesByBigType[i]].GetDate() == b)
+            if (this.m_BagInformations[itemcodesByBigType[i]].GetDate() == datedText)
             {
                 list.Add(itemcodesByBigType[i]);
             }
@@ -357,22 +357,22 @@ public class BagData : BaseData
             this.m_BagInformations.Add(itemCode, bagInformation);
         }
         bagInformation.Init(itemCode, bigType, smallType, times, expired, date, itemInformation.itemName, minLevel, equiped, quality, effectItemCode, remindTime, reserverTime, useTime);
-        AvatarType key = (AvatarType)bigType;
+        AvatarType bigKey = (AvatarType)bigType;
         // The index key is smallType % 100. For example, small type 105 is filed under 5.
-        int key2 = (int)(smallType % 100);
+        int smallKey = smallType % 100;
         if (reserverTime == 0)
         {
-            if (!this.m_TypeInformations.ContainsKey(key))
+            if (!this.m_TypeInformations.ContainsKey(bigKey))
             {
-                this.m_TypeInformations.Add(key, new Dictionary<int, List<int>>());
+                this.m_TypeInformations.Add(bigKey, new Dictionary<int, List<int>>());
             }
-            if (!this.m_TypeInformations[key].ContainsKey(key2))
+            if (!this.m_TypeInformations[bigKey].ContainsKey(smallKey))
             {
-                this.m_TypeInformations[key].Add(key2, new List<int>());
+                this.m_TypeInformations[bigKey].Add(smallKey, new List<int>());
             }
-            if (!this.m_TypeInformations[key][key2].Contains(itemCode))
+            if (!this.m_TypeInformations[bigKey][smallKey].Contains(itemCode))
             {
-                this.m_TypeInformations[key][key2].Add(itemCode);
+                this.m_TypeInformations[bigKey][smallKey].Add(itemCode);
             }
         }
         if (remindTime > 0 || reserverTime > 0)
@@ -415,9 +415,9 @@ public class BagData : BaseData
     /// 150000 gets the key 200150000. Keys overflow int when s1 + 300000000 exceeds int.MaxValue,
     /// which happens for codes above 1847483647.
     /// </summary>
-    private void SortProp(List<int> value)
+    private void SortProp(List<int> itemcodes)
     {
-        value.Sort(delegate (int s1, int s2)
+        itemcodes.Sort(delegate (int s1, int s2)
         {
             int sortKey1 = s1;
             if (s1 >= 200000 && s1 <= 299999)
@@ -442,7 +442,6 @@ public class BagData : BaseData
                     }
                 }
             }
-            int value2 = sortKey1;
             int sortKey2 = s2;
             if (s2 >= 200000 && s2 <= 299999)
             {
@@ -466,8 +465,7 @@ public class BagData : BaseData
                     }
                 }
             }
-            int value3 = sortKey2;
-            return value2.CompareTo(value3);
+            return sortKey1.CompareTo(sortKey2);
         });
     }
     /// <summary>
@@ -656,25 +654,25 @@ public class BagData : BaseData
             {
                 if (isEuipAvatarTop)
                 {
-                    bool value = this.IsAvatarEquip(s1);
-                    bool value2 = this.IsAvatarEquip(s2);
-                    if (!value2.Equals(value))
+                    bool isFirstEquipped = this.IsAvatarEquip(s1);
+                    bool isSecondEquipped = this.IsAvatarEquip(s2);
+                    if (!isSecondEquipped.Equals(isFirstEquipped))
                     {
-                        return value2.CompareTo(value);
+                        return isSecondEquipped.CompareTo(isFirstEquipped);
                     }
                 }
-                int quality = this.GetBagInfoByItemcode(s1).GetQuality();
-                int quality2 = this.GetBagInfoByItemcode(s2).GetQuality();
+                int firstQuality = this.GetBagInfoByItemcode(s1).GetQuality();
+                int secondQuality = this.GetBagInfoByItemcode(s2).GetQuality();
                 // isQualitySortLow puts the lower quality first, because a higher quality then
                 // returns +1.
-                int num = isQualitySortLow ? 1 : -1;
-                if (quality > quality2)
+                int higherQualityResult = isQualitySortLow ? 1 : -1;
+                if (firstQuality > secondQuality)
                 {
-                    return num;
+                    return higherQualityResult;
                 }
-                if (quality < quality2)
+                if (firstQuality < secondQuality)
                 {
-                    return -num;
+                    return -higherQualityResult;
                 }
                 if (this.m_DecorationPlayerPart == PlayerPart.Rider || this.m_DecorationPlayerPart == PlayerPart.Wing)
                 {

@@ -232,12 +232,12 @@ public class WebFileDownloadToFile
 		/// </summary>
 		private void _UpdateCheckCode(byte[] buf, int length)
 		{
-			uint num = this.CheckCode;
-			byte b = this.XORCheckCode;
-			WebFileDownloadToFile._GetCheckCode(buf, length, ref num);
-			WebFileDownloadToFile._GetXORCheckCode(buf, length, ref b);
-			this.CheckCode = num;
-			this.XORCheckCode = b;
+			uint checkCode = this.CheckCode;
+			byte xorCheckCode = this.XORCheckCode;
+			WebFileDownloadToFile._GetCheckCode(buf, length, ref checkCode);
+			WebFileDownloadToFile._GetXORCheckCode(buf, length, ref xorCheckCode);
+			this.CheckCode = checkCode;
+			this.XORCheckCode = xorCheckCode;
 		}
 	}
 
@@ -385,9 +385,9 @@ public class WebFileDownloadToFile
 	public bool DownloadFile(string url, string backupUrl, string path, WebFileDownloadToFile.WebFileDownloadTaskInfo[] taskInfos, WebFileDownloadToFile.OnFinishCallback onFinished)
 	{
 		// This path always uses a 15 second stall timeout.
-		bool flag = this.Init(url, backupUrl, path, taskInfos, onFinished, 15f);
+		bool initialized = this.Init(url, backupUrl, path, taskInfos, onFinished, 15f);
 		bool result;
-		if (flag)
+		if (initialized)
 		{
 			result = this.Begin();
 		}
@@ -518,24 +518,24 @@ public class WebFileDownloadToFile
 						for (int i = 0; i < this._taskInfo.Length; i++)
 						{
 							WebFileDownloadToFile.WebFileDownloadTaskInfo webFileDownloadTaskInfo = this._taskInfo[i];
-							JsonData jsonData = new JsonData();
-							jsonData["startPos"] = webFileDownloadTaskInfo.StartPos.ToString();
-							jsonData["endPos"] = webFileDownloadTaskInfo.EndPos.ToString();
-							uint num = 0u;
-							byte b = 0;
+							JsonData partJson = new JsonData();
+							partJson["startPos"] = webFileDownloadTaskInfo.StartPos.ToString();
+							partJson["endPos"] = webFileDownloadTaskInfo.EndPos.ToString();
+							uint checkCode = 0u;
+							byte xorCheckCode = 0;
 							// The end bound is exclusive here, hence EndPos + 1, which covers the
 							// inclusive range.
-							this._CalculateCheckCodeInfile(fileStream, webFileDownloadTaskInfo.StartPos, webFileDownloadTaskInfo.EndPos + 1, ref num, ref b);
-							jsonData["currentPos"] = (webFileDownloadTaskInfo.EndPos + 1).ToString();
-							jsonData["checkCode"] = num.ToString();
-							jsonData["xorCheckCode"] = b.ToString();
-							this._confData.Add(jsonData);
+							this._CalculateCheckCodeInfile(fileStream, webFileDownloadTaskInfo.StartPos, webFileDownloadTaskInfo.EndPos + 1, ref checkCode, ref xorCheckCode);
+							partJson["currentPos"] = (webFileDownloadTaskInfo.EndPos + 1).ToString();
+							partJson["checkCode"] = checkCode.ToString();
+							partJson["xorCheckCode"] = xorCheckCode.ToString();
+							this._confData.Add(partJson);
 						}
 						this._SaveConfigData();
 					}
-					string text = System.IO.File.ReadAllText(this._configFilePath);
-					Singleton<LogManager>.instance.DebugLogError(text);
-					this._confData = JsonMapper.ToObject(text);
+					string configText = System.IO.File.ReadAllText(this._configFilePath);
+					Singleton<LogManager>.instance.DebugLogError(configText);
+					this._confData = JsonMapper.ToObject(configText);
 					if (!this._confData.IsArray || this._confData.Count != this._checkCode.Length)
 					{
 						Singleton<LogManager>.instance.DebugLogError("1 json type: " + this._confData.GetJsonType());
@@ -547,8 +547,8 @@ public class WebFileDownloadToFile
 					{
 						for (int j = 0; j < this._confData.Count; j++)
 						{
-							JsonData jsonData2 = this._confData[j];
-							if (this._xorCheckCode[j] != jsonData2["xorCheckCode"].ToByte() || this._checkCode[j] != uint.Parse(jsonData2["checkCode"].ToString()))
+							JsonData partJson = this._confData[j];
+							if (this._xorCheckCode[j] != partJson["xorCheckCode"].ToByte() || this._checkCode[j] != uint.Parse(partJson["checkCode"].ToString()))
 							{
 								result = false;
 								return result;
@@ -581,7 +581,7 @@ public class WebFileDownloadToFile
 			if (System.IO.File.Exists(this._downloadFilePath) && System.IO.File.Exists(this._configFilePath))
 			{
 				Singleton<LogManager>.instance.DebugLogError("第一种情况，文件存在,考虑断点续传");
-				bool flag = false;
+				bool canResume = false;
 				System.IO.FileInfo fileInfo = new System.IO.FileInfo(this._downloadFilePath);
 				if (fileInfo == null)
 				{
@@ -600,11 +600,11 @@ public class WebFileDownloadToFile
 					}
 					else
 					{
-						string text = System.IO.File.ReadAllText(this._configFilePath);
-						Singleton<LogManager>.instance.DebugLogError(text);
+						string configText = System.IO.File.ReadAllText(this._configFilePath);
+						Singleton<LogManager>.instance.DebugLogError(configText);
 						try
 						{
-							this._confData = JsonMapper.ToObject(text);
+							this._confData = JsonMapper.ToObject(configText);
 						}
 						catch (Exception)
 						{
@@ -619,53 +619,53 @@ public class WebFileDownloadToFile
 						}
 						else
 						{
-							bool flag2 = false;
+							bool partFailed = false;
 							try
 							{
 								for (int i = 0; i < this._confData.Count; i++)
 								{
-									JsonData jsonData = this._confData[i];
-									if (!this._CheckConfigPartData(jsonData))
+									JsonData partJson = this._confData[i];
+									if (!this._CheckConfigPartData(partJson))
 									{
-										flag2 = true;
+										partFailed = true;
 										break;
 									}
-									int num = int.Parse(jsonData["startPos"].ToString());
-									int num2 = int.Parse(jsonData["endPos"].ToString());
-									int num3 = int.Parse(jsonData["currentPos"].ToString());
-									uint checkCode = uint.Parse(jsonData["checkCode"].ToString());
-									byte xorCheckCode = byte.Parse(jsonData["xorCheckCode"].ToString());
+									int startPos = int.Parse(partJson["startPos"].ToString());
+									int endPos = int.Parse(partJson["endPos"].ToString());
+									int currentPos = int.Parse(partJson["currentPos"].ToString());
+									uint checkCode = uint.Parse(partJson["checkCode"].ToString());
+									byte xorCheckCode = byte.Parse(partJson["xorCheckCode"].ToString());
 									Singleton<LogManager>.instance.DebugLogError(string.Format("start: {0}, end: {1}, current: {2}, code: {3}", new object[]
 									{
-										num,
-										num2,
-										num3,
+										startPos,
+										endPos,
+										currentPos,
 										checkCode
 									}));
 									// Only the part already downloaded (start to currentPos) is
 									// rehashed. This lets the task continue with the saved
 									// checksum as its seed.
-									if (!this._CheckCheckCodeInFile(fileStream, num, num3, checkCode, xorCheckCode))
+									if (!this._CheckCheckCodeInFile(fileStream, startPos, currentPos, checkCode, xorCheckCode))
 									{
 										Singleton<LogManager>.instance.DebugLogError("check code fail");
-										flag2 = true;
+										partFailed = true;
 										break;
 									}
 								}
 							}
 							catch (Exception)
 							{
-								flag2 = true;
+								partFailed = true;
 							}
-							if (!flag2)
+							if (!partFailed)
 							{
-								flag = true;
+								canResume = true;
 							}
 						}
 						fileStream.Close();
 					}
 				}
-				if (flag)
+				if (canResume)
 				{
 					Singleton<LogManager>.instance.DebugLogError("准备断点续传");
 					result = this._CreateContinueDownloadPart();
@@ -698,13 +698,13 @@ public class WebFileDownloadToFile
 			this._confData = new JsonData();
 			for (int i = 0; i < this._taskInfo.Length; i++)
 			{
-				JsonData jsonData = new JsonData();
-				jsonData["startPos"] = this._taskInfo[i].StartPos.ToString();
-				jsonData["endPos"] = this._taskInfo[i].EndPos.ToString();
-				jsonData["currentPos"] = this._taskInfo[i].StartPos.ToString();
-				jsonData["checkCode"] = "0";
-				jsonData["xorCheckCode"] = "0";
-				this._confData.Add(jsonData);
+				JsonData partJson = new JsonData();
+				partJson["startPos"] = this._taskInfo[i].StartPos.ToString();
+				partJson["endPos"] = this._taskInfo[i].EndPos.ToString();
+				partJson["currentPos"] = this._taskInfo[i].StartPos.ToString();
+				partJson["checkCode"] = "0";
+				partJson["xorCheckCode"] = "0";
+				this._confData.Add(partJson);
 			}
 		}
 		else
@@ -712,27 +712,27 @@ public class WebFileDownloadToFile
 			// When no ranges were given, the file is split into _checkCode.Length chunks of
 			// ceiling size, with the last chunk clipped. For example, length 10 split 3 ways gives
 			// a size of 4 and ranges 0-3, 4-7 and 8-9.
-			int num = (int)Math.Ceiling((double)((float)this._totalFileLength / (float)this._checkCode.Length));
-			int num2 = 0;
-			int num3 = 0;
-			int num4 = 0;
+			int partSize = (int)Math.Ceiling((double)((float)this._totalFileLength / (float)this._checkCode.Length));
+			int startPos = 0;
+			int endPos = 0;
+			int nextPos = 0;
 			this._confData = new JsonData();
-			while (num4 < this._totalFileLength)
+			while (nextPos < this._totalFileLength)
 			{
-				num2 = num4;
-				num3 = num2 + num - 1;
-				if (num3 >= this._totalFileLength)
+				startPos = nextPos;
+				endPos = startPos + partSize - 1;
+				if (endPos >= this._totalFileLength)
 				{
-					num3 = this._totalFileLength - 1;
+					endPos = this._totalFileLength - 1;
 				}
-				JsonData jsonData2 = new JsonData();
-				jsonData2["startPos"] = num2.ToString();
-				jsonData2["endPos"] = num3.ToString();
-				jsonData2["currentPos"] = num2.ToString();
-				jsonData2["checkCode"] = "0";
-				jsonData2["xorCheckCode"] = "0";
-				this._confData.Add(jsonData2);
-				num4 += num3 - num2 + 1;
+				JsonData partJson = new JsonData();
+				partJson["startPos"] = startPos.ToString();
+				partJson["endPos"] = endPos.ToString();
+				partJson["currentPos"] = startPos.ToString();
+				partJson["checkCode"] = "0";
+				partJson["xorCheckCode"] = "0";
+				this._confData.Add(partJson);
+				nextPos += endPos - startPos + 1;
 			}
 		}
 		// The old file is discarded. It is then recreated at full length so each range task can
@@ -762,12 +762,12 @@ public class WebFileDownloadToFile
 	/// </summary>
 	private bool _CheckConfigPartData(JsonData part)
 	{
-		int num = int.Parse(part["startPos"].ToString());
-		int num2 = int.Parse(part["endPos"].ToString());
-		int num3 = int.Parse(part["currentPos"].ToString());
-		uint num4 = uint.Parse(part["checkCode"].ToString());
-		byte b = byte.Parse(part["xorCheckCode"].ToString());
-		return num < num2 && num <= num3 && num3 <= num2 + 1;
+		int startPos = int.Parse(part["startPos"].ToString());
+		int endPos = int.Parse(part["endPos"].ToString());
+		int currentPos = int.Parse(part["currentPos"].ToString());
+		uint checkCode = uint.Parse(part["checkCode"].ToString());
+		byte xorCheckCode = byte.Parse(part["xorCheckCode"].ToString());
+		return startPos < endPos && startPos <= currentPos && currentPos <= endPos + 1;
 	}
 
 	private bool _CheckConfigData()
@@ -836,12 +836,12 @@ public class WebFileDownloadToFile
 			Singleton<LogManager>.instance.DebugLogError("begin download");
 			for (int i = 0; i < this._confData.Count; i++)
 			{
-				JsonData jsonData = this._confData[i];
-				int iStartPos = int.Parse(jsonData["startPos"].ToString());
-				int iEndPos = int.Parse(jsonData["endPos"].ToString());
-				int iCurrentPos = int.Parse(jsonData["currentPos"].ToString());
-				uint iCheckCode = uint.Parse(jsonData["checkCode"].ToString());
-				byte iXORCheckCode = byte.Parse(jsonData["xorCheckCode"].ToString());
+				JsonData partJson = this._confData[i];
+				int iStartPos = int.Parse(partJson["startPos"].ToString());
+				int iEndPos = int.Parse(partJson["endPos"].ToString());
+				int iCurrentPos = int.Parse(partJson["currentPos"].ToString());
+				uint iCheckCode = uint.Parse(partJson["checkCode"].ToString());
+				byte iXORCheckCode = byte.Parse(partJson["xorCheckCode"].ToString());
 				this._PrepareDownloadPart(url, iStartPos, iEndPos, iCurrentPos, iCheckCode, iXORCheckCode);
 			}
 			this._StartAllTask();
@@ -876,33 +876,33 @@ public class WebFileDownloadToFile
 
 	private void _CalculateCheckCodeInfile(System.IO.FileStream fs, int start, int end, ref uint code, ref byte xorCode)
 	{
-		int num = end - start;
-		if (num > 0)
+		int remaining = end - start;
+		if (remaining > 0)
 		{
-			byte[] array = new byte[4096];
+			byte[] buffer = new byte[4096];
 			fs.Seek((long)start, System.IO.SeekOrigin.Begin);
 			do
 			{
-				int num2 = (num < 4096) ? num : 4096;
-				int count = fs.Read(array, 0, num2);
+				int readSize = (remaining < 4096) ? remaining : 4096;
+				int count = fs.Read(buffer, 0, readSize);
 				if (count <= 0)
 				{
 					break;
 				}
-				WebFileDownloadToFile._GetCheckCode(array, count, ref code);
-				WebFileDownloadToFile._GetXORCheckCode(array, count, ref xorCode);
-				num -= count;
+				WebFileDownloadToFile._GetCheckCode(buffer, count, ref code);
+				WebFileDownloadToFile._GetXORCheckCode(buffer, count, ref xorCode);
+				remaining -= count;
 			}
-			while (num > 0);
+			while (remaining > 0);
 		}
 	}
 
 	private bool _CheckCheckCodeInFile(System.IO.FileStream fs, int start, int end, uint checkCode, byte xorCheckCode)
 	{
-		uint num = 0u;
-		byte b = 0;
-		this._CalculateCheckCodeInfile(fs, start, end, ref num, ref b);
-		return num == checkCode && xorCheckCode == b;
+		uint fileCheckCode = 0u;
+		byte fileXorCheckCode = 0;
+		this._CalculateCheckCodeInfile(fs, start, end, ref fileCheckCode, ref fileXorCheckCode);
+		return fileCheckCode == checkCode && xorCheckCode == fileXorCheckCode;
 	}
 
 	/// <summary>
@@ -928,15 +928,15 @@ public class WebFileDownloadToFile
 			else
 			{
 				Singleton<LogManager>.instance.DebugLogError("单线程尝试重下");
-				JsonData jsonData = this._confData[taskIndex];
-				int num = int.Parse(jsonData["startPos"].ToString());
+				JsonData partJson = this._confData[taskIndex];
+				int startPos = int.Parse(partJson["startPos"].ToString());
 				// The record is rewound before Start, so a crash mid-retry resumes from a
 				// consistent position.
-				jsonData["currentPos"] = num.ToString();
-				jsonData["checkCode"] = "0";
-				jsonData["xorCheckCode"] = "0";
+				partJson["currentPos"] = startPos.ToString();
+				partJson["checkCode"] = "0";
+				partJson["xorCheckCode"] = "0";
 				webFileDownloadTask.URL = (string.IsNullOrEmpty(this._backupUrl) ? this._url : this._backupUrl);
-				webFileDownloadTask.CurrentPos = num;
+				webFileDownloadTask.CurrentPos = startPos;
 				webFileDownloadTask.DownloadFilePath = this._downloadFilePath;
 				webFileDownloadTask.CheckCode = 0u;
 				webFileDownloadTask.XORCheckCode = 0;
@@ -962,13 +962,13 @@ public class WebFileDownloadToFile
 	/// </summary>
 	private void _OnDownloadTaskFinished(WebFileDownloadToFile.WebFileDownloadTask task)
 	{
-		bool flag = true;
+		bool allDone = true;
 		this.ErrorCode = WebFileDownloadToFile.ERROR_CODE.OK;
 		for (int i = 0; i < this._tasks.Count; i++)
 		{
 			if (!this._tasks[i].IsDone)
 			{
-				flag = false;
+				allDone = false;
 			}
 			else if (this._checkCode[i] != this._tasks[i].CheckCode || this._xorCheckCode[i] != this._tasks[i].XORCheckCode)
 			{
@@ -977,20 +977,20 @@ public class WebFileDownloadToFile
 				this.ErrorCode = WebFileDownloadToFile.ERROR_CODE.FAIL_CHECKCODE;
 				if (this._RestartTask(i))
 				{
-					flag = false;
+					allDone = false;
 				}
 			}
 		}
-		if (flag)
+		if (allDone)
 		{
-			bool flag2 = false;
+			bool restarted = false;
 			for (int j = 0; j < this._tasks.Count; j++)
 			{
 				if (this._tasks[j].FinishState != WebFileDownloadToFile.WebFileDownloadTask.FINISH_STATE.DONE && this._tasks[j].FinishState != WebFileDownloadToFile.WebFileDownloadTask.FINISH_STATE.LAYZ_DONE)
 				{
 					this.ErrorCode = WebFileDownloadToFile.ERROR_CODE.FAIL;
 					Singleton<LogManager>.instance.DebugLogError("FinishState: " + this._tasks[j].FinishState);
-					flag2 = (flag2 || this._RestartTask(j));
+					restarted = (restarted || this._RestartTask(j));
 					// Only the first failed range is handled in this pass; the others are picked
 					// up when its retry finishes.
 					break;
@@ -1007,10 +1007,10 @@ public class WebFileDownloadToFile
 				{
 					Singleton<LogManager>.instance.DebugLogError("验证码验证失败，下载文件出错！");
 					this.ErrorCode = WebFileDownloadToFile.ERROR_CODE.FAIL_CHECKCODE;
-					flag2 = (flag2 || this._RestartTask(k));
+					restarted = (restarted || this._RestartTask(k));
 				}
 			}
-			if (!flag2)
+			if (!restarted)
 			{
 				if (this._onFinished != null)
 				{
@@ -1032,10 +1032,10 @@ public class WebFileDownloadToFile
 		{
 			if (this._tasks[i].FinishState == WebFileDownloadToFile.WebFileDownloadTask.FINISH_STATE.DONE || this._tasks[i].FinishState == WebFileDownloadToFile.WebFileDownloadTask.FINISH_STATE.WORKING)
 			{
-				JsonData jsonData = this._confData[i];
-				jsonData["currentPos"] = this._tasks[i].DownloadPosition.ToString();
-				jsonData["checkCode"] = this._tasks[i].CheckCode.ToString();
-				jsonData["xorCheckCode"] = this._tasks[i].XORCheckCode.ToString();
+				JsonData partJson = this._confData[i];
+				partJson["currentPos"] = this._tasks[i].DownloadPosition.ToString();
+				partJson["checkCode"] = this._tasks[i].CheckCode.ToString();
+				partJson["xorCheckCode"] = this._tasks[i].XORCheckCode.ToString();
 			}
 		}
 	}
@@ -1061,15 +1061,15 @@ public class WebFileDownloadToFile
 
 	private void _CalcDownloadSpeed()
 	{
-		int num = 0;
-		float num2 = 0f;
+		int downloadedBytes = 0;
+		float speed = 0f;
 		for (int i = 0; i < this._tasks.Count; i++)
 		{
 			WebFileDownloadToFile.WebFileDownloadTask webFileDownloadTask = this._tasks[i];
-			num2 += webFileDownloadTask.DownloadSpeed;
-			num += webFileDownloadTask.TotalDownloadedBytes;
+			speed += webFileDownloadTask.DownloadSpeed;
+			downloadedBytes += webFileDownloadTask.TotalDownloadedBytes;
 		}
-		this.Speed = num2;
+		this.Speed = speed;
 		if (this._totalFileLength == 0)
 		{
 			this.Progress = 0f;
@@ -1078,7 +1078,7 @@ public class WebFileDownloadToFile
 		{
 			// Progress is the fraction of bytes downloaded across all ranges. For example, 3 MB of
 			// 12 MB gives 0.25.
-			this.Progress = (float)num / (float)this._totalFileLength;
+			this.Progress = (float)downloadedBytes / (float)this._totalFileLength;
 		}
 	}
 

@@ -1214,8 +1214,7 @@ public class NiuDanView : BaseView
     {
         // "niudan00" is the egg sprite shown before a draw; every egg is reset to it.
         m_EggSprite.spriteName = "niudan00";
-        UISprite[] tenEggSprite = m_TenEggSprite;
-        foreach (UISprite eggSprite in tenEggSprite)
+        foreach (UISprite eggSprite in m_TenEggSprite)
         {
             eggSprite.spriteName = "niudan00";
         }
@@ -1304,7 +1303,7 @@ public class NiuDanView : BaseView
     private string SelectContent(int itemCode, int days, int times)
     {
         ItemInformationManager.ItemInformation itemInformation = Singleton<ItemInformationManager>.instance[itemCode];
-        string text = (itemInformation == null) ? string.Empty : Singleton<ItemInformationManager>.instance[itemCode].itemName;
+        string content = (itemInformation == null) ? string.Empty : Singleton<ItemInformationManager>.instance[itemCode].itemName;
         // -1 means unlimited. Both -1 gives the bare name, times -1 appends the day count, days -1
         // appends the count. Any other pair, both set, also gives the bare name.
         if (days == -1 && times == -1)
@@ -1312,14 +1311,13 @@ public class NiuDanView : BaseView
         }
         else if (times == -1)
         {
-            string text2 = text;
-            text = text2 + " " + days + UserMgr.getInstance.languageReader[LanguageKey.NIU_DAN_LOGIC_REQUEST_AGAIN_CALL_BACK_TIP6];
+            content = content + " " + days + UserMgr.getInstance.languageReader[LanguageKey.NIU_DAN_LOGIC_REQUEST_AGAIN_CALL_BACK_TIP6];
         }
         else if (days == -1)
         {
-            text = text + " ×" + times;
+            content = content + " ×" + times;
         }
-        return text;
+        return content;
     }
 
     private void SetCostIcon(NiuDanData.NiuDanType type)
@@ -1478,58 +1476,58 @@ public class NiuDanView : BaseView
     /// </summary>
     public void OnEffectInitFinished(GameObject asset, params object[] objs)
     {
-        string text = (string)objs[0];
+        string effectName = (string)objs[0];
         asset.SetActive(false);
-        Transform transform = PoolManager.Pools["NiudanEffect"].Spawn(asset.transform);
-        PoolManager.Pools["NiudanEffect"].Despawn(transform);
-        effectDic.Add(text, asset);
+        Transform pooledEffect = PoolManager.Pools["NiudanEffect"].Spawn(asset.transform);
+        PoolManager.Pools["NiudanEffect"].Despawn(pooledEffect);
+        effectDic.Add(effectName, asset);
     }
 
     private void PlayEffect(string effectName, Transform parent, Vector3 pos)
     {
         // Throws if the effect has not finished loading, because the dictionary has no such key.
-        GameObject gameObject = effectDic[effectName];
-        Transform transform = PoolManager.Pools["NiudanEffect"].Spawn(gameObject.transform);
-        CommonUtil.ChangeLayer(transform, "Dialog1");
-        transform.parent = parent;
-        transform.localPosition = pos;
-        transform.localScale = Vector3.one;
-        transform.gameObject.SetActive(true);
+        GameObject effectAsset = effectDic[effectName];
+        Transform effect = PoolManager.Pools["NiudanEffect"].Spawn(effectAsset.transform);
+        CommonUtil.ChangeLayer(effect, "Dialog1");
+        effect.parent = parent;
+        effect.localPosition = pos;
+        effect.localScale = Vector3.one;
+        effect.gameObject.SetActive(true);
         // Each spawned instance is tracked so DespawnEffect can return it to the pool when the
         // reward panel resets.
-        delEffect.Add(transform);
+        delEffect.Add(effect);
     }
 
     private void PlayEggEffect(int index, string eggName)
     {
-        string text = string.Empty;
+        string effectName = string.Empty;
         // Names other than these three, including "niudan00", leave the key empty, and the lookup
         // in PlayEffect then throws.
         switch (eggName)
         {
             case "niudan01":
-                text = NiuDanEffectConfig.EFT_LAN;
+                effectName = NiuDanEffectConfig.EFT_LAN;
                 break;
             case "niudan02":
-                text = NiuDanEffectConfig.EFT_ZI;
+                effectName = NiuDanEffectConfig.EFT_ZI;
                 break;
             case "niudan03":
-                text = NiuDanEffectConfig.EFT_CHENG;
+                effectName = NiuDanEffectConfig.EFT_CHENG;
                 break;
         }
         // Index -1 selects the single-draw egg; otherwise it selects the ten-draw egg slot.
-        PlayEffect(text, (index != -1) ? m_TenEggEffectParent[index] : m_OneEggEffectParent, NiuDanEffectConfig.EGG_EFT_POS);
+        PlayEffect(effectName, (index != -1) ? m_TenEggEffectParent[index] : m_OneEggEffectParent, NiuDanEffectConfig.EGG_EFT_POS);
     }
 
     public void DespawnEffect()
     {
-        foreach (Transform item in delEffect)
+        foreach (Transform effect in delEffect)
         {
-            item.gameObject.SetActive(false);
+            effect.gameObject.SetActive(false);
             // Re-parented under the pool before despawn, so closing the reward panel does not take
             // pooled instances with it.
-            item.parent = PoolManager.Pools["NiudanEffect"].transform;
-            PoolManager.Pools["NiudanEffect"].Despawn(item);
+            effect.parent = PoolManager.Pools["NiudanEffect"].transform;
+            PoolManager.Pools["NiudanEffect"].Despawn(effect);
         }
         delEffect.Clear();
     }

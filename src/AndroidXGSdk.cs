@@ -26,7 +26,7 @@ class AndroidXGSdk : IPlatformXGSdk
         m_OnXGInitFailed = initFailed;
         // The success listener is added as a one-time handler, so each init call needs its own
         // registration.
-        PlatformListener.AddOnXGSuccessOnce(OnXGInitSuccess);
+        PlatformListener.AddOnXGSuccess(OnXGInitSuccess);
         // The Java class is loaded on first use and then reused.
         m_XGSdk.CallStatic("initSDK", access_id, access_key);
     }

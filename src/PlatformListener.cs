@@ -272,9 +272,9 @@ public class PlatformListener : SingletonBehaviour<PlatformListener>
     }
 
     /// <summary>
-    /// Despite the name, this handler is not cleared after it fires.
+    /// The handler is not cleared after it fires.
     /// </summary>
-    public static void AddOnXGSuccessOnce(Handler onXGSuccess)
+    public static void AddOnXGSuccess(Handler onXGSuccess)
     {
         OnInfoXGSuccessHandler = (Handler)Delegate.Combine(OnInfoXGSuccessHandler, onXGSuccess);
     }

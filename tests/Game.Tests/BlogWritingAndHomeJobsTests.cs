@@ -598,6 +598,8 @@ namespace Game.Tests
                 Trigger(GameEvent.FRIENDSBLOGUSER_GETUSER, new List<long> { 5007 }, new object());
                 RunUntil(() => DataShortcut.M_FriendsBlogUserData.GetInformation(5007) != null);
                 DataShortcut.M_FriendsBlogHomePageData.SetSelectMemberId(5007);
+                // The shown list starts empty, as in a new game: another test's follow list may stand in it.
+                DataShortcut.M_FriendsBlogSocialData.ClearDataCollection();
                 // The scene's visitors tab tells the view when it is checked.
                 FriendsBlogSocialView view = EngineLoop.Place<FriendsBlogSocialView>(v =>
                 {

@@ -167,16 +167,16 @@ public class UIBaseDataView : MonoBehaviour
 			{
 				while (enumerator.MoveNext())
 				{
-					int current = enumerator.Current;
-					UnityEngine.Object.DestroyImmediate(this.cells[current].gameObject);
+					int cellIndex = enumerator.Current;
+					UnityEngine.Object.DestroyImmediate(this.cells[cellIndex].gameObject);
 				}
 			}
-			using (Queue<Transform>.Enumerator enumerator2 = this._pool.GetEnumerator())
+			using (Queue<Transform>.Enumerator poolEnumerator = this._pool.GetEnumerator())
 			{
-				while (enumerator2.MoveNext())
+				while (poolEnumerator.MoveNext())
 				{
-					Transform current2 = enumerator2.Current;
-					UnityEngine.Object.DestroyImmediate(current2.gameObject);
+					Transform pooledRow = poolEnumerator.Current;
+					UnityEngine.Object.DestroyImmediate(pooledRow.gameObject);
 				}
 			}
 			this.cells.Clear();
@@ -369,33 +369,32 @@ public class UIBaseDataView : MonoBehaviour
 	}
 	protected Transform PoolDequeue()
 	{
-		Transform transform = null;
+		Transform row = null;
 		if (this._pool.Count == 0)
 		{
 			// When the pool is empty a new row is built, its sprites are updated to their atlas,
 			// and its data cell is linked back to this view.
-			transform = Resource.LoadGameObject(this.asset, base.gameObject, false).transform;
-			UISprite[] componentsInChildren = transform.GetComponentsInChildren<UISprite>();
-			UISprite[] array = componentsInChildren;
-			for (int i = 0; i < array.Length; i++)
+			row = Resource.LoadGameObject(this.asset, base.gameObject, false).transform;
+			UISprite[] sprites = row.GetComponentsInChildren<UISprite>();
+			for (int i = 0; i < sprites.Length; i++)
 			{
-				UISprite uISprite = array[i];
-				uISprite.UpdateAtlas();
+				UISprite sprite = sprites[i];
+				sprite.UpdateAtlas();
 			}
-			UIDataCell component = transform.GetComponent<UIDataCell>();
-			if (component != null)
+			UIDataCell dataCell = row.GetComponent<UIDataCell>();
+			if (dataCell != null)
 			{
-				component.DataView = this;
+				dataCell.DataView = this;
 			}
 		}
 		else
 		{
-			transform = this._pool.Dequeue();
+			row = this._pool.Dequeue();
 		}
-		transform.localScale = Vector3.one;
-		transform.localRotation = Quaternion.identity;
-		transform.localPosition = Vector3.zero;
-		return transform;
+		row.localScale = Vector3.one;
+		row.localRotation = Quaternion.identity;
+		row.localPosition = Vector3.zero;
+		return row;
 	}
 	protected void PoolEnqueue(Transform cache)
 	{
@@ -416,9 +415,9 @@ public class UIBaseDataView : MonoBehaviour
 		{
 			while (enumerator.MoveNext())
 			{
-				Transform current = enumerator.Current;
+				Transform pooledRow = enumerator.Current;
 				// Every pooled row is moved back to the y-centre of the first measured row.
-				current.localPosition += new Vector3(0f, this.poolInitCenter - current.localPosition.y);
+				pooledRow.localPosition += new Vector3(0f, this.poolInitCenter - pooledRow.localPosition.y);
 			}
 		}
 	}
@@ -431,8 +430,8 @@ public class UIBaseDataView : MonoBehaviour
 		{
 			while (enumerator.MoveNext())
 			{
-				Transform current = enumerator.Current;
-				this.PoolEnqueue(current);
+				Transform cell = enumerator.Current;
+				this.PoolEnqueue(cell);
 			}
 		}
 	}
@@ -470,16 +469,16 @@ public class UIBaseDataView : MonoBehaviour
 	{
 		if (this.ContainsZero())
 		{
-			Transform transform = this.cells[0];
-			Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(this.cachedTransform, transform, true, false);
+			Transform firstRow = this.cells[0];
+			Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(this.cachedTransform, firstRow, true, false);
 			// This is the top edge of the panel clip area: centre y plus half its height.
-			float num = this.draggablePanel.panel.clipRange.y + this.draggablePanel.panel.clipRange.w * 0.5f;
-			if (bounds.max.y < num)
+			float clipTop = this.draggablePanel.panel.clipRange.y + this.draggablePanel.panel.clipRange.w * 0.5f;
+			if (bounds.max.y < clipTop)
 			{
 				this.draggablePanel.DisableSpring(false);
 				this.draggablePanel.ResetMoveFlag();
 				// The list is moved so row 0's top sits distance below the clip top.
-				this.draggablePanel.MoveRelative(new Vector3(0f, num - bounds.max.y - distance));
+				this.draggablePanel.MoveRelative(new Vector3(0f, clipTop - bounds.max.y - distance));
 				this.OnRestToTop();
 			}
 		}
@@ -491,10 +490,10 @@ public class UIBaseDataView : MonoBehaviour
 	{
 		if (this.ContainsZero())
 		{
-			Transform transform = this.cells[0];
-			Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(this.cachedTransform, transform, true, false);
-			float num = this.draggablePanel.panel.clipRange.y + this.draggablePanel.panel.clipRange.w * 0.5f;
-			return bounds.max.y - num;
+			Transform firstRow = this.cells[0];
+			Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(this.cachedTransform, firstRow, true, false);
+			float clipTop = this.draggablePanel.panel.clipRange.y + this.draggablePanel.panel.clipRange.w * 0.5f;
+			return bounds.max.y - clipTop;
 		}
 		// A positive value means row 0 is not shown, or not pulled past the top.
 		return 1f;
@@ -511,12 +510,12 @@ public class UIBaseDataView : MonoBehaviour
 		trans.localPosition = Vector3.zero;
 		if (this.ContainsZero())
 		{
-			Transform transform = this.cells[0];
-			Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(this.cachedTransform, transform, true, false);
-			Bounds bounds2 = NGUIMath.CalculateRelativeWidgetBounds(this.cachedTransform, trans, true, false);
+			Transform firstRow = this.cells[0];
+			Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(this.cachedTransform, firstRow, true, false);
+			Bounds headerBounds = NGUIMath.CalculateRelativeWidgetBounds(this.cachedTransform, trans, true, false);
 			// The header is placed directly above row 0 by lining its bottom up with that row's
 			// top.
-			trans.localPosition = new Vector3(0f, bounds.max.y - bounds2.min.y);
+			trans.localPosition = new Vector3(0f, bounds.max.y - headerBounds.min.y);
 		}
 	}
 }

@@ -56,19 +56,19 @@ public class ChatDetails : ForwardDataBehaviour
 
 	private void OnClick()
 	{
-		GameObject gameObject = UICamera.currentTouch.pressed;
+		GameObject pressed = UICamera.currentTouch.pressed;
 		// Presses on the canvas itself are ignored. Any other press closes the popup, and only
 		// handleGroup items queue an operation.
-		if (gameObject != this.canvas)
+		if (pressed != this.canvas)
 		{
-			int num = this.handleGroup.IndexOf(gameObject);
-			if (num != -1)
+			int operationIndex = this.handleGroup.IndexOf(pressed);
+			if (operationIndex != -1)
 			{
 				// The operation runs after the close unload has finished, so it opens after this
 				// popup is gone. Operate clears the callback so it runs only once.
 				this.popupClose.popupParent.UnloadFinished = delegate
 				{
-					this.Operate((ChatDetails.Operation)num);
+					this.Operate((ChatDetails.Operation)operationIndex);
 				};
 			}
 			this.popupClose.Close();

@@ -25,21 +25,21 @@ public class RiftStatis : MonoBehaviour
 	{
 		get
 		{
-			return this.items[0];
+			return this.items[(int)RiftStatis.ItemFlag.Success];
 		}
 	}
 	private GameObject _failure
 	{
 		get
 		{
-			return this.items[1];
+			return this.items[(int)RiftStatis.ItemFlag.Failure];
 		}
 	}
 	private GameObject _again
 	{
 		get
 		{
-			return this.items[2];
+			return this.items[(int)RiftStatis.ItemFlag.Again];
 		}
 	}
 	public int gold
@@ -143,8 +143,8 @@ public class RiftStatis : MonoBehaviour
 	{
 		string data = (string)args[0];
 		JsonData jsonData = JsonMapper.ToObject(data);
-		int num = jsonData["result"].ToInt();
-		if (num == 0)
+		int result = jsonData["result"].ToInt();
+		if (result == 0)
 		{
 			this.experience = jsonData["EXP"].ToInt();
 			this.gold = jsonData["gold"].ToInt();

@@ -180,13 +180,12 @@ public class FriendsBlogSendDynamicView : FriendsBlogSendDynamicBaseView
 		this.m_TweenScale.Play(false);
 		this.m_PhotosDataView.enabled = false;
 		this.m_MusicShare.SetActive(true);
-		string text = photo;
 		// Splits the path at the last '/'. Example: "a/b/c.png" gives directory "a/b/" and name
 		// "c.png". With no '/' the index is -1, so the directory is "" and the name is the whole
 		// string.
-		int num = text.LastIndexOf("/");
-		string textureNameEx = text.Substring(num + 1);
-		string directory = text.Substring(0, num + 1);
+		int slashIndex = photo.LastIndexOf("/");
+		string textureNameEx = photo.Substring(slashIndex + 1);
+		string directory = photo.Substring(0, slashIndex + 1);
 		this.m_MusicPic.M_DownFilePath = directory;
 		this.m_MusicPic.textureNameEx = textureNameEx;
 		this.m_MusicInfo.text = musicName;

@@ -1014,9 +1014,9 @@ public class InterActiveCreateFactoryControl : BaseViewControl<InterActiveCreate
             role.ResetY();
         }
 
-        // num counts the two rotations as they finish. The avatars are put in place and the
-        // animation starts only when both have finished, and then num goes back to 0.
-        int num = 0;
+        // finishedRotations counts the two rotations as they finish. The avatars are put in place
+        // and the animation starts only when both have finished, and then it goes back to 0.
+        int finishedRotations = 0;
         Vector3 otherAngle = role._CacheTrans.localEulerAngles;
         Action playAnimAct = delegate ()
         {
@@ -1058,8 +1058,8 @@ public class InterActiveCreateFactoryControl : BaseViewControl<InterActiveCreate
 
         Action act = delegate ()
         {
-            num++;
-            if (num == 2)
+            finishedRotations++;
+            if (finishedRotations == 2)
             {
                 {
                     // The initiator is put at PlayDistance in front of the partner, moved by
@@ -1069,7 +1069,7 @@ public class InterActiveCreateFactoryControl : BaseViewControl<InterActiveCreate
                         + new Vector3(acn.xPos, 0, acn.zPos);
                     onerole.transform.rotation = Quaternion.Euler(new Vector3(0, role.transform.eulerAngles.y - (float)acn.animAngel, 0));
                     playAnimAct();
-                    num = 0;
+                    finishedRotations = 0;
                 }
             }
         };
@@ -1619,8 +1619,7 @@ public class InterActiveCreateFactoryControl : BaseViewControl<InterActiveCreate
 
     void OnSendMsgLimit(params object[] objs)
     {
-        bool flag = (bool)objs[0];
-        isCouldntSendReq = flag;
+        isCouldntSendReq = (bool)objs[0];
     }
 
     void ReleasTrigger(params object[] objs)

@@ -147,7 +147,7 @@ public class FriendsBlogMsg
 
     //我的动态列表
     //@1 para1:页码(从0起)，para2:请求类型(type相应)
-    public static void OnBlogListReq(int page, int reqType, object obj, long userId = 0, System.Action<bool, bool> success = null)
+    public static void OnBlogListReq(int page, int reqType, object requester, long userId = 0, System.Action<bool, bool> success = null)
     {
         // posStart comes from the list data and is sent with every page, so the server pages from
         // the same starting point even when new posts arrive between requests.
@@ -157,7 +157,7 @@ public class FriendsBlogMsg
         Singleton<FriendsBlogHttp>.instance.Request(request, (s, jsonData) =>
         {
             int code = -1;
-            int num = 0;
+            int rowCount = 0;
             if (s)
             {
                 code = jsonData["code"].ToInt();
@@ -229,16 +229,16 @@ public class FriendsBlogMsg
                         DataShortcut.M_FriendsBlogListData.AddDataInformationRange(
                         (FriendsListType)reqType, newInformationList);
                     }
-                    num = dylist.Count;
+                    rowCount = dylist.Count;
                     Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(
-                        GameEvent.FRIENDSBLOG_LIST_REFRESH_ACK, pageNo, tempIdList, (FriendsListType)reqType, obj);
+                        GameEvent.FRIENDSBLOG_LIST_REFRESH_ACK, pageNo, tempIdList, (FriendsListType)reqType, requester);
                 }
             }
             if (success != null)
             {
                 // The second flag tells the caller whether this page had any rows. An empty page
-                // (num == 0) means there is nothing more to load.
-                success(s && code == 0, num > 0);
+                // (rowCount == 0) means there is nothing more to load.
+                success(s && code == 0, rowCount > 0);
             }
         });
     }
@@ -821,7 +821,7 @@ public class FriendsBlogMsg
         string request = "/client/dyRelation?qtype=listComment&dyId=" + dynamicId + "&pageNo=" + page + "&posStart=" + posStart;
         Singleton<FriendsBlogHttp>.instance.Request(request, (s, jsonData) =>
             {
-                int num = 0;
+                int commentCount = 0;
                 int code = 0;
                 if (s)
                 {
@@ -829,7 +829,7 @@ public class FriendsBlogMsg
                     if (code == 0)
                     {
                         JsonData dataJson = jsonData["list"];
-                        num  = (dataJson.Count);
+                        commentCount  = (dataJson.Count);
                         for (int i = 0; i < dataJson.Count; i++)
                         {
                             int index = dataJson[i]["id"].ToInt();
@@ -847,7 +847,7 @@ public class FriendsBlogMsg
                 }
                 if (finished != null)
                 {
-                    finished(s && code == 0, num > 0);
+                    finished(s && code == 0, commentCount > 0);
                 }
             });
     }
@@ -865,7 +865,7 @@ public class FriendsBlogMsg
 
         Singleton<FriendsBlogHttp>.instance.Request(request, (s, jsonData) =>
         {
-            int num = 0;
+            int forwardCount = 0;
             int code = 0;
             if (s)
             {
@@ -873,7 +873,7 @@ public class FriendsBlogMsg
                 if (code == 0)
                 {
                     JsonData dataJson = jsonData["list"];
-                    num = (dataJson.Count);
+                    forwardCount = (dataJson.Count);
                     for (int i = 0; i < dataJson.Count; i++)
                     {
                         int index = dataJson[i]["id"].ToInt();
@@ -889,7 +889,7 @@ public class FriendsBlogMsg
             }
             if (finished != null)
             {
-                finished(s && code == 0, num > 0);
+                finished(s && code == 0, forwardCount > 0);
             }
         });
     }
@@ -1052,7 +1052,7 @@ public class FriendsBlogMsg
         string request = "/client/dyRelation?qtype=listPraise&dyId=" + dyId + "&pageNo=" + pageNo + "&posStart=" + posStart;
         Singleton<FriendsBlogHttp>.instance.Request(request, (s, jsonData) =>
         {
-            int num = 0;
+            int likeCount = 0;
             int code = 0;
             if(s)
             {
@@ -1060,7 +1060,7 @@ public class FriendsBlogMsg
                 if(code == 0)
                 {
                     JsonData dataJson = jsonData["list"];
-                    num = (dataJson.Count);
+                    likeCount = (dataJson.Count);
                     for(int i = 0 ; i < dataJson.Count ; i++)
                     {
                         int index = dataJson[i]["id"].ToInt();
@@ -1075,7 +1075,7 @@ public class FriendsBlogMsg
             }
             if (finish != null)
             {
-                finish(s && code == 0, num > 0);
+                finish(s && code == 0, likeCount > 0);
             }
         });
     }
@@ -1166,7 +1166,7 @@ public class FriendsBlogMsg
         });
     }
 
-    public static void GetMessageList(int maxMsgId, object obj)
+    public static void GetMessageList(int maxMsgId, object requester)
     {
         string request = "/client/message?qtype=dyMessageList&maxMsgId=" + maxMsgId;
         Singleton<FriendsBlogHttp>.instance.Request(request, (s, jsonData) =>
@@ -1223,7 +1223,7 @@ public class FriendsBlogMsg
 
                 // Reported as page 0 so listeners treat it as a refresh.
                 Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(
-                        GameEvent.FRIENDSBLOG_LIST_REFRESH_ACK, 0, tempIdList, FriendsListType.MyMessage, obj);
+                        GameEvent.FRIENDSBLOG_LIST_REFRESH_ACK, 0, tempIdList, FriendsListType.MyMessage, requester);
             }
         });
     }
@@ -1731,7 +1731,7 @@ public class FriendsBlogMsg
         Singleton<FriendsBlogHttp>.instance.Request(request, (bool r, JsonData jsonData) =>
         {
             int code = -1;
-            int num = 0;
+            int rowCount = 0;
             if (r)
             {
                 code = jsonData["code"].ToInt();
@@ -1743,11 +1743,11 @@ public class FriendsBlogMsg
                 byte tempType = jsonData["type"].ToByte();
                 int tempPageNo = jsonData["pageNo"].ToInt();
                 JsonData list = jsonData["list"];
-                num = list.Count;
+                rowCount = list.Count;
                 GiftRankListType listType = (GiftRankListType)tempType;
                 FriendsGiftRankData friendsGiftRankData = DataShortcut.M_FriendsGiftRankData;
                 List<GiftRankInfo> newList = new List<GiftRankInfo>();
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < rowCount; i++)
                 {
                     GiftRankInfo giftRankInfo = new GiftRankInfo();
                     giftRankInfo.SetWeight(list[i]["valCnt"].ToInt());
@@ -1765,11 +1765,11 @@ public class FriendsBlogMsg
                     friendsGiftRankData.AddDataInformation(listType, giftRankInfo, giftRankInfo.M_MemberId, memId);
                 }
                 Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.FRIENDSGIFTRANK_GIFT_USERGIFTLISTACK,
-                    tempType, tempPageNo, num);
+                    tempType, tempPageNo, rowCount);
             }
             if (success != null)
             {
-                success(r, num);
+                success(r, rowCount);
             }
         });
     }
@@ -1788,9 +1788,9 @@ public class FriendsBlogMsg
                 }
                 long tempMemId = jsonData["memId"].ToLong();
                 JsonData list = jsonData["list"];
-                int num = list.Count;
+                int giftCount = list.Count;
                 List<GiftRankInfo> newData = new List<GiftRankInfo>();
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < giftCount; i++)
                 {
                     GiftRankInfo giftRankInfo = new GiftRankInfo();
                     int giftId = list[i]["giftId"].ToInt();
@@ -1827,18 +1827,18 @@ public class FriendsBlogMsg
         Singleton<FriendsBlogHttp>.instance.Request(request, (bool r, JsonData jsonData) =>
         {
             int code = r ? (int)jsonData["code"] : -1;
-            int num = 0;
+            int rowCount = 0;
             if (r && code==0)
             {
                 long tempMemId = jsonData["memId"].ToLong();
                 int tempGiftId= jsonData["giftId"].ToInt();
                 int tempPageNo = jsonData["pageNo"].ToInt();
                 JsonData list = jsonData["list"];
-                num = list.Count;
+                rowCount = list.Count;
                 // Every row in this reply shares one gift, so its product id is looked up once.
                 int productId = DataShortcut.M_ShopData.GetDefaultProductId(tempGiftId);
                 List<IceBoxSingleInfo> newData = new List<IceBoxSingleInfo>();
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < rowCount; i++)
                 {
                     int id = list[i]["id"].ToInt();
                     long sendMemId = list[i]["memId"].ToLong();
@@ -1855,11 +1855,11 @@ public class FriendsBlogMsg
                     iceBoxSingleInfo.SetItemCode(tempGiftId);
                     DataShortcut.M_IceBoxSingleData.AddDataInformation(itemCode, iceBoxSingleInfo,null,memId);
                 }
-                Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.FRIENDSGIFTRANK_GIFT_USERGIFTBOXSINGLEACK, pageNo, num,itemCode);
+                Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.FRIENDSGIFTRANK_GIFT_USERGIFTBOXSINGLEACK, pageNo, rowCount,itemCode);
             }
             if (success != null)
             {
-                success(r, num);
+                success(r, rowCount);
             }
         });
     }
@@ -1875,11 +1875,11 @@ public class FriendsBlogMsg
                 if (code == 0)
                 {
                     JsonData data = jsonData["data"];
-                    int num = data.Count;
+                    int reminderCount = data.Count;
                     // Gift reminders for this member are cleared first, so the list reflects only
                     // this reply.
                     DataShortcut.M_IceBoxSingleData.ClearDataInformation(BoxGiftListType.GiftRemind,memberId);
-                    for (int i = 0; i < num; i++)
+                    for (int i = 0; i < reminderCount; i++)
                     {
                         JsonData tempData = data[i];
                         long sendMemberId = tempData["memberId"].ToLong();
@@ -1899,7 +1899,7 @@ public class FriendsBlogMsg
                         // Reminders are keyed by send time.
                         DataShortcut.M_IceBoxSingleData.AddDataInformation(BoxGiftListType.GiftRemind,iceBoxSingleInfo,sendTime, memberId);
                     }
-                    Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.FRIENDSGIFTRANK_GIFT_GETREMINDACK,num);
+                    Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.FRIENDSGIFTRANK_GIFT_GETREMINDACK,reminderCount);
                 }
             }
         });

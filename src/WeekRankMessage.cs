@@ -225,7 +225,7 @@ public class WeekRankMessage {
     /// </summary>
     public static void OnWeekSpeakAck(Message msg, StateRankData.RankSort rankSort = StateRankData.RankSort.Week)
     {
-        int num = 0;
+        int rowCount = 0;
         int serverId = Singleton<ServerManager>.instance.M_MyGSCode;
         int uid = 0;
         string nick = string.Empty;
@@ -241,12 +241,12 @@ public class WeekRankMessage {
             msg.Clear();
         }
 
-        msg.Pop(out num);
+        msg.Pop(out rowCount);
 
         DataShortcut.M_StateRankData.CurRankType = StateRankData.RankListType.Speak;
         // The board is always shown from its first page after a full reply.
         DataShortcut.M_StateRankData.SetPage(0, 1, rankSort);
-        for (int i = 0; i < num; i++) {
+        for (int i = 0; i < rowCount; i++) {
             if (rankSort == StateRankData.RankSort.ServerWeek) {
                 // Only cross-server rows carry a server id. For Week rows serverId keeps the local
                 // code, so the self check below always passes on the server part.
@@ -280,7 +280,7 @@ public class WeekRankMessage {
     /// </summary>
     public static void OnWeekConsumeAck(Message msg, StateRankData.RankSort rankSort = StateRankData.RankSort.Week) {
 
-        int num = 0, serverId = Singleton<ServerManager>.instance.M_MyGSCode, uid = 0;
+        int rowCount = 0, serverId = Singleton<ServerManager>.instance.M_MyGSCode, uid = 0;
         string nick = string.Empty;
         byte heroId = 0, iSex = 0;
         int grey = 0;
@@ -291,11 +291,11 @@ public class WeekRankMessage {
             msg.Clear();
         }
 
-        msg.Pop(out num);
+        msg.Pop(out rowCount);
 
         DataShortcut.M_StateRankData.CurRankType = StateRankData.RankListType.Consumption;
         DataShortcut.M_StateRankData.SetPage(0, 1, rankSort);
-        for (int i = 0; i < num; i++) {
+        for (int i = 0; i < rowCount; i++) {
             if (rankSort == StateRankData.RankSort.ServerWeek) {
                 msg.Pop(out serverId);
             }
@@ -324,7 +324,7 @@ public class WeekRankMessage {
     /// </summary>
     public static void OnWeekLvAck(Message msg, StateRankData.RankSort rankSort = StateRankData.RankSort.Week) {
 
-        int num = 0, serverId = Singleton<ServerManager>.instance.M_MyGSCode, uid = 0;
+        int rowCount = 0, serverId = Singleton<ServerManager>.instance.M_MyGSCode, uid = 0;
         string nick = string.Empty;
         byte heroId = 0, iSex = 0;
         int grey = 0;
@@ -335,11 +335,11 @@ public class WeekRankMessage {
             msg.Clear();
         }
 
-        msg.Pop(out num);
+        msg.Pop(out rowCount);
 
         DataShortcut.M_StateRankData.CurRankType = StateRankData.RankListType.LV;
         DataShortcut.M_StateRankData.SetPage(0, 1, rankSort);
-        for (int i = 0; i < num; i++) {
+        for (int i = 0; i < rowCount; i++) {
             // 60000095 收到的数据没有多加一个服务器id故在此添加判断
             if (rankSort == StateRankData.RankSort.ServerWeek) {
                 msg.Pop(out serverId);
@@ -369,7 +369,7 @@ public class WeekRankMessage {
     /// </summary>
     public static void OnWeekCharmAck(Message msg, StateRankData.RankSort rankSort = StateRankData.RankSort.Week) {
 
-        int num = 0, serverId = Singleton<ServerManager>.instance.M_MyGSCode, uid = 0;
+        int rowCount = 0, serverId = Singleton<ServerManager>.instance.M_MyGSCode, uid = 0;
         string nick = string.Empty;
         byte heroId = 0, iSex = 0;
         int grey = 0;
@@ -380,11 +380,11 @@ public class WeekRankMessage {
             msg.Clear();
         }
 
-        msg.Pop(out num);
+        msg.Pop(out rowCount);
 
         DataShortcut.M_StateRankData.CurRankType = StateRankData.RankListType.Charm;
         DataShortcut.M_StateRankData.SetPage(0, 1, rankSort);
-        for (int i = 0; i < num; i++) {
+        for (int i = 0; i < rowCount; i++) {
             if (rankSort == StateRankData.RankSort.ServerWeek) {
                 msg.Pop(out serverId);
             }
@@ -413,7 +413,7 @@ public class WeekRankMessage {
     /// partner's uid as its last field.
     /// </summary>
     public static void OnWeekCoupleAck(Message msg, StateRankData.RankSort rankSort = StateRankData.RankSort.Week) {
-        int num = 0, serverId = Singleton<ServerManager>.instance.M_MyGSCode, uid = 0;
+        int rowCount = 0, serverId = Singleton<ServerManager>.instance.M_MyGSCode, uid = 0;
         string nick = string.Empty;
         byte heroId = 0, iSex = 0;
         int grey = 0;
@@ -430,11 +430,11 @@ public class WeekRankMessage {
             msg.Clear();
         }
 
-        msg.Pop(out num);
+        msg.Pop(out rowCount);
 
         DataShortcut.M_StateRankData.CurRankType = StateRankData.RankListType.Couple;
         DataShortcut.M_StateRankData.SetPage(0, 1, rankSort);
-        for (int i = 0; i < num; i++) {
+        for (int i = 0; i < rowCount; i++) {
             if (rankSort == StateRankData.RankSort.ServerWeek) {
                 msg.Pop(out serverId);
             }
@@ -473,7 +473,7 @@ public class WeekRankMessage {
     /// come first, and the order below must stay as it is.
     /// </summary>
     public static void OnWeekFamilyAck(Message msg, StateRankData.RankSort rankSort = StateRankData.RankSort.Week) {
-        int num = 0, serverId = Singleton<ServerManager>.instance.M_MyGSCode, uid = 0;
+        int rowCount = 0, serverId = Singleton<ServerManager>.instance.M_MyGSCode, uid = 0;
         string nick = string.Empty;
         byte heroId = 0, heroId2 = 0, iSex2 = 0;
         int grey = 0;
@@ -487,11 +487,11 @@ public class WeekRankMessage {
             msg.Clear();
         }
 
-        msg.Pop(out num);
+        msg.Pop(out rowCount);
 
         DataShortcut.M_StateRankData.CurRankType = StateRankData.RankListType.Family;
         DataShortcut.M_StateRankData.SetPage(0, 1, rankSort);
-        for (int i = 0; i < num; i++) {
+        for (int i = 0; i < rowCount; i++) {
             if (rankSort == StateRankData.RankSort.ServerWeek) {
                 msg.Pop(out serverId);
             }
@@ -532,7 +532,7 @@ public class WeekRankMessage {
     /// </summary>
     public static void OnWeekWeddingAck(Message message, StateRankData.RankSort rankSort = StateRankData.RankSort.Week)
     {
-        int num = 0;
+        int rowCount = 0;
         int serverId = Singleton<ServerManager>.instance.M_MyGSCode;
 
         string nick = string.Empty;
@@ -549,11 +549,11 @@ public class WeekRankMessage {
             message.Clear();
         }
 
-        message.Pop(out num);
+        message.Pop(out rowCount);
 
         DataShortcut.M_StateRankData.CurRankType = StateRankData.RankListType.Wedding;
         DataShortcut.M_StateRankData.SetPage(0, 1, rankSort);
-        for (int i = 0; i < num; i++) {
+        for (int i = 0; i < rowCount; i++) {
             if (rankSort == StateRankData.RankSort.ServerWeek) {
                 message.Pop(out serverId);
             }

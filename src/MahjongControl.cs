@@ -5324,7 +5324,7 @@ public class MahjongControl : BaseViewControl<MahjongView>
 
         {
 
-            int num = 0;
+            int suitTileCount = 0;
 
 
 
@@ -5342,7 +5342,7 @@ public class MahjongControl : BaseViewControl<MahjongView>
 
                 {
 
-                    num++;
+                    suitTileCount++;
 
                 }
 
@@ -5354,13 +5354,13 @@ public class MahjongControl : BaseViewControl<MahjongView>
 
 
 
-            if (lostPaiNum > num || lostPaiNum == -1)
+            if (lostPaiNum > suitTileCount || lostPaiNum == -1)
 
             {
 
                 lostpai = pai;
 
-                lostPaiNum = num;
+                lostPaiNum = suitTileCount;
 
 
 
@@ -5774,7 +5774,7 @@ public class MahjongControl : BaseViewControl<MahjongView>
 
 
 
-                int num = 4;
+                int comboTileCount = 4;
 
 
 
@@ -5783,7 +5783,7 @@ public class MahjongControl : BaseViewControl<MahjongView>
 
                 {
 
-                    num = 3;
+                    comboTileCount = 3;
 
                 }
 
@@ -5803,7 +5803,7 @@ public class MahjongControl : BaseViewControl<MahjongView>
 
 
 
-                for (int k = 0; k < num; k++)
+                for (int k = 0; k < comboTileCount; k++)
 
                 {
 

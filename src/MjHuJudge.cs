@@ -354,8 +354,8 @@ public class MjHuJudge : MonoBehaviour
         }
         // Every four copies of one tile across hand and melds doubles the score. Example: two such
         // groups give 2^2 = 4.
-        byte num = CheckSinglePaiCnt(temps, 4);
-        return (int)Mathf.Pow(2, num);
+        byte gengCount = CheckSinglePaiCnt(temps, 4);
+        return (int)Mathf.Pow(2, gengCount);
     }
     /// <summary>
     /// 门清中张计算
@@ -368,8 +368,8 @@ public class MjHuJudge : MonoBehaviour
         //碰牌判断
         for (int i = 0; i < combos.Count; i++)
         {
-            byte num = GetPaiVal(combos[i].M_MjPai[0].M_ServerNum);
-            if (num != 1 && num != 9)
+            byte comboTileValue = GetPaiVal(combos[i].M_MjPai[0].M_ServerNum);
+            if (comboTileValue != 1 && comboTileValue != 9)
             {
                 return 1;
             }
@@ -378,8 +378,8 @@ public class MjHuJudge : MonoBehaviour
         List<int> temps = new List<int>();
         for (int i = 0; i < servers.Count; i++)
         {
-            byte num = GetPaiVal(servers[i]);
-            if (num == 5 || num == 6 || num == 4)
+            byte tileValue = GetPaiVal(servers[i]);
+            if (tileValue == 5 || tileValue == 6 || tileValue == 4)
             {
                 return 1;
             }
@@ -417,15 +417,15 @@ public class MjHuJudge : MonoBehaviour
     /// <returns>倍数：1，4</returns>
     public static byte CheckJiangJinGouDiao(List<byte> servers, List<MahjongPengInfo> combos)
     {
-        byte num = GetPaiVal(servers[0]);
-        if (num == 1 || num == 3 || num == 4 || num == 6 || num == 7 || num == 9)
+        byte tileValue = GetPaiVal(servers[0]);
+        if (tileValue == 1 || tileValue == 3 || tileValue == 4 || tileValue == 6 || tileValue == 7 || tileValue == 9)
         {
             return 1;
         }
         for (int i = 0; i < combos.Count; i++)
         {
-            num = GetPaiVal(combos[i].M_MjPai[0].M_ServerNum);
-            if (num == 1 || num == 3 || num == 4 || num == 6 || num == 7 || num == 9)
+            tileValue = GetPaiVal(combos[i].M_MjPai[0].M_ServerNum);
+            if (tileValue == 1 || tileValue == 3 || tileValue == 4 || tileValue == 6 || tileValue == 7 || tileValue == 9)
             {
                 return 1;
             }
@@ -482,8 +482,7 @@ public class MjHuJudge : MonoBehaviour
     private static int FromServerPaiToClient(int pai)
     {
         // Example: a byte with suit 2 and value 5 becomes 25.
-        int num = (byte)(pai >> 4) * 10 + (byte)(pai & 0xF);
-        return num;
+        return (byte)(pai >> 4) * 10 + (byte)(pai & 0xF);
     }
     /// <summary>
     /// 机器人选择出牌
@@ -521,27 +520,27 @@ public class MjHuJudge : MonoBehaviour
         {
             return null;
         }
-        int num = pais[0];
+        int lowestTile = pais[0];
         if (remove.Count == 2)
         {
-            pais.Remove(num);
-            pais.Remove(num);
+            pais.Remove(lowestTile);
+            pais.Remove(lowestTile);
             return SelectPanDing(pais);
         }
         else if (remove.Count == 3)
         {
-            pais.Remove(num);
-            pais.Remove(num);
-            pais.Remove(num);
+            pais.Remove(lowestTile);
+            pais.Remove(lowestTile);
+            pais.Remove(lowestTile);
             return SelectPanDing(pais);
         }
         else if (pais.Contains(pais[0] + 1))
         {
             if (pais.Contains(pais[0] + 2))
             {
-                pais.Remove(num);
-                pais.Remove(num + 1);
-                pais.Remove(num + 2);
+                pais.Remove(lowestTile);
+                pais.Remove(lowestTile + 1);
+                pais.Remove(lowestTile + 2);
                 return SelectPanDing(pais);
             }
         }
@@ -553,19 +552,19 @@ public class MjHuJudge : MonoBehaviour
         {
             return -1;
         }
-        int num = pais[0];
+        int lowestTile = pais[0];
         // Drops near-complete runs, two in a row or with one gap, and returns the first tile that
         // fits neither; -1 when all are paired off.
         if (pais.Contains(pais[0] + 1))
         {
-            pais.Remove(num);
-            pais.Remove(num + 1);
+            pais.Remove(lowestTile);
+            pais.Remove(lowestTile + 1);
             return SelectPanDing2(pais);
         }
         else if (pais.Contains(pais[0] + 2))
         {
-            pais.Remove(num);
-            pais.Remove(num + 2);
+            pais.Remove(lowestTile);
+            pais.Remove(lowestTile + 2);
             return SelectPanDing2(pais);
         }
         else

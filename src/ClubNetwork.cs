@@ -262,8 +262,8 @@ public class ClubNetwork : DanceNetwork
             rankJsonData["headframe"] = headFrame;
             rankJsonData["nickname"] = roleName;
             rankJsonData["score"] = nowScore;
-            rankJsonData["grade"] = (int)0;
-            rankJsonData["combo"] = (int)0;
+            rankJsonData["grade"] = 0;
+            rankJsonData["combo"] = 0;
             rankJsonData["userSlot"] = (int)userSlot;
             roleRankList.Add(rankJsonData);
         }

@@ -70,10 +70,10 @@ public class SuperTeamShowMsg {
         // size.
         msg.Pop(ref avatarlen);
         for (int i = 0; i < avatarlen; ++i) {
-            int avatarid, color, flag;
-            avatarid = color = flag = 0;
-            msg.Pop(ref avatarid).Pop(ref color).Pop(ref flag);
-            avatarlist.Add(new TeamShowAvatarInfo(avatarid, color, flag));
+            int avatarid, color, effectItemCode;
+            avatarid = color = effectItemCode = 0;
+            msg.Pop(ref avatarid).Pop(ref color).Pop(ref effectItemCode);
+            avatarlist.Add(new TeamShowAvatarInfo(avatarid, color, effectItemCode));
         }
         int index = DataShortcut.M_SuperTeamShowSeatData.FindRoleIndexByName(name);
         if (index != -1) {
@@ -137,10 +137,10 @@ public class SuperTeamShowMsg {
         // overwrites both before use.
         for (int i = 0; i < curteamnum; ++i) {
             msg.Pop(ref name).Pop(ref score);
-            ScoreInfo item = new ScoreInfo();
-            item.m_groupName = name;
-            item.m_score = score;
-            scoreInfoList.Add(item);
+            ScoreInfo scoreInfo = new ScoreInfo();
+            scoreInfo.m_groupName = name;
+            scoreInfo.m_score = score;
+            scoreInfoList.Add(scoreInfo);
         }
         Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SUPERTEAMSHOW_GETROOMSCOREACK, scoreInfoList);
     }
@@ -161,7 +161,7 @@ public class SuperTeamShowMsg {
             byte rank = 0;
             string name = string.Empty;
             int score = 0;
-            int num = 0;
+            int rateScore = 0;
             int times = 0;
             int idx = 0;
             int finishTime = 0;
@@ -170,10 +170,10 @@ public class SuperTeamShowMsg {
             data.Clear();
             data.SetFinishTime(finishTime);
             for (int i = 0; i < rank; ++i) {
-                msg.Pop(ref name).Pop(ref score).Pop(ref num).Pop(ref idx).Pop(ref times);
+                msg.Pop(ref name).Pop(ref score).Pop(ref rateScore).Pop(ref idx).Pop(ref times);
                 // The rank passed in is the arrival order plus one, 1 for the first row, before
                 // Sort runs.
-                data.AddInformation(i + 1, name, score, idx, num, times);
+                data.AddInformation(i + 1, name, score, idx, rateScore, times);
             }
             data.Sort();
             data.GetDataCollection().AcceptChanges();
@@ -255,10 +255,10 @@ public class SuperTeamShowMsg {
             msg.Pop(ref avatarInfoBuffLen);
             List<TeamShowAvatarInfo> avatarInfoBuffList = new List<TeamShowAvatarInfo>();
             for (int j = 0; j < avatarInfoBuffLen; ++j) {
-                int id, color, flag;
-                id = color = flag = 0;
-                msg.Pop(ref id).Pop(ref color).Pop(ref flag);
-                avatarInfoBuffList.Add(new TeamShowAvatarInfo(id, color, flag));
+                int id, color, effectItemCode;
+                id = color = effectItemCode = 0;
+                msg.Pop(ref id).Pop(ref color).Pop(ref effectItemCode);
+                avatarInfoBuffList.Add(new TeamShowAvatarInfo(id, color, effectItemCode));
             }
             byte musicLen = 0;
             msg.Pop(ref musicLen);
@@ -324,12 +324,12 @@ public class SuperTeamShowMsg {
                 List<TeamShowAvatarInfo> avatarInfoList = new List<TeamShowAvatarInfo>();
                 for (int k = 0; k < avatarInfoLen; ++k) {
                     int avatarId = 0;
-                    int flag = 0;
+                    int effectItemCode = 0;
                     int color = 0;
-                    // Reads avatarId, then color, then flag, although the locals are declared in
+                    // Reads avatarId, then color, then effectItemCode, although the locals are declared in
                     // another order.
-                    msg.Pop(ref avatarId).Pop(ref color).Pop(ref flag);
-                    avatarInfoList.Add(new TeamShowAvatarInfo(avatarId, color, flag));
+                    msg.Pop(ref avatarId).Pop(ref color).Pop(ref effectItemCode);
+                    avatarInfoList.Add(new TeamShowAvatarInfo(avatarId, color, effectItemCode));
                 }
                 byte avatarIdLen = 0;
                 msg.Pop(ref avatarIdLen);
@@ -390,10 +390,10 @@ public class SuperTeamShowMsg {
                     List<TeamShowAvatarInfo> avatarInfoList = new List<TeamShowAvatarInfo>();
                     for (int k = 0; k < avatarInfoLen; ++k) {
                         int avatarId = 0;
-                        int flag = 0;
+                        int effectItemCode = 0;
                         int color = 0;
-                        msg.Pop(ref avatarId).Pop(ref color).Pop(ref flag);
-                        avatarInfoList.Add(new TeamShowAvatarInfo(avatarId, color, flag));
+                        msg.Pop(ref avatarId).Pop(ref color).Pop(ref effectItemCode);
+                        avatarInfoList.Add(new TeamShowAvatarInfo(avatarId, color, effectItemCode));
                     }
                     byte avatarIdLen = 0;
                     msg.Pop(ref avatarIdLen);
@@ -446,11 +446,11 @@ public class SuperTeamShowMsg {
         int errorCode = 0;
         msg.Pop(ref errorCode);
         if (errorCode == 0) {
-            byte num = 0;
-            msg.Pop(ref num);
+            byte memberCount = 0;
+            msg.Pop(ref memberCount);
             DataShortcut.M_SuperTeamShowLeaderData.ClearUserInfo();
             // Only the user index is stored; the name is read just to keep the stream aligned.
-            for (int i = 0; i < num; ++i) {
+            for (int i = 0; i < memberCount; ++i) {
                 int userindex = 0;
                 string name = string.Empty;
                 msg.Pop(ref userindex).Pop(ref name);
@@ -460,7 +460,7 @@ public class SuperTeamShowMsg {
             // list is not empty.
             DataShortcut.M_SuperTeamShowLeaderData.SetUserNameSelect(0);
             DataShortcut.M_SuperTeamShowLeaderData.GetUserNameDataCollection().AcceptChanges();
-            if (num > 0) {
+            if (memberCount > 0) {
                 Singleton<EventControlSingleton<GameEventControl, GameEvent>>.instance.TriggerEvent(GameEvent.SUPERTEAMSHOWLEADER_GETAVATARBYNAME_CLICK, 0);
             }
         }
@@ -510,11 +510,11 @@ public class SuperTeamShowMsg {
         msg.Pop(ref errorCode);
         if (errorCode == 0) {
             int pushTimes = 0;
-            byte num = 0;
-            msg.Pop(ref pushTimes).Pop(ref num);
+            byte helperCount = 0;
+            msg.Pop(ref pushTimes).Pop(ref helperCount);
             SuperTeamShowHelpData data = DataShortcut.M_SuperTeamShowHelpData;
             data.Clear();
-            for (int i = 0; i < num; ++i) {
+            for (int i = 0; i < helperCount; ++i) {
                 int userindex = 0;
                 string name = string.Empty;
                 int pushnum = 0;

@@ -751,8 +751,8 @@ public class SuperGroupUserInfoColletion : DataCollection<GroupUserInfo>
     public void OnInit()
     {
         m_Keys.Clear();
-        int num = Singleton<GlobalManager>.instance.M_SuperGroupMemberMaxCount;
-        for (int i = 0; i < num; i++)
+        int maxMemberCount = Singleton<GlobalManager>.instance.M_SuperGroupMemberMaxCount;
+        for (int i = 0; i < maxMemberCount; i++)
         {
             m_Keys.Add(i);
         }

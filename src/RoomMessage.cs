@@ -544,13 +544,13 @@ public class RoomMessage
     {
         msg.Clear();
         int result = 0;
-        byte flag = 0, inviteSlot = 0, acceptSlot = 0;
-        msg.Pop(ref result).Pop(ref flag).Pop(ref inviteSlot).Pop(ref acceptSlot);
-        if (result == 0 && flag == 1)
+        byte accepted = 0, inviteSlot = 0, acceptSlot = 0;
+        msg.Pop(ref result).Pop(ref accepted).Pop(ref inviteSlot).Pop(ref acceptSlot);
+        if (result == 0 && accepted == 1)
         {
             DataShortcut.M_RoomData.SetTogeherRide(inviteSlot, acceptSlot);
         }
-        Trigger(GameEvent.ROOM_TOGETHER_RIDE_ACCEPT_ACK, result, flag);
+        Trigger(GameEvent.ROOM_TOGETHER_RIDE_ACCEPT_ACK, result, accepted);
     }
 
     /// <summary> int result, inviter slot, accepter slot. </summary>
@@ -609,9 +609,9 @@ public class RoomMessage
     {
         msg.Clear();
         int result = 0;
-        byte flag = 0, srcSlot = 0, targetSlot = 0;
-        msg.Pop(ref result).Pop(ref flag).Pop(ref srcSlot).Pop(ref targetSlot);
-        Trigger(GameEvent.ROOM_CHANGE_SLOT_ACK, result, flag, srcSlot, targetSlot);
+        byte needsConfirm = 0, srcSlot = 0, targetSlot = 0;
+        msg.Pop(ref result).Pop(ref needsConfirm).Pop(ref srcSlot).Pop(ref targetSlot);
+        Trigger(GameEvent.ROOM_CHANGE_SLOT_ACK, result, needsConfirm, srcSlot, targetSlot);
     }
 
     /// <summary> source slot, target slot: the two players swap. </summary>
@@ -629,9 +629,9 @@ public class RoomMessage
     {
         msg.Clear();
         int result = 0;
-        byte flag = 0;
-        msg.Pop(ref result).Pop(ref flag);
-        Trigger(GameEvent.ROOM_CHANGE_SLOT_ACCEPT_ACK, result, flag);
+        byte accepted = 0;
+        msg.Pop(ref result).Pop(ref accepted);
+        Trigger(GameEvent.ROOM_CHANGE_SLOT_ACCEPT_ACK, result, accepted);
     }
 
     /// <summary> int result, source slot, target slot. </summary>

@@ -763,9 +763,9 @@ public class FamilyMessage
         data.AddData(minActivity, maxActivity, showBox, getBox);
         for (int i = 0; i < 3; i++)
         {
-            byte flag = 0;
-            msg.Pop(ref flag);
-            data.M_DicReward[i] = (FamilyData.eBoxRewardFlag)flag;
+            byte boxRewardFlag = 0;
+            msg.Pop(ref boxRewardFlag);
+            data.M_DicReward[i] = (FamilyData.eBoxRewardFlag)boxRewardFlag;
         }
         int count = 0;
         msg.Pop(ref count);

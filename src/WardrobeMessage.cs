@@ -17,17 +17,17 @@ public class WardrobeMessage
 	{
 		msg.Clear();
 		byte suit = 0;
-		byte num = 0;
-		// The header is the slot in use followed by the unlocked count; after it come num pairs of
+		byte unlockCount = 0;
+		// The header is the slot in use followed by the unlocked count; after it come unlockCount pairs of
 		// slot and name.
-		msg.Pop<byte>(ref suit).Pop<byte>(ref num);
+		msg.Pop<byte>(ref suit).Pop<byte>(ref unlockCount);
 		
 		// The collection is rebuilt from empty on every reply, so rows are never added twice.
 		DataShortcut.M_WardrobeData.Reset ();
 		
-		DataShortcut.M_WardrobeData.GetMyWardrobeCollection().UnlockCount = num;
+		DataShortcut.M_WardrobeData.GetMyWardrobeCollection().UnlockCount = unlockCount;
 		
-		// Always builds M_WardrobeMaxCount rows; rows at or past num stay locked and read nothing
+		// Always builds M_WardrobeMaxCount rows; rows at or past unlockCount stay locked and read nothing
 		// more from the message.
 		for(int index = 0; index < Singleton<GlobalManager>.instance.M_WardrobeMaxCount; index ++)
 		{
@@ -36,16 +36,16 @@ public class WardrobeMessage
 			bool   isunlock = false;
 			
 			byte slot = 0;
-			if(index < num)
+			if(index < unlockCount)
 			{
 				msg.Pop<byte>(ref slot).Pop<string>(ref name);
 				isused = (suit == slot);
 				isunlock = true;
 			}
 			
-			// Only the first locked row can be unlocked. With num 2, rows 0 and 1 are unlocked and
+			// Only the first locked row can be unlocked. With unlockCount 2, rows 0 and 1 are unlocked and
 			// row 2 is the one offered.
-			bool enableunlock = index == num;
+			bool enableunlock = index == unlockCount;
 			// An empty name falls back to the default text with a 1-based number, so row 0 shows
 			// as 1.
 			name = name == string.Empty ? string.Format(UserMgr.getInstance.languageReader[LanguageKey.WARDROBE_DEFAULT_NAME], index+1) : name;
@@ -119,9 +119,9 @@ public class WardrobeMessage
 			
 			//清除之前的形象状态
 
-			foreach(int item in itemIdList)
+			foreach(int itemId in itemIdList)
 			{
-				DataShortcut.M_BagData.SetItemEquipState(item,  0);
+				DataShortcut.M_BagData.SetItemEquipState(itemId,  0);
 			}
 			
 			detail.GetAvatarInfo().EquipDefaultAvatar();

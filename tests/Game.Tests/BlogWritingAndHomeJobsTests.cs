@@ -12,7 +12,7 @@ namespace Game.Tests
     /// blog server stand-in's answers.
     /// </summary>
     [Collection("Engine")]
-    public class BlogJobs2Tests
+    public class BlogWritingAndHomeJobsTests
     {
         internal const string MyInfo = "client/user?qtype=getBasicInfo&memberId=1001";
 
@@ -598,6 +598,8 @@ namespace Game.Tests
                 Trigger(GameEvent.FRIENDSBLOGUSER_GETUSER, new List<long> { 5007 }, new object());
                 RunUntil(() => DataShortcut.M_FriendsBlogUserData.GetInformation(5007) != null);
                 DataShortcut.M_FriendsBlogHomePageData.SetSelectMemberId(5007);
+                // The shown list starts empty, as in a new game: another test's follow list may stand in it.
+                DataShortcut.M_FriendsBlogSocialData.ClearDataCollection();
                 // The scene's visitors tab tells the view when it is checked.
                 FriendsBlogSocialView view = EngineLoop.Place<FriendsBlogSocialView>(v =>
                 {
@@ -631,7 +633,7 @@ namespace Game.Tests
                 try
                 {
                     Field<UIInput>(view, "m_Input").text = new string('a', 130);
-                    string sent = SocialJobs2Tests.TakeOnePost(url =>
+                    string sent = SocialFlowersPhotoAndReportsJobsTests.TakeOnePost(url =>
                     {
                         Singleton<FriendsBlogHttp>.instance.SetUrl(url, url, url);
                         view.gameObject.SendMessage("OnSendDynamicClick");

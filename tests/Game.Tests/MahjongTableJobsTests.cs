@@ -55,7 +55,7 @@ namespace Game.Tests
         /// <summary> A prefab (outside the scene, as assets are) holding the given components. </summary>
         static GameObject Prefab(string name, params System.Type[] components)
         {
-            GameObject prefab = Resources.Load<GameObject>("MahjongJobs2/" + name);
+            GameObject prefab = Resources.Load<GameObject>("MahjongTableJobs/" + name);
             foreach (System.Type type in components)
             {
                 if (prefab.GetComponent(type) == null)

@@ -648,8 +648,8 @@ public class AvatarInfo
     /// </summary>
     public void MotifyRoleInfoWhenWedding()
     {
-        // A male avatar reads Bride and others read Bridegroom; that is how the code is written.
-        string weddingCodes = this.M_Gender == Gender.Male ? GlobalManager.instance.Bride : GlobalManager.instance.Bridegroom;
+        // A male avatar reads Bridegroom and others read Bride.
+        string weddingCodes = this.M_Gender == Gender.Male ? GlobalManager.instance.Bridegroom : GlobalManager.instance.Bride;
 
         int[] defaultParts = CommonUtil.GetArrayByString( weddingCodes );
 

@@ -148,8 +148,7 @@ public class AvatarUtil
 
     public static string GetNormalTexNameByGender(Gender gender, bool isBaby)
     {
-        // Unlike the other two lookups, the female baby case here uses the 400001 prefix.
-        if (isBaby) return gender == Gender.Female ? "400001_girl_face_01" : "400001_boy_face_01";
+        if (isBaby) return gender == Gender.Female ? "400002_girl_face_01" : "400001_boy_face_01";
         return gender == Gender.Female ? "100029_woman_face" : "100027_man_face";
     }
 

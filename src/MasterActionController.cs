@@ -179,8 +179,11 @@ public class MasterActionController : FingetTouchBehaviour
     public void OnMulityPathComplete(Pathfinding.Path p)
     {
         OnPathComplete(p);
-        // Reads the field set by OnPathComplete; if the path failed, path is the previous one or
-        // null.
+        // A failed path is not taken by OnPathComplete and leaves the target as it was.
+        if (this.path != p)
+        {
+            return;
+        }
         m_target.position = path.vectorPath[path.vectorPath.Count - 1];
     }
     public void OnPathComplete(Pathfinding.Path p)

@@ -25,6 +25,15 @@ public class DanceKeyboard : MonoBehaviour
         EventControl<DanceControl, int>.instance.AddEventHanlder(DanceEvent.BeatCanClick,
             OnBeatCanClick);
     }
+    private void OnDestroy()
+    {
+        EventControl<DanceControl, int>.instance.RemoveEventHandler(DanceEvent.SwitchKeyboard,
+            SwitchKeyboard);
+        EventControl<DanceControl, int>.instance.RemoveEventHandler(DanceEvent.ChatBoardShow,
+            OnChatBoardShow);
+        EventControl<DanceControl, int>.instance.RemoveEventHandler(DanceEvent.BeatCanClick,
+            OnBeatCanClick);
+    }
 
     void OnNoteClick(GameObject key)
     {

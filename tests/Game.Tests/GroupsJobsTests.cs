@@ -562,9 +562,53 @@ namespace Game.Tests
             });
         }
 
+        /// <summary>The wedding shop dresses a man in the global table's bridegroom set and a woman in the bride's.</summary>
+        [Fact]
+        public void TheWeddingSetOfAManIsTheBridegroomsAndOfAWomanTheBrides()
+        {
+            StartSession();
+            GlobalManager.GlobalData bride = GlobalManager.instance["Bride"];
+            GlobalManager.GlobalData groom = GlobalManager.instance["Bridegroom"];
+            // the start's red coat for the bride and its second coat for the bridegroom
+            GlobalManager.instance.AddInformation("Bride", new GlobalManager.GlobalData { key = "Bride", value = "201001" });
+            GlobalManager.instance.AddInformation("Bridegroom", new GlobalManager.GlobalData { key = "Bridegroom", value = "201002" });
+            try
+            {
+                AvatarInfo man = new AvatarInfo();
+                man.Init(Gender.Male);
+                man.MotifyRoleInfoWhenWedding();
+                Assert.Equal(new List<int> { 201002 }, man.GetEquipItems());
+
+                AvatarInfo woman = new AvatarInfo();
+                woman.Init(Gender.Female);
+                woman.MotifyRoleInfoWhenWedding();
+                Assert.Equal(new List<int> { 201001 }, woman.GetEquipItems());
+            }
+            finally
+            {
+                GlobalManager.instance.Remove("Bride");
+                GlobalManager.instance.Remove("Bridegroom");
+                if (bride != null)
+                {
+                    GlobalManager.instance.AddInformation("Bride", bride);
+                }
+                if (groom != null)
+                {
+                    GlobalManager.instance.AddInformation("Bridegroom", groom);
+                }
+            }
+        }
+
         #endregion
 
         #region Baby
+
+        /// <summary>A baby girl's plain face is of her own face material (400002), as her happy face is.</summary>
+        [Fact]
+        public void ABabyGirlsPlainFaceIsOfHerOwnFaceMaterial()
+        {
+            Assert.Equal("400002_girl_face_01", AvatarUtil.GetNormalTexNameByGender(Gender.Female, true));
+        }
 
         [Fact]
         public void BabyBagAsksForTheBabysItemsAndKeepsThem()

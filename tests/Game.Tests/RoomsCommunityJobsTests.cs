@@ -563,6 +563,26 @@ namespace Game.Tests
                 }
             });
         }
+        /// <summary>A walk to the nearest of no targets finds no path: the player stays without one.</summary>
+        [Fact]
+        public void AWalkToNoTargetsLeavesThePlayerWithoutAPath()
+        {
+            WithServer(stream =>
+            {
+                MasterActionController walker = EngineLoop.Place<MasterActionController>(c => c.gameObject.AddComponent<Seeker>());
+                try
+                {
+                    EngineLoop.Step();
+                    // targets, callback, stop distance
+                    Trigger(GameEvent.INTERACTIVECOMMUNITY_FIND_MUILTY_PATH_CLICK, new List<Vector3>(), null, 0.4f);
+                    Assert.Null(walker.path);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(walker.gameObject);
+                }
+            });
+        }
         [Fact]
         public void GiftShopOpensOnItsFirstTabAndBuyingAnItemAsksTheShop()
         {

@@ -47,6 +47,26 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>A keyboard that is gone no longer follows the round's switch: its keys stay shown.</summary>
+        [Fact]
+        public void AGoneKeyboardNoLongerFollowsTheRoundsSwitch()
+        {
+            GameObject room = new GameObject("DanceRoom");
+            DanceControl dance = room.AddComponent<DanceControl>();
+            DanceKeyboard keyboard = DanceNoteBarJobsTests.Keyboard<DanceKeyboard>();
+            try
+            {
+                Object.DestroyImmediate(keyboard.gameObject);
+                dance.TriggerEvent(DanceEvent.SwitchKeyboard, "{\"show\":false}");
+                Assert.All(keyboard.keys, key => Assert.True(key.activeSelf));
+            }
+            finally
+            {
+                DanceNoteBarJobsTests.Remove(keyboard);
+                Object.DestroyImmediate(room);
+            }
+        }
+
         static string Tasks(int a, int b, int c)
         {
             return "[{\"taskId\":" + a + ",\"score\":100},{\"taskId\":" + b + ",\"score\":-50},{\"taskId\":" + c + ",\"score\":30}]";

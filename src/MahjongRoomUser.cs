@@ -179,6 +179,7 @@ public class MahjongRoomUser
         // Uses the same object DataShortcut.GetMyDetail returns, so changes made through this seat
         // also show up there.
         m_UserDetail = DataShortcut.GetMyDetail();
+        m_UserIndex = m_UserDetail.userIndex;
         m_CasualCash = (uint)m_UserDetail.M_RelaxationCoin;
         // Part 6 is reset on the shared avatar, the same as in UnEquipWing.
         m_UserDetail.GetAvatarInfo().RestPart(6);

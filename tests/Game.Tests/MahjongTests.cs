@@ -97,6 +97,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MySeatIsKnownByMyUserIndex()
+        {
+            EnsureGame();
+            DataShortcut.GetMyDetail().SetUserIndex(4321);
+            EnterRoom();
+
+            Assert.Equal(4321, DataShortcut.M_MahjongRoomData.GetRoomUser(0).M_MemberId);
+        }
+
+        [Fact]
         public void AFailedEnterLeavesTheRoomEmpty()
         {
             EnsureGame();

@@ -20,6 +20,7 @@ public class SuperGroupInfo
     private int m_PraiseValue;
     private byte m_Apply;
     private int m_SelectUserIndex;
+    private GroupUserInfo m_SelectUserInfo;
     private byte m_ApplyDotState;
     private string m_TeamFlag;
     private SuperTeamMatchStatus m_TeamStatus;
@@ -49,6 +50,7 @@ public class SuperGroupInfo
         m_PraiseValue = 0;
         m_Apply = 0;
         m_SelectUserIndex = -1;
+        m_SelectUserInfo = null;
     }
     #endregion
 
@@ -186,7 +188,12 @@ public class SuperGroupInfo
         if (!m_DicUserInfo.ContainsKey(userIndex))
         {
             // Requires AddCurUserCount to have built the slot array first, and slot must be below
-            // the member max count or this throws.
+            // the member max count or this throws. The selected user's placeholder takes the slot.
+            if (userIndex == m_SelectUserIndex && m_SelectUserInfo != null)
+            {
+                m_ArrUserInfo[slot] = m_SelectUserInfo;
+                m_SelectUserInfo = null;
+            }
             userInfo = m_ArrUserInfo[slot];
             m_DicUserInfo.Add(userIndex, userInfo);
         }
@@ -214,13 +221,13 @@ public class SuperGroupInfo
     {
         m_SelectUserIndex = selectUserIndex;
         GroupUserInfo userInfo = null;
-        // Adds an empty placeholder for an unknown user so that the praise checks and
-        // GetUserInfo() find an entry for the selection.
+        // Keeps an empty placeholder, outside the member cache, for an unknown user so that the
+        // praise checks and GetUserInfo() find an entry for the selection.
         if (!m_DicUserInfo.ContainsKey(selectUserIndex))
         {
             userInfo = new GroupUserInfo();
-            m_DicUserInfo.Add(selectUserIndex, userInfo);
         }
+        m_SelectUserInfo = userInfo;
     }
     /// <summary>
     /// 获取当前选择的userIndex
@@ -250,6 +257,7 @@ public class SuperGroupInfo
         {
             m_GroupID = groupID;
             m_DicUserInfo.Clear();
+            m_SelectUserInfo = null;
             if (m_ArrUserInfo != null)
             {
                 for (int i = 0; i < m_ArrUserInfo.Length; i++)
@@ -339,8 +347,7 @@ public class SuperGroupInfo
 
     public bool IsFullInfo()
     {
-        // Counts cached users, including any placeholder added by SetSelectUserIndex, so it can
-        // report full early.
+        // Counts cached users.
         return m_DicUserInfo.Count >= Singleton<GlobalManager>.instance.M_SuperGroupMemberMaxCount;
     }
     public int GetSurplusUserCount()
@@ -392,7 +399,7 @@ public class SuperGroupInfo
         {
             return m_DicUserInfo[m_SelectUserIndex];
         }
-        return null;
+        return m_SelectUserInfo;
     }
     public List<int> GetUserSlots()
     {
@@ -414,7 +421,7 @@ public class SuperGroupInfo
         {
             return m_DicUserInfo[m_SelectUserIndex].HasSuperGroupFreeTimes();
         }
-        return false;
+        return m_SelectUserInfo != null && m_SelectUserInfo.HasSuperGroupFreeTimes();
     }
     public bool HasSuperGroupSDiamondTimes()
     {
@@ -422,7 +429,7 @@ public class SuperGroupInfo
         {
             return m_DicUserInfo[m_SelectUserIndex].HasSuperGroupSDiamondTimes();
         }
-        return false;
+        return m_SelectUserInfo != null && m_SelectUserInfo.HasSuperGroupSDiamondTimes();
     }
     public bool CanPraise()
     {
@@ -430,7 +437,7 @@ public class SuperGroupInfo
         {
             return m_DicUserInfo[m_SelectUserIndex].CanPraise();
         }
-        return false;
+        return m_SelectUserInfo != null && m_SelectUserInfo.CanPraise();
     }
     #endregion
 

@@ -483,6 +483,29 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>A member whose detail was shown before the team's list came is counted once and
+        /// holds its own slot.</summary>
+        [Fact]
+        public void MemberShownBeforeTheTeamListIsCountedOnceInItsSlot()
+        {
+            StartSession();
+            SuperGroupData data = DataShortcut.M_SuperGroupData;
+            try
+            {
+                data.SetSelectUserInfo(5, 12, 0, 42, 0, 0, 0, "", 0);
+                data.InitSelectGroupInfo(5, "Moon", 0, 11);
+                Assert.Empty(data.GetSelectUserIndexs());
+                data.AddSelectUserInfo(0, "Ann", 11);
+                data.AddSelectUserInfo(1, "Bob", 12);
+                Assert.Equal(2, data.GetSelectUserIndexs().Count);
+                Assert.Equal("Bob", data.GetMyUserInfo(1).M_NickName);
+            }
+            finally
+            {
+                data.Reset();
+            }
+        }
+
         #endregion
 
         #region Marriage and wedding

@@ -66,17 +66,17 @@ public class SuperTeamRankControl : StateRankBaseControl<SuperTeamRankView>
 
     protected override void OnRefreshView(params object[] objs)
     {
-        // Without a group, the no-rank panel shows and the no-group sprite is hidden; with a group
-        // but no self rank entry at index 0, the no-group sprite is shown instead.
+        // Without a group, the no-group sprite shows and the no-rank panel is hidden; with a group
+        // but no self rank entry at index 0, the no-rank panel is shown instead.
         if (!DataShortcut.M_SuperGroupData.HasMyGroup())
         {
-            acn.ShowNoGroupPanel(false);
-            acn.ShowNoRankPanel();
+            acn.ShowNoGroupPanel(true);
+            acn.HideNoRankPanel();
         }
         else if (DataShortcut.M_StateRankData.GetSelfRankInfoByIndex(GetCurSort(), 0) == null)
         {
-            acn.HideNoRankPanel();
-            acn.ShowNoGroupPanel(true);
+            acn.ShowNoRankPanel();
+            acn.ShowNoGroupPanel(false);
         }
         else
         {

@@ -289,7 +289,7 @@ namespace Game.Tests
 
         /// <summary>
         /// The super-team ranking asks for the first page of the total list; a player without a
-        /// team sees the list and the no-rank panel.
+        /// team sees the list and the no-team sprite.
         /// </summary>
         [Fact]
         public void SuperTeamRankingAsksForTheFirstPageAndListsTheTeams()
@@ -307,7 +307,8 @@ namespace Game.Tests
                 // master, members, flag, owner's flag, clothes
                 Answer(request, 0, 0, 1, 0, -1, 1, 41, 0, "Stars", "Ann", (byte)12, 3, (byte)1, "");
                 Assert.Equal(1, DataShortcut.M_StateRankData.GetStateRankDataCollection(StateRankData.RankSort.Total, StateRankData.RankListType.SuperTeam).count);
-                Assert.Equal(0f, Field<UISprite>(view, "m_NoGroup").alpha);
+                Assert.Equal(1f, Field<UISprite>(view, "m_NoGroup").alpha);
+                Assert.False(Field<GameObject>(view, "m_NoRankPanel").activeSelf);
                 Close(view);
             });
         }

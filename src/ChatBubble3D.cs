@@ -103,9 +103,9 @@ public class ChatBubble3D : MonoBehaviour
                         .Replace(height+info.size, height+info.airSize);
                 }
                 BubbleAppear(replaceStr);
+                //气泡存储id
+                chatID = chatInfo.id;
             }
-            //气泡存储id
-            chatID = chatInfo.id;
         }
     }
 

@@ -355,5 +355,42 @@ namespace Game.Tests
                 }
             });
         }
+
+        [Fact]
+        public void RoomBubbleFadingClearsTheShownVoiceLineNotOneStillUploading()
+        {
+            StartSession();
+            ChatRecord shown = Singleton<ChatRecordManager>.instance.Enqueue("a", ChatRecordState.Success);
+            ChatRecord pending = Singleton<ChatRecordManager>.instance.Enqueue("b", ChatRecordState.InProgress);
+            UserDetail ann = new UserDetail();
+            ann.GetAvatarInfo().ChangeName("Ann");
+            ChatInfo[] lines = { new ChatInfo { recordID = shown.id }, new ChatInfo { recordID = pending.id } };
+            ChatBubble3D bubble = EngineLoop.Place<ChatBubble3D>(v => v.gameObject.AddComponent<UIPanelAlpha>());
+            try
+            {
+                bubble.Init(ann);
+                foreach (ChatInfo line in lines)
+                {
+                    line.chatInfoType = ChatInfoType.ROOM;
+                    line.nickname = "Ann";
+                    line.content = "hi";
+                    Singleton<ChatInfoManager>.instance.Enqueue(line);
+                }
+                EngineLoop.Step(7f);
+
+                Assert.Equal(ChatRecordState.None, shown.chatRecordState);
+                Assert.Equal(ChatRecordState.InProgress, pending.chatRecordState);
+            }
+            finally
+            {
+                Object.DestroyImmediate(bubble.gameObject);
+                Singleton<ChatRecordManager>.instance.Remove(shown.id);
+                Singleton<ChatRecordManager>.instance.Remove(pending.id);
+                foreach (ChatInfo line in lines)
+                {
+                    Singleton<ChatInfoManager>.instance.Remove(line.id);
+                }
+            }
+        }
     }
 }

@@ -174,12 +174,36 @@ public class FriendsBlogDraftBoxData : BaseData
             Directory.CreateDirectory(pathName);
         }
 
+        // Entries saved under another member id are copied as they are from the old file and
+        // written after this player's, so their drafts stay.
+        MemoryStream others = new MemoryStream();
+        int otherCount = 0;
+        if (File.Exists(fileName))
+        {
+            byte[] oldFile = File.ReadAllBytes(fileName);
+            BinaryReader br = new BinaryReader(new MemoryStream(oldFile));
+            for (int n = br.ReadInt32(); n > 0; n--)
+            {
+                int start = (int)br.BaseStream.Position;
+                long memberId = br.ReadInt64();
+                br.ReadInt64();
+                br.ReadString();
+                br.ReadInt32();
+                br.ReadInt32();
+                if (memberId != DataShortcut.M_FriendsBlogData.GetMyMemberID())
+                {
+                    others.Write(oldFile, start, (int)br.BaseStream.Position - start);
+                    otherCount++;
+                }
+            }
+        }
+
         // OpenOrCreate does not truncate, so bytes left over from a longer earlier file stay past
         // the new end.
         using (FileStream fs = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite))
         {
             BinaryWriter bw = new BinaryWriter(fs);
-            bw.Write(m_Info.count);
+            bw.Write(m_Info.count + otherCount);
 
             for (int i = 0; i < m_Info.count; i++)
             {
@@ -202,6 +226,7 @@ public class FriendsBlogDraftBoxData : BaseData
                     });
                 }
             }
+            bw.Write(others.ToArray());
 
             bw.Close();
             fs.Close();

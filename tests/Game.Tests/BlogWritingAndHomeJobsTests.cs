@@ -671,5 +671,41 @@ namespace Game.Tests
                 System.IO.File.Delete(VersionConfig.GetBasePath() + "FriendImage/DraftBox/DraftBox.txt");
             }
         }
+
+        [Fact]
+        public void AnotherPlayersDraftsOnTheDeviceStayWhenThisPlayerSaves()
+        {
+            StartSession();
+            FriendsBlogDraftBoxData drafts = DataShortcut.M_FriendsBlogDraftBoxData;
+            long me = DataShortcut.M_FriendsBlogData.GetMyMemberID();
+            string file = VersionConfig.GetBasePath() + "FriendImage/DraftBox/DraftBox.txt";
+            if (System.IO.File.Exists(file))
+            {
+                System.IO.File.Delete(file);
+            }
+            drafts.GetDraftBoxDataCollection().Clear();
+            try
+            {
+                SetField(DataShortcut.M_FriendsBlogData, "m_MemberID", 2001L);
+                drafts.AddInfoToWrite("first player's", 0, new List<FriendsBlogPhotoInfo>());
+                drafts.GetDraftBoxDataCollection().Clear();
+                SetField(DataShortcut.M_FriendsBlogData, "m_MemberID", 2002L);
+                drafts.AddInfoToWrite("second player's", 0, new List<FriendsBlogPhotoInfo>());
+
+                SetField(DataShortcut.M_FriendsBlogData, "m_MemberID", 2001L);
+                System.Collections.IEnumerator read = drafts.ReadText(() => { });
+                while (read.MoveNext())
+                {
+                }
+                Assert.Equal(1, drafts.GetDraftBoxDataCollection().count);
+                Assert.Equal("first player's", drafts.GetInfo(0).M_Content);
+            }
+            finally
+            {
+                SetField(DataShortcut.M_FriendsBlogData, "m_MemberID", me);
+                drafts.GetDraftBoxDataCollection().Clear();
+                System.IO.File.Delete(file);
+            }
+        }
     }
 }

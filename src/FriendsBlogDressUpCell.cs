@@ -37,9 +37,9 @@ public class FriendsBlogDressUpCell : MonoBehaviour
         }
         // The previous atlas is unloaded before m_Path and m_AtlasName are overwritten. An empty
         // path falls back to the default folder.
+        UnLoad();
         m_Path = path == string.Empty ? PATH : path;
 
-        UnLoad();
         Singleton<LogManager>.instance.DebugLog(itemCode);
         m_ItemCode = itemCode;
         m_AtlasName = atlasName == string.Empty ? itemCode.ToString() : atlasName;

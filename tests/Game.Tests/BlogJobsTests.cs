@@ -364,5 +364,27 @@ namespace Game.Tests
                 }
             });
         }
+
+        [Fact]
+        public void DressCellGivenAnotherFolderLetsGoOfTheAtlasItShowedBefore()
+        {
+            StartSession();
+            FriendsBlogDressUpCell cell = EngineLoop.Place<FriendsBlogDressUpCell>();
+            try
+            {
+                cell.UpdateDress(1, "first", "Old/");
+                AssetManager<UIAtlas>.Asset shown = Singleton<AssetManager<UIAtlas>>.instance["Old/first+first"];
+                Assert.NotNull(shown.onLoadFinishs);
+
+                cell.UpdateDress(2, "second", "New/");
+                Assert.Null(shown.onLoadFinishs);
+            }
+            finally
+            {
+                Object.DestroyImmediate(cell.gameObject);
+                Singleton<AssetManager<UIAtlas>>.instance["Old/first+first"]?.UnloadImmediately();
+                Singleton<AssetManager<UIAtlas>>.instance["New/second+second"]?.UnloadImmediately();
+            }
+        }
     }
 }

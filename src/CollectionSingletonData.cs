@@ -106,7 +106,7 @@ public class CollectionSingletonData : MonoBehaviour
             {
                 // Indexer mode still falls through, so a field or property named Indexer on the
                 // entry would also be written.
-                _indexerInfo.SetValue(collectionSingleton, value, new object[] { _index });
+                collectionSingletonType.GetMethod("AddInformation", new Type[] { _index.GetType(), _indexerInfo.PropertyType }).Invoke(collectionSingleton, new object[] { _index, value });
             }
             if (_dataFieldInfo != null)
             {

@@ -50,5 +50,20 @@ namespace Game.Tests
             Assert.Equal("Red Coat", attachment.M_ItemName);
             Assert.Null(ItemInformationManager.instance[5]);
         }
+
+        [Fact]
+        public void CollectionSingletonDataReplacesABoundEntry()
+        {
+            MarryCommemorateInfoCollection.instance.AddInformation(7, new MarryCommemorateInfo { index = 7, playerName = "Ann" });
+            CollectionSingletonData data = new UnityEngine.GameObject("Data").AddComponent<CollectionSingletonData>();
+            data.collectionSingletonName = "MarryCommemorateInfoCollection";
+            data.dataField = "Indexer";
+            data.index = 7;
+
+            data.dataValue = new MarryCommemorateInfo { index = 7, playerName = "Bea" };
+
+            Assert.Equal("Bea", MarryCommemorateInfoCollection.instance[7].playerName);
+            MarryCommemorateInfoCollection.instance.Remove(7);
+        }
     }
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Typed, read-only access to the server-supplied GlobalData table held in _informations. Each
@@ -392,7 +393,7 @@ public class GlobalManager : CollectionSingleton<GlobalManager, GlobalManager.Gl
         {
             if (_informations.ContainsKey("preLoad_duration_times"))
             {
-                return float.Parse(_informations["preLoad_duration_times"].value);
+                return float.Parse(_informations["preLoad_duration_times"].value, CultureInfo.InvariantCulture);
             }
             return 0.5f;
         }
@@ -404,7 +405,7 @@ public class GlobalManager : CollectionSingleton<GlobalManager, GlobalManager.Gl
         {
             if (_informations.ContainsKey("preLoad_forwait_times"))
             {
-                return float.Parse(_informations["preLoad_forwait_times"].value);
+                return float.Parse(_informations["preLoad_forwait_times"].value, CultureInfo.InvariantCulture);
             }
             return 0.5f;
         }
@@ -451,7 +452,7 @@ public class GlobalManager : CollectionSingleton<GlobalManager, GlobalManager.Gl
         string keyName = string.Format("antibond_{0}", idx);
         if (_informations.ContainsKey(keyName))
         {
-            return float.Parse(_informations[keyName].value);
+            return float.Parse(_informations[keyName].value, CultureInfo.InvariantCulture);
         }
         return 0;
     }
@@ -700,7 +701,7 @@ public class GlobalManager : CollectionSingleton<GlobalManager, GlobalManager.Gl
             float value = 1f;
             if (_informations.ContainsKey("babytree_quickfinish_param_1"))
             {
-                value = float.Parse(_informations["babytree_quickfinish_param_1"].value);
+                value = float.Parse(_informations["babytree_quickfinish_param_1"].value, CultureInfo.InvariantCulture);
             }
             return value;
         }
@@ -713,7 +714,7 @@ public class GlobalManager : CollectionSingleton<GlobalManager, GlobalManager.Gl
             float value = 300f;
             if (_informations.ContainsKey("babytree_quickfinish_param_2"))
             {
-                value = float.Parse(_informations["babytree_quickfinish_param_2"].value);
+                value = float.Parse(_informations["babytree_quickfinish_param_2"].value, CultureInfo.InvariantCulture);
             }
             return value;
         }
@@ -726,7 +727,7 @@ public class GlobalManager : CollectionSingleton<GlobalManager, GlobalManager.Gl
             float value = 2f;
             if (_informations.ContainsKey("babytree_quickfinish_param_3"))
             {
-                value = float.Parse(_informations["babytree_quickfinish_param_3"].value);
+                value = float.Parse(_informations["babytree_quickfinish_param_3"].value, CultureInfo.InvariantCulture);
             }
             return value;
         }
@@ -1200,7 +1201,7 @@ public class GlobalManager : CollectionSingleton<GlobalManager, GlobalManager.Gl
         {
             if (_informations.ContainsKey("CACHE_EXPIRE_TIME"))
             {
-                return float.Parse(_informations["CACHE_EXPIRE_TIME"].value);
+                return float.Parse(_informations["CACHE_EXPIRE_TIME"].value, CultureInfo.InvariantCulture);
             }
             return 0;
         }
@@ -1261,7 +1262,7 @@ public class GlobalManager : CollectionSingleton<GlobalManager, GlobalManager.Gl
     {
         get
         {
-            return _informations.ContainsKey("plug_in_check_radii") ? float.Parse(_informations["plug_in_check_radii"].value) : 0f;
+            return _informations.ContainsKey("plug_in_check_radii") ? float.Parse(_informations["plug_in_check_radii"].value, CultureInfo.InvariantCulture) : 0f;
         }
     }
 
@@ -1271,7 +1272,7 @@ public class GlobalManager : CollectionSingleton<GlobalManager, GlobalManager.Gl
         {
             if (_informations.ContainsKey("CASINO_ZHUANPAN_PADDING_TIME"))
             {
-                return float.Parse(_informations["CASINO_ZHUANPAN_PADDING_TIME"].value);
+                return float.Parse(_informations["CASINO_ZHUANPAN_PADDING_TIME"].value, CultureInfo.InvariantCulture);
             }
             return 1f;
         }
@@ -1472,7 +1473,7 @@ public class GlobalManager : CollectionSingleton<GlobalManager, GlobalManager.Gl
         {
             if (_informations.ContainsKey("SPEAKER_LIMIT_COOLDOWN"))
             {
-                return float.Parse(_informations["SPEAKER_LIMIT_COOLDOWN"].value);
+                return float.Parse(_informations["SPEAKER_LIMIT_COOLDOWN"].value, CultureInfo.InvariantCulture);
             }
 
             return 5;
@@ -2726,7 +2727,7 @@ public class GlobalManager : CollectionSingleton<GlobalManager, GlobalManager.Gl
     //交互道具误差
     public float M_InteractionToyReleaseErrorRange
     {
-        get { return _informations.ContainsKey("InteractionToyReleaseErrorRange") ? float.Parse(_informations["InteractionToyReleaseErrorRange"].value) : 0.005f; }
+        get { return _informations.ContainsKey("InteractionToyReleaseErrorRange") ? float.Parse(_informations["InteractionToyReleaseErrorRange"].value, CultureInfo.InvariantCulture) : 0.005f; }
     }
 
     // list 的顺序 和 下面index 对应的类型如下：
@@ -2756,7 +2757,7 @@ public class GlobalManager : CollectionSingleton<GlobalManager, GlobalManager.Gl
 
     public float M_InviteLeftTime
     {
-        get { return _informations.ContainsKey("invite_left_time") ? float.Parse(_informations["invite_left_time"].value) : 10.0f; }
+        get { return _informations.ContainsKey("invite_left_time") ? float.Parse(_informations["invite_left_time"].value, CultureInfo.InvariantCulture) : 10.0f; }
     }
 
     public string M_OpenChanne

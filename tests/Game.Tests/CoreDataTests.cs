@@ -65,5 +65,22 @@ namespace Game.Tests
             Assert.Equal("Bea", MarryCommemorateInfoCollection.instance[7].playerName);
             MarryCommemorateInfoCollection.instance.Remove(7);
         }
+
+        [Fact]
+        public void GlobalFloatIsReadAlikeUnderACommaCulture()
+        {
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            GlobalManager.instance.AddInformation("antibond_9", new GlobalManager.GlobalData { key = "antibond_9", value = "0.5" });
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(0.5f, GlobalManager.instance.getAntibond(9));
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+                GlobalManager.instance.Remove("antibond_9");
+            }
+        }
     }
 }

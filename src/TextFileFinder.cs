@@ -24,8 +24,8 @@ public class TextFileFinder : MonoBehaviour
 
     void Start()
     {
-        // m_fileBrowser is never assigned here, so these calls need it to be set from elsewhere
-        // first.
+        // The browser is the scene's FileBrowser, registered in its Awake, which runs before any Start.
+        m_fileBrowser = FileBrowser.GetInstance();
         m_fileBrowser.SelectionPattern = "*.ogg";
         m_fileBrowser.DirectoryImage = m_directoryImage;
         m_fileBrowser.FileImage = m_fileImage;

@@ -286,5 +286,35 @@ namespace Game.Tests
                 Object.DestroyImmediate(list.gameObject);
             }
         }
+
+        /// <summary>The song file picker sets up the scene's file browser to list .ogg files.</summary>
+        [Fact]
+        public void SongFilePickerSetsUpTheScenesFileBrowser()
+        {
+            System.Reflection.FieldInfo instance = typeof(FileBrowser).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            object before = instance.GetValue(null);
+            string folder = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "fd-songs-" + System.Guid.NewGuid().ToString("N"))).FullName;
+            // Its Awake asks Android for the camera folder, which this machine has not; the test gives it a folder.
+            FileBrowser browser = EngineLoop.Place<FileBrowser>(b =>
+            {
+                b.ngui_grid.AddComponent<UIGrid>();
+                b.ngui_UIDraggablePanel.AddComponent<UIPanel>();
+            });
+            SetField(browser, "m_currentDirectory", folder);
+            TextFileFinder finder = EngineLoop.Place<TextFileFinder>();
+            try
+            {
+                EngineLoop.Step();
+                Assert.Same(browser, Field<FileBrowser>(finder, "m_fileBrowser"));
+                Assert.Equal("*.ogg", browser.SelectionPattern);
+            }
+            finally
+            {
+                Object.DestroyImmediate(finder.gameObject);
+                Object.DestroyImmediate(browser.gameObject);
+                instance.SetValue(null, before);
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
     }
 }

@@ -298,7 +298,7 @@ public class UIPanelColor : MonoBehaviour
         {
             case ChangeColorMode.ClampColor:
                 {
-                    return new Color(Mathf.Clamp01(r), Mathf.Clamp01(g), Mathf.Clamp01(b), Mathf.Clamp01(a));
+                    return new Color(Mathf.Clamp(r, 0f, mult.r), Mathf.Clamp(g, 0f, mult.g), Mathf.Clamp(b, 0f, mult.b), Mathf.Clamp(a, 0f, mult.a));
                 }
             case ChangeColorMode.MultColor:
                 {

@@ -41,5 +41,27 @@ namespace Game.Tests
                 Object.DestroyImmediate(prompt);
             }
         }
+
+        [Fact]
+        public void ClampColorPanelGreysItsWidgetsWhenDarkened()
+        {
+            UIPanelColor panel = new GameObject("panel").AddComponent<UIPanelColor>();
+            panel.changeColorMode = UIPanelColor.ChangeColorMode.ClampColor;
+            GameObject child = new GameObject("label");
+            child.transform.parent = panel.transform;
+            UILabel label = child.AddComponent<UILabel>();
+            label.color = Color.white;
+            try
+            {
+                EngineLoop.Step();
+                panel.colorNewMode = UIPanelColor.ColorMode.Middle;
+                EngineLoop.Step();
+                Assert.Equal(Color.grey, label.color);
+            }
+            finally
+            {
+                Object.DestroyImmediate(panel.gameObject);
+            }
+        }
     }
 }

@@ -41,8 +41,7 @@ public class ComposeMessage {
         int level = 0;
         string sRefreshTime = string.Empty;
         message.Pop(ref error).Pop(ref nextRefreshCost).Pop(ref nextRefreshTime).Pop(ref sRefreshTime);
-        // The popped refresh cost is not passed on; only the time values are stored.
-        ComposeData.SetRefreshCostAndTime(nextRefreshTime, sRefreshTime);
+        ComposeData.SetRefreshCostAndTime(nextRefreshCost, sRefreshTime);
         message.Pop(ref productNum);
         // The panel always has three slots; slots beyond the count the server sends are reset so
         // stale tasks do not stay on screen.

@@ -126,9 +126,11 @@ public class SceneEnterControl : BaseViewControl<SceneEnterView>
     void GoToScene(params object[] objs)
     {
         m_NextState = (State)objs[0];
-        // With no params the field becomes null. Only targets handled by the default branch of
-        // GoToNextScene may be sent without params; room targets would throw there.
-        m_SceneEnterParams = objs.Length > 1 ? (SceneEnterParams)objs[1] : null;
+        // With no params the last ones stay, so going back to a room enters it as it was entered.
+        if (objs.Length > 1)
+        {
+            m_SceneEnterParams = (SceneEnterParams)objs[1];
+        }
         LeaveScene();
     }
 

@@ -528,11 +528,12 @@ public class StateCasino : BaseView
             }
             else
             {
-                // Once the event time runs out, the end dialog is raised, and its only button
-                // leaves the screen.
+                // Once the event time runs out, the end dialog is raised once and the countdown
+                // ends; its only button leaves the screen.
                 activeRemideTime.text = "00:00:00";
 
                 ShowOutDialog();
+                yield break;
             }
         }
 

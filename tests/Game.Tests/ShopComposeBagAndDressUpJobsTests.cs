@@ -468,6 +468,20 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The dress maker's task info reply keeps its refresh cost, which the refresh notice shows,
+        /// apart from its refresh time.
+        /// </summary>
+        [Fact]
+        public void ComposeTaskInfoKeepsTheRefreshCost()
+        {
+            StartSession();
+            // result, refresh cost 10, seconds and text, no tasks
+            Reply(MESSAGE_PROTOCOL.MSG_COMPOSE_ALL_INFO_ACK, 0, 10, 3600, "01:00", 0);
+            Assert.Equal(10, DataShortcut.M_ComposeData.M_RefreshCost);
+            Assert.Equal("01:00", DataShortcut.M_ComposeData.M_RefreshTime);
+        }
+
+        /// <summary>
         /// The fragment compose screen shows the four fragment counts and asks for its products;
         /// the reply's three products show the bottom bar and set the diamonds held.
         /// </summary>

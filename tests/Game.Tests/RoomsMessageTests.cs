@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.JobHelpers;
@@ -178,6 +179,48 @@ namespace Game.Tests
                 Reply(MESSAGE_PROTOCOL.MSG_LUCKDIAL_LOGIN_ACK, 0, (byte)0, (byte)0, 1, 60, 3600, 4);
 
                 Assert.Equal("4", view.exchangeCountLabel.text);
+            }
+            finally
+            {
+                if (view != null)
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+                casino.ClearEvents();
+            }
+        }
+
+        /// <summary>
+        /// With the wheel's event over, the end dialog pops once: its confirm leads back, and it
+        /// does not pop again while the screen stays.
+        /// </summary>
+        [Fact]
+        public void WheelEventOverPopsTheEndDialogOnce()
+        {
+            EnsureGame();
+            if (SingletonBehaviour<AssetUpdate>.instance == null)
+            {
+                EngineLoop.Fill(new GameObject("AssetUpdate").AddComponent<AssetUpdate>());
+            }
+            // result, table type, next table type, spins, seconds to free spin, none to the end, tickets
+            Reply(MESSAGE_PROTOCOL.MSG_LUCKDIAL_LOGIN_ACK, 0, (byte)0, (byte)0, 0, 0, 0, 0);
+            CasinoControl casino = new CasinoControl();
+            casino.Init();
+            StateCasino view = null;
+            try
+            {
+                GroupsFamilyTasksAndWeddingJobsTests.WithoutSceneChange(() =>
+                {
+                    view = EngineLoop.Place<StateCasino>();
+                    List<object[]> backs = Listen(GameEvent.SCENE_BACK_TO_LAST_MAIN, () =>
+                    {
+                        EngineLoop.RunFor(1f);
+                        Assert.Equal(UserMgr.getInstance.languageReader[LanguageKey.CASINO_ENDNOTICE], ConfirmNotice());
+                        EngineLoop.RunFor(1f);
+                        ConfirmNotice();
+                    });
+                    Assert.Single(backs);
+                });
             }
             finally
             {

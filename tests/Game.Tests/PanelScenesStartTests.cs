@@ -385,5 +385,31 @@ namespace Game.Tests
             }, Rule(Major.RM_BASE, (int)RM_BASE.RM_INTO_REQ, (int)RM_BASE.RM_INTO_ACK, room),
                 Rule(Major.RM_BASE, (int)RM_BASE.RM_OUTOF_REQ, (int)RM_BASE.RM_OUTOF_ACK, "int:0"));
         }
+
+        /// <summary>The wedding, left for the lobby through the menu, is entered again by the lobby's
+        /// back to the last scene.</summary>
+        [Fact]
+        public void Wedding_LeftForTheLobby_IsEnteredAgainByTheBackToTheLastScene()
+        {
+            // RM_INTO_ACK: the wedding room 5 "Hall" (fields as in StartTests' wedding), the player alone
+            string room = "int:0 byte:1 int:5 string:Hall byte:0 byte:0 int:0 byte:0 int:0 byte:0 byte:0 "
+                + string.Concat(Enumerable.Repeat("byte:0 ", 50)) + "byte:1 byte:0 byte:0 string:Tester byte:1 ushort:1 int:0 int:1001 byte:0 byte:0 byte:0";
+            InTheCommunity(log =>
+            {
+                try
+                {
+                    EnterWedding();
+                    Press("OnLobbyClick", "StateLobby");
+                    Press("OnBackToLastSceneClick", "StateWedding");
+                    Assert.DoesNotContain("Exception", log());
+                }
+                finally
+                {
+                    DataShortcut.M_RoomData.Reset();
+                    DataShortcut.M_WeddingData.Reset();
+                }
+            }, Rule(Major.RM_BASE, (int)RM_BASE.RM_INTO_REQ, (int)RM_BASE.RM_INTO_ACK, room),
+                Rule(Major.RM_BASE, (int)RM_BASE.RM_OUTOF_REQ, (int)RM_BASE.RM_OUTOF_ACK, "int:0"));
+        }
     }
 }

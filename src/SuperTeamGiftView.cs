@@ -300,8 +300,8 @@ public class SuperTeamGiftView : BaseView, IDataCollection
         {
             // duration is ignored; the timeout always comes from giftSendData.duration.
             m_DisplayObject.PlayAnimation(animationName);
-            // Each call adds another one-shot timer, so a merged gift can get several pending
-            // disappear callbacks.
+            // Timers are keyed by their callback, so a merged gift's next call restarts this cell's
+            // one timer.
             Utility.Timers.inst.Add(giftSendData.duration, 1, OnGiftDisappear);
         }
 

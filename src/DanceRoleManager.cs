@@ -167,6 +167,13 @@ public class DanceRoleManager : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        EventControl<DanceControl, int>.instance.RemoveEventHandler(DanceEvent.InitData, InitSwapRole);
+        EventControl<DanceControl, int>.instance.RemoveEventHandler(DanceEvent.RoleState, SwapRole);
+        EventControl<DanceControl, int>.instance.RemoveEventHandler(DanceEvent.EndDance, SwapEnd);
+    }
+
 	// Use this for initialization
 	void Start ()
     {

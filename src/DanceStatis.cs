@@ -147,6 +147,8 @@ public class DanceStatis : MonoBehaviour
     /// </summary>
     void OnDestroy()
     {
+        EventControl<DanceControl, int>.instance.RemoveEventHandler(DanceEvent.StatisDance, StatisDance);
+        EventControl<DanceControl, int>.instance.RemoveEventHandler(StatisEvent.DelayShow, DelayShow);
         DanceStatisManager.instance.Clear();
         RewardsManager.instance.Clear();
     }

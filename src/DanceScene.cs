@@ -72,6 +72,7 @@ public class DanceScene : MonoBehaviour
 
     void OnDestroy()
     {
+        EventControl<DanceControl, int>.instance.RemoveEventHandler(DanceEvent.SwitchScene, SwitchScene);
         DestroyScene();
         // Stores the inverse of _showScene, because the setting holds a hide flag, not a show
         // flag.

@@ -26,24 +26,33 @@ public class BattleScoreModeStatis : BattleScoreStatis
     {
         base.RefreshTeam(team, offset);
         int targetScore = EventControl<DanceControl, int>.instance.GetDanceData("TargetScore").ToInt();
+        int teamScore = 0;
+        foreach (var member in team)
+        {
+            teamScore += member["score"].ToInt();
+        }
         for (int i = 0; i != team.Count; ++i)
         {
             var roleData = team[i];
             int uiIndex = i * 2 + offset;
             int score = roleData["score"].ToInt();
-            // Scores are shown as score/target, with the distance to the target placed in the
-            // winner or loser label by offset.
-            m_Scores[uiIndex].text = score + "/" + targetScore;
+            // Scores are shown as score/target, with the distance of the team's total to the
+            // target placed in the winner or loser label by offset. Members beyond the available
+            // UI slots are skipped.
+            if (uiIndex < m_Scores.Length)
+            {
+                m_Scores[uiIndex].text = score + "/" + targetScore;
+            }
             if (offset == 0)
             {
                 foreach (var item in m_WinScores)
                 {
-                    item.text = string.Format(UserMgr.getInstance.languageReader["DANCESCORETIP1"], Mathf.Abs(targetScore - score));
+                    item.text = string.Format(UserMgr.getInstance.languageReader["DANCESCORETIP1"], Mathf.Abs(targetScore - teamScore));
                 }
             }
             else
             {
-                m_LoseScore.text = string.Format(UserMgr.getInstance.languageReader["DANCESCORETIP1"], Mathf.Abs(targetScore - score));
+                m_LoseScore.text = string.Format(UserMgr.getInstance.languageReader["DANCESCORETIP1"], Mathf.Abs(targetScore - teamScore));
             }
         }
     }

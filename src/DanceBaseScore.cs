@@ -245,7 +245,8 @@ public class DanceBaseScore : MonoBehaviour
 
     void RefreshScoreString(params object[] obj)
     {
-        // Counts beats from every player, not just the local one.
+        // Counts the local player's judged beats: only the local judge (DanceScoreMode and
+        // DanceBattleMode NotesJudge) sends this event.
         m_beatNum++;
         string nodeStr = (string)obj[0];
         JsonData jsonNode = JsonMapper.ToObject(nodeStr);

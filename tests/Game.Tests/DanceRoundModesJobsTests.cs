@@ -208,6 +208,41 @@ namespace Game.Tests
             }
         }
             /// <summary>
+        /// A role manager that is gone no longer follows the round's start: the dancers stay in
+        /// their places.
+        /// </summary>
+        [Fact]
+        public void AGoneDanceRoleManagerNoLongerMovesTheDancers()
+        {
+            StartSession();
+            GameObject room = new GameObject("DanceRoom");
+            DanceControl dance = room.AddComponent<DanceControl>();
+            GameObject[] roles = new GameObject[4];
+            for (int i = 0; i < roles.Length; i++)
+            {
+                roles[i] = new GameObject("role" + i);
+                roles[i].transform.localPosition = new Vector3(i, 0, 0);
+            }
+            DanceRoleManager manager = EngineLoop.Place<DanceRoleManager>(v => v.roles = roles);
+            try
+            {
+                Object.DestroyImmediate(manager.gameObject);
+                string me = DataShortcut.GetMyDatail().M_WorldNickName;
+                dance.danceData = "{\"danceType\":0,\"slots\":{\"" + me + "\":2}}";
+                dance.TriggerEvent(DanceEvent.InitData);
+
+                Assert.Equal(new[] { 0f, 1f, 2f, 3f }, System.Array.ConvertAll(roles, r => r.transform.localPosition.x));
+            }
+            finally
+            {
+                foreach (GameObject role in roles)
+                {
+                    Object.DestroyImmediate(role);
+                }
+                Object.DestroyImmediate(room);
+            }
+        }
+            /// <summary>
         /// A lost challenge shows the failure panel and, while resurrections remain, the retry
         /// button; retry spends one and asks the server to start again.
         /// </summary>

@@ -59,6 +59,66 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A result screen that is gone no longer takes the next match's statistics: only the
+        /// screen made for that match lights its stars.
+        /// </summary>
+        [Fact]
+        public void AGoneDanceStatisNoLongerTakesTheNextMatchsStatistics()
+        {
+            WithServer(stream =>
+            {
+                GameObject room = new GameObject("DanceRoom");
+                DanceControl dance = room.AddComponent<DanceControl>();
+                GameObject[] oldStars = { new GameObject("oldStar0"), new GameObject("oldStar1") };
+                GameObject[] stars = { new GameObject("star0"), new GameObject("star1") };
+                foreach (GameObject star in oldStars)
+                {
+                    star.SetActive(false);
+                }
+                DanceStatis old = EngineLoop.Place<DanceStatis>(v =>
+                {
+                    new GameObject("panel").transform.parent = v.transform;
+                    v.stars = oldStars;
+                });
+                DanceStatis view = null;
+                try
+                {
+                    Object.DestroyImmediate(old.gameObject);
+                    view = EngineLoop.Place<DanceStatis>(v =>
+                    {
+                        new GameObject("panel").transform.parent = v.transform;
+                        v.stars = stars;
+                    });
+                    dance.danceData = "{\"danceType\":0,\"onlooker\":false}";
+                    string info = "\"info\":{\"playerCount\":1,\"innings\":1,\"earnExp\":10,\"extraExp\":0,\"vipExtraExp2\":0,\"BaseExp\":10,"
+                        + "\"earnGold\":5,\"extraGold\":0,\"vipExtraGold2\":0,\"BaseGold\":5,\"heart\":0,\"energy\":2,\"marriageState\":0,"
+                        + "\"extraExpInfo\":\"\",\"extraGoldInfo\":\"\",\"nowStars\":2,\"earnDiamond\":0,\"diamond\":0}";
+                    dance.TriggerEvent(DanceEvent.StatisDance, "{" + info + ",\"roles\":[" + Role("A", 0) + "]}");
+
+                    Expect(stream, (int)Major.NEW_ITEMS_BASE + (int)NEW_ITEMS_BASE.NEW_ITEMS_ITEMSINFO_REQ);
+                    Assert.Equal(new[] { true, true }, new[] { stars[0].activeSelf, stars[1].activeSelf });
+                    Assert.Equal(new[] { false, false }, new[] { oldStars[0].activeSelf, oldStars[1].activeSelf });
+                }
+                finally
+                {
+                    if (view != null)
+                    {
+                        Object.DestroyImmediate(view.gameObject);
+                    }
+                    foreach (GameObject star in stars)
+                    {
+                        Object.DestroyImmediate(star);
+                    }
+                    foreach (GameObject star in oldStars)
+                    {
+                        Object.DestroyImmediate(star);
+                    }
+                    Object.DestroyImmediate(room);
+                }
+            });
+        }
+
+        /// <summary>
         /// The tutorial's stage loads the room map's scene (map 0 gives Scene001) as soon as it
         /// starts, with no switch event.
         /// </summary>

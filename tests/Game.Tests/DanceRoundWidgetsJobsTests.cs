@@ -185,6 +185,33 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A stage scene that is gone no longer follows the round's switch: the published flag
+        /// stays shown.
+        /// </summary>
+        [Fact]
+        public void AGoneStageSceneNoLongerFollowsTheRoundsSwitch()
+        {
+            StartSession();
+            GameObject room = new GameObject("DanceRoom");
+            DanceControl dance = room.AddComponent<DanceControl>();
+            int saved = DataShortcut.M_GetGameSettingData.M_HideSceneFlag;
+            DataShortcut.M_GetGameSettingData.SetHideSceneFlag(0);
+            DanceScene scene = EngineLoop.Place<DanceScene>();
+            try
+            {
+                EngineLoop.Step();
+                Object.DestroyImmediate(scene.gameObject);
+                dance.TriggerEvent(DanceEvent.SwitchScene, "{\"show\":false}");
+                Assert.Equal(0, dance.GetDanceData("scene_flag").ToInt());
+            }
+            finally
+            {
+                DataShortcut.M_GetGameSettingData.SetHideSceneFlag(saved);
+                Object.DestroyImmediate(room);
+            }
+        }
+
+        /// <summary>
         /// A team battle round: the start panel for two players shows on the round's data, the
         /// bar on the notes' start, and the players' scores from the server's playing replies add
         /// up per team on the labels and the bar's split on the frame loop.

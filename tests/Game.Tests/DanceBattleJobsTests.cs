@@ -136,6 +136,40 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Two a side in the ladder's score mode on the two-place score panel: the results open
+        /// with the first of each team in its place, and the winner's and loser's labels show how
+        /// far each team's total (70 and 80 against a target of 60) ended from the target.
+        /// </summary>
+        [Fact]
+        public void ScoreModeTwoASideShowsEachTeamsTotalOffTheTarget()
+        {
+            StartSession();
+            GameObject room = new GameObject("BattleRoom");
+            DanceControl dance = room.AddComponent<DanceControl>();
+            dance.danceData = "{\"TargetScore\":60}";
+            BattleScoreModeStatis score = Program.ScorePanel<BattleScoreModeStatis>(2);
+            BattleStatis view = EngineLoop.Place<BattleStatis>(v => SetField(v, "m_ScoreModeStatis", score));
+            DataShortcut.M_LadderData.SetLadderScoreMode(true);
+            try
+            {
+                string roles = "[" + Player("Ann", 0, 50, 1) + "," + Player("Bob", 1, 40, 1) + "," + Player("Cid", 0, 20, 1) + "," + Player("Dan", 1, 40, 1) + "]";
+                dance.TriggerEvent(DanceEvent.StatisDance, "{\"roles\":" + roles + "}");
+
+                Assert.True(score.gameObject.activeSelf);
+                Assert.Equal(new[] { "50/60", "40/60" }, System.Array.ConvertAll(Field<UILabel[]>(score, "m_Scores"), l => l.text));
+                Assert.Equal("10 off", Field<UILabel[]>(score, "m_WinScores")[0].text);
+                Assert.Equal("20 off", Field<UILabel>(score, "m_LoseScore").text);
+            }
+            finally
+            {
+                DataShortcut.M_LadderData.SetLadderScoreMode(false);
+                Object.DestroyImmediate(view.gameObject);
+                Object.DestroyImmediate(score.gameObject);
+                Object.DestroyImmediate(room);
+            }
+        }
+
+        /// <summary>
         /// A drawn two-dancer round shows the draw's objects, and a side with one dancer hides the
         /// second dancer's place on each side.
         /// </summary>

@@ -204,7 +204,7 @@ public class SuperTeamGiftView : BaseView, IDataCollection
 
         /// <summary>
         /// Static, so they are shared by every cell in the process. A move batch completes only
-        /// when all cells in it report back.
+        /// when all cells in it report back or are disposed.
         /// </summary>
         private static int m_MovingCounter;             // 正在移动中的数量
         private static List<GiftSendCell> m_MovingCells = new List<GiftSendCell>();
@@ -250,6 +250,12 @@ public class SuperTeamGiftView : BaseView, IDataCollection
                     // Only the explicit path touches the timer list, since finalizers must not
                     // call into other managed objects.
                     Utility.Timers.inst.Remove(OnGiftDisappear);
+                    // The cell's tween goes with the view and never reports back, so it leaves its
+                    // move batch here.
+                    if (m_MovingCells.Remove(this))
+                    {
+                        --m_MovingCounter;
+                    }
                 }
                 
                 m_Disposed = true;  // 标识清理资源
@@ -372,6 +378,13 @@ public class SuperTeamGiftView : BaseView, IDataCollection
         /// </summary>
         private void OnGiftDisappear(object param)
         {
+            // A cell whose time runs out during its batch's move waits until the batch has landed,
+            // so it frees the slot it moved to.
+            if (m_MovingCells.Contains(this))
+            {
+                Utility.Timers.inst.Add(0, 1, OnGiftDisappear);
+                return;
+            }
             // Disappearing runs while giftPosition still holds the slot index, so the view can
             // free the right slot.
             GiftDisappearingCallback();
@@ -794,6 +807,10 @@ public class SuperTeamGiftView : BaseView, IDataCollection
         data.productId = productId;
         data.duration = giftSendFloatTime;
         AddGift(data);
+
+        // The effect plays on arrival, even for merged or queued gifts, so each received gift shows
+        // its effect once.
+        PlayGiftEffect(data.sender,data.receiver,data.productId);
     }
 
     private void AddGift(GiftSendData data)
@@ -818,10 +835,6 @@ public class SuperTeamGiftView : BaseView, IDataCollection
                 GiftSendEnter(cell, data);
             }
         }
-
-        // The effect plays even for merged or queued gifts, so each received gift shows its effect
-        // once.
-        PlayGiftEffect(data.sender,data.receiver,data.productId);
     }
 
     private void HandleGiftSendCellDisappearing(GiftSendCell giftSendCell)

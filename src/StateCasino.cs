@@ -402,7 +402,9 @@ public class StateCasino : BaseView
         // 9 tickets upward.
         if (GetCasinoData().exchangeItemCount >= 1)
         {
-            if (turnOneCost.gameObject.activeSelf)
+            // While the free spin is ready only its marker shows; during the cooldown the ticket
+            // replaces the price.
+            if (turnOneFree.gameObject.activeSelf)
             {
                 exchangeOneObject.SetActive(false);
                 turnOneCost.gameObject.SetActive(false);

@@ -191,6 +191,48 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Tickets that come while the free spin cools down take the price's place on the single
+        /// spin; once the free spin is ready, only it is offered.
+        /// </summary>
+        [Fact]
+        public void WheelTicketsTakeThePricesPlaceUntilTheFreeSpinIsReady()
+        {
+            EnsureGame();
+            CasinoControl casino = new CasinoControl();
+            casino.Init();
+            StateCasino view = null;
+            try
+            {
+                view = EngineLoop.Place<StateCasino>();
+                EngineLoop.Step();
+                // result, table type, next table type, spins, a second to the free spin, an hour to the end, no tickets
+                Reply(MESSAGE_PROTOCOL.MSG_LUCKDIAL_LOGIN_ACK, 0, (byte)0, (byte)0, 1, 1, 3600, 0);
+                Assert.True(view.turnOneCost.gameObject.activeSelf);
+
+                // A ten-spin's reply brings two tickets: result, cash, tickets, one result of a spin
+                Reply(MESSAGE_PROTOCOL.MSG_LUCKDIAL_TURN_TEN_ACK, 0, 880, 2, (byte)1,
+                    (byte)0, (byte)0, 2, 5, 4001, 1, -1, -1, 0, 0, 0, 0);
+                Assert.True(view.exchangeOneObject.activeSelf);
+                Assert.False(view.turnOneCost.gameObject.activeSelf);
+
+                // The countdown counts whole seconds, every 0.3 s.
+                EngineLoop.RunFor(2.5f);
+                Assert.True(view.turnOneFree.gameObject.activeSelf);
+                view.RefreshExchangeItemCount();
+                Assert.False(view.exchangeOneObject.activeSelf);
+                Assert.False(view.turnOneCost.gameObject.activeSelf);
+            }
+            finally
+            {
+                if (view != null)
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+                casino.ClearEvents();
+            }
+        }
+
+        /// <summary>
         /// With the wheel's event over, the end dialog pops once: its confirm leads back, and it
         /// does not pop again while the screen stays.
         /// </summary>

@@ -49,6 +49,31 @@ namespace Game.Tests
             new GameObject("Avatar2D").AddComponent<ResourceLoad>().transform.SetParent(box.transform, false);
         }
 
+        /// <summary>The gift feed with its row's animation and the three clips the rows play; each gift
+        /// shows for the given seconds.</summary>
+        static SuperTeamGiftView PlaceGiftFeed(float seconds)
+        {
+            return EngineLoop.Place<SuperTeamGiftView>(v =>
+            {
+                GiftFeed(v);
+                Field<GameObject>(v, "giftSendTemplate").AddComponent<Animation>();
+                SetField(v, "animationClips", new[] { "Enter", "Show", "Increase" });
+                SetField(v, "giftSendFloatTime", seconds);
+            });
+        }
+
+        /// <summary>The names of the feed's rows: the row's name and its place, or the idle row's name.</summary>
+        static List<string> GiftRows(SuperTeamGiftView view)
+        {
+            List<string> rows = new List<string>();
+            foreach (Transform row in Field<UIPanel>(view, "giftSendPanel").transform)
+            {
+                rows.Add(row.name);
+            }
+            rows.Sort();
+            return rows;
+        }
+
         /// <summary>The leader board as its scene holds it: grids, the four song-order marks and the commit tween.</summary>
         static SuperTeamShowLeaderView PlaceLeaderBoard()
         {
@@ -272,6 +297,53 @@ namespace Game.Tests
                 finally
                 {
                     Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Six senders fill the feed's five rows and the row below them, which moves them up; a
+        /// seventh that comes during the move waits and gets its row when the top gift leaves. Each
+        /// of the seven gifts plays its effect once.
+        /// </summary>
+        [Fact]
+        public void ShowGiftThatWaitsForARowPlaysItsEffectOnce()
+        {
+            WithServer(stream =>
+            {
+                SuperTeamGiftModelInfo info = Singleton<SuperTeamGiftModel>.instance[314001];
+                byte flag = info.animationFlag;
+                string name = info.animationName;
+                int time = info.animationTime;
+                // The light stick with an effect that stays, so the later ones wait behind it.
+                info.animationFlag = 1;
+                info.animationName = "LightStick";
+                info.animationTime = 0;
+                GameObject node = new GameObject("PopupNode") { tag = "PopupNode" };
+                SuperTeamGiftView view = PlaceGiftFeed(10f);
+                EffectPlayer effects = Field<EffectPlayer>(view, "m_EffectPlayer");
+                try
+                {
+                    for (int i = 0; i < 7; i++)
+                    {
+                        view.AddGift("S" + i, "", 0, "Ann", 314001);
+                    }
+                    Assert.Single(Field<System.Collections.ICollection>(view, "m_GiftSendDataQueue"));
+                    EngineLoop.RunFor(0.5f);
+                    Assert.Empty(Field<System.Collections.ICollection>(view, "m_GiftSendDataQueue"));
+
+                    int played = Field<System.Collections.ICollection>(effects, "_effectQueue").Count
+                        + (Field<EffectObject>(effects, "_queuedEffect") != null ? 1 : 0);
+                    Assert.Equal(7, played);
+                }
+                finally
+                {
+                    info.animationFlag = flag;
+                    info.animationName = name;
+                    info.animationTime = time;
+                    effects.Destroy();
+                    Object.DestroyImmediate(view.gameObject);
+                    Object.DestroyImmediate(node);
                 }
             });
         }

@@ -349,6 +349,44 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A gift whose time runs out while the feed moves up leaves once the move has landed: the
+        /// five gifts after it keep the five rows, its row is idle and takes the next gift.
+        /// </summary>
+        [Fact]
+        public void ShowGiftWhoseTimeRunsOutDuringAMoveLeavesItsRowToTheNext()
+        {
+            WithServer(stream =>
+            {
+                SuperTeamGiftView view = PlaceGiftFeed(1f);
+                string row = Field<GameObject>(view, "giftSendTemplate").name;
+                List<string> rows = new List<string> { row + "(cache)", row + "0", row + "1", row + "2", row + "3", row + "4" };
+                rows.Sort();
+                try
+                {
+                    view.AddGift("S0", "", 0, "Ann", 314001);
+                    EngineLoop.RunFor(0.9f);
+                    // The sixth gift takes the row below the five and moves them up; S0's second
+                    // runs out during the move.
+                    for (int i = 1; i < 6; i++)
+                    {
+                        view.AddGift("S" + i, "", 0, "Ann", 314001);
+                    }
+                    EngineLoop.RunFor(0.4f);
+                    Assert.Equal(rows, GiftRows(view));
+
+                    view.AddGift("S6", "", 0, "Ann", 314001);
+                    EngineLoop.RunFor(0.4f);
+                    Assert.Equal(rows, GiftRows(view));
+                    Assert.Empty(Field<System.Collections.ICollection>(view, "m_GiftSendDataQueue"));
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        /// <summary>
         /// The leader board asks for the leader's choices and the curtain calls; with nothing
         /// chosen it offers the first demonstrator slot and keeps the commit button hidden; a
         /// commit is sent and its reply marks the choices committed.

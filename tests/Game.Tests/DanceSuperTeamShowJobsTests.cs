@@ -387,6 +387,39 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A feed closed while its rows move up leaves no move behind: the feed opened again moves
+        /// its rows up and a seventh gift gets the row the top gift leaves.
+        /// </summary>
+        [Fact]
+        public void ShowGiftFeedClosedDuringAMoveMovesAgainWhenOpenedAgain()
+        {
+            WithServer(stream =>
+            {
+                SuperTeamGiftView view = PlaceGiftFeed(10f);
+                for (int i = 0; i < 6; i++)
+                {
+                    view.AddGift("S" + i, "", 0, "Ann", 314001);
+                }
+                Object.DestroyImmediate(view.gameObject);
+                view = PlaceGiftFeed(10f);
+                try
+                {
+                    for (int i = 0; i < 6; i++)
+                    {
+                        view.AddGift("S" + i, "", 0, "Ann", 314001);
+                    }
+                    EngineLoop.RunFor(0.4f);
+                    view.AddGift("S6", "", 0, "Ann", 314001);
+                    Assert.Empty(Field<System.Collections.ICollection>(view, "m_GiftSendDataQueue"));
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        /// <summary>
         /// The leader board asks for the leader's choices and the curtain calls; with nothing
         /// chosen it offers the first demonstrator slot and keeps the commit button hidden; a
         /// commit is sent and its reply marks the choices committed.

@@ -39,11 +39,11 @@ public class CameraAndMotionPlay : MonoBehaviour {
     // 摄像机切换
     IEnumerator waitPlayNext(int index){
 
-        // Hides the previous camera as soon as the coroutine starts, not when the next one plays.
+        yield return new WaitForSeconds(m_cameraDelay[index]);
+        // Hides the previous camera when this one plays.
         if (index - 1 >= 0) {
             m_cameraAnim[index - 1].gameObject.SetActive(false);
         }
-        yield return new WaitForSeconds(m_cameraDelay[index]);
         m_cameraAnim[index].gameObject.SetActive(true);
         m_cameraAnim[index].Play();
     }

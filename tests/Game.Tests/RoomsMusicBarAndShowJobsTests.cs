@@ -107,6 +107,43 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A replay of two camera animations, the second one a second later: the first camera
+        /// plays alone, and when the second plays the first is hidden.
+        /// </summary>
+        [Fact]
+        public void ReplayCamerasPlayInTurnTheFirstHiddenWhenTheSecondPlays()
+        {
+            CameraAndMotionPlay replay = EngineLoop.Place<CameraAndMotionPlay>(r =>
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    GameObject camera = new GameObject("camera" + i);
+                    camera.transform.SetParent(r.transform, false);
+                    camera.SetActive(false);
+                    Field<List<Animation>>(r, "m_cameraAnim").Add(camera.AddComponent<Animation>());
+                }
+                Field<List<float>>(r, "m_cameraDelay").AddRange(new[] { 0f, 1f });
+            });
+            try
+            {
+                List<Animation> cameras = Field<List<Animation>>(replay, "m_cameraAnim");
+                EngineLoop.Step(0.5f);
+                EngineLoop.Step(0.5f);
+                Assert.True(cameras[0].gameObject.activeSelf);
+                Assert.False(cameras[1].gameObject.activeSelf);
+
+                EngineLoop.Step(0.5f);
+                EngineLoop.Step(0.5f);
+                Assert.False(cameras[0].gameObject.activeSelf);
+                Assert.True(cameras[1].gameObject.activeSelf);
+            }
+            finally
+            {
+                Object.DestroyImmediate(replay.gameObject);
+            }
+        }
+
+        /// <summary>
         /// Runs body with a player that holds a show of one motion (Ann waves from 0 to endTime),
         /// on a stage tagged as the scene's player node; the dancers, player and stage are taken
         /// away after.

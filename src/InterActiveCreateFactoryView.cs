@@ -182,7 +182,6 @@ public class InterActiveCreateFactoryView : BaseView
             Vector3 pos = Singleton<CommunityNPCModel>.instance.GetPosByID(NPCID, startIndex,passTime);
 			Vector3 rot = Singleton<CommunityNPCModel>.instance.GetDirection(NPCID,startIndex);
             RoleActionBase Script = CreateNPCBase(pos, rot);
-            Script.SetMoveSpeed(Singleton<CommunityNPCModel>.instance[NPCID].speed,Singleton<CommunityGlobalManager>.instance.M_PlayerJumpHigh);
 
             Script.gameObject.SetActive(false);
             RoleGroup playerGroup = SingletonBehaviour<RoleFactory>.instance.CreateInterActiveRole(info, null, this.m_rule);
@@ -205,6 +204,8 @@ public class InterActiveCreateFactoryView : BaseView
             Script.RoleInfoClick = RoleInfoClick;
             Script.SetRule(RoleActionInterface.RULE.WALK);
             UpdateInfo(Script, info.M_MainAvatar);
+            // After UpdateInfo, which sets the player speed, so the NPC keeps its own.
+            Script.SetMoveSpeed(Singleton<CommunityNPCModel>.instance[NPCID].speed,Singleton<CommunityGlobalManager>.instance.M_PlayerJumpHigh);
 			// The first sync uses the position and rotation just computed, with the model's speed
 			// and the given state.
 			Script.OnSyncPosAndRotationOperate(poseInfo);

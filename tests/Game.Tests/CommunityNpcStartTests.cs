@@ -61,6 +61,36 @@ namespace Game.Tests
             Assert.DoesNotContain("Exception", log);
         }
 
+        /// <summary>
+        /// An NPC walks at the speed of its community_npc row: the baker, his row's speed made 3,
+        /// goes and comes into view again (kind 2, id; then state, route point, time passed) and walks
+        /// at 3; the own role keeps the players' speed.
+        /// </summary>
+        [Fact]
+        public void Community_AnNpcKeepsItsOwnSpeed_ThePlayerThePlayersSpeed()
+        {
+            string log = InTheCommunity(_ =>
+            {
+                Program.Run(1f);
+                InterActiveCreateFactoryView community = Object.FindObjectOfType<InterActiveCreateFactoryView>();
+                NPCInfo baker = Singleton<CommunityNPCModel>.instance[1u];
+                int speed = baker.speed;
+                baker.speed = 3;
+                try
+                {
+                    Reply(MESSAGE_PROTOCOL.MSG_NEW_OBJECT_DISAPPEAR_NTF, (short)1, (byte)2, 1u);
+                    Reply(MESSAGE_PROTOCOL.MSG_NEW_OBJECT_APPEAR_NTF, (short)1, (byte)2, 1u, (byte)0, 0, 0u);
+                    Assert.Equal(3f, community.GetNpcRole(1u).M_MoveSpeed);
+                    Assert.Equal(Singleton<CommunityGlobalManager>.instance.M_PlayerMoveSpeed, community.GetPlayerBase(1001u).M_MoveSpeed);
+                }
+                finally
+                {
+                    baker.speed = speed;
+                }
+            });
+            Assert.DoesNotContain("Exception", log);
+        }
+
         [Fact]
         public void Community_ATaskViewThatCloses_RefreshesTheHud()
         {

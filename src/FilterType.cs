@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Bit flags meant to be OR-ed into one long mask. FACE follows HAIR implicitly, giving 2. GIRDLE
-/// and NEW share 268435456, so testing either bit matches both. QUALITY3 needs the u suffix and
-/// higher values need L, because 2147483648 no longer fits in an int.
+/// is 2^54, above MARRYSCENE, though it is listed among the low bits. QUALITY3 needs the u suffix
+/// and higher values need L, because 2147483648 no longer fits in an int.
 /// </summary>
 public enum FilterType : long
 {
@@ -30,7 +30,7 @@ public enum FilterType : long
 	RIDER = 1048576,
 	BACK = 2097152,
 	PROP = 4194304,
-	GIRDLE = 268435456,
+	GIRDLE = 18014398509481984L,
 	/// <summary>
 	/// 72057594037927936 is 2^56, above BABYPROP (2^55), even though it is listed among the low
 	/// bits.

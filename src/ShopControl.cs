@@ -593,7 +593,7 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 	}
 
 	/// <summary>
-	/// Index 1 selects GIRDLE. Any other index, not just 2, selects HOT.
+	/// Index 1 selects NEW. Any other index, not just 2, selects HOT.
 	/// </summary>
 	private void OnCheckBoxRecommond(params object[] objs)
 	{
@@ -601,7 +601,7 @@ public abstract class ShopControl<T> : BaseViewControl<T> where T : ShopBaseView
 		bool isChecked = (bool)objs[1];
 		if (recommendIndex == 1)
 		{
-			itemFilter.SetCondition(FilterType.GIRDLE, isChecked);
+			itemFilter.SetCondition(FilterType.NEW, isChecked);
 		}
 		else
 		{

@@ -228,6 +228,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ItemFilterKeepsTheGirdleSlotsAndTheNewItemsApart()
+        {
+            StartSession();
+            // The start's red coat (new in the shop), blue shoes (not new) and the pate-slot item
+            // 218001, one of the girdle filter's slots.
+            GameItemFilter filter = new GameItemFilter();
+            filter.SetDataSource(new List<int> { 201001, 201002, 218001 });
+
+            // The shop's new box with the coat and shoes tabs: the new coat alone.
+            filter.SetCondition(FilterType.COAT, true);
+            filter.SetCondition(FilterType.SHOES, true);
+            filter.SetCondition(FilterType.NEW, true);
+            Assert.Equal(new List<int> { 201001 }, filter.GetResult());
+
+            // The girdle part chosen: its slot's item, new or not.
+            filter.ResetCondition();
+            filter.SetConditionByAvatarSmallType(PlayerPart.Girdle, true);
+            Assert.Equal(new List<int> { 218001 }, filter.GetResult());
+        }
+
+        [Fact]
         public void AStarUpgradeReplyAddsTheStarsAndReportsTheCost()
         {
             EnsureGame();

@@ -110,6 +110,7 @@ public class MahjongData : BaseData {
         {
             MahjongRoomUser user = DataShortcut.M_MahjongRoomData.GetRoomUser(num); //更改为新的房间User
             this.m_MvpHandAvatar = new MJHandAvatarInfo(user.GetHandAvatar()); //设置为牌局MVP的的手柄时装
+            this.m_MvpNickname = user.M_UserDetail.M_NickName;
             m_roleInfo = new RoleInfo();
             AvatarInfo avatarInfo = new AvatarInfo(user.M_UserDetail.GetAvatarInfo());
             m_roleInfo.InitMainRoleInfo(avatarInfo);

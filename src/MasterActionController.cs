@@ -65,7 +65,10 @@ public class MasterActionController : FingetTouchBehaviour
     }
     private void Update()
     {
-        m_IsJump = CrossPlatformInputManager.GetButtonDown("Jump");
+        if (!m_IsJump)
+        {
+            m_IsJump = CrossPlatformInputManager.GetButtonDown("Jump");
+        }
         // Fires once per ground-state change, not every frame, so listeners and the server see
         // only transitions.
         if (m_Action.m_RoleGroundState != m_LastGroundState)

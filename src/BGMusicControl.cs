@@ -198,8 +198,21 @@ public class BGMusicControl:BaseControl
     /// </summary>
     public void Mute(bool mute)
     {
-        // Both branches dereference the AudioSource, so this must not be called before the first
-        // track has loaded.
+        // Before the first track has loaded there is no AudioSource; the mute goes to the cached
+        // volume that playback applies when the source comes.
+        if (m_AudioSource == null)
+        {
+            if (mute && m_VolumnCache > 0)
+            {
+                m_MuteVolume = m_VolumnCache / 100f;
+                m_VolumnCache = 0;
+            }
+            else if (!mute && m_VolumnCache == 0)
+            {
+                m_VolumnCache = m_MuteVolume * 100f;
+            }
+            return;
+        }
         if (mute && m_AudioSource.volume > 0)
         {
             m_MuteVolume = m_AudioSource.volume;

@@ -734,6 +734,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheRoundsMvpIsNamedFromItsSeat()
+        {
+            InRoom(stream =>
+            {
+                // The settlement names seat 1, Bob's, as the MVP.
+                DataShortcut.M_MahjongData.SetMVP(1);
+                Assert.Equal("Bob", DataShortcut.M_MahjongData.GetMvpNickname());
+            });
+        }
+
+        [Fact]
         public void TheBestHandReplayPlaysItsFragmentsInTurnThenEnds()
         {
             InRoom(stream =>

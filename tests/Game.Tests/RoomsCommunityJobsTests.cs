@@ -583,6 +583,37 @@ namespace Game.Tests
                 }
             });
         }
+        /// <summary>A jump pressed when two frames draw before the next physics step still reaches that step.</summary>
+        [Fact]
+        public void AJumpPressedBetweenPhysicsStepsWaitsForTheNextOne()
+        {
+            WithServer(stream =>
+            {
+                MasterActionController walker = EngineLoop.Place<MasterActionController>(c => c.gameObject.AddComponent<Seeker>());
+                try
+                {
+                    // the role's body, held from moving (its animator is not set up here)
+                    walker.gameObject.AddComponent<CapsuleCollider>();
+                    Click(walker.GetComponent<MasterRoleActionBase>(), "Init");
+                    walker.GetComponent<MasterRoleActionBase>().SetCanControlActive(false);
+                    EngineLoop.Step();
+                    UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.SetButtonDown("Jump");
+                    EngineLoop.Step();
+                    // the next frame draws with no physics step (the frame rate is above the physics rate)
+                    typeof(Time).GetMethod("Advance", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { 1f / 60f });
+                    Click(walker, "Update");
+                    Assert.True(Field<bool>(walker, "m_IsJump"));
+
+                    // the physics step takes the press once
+                    EngineLoop.Step();
+                    Assert.False(Field<bool>(walker, "m_IsJump"));
+                }
+                finally
+                {
+                    Object.DestroyImmediate(walker.gameObject);
+                }
+            });
+        }
         [Fact]
         public void GiftShopOpensOnItsFirstTabAndBuyingAnItemAsksTheShop()
         {

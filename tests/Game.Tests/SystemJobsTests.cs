@@ -129,6 +129,37 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Music muted before its first track has loaded plays that track silent, and unmuting gives its volume back.</summary>
+        [Fact]
+        public void MusicMutedBeforeItsFirstTrackLoadsPlaysItSilent()
+        {
+            StartSession();
+            Main();
+            // The music object as its bundle holds it: its AudioSource.
+            Resources.Bundled["music"] = EngineLoop.Prefab<AudioSource>("music").gameObject;
+            Singleton<AssetManager<GameObject>>.instance["music"]?.UnloadImmediately();
+            BGMusicControl music = new BGMusicControl();
+            music.SetVolume(80);
+            music.Mute(true);
+            try
+            {
+                music.Play();
+                EngineLoop.RunFor(1.5f);
+                Assert.Equal(BGMusicState.Playing, music.M_MusicState);
+                Assert.Equal(0f, music.GetVolume());
+                music.Mute(false);
+                Assert.Equal(0.8f, music.GetVolume());
+            }
+            finally
+            {
+                music.Stop();
+                AudioSource source = Field<AudioSource>(music, "m_AudioSource");
+                if (source != null) UnityEngine.Object.DestroyImmediate(source.gameObject);
+                Singleton<AssetManager<GameObject>>.instance["music"]?.UnloadImmediately();
+                Resources.Bundled.Remove("music");
+            }
+        }
+
         /// <summary>The tracks that the music source is seen playing in the frames after the action.</summary>
         static System.Collections.Generic.List<string> Played(Action action)
         {

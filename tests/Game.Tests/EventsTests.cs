@@ -295,10 +295,10 @@ namespace Game.Tests
         public void SigningADayOfTheSevenDayGiftMarksItSignedAndShowsTheReward()
         {
             EnsureGame();
-            // result; count; index, state, cost, item count; the bonus entry's flag and items
-            Reply(MESSAGE_PROTOCOL.MSG_SEVEN_DAY_SIGN_INFO_ACK, 1, 1, 0, (int)SevenDayGiftData.SevenDayGiftState.NotSigned, 0, 0, 1, 0);
             WithServer(stream =>
             {
+                // result; count; index, state, cost, item count; the bonus entry's flag and items
+                Reply(MESSAGE_PROTOCOL.MSG_SEVEN_DAY_SIGN_INFO_ACK, 1, 1, 0, (int)SevenDayGiftData.SevenDayGiftState.NotSigned, 0, 0, 1, 0);
                 SevenDayGiftView view = EngineLoop.Place<SevenDayGiftView>();
                 try
                 {

@@ -320,6 +320,8 @@ public class DataShortcut
 
         m_ActiveCurrentSeasonData = null;
 
+        m_SevenGiftRewardData = null;
+
         m_FriendsBlogData = null;
         m_MusicPlayData = null;
         m_SuperTeamShowData = null;
@@ -344,6 +346,8 @@ public class DataShortcut
         m_ChatNewDialogData = null;
         m_ProductData = null;
         m_SuperTeamShowPlanData = null;
+
+        m_IdentifyCodeData = null;
 
         m_FriendsBlogSendDynamicData  = null;
         m_FriendsBlogHomePageData = null;
@@ -998,9 +1002,6 @@ public class DataShortcut
             return m_StateRankData;
         }
     }
-    /// <summary>
-    /// Its field is not among those nulled in Clear, so once fetched it stays cached across Clear.
-    /// </summary>
     public static SevenDayGiftData M_SevenGiftRewardData {
         get {
             if (m_SevenGiftRewardData == null) {
@@ -1499,9 +1500,6 @@ public class DataShortcut
         }
     }
 
-    /// <summary>
-    /// Its field is not among those nulled in Clear, so a fetched instance outlives Clear.
-    /// </summary>
     public static IdentifyCodeData M_IdentifyCodeData
     {
         get

@@ -1844,7 +1844,7 @@ public class FriendsBlogMsg
                     long sendMemId = list[i]["memId"].ToLong();
                     int giftNum = list[i]["giftCnt"].ToInt();
                     // content may be missing, and then falls back to an empty string.
-                    string content = list[i]["content"] != null ? list[i]["content"].ToString() : string.Empty;
+                    string content = list[i].ContainsKey("content") && list[i]["content"] != null ? list[i]["content"].ToString() : string.Empty;
                     int updateTick = list[i]["updateTick"].ToInt();
                     IceBoxSingleInfo iceBoxSingleInfo = new IceBoxSingleInfo();
                     iceBoxSingleInfo.SetMemberId(sendMemId);

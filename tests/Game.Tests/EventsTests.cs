@@ -322,6 +322,27 @@ namespace Game.Tests
             });
         }
 
+        [Fact]
+        public void ANewConnectionDropsThePreviousSessionsSevenDayGiftAndIdentifyCheck()
+        {
+            EnsureGame();
+            WithServer(stream =>
+            {
+                // result; count; index, state, cost, item count; the bonus entry's flag and items
+                Reply(MESSAGE_PROTOCOL.MSG_SEVEN_DAY_SIGN_INFO_ACK, 1, 1, 0, (int)SevenDayGiftData.SevenDayGiftState.NotSigned, 0, 0, 1, 0);
+                // result, use (1 rift), items to pick, one set: the first of three
+                Reply(MESSAGE_PROTOCOL.MSG_LOCAL_GET_RANDOM_FILE_LIST_ACK, 0, (byte)1, (byte)1, (byte)1, (byte)0, (byte)3, 201001, 201002, 202001);
+                Assert.Equal(2, DataShortcut.M_SevenGiftRewardData.GetGiftListDataCollection().count);
+                Assert.Equal(1, DataShortcut.M_IdentifyCodeData.getUseType());
+            });
+            // The next login's connection: nothing of the last session's lists is left.
+            WithServer(stream =>
+            {
+                Assert.Equal(0, DataShortcut.M_SevenGiftRewardData.GetGiftListDataCollection().count);
+                Assert.Equal(0, DataShortcut.M_IdentifyCodeData.getUseType());
+            });
+        }
+
         /// <summary>The info bar that the start places in the community's screen shows the own name and level;
         /// its photo pressed after the bag has cleared the cached details opens the own card, which the start's
         /// answer to the details request fills.</summary>

@@ -420,6 +420,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GiftDetailRowWithoutAMessageIsListedWithAnEmptyOne()
+        {
+            WithBlogServer(new Dictionary<string, string>
+            {
+                { "client/gift?qtype=userSingleGiftDetail&memId=5006&giftId=209001&pageNo=0&posStart=0",
+                    "{\"code\":0,\"memId\":5006,\"giftId\":209001,\"pageNo\":0,\"list\":[{\"id\":1,\"memId\":6001,\"giftCnt\":2,\"updateTick\":100}]}" },
+            }, () =>
+            {
+                IceBoxSingleView view = EngineLoop.Place<IceBoxSingleView>();
+                try
+                {
+                    object[] answer = null;
+                    FriendsBlogMsg.UserSingleGiftDetailReq(5006, 209001, 0, 0, (r, count) => answer = new object[] { r, count });
+                    RunUntil(() => answer != null);
+                    Assert.Equal(new object[] { true, 1 }, answer);
+                    IceBoxSingleInfo row = DataShortcut.M_IceBoxSingleData.GetDataInformations(209001, 5006L)[0];
+                    Assert.Equal(6001, row.M_MemberId);
+                    Assert.Equal(string.Empty, row.M_Content);
+                }
+                finally
+                {
+                    Object.DestroyImmediate(view.gameObject);
+                }
+            });
+        }
+
+        [Fact]
         public void RankPageShowsLastWeeksTopSenderAndThisWeeksSenders()
         {
             WithBlogServer(new Dictionary<string, string>

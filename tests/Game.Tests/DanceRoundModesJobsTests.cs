@@ -172,7 +172,7 @@ namespace Game.Tests
         }
             /// <summary>
         /// At the round's start the player's own dancer takes the leader's spot at once, trading
-        /// places with the dancer that stood there.
+        /// places with the dancer that stood there; a manager that is gone moves no dancer.
         /// </summary>
         [Fact]
         public void DanceRoleManagerPutsThePlayerInTheLeadersSpot()
@@ -196,45 +196,19 @@ namespace Game.Tests
                 Assert.Equal(0f, roles[2].transform.localPosition.x);
                 Assert.Equal(2f, roles[0].transform.localPosition.x);
                 Assert.Equal(1f, roles[1].transform.localPosition.x);
-            }
-            finally
-            {
-                Object.DestroyImmediate(manager.gameObject);
-                foreach (GameObject role in roles)
-                {
-                    Object.DestroyImmediate(role);
-                }
-                Object.DestroyImmediate(room);
-            }
-        }
-            /// <summary>
-        /// A role manager that is gone no longer follows the round's start: the dancers stay in
-        /// their places.
-        /// </summary>
-        [Fact]
-        public void AGoneDanceRoleManagerNoLongerMovesTheDancers()
-        {
-            StartSession();
-            GameObject room = new GameObject("DanceRoom");
-            DanceControl dance = room.AddComponent<DanceControl>();
-            GameObject[] roles = new GameObject[4];
-            for (int i = 0; i < roles.Length; i++)
-            {
-                roles[i] = new GameObject("role" + i);
-                roles[i].transform.localPosition = new Vector3(i, 0, 0);
-            }
-            DanceRoleManager manager = EngineLoop.Place<DanceRoleManager>(v => v.roles = roles);
-            try
-            {
-                Object.DestroyImmediate(manager.gameObject);
-                string me = DataShortcut.GetMyDatail().M_WorldNickName;
-                dance.danceData = "{\"danceType\":0,\"slots\":{\"" + me + "\":2}}";
-                dance.TriggerEvent(DanceEvent.InitData);
 
-                Assert.Equal(new[] { 0f, 1f, 2f, 3f }, System.Array.ConvertAll(roles, r => r.transform.localPosition.x));
+                // A manager that is gone no longer follows the next round's start.
+                Object.DestroyImmediate(manager.gameObject);
+                dance.danceData = "{\"danceType\":0,\"slots\":{\"" + me + "\":3}}";
+                dance.TriggerEvent(DanceEvent.InitData);
+                Assert.Equal(new[] { 2f, 1f, 0f, 3f }, System.Array.ConvertAll(roles, r => r.transform.localPosition.x));
             }
             finally
             {
+                if (manager != null)
+                {
+                    Object.DestroyImmediate(manager.gameObject);
+                }
                 foreach (GameObject role in roles)
                 {
                     Object.DestroyImmediate(role);

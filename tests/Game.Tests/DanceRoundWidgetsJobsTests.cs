@@ -154,11 +154,13 @@ namespace Game.Tests
 
         /// <summary>
         /// The stage scene placed in a round publishes the saved hide flag; the player's switch to
-        /// hide it is published and saved back to the settings when the round's scene closes.
+        /// hide it is published and saved back to the settings when the round's scene closes; a
+        /// scene that is gone no longer follows the switch.
         /// </summary>
         [Fact]
         public void StageSceneSwitchIsPublishedAndSavedOnClose()
         {
+            StartSession();
             GameObject room = new GameObject("DanceRoom");
             DanceControl dance = room.AddComponent<DanceControl>();
             int saved = DataShortcut.M_GetGameSettingData.M_HideSceneFlag;
@@ -172,6 +174,9 @@ namespace Game.Tests
                 Assert.Equal(1, dance.GetDanceData("scene_flag").ToInt());
                 Object.DestroyImmediate(scene.gameObject);
                 Assert.Equal(1, DataShortcut.M_GetGameSettingData.M_HideSceneFlag);
+                // A scene that is gone no longer follows the switch.
+                dance.TriggerEvent(DanceEvent.SwitchScene, "{\"show\":true}");
+                Assert.Equal(1, dance.GetDanceData("scene_flag").ToInt());
             }
             finally
             {
@@ -179,33 +184,6 @@ namespace Game.Tests
                 {
                     Object.DestroyImmediate(scene.gameObject);
                 }
-                DataShortcut.M_GetGameSettingData.SetHideSceneFlag(saved);
-                Object.DestroyImmediate(room);
-            }
-        }
-
-        /// <summary>
-        /// A stage scene that is gone no longer follows the round's switch: the published flag
-        /// stays shown.
-        /// </summary>
-        [Fact]
-        public void AGoneStageSceneNoLongerFollowsTheRoundsSwitch()
-        {
-            StartSession();
-            GameObject room = new GameObject("DanceRoom");
-            DanceControl dance = room.AddComponent<DanceControl>();
-            int saved = DataShortcut.M_GetGameSettingData.M_HideSceneFlag;
-            DataShortcut.M_GetGameSettingData.SetHideSceneFlag(0);
-            DanceScene scene = EngineLoop.Place<DanceScene>();
-            try
-            {
-                EngineLoop.Step();
-                Object.DestroyImmediate(scene.gameObject);
-                dance.TriggerEvent(DanceEvent.SwitchScene, "{\"show\":false}");
-                Assert.Equal(0, dance.GetDanceData("scene_flag").ToInt());
-            }
-            finally
-            {
                 DataShortcut.M_GetGameSettingData.SetHideSceneFlag(saved);
                 Object.DestroyImmediate(room);
             }
